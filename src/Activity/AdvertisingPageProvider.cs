@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Activity
+{
+	/// <summary>
+	/// Keeps at most one open page per page type and tracks it until the page raises its closing
+	/// event.
+	/// </summary>
+	public class AdvertisingPageProvider : MonoBehaviour
+	{
+		[SerializeField]
+		private GameObject[] advertisingPagesPrefab;
+
+		private List<AdvertisingPage> mAdvertisingPages = new List<AdvertisingPage>();
+
+		/// <summary>
+		/// Returns the already open page of type T if there is one; returns null when no prefab
+		/// carries a T component.
+		/// </summary>
+		public T OpenAdvertisingPage<T>() where T : AdvertisingPage
+		{
+			T existedPage = this.GetExistedPage<T>();
+			if (existedPage != null)
+			{
+				return existedPage;
+			}
+			GameObject gameObject = this.FindPrefab<T>();
+			if (gameObject == null)
+			{
+				return (T)((object)null);
+			}
+			GameObject gameObject2 = NGUITools.AddChild(XMain.instance.lobby.functionPanel.gameObject, gameObject);
+			gameObject2.SetActive(true);
+			existedPage = gameObject2.GetComponent<T>();
+			// Subscribing here is what removes the page from the list on Close; without it
+			// GetExistedPage would keep returning a destroyed page.
+			existedPage.OnClosingEvent += new Action<object>(this.OnPageClosing);
+			this.mAdvertisingPages.Add(existedPage);
+			return existedPage;
+		}
+
+		private void OnPageClosing(object sender)
+		{
+			AdvertisingPage advertisingPage = sender as AdvertisingPage;
+			if (advertisingPage != null)
+			{
+				advertisingPage.OnClosingEvent -= new Action<object>(this.OnPageClosing);
+				bool flag = this.mAdvertisingPages.Remove(advertisingPage);
+			}
+		}
+
+		public void CloseAllExcept(params AdvertisingPage[] pages)
+		{
+			// Iterates a copy because each Close raises OnPageClosing, which removes from
+			// mAdvertisingPages during the loop.
+			AdvertisingPage[] openPages = this.mAdvertisingPages.ToArray();
+			int i = 0;
+			int count = openPages.Length;
+			while (i < count)
+			{
+				AdvertisingPage advertisingPage = openPages[i];
+				// Null entries are skipped; a page listed in pages stays open.
+				if (advertisingPage != null && Array.IndexOf<AdvertisingPage>(pages, advertisingPage) < 0)
+				{
+					advertisingPage.Close();
+				}
+				i++;
+			}
+		}
+
+		/// <summary>
+		/// Matches by type with "as", so a page whose class derives from T also counts as an
+		/// existing T.
+		/// </summary>
+		public T GetExistedPage<T>() where T : AdvertisingPage
+		{
+			int i = 0;
+			int count = this.mAdvertisingPages.Count;
+			while (i < count)
+			{
+				T t = this.mAdvertisingPages[i] as T;
+				if (t != null)
+				{
+					return t;
+				}
+				i++;
+			}
+			return (T)((object)null);
+		}
+
+		/// <summary>
+		/// Returns the first prefab in inspector order that has a T component; a null array entry
+		/// would throw here.
+		/// </summary>
+		private GameObject FindPrefab<T>() where T : AdvertisingPage
+		{
+			int i = 0;
+			int num = this.advertisingPagesPrefab.Length;
+			while (i < num)
+			{
+				GameObject gameObject = this.advertisingPagesPrefab[i];
+				if (gameObject.GetComponent<T>() != null)
+				{
+					return gameObject;
+				}
+				i++;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+namespace Elmetra{
+    /// <summary>
+    /// Connects the network service callbacks to the game scene. Only receive and the destroy
+    /// callback do anything.
+    /// </summary>
+    public class GameNetwork : A.bu {
+
+        [HideInInspector]
+        public Game79Main m_Elmetra;
+
+        public GameNetwork() {
+        }
+
+        //Use 
+        public override void receive(byte[] Data) {
+            m_Elmetra.NetworkManager(ref Data);
+        }
+        
+        //Use
+        public override void distroiedACK(string Reason) {
+            // When the service is torn down, for any reason, the game returns to the lobby.
+            XMain.instance.LoadSceneWithLoading("Lobby");
+        }
+        
+        //not use
+        public override void tick() {
+        }
+        
+        //not use
+        public override void endReconnect() {
+        }
+        
+        //not use
+        public override void startReconnect() {
+        }
+        
+        //not use
+        public override void graphicThreadTick() {
+        }
+
+        //not use
+        public override void receiveGroup(byte[] data, A.bq group, A.bs player) {
+        }
+    }
+}

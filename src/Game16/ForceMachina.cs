@@ -1,0 +1,104 @@
+using UnityEngine;
+
+namespace Game16
+{
+/// <summary>
+/// Maps a vertical mouse drag to a power percentage and sends it to the ball controller and the
+/// gauge.
+/// </summary>
+public class ForceMachina : MonoBehaviour
+{
+    public ForceMachinaBallru boru;
+    public BallControlCenter ballControlCenter;
+
+    float minPosY, maxPosY, rangePosY;
+
+    Vector3 mouseWorldPos;
+
+    public bool trackMouse;
+
+    public GameSamurai gameSamurai;
+    public AudioSource powBarSound;
+
+    void Start()
+    {
+        Vector3 oriPos = boru.transform.position;
+        
+        float wXh = 1;
+        if (Screen.width != 0)
+        {
+            if (Screen.height != 0)
+            {
+                if (Screen.width > Screen.height)
+                {
+                    wXh = Screen.width / (float)Screen.height;
+                }
+                else
+                {
+                    wXh = Screen.height / (float)Screen.width;
+                }
+            }
+        }
+        // On screens with an aspect ratio between 1.8 and 2, the bottom is scaled by 720 over the
+        // screen height. This is integer division, so it is 0 when the height is over 720, 1 when
+        // it is between 361 and 720, and larger when it is 360 or less.
+        if (wXh > 1.8f&& wXh < 2)
+        {
+            oriPos.y = oriPos.y * (720 / Screen.height);
+        }
+        // The gauge runs from the knob's starting y (0%) up to world y 0 (100%).
+        maxPosY = 0;
+        minPosY = oriPos.y;
+           
+        rangePosY = maxPosY - minPosY;
+    }
+    public void Init()
+    {
+        movePosition(0.5f);
+    }
+    public void Reset()
+    {
+        boru.Reset();
+        movePosition(0);
+    }
+
+    void Update()
+    {
+        if (trackMouse)
+        {
+            if (Input.GetMouseButtonUp(0))
+            {
+                trackMouse = false;
+                return;
+            }
+
+            mouseWorldPos = NGUITools.FindCameraForLayer(this.gameObject.layer).ScreenToWorldPoint(Input.mousePosition);
+            if (mouseWorldPos.y > maxPosY)
+            {
+                movePosition(1);
+            }
+            else if (mouseWorldPos.y < minPosY)
+            {
+                movePosition(0);
+            }
+            else
+            {
+                    // The drag is inside the range, so the percentage lies between 0 and 1.
+                    float percentage = (mouseWorldPos.y - minPosY) / rangePosY;
+                    movePosition(percentage);
+            }
+        }
+    }
+
+    public void movePosition(float percentage)
+    {
+        ballControlCenter.setForce(percentage);
+        boru.destinationDegree = percentage;
+    }
+
+    public void press()
+    {
+        trackMouse = true;
+    }
+}
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Game39 {
+	/// <summary>
+	/// Shows a multiplier made of digit sprites that flies along a JumpAni curve, then resets its
+	/// digits.
+	/// </summary>
+	public class IconRateAni : MonoBehaviour {
+		public GameObject NumPrefab;
+		public JumpAni jumpAni;
+		public BonusIconAni.ImgType currentIconType = BonusIconAni.ImgType.SPIN;
+		private bool isPlayAni;
+		private List<BonusRateNum> currentRateNum = new List<BonusRateNum>();
+		public float widthSpace = 25f;
+		public string spriteNameFront = "rate_";
+
+		public void Init() {
+			this.jumpAni = this.gameObject.GetComponent<JumpAni>();
+		}
+
+		public void IconRateAniPlay(int num, Vector3 startPosValue, BonusIconAni.ImgType iconType, int index) {
+			this.isPlayAni = true;
+			// Digits are built with the type set by the previous call, because currentIconType is
+			// only updated after SetNum.
+			this.SetNum(num);
+			this.jumpAni.Play(startPosValue, index, new JumpAni.onFinished(this.FinishPlay));
+			this.currentIconType = iconType;
+		}
+
+		public void FinishPlay() {
+			this.isPlayAni = false;
+			this.Reset();
+		}
+
+		public bool GetIsPlayAni() {
+			return this.isPlayAni;
+		}
+
+		public void Reset() {
+			this.MultupleNumReset();
+		}
+
+		public void MultupleNumReset() {
+			for (int index = 0; index < this.currentRateNum.Count; ++index)
+				this.currentRateNum[index].ReSet();
+		}
+
+		public void SetNum(int num) {
+			string str = string.Empty;
+			// Types other than SPIN and BONUS give an empty string, so no digits are laid out.
+			switch (this.currentIconType) {
+			case BonusIconAni.ImgType.SPIN:
+				str = "A" + (object)num;
+				break;
+			case BonusIconAni.ImgType.BONUS:
+				str = "X" + (object)num;
+				break;
+			}
+			// The list only grows; extra digits from a longer earlier number keep their last
+			// sprite until reset.
+			while (this.currentRateNum.Count < str.Length)
+				this.currentRateNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.NumPrefab), this.NumPrefab));
+			// Centres the characters around x 0: 2 characters at width 25 sit at -12.5 and 12.5.
+			float x = (float)-((double)str.ToString().Length - 1.0) / 2f * this.widthSpace;
+			for (int index = 0; index < str.ToString().Length; ++index) {
+				this.currentRateNum[index].SetPosX(x);
+				x += this.widthSpace;
+				this.currentRateNum[index].SetText(this.spriteNameFront + str.ToString().Substring(index, 1));
+				this.currentRateNum[index].RePlay();
+			}
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace Game43
+{
+} // namespace Game43

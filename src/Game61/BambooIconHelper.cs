@@ -1,0 +1,3 @@
+namespace Game61
+{
+} // Game61

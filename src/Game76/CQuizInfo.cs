@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UniRx;
+using Unity.Linq;
+
+using RxCoroutine;
+
+namespace Game76
+{
+	public class CQuizInfo : MonoBehaviour
+	{
+		public UIScrollView m_View;
+
+		public CQuizInfo()
+		{
+
+		}
+
+		/// <summary>
+		/// Runs on every show, so the panel always reopens scrolled to the top.
+		/// </summary>
+		private void OnEnable()
+		{
+			m_View.verticalScrollBar.value = 0f;
+		}
+	}
+}

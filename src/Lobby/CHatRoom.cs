@@ -1,0 +1,3 @@
+namespace Lobby
+{
+} // namespace Lobby

@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using UniRx;
+using Utility;
+using NetBilling;
+using UnityEngine;
+using Action = System.Action;
+
+namespace Lobby
+{
+    /// <summary>
+    /// Each display item's height should be same.
+    /// </summary>
+    public class RecordListView : MonoBehaviour
+    {
+        public delegate void OnSelectedEventHandler(object sender, MessageRecord selectedContent);
+
+        [SerializeField]
+        private UIScrollView mScrollView;
+
+        [SerializeField]
+        private EnhancedWrapContent mWrapContent;
+
+        [SerializeField]
+        private UIWidget mScrollViewBound;
+
+        [SerializeField]
+        private PrefabInstancePool mPool;
+
+        private UniRx.ReactiveCollection<MessageRecord> mRecords;
+
+        private IDisposable mAddRecordSubs;
+
+        private IDisposable mRemoveRecordSubs;
+
+        private IDisposable mMoveRecordSubs;
+
+        private List<RecordItem> mCurrentUsedItem;
+
+        private MessageRecord mSelectedRecord;
+
+        public RecordListView.OnSelectedEventHandler OnSelectedEvent;
+
+        private void Awake()
+        {
+            this.mCurrentUsedItem = new List<RecordItem>();
+            this.mWrapContent.onInitializeItem = (UIWrapContent.OnInitializeItem)Delegate.Combine(this.mWrapContent.onInitializeItem, new UIWrapContent.OnInitializeItem(this.OnReInitializeItem));
+        }
+
+        private void OnDestroy()
+        {
+            if (this.mAddRecordSubs != null)
+            {
+                this.mAddRecordSubs.Dispose();
+            }
+            if (this.mRemoveRecordSubs != null)
+            {
+                this.mRemoveRecordSubs.Dispose();
+            }
+            if (this.mMoveRecordSubs != null)
+            {
+                this.mMoveRecordSubs.Dispose();
+            }
+        }
+
+        public void SetContents(ReactiveCollection<MessageRecord> records)
+        {
+            this.mCurrentUsedItem.Clear();
+            this.mSelectedRecord = null;
+            if (this.mAddRecordSubs != null)
+            {
+                this.mAddRecordSubs.Dispose();
+                this.mAddRecordSubs = null;
+            }
+            if (this.mRemoveRecordSubs != null)
+            {
+                this.mRemoveRecordSubs.Dispose();
+                this.mRemoveRecordSubs = null;
+            }
+            if (this.mMoveRecordSubs != null)
+            {
+                this.mMoveRecordSubs.Dispose();
+                this.mMoveRecordSubs = null;
+            }
+            this.mRecords = records;
+            this.mAddRecordSubs = this.mRecords.ObserveAdd().Subscribe(new Action<CollectionAddEvent<MessageRecord>>(this.HandleAddRecord));
+            this.mRemoveRecordSubs = this.mRecords.ObserveRemove().Subscribe(new Action<CollectionRemoveEvent<MessageRecord>>(this.HandleRemoveRecord));
+            this.mMoveRecordSubs = this.mRecords.ObserveMove().Subscribe(new Action<CollectionMoveEvent<MessageRecord>>(this.HandleMoveRecord));
+            this.mWrapContent.maxIndex = 0;
+            this.mWrapContent.minIndex = Mathf.Min(-1, -this.mRecords.Count);
+            this.mWrapContent.SortAlphabetically();
+            this.mScrollViewBound.height = Mathf.Max(this.mRecords.Count, 1) * this.mWrapContent.itemSize;
+            this.mScrollView.ResetPosition();
+            if (this.mCurrentUsedItem.Count > 0)
+            {
+                RecordItem recordItem = this.mCurrentUsedItem[0];
+                recordItem.SetSelected(true, false);
+                this.OnToggleItem(recordItem, true);
+            }
+            else if (this.OnSelectedEvent != null)
+            {
+                this.OnSelectedEvent(this, null);
+            }
+        }
+
+        public void ScrollToImmedate(MessageRecord record)
+        {
+            int num = this.mRecords.IndexOf(record);
+            if (num < 0)
+            {
+                return;
+            }
+            float scrollableHeight = Public.ExtraNGUITool.GetScrollableHeight(this.mScrollView);
+            if (scrollableHeight == 0f)
+            {
+                return;
+            }
+            float num2 = (float)this.mWrapContent.itemSize * (float)num;
+            float num3 = Mathf.Min(num2, scrollableHeight);
+            float num4 = num3 / scrollableHeight;
+            UnityEngine.Debug.Log(string.Format("target : {0}, final : {1}, scrollableHeight : {2}, dragAmount : {3}", new object[]
+            {
+                num2,
+                num3,
+                scrollableHeight,
+                num4
+            }));
+            this.mWrapContent.onInitializeItem = (UIWrapContent.OnInitializeItem)Delegate.Remove(this.mWrapContent.onInitializeItem, new UIWrapContent.OnInitializeItem(this.OnReInitializeItem));
+            this.mScrollView.SetDragAmount(0f, num4, true);
+            this.mWrapContent.onInitializeItem = (UIWrapContent.OnInitializeItem)Delegate.Combine(this.mWrapContent.onInitializeItem, new UIWrapContent.OnInitializeItem(this.OnReInitializeItem));
+            this.mWrapContent.WrapContentAll();
+        }
+
+        public void Select(MessageRecord record)
+        {
+            if (record == null)
+            {
+                return;
+            }
+            if (!this.mRecords.Contains(record))
+            {
+                return;
+            }
+            this.mSelectedRecord = record;
+            this.UpdateSelectedStatus(this.mSelectedRecord);
+            if (this.OnSelectedEvent != null)
+            {
+                this.OnSelectedEvent(this, this.mSelectedRecord);
+            }
+        }
+
+        private void HandleAddRecord(CollectionAddEvent<MessageRecord> e)
+        {
+            this.mScrollViewBound.height = Mathf.Max(this.mRecords.Count, 1) * this.mWrapContent.itemSize;
+            this.mScrollView.InvalidateBounds();
+            this.mWrapContent.maxIndex = 0;
+            this.mWrapContent.minIndex = Mathf.Min(-1, -this.mRecords.Count);
+            this.mWrapContent.WrapContentAll();
+        }
+
+        private void HandleRemoveRecord(CollectionRemoveEvent<MessageRecord> e)
+        {
+            MessageRecord value = e.Value;
+            int index = e.Index;
+            this.mScrollViewBound.height = Mathf.Max(this.mRecords.Count, 1) * this.mWrapContent.itemSize;
+            this.mScrollView.InvalidateBounds();
+            this.mWrapContent.maxIndex = 0;
+            this.mWrapContent.minIndex = Mathf.Min(-1, -this.mRecords.Count);
+            this.mWrapContent.WrapContentAll();
+            if (!this.mScrollView.shouldMoveVertically)
+            {
+                this.mScrollView.ResetPosition();
+            }
+            if (this.mSelectedRecord == value)
+            {
+                int count = this.mRecords.Count;
+                if (count > 0)
+                {
+                    int index2;
+                    if (index == count)
+                    {
+                        index2 = count - 1;
+                    }
+                    else
+                    {
+                        index2 = index;
+                    }
+                    int index3 = index2;
+                    this.mSelectedRecord = this.mRecords[index3];
+                }
+                else
+                {
+                    this.mSelectedRecord = null;
+                }
+                this.UpdateSelectedStatus(this.mSelectedRecord);
+                if (this.OnSelectedEvent != null)
+                {
+                    this.OnSelectedEvent(this, this.mSelectedRecord);
+                }
+            }
+        }
+
+        private void HandleMoveRecord(CollectionMoveEvent<MessageRecord> e)
+        {
+            this.mWrapContent.WrapContentAll();
+        }
+
+        private void OnReInitializeItem(GameObject go, int wrapIndex, int realIndex)
+        {
+            realIndex = -realIndex;
+            if (realIndex < 0)
+            {
+                return;
+            }
+            MessageRecord record = this.GetRecord(realIndex);
+            RecordItem recordItem = go.GetComponentInChildren<RecordItem>(true);
+            RecordItem recordItem2 = null;
+            if (recordItem != null)
+            {
+                if (record != null && recordItem.Content == record)
+                {
+                    recordItem2 = recordItem;
+                    if (!this.mCurrentUsedItem.Contains(recordItem2))
+                    {
+                        this.mCurrentUsedItem.Add(recordItem2);
+                    }
+                }
+                else
+                {
+                    recordItem.UnbindContent(false);
+                    recordItem.OnToggleEvent -= new RecordItem.OnToggleEventHandler(this.OnToggleItem);
+                    this.mCurrentUsedItem.Remove(recordItem);
+                    this.mPool.Free(recordItem.GetType(), recordItem.gameObject);
+                }
+            }
+
+            if (record == null)
+            {
+                NGUITools.SetActive(go, false);
+            }
+            else
+            {
+                if (recordItem2 == null)
+                {
+                    recordItem2 = this.mPool.Obtain(record.UIElementType).GetComponent<RecordItem>();
+                    this.mCurrentUsedItem.Add(recordItem2);
+                    recordItem2.BindContent(record);
+                    recordItem2.OnToggleEvent += new RecordItem.OnToggleEventHandler(this.OnToggleItem);
+                    if (record == this.mSelectedRecord)
+                    {
+                        recordItem2.SetSelected(true, false);
+                        recordItem2.SetSelectable(false);
+                    }
+                    else
+                    {
+                        recordItem2.SetSelected(false, false);
+                        recordItem2.SetSelectable(true);
+                    }
+                    recordItem2.transform.SetParent(go.transform, false);
+
+                    NGUITools.SetActive(go, true);
+                    NGUITools.SetActive(recordItem2.gameObject, true);
+                }
+            }
+        }
+
+        private MessageRecord GetRecord(int index)
+        {
+            if (this.mRecords == null)
+            {
+                return null;
+            }
+            if (index >= this.mRecords.Count)
+            {
+                return null;
+            }
+            return this.mRecords[index];
+        }
+
+        private void OnToggleItem(object sender, bool toggleValue)
+        {
+            if (!toggleValue)
+            {
+                return;
+            }
+            RecordItem recordItem = sender as RecordItem;
+            if (recordItem == null)
+            {
+                return;
+            }
+            this.mSelectedRecord = recordItem.Content;
+            if (this.mSelectedRecord == null)
+            {
+                return;
+            }
+            this.UpdateSelectedStatus(this.mSelectedRecord);
+            if (this.OnSelectedEvent != null)
+            {
+                this.OnSelectedEvent(this, this.mSelectedRecord);
+            }
+        }
+
+        private void UpdateSelectedStatus(MessageRecord record)
+        {
+            int i = 0;
+            int count = this.mCurrentUsedItem.Count;
+            while (i < count)
+            {
+                RecordItem recordItem = this.mCurrentUsedItem[i];
+                if (record != null && record == recordItem.Content)
+                {
+                    recordItem.SetSelected(true, false);
+                    recordItem.SetSelectable(false);
+                }
+                else
+                {
+                    recordItem.SetSelected(false, false);
+                    recordItem.SetSelectable(true);
+                }
+                i++;
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Edit mode lets the float be tweaked and seen without entering play mode.
+/// </summary>
+[ExecuteInEditMode]
+public class MaterialFloatValueModiffier1 : MonoBehaviour {
+
+	public string propertyName;
+
+	private Renderer		mRenderer;
+	private MaterialPropertyBlock mPropBlock = null;
+	private float mPropertyValue;
+
+	/// <summary>
+	/// Writes go through a property block and leave the shared material untouched.
+	/// </summary>
+	public float Property
+	{
+		get
+		{
+			return mPropertyValue;
+		}
+		set
+		{
+			// With no renderer or name the set is ignored and the getter keeps its old value.
+			if (mRenderer != null && string.IsNullOrEmpty(propertyName) == false)
+			{
+				mPropertyValue = value;
+				// Reading the block first keeps the renderer's other block values.
+				mRenderer.GetPropertyBlock(mPropBlock);
+				mPropBlock.SetFloat(propertyName, value);
+				mRenderer.SetPropertyBlock(mPropBlock);
+			}
+		}
+	}
+
+	public void Awake()
+	{
+		mRenderer = GetComponent<Renderer>();  
+		mPropBlock = new MaterialPropertyBlock();
+		if( mRenderer != null && string.IsNullOrEmpty(propertyName) == false)
+		{
+			mRenderer.GetPropertyBlock(mPropBlock);
+			// The starting value comes from the block, so a value set only on the material reads
+			// as zero.
+			mPropertyValue = mPropBlock.GetFloat(propertyName);
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks each media endpoint by GameConfig.IsTestServer; every property returns the formal address
+/// unless the test flag is on.
+/// </summary>
+public class ResourceURL
+{
+    static readonly string CustomStickerInfoFormalServer = "https://media.example/AlbumGet.ashx";
+    /// <summary>
+    /// Test addresses are empty strings, so with the flag on, callers get an empty URL rather than
+    /// a formal one.
+    /// </summary>
+    static readonly string CustomStickerInfoTestServer = "";
+    public static string CustomStickerInfo
+    {
+        get
+        {
+            if (GameConfig.IsTestServer)
+            {
+                return CustomStickerInfoTestServer;
+            }
+            return CustomStickerInfoFormalServer;
+        }
+    }
+
+    /// <summary>
+    /// The folder URLs end with a slash so a file name can be appended directly.
+    /// </summary>
+    static readonly string CustomStickerFormalServer = "https://media.example/uploads/album/";
+    static readonly string CustomStickerTestServer = "";
+    public static string CustomSticker
+    {
+        get 
+        {
+            if (GameConfig.IsTestServer)
+            {
+                return CustomStickerTestServer;
+            }
+            return CustomStickerFormalServer;
+        }
+    }
+
+	static readonly string CustomVoiceFormalServer = "https://media.example/uploads/voice/";
+    static readonly string CustomVoiceTestServer = "";
+    public static string CustomVoice
+    {
+        get 
+        {
+            if (GameConfig.IsTestServer)
+            {
+                return CustomVoiceTestServer;
+            }
+            return CustomVoiceFormalServer;
+        }
+    }
+
+    static readonly string UploadCustomStickerFormalServer = "https://media.example/AlbumUpload.ashx";
+    static readonly string UploadCustomStickerTestServer = "";
+    public static string UploadCustomSticker
+    {
+        get
+        {
+            if (GameConfig.IsTestServer) 
+            {
+                return UploadCustomStickerTestServer;
+            }
+            return UploadCustomStickerFormalServer;
+        }
+    }
+
+    static readonly string UploadCustomVoiceFormalServer = "https://media.example/VoiceUpload.ashx";
+    static readonly string UploadCustomVoiceTestServer = "";
+    public static string UploadCustomVoice
+    {
+        get 
+        {
+            if (GameConfig.IsTestServer)
+            {
+                return UploadCustomVoiceTestServer;
+            }
+            return UploadCustomVoiceFormalServer;
+        }
+    }
+
+    /// <summary>
+    /// Photo download has its own host, separate from the sticker and voice media host.
+    /// </summary>
+    static readonly string DownloadPhotoFormalServer = "https://photos.example/getimgV2.ashx";
+    static readonly string DownloadPhotoTestServer = "";
+    public static string DownloadPhoto
+    {
+        get 
+        {
+            if (GameConfig.IsTestServer)
+            {
+                return DownloadPhotoTestServer;
+            }
+            return DownloadPhotoFormalServer;
+        }
+    }
+ 
+}

@@ -1,0 +1,603 @@
+using UnityEngine;
+
+/// <summary>
+/// Draws one atlas sprite as a four-vertex quad on its own MeshFilter, rebuilding the mesh in
+/// LateUpdate only when a setter has raised mChanged.
+/// </summary>
+[ExecuteInEditMode]
+[DisallowMultipleComponent]
+[RequireComponent(typeof(MeshFilter), typeof(MeshRenderer))]
+public class SpriteMesh : MonoBehaviour
+{
+    [SerializeField]
+    UIAtlas mAtlas;
+    [SerializeField]
+    string mSpriteName;
+    bool mSpriteSet;
+    bool mChanged;
+    Mesh mCachedMesh;
+    MeshFilter mCachedMeshFilter;
+    MeshRenderer mCachedMeshRenderer;
+    UISpriteData mSpriteData;
+
+    /// <summary>
+    /// Reused buffers for the single quad, so a rebuild fills the same four vertices, uvs and
+    /// colors and six indices instead of allocating new arrays.
+    /// </summary>
+    private sealed class SimpleGeometry
+    {
+        public Vector3[] vertices = new Vector3[4];
+
+        public Vector2[] uv = new Vector2[4];
+
+        public Color[] colors = new Color[4];
+
+        public int[] triangles = new int[6];
+
+        public SimpleGeometry()
+        {
+        }
+    }
+
+    [SerializeField]
+    UIWidget.Pivot mPivot = UIWidget.Pivot.Center;
+
+    public UIWidget.Pivot Pivot
+    {
+        get
+        {
+            return this.mPivot;
+        }
+        set
+        {
+            if (this.mPivot != value)
+            {
+                // The bottom-left world corner is read before and after the pivot change, and the
+                // transform moves by the difference so the quad stays where it was on screen.
+                Vector3 vector = this.WorldCorners[0];
+                this.mPivot = value;
+                this.mChanged = true;
+                Vector3 vector2 = this.WorldCorners[0];
+                Vector3 vector3 = base.transform.position;
+                vector3.x += vector.x - vector2.x;
+                vector3.y += vector.y - vector2.y;
+                base.transform.position = vector3;
+                vector3 = base.transform.localPosition;
+                // Snaps near-zero local coordinates left by the float round trip back to exactly
+                // zero.
+                if (Mathf.Approximately(vector3.x, 0f))
+                {
+                    vector3.x = 0f;
+                }
+                if (Mathf.Approximately(vector3.y, 0f))
+                {
+                    vector3.y = 0f;
+                }
+                base.transform.localPosition = vector3;
+            }
+        }
+    }
+
+    public Vector2 PivotOffset
+    {
+        get
+        {
+            return NGUIMath.GetPivotOffset(this.Pivot);
+        }
+    }
+
+    [SerializeField]
+    float mWidth = 1f;
+    [SerializeField]
+    float mHeight = 1f;
+
+    /// <summary>
+    /// Corners run bottom-left, top-left, top-right, bottom-right, the same order as the mesh
+    /// vertices; the returned array is shared and overwritten on each read.
+    /// </summary>
+    public Vector3[] WorldCorners
+    {
+        get
+        {
+            Vector2 pivotOffset = this.PivotOffset;
+            // With pivot offset (0.5, 0.5) and a 2 by 1 size, the quad spans x from -1 to 1 and y
+            // from -0.5 to 0.5.
+            float num = -pivotOffset.x * this.mWidth;
+            float num2 = -pivotOffset.y * this.mHeight;
+            float num3 = num + this.mWidth;
+            float num4 = num2 + this.mHeight;
+            Transform transform = base.transform;
+            this.mCorners[0] = transform.TransformPoint(num, num2, 0f);
+            this.mCorners[1] = transform.TransformPoint(num, num4, 0f);
+            this.mCorners[2] = transform.TransformPoint(num3, num4, 0f);
+            this.mCorners[3] = transform.TransformPoint(num3, num2, 0f);
+            return this.mCorners;
+        }
+    }
+
+    Vector3[] mCorners = new Vector3[4];
+    SimpleGeometry mGeometryBuffer = new SimpleGeometry();
+
+    public bool IsValid
+    {
+        get
+        {
+            return this.GetAtlasSprite() != null;
+        }
+    }
+
+    public Material Material
+    {
+        get
+        {
+            return (this.mAtlas != null) ? this.mAtlas.spriteMaterial : null;
+        }
+    }
+
+    public Texture MainTexture
+    {
+        get
+        {
+            Material material = this.Material;
+            return (material != null) ? material.mainTexture : null;
+        }
+
+        set
+        {
+            // The texture always comes from the atlas material, so it cannot be set here.
+            throw new System.NotImplementedException(this.GetType() + " has no mainTexture setter");
+        }
+    }
+
+    [SerializeField]
+    Color mColor = Color.white;
+
+    public Color color
+    {
+        get
+        {
+            return this.mColor;
+        }
+        set
+        {
+            if (this.mColor != value)
+            {
+                this.mColor = value;
+                this.mChanged = true;
+            }
+        }
+    }
+
+    public float Alpha
+    {
+        get
+        {
+            return this.mColor.a;
+        }
+        set
+        {
+            if (this.mColor.a != value)
+            {
+                this.mColor.a = value;
+                this.mChanged = true;
+            }
+        }
+    }
+
+    public float Width
+    {
+        get
+        {
+            return this.mWidth;
+        }
+        set
+        {
+            if (this.mWidth != value)
+            {
+                this.mWidth = value;
+                this.mChanged = true;
+            }
+        }
+    }
+
+    public float Height
+    {
+        get
+        {
+            return this.mHeight;
+        }
+        set
+        {
+            if (this.mHeight != value)
+            {
+                this.mHeight = value;
+                this.mChanged = true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fixed tiny lower bounds that keep a size from being exactly zero.
+    /// </summary>
+    public float MinWidth
+    {
+        get
+        {
+            return 0.000001f;
+        }
+    }
+
+    public float MinHeight
+    {
+        get
+        {
+            return 0.000001f;
+        }
+    }
+
+    public UIAtlas Atlas
+    {
+        get
+        {
+            return this.mAtlas;
+        }
+        set
+        {
+            if (this.mAtlas != value)
+            {
+                this.mAtlas = value;
+                this.mSpriteSet = false;
+                this.mSpriteData = null;
+                // With no sprite name set, the first sprite in the new atlas is picked.
+                if (string.IsNullOrEmpty(this.mSpriteName) && this.mAtlas != null && this.mAtlas.spriteList.Count > 0)
+                {
+                    this.SetAtlasSprite(this.mAtlas.spriteList[0]);
+                    this.mSpriteName = this.mSpriteData.name;
+                }
+                if (!string.IsNullOrEmpty(this.mSpriteName))
+                {
+                    // The name is cleared first so the SpriteName setter sees a change and drops
+                    // the cached sprite data from the old atlas.
+                    string text = this.mSpriteName;
+                    this.mSpriteName = string.Empty;
+                    this.SpriteName = text;
+                    this.MarkAsChanged();
+                }
+            }
+        }
+    }
+
+    public void MarkAsChanged()
+    {
+        // Only active objects are flagged, so an inactive object keeps its old mesh until
+        // something else raises mChanged.
+        if (NGUITools.GetActive(this))
+        {
+            this.mChanged = true;
+        }
+    }
+
+    public void SetDimensions(float w, float h)
+    {
+        if (this.mWidth != w || this.mHeight != h)
+        {
+            this.mWidth = w;
+            this.mHeight = h;
+            this.MarkAsChanged();
+        }
+    }
+
+    /// <summary>
+    /// Sets Height from Width so the quad matches the sprite's proportions, padding included; Width
+    /// stays as it is.
+    /// </summary>
+    public void MakeKeepAspect()
+    {
+        if (!this.IsValid)
+        {
+            return;
+        }
+        UISpriteData atlasSprite = this.GetAtlasSprite();
+        if (atlasSprite == null)
+        {
+            return;
+        }
+        Texture mainTexture = this.MainTexture;
+        if (mainTexture == null)
+        {
+            return;
+        }
+        if (!atlasSprite.hasPadding)
+        {
+            this.Height = this.Width * atlasSprite.height / atlasSprite.width;
+        }
+        else
+        {
+            // With padding the full padded rectangle is used, e.g. a 10 by 20 sprite with 5
+            // padding on each side gives 20 by 30, so Width 2 yields Height 3.
+            this.Height = this.Width * (atlasSprite.paddingTop + atlasSprite.height + atlasSprite.paddingBottom) / (atlasSprite.paddingLeft + atlasSprite.width + atlasSprite.paddingRight);
+        }
+    }
+
+    protected void SetAtlasSprite(UISpriteData sp)
+    {
+        this.mChanged = true;
+        this.mSpriteSet = true;
+        if (sp != null)
+        {
+            this.mSpriteData = sp;
+            this.mSpriteName = this.mSpriteData.name;
+        }
+        else
+        {
+            // When cleared, the name of the previous sprite is kept so a later lookup can find it
+            // again.
+            this.mSpriteName = ((this.mSpriteData == null) ? string.Empty : this.mSpriteData.name);
+            this.mSpriteData = sp;
+        }
+    }
+
+    /// <summary>
+    /// Returns the sprite named by mSpriteName, falling back to the atlas's first sprite when no
+    /// name is set; returns null when a set name is not found in the atlas.
+    /// </summary>
+    public UISpriteData GetAtlasSprite()
+    {
+        // mSpriteSet false means the cached data may belong to an older name or atlas, so it is
+        // dropped and looked up again.
+        if (!this.mSpriteSet)
+        {
+            this.mSpriteData = null;
+        }
+        if (this.mSpriteData == null && this.mAtlas != null)
+        {
+            if (!string.IsNullOrEmpty(this.mSpriteName))
+            {
+                UISpriteData sprite = this.mAtlas.GetSprite(this.mSpriteName);
+                if (sprite == null)
+                {
+                    return null;
+                }
+                this.SetAtlasSprite(sprite);
+            }
+            if (this.mSpriteData == null && this.mAtlas.spriteList.Count > 0)
+            {
+                UISpriteData uISpriteData = this.mAtlas.spriteList[0];
+                if (uISpriteData == null)
+                {
+                    return null;
+                }
+                this.SetAtlasSprite(uISpriteData);
+                if (this.mSpriteData == null)
+                {
+                    return null;
+                }
+                this.mSpriteName = this.mSpriteData.name;
+            }
+        }
+        return this.mSpriteData;
+    }
+
+    /// <summary>
+    /// Sprite name referenced by the sprite
+    /// </summary>
+    public string SpriteName
+    {
+        get
+        {
+            return this.mSpriteName;
+        }
+        set
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                if (string.IsNullOrEmpty(this.mSpriteName))
+                {
+                    return;
+                }
+                this.mSpriteName = string.Empty;
+                this.mSpriteData = null;
+                this.mChanged = true;
+                this.mSpriteSet = false;
+            }
+            else if (this.mSpriteName != value)
+            {
+                this.mSpriteName = value;
+                this.mSpriteData = null;
+                this.mChanged = true;
+                this.mSpriteSet = false;
+            }
+        }
+    }
+
+    public void OnValidate()
+    {
+        this.mChanged = true;
+    }
+
+    // Use this for initialization
+    public void Awake()
+    {
+        mCachedMeshFilter = GetComponent<MeshFilter>();
+    }
+
+    // Update is called once per frame
+    public void Update()
+    {
+        // Any change clears the cached sprite data, so UpdateMesh looks the sprite up again by
+        // name this frame.
+        if (!this.mChanged && this.mSpriteSet)
+        {
+            return;
+        }
+        this.mSpriteSet = true;
+        this.mSpriteData = null;
+        this.mChanged = true;
+    }
+
+    public void LateUpdate()
+    {
+        if (this.mChanged)
+        {
+            // The flag is cleared before rebuilding, so a change made during the rebuild schedules
+            // another one.
+            this.mChanged = false;
+            UpdateMesh();
+            UpDateMaterial();
+        }
+    }
+
+    private void UpdateMesh()
+    {
+        if (mCachedMeshFilter == null)
+        {
+            mCachedMeshFilter = GetComponent<MeshFilter>();
+        }
+        if (mCachedMesh == null)
+        {
+            mCachedMesh = new Mesh();
+            // The mesh is created at runtime and never saved with the scene; OnDestroy frees it.
+            mCachedMesh.hideFlags = HideFlags.HideAndDontSave;
+            mCachedMesh.name = this.name + "(DynamicMesh)";
+        }
+        if (mCachedMeshFilter.sharedMesh == null || mCachedMeshFilter.sharedMesh != mCachedMesh)
+        {
+            mCachedMeshFilter.sharedMesh = mCachedMesh;
+        }
+
+        Vector2 pivotOffset = this.PivotOffset;
+        float num = -pivotOffset.x * this.mWidth;
+        float num2 = -pivotOffset.y * this.mHeight;
+        float num3 = num + this.mWidth;
+        float num4 = num2 + this.mHeight;
+
+        if (this.mSpriteData == null && this.mAtlas != null)
+        {
+            this.mSpriteData = this.mAtlas.GetSprite (this.mSpriteName);
+        }
+
+        float a = 0f;
+        float a2 = 0f;
+        float a3 = 1f;
+        float a4 = 1f;
+        if (this.mSpriteData != null)
+        {
+            // With padding the visible quad shrinks to the sprite's share of the padded size and
+            // shifts by the padding on the side the pivot sits on, so the padding becomes empty
+            // space inside the Width by Height box.
+            if (this.mSpriteData.hasPadding)
+            {
+                float num5 = this.mSpriteData.paddingLeft + this.mSpriteData.width + this.mSpriteData.paddingRight;
+                float num6 = this.mSpriteData.paddingBottom + this.mSpriteData.height + this.mSpriteData.paddingTop;
+                // E.g. Width 2 with a 10-pixel sprite and 5 padding on each side gives a quad 1
+                // wide, moved 0.5 inward when the pivot is on the left.
+                float num7 = this.mWidth * this.mSpriteData.width / num5;
+                float num8 = this.mHeight * this.mSpriteData.height / num6;
+                num = -pivotOffset.x * num7;
+                num2 = -pivotOffset.y * num8;
+                num3 = num + num7;
+                num4 = num2 + num8;
+                if (pivotOffset.x == 0f)
+                {
+                    float num9 = this.mWidth * (float)this.mSpriteData.paddingLeft / num5;
+                    num += num9;
+                    num3 += num9;
+                }
+                else
+                {
+                    if (pivotOffset.x == 1f)
+                    {
+                        float num10 = this.mWidth * (float)this.mSpriteData.paddingRight / num5;
+                        num -= num10;
+                        num3 -= num10;
+                    }
+                }
+                if (pivotOffset.y == 0f)
+                {
+                    float num11 = this.mHeight * (float)this.mSpriteData.paddingBottom / num6;
+                    num2 += num11;
+                    num4 += num11;
+                }
+                else
+                {
+                    if (pivotOffset.y == 1f)
+                    {
+                        float num12 = this.mHeight * (float)this.mSpriteData.paddingTop / num6;
+                        num2 -= num12;
+                        num4 -= num12;
+                    }
+                }
+            }
+            // Pixel rect to 0..1 texture coordinates of the atlas; with no sprite the whole
+            // texture, 0 to 1, is used.
+            Texture texture = this.mAtlas.texture;
+            Rect rect = new Rect((float)this.mSpriteData.x, (float)this.mSpriteData.y, (float)this.mSpriteData.width, (float)this.mSpriteData.height);
+            rect = NGUIMath.ConvertToTexCoords(rect, texture.width, texture.height);
+            a = rect.x;
+            a2 = rect.y;
+            a3 = a + rect.width;
+            a4 = a2 + rect.height;
+        }
+
+        Vector3[] vertices = mGeometryBuffer.vertices;
+        vertices[0] = new Vector3(num, num2, 0);
+        vertices[1] = new Vector3 (num, num4, 0);
+        vertices[2] = new Vector3 (num3, num4, 0);
+        vertices[3] = new Vector3 (num3, num2, 0);
+
+        Vector2[] uv = mGeometryBuffer.uv;
+        uv[0] = new Vector2(a, a2);
+        uv[1] = new Vector2(a, a4);
+        uv[2] = new Vector2(a3, a4);
+        uv[3] = new Vector2(a3, a2);
+
+        // Two triangles 0-1-2 and 0-2-3 cover the quad using the corner order above.
+        int[] triangles = mGeometryBuffer.triangles;
+        triangles [0] = 0;
+        triangles [1] = 1;
+        triangles [2] = 2;
+        triangles [3] = 0;
+        triangles [4] = 2;
+        triangles [5] = 3;
+
+        Color[] colors = mGeometryBuffer.colors;
+        colors [0] = this.mColor;
+        colors [1] = this.mColor;
+        colors [2] = this.mColor;
+        colors [3] = this.mColor;
+
+        mCachedMesh.vertices = vertices;
+        mCachedMesh.uv = uv;
+        mCachedMesh.colors = colors;
+        mCachedMesh.triangles = triangles;
+        mCachedMesh.RecalculateNormals();
+        mCachedMesh.RecalculateBounds();
+    }
+
+    void UpDateMaterial()
+    {
+        if (mCachedMeshRenderer == null)
+        {
+            mCachedMeshRenderer = GetComponent<MeshRenderer>();
+        }
+
+        if (mCachedMeshRenderer)
+        {
+            mCachedMeshRenderer.sharedMaterial = this.Material;
+        }
+    }
+
+    /// <summary>
+    /// The mesh is hidden and not saved, so it has to be destroyed here.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (mCachedMeshRenderer != null)
+        {
+            mCachedMeshRenderer.sharedMaterial = null;
+            mCachedMeshRenderer = null;
+        }
+        Object.DestroyImmediate(mCachedMesh);
+        mCachedMesh = null;
+    }
+}
