@@ -1,8 +1,10 @@
 using UnityEngine;
 
+namespace Obravo.UtilityLib.Permission {
 public interface IRequestAccountListener
 {
     void OnResult(string accountName);
+}
 }
 
 /// <summary>

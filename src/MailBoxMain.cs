@@ -1,7 +1,6 @@
 using UnityEngine;
 using UniRx;
 
-using Cross;
 
 using Utility;
 

@@ -7,6 +7,10 @@ using Utility;
 using Public;
 using Login;
 using A;
+// NetService, NetGroup and NetPlayer are the readable names of the transport's bu, bq and bs.
+using NetService = A.bu;
+using NetGroup = A.bq;
+using NetPlayer = A.bs;
 
 public class MainService : NetService
 {

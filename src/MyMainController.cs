@@ -1,6 +1,6 @@
 using System;
 
-public class MyMainController : Quantum.DeterministClient, IDisposable
+public class MyMainController : A.bm, IDisposable
 {
 	public delegate void FUNDEF_VoidEvent();
 
@@ -8,7 +8,7 @@ public class MyMainController : Quantum.DeterministClient, IDisposable
 
 	public MainService main;
 
-	public Quantum.ServiceManager serviceManager;
+	public A.bp serviceManager;
 
 	private bool firstLogin;
 
@@ -26,7 +26,7 @@ public class MyMainController : Quantum.DeterministClient, IDisposable
 	{
 		// Listeners are registered once here. The On* handlers below only forward to subscribed
 		// game handlers, and do nothing when there are none.
-		this.serviceManager = new Quantum.ServiceManager(this);
+		this.serviceManager = new A.bp(this);
 		this.serviceManager.addServiceConnectedListener(new Action<int>(this.OnMultiServiceConnected));
 		this.serviceManager.addServiceDisconnectingListener(new Action<int>(this.OnMultiServiceDisconnecting));
 		this.serviceManager.addServiceDisconnectedListener(new Action<int>(this.OnMultiServiceDisconnected));

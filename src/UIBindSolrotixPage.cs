@@ -1,6 +1,5 @@
 using Public;
 using UnityEngine;
-using com.mini.Action;
 using Lobby;
 using Utility;
 

@@ -7,7 +7,6 @@ using UnityEngine.Networking;
 using UniRx;
 using Utility;
 using System.Text;
-using XUI;
 using Lobby;
 
 /// <summary>

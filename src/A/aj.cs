@@ -463,6 +463,11 @@ namespace A
       {
          public int aiz;
          public ByteArray aja;
+
+         /// <summary>
+         /// The payload under the name the games read it by (Game16's QueueData.data).
+         /// </summary>
+         public ByteArray data { get { return this.aja; } }
       }
 
       /// <summary>

@@ -23,6 +23,13 @@ namespace A
       public bp amr;
 
       /// <summary>
+      /// The readable names callers use: the service code and the manager that carries it.
+      /// </summary>
+      public int myIOStream { get { return this.amj; } }
+
+      public bp socket { get { return this.amr; } }
+
+      /// <summary>
       /// Links both ways: the channel's aow points back to this object. amk comes from the id
       /// through br.aol, so it must be set after amj.
       /// </summary>

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+// The readable names in this file are those of the classes callers know as bp, bq, bs and br.
+using GroupInfo = A.bq;
+using PlayerInfo = A.bs;
+using NetUtil = A.br;
 
 namespace A {
-    public sealed partial class NetworkClient {
+    public sealed partial class bp {
         public Dictionary<string, bn> components = new Dictionary<string, bn>();
 
 		private Queue<string> pendingMessages = new Queue<string>();
@@ -21,7 +25,7 @@ namespace A {
 		private string statusText;
 		private Queue<Action> pendingActions = new Queue<Action>();
 		
-		public NetworkClient(bm owner) {
+		public bp(bm owner) {
 			dispatcher = new aj();
 			dispatcher.aia(new aj.al(anu));
 			dispatcher.ahy(new aj.am(anr));
@@ -39,7 +43,7 @@ namespace A {
 		}
 	}
 
-	public sealed class GroupInfo {
+	public sealed class bq {
 		public byte[] idBytes;
 		public int id;
 		public string idText;
@@ -50,7 +54,7 @@ namespace A {
 		/// Layout: byte 0 unread, bytes 1-2 player count, then count 16-byte player records from
 		/// offset 3, a 4-byte id, and the name in the remaining bytes.
 		/// </summary>
-		public GroupInfo(byte[] data) {
+		public bq(byte[] data) {
 			if (data == null || data.Length < 7)
 				throw new ArgumentException("Group packet is too short.", "data");
 			int count = NetUtil.aoi(data[1], data[2]);
@@ -72,11 +76,11 @@ namespace A {
 		}
 	}
 
-	public sealed class NetUtil {
+	public sealed partial class br {
 		private static System.Random random = new System.Random();
 	}
 
-	public sealed class PlayerInfo {
+	public sealed class bs {
 		public byte[] idBytes;
 		public byte[] infoBytes;
 		public byte[] extraBytes;
@@ -86,13 +90,13 @@ namespace A {
 		public bool isLocal;
 		public bool hasExtra;
 		public long lastUpdate;
-		public PlayerInfo(int id) {
+		public bs(int id) {
 			this.id = id;
 		}
 		/// <summary>
 		/// A record is 16 bytes: id at 0-3, info at 4-9, extra at 10-15.
 		/// </summary>
-		public PlayerInfo(byte[] data) {
+		public bs(byte[] data) {
 			if (data == null || data.Length < 16)
 				throw new ArgumentException("Player record is too short.", "data");
 			idBytes = NetUtil.aok(data, 0, 4);
@@ -108,7 +112,7 @@ namespace A {
 		}
 	}
 
-	public abstract class NetworkHandler {
+	public abstract partial class bu {
 		public bn component;
 		public abstract void receive(byte[] data);
 		public abstract void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player);

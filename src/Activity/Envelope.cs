@@ -309,7 +309,7 @@ namespace Activity
         /// reads mIsWin set here. A winMoney of zero or less counts as no win, and a null or empty
         /// organizer counts as the official host. Exactly one of the four boards is left active.
         /// </summary>
-        public void SetResult(int winMoney, string organizer)
+        public void SetResult(int winMoney, string organizer = null)
         {
             bool isWin = winMoney > 0;
             bool isOfficial = string.IsNullOrEmpty(organizer);

@@ -4,7 +4,6 @@ namespace Activity
 
 	using Utility;
 
-	using XSerializable;
 	
 	/// <summary>
 	/// Promo page that opens the feedback guide in the lobby launch bar and can be suppressed for

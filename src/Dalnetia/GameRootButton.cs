@@ -3,14 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using ChatRoom;
-using msg;
-using Setting;
-using Proto2CS.slot_big2;
-using Protocol;
-using DataCenter;
 using Utility;
-using Protocol.game;
 
 namespace Dalnetia
 {

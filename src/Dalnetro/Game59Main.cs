@@ -470,7 +470,7 @@ namespace Dalnetro
                         }
                         if (this.m_iTick == 45)
                         {
-                            this.m_slotMachine.FireWallAniIsPlay(this.m_wildIndex[this.m_currentFreeGameData.m_currentFreeGameMission.m_iFireBallAniIndex]);
+                            this.m_slotMachine.FireWallAniIsPlay(this.m_wildIndex[this.m_currentFreeGameData.m_currentFreeGameMission.m_iFireBallAniIndex], true);
                             break;
                         }
                         if (this.m_iTick != 60)
@@ -1702,6 +1702,15 @@ namespace Dalnetro
         }
 
         private void OnDestroy() => Game59Main._instance = (Game59Main) null;
+
+        /// <summary>
+        /// Client symbol codes after ChangeIconIndex: 9 is the bonus symbol, 10 the free-spin symbol.
+        /// </summary>
+        public enum enumIconIndex
+        {
+            nineBonus = 9,
+            tenFree = 10,
+        }
 
         public enum eGameType
         {

@@ -26,7 +26,7 @@ namespace Dralano
 		public Game52NoticeRoom m_NoticeRoom;
 		public UILabel m_txtLogo;
 		public BossIconView m_BossIconView;
-		public Dralano m_Mother;
+		public Game52Root m_Mother;
 		/// <summary>
 		/// Rooms keyed by name; m_RoomName keeps the display order. Both are cleared and filled
 		/// together under the same lock.
@@ -88,7 +88,7 @@ namespace Dralano
 		{
 			// Room lists are ignored outside the WELCOME state, but still report success.
 			if(m_Mother != null)
-				if(m_Mother.m_GameState != Dralano.enumGAMESTATE.WELCOME)
+				if(m_Mother.m_GameState != Game52Root.enumGAMESTATE.WELCOME)
 					return true;
 			
 			lock (m_dicRoomData)

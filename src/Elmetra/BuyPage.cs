@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PelnoRioGame.Assets.Script.Manager;
 using UnityEngine.Events;
 
 namespace Elmetra

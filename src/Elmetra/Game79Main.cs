@@ -15,6 +15,18 @@ namespace Elmetra{
         public enum eCardSize : int{
             Small = 0,
             Big = 1,
+            Normal = Small,
+        }
+
+        /// <summary>
+        /// Indexes into SoundManager's clips of the effects the pages play by name.
+        /// </summary>
+        public enum eClipIndex
+        {
+            v1_ScratchLoop1 = 0,
+            v1_ScratchLoop2 = 1,
+            v1_DrawerOpen = 4,
+            v1_NumBoardPop = 5,
         }
 
         public CardTypeData[] m_CardTypeData;
@@ -244,7 +256,7 @@ namespace Elmetra{
                 }
                 
                 m_bgMusic = null;
-                m_bgMusic = SoundManager.GetInstance.BGLoop(iMusicIndex);
+                m_bgMusic = SoundManager.GetInstance.BGLoop(iMusicIndex, 1);
                 currentMusic = iMusicIndex;
             }
         }
@@ -265,7 +277,7 @@ namespace Elmetra{
             }
 
             m_bgMusic = null;
-            SoundManager.GetInstance.StopLoop();
+            SoundManager.GetInstance.StopLoop(1);
         }
 
         private void PlayGetItemSound(){  

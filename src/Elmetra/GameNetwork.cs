@@ -40,6 +40,14 @@ namespace Elmetra{
         public override void graphicThreadTick() {
         }
 
+        /// <summary>
+        /// Sends a request of the scratch game (first byte the command: 20 buy, 21 leave, 23 show
+        /// ended) on this service.
+        /// </summary>
+        public bool getCard79(byte[] data) {
+            return aox(data);
+        }
+
         //not use
         public override void receiveGroup(byte[] data, A.bq group, A.bs player) {
         }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using PelnoRioGame.Assets.Script.Game1;
-using PelnoRioGame.Assets.Script.Manager;
 using UnityEngine.Events;
 
 namespace Elmetra

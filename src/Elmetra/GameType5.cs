@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using PelnoRioGame.Assets.Script.Game1;
-using PelnoRioGame.Assets.Script.Manager;
 using UnityEngine.Events;
 
 namespace Elmetra

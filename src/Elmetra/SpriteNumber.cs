@@ -175,26 +175,26 @@ public class SpriteNumber : MonoBehaviour
 	/// </summary>
 	public void StartWinShowBGM(){
 		if (m_Scoremulti <= 99) {
-			m_LoopSounds_WinBgMusic[0] = SoundPlayer.PlaySound(m_WinBgMusic[0],isLoop : false);
+			m_LoopSounds_WinBgMusic[0] = SoundPlayer.PlaySound(m_WinBgMusic[0],loop : false);
 			if (m_LoopSounds_Fountain[0] == null) {
-				m_LoopSounds_Fountain[0] = SoundPlayer.PlaySound(m_FountainSounds[0],isLoop : false);
+				m_LoopSounds_Fountain[0] = SoundPlayer.PlaySound(m_FountainSounds[0],loop : false);
 			}
 			if (m_LoopSounds_Collect[0] == null) {
-				m_LoopSounds_Collect[0] = SoundPlayer.PlaySound(m_CollectSounds[0],isLoop:true);
+				m_LoopSounds_Collect[0] = SoundPlayer.PlaySound(m_CollectSounds[0],loop:true);
 			}
 			if (m_LoopSounds_Coin[0] == null) {
-				m_LoopSounds_Coin[0] = SoundPlayer.PlaySound(m_CoinSounds[0],isLoop:true);
+				m_LoopSounds_Coin[0] = SoundPlayer.PlaySound(m_CoinSounds[0],loop:true);
 			}
 		}else if(m_Scoremulti > 99){
-			m_LoopSounds_WinBgMusic[1] = SoundPlayer.PlaySound(m_WinBgMusic[1],isLoop : false);
+			m_LoopSounds_WinBgMusic[1] = SoundPlayer.PlaySound(m_WinBgMusic[1],loop : false);
 			if (m_LoopSounds_Fountain[1] == null) {
-				m_LoopSounds_Fountain[1] = SoundPlayer.PlaySound(m_FountainSounds[1],isLoop : false);
+				m_LoopSounds_Fountain[1] = SoundPlayer.PlaySound(m_FountainSounds[1],loop : false);
 			}
 			if (m_LoopSounds_Collect[1] == null) {
-				m_LoopSounds_Collect[1] = SoundPlayer.PlaySound(m_CollectSounds[1],isLoop:true);
+				m_LoopSounds_Collect[1] = SoundPlayer.PlaySound(m_CollectSounds[1],loop:true);
 			}
 			if (m_LoopSounds_Coin[1] == null) {
-				m_LoopSounds_Coin[1] = SoundPlayer.PlaySound(m_CoinSounds[1],isLoop:true);
+				m_LoopSounds_Coin[1] = SoundPlayer.PlaySound(m_CoinSounds[1],loop:true);
 			}
 		}
 		m_TickBgm = 0;

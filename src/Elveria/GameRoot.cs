@@ -1076,7 +1076,7 @@ public class GameRoot : GameInstance
                             m_nStep = 2;
                             m_GameControl.RunScoreAfterFlash(false);
 
-                            if (m_GameControl.m_eBigWinType == eBigWinType.BigWinType_None)
+                            if (m_GameControl.m_eBigWinType == BigWinType.BigWinType_None)
                             {
                                 SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.youWin);
                             }
@@ -1135,11 +1135,11 @@ public class GameRoot : GameInstance
                 long haveKing = 0;
                 if (MachineSelector.isSilverMode)
                 {
-                    haveKing = GameInstance.Lobby.BasicInfo.Silver;
+                    haveKing = Lobby.BasicInfo.Silver;
                 }
                 else
                 {
-                    haveKing = GameInstance.Lobby.BasicInfo.Money;
+                    haveKing = Lobby.BasicInfo.Money;
                 }
 
                 // The balance check is skipped offline; the error message depends on silver mode.
@@ -1207,17 +1207,17 @@ public class GameRoot : GameInstance
             // 支援卡片
             byte[] bet = new byte[2] { 20, (byte)(m_lBetMoney / 100) };
 
-            GameInstance.Lobby.ItemPanel.UseDockCard(ref bet);
+            Lobby.ItemPanel.UseDockCard(ref bet);
             bool ret = GameNetworkMgr.Current.SendPacket(bet);
             if (MachineSelector.isSilverMode)
             {
                 // The bet is deducted locally as soon as it is sent so the displayed balance drops
                 // at once; doStageIdle later overwrites it with the server's value.
-                GameInstance.Lobby.BasicInfo.Silver -= m_lBetMoney;
+                Lobby.BasicInfo.Silver -= m_lBetMoney;
             }
             else
             {
-                GameInstance.Lobby.BasicInfo.Money -= m_lBetMoney;
+                Lobby.BasicInfo.Money -= m_lBetMoney;
             }
         }
     }

@@ -1,8 +1,7 @@
 using System;
-using Protocols;
 using UnityEngine;
 using PachiSlot;
-using Evdevia.Constant;
+using static Evdevia.Constant;
 
 namespace Evdevia
 {

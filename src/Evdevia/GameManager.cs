@@ -2,7 +2,7 @@ using PachiSlot;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Evdevia.Constant;
+using static Evdevia.Constant;
 using PachiSlot.CutsceneTool;
 using PachiSlot.History;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using PachiSlot;
+using CutsceneTool = PachiSlot.CutsceneTool;
 
 namespace Evdevia
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using PachiSlot;
 using PachiSlot.CutsceneTool;
+using History = PachiSlot.History;
 
 
 namespace Evdevia

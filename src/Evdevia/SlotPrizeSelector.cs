@@ -277,7 +277,7 @@ namespace Evdevia {
         /// and any other direction moves toward higher ones.
         /// </summary>
         private int NextLocation(int column, int location, SlotSpinDirection direction) {
-            if (direction == SlotSpinDirection.DOWN) {
+            if (direction == SlotSpinDirection.SPIN_DOWN) {
                 if (location == 0) {
                     return reelSymbols[column].Length - 1;
                 }

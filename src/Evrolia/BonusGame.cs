@@ -392,11 +392,11 @@ namespace Evrolia
 				{
 					// Counting waits until all five bars report NO_ACTION, so scores never show
 					// while a reel is still settling.
-					if( m_Slot.m_BarList[0].m_enuStatus != BarMgr.enuBarStatus.NO_ACTION ||
-					   m_Slot.m_BarList[1].m_enuStatus != BarMgr.enuBarStatus.NO_ACTION ||
-					   m_Slot.m_BarList[2].m_enuStatus != BarMgr.enuBarStatus.NO_ACTION ||
-					   m_Slot.m_BarList[3].m_enuStatus != BarMgr.enuBarStatus.NO_ACTION ||
-					   m_Slot.m_BarList[4].m_enuStatus != BarMgr.enuBarStatus.NO_ACTION )
+					if( m_Slot.m_BarList[0].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+					   m_Slot.m_BarList[1].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+					   m_Slot.m_BarList[2].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+					   m_Slot.m_BarList[3].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+					   m_Slot.m_BarList[4].m_enuStatus != Bar.enuStatus.NO_ACTION )
 					{
 						return;
 					}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UILib;
 using System.Collections.Generic;
 
 namespace Game01

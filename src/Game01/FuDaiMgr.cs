@@ -1,3 +1,4 @@
+using A;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 
 namespace Game01

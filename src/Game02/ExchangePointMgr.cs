@@ -1,4 +1,3 @@
-using Core;
 using System;
 using UnityEngine;
 using Utility;

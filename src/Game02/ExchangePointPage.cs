@@ -1,4 +1,3 @@
-using Core;
 using Utility;
 using System;
 using Public;

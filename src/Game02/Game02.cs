@@ -1,4 +1,3 @@
-using Core;
 using Activity;
 using Lobby;
 using Public;

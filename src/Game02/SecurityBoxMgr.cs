@@ -1,4 +1,3 @@
-using A_Packet;
 using UnityEngine;
 
 namespace Game02

@@ -1,4 +1,3 @@
-using A_Packet;
 using System;
 using System.Text;
 using UnityEngine;

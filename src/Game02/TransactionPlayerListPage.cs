@@ -1,7 +1,5 @@
 using UnityEngine;
 using Utility;
-using MsgID;
-using Cross;
 using System.Collections.Generic;
 using System.Text;
 using System;

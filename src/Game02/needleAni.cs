@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using Utility;
-using Game;
-using Common;
 
 namespace Game02
 {

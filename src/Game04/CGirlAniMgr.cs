@@ -1,4 +1,3 @@
-using OneLine;
 using UnityEngine;
 
 namespace Game04

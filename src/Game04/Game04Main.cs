@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Utility;
-using Dialog;
 
 namespace Game04
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Public;
-using Helper;
 using Utility;
 
 namespace Game05
@@ -20,7 +19,7 @@ namespace Game05
         {
             uppic = 0,
             downpic,
-            run
+            both
         }
 
         private static Game05Main instance = null;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LaunchFiles;
 
 namespace Game05
 {

@@ -8,6 +8,15 @@ namespace Game05
         // 聲音檔案
         public AudioClip[] AllSounds;
 
+        /// <summary>Indexes into AllSounds that the code names.</summary>
+        public enum SoundDefine
+        {
+            desktop_bg = 0,
+            game_bg2 = 1,
+            basic_frequency = 3,
+            horse_eat_sugar = 9,
+        }
+
         //全域變數的實體
         private static SoundManager _instance = null;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using Fishhunter.FishhunterData;
 
 namespace Game05
 {

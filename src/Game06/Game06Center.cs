@@ -3,7 +3,6 @@ using UnityEngine;
 using Utility;
 using UniRx;
 using Game06;
-using UI;
 
 namespace Game06
 {

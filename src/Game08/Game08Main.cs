@@ -1,6 +1,3 @@
-using Live2D.Cubism.Framework.LookAt;
-using MissionResult;
-using Plugins;
 using Public;
 using System;
 using System.Globalization;

@@ -719,7 +719,7 @@ namespace Game10
 
             // Layout: 2 header bytes, a 3-byte machine number, a 2-byte icon count, one byte per
             // icon, then the history tables. The reads must stay in this order.
-            Public.ByteArray baData = new Public.ByteArray(data);
+            ByteArray baData = new ByteArray(data);
             baData.position = 2;
             m_GameControl.machineNo = ByteArray.readInt(baData, 3);
 

@@ -68,7 +68,9 @@ namespace Game10
 			SPEEDUP,
 			SLOWDOWN,
 			STOP,
-			SHOCK
+			SHOCK,
+			// A reel back at rest after its shake; GameRoot waits for this.
+			STOPED = NO_ACTION
 		}
 
 		private System.Collections.Generic.List<SlotIcon> m_SlotIconList = new System.Collections.Generic.List<SlotIcon>();

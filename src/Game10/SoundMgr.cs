@@ -57,7 +57,7 @@ public class SoundMgr : MonoBehaviour {
 	/// 方法 播放一段音乐 根据id
 	/// </summary>
 	/// <param name="audio"></param>
-	public void PlayMusic(AudioClip audio, int channel)
+	public void PlayMusic(AudioClip audio, int channel = 1)
 	{
 		// Channel must be 0 to 4; a new loop on a busy channel replaces the stored source without
 		// stopping the old one.
@@ -68,7 +68,7 @@ public class SoundMgr : MonoBehaviour {
 	/// 方法 停止一段音乐
 	/// </summary>
 	/// <param name="channel"></param>
-	public void StopMusic(int channel)
+	public void StopMusic(int channel = 1)
 	{
 		// Channels past the end of m_Music are ignored, but a negative channel is not checked and
 		// would throw.

@@ -1,20 +1,10 @@
 using UnityEngine;
-using Public.Net;
-using Protocol;
 using Public;
-using Public.XML;
 using System;
 
 using Game11;
-using Game;
-using NetWork_kernel;
-using Slot_kernel;
-using LobbyProtocol = Lobby_kernel.Protocol;
 
 using tColor4f = MathTypes.ColorOfFloat;
-using Chip = ChipMgr.Chip;
-using PlayerInfoLawSetter = Lobby_kernel.PlayerInfo.Law.Setter;
-using SoundPlayer = EffectManager.SoundPlayer;
 
 namespace Game11
 {

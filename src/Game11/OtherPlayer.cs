@@ -1,10 +1,4 @@
 using UnityEngine;
-using LobbyProtocol = Lobby_kernel.Protocol;
-using Slot_kernel;
-using NetWork_kernel;
-using Public.XML;
-using HallProtocol = Hall_kernel.Protocol;
-using Game;
 using Game11;
 
 namespace Game11

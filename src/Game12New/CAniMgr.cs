@@ -1,5 +1,4 @@
 using Game12;
-using Network;
 using UnityEngine;
 using Utility;
 

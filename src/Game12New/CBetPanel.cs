@@ -1,4 +1,3 @@
-using TouchScript.Gestures;
 using UnityEngine;
 using Utility;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Game12;
-using Judger;
+using static Game12New.Judger;
 
 namespace Game12New {
 	public class CGamePanel:MonoBehaviour {

@@ -43,7 +43,7 @@ namespace Game12New
                     // listState must be at least as long as listNum when it is given.
                     if (listState != null)
                     {
-                        m_listHand.Add(InitMGObject(listNum[i], (MGObject.MG_STATUS)listState[i]));
+                        m_listHand.Add(InitMGObject(listNum[i], listState[i]));
                     }
                     else
                     {
@@ -363,7 +363,7 @@ namespace Game12New
             return m_listHand.FindIndex(a => a.狀態 == MGObject.MG_STATUS.手牌 && a.編號 == iNum);
         }
         #region Private Function
-        private MGObject InitMGObject(int iMJNum = 0, MGObject.MG_STATUS iMJState = MGObject.MG_STATUS.手牌)
+        private MGObject InitMGObject(int iMJNum = 0, int iMJState = MGObject.MG_STATUS.手牌)
         {
             return new MGObject { 編號 = iMJNum, 狀態 = iMJState };           
         }

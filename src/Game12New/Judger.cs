@@ -41,7 +41,7 @@ namespace Game12New
         /// 只能判斷聽牌,無法判斷胡牌
         /// 輸出的是聽到的牌的舊牌字串串接
         /// </summary>
-        public string 判斷聽牌(List<MGObject> m牌型, int 判斷目標, bool 是否須門清)
+        public string 判斷聽牌(List<MGObject> m牌型, int 判斷目標, bool 是否須門清 = false)
         {
             List<MGObject> m手牌 = new List<MGObject>(m牌型.ToArray());
             if (m手牌.Count > 判斷目標)

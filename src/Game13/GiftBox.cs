@@ -105,7 +105,7 @@ namespace Game13
 			{
 				m_nShowCount++;
 
-				if(Game13Main.GetInstance.m_eBingoType == Game13Main.BingoType.No)
+				if(Game13Main.GetInstance.m_eBingoType == Game13Main.eBingoType.eNoWin)
 				{
 					// Guards the fixed indices 0..8 below against a smaller box array.
 					if(PokeBox.GetInstance.m_PokeBoxUnits.Length <= 8)

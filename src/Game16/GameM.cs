@@ -6,6 +6,8 @@ namespace Game16
     using System.Collections.Generic;
     using UnityEngine;
     using Utility;
+    using QueueData = A.aj.au;
+    using CheckQueueData = A.aj.av;
 
     public class GameM : GameInstance
     {

@@ -55,7 +55,7 @@ namespace Game16
 			// A full-board hit suppresses the line scoring meant for the same kind, so one board
 			// is not paid twice.
 			switch (this.currentResult.nowMission.m_RunType) {
-			case MissionControl.RUN_TYPE.N :
+			case MissionControl.RUN_TYPE.N_COMMON :
 				JudgeAll ();
 				if (!isSameColor && !isKindGhost && !isKindBanner) {
 					JudgeCommonLine ();

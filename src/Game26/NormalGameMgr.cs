@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using Lobby;
 using Public;
 using UnityObject = UnityEngine.Object;
-using FireflyPool;
 
 namespace Game26{
 	/// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using RenteTiaGameDataDefine;
 using Utility;
 
 namespace Game29

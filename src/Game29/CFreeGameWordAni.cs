@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenteTiaGameDataDefine;
 using Utility;
 
 namespace Game29

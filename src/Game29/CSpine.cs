@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using DarkTonic.MasterAudio;
 
 namespace Game29
 {

@@ -35,7 +35,7 @@ namespace Game29
 		/// <param name="iTotalWidth">I total width. 置中或右對齊才會生效</param>
 		/// <param name="ixdelta">Ixdelta.</param>
 		/// <param name="ialign">Ialign. ui: 0f左對齊; 1f=置中; 2f=右對齊//vector:  左對齊 = 為正常顯示; 置中；右對齊 </param>
-		public void initNumberDisplayer(GameObject mother,string name,string picName,int idigit, int iTotalWidth,int ixdelta, int ialign)
+		public void initNumberDisplayer(GameObject mother,string name,string picName,int idigit, int iTotalWidth,int ixdelta, int ialign = 0)
 		{			         
 			m_PicName = picName;  
 			i = 0;

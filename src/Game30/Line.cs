@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sbs;
 
 namespace Game30
 {

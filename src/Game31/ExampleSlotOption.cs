@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Game31
+namespace Public
 {
 	/// <summary>
 	/// BtnPlayType_Spin is 0, so an unset BtnPlayType field reads as Spin.
@@ -20,5 +20,8 @@ namespace Game31
 		TextBetType_Default,
 		TextBetType_TotalBet,
 		TextBetType_LineTotalBet,
+		TextBetType_Line,
+		TextBetType_Normal,
+		TextBetType_Custom,
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Public;
-using UI;
 using UnityEngine;
 
 namespace Game33

@@ -1,9 +1,7 @@
-using Manager;
 using Utility;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UIManager;
 using System;
 
 namespace Game39

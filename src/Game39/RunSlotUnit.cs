@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Bingo;
 namespace Game39
 {
 	public class RunSlotUnit : MonoBehaviour
@@ -23,6 +22,17 @@ namespace Game39
 			RANDOM,
 			RELATIONAL,
 			FINISH,
+		};
+
+		/// <summary>Steps of SlotMachine's reel animation (its animateType; IDLE is the zero it starts at).</summary>
+		public enum AnimateType
+		{
+			IDLE,
+			START,
+			PREPARE_STOP,
+			STOP,
+			SINGLE_LINE_STOP,
+			STOP_AFTER,
 		};
 		
 		Vector3 mainItemPosition = Vector3.zero;
@@ -131,7 +141,7 @@ namespace Game39
 			switch (currentSlotType) {
 			case SlotType.NO_BONUS_ICON:
 				if (Game39Main.GetInstance.OfflineMode()) {
-					if (mother.mother.currentRunSlotUnitType == SlotUnit.CurrentRunSlotUnitType.FirstSpin) {
+					if (mother.mother.currentRunSlotUnitType == SlotMachine.RunSlotUnitType.Main) {
 						frame0Icon = UnityEngine.Random.Range (0, 9);
 					} else {
 						frame0Icon = initIcon;
@@ -142,7 +152,7 @@ namespace Game39
 				break;
 			case SlotType.HANE_BONUS_ICON:
 				if (Game39Main.GetInstance.OfflineMode()) {
-					if (mother.mother.currentRunSlotUnitType == SlotUnit.CurrentRunSlotUnitType.FirstSpin) {
+					if (mother.mother.currentRunSlotUnitType == SlotMachine.RunSlotUnitType.Main) {
 						frame0Icon = UnityEngine.Random.Range (0, 10);
 					} else {
 						frame0Icon = initIcon;

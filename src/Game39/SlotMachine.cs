@@ -160,8 +160,8 @@ namespace Game39
         /// </summary>
         private void SetRunSlotType()
         {
-            // Strip direction depends on the game type. In the main game rows 0, 2 and 4 scroll
-            // down and rows 1 and 3 scroll up. In the free game every normal cell scrolls up.
+            // The strip depends on the game type. In the main game rows 0, 2 and 4 carry the bonus
+            // icon and rows 1 and 3 do not. In the free game no normal cell carries it.
             for (int i = 0; i < 20; ++i)
             {
                 if (i != 8 && i != 9 && i != 10 && i != 14)
@@ -170,16 +170,16 @@ namespace Game39
                     {
                         if (listSlot[i].row == 0 || listSlot[i].row == 2 || listSlot[i].row == 4)
                         {
-                            listSlot[i].runSlot.SetRunSlotType((int)RunSlotUnit.RunSlotType.DOWN);
+                            listSlot[i].runSlot.SetRunSlotType((int)RunSlotUnit.SlotType.HANE_BONUS_ICON);
                         }
                         else
                         {
-                            listSlot[i].runSlot.SetRunSlotType((int)RunSlotUnit.RunSlotType.UP);
+                            listSlot[i].runSlot.SetRunSlotType((int)RunSlotUnit.SlotType.NO_BONUS_ICON);
                         }
                     }                    
                     else if (Game39Main.GetInstance.currentGameType == Game39Main.GameType.FREE_GAME)
                     {
-                        listSlot[i].runSlotFG.SetRunSlotType((int)RunSlotUnit.RunSlotType.UP);
+                        listSlot[i].runSlotFG.SetRunSlotType((int)RunSlotUnit.SlotType.NO_BONUS_ICON);
                     }                        
                 }
             }
@@ -1051,7 +1051,7 @@ namespace Game39
                     {
                         if (!isChangRunState)
                         {
-                            if(listSlot[rowData[i][j]].runSlotFG.GetChangeDownSlotState() == RunSlotUnit.ChangeDownSlot.DEFAULT)
+                            if(listSlot[rowData[i][j]].runSlotFG.GetChangeDownSlotState() == RunSlotUnit.ChangeDownSlot.RANDOM)
                             {
                                 beforeIsRandom[i][j] = 1;
                             }

@@ -50,6 +50,16 @@ namespace Game40
 		/// </summary>
 		private AudioSource[] m_Music = new AudioSource[5];
 
+		/// <summary>
+		/// Music channels: 0 the background, 1 the reel roll, 2 the bonus wall.
+		/// </summary>
+		public static class enuMusicIndex
+		{
+			public const int BACKGROUND = 0;
+			public const int ROLL = 1;
+			public const int WALL = 2;
+		}
+
 		private void Awake()
 		{
 			SoundMgr.m_Instance = base.GetComponent<SoundMgr>();

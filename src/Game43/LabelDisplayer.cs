@@ -1,6 +1,5 @@
 using Game43;
 using UnityEngine;
-using Event = Game43.EventManager.GameEvent;
 using System.Text;
 
 namespace Game43{

@@ -1,7 +1,6 @@
 using Game43;
 using UnityEngine;
 using System.Collections.Generic;
-using Event = Game43.EventManager.GameEvent;
 
 namespace Game43
 {

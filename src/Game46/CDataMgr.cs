@@ -932,8 +932,8 @@ namespace Game46
 			this.m_iDataIndex = 0;
 			this.m_iBaseBet = iBaseBet;
 			this.m_GameData = new CGameData();
-			this.m_GameData.m_iServerPlayerMoney = bt.readInt(4u);
-			this.m_GameData.m_iServerWin = bt.readInt(4u);
+			this.m_GameData.m_iServerPlayerMoney = bt.readInt(4);
+			this.m_GameData.m_iServerWin = bt.readInt(4);
 			this.SetNormalData(bt, false);
 			// Free-spin count and bonus detection look only at the base spin's icons, never at the
 			// free spins.

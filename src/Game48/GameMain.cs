@@ -3,7 +3,6 @@ using System.Threading;
 using UnityEngine;
 using Public;
 using System;
-using GameNetwork;
 
 namespace Game48
 {
@@ -919,7 +918,7 @@ namespace Game48
             // round, and onRunScoreEnd, are driven from the score display in the control.
             if (m_TotalScore > 0)
             {
-                if (GameFramework.BigWinType.Big_Win == m_GameControl.m_eBigWinType)
+                if (BigWinType.BigWin == m_GameControl.m_eBigWinType)
                 {
                     m_SoundMgr.PlaySound(SoundMgr.eSoundDefine.Num_Run);
                 }

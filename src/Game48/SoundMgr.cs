@@ -10,6 +10,32 @@ namespace Game48
 	{
 		public AudioClip[] Sounds;
 
+		/// <summary>Indexes into Sounds of the main game's music. BonusMusic is the channel the
+		/// bonus music plays on (LuckyWheelMgr plays it on channel 0), which is where it is stopped.</summary>
+		public static class eMusicDefine
+		{
+			public const int BG_Music = 0;
+			public const int FreeGameMusic = 1;
+			public const int BonusMusic = 0;
+		}
+
+		/// <summary>Indexes into Sounds of the main game's effects.</summary>
+		public static class eSoundDefine
+		{
+			public const int Bonus_Appear = 2;
+			public const int Bonus_GetReward = 3;
+			public const int Num_Run = 4;
+		}
+
+		/// <summary>Indexes into Sounds of the chilly bonus.</summary>
+		public static class eSoundKey
+		{
+			public const int M_Chilly = 9;
+			public const int S_Chilly_Rotation_Loop = 10;
+			public const int S_Chilly_Selected_Loop = 11;
+			public const int S_Chilly_Win_Loop = 12;
+		}
+
 		AudioSource[] m_LoopSounds = new AudioSource[6];
 
 		string m_FadeState = "Idle";

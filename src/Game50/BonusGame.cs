@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Wanderer;
 using Utility;
 
 namespace Game50
@@ -391,10 +390,10 @@ namespace Game50
                             m_Slot.SetBarStop(4);
                     }
                     else if (m_iTimer > 9 &&
-                        m_Slot.m_BarList[1].m_enuStatus == SlotBar.enuStatus.IDLE &&
-                        m_Slot.m_BarList[2].m_enuStatus == SlotBar.enuStatus.IDLE &&
-                        m_Slot.m_BarList[3].m_enuStatus == SlotBar.enuStatus.IDLE &&
-                        m_Slot.m_BarList[4].m_enuStatus == SlotBar.enuStatus.IDLE)
+                        m_Slot.m_BarList[1].m_enuStatus == SlotBar.enuStatus.NO_ACTION &&
+                        m_Slot.m_BarList[2].m_enuStatus == SlotBar.enuStatus.NO_ACTION &&
+                        m_Slot.m_BarList[3].m_enuStatus == SlotBar.enuStatus.NO_ACTION &&
+                        m_Slot.m_BarList[4].m_enuStatus == SlotBar.enuStatus.NO_ACTION)
                     {
                         m_Status = enuStatus.CHECKCONUTING;
                         m_iTimer = 0;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wanderer;
 using Utility;
 
 namespace Game50

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Public;
 using Utility;
-using Wanderer;
 
 namespace Game50
 {

@@ -30,6 +30,8 @@ namespace Game53
 		HalfSuccess,
 		GetBonus,
 		Clear,
+		CanKeep,
+		Unuse,
 	}
 
 	[Serializable]
@@ -41,5 +43,6 @@ namespace Game53
 		TwoOrder,
 		Three,
 		Clear,
+		Single,
 	}
 } // namespace Game53

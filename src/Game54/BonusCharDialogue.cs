@@ -1,6 +1,5 @@
 using UnityEngine;
 using AssetBundles;
-using DG.Tweening;
 
 namespace Game54
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Service;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Debug = UnityEngine.Debug;
@@ -212,7 +211,7 @@ namespace Game60
 
                     if (m_fCurrentHead <= 0)
                     {
-                        if (m_slotMachine.m_eSlotType == SlotMachine.SlotType.Slot4X5)
+                        if (m_slotMachine.m_eSlotType == SlotMachine.SlotType.Slot3X5)
                         {
                             // Without turbo every reel plays its stop sound; with turbo only reel
                             // 0 plays it, so reels stopping together make one sound.
@@ -341,7 +340,7 @@ namespace Game60
             // general Random
             if (Game60Main.instance.m_eGameType == Game60Main.eGameType.General)
             {
-                if (m_slotMachine.m_eSlotType == SlotMachine.SlotType.Slot4X5)
+                if (m_slotMachine.m_eSlotType == SlotMachine.SlotType.Slot3X5)
                 {
                     // Random.Range with ints excludes the upper bound, so this yields 0 to 10, and
                     // the 3x3 branch 20 to 24.

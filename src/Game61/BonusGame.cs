@@ -61,7 +61,7 @@ namespace Game61
                     m_TreasureMgr.Play(m_Data[m_iRound].SlotIcons);
                     CSoundMgr.GetInstance.PlayLoop(2, 31);
                 }
-                else if (m_iTimer > 1 && m_TreasureMgr.m_enuStatus == TreasureMgr.enuTreasureStatus.Idle)
+                else if (m_iTimer > 1 && m_TreasureMgr.m_enuStatus == TreasureMgr.enuStatus.NoAction)
                 {
                     m_Status = enuBonusGameStatus.SlotStop;
                     m_iTimer = 0;
@@ -86,7 +86,7 @@ namespace Game61
 
                     m_TreasureMgr.Stop();
                 }
-                else if (m_iTimer > 1 && m_TreasureMgr.m_enuStatus == TreasureMgr.enuTreasureStatus.Idle)
+                else if (m_iTimer > 1 && m_TreasureMgr.m_enuStatus == TreasureMgr.enuStatus.NoAction)
                 {
                     CSoundMgr.GetInstance.StopLoop(2);
                     CSoundMgr.GetInstance.PlaySound(35);

@@ -94,7 +94,7 @@ namespace Game61
                 m_iAutoStopTick = -1;
             }
 
-            if(m_eStep == enuStep.Stay) {
+            if(m_eStep == enuStep.Idle) {
                 setStep(enuStep.Run);
             }
         }

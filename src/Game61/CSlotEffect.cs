@@ -142,10 +142,10 @@ namespace Game61
 
                     // Index 11's name lacks a trailing underscore, unlike the others.
                     if (sEffect != string.Empty)
-                        m_IconPlayer.Play(sEffect, 2, -1, 0f, true);
+                        m_IconPlayer.Play(sEffect, 2, -1, 0, true);
                     break;
                 case enuEffect.ReadyDice:
-                    m_IconPlayer.Play("NG_DG_Ready_", 2, -1, 0f, true);
+                    m_IconPlayer.Play("NG_DG_Ready_", 2, -1, 0, true);
                     break;
                 default:
                     break;

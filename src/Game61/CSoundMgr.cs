@@ -5,6 +5,14 @@ namespace Game61
     // 音樂控管
     public class CSoundMgr : MonoBehaviour
     {
+        /// <summary>Named indices into m_arySound.</summary>
+        public enum SOUND
+        {
+            SOUND_GAME61_ICON_PROJECTILE_BOMB = 42,
+            SOUND_GAME61_BOMB = 43,
+            SOUND_GAME61_ESCAPE = 47,
+        }
+
         //畫面音效
         public AudioClip[] m_arySound;
         //遊戲音樂

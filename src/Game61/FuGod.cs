@@ -13,7 +13,9 @@ namespace Game61
             happy,
             fire,
             gg,
-            idle
+            idle,
+            startled,
+            injury
         }
 
         public Animator m_FuGodAni;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using Unity.Linq;
 
-using RxCoroutine;
 
 namespace Game76
 {

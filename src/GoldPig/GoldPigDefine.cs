@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace GoldPig
 {
-	public struct GoldPigResult
+	public class GoldPigResult
 	{
 		public int iType;
 		public int iResult;

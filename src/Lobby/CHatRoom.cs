@@ -1,3 +1,229 @@
+using System;
+using System.Collections.Generic;
+using UniRx;
+using UnityEngine;
+
 namespace Lobby
 {
+    /// <summary>
+    /// The chat room panel of the lobby (the V2/V3 prefab Creator adds): it holds the channel
+    /// records (world, channel, system), one record per whisper partner, the friend data and the
+    /// channel list, and routes the chat lines the lobby receives into them. The statics reach the
+    /// open room from anywhere in the lobby.
+    /// </summary>
+    public class ChatRoom : MonoBehaviour
+    {
+        private static ChatRoom sInstance;
+        public static bool EnabledDebugLog = false;
+
+        private PlayerDataCenter mPlayerDataCenter;
+        private ChannelMgr mChannelMgr;
+        private ChannelChatRecord mWorldRecord;
+        private ChannelChatRecord mChannelRecord;
+        private ChannelChatRecord mSystemRecord;
+        private readonly Dictionary<string, PlayerChatRecord> mPlayerRecords = new Dictionary<string, PlayerChatRecord>();
+        private readonly ReactiveProperty<MessageRecord> mCurrentRecord = new ReactiveProperty<MessageRecord>();
+        private readonly ReactiveProperty<ChatPage> mCurrentPage = new ReactiveProperty<ChatPage>(ChatPage.Main);
+        private readonly ReactiveProperty<bool> mIsOpened = new ReactiveProperty<bool>(false);
+
+        public PlayerDataCenter PlayerDataCenter
+        {
+            get
+            {
+                if (mPlayerDataCenter == null)
+                {
+                    mPlayerDataCenter = GetComponentInChildren<PlayerDataCenter>(true);
+                    if (mPlayerDataCenter == null)
+                        mPlayerDataCenter = gameObject.AddComponent<PlayerDataCenter>();
+                }
+                return mPlayerDataCenter;
+            }
+        }
+
+        public ChannelMgr ChannelMgr
+        {
+            get
+            {
+                if (mChannelMgr == null)
+                    mChannelMgr = new ChannelMgr();
+                return mChannelMgr;
+            }
+        }
+
+        public IReadOnlyReactiveProperty<MessageRecord> CurrentRecord { get { return mCurrentRecord; } }
+        public IReadOnlyReactiveProperty<ChatPage> CurrentPage { get { return mCurrentPage; } }
+        public IReadOnlyReactiveProperty<bool> IsOpened { get { return mIsOpened; } }
+
+        public ChannelChatRecord WorldRecord { get { return mWorldRecord; } }
+        public ChannelChatRecord ChannelRecord { get { return mChannelRecord; } }
+        public ChannelChatRecord SystemRecord { get { return mSystemRecord; } }
+        public IEnumerable<PlayerChatRecord> PlayerRecords { get { return mPlayerRecords.Values; } }
+
+        /// <summary>
+        /// True while the shown record is one of the channel records rather than a whisper.
+        /// </summary>
+        public bool IsChattingInAllChannel
+        {
+            get { return !(mCurrentRecord.Value is PlayerChatRecord); }
+        }
+
+        private void Awake()
+        {
+            sInstance = this;
+            mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).Build();
+            mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetChannelName(ChannelMgr.CurChannelName).Build();
+            mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).Build();
+            mCurrentRecord.Value = mChannelRecord;
+        }
+
+        private void OnEnable()
+        {
+            mIsOpened.Value = true;
+        }
+
+        private void OnDisable()
+        {
+            mIsOpened.Value = false;
+        }
+
+        private void OnDestroy()
+        {
+            if (sInstance == this)
+                sInstance = null;
+        }
+
+        /// <summary>
+        /// Puts a chat line into its record: a whisper into the partner's record, system lines
+        /// into the system record, world lines into the world record and the rest into the
+        /// channel record. Returns the message the record kept (null when its filter dropped it).
+        /// </summary>
+        public BaseMessage AddMessage(ChatPacket packet)
+        {
+            MessageRecord record;
+            switch (packet.Type)
+            {
+                case MessageType.Whisper:
+                case MessageType.GoldPigWhisper:
+                    {
+                        string partner = MessageUtils.GetSenderInfo(packet).name;
+                        if (partner == BasicInfo.playerName)
+                            partner = WhisperTarget(packet);
+                        record = GetPlayerChatRecord(partner);
+                        break;
+                    }
+                case MessageType.System:
+                case MessageType.UseItem:
+                    record = mSystemRecord;
+                    break;
+                case MessageType.World:
+                    record = mWorldRecord;
+                    break;
+                default:
+                    record = mChannelRecord;
+                    break;
+            }
+            return record != null ? record.AddMessage(packet) : null;
+        }
+
+        // A whisper the local player sent names the partner in its second nickname unit.
+        private static string WhisperTarget(ChatPacket packet)
+        {
+            int found = 0;
+            foreach (var unit in packet.ChatUnits)
+            {
+                if (unit is ChatUnitNickName && ++found == 2)
+                    return unit.contentStr;
+            }
+            return string.Empty;
+        }
+
+        public PlayerChatRecord GetPlayerChatRecord(string playerName)
+        {
+            if (string.IsNullOrEmpty(playerName))
+                return null;
+            PlayerChatRecord record;
+            if (!mPlayerRecords.TryGetValue(playerName, out record))
+            {
+                Player target = PlayerDataCenter.GetPlayer(playerName) ?? new Player(playerName);
+                record = new PlayerChatRecord.Builder(playerName).SetChatTarget(target).Build();
+                mPlayerRecords.Add(playerName, record);
+            }
+            return record;
+        }
+
+        public void Open()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void OpenPlayerChatRecord(string playerName)
+        {
+            var record = GetPlayerChatRecord(playerName);
+            if (record == null)
+                return;
+            mCurrentPage.Value = ChatPage.Main;
+            mCurrentRecord.Value = record;
+            Open();
+        }
+
+        public void SetCurrentRecord(MessageRecord record)
+        {
+            mCurrentRecord.Value = record;
+        }
+
+        public void SetCurrentPage(ChatPage page)
+        {
+            mCurrentPage.Value = page;
+        }
+
+        public void ClearAllMessage()
+        {
+            mWorldRecord.ClearAllMessage();
+            mChannelRecord.ClearAllMessage();
+            mSystemRecord.ClearAllMessage();
+            foreach (var record in mPlayerRecords.Values)
+                record.ClearAllMessage();
+        }
+
+        public static ChatRoom Current
+        {
+            get { return sInstance; }
+        }
+
+        public static PlayerDataCenter GetPlayerDataCenter()
+        {
+            return sInstance != null ? sInstance.PlayerDataCenter : null;
+        }
+
+        public static ChannelMgr GetChannelMgr()
+        {
+            return sInstance != null ? sInstance.ChannelMgr : null;
+        }
+
+        public static T GetMessageSender<T>() where T : MessageSender
+        {
+            return sInstance != null ? sInstance.GetComponentInChildren<T>(true) : null;
+        }
+
+        public static CustomStickerDisplayer GetCustomStickerDisplayer()
+        {
+            return sInstance != null ? sInstance.GetComponentInChildren<CustomStickerDisplayer>(true) : null;
+        }
+
+        public static CustomStickerManager GetCustomStickerManager()
+        {
+            return sInstance != null ? sInstance.GetComponentInChildren<CustomStickerManager>(true) : null;
+        }
+
+        public static StickerInfoProvider GetStickerInfoProvider()
+        {
+            return sInstance != null ? sInstance.GetComponentInChildren<StickerInfoProvider>(true) : null;
+        }
+
+        public static void DebugLog(string message)
+        {
+            if (EnabledDebugLog)
+                Debug.Log("[ChatRoom] " + message);
+        }
+    }
 } // namespace Lobby

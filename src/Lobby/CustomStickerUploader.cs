@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
-using DataCenter;
+using Utility;
 using Obravo.UtilityLib.Media;
 
 namespace Lobby
@@ -146,12 +146,12 @@ namespace Lobby
             }
         }
 
-        private UniRx.IObservable<WWW> LoadFile(string filePath)
+        private IObservable<WWW> LoadFile(string filePath)
         {
             return UniRx.Observable.FromCoroutine<WWW>((observer, cancellationToken) => LoadFile(filePath, observer, cancellationToken));
         }
 
-        private IEnumerator LoadFile(string filePath, UniRx.IObserver<WWW> observer, UniRx.CancellationToken cancellationToken)
+        private IEnumerator LoadFile(string filePath, IObserver<WWW> observer, UniRx.CancellationToken cancellationToken)
         {
             if (System.IO.File.Exists(filePath) == false)
             {

@@ -1,7 +1,4 @@
 using System;
-using Executor;
-using Http;
-using Network;
 using Utility;
 
 namespace Lobby
@@ -379,6 +376,22 @@ namespace Lobby
 		public void DeleteFile()
 		{
 			mFileInfo.DeleteFile();
+		}
+
+		/// <summary>
+		/// Deletes the game's files; returns the error text, or null when it went well.
+		/// </summary>
+		public string Delete()
+		{
+			try
+			{
+				DeleteFile();
+				return null;
+			}
+			catch (System.Exception e)
+			{
+				return e.Message;
+			}
 		}
 
 		/// <summary>

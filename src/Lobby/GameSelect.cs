@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Utility;
 using OnePF;
-using NGUITools = Utility.NGUITools;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -248,6 +247,19 @@ namespace Lobby
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The game or function entry of this id, or null before the entries are built.
+        /// </summary>
+        public static GameEntry GetGameByID(int gameID)
+        {
+            foreach (var entries in new[] { mGameEntries, mNonGameEntries })
+                if (entries != null)
+                    foreach (GameEntry entry in entries)
+                        if (entry.GameID == gameID)
+                            return entry;
+            return null;
         }
 
         /// <summary>

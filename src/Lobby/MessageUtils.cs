@@ -75,8 +75,8 @@ namespace Lobby
             {
                 var unit = chatUnits[i];
                 // The packet type is checked inside the loop but only matters when i is 0.
-                if (packet.Type == global::MessageType.Whisper ||
-                    packet.Type == global::MessageType.GoldPigWhisper)
+                if (packet.Type == MessageType.Whisper ||
+                    packet.Type == MessageType.GoldPigWhisper)
                 {
                     if (i == 0)
                     {
@@ -115,9 +115,9 @@ namespace Lobby
 
         public static bool IsSystemMessage(ChatPacket packet)
         {
-            return packet.Type == global::MessageType.UseItem ||
-                packet.Type == global::MessageType.System ||
-                packet.Type == global::MessageType.ChannelSystem;
+            return packet.Type == MessageType.UseItem ||
+                packet.Type == MessageType.System ||
+                packet.Type == MessageType.ChannelSystem;
         }
         public static bool IsSticker(ChatPacket packet)
         {
@@ -166,8 +166,8 @@ namespace Lobby
 
         public static bool IsGoldPig(ChatPacket packet)
         {
-            return packet.Type == global::MessageType.ChannelGoldPig ||
-                packet.Type == global::MessageType.GoldPigWhisper;
+            return packet.Type == MessageType.ChannelGoldPig ||
+                packet.Type == MessageType.GoldPigWhisper;
         }
     }
 }

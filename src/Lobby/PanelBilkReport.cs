@@ -402,7 +402,7 @@ namespace Lobby
 
 		}
 
-		public static void Open (string defaultName, OnBilkSendSuccessDelegate onSendSuccess)
+		public static void Open (string defaultName, OnBilkSendSuccessDelegate onSendSuccess = null)
 		{
 			if (XMain.isDestroy || XMain.instance.lobby == null) {
 				return;

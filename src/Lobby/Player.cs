@@ -31,8 +31,8 @@ namespace Lobby
     {
         private string mName;
         private string mGender;
-        private ReactiveProperty<global::PlayerStatus> mStatus = new ReactiveProperty<global::PlayerStatus>(global::PlayerStatus.Unknow);
-        private ReactiveProperty<global::PlayerRelationship> mRelationship = new ReactiveProperty<global::PlayerRelationship>(global::PlayerRelationship.None);
+        private ReactiveProperty<PlayerStatus> mStatus = new ReactiveProperty<PlayerStatus>(PlayerStatus.Unknow);
+        private ReactiveProperty<PlayerRelationship> mRelationship = new ReactiveProperty<PlayerRelationship>(PlayerRelationship.None);
 
         public Player(string name)
         {
@@ -50,7 +50,7 @@ namespace Lobby
             set { mGender = value; }
         }
 
-        public IReactiveProperty<global::PlayerStatus> Status
+        public IReactiveProperty<PlayerStatus> Status
         {
             get { return mStatus; }
         }
@@ -84,12 +84,12 @@ namespace Lobby
         /// </summary>
         public static int CompareStatusName(Player playerA, Player playerB)
         {
-            if (playerA.Status.Value == global::PlayerStatus.Online && playerB.Status.Value == global::PlayerStatus.Offline)
+            if (playerA.Status.Value == PlayerStatus.Online && playerB.Status.Value == PlayerStatus.Offline)
             {
                 return -1;
             }
 
-            if (playerA.Status.Value == global::PlayerStatus.Offline && playerB.Status.Value == global::PlayerStatus.Online)
+            if (playerA.Status.Value == PlayerStatus.Offline && playerB.Status.Value == PlayerStatus.Online)
             {
                 return 1;
             }

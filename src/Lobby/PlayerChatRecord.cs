@@ -15,7 +15,7 @@ namespace Lobby
 		private IDisposable 	   mRelationshipSubs;
 		private Subject<PlayerChatRecord> mChatTargetChangedEvent; 
 
-		public UniRx.IObservable<PlayerChatRecord> ChatTargetChangedEvent
+		public IObservable<PlayerChatRecord> ChatTargetChangedEvent
 		{
 			get { return mChatTargetChangedEvent; }
 		}
@@ -24,7 +24,7 @@ namespace Lobby
 						           MessageFilter 		   filter,
 						           int 					   messageMaxCount,
 								   string 				   iconName,
-						           Lobby.Player chatTarget)
+						           global::Lobby.Player chatTarget)
 			: base(name, MessageType.Whisper, filter, messageMaxCount, iconName)
 		{
 			mChatTargetChangedEvent = new Subject<PlayerChatRecord>();
@@ -74,7 +74,7 @@ namespace Lobby
 			}
 		}
 
-		public Lobby.Player ChatTarget
+		public global::Lobby.Player ChatTarget
 		{
 			get { return mChatTarget; }
 			set 
@@ -169,7 +169,7 @@ namespace Lobby
 			private MessageFilter 		  mFilter;
 			private int 	      		  mMessageMaxCount;
 			private string 	      		  mIconName;
-			private Lobby.Player 		  mChatTarget;
+			private global::Lobby.Player 		  mChatTarget;
 
 			/// <summary>
 			/// Defaults are a 100-message cap, the "boy" icon, no filter and no partner until they
@@ -201,7 +201,7 @@ namespace Lobby
 				return this;
 			}
 
-			public Builder SetChatTarget(Lobby.Player value)
+			public Builder SetChatTarget(global::Lobby.Player value)
 			{
 				mChatTarget = value;
 				return this;

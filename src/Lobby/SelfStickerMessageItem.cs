@@ -95,8 +95,8 @@ namespace Lobby
                 StickerMessage stickerMessage = mContent as StickerMessage;
                 if (stickerMessage != null)
                 {
-                    mResourceLoadedSubs = stickerMessage.OnLoadedResourceEvent.Subscribe(new System.Action<global::AnimatedSpriteResource.Operator>(this.HandleStickerResourceLoaded));
-                    mResourceUnloadingSubs = stickerMessage.OnUnloadingResourceEvent.Subscribe(new System.Action<global::AnimatedSpriteResource.Operator>(this.HandleStickerResourceUnloading));
+                    mResourceLoadedSubs = stickerMessage.OnLoadedResourceEvent.Subscribe(new System.Action<AnimatedSpriteResource.Operator>(this.HandleStickerResourceLoaded));
+                    mResourceUnloadingSubs = stickerMessage.OnUnloadingResourceEvent.Subscribe(new System.Action<AnimatedSpriteResource.Operator>(this.HandleStickerResourceUnloading));
                     // Subscribing comes before LoadResource so a load that completes at once is
                     // not missed.
                     stickerMessage.LoadResource();
@@ -109,7 +109,7 @@ namespace Lobby
             UpdateUI();
         }
 
-        protected void HandleStickerResourceLoaded(global::AnimatedSpriteResource.Operator resourceOperator)
+        protected void HandleStickerResourceLoaded(AnimatedSpriteResource.Operator resourceOperator)
         {
             this.stickerAnim.enabled = true;
             resourceOperator.Build(this.stickerAnim.gameObject);
@@ -118,7 +118,7 @@ namespace Lobby
         /// <summary>
         /// Frames are freed from the sprite object before the animation is switched off.
         /// </summary>
-        protected void HandleStickerResourceUnloading(global::AnimatedSpriteResource.Operator resourceOperator)
+        protected void HandleStickerResourceUnloading(AnimatedSpriteResource.Operator resourceOperator)
         {
             resourceOperator.Free(this.stickerAnim.gameObject);
             this.stickerAnim.enabled = false;

@@ -1,5 +1,4 @@
 using Public;
-using U3D_Render.CommonView;
 using Utility;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using U3D_Render.CommonView;
 using UnityEngine;
 
 namespace Lobby

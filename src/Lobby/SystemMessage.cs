@@ -96,9 +96,9 @@ namespace Lobby
                 MessageType type = packet != null ? packet.Type : default(MessageType);
                 SystemMessage message = new SystemMessage();
                 // Packets of any other type give an empty, white message instead of failing.
-                if (packet == null || (type != global::MessageType.System &&
-                    type != global::MessageType.UseItem &&
-                    type != global::MessageType.ChannelSystem))
+                if (packet == null || (type != MessageType.System &&
+                    type != MessageType.UseItem &&
+                    type != MessageType.ChannelSystem))
                 {
                     message.Text = string.Empty;
                     message.Color = Color.white;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Live800Lib;
 using System;
 
 namespace Lobby

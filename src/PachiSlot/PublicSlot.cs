@@ -122,7 +122,7 @@ namespace PachiSlot
             public readonly Prize prize;
             public readonly TablePosition[] position;
 
-            public Payline(Prize prize, TablePosition[] position)
+            public Payline(Prize prize, params TablePosition[] position)
             {
                 this.prize = prize;
                 this.position = position;

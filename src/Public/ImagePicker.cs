@@ -6,10 +6,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Obravo.UtilityLib.Media;
 using Public;
-using Obravo.UI;
-using Obravo.UI.Loading;
-using winsocket_dortadex;
-using XUI;
 using Utility;
 
 
@@ -128,7 +124,7 @@ namespace Public
         /// </summary>
         public void OnResult(PickImageResult result)
         {
-            if (result.Error == MediaUtils.Error.OK && !XMain.isDestroy)
+            if (result.Error == PickImageResult.ResultError.None && !XMain.isDestroy)
             {
                 Coroutine refEmailText = XMain.instance.StartCoroutine(LoadTexture(result.ImagePath));
             }

@@ -35,6 +35,13 @@ namespace Ralmenia
             Wild2X2X3X,
         }
 
+        /// <summary>GetHasBonusIcon's index: the reel whose centre bonus icon is asked for; BONUS_3RD
+        /// asks whether the first two reels hold one, before the third stops.</summary>
+        public enum eLINE_TYPE_BONUS
+        {
+            BONUS_3RD = 2,
+        }
+
         public enum enuWinType
         {
             None,

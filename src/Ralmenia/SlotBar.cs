@@ -83,7 +83,7 @@ namespace Ralmenia
         }
 
         //設定開始旋轉
-        public void setRun(List<int> aryITarget, bool _isPlayStopSound = true)
+        public void setRun(List<int> aryITarget = null, bool _isPlayStopSound = true)
         {
             // A null list keeps the previous targets. Targets are replaced even when the reel is
             // not idle, but spinning starts only from Idle.

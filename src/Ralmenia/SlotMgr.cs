@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game;
 using Nordatec;
 using System.Collections.Generic;
 using System;
@@ -162,7 +161,7 @@ namespace Ralmenia
         /// </summary>
         /// <param name="_isTurbo">是否為直接回傳結果</param>
         /// <param name="aryITarget">命中目標</param>
-        public void play(bool _isTurbo, int[] aryITarget)
+        public void play(bool _isTurbo, int[] aryITarget = null)
         {
             if (aryITarget != null)
             {

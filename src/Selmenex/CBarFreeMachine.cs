@@ -77,7 +77,7 @@ namespace Selmenex
 
            
 
-            m_LongBar.play();
+            m_LongBar.play(0, null);
         }
 
         public void TurboPlay()
@@ -94,7 +94,7 @@ namespace Selmenex
 
             // Turbo play is the same as Play except for the argument passed to the bar manager's
             // play.
-            m_LongBar.play(1);
+            m_LongBar.play(1, null);
         }
 
         public void Stop()
@@ -123,17 +123,17 @@ namespace Selmenex
                 iTick = 10;
                 if (iTick == 10)
                 {
-                    m_LongBar.m_listBarUnit[0].SetAutoStopTick(iTick);
-                    m_LongBar.m_listBarUnit[1].SetAutoStopTick(iTick);
-                    m_LongBar.m_listBarUnit[2].SetAutoStopTick(iTick);
-                    m_LongBar.m_listBarUnit[3].SetAutoStopTick(iTick);
+                    ((CBarUnit)m_LongBar.m_listBarUnit[0]).SetAutoStopTick(iTick);
+                    ((CBarUnit)m_LongBar.m_listBarUnit[1]).SetAutoStopTick(iTick);
+                    ((CBarUnit)m_LongBar.m_listBarUnit[2]).SetAutoStopTick(iTick);
+                    ((CBarUnit)m_LongBar.m_listBarUnit[3]).SetAutoStopTick(iTick);
 
                 }
                 else
                 {
                     for (int i = 0; i < iListBarUnitCount; i++)
                     {
-                        m_LongBar.m_listBarUnit[i].SetAutoStopTick(iTick);
+                        ((CBarUnit)m_LongBar.m_listBarUnit[i]).SetAutoStopTick(iTick);
                     }
                 }
             }
@@ -143,7 +143,7 @@ namespace Selmenex
                 {
                     // Normal mode staggers reel stops; with tick 20 and iBarStopTick 5, reels stop
                     // at 20, 25, 30 and so on.
-                    m_LongBar.m_listBarUnit[i].SetAutoStopTick(iTick + i * iBarStopTick);
+                    ((CBarUnit)m_LongBar.m_listBarUnit[i]).SetAutoStopTick(iTick + i * iBarStopTick);
                 }
             }
 
@@ -157,7 +157,7 @@ namespace Selmenex
         {
             for (int i = 0; i < indexBonus + 1; i++)
             {
-                m_LongBar.m_listBarUnit[i].SetAutoStopTick(Tick + i * iBarStopTick);
+                ((CBarUnit)m_LongBar.m_listBarUnit[i]).SetAutoStopTick(Tick + i * iBarStopTick);
 
                 if (i == index)
                 {
@@ -174,11 +174,11 @@ namespace Selmenex
             {
                 if (i + 1 == m_LongBar.m_listBarUnit.Count)
                 {
-                    m_LongBar.m_listBarUnit[i].SetAutoStopTick(ExpectTick + i * (iBarStopTick + 2));
+                    ((CBarUnit)m_LongBar.m_listBarUnit[i]).SetAutoStopTick(ExpectTick + i * (iBarStopTick + 2));
                 }
                 else
                 {
-                    m_LongBar.m_listBarUnit[i].SetAutoStopTick(ExpectTick + i * (iBarStopTick + 2));
+                    ((CBarUnit)m_LongBar.m_listBarUnit[i]).SetAutoStopTick(ExpectTick + i * (iBarStopTick + 2));
                 }
             }
         }

@@ -48,7 +48,7 @@ namespace Selmenex
         {
             // Starting music on a busy channel overwrites the stored source without stopping it,
             // so the earlier clip keeps playing and can no longer be stopped through this channel.
-            m_Music[channel] = SoundPlayer.PlaySound(audio, true, NorleZo.SoundPlayer.FadeType.None, NorleZo.SoundPlayer.SoundType.Sound);
+            m_Music[channel] = SoundPlayer.PlaySound(audio, true, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
         }
 
         public void StopMusic(int channel)
@@ -80,7 +80,7 @@ namespace Selmenex
         // Play sound non-looping
         public void PlayFxSound(int index)
         {
-            AudioSource music = SoundPlayer.PlaySound(GetSound(index), false, NorleZo.SoundPlayer.FadeType.None, NorleZo.SoundPlayer.SoundType.Sound);
+            AudioSource music = SoundPlayer.PlaySound(GetSound(index), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
         }
 
         public AudioClip GetSound(int soundIndex)
@@ -120,12 +120,12 @@ namespace Selmenex
                 {
                     AudioSource tempMusic = SoundPlayer.PlaySoundFadeOut(m_soundBG);
                 }
-                m_soundBG = SoundPlayer.PlaySound(m_aryBGSound[index], true, NorleZo.SoundPlayer.FadeType.In, NorleZo.SoundPlayer.SoundType.Sound);
+                m_soundBG = SoundPlayer.PlaySound(m_aryBGSound[index], true, SoundPlayer.FadeType.In, SoundPlayer.SoundType.Sound);
             }
             else
             {
                 StopSound_BG();
-                m_soundBG = SoundPlayer.PlaySound(m_aryBGSound[index], true, NorleZo.SoundPlayer.FadeType.None, NorleZo.SoundPlayer.SoundType.Sound);
+                m_soundBG = SoundPlayer.PlaySound(m_aryBGSound[index], true, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
             }
 
             m_iNowSoundBG = index;
@@ -163,7 +163,7 @@ namespace Selmenex
             if (index >= m_aryVoice.Length)
                 return;
 
-            SoundPlayer.PlaySound(m_aryVoice[index], false, NorleZo.SoundPlayer.FadeType.None, NorleZo.SoundPlayer.SoundType.Sound);
+            SoundPlayer.PlaySound(m_aryVoice[index], false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
         }
 
         void OnDestroy()

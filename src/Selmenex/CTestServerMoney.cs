@@ -287,7 +287,7 @@ namespace Selmenex
                     });
 
 
-                NorleZo.Lobby.ItemPanel.UseDockCard(ref aryS);
+                Lobby.ItemPanel.UseDockCard(ref aryS);
                 bool bsend = GameNetworkMgr.Current.Send(aryS);
 
                 // The bet is deducted locally as soon as the request is sent; CheckMoney later

@@ -653,7 +653,7 @@ namespace Selmenex
 
                 // The packet is one command byte followed by the bet as a 32-bit integer, so a bet
                 // larger than Int32 would be cut short.
-                byte[] byteArray = Util.combineByteArray(new[] { new byte[] { 0x14 }, Util.int2Bytes((Int32)GameRoot.instance.m_GameControl.totalBetValue) });
+                byte[] byteArray = A.br.Add(new[] { new byte[] { 0x14 }, A.br.I2B((Int32)GameRoot.instance.m_GameControl.totalBetValue) });
                 Lobby.ItemPanel.UseDockCard(ref byteArray);
                 bool result = GameNetworkMgr.Current.SendPacket(byteArray);
 
@@ -768,7 +768,7 @@ namespace Selmenex
 
             if (GameRoot.instance.m_GameControl.scoreValue > 0)
             {
-                if (GameRoot.instance.m_GameControl.m_eBigWinType == BigWinType.BigWinType_Normal)
+                if (GameRoot.instance.m_GameControl.m_eBigWinType == BigWinType.None)
                     CSoundManager.GetInstance.PlayFxSound(13);
                 m_ng_bar.playDown();
                 m_youWon.FadeIn(5, m_iWinScore, GameRoot.instance.m_GameControl.m_eBigWinType);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Rentetia;
 using System.Collections.Generic;
 
 namespace Torvarex
@@ -1581,7 +1580,7 @@ namespace Torvarex
 			GameRoot.instance.m_GameControl.RunScoreAfterFlash (false);
             if (m_iWinScore > 0L)
             {
-                if (GameRoot.instance.m_GameControl.m_eBigWinType == eBigWinType.eBigWinType_Normal)
+                if (GameRoot.instance.m_GameControl.m_eBigWinType == Public.BigWinType.None)
                 {
                     SoundManager.GetInstance.PlayFxSound(3);
                 }

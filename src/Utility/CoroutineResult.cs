@@ -46,7 +46,7 @@ namespace  Utility
         }
 
 		// セット
-		public void Set( T value, CoroutineError error, Exception e )
+		public void Set( T value, CoroutineError error = CoroutineError.None, Exception e = null )
 		{
 			// Set, Reset and Clone leave ErrorCause untouched, so an earlier cause outlives them.
 			mValue = value;

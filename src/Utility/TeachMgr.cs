@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Lobby;
-using XmlData;
 using Public;
 
 namespace Utility

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using XLib;
 
 using Spine;
 

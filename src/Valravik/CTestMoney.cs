@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UniRx.Triggers;
 using UniRx;
-using net.peakgames.Json;
 
 namespace Valravik
 {

@@ -523,7 +523,7 @@ namespace Valravik
 			// BIGWIN.
 			if (this.m_GameControlMgr.scoreValue > 0L)
 			{
-				if (this.m_GameControlMgr.m_eBigWinType == LobbyCommon.enumIGameWinType.BIGWIN)
+				if (this.m_GameControlMgr.m_eBigWinType == Public.BigWinType.BigWin)
 				{
 					SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(22), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
 				}

@@ -41,7 +41,7 @@ namespace Game60.BonusGame
             m_delayAction.StopAction();
         }
 
-        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd)
+        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd = null)
         {
             m_nowCallBack = _onPlayEnd;
             // Reset first so a pending step from an earlier Play does not fire into this one.

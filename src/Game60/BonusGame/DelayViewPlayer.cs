@@ -29,7 +29,7 @@ namespace Game60.BonusGame
             m_delayAction.StopAction();
         }
 
-        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd)
+        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd = null)
         {
             // Stored for the delayed PlayAction.
             m_nowCallBack = _onPlayEnd;

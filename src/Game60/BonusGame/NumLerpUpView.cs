@@ -32,7 +32,7 @@ namespace Game60.BonusGame
             m_head.gameObject.SetActive(false);
         }
 
-        public void ShowView (int _iWinValue, bool _bDoAni)
+        public void ShowView (int _iWinValue, bool _bDoAni = true)
         {
             // Clears any running count-up and the old digits, so a second call never continues
             // from the previous value.

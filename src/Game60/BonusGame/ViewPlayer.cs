@@ -31,7 +31,7 @@ namespace Game60.BonusGame
             m_gameObject.SetActive(false);
         }
 
-        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd)
+        public void Play(ViewPlayer.DelOnPlayEnd _onPlayEnd = null)
         {
             // The callback is stored before any reset, so a new Play replaces the callback of a
             // play that was cut off, and the old one never fires.

@@ -1,5 +1,3 @@
-using Game60.Common;
-using MK.Toon.Examples;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace Dralano
+{
+    /// <summary>
+    /// Root of the boss-raid rooms: holds the state the room list reads (it takes room lists only
+    /// while welcoming), the player's name the hurt numbers compare with, and the score levels that
+    /// pick the size of a hit; hands a chosen room to the RPG part and ends the fight when the boss
+    /// dies.
+    /// </summary>
+    public class Game52Root : GameInstance
+    {
+        public enum enumGAMESTATE
+        {
+            WELCOME,
+            ENTER_ROOM,
+            BOSS_DEAD,
+        }
+
+        public const int SCORE_LEVEL_1 = 10000;
+        public const int SCORE_LEVEL_2 = 100000;
+
+        public static string m_sPlayerName = string.Empty;
+
+        public Game52Room m_Room;
+        public RPGMain m_RPGMain;
+        public enumGAMESTATE m_GameState = enumGAMESTATE.WELCOME;
+
+        public string m_sRoomName = string.Empty;
+        public int m_nRoomGameID;
+        public bool m_bBossIsDead;
+
+        private void Start()
+        {
+            m_sPlayerName = Lobby.BasicInfo.playerName;
+            m_RPGMain.onStartInit(this);
+        }
+
+        public void SetEnterRoom(int roomNameByteCount, string roomName, int gameID)
+        {
+            m_sRoomName = roomName;
+            m_nRoomGameID = gameID;
+            m_bBossIsDead = false;
+            m_GameState = enumGAMESTATE.ENTER_ROOM;
+        }
+
+        public void SetBossIsDead(bool dead)
+        {
+            m_bBossIsDead = dead;
+            if (dead)
+                m_GameState = enumGAMESTATE.BOSS_DEAD;
+        }
+
+        public override void gameInitialData(byte[] data)
+        {
+            m_GameState = enumGAMESTATE.WELCOME;
+            m_Room.reset();
+        }
+
+        public override void NetworkHandle(ref byte[] data)
+        {
+        }
+
+        public override void backToSelector()
+        {
+            m_GameState = enumGAMESTATE.WELCOME;
+            m_Room.reset();
+        }
+    }
+}

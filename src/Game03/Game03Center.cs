@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using Public;
+using UnityEngine;
+
+namespace Game03
+{
+    /// <summary>
+    /// Root of the fruit machine: plays the spins of a result code one after the other on the nine
+    /// reels and holds the line-stop flags the reels read.
+    /// </summary>
+    public class Game03Center : GameInstance
+    {
+        private static Game03Center m_Instance;
+
+        public static Game03Center GetInstance
+        {
+            get { return m_Instance; }
+        }
+
+        public CGameControlMgr m_GameControl;
+        public FruitMachine m_FruitMachine;
+        public HoldTipAni[] m_HoldTipAnis = new HoldTipAni[3];
+
+        public bool m_bStopLine1Click;
+        public bool m_bStopLine2Click;
+        public bool m_bStopLine3Click;
+        public bool m_bStopAllClick;
+
+        public MissionObj m_NowMission = new MissionObj();
+        private Queue<MissionObj> m_Missions = new Queue<MissionObj>();
+
+        private void Awake()
+        {
+            m_Instance = this;
+        }
+
+        private void OnDestroy()
+        {
+            if (m_Instance == this)
+                m_Instance = null;
+        }
+
+        public void testSpin(string code)
+        {
+            m_Missions = new Queue<MissionObj>(MissionObj.Parse(code));
+            playNextMission();
+        }
+
+        private void playNextMission()
+        {
+            if (m_Missions.Count == 0)
+                return;
+            m_NowMission = m_Missions.Dequeue();
+            m_bStopLine1Click = m_bStopLine2Click = m_bStopLine3Click = m_bStopAllClick = false;
+            if (m_NowMission.m_RunType == MissionObj.RUN_TYPE.X_RANDOM7)
+            {
+                m_FruitMachine.SetBar7Start(m_NowMission.m_Icons);
+            }
+            else if (m_NowMission.m_RunType == MissionObj.RUN_TYPE.W_RANDOMBAR)
+            {
+                m_FruitMachine.SetBarBarStart(m_NowMission.m_Icons);
+            }
+            else
+            {
+                m_FruitMachine.SetBarCommonStart();
+                m_FruitMachine.SetBarCommonResult(m_NowMission.m_Icons);
+            }
+            for (int i = 0; i < m_HoldTipAnis.Length; i++)
+                m_HoldTipAnis[i].play();
+        }
+
+        public void onAllSltoBarStoped()
+        {
+            if (m_NowMission.m_nScore > 0)
+                m_GameControl.AddScore(m_NowMission.m_nScore);
+            playNextMission();
+        }
+
+        public override void gameInitialData(byte[] data)
+        {
+            m_GameControl.reset();
+            m_Missions.Clear();
+            m_FruitMachine.Reset();
+        }
+
+        public override void NetworkHandle(ref byte[] data)
+        {
+        }
+
+        public override void backToSelector()
+        {
+            m_Missions.Clear();
+            m_FruitMachine.Reset();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game11
+{
+    public class CBallPacket
+    {
+    }
+}

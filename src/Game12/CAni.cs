@@ -1,0 +1,7 @@
+using UnityEngine;
+namespace Game12
+{
+    public class CAni : MonoBehaviour
+    {
+    }
+}

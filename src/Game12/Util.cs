@@ -1,0 +1,6 @@
+namespace Game12
+{
+    public static class Util
+    {
+    }
+}

@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using Public;
+using UnityEngine;
+
+namespace Game18
+{
+    /// <summary>
+    /// Root of the five-card game: holds the card prefabs, the stage and finish state its parts
+    /// read, plays their sounds and ticks the table each frame.
+    /// </summary>
+    public class Game18Main : GameInstance
+    {
+        public static bool m_bTestMod = false;
+
+        public CGameControlMgr m_GameControl;
+        public CNormalMachina m_NormalMachina;
+        public CMessageShower m_MessageShower;
+        public CInfo m_Info;
+        public UISprite m_InfoSprite;
+        public UIPanel m_InfoPanel;
+        public GameObject m_PrefabCard;
+        public GameObject m_prefabCardLight;
+        public GameObject m_prefabKeepCard;
+        public AudioClip[] m_AllSounds;
+
+        /// <summary>Stage markers lit by the message shower, 0 to 3.</summary>
+        public int m_iCurrentStage;
+        /// <summary>1 deals every card in from the left, 2 flips the cards in place.</summary>
+        public int m_iFinishState = 2;
+        /// <summary>Set when a bet is raised; the message shower checks the event status once.</summary>
+        public bool bCheck;
+        public bool m_bRevealDone;
+
+        public bool getTestMode
+        {
+            get { return m_bTestMod; }
+        }
+
+        private void Start()
+        {
+            m_NormalMachina.initNormalMachina(gameObject);
+            m_MessageShower.initMessageShower(gameObject);
+        }
+
+        private void Update()
+        {
+            m_NormalMachina.tick();
+            m_MessageShower.tick();
+        }
+
+        public void playSound(int index, bool loop)
+        {
+            if (m_bTestMod || m_AllSounds == null || index < 0 || index >= m_AllSounds.Length)
+                return;
+            SoundPlayer.PlaySound(m_AllSounds[index], loop);
+        }
+
+        /// <summary>
+        /// Marks the cards whose point another card of the hand shares (pairs, three or four of a
+        /// kind); empty slots (code 0) never match.
+        /// </summary>
+        public List<bool> judgeRemainCard(List<int> cards)
+        {
+            List<bool> win = new List<bool>();
+            for (int i = 0; i < cards.Count; i++)
+            {
+                bool match = false;
+                for (int j = 0; j < cards.Count && cards[i] > 0; j++)
+                {
+                    if (j != i && cards[j] > 0 && (cards[j] - 1) / 4 == (cards[i] - 1) / 4)
+                        match = true;
+                }
+                win.Add(match);
+            }
+            return win;
+        }
+
+        public void flashPic(bool bOn)
+        {
+            if (bOn)
+                m_NormalMachina.setCardLight();
+            else
+                m_NormalMachina.stopLight();
+        }
+
+        public void slowCardRevealDone()
+        {
+            m_bRevealDone = true;
+            m_NormalMachina.startSense();
+        }
+
+        public void resetHelpCallBack()
+        {
+            m_InfoPanel.gameObject.SetActive(true);
+        }
+
+        public override void gameInitialData(byte[] data)
+        {
+            m_GameControl.reset();
+            m_iCurrentStage = 0;
+            m_bRevealDone = false;
+            m_NormalMachina.reset();
+        }
+
+        public override void NetworkHandle(ref byte[] data)
+        {
+        }
+
+        public override void backToSelector()
+        {
+            m_NormalMachina.stopLight();
+            m_NormalMachina.reset();
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using Public;
+using UnityEngine;
+
+namespace Game46
+{
+    /// <summary>
+    /// Root of the slot: turns the spin result (packet 20) into its base and free spins through
+    /// CDataMgr and plays each spin's lines and score, then pays the whole win.
+    /// </summary>
+    public class Game46Main : GameInstance
+    {
+        public CGameControlMgr m_GameControl;
+        public CLineMgr m_LineMgr;
+        public CScoreMgr m_ScoreMgr;
+        public CFreeMgr m_FreeMgr;
+
+        public CDataMgr m_DataMgr = new CDataMgr();
+        private bool m_bFree;
+
+        private void Start()
+        {
+            m_LineMgr.Init(this);
+        }
+
+        public override void NetworkHandle(ref byte[] data)
+        {
+            if (data[0] != 20)
+                return;
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_DataMgr.InitGame(bt, m_GameControl.totalBetValue);
+            m_bFree = false;
+            PlaySpin();
+        }
+
+        private void PlaySpin()
+        {
+            if (m_DataMgr.GetNormalData().ListLineData.Count > 0)
+                m_LineMgr.Play();
+            else
+                OnLinePlayEnd();
+        }
+
+        /// <summary>
+        /// After a spin's lines: its win is shown, then the next free spin is played, or the round
+        /// ends.
+        /// </summary>
+        public void OnLinePlayEnd()
+        {
+            long win = m_DataMgr.GetNormalData().IWinMoney;
+            if (win > 0)
+                m_ScoreMgr.PlayNumber(win, m_bFree);
+            if (m_DataMgr.IsNextGame())
+            {
+                if (!m_bFree)
+                    m_FreeMgr.FadeIn(m_DataMgr.GetFreeNum(), 20);
+                m_bFree = true;
+                m_FreeMgr.MinusFreeTimes();
+                PlaySpin();
+                return;
+            }
+            if (m_bFree)
+                m_FreeMgr.FadeOut(20);
+            m_GameControl.AddScore(m_DataMgr.m_GameData.m_iWinMoney);
+        }
+
+        public override void gameInitialData(byte[] data)
+        {
+            m_GameControl.reset();
+            m_LineMgr.Idle();
+            m_ScoreMgr.Reset();
+        }
+
+        public override void backToSelector()
+        {
+            m_LineMgr.Idle();
+            m_ScoreMgr.Reset();
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using UnityEngine;
+
+namespace Lobby
+{
+    /// <summary>
+    /// The lobby's bar of function buttons: each switch opens its panel and closes the others
+    /// (checkMutex), or closes it when it is already open.
+    /// </summary>
+    public class LaunchBar : MonoBehaviour
+    {
+        public GameObject panelMission;
+        public GameObject panelGuide;
+        public GameObject panelPuzzle;
+        public GameObject panelOption;
+        public GameObject whisperTip;
+        public GameObject missionTip;
+        public UILabel lotteryTicketLabel;
+        public UILabel customerServiceNumberLabel;
+        public AudioClip m_WhisperTipSound;
+
+        [HideInInspector] public GameObject btnGuide;
+        [HideInInspector] public GameObject btnNews;
+        [HideInInspector] public GameObject btnACode;
+        [HideInInspector] public bool lockBag;
+
+        private bool mEnabled = true;
+        private bool mGuideShowIntroductionFeedback;
+
+        /// <summary>
+        /// While false the buttons do nothing (a page that must not be left is open).
+        /// </summary>
+        public bool Enabled
+        {
+            get { return mEnabled; }
+            set { mEnabled = value; }
+        }
+
+        private static Lobby lobby
+        {
+            get { return XMain.isDestroy ? null : XMain.instance.lobby; }
+        }
+
+        /// <summary>
+        /// Closes every lobby panel but keep; null closes them all.
+        /// </summary>
+        public void checkMutex(GameObject keep = null)
+        {
+            var l = lobby;
+            if (l == null)
+                return;
+            GameObject[] panels = { l.panelItems, l.panelLottery, l.panelRank, l.panelCustomerService, l.panelRedEnvelopeCode,
+                l.panelNews, l.panelBulletin, panelMission, panelGuide, panelPuzzle, panelOption,
+                l.activeCode != null ? l.activeCode.gameObject : null,
+                l.ChatRoom != null ? l.ChatRoom.gameObject : null,
+                l.m_ChatController != null ? l.m_ChatController.gameObject : null,
+                l.m_FriendsMgr != null ? l.m_FriendsMgr.gameObject : null };
+            foreach (var go in panels)
+                if (go != null && go != keep && !(lockBag && l.panelItems == go))
+                    go.SetActive(false);
+        }
+
+        private void Switch(GameObject panel)
+        {
+            if (!mEnabled || panel == null)
+                return;
+            bool open = !panel.activeSelf;
+            checkMutex(panel);
+            panel.SetActive(open);
+        }
+
+        public void switchItem(GameObject go) { if (lobby != null) Switch(lobby.panelItems); }
+        public void switchLottery(GameObject go) { if (lobby != null) Switch(lobby.panelLottery); }
+        public void switchPanelRank(GameObject go) { if (lobby != null) Switch(lobby.panelRank); }
+        public void switchCustomerService(GameObject go) { if (lobby != null) Switch(lobby.panelCustomerService); }
+        public void switchACode(GameObject go) { if (lobby != null && lobby.activeCode != null) Switch(lobby.activeCode.gameObject); }
+        public void onClickBulletin(GameObject go) { if (lobby != null) Switch(lobby.panelBulletin); }
+        public void SwitchMission(GameObject go) { Switch(panelMission); }
+        public void switchGuide(GameObject go = null) { Switch(panelGuide); }
+        public void switchPuzzle(GameObject go) { Switch(panelPuzzle); }
+        public void onClickOption(GameObject go) { Switch(panelOption); }
+
+        public void SwitchChat()
+        {
+            var l = lobby;
+            if (l == null)
+                return;
+            if (l.m_ChatController != null)
+                Switch(l.m_ChatController.gameObject);
+            else if (l.ChatRoom != null)
+                Switch(l.ChatRoom.gameObject);
+        }
+
+        public void SwitchFriends()
+        {
+            if (lobby != null && lobby.m_FriendsMgr != null)
+                Switch(lobby.m_FriendsMgr.gameObject);
+        }
+
+        public void setGuideShowIntroductionFeedback(bool show = true)
+        {
+            mGuideShowIntroductionFeedback = show;
+        }
+
+        public void WhisperTipVisible(bool visible)
+        {
+            if (whisperTip != null)
+                whisperTip.SetActive(visible);
+        }
+
+        public void UpdateMissionTip()
+        {
+            if (missionTip != null && lobby != null && lobby.m_UIMission != null)
+                missionTip.SetActive(true);
+        }
+
+        public void setLotteryTickets(int count)
+        {
+            if (lotteryTicketLabel != null)
+                lotteryTicketLabel.text = count.ToString();
+        }
+
+        public void setCustomerServiceNumber(int number)
+        {
+            if (customerServiceNumberLabel != null)
+                customerServiceNumberLabel.text = number > 0 ? number.ToString() : string.Empty;
+        }
+
+        /// <summary>
+        /// Releases the activation-code button once the server has answered.
+        /// </summary>
+        public void enableACodeBtn()
+        {
+            if (btnACode != null)
+            {
+                var collider = btnACode.GetComponent<Collider>();
+                if (collider != null)
+                    collider.enabled = true;
+            }
+        }
+    }
+}

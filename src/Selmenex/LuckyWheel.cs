@@ -1,0 +1,74 @@
+using UnityEngine;
+
+namespace Selmenex
+{
+    /// <summary>
+    /// The lucky wheel scene. Game80Main hands it the stage's wheel value (OnSetNum: a multiple
+    /// of the bet, or FREE_GAME) halfway into the scene change and calls OnSceneFinish once the
+    /// scene is in; the wheel then spins SPIN_TICKS calls of tick, shows the value for SHOW_TICKS
+    /// and hands back: FREE_GAME starts the free game (OnRxFreeGame), any other value ends the
+    /// wheel (OnLWEnd).
+    /// </summary>
+    public class LuckyWheel : MonoBehaviour
+    {
+        public const int FREE_GAME = 254;
+        public const int SPIN_TICKS = 90;
+        public const int SHOW_TICKS = 45;
+
+        public Transform m_Wheel;
+        public UILabel m_Num;
+        public float m_fSpinSpeed = 20f;
+
+        private int m_iNum = 0;
+        private int m_iTick = -1;
+
+        public void OnSetNum(int num)
+        {
+            m_iNum = num;
+        }
+
+        public void OnScenehalf()
+        {
+            gameObject.SetActive(true);
+            m_Num.gameObject.SetActive(false);
+            m_iTick = -1;
+        }
+
+        public void OnSceneFinish()
+        {
+            m_iTick = 0;
+        }
+
+        public void reset()
+        {
+            m_iTick = -1;
+            m_iNum = 0;
+            m_Num.gameObject.SetActive(false);
+        }
+
+        public void tick()
+        {
+            if (m_iTick < 0)
+                return;
+            m_iTick++;
+            if (m_iTick < SPIN_TICKS)
+            {
+                m_Wheel.Rotate(0f, 0f, m_fSpinSpeed * (SPIN_TICKS - m_iTick) / SPIN_TICKS);
+            }
+            else if (m_iTick == SPIN_TICKS)
+            {
+                m_Num.text = m_iNum == FREE_GAME ? string.Empty : "x" + m_iNum;
+                m_Num.gameObject.SetActive(true);
+                CSoundManager.GetInstance.PlayFxSound(13);
+            }
+            else if (m_iTick == SPIN_TICKS + SHOW_TICKS)
+            {
+                m_iTick = -1;
+                if (m_iNum == FREE_GAME)
+                    GameRoot.instance.m_game.OnRxFreeGame();
+                else
+                    GameRoot.instance.m_game.OnLWEnd();
+            }
+        }
+    }
+}

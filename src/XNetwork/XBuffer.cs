@@ -1,0 +1,13 @@
+namespace XNetwork
+{
+	public static class XBuffer
+	{
+		/// <summary>
+		/// Joins the parts of one packet in order.
+		/// </summary>
+		public static byte[] Build(params byte[][] parts)
+		{
+			return A.br.aoi(parts);
+		}
+	}
+}
