@@ -19,6 +19,9 @@ public class GameConfig
     {
     }
 
+    /// <summary>The media addresses follow the game server's test flag.</summary>
+    public static bool IsTestServer { get { return NetConfig.isTestServer; } }
+
     [JsonIgnore]
     public bool ShouldShowChatRoomVersionSwitch
     {

@@ -221,7 +221,7 @@ public class JSNewsShowFast : MonoBehaviour {
             }
         }
         lock (msgMakerList) {
-            List<string> tmpStrList = StickerMgr.Instance.WrapText(ColorStr + newMsg, theLabelObj, wordWarp: false, addStopMark: false, color: string.Empty);
+            List<string> tmpStrList = StickerMgr.Instance.WrapText(ColorStr + newMsg, theLabelObj, false, false, string.Empty);
             for (int j = 0; j < tmpStrList.Count; j++) {
                 if (tmpStrList[j] == string.Empty || tmpStrList[j].Equals(Convert.ToChar(25).ToString()))
                     continue;

@@ -313,11 +313,11 @@ public class MailBoxMgr : MonoBehaviour
             int serderType = bt.readUnsignedByte();
             if(serderType == 1)
             {
-                sender.Type = MailSenderType.RentetiaCity;
+                sender.Type = MailSenderType.ZalvaVio;
             }
             else if (serderType == 2)
             {
-                sender.Type = MailSenderType.QPP;
+                sender.Type = MailSenderType.EVRELIX;
             }
             else
             {

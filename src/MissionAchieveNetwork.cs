@@ -166,7 +166,7 @@ public static class MissionAchieveNetwork {
     {
         // Passes packet bytes 3 to 4 and 5 to 7 as fixed fields, so the packet must be at least 8
         // bytes long.
-        LobbyPreJobBase.addJob(new UpCardDataJob( new byte[] { Data[3], Data[4] }, new byte[] { Data[5], Data[6], Data[7] } ));
+        LobbyPreJobBase.addJob(new UpCardDataJob( ByteTool.ToInt(Data[3], Data[4]), ByteTool.ToInt24(Data[5], Data[6], Data[7]) ));
         return true;
     }
 

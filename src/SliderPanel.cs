@@ -290,7 +290,7 @@ public class SliderPanel : MonoBehaviour
 	/// <summary>
 	/// 加入Item(位置資訊)
 	/// </summary>
-	public void AddItem(bool bResize = true)
+	public void AddItem(bool doWrapItems = true)
 	{
 		Vector3 Position = m_ItemPrefab.transform.localPosition;
 		Position.x = m_ItemPrefab.transform.localPosition.x;
@@ -298,7 +298,7 @@ public class SliderPanel : MonoBehaviour
 		Position.y = (-1) * m_ItemSize * m_ItemPos.Count;
 		m_ItemPos.Add(Position);
 
-		if (bResize)
+		if (doWrapItems)
 			ResizeContainer();
 	}
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game12New;
 
-public class MGObject
+public partial class MGObject
 {
     public string KEY = string.Empty;
     private int m_計算;

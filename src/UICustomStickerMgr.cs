@@ -87,7 +87,7 @@ public class UICustomStickerMgr : MonoBehaviour, IPickImageListener
     }
     public void OnResult(PickImageResult result)
     {
-        if (result.Error == PickImageError.None)
+        if (result.Error == PickImageResult.ResultError.None)
         {
             StartCoroutine(LoadTexture(result.ImagePath));
         }

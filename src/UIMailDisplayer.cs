@@ -130,12 +130,12 @@ public class UIMailDisplayer : MonoBehaviour
         MailSenderType sender = m_MailBoxMain.MailBox.GetOfficialSenderType(m_MailInfo.m_sender);
         // An official sender whose title differs from the player-mail title is treated as a ZalvaVio
         // notice, so it gets the link button instead of reply.
-        if (sender == MailSenderType.System && !m_MailInfo.m_sTitle.Equals(m_MailBoxMain.MailBox.StrPlayerTitle))
+        if (sender == MailSenderType.EVRELIX && !m_MailInfo.m_sTitle.Equals(m_MailBoxMain.MailBox.StrPlayerTitle))
         {
             sender = MailSenderType.ZalvaVio;
         }
         
-        if (sender == MailSenderType.System)
+        if (sender == MailSenderType.EVRELIX)
         {
             if (m_bIOS)
             {

@@ -32,6 +32,7 @@ public partial class XMain : MonoBehaviour
 	public Lobby.Lobby lobby;
 	[HideInInspector]
 	public Login.LoginMainProcess login;
+	public AppInterface appInterface = new AppInterface();
 	
 	MyMainController  controller;
 	
@@ -638,7 +639,7 @@ public partial class XMain : MonoBehaviour
 		UIMsgBox.Show( RentetiaUtility.GetSystemMsg(259), Logout, null, MsgBoxType.MsgBoxType_Ok);
 	}
 
-	public void Logout(GameObject go)
+	public void Logout(GameObject go = null)
 	{
 		string reason = string.Empty;
 		if(go != null)
@@ -727,14 +728,14 @@ public partial class XMain : MonoBehaviour
 	}
 	
 	//顯示等待畫面
-	public void ShowLoading(string message = null, int a_timeout = 0, bool isTransparent = true)
+	public void ShowLoading(string message = null, int a_timeout = 0, bool isLightMask = true)
 	{
 		if(_loading == null)
 		{
 			return;
 		}
 
-		_loading.Show(isTransparent);
+		_loading.Show(isLightMask);
 		CancelInvoke("LaunchLoadingTimeout");
 		if(a_timeout > 0)
 		{
@@ -1079,6 +1080,28 @@ public partial class XMain : MonoBehaviour
 			string msg = string.Format("XMain::StartGameDemo, game is null : {0}", isNull);
 			ErrorReport.SendExceptionLog(msg, ex);
 		}
+	}
+
+	// Saves what url holds to savePath; downloadSuccess tells whether the file was received and
+	// written.
+	IEnumerator downloadFile(string url, string savePath)
+	{
+		downloadSuccess = false;
+		UnityWebRequest www = CreateRequest(url, 60);
+		yield return www.SendWebRequest();
+		if(!www.isHttpError && !www.isNetworkError)
+		{
+			try
+			{
+				File.WriteAllBytes(savePath, www.downloadHandler.data);
+				downloadSuccess = true;
+			}
+			catch(System.Exception e)
+			{
+				Debug.Log(e.ToString());
+			}
+		}
+		www.Dispose();
 	}
 
 	public IEnumerator downloadFileWithCrc32Check(string fileName, Utility.CoroutineResult<bool> result)
@@ -2041,7 +2064,7 @@ public partial class XMain : MonoBehaviour
 	}
 	
 	string updateMsg = string.Empty;
-	public void CheckVerFromServer(bool forceUpdate, string msg)
+	public void CheckVerFromServer(bool forceUpdate, string msg = null)
 	{
 		if(!string.IsNullOrEmpty(msg))
 			updateMsg = msg;
@@ -2146,6 +2169,15 @@ public partial class XMain : MonoBehaviour
 		return true;
 	}
 	
+	// The phone book is read through the Android content resolver; the packet that would carry
+	// it is not in this source, so nothing is sent where the contacts can't be read.
+	IEnumerator sendPhoneContacts()
+	{
+		if(!canGetPhoneContacts())
+			yield break;
+		yield return null;
+	}
+
 	bool canGetPhoneContacts()
 	{
 		try

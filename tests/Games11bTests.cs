@@ -35,4 +35,51 @@ public class Games11bTests
         Assert.Equal(9000, game.FinalPlayerMoney_Server);
         Assert.Equal(260, game.TotalGameMoney);
     }
+
+    [Fact]
+    public void Game11BallLaunchedFromItsPathRollsUnderTheCentrePullAndLandsInItsHole()
+    {
+        var cm = new Game11.CCollisionManager();
+        int launched = -1, ball = -1, hole = -1;
+        cm.notify開球 = i => launched = i;
+        cm.notify入洞 = (i, n) => { ball = i; hole = n; };
+        cm.球[0].路線col.Add(new Game11.CBallPacket { 第幾球 = 0, 影格 = 1, x = 0, y = -100, 徑度 = 0, 衝力 = 2 });
+        cm.球[0].路線col.Add(new Game11.CBallPacket { 第幾球 = 0, 進洞號碼 = 7, 影格 = 4, x = 10, y = 20, 徑度 = 1 });
+
+        cm.觸發(0);
+        Assert.Equal(0, launched);
+        Assert.Equal(new Vector2(0, -100), cm.球[0].Pos);
+        cm.觸發(0);
+        // drive 2 less friction 0.00005, plus 0.022 of pull toward the centre
+        Assert.Equal(-97.978f, cm.球[0].Y, 3);
+        Assert.Equal(1, cm.球[0].m狀態);
+        cm.觸發(0);
+        cm.觸發(0);
+        Assert.Equal((0, 7), (ball, hole));
+        Assert.Equal(2, cm.球[0].m狀態);
+        Assert.Equal(new Vector2(10, 20), cm.球[0].Pos);
+    }
+
+    [Fact]
+    public void Game12NewDealAndComputerDiscardGiveThePlayerItsChowChoices()
+    {
+        var p = new List<byte> { 20, 0 };
+        Put(p, 50000, 4);
+        p.AddRange(new byte[] { 11, 12, 14, 15, 21, 21, 21, 25, 26, 27, 30, 30, 40 });
+        p.AddRange(new byte[] { 13, 31, 31, 32, 32, 33, 33, 34, 34, 35, 35, 36, 36 });
+        p.AddRange(new byte[] { 1, 19 });
+        var main = new GameObject().AddComponent<Game12New.Game12Main>();
+        var deal = new ByteArray(p.ToArray()) { position = 1 };
+        var discard = new ByteArray(new byte[] { 33, 13 }) { position = 1 };
+
+        Assert.Equal(Game12New.CGamePanel.enuStep.Deal, main.Receive(20, deal));
+        Assert.Equal(Game12New.CGamePanel.enuStep.Com_Discard, main.Receive(33, discard));
+
+        Assert.Equal(50000, main.m_iPlayerMoney);
+        Assert.Equal(new[] { 19 }, main.m_DataMgr.m_listBaby);
+        Assert.Equal(13, main.m_DataMgr.m_ComData.GetLastSea());
+        Assert.Equal(12, main.m_DataMgr.m_ComData.m_listHand.Count);
+        var eat = new Game12New.Judger().GetEat(main.m_DataMgr.m_PlayerData.m_listHand, 13);
+        Assert.Equal(new[] { (11, 12), (12, 14), (14, 15) }, eat.Select(e => (e.iEatA, e.iEatB)).OrderBy(e => e));
+    }
 }

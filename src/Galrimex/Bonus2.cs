@@ -174,7 +174,7 @@ namespace Galrimex
                 else if (m_iTimer > 1)
                 {
                     //降下チェック
-                    if (m_TableMgr.m_Status == TableMgr.enuTableMgrStatus.NoAction)
+                    if (m_TableMgr.m_Status == TableMgr.enuStatus.NoAction)
                     {
                         m_Status = enuBonus2Status.Check;
                         m_iTimer = 0;
@@ -304,7 +304,7 @@ namespace Galrimex
                 else if(m_iTimer>1)
                 {
                     //リフト終了まち
-                    if (m_TableMgr.m_Status == TableMgr.enuTableMgrStatus.NoAction)
+                    if (m_TableMgr.m_Status == TableMgr.enuStatus.NoAction)
                     {
                         SoundMgr.m_Instance.PlaySound(18, 2);
                         m_Status = enuBonus2Status.Wait;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using XEntity;
 using Utility;
-using GamePublicDefine;
 using Public;
 
 namespace Galrimex
@@ -445,11 +443,11 @@ namespace Galrimex
             {
                 // The next state waits until every reel reports Wait, because the stop calls only
                 // start the reels' slowdown.
-                if (m_BarList[0].m_enuStatus == SlotBar.enuStatus.Wait &&
-                    m_BarList[1].m_enuStatus == SlotBar.enuStatus.Wait &&
-                    m_BarList[2].m_enuStatus == SlotBar.enuStatus.Wait &&
-                    m_BarList[3].m_enuStatus == SlotBar.enuStatus.Wait &&
-                    m_BarList[4].m_enuStatus == SlotBar.enuStatus.Wait)
+                if (m_BarList[0].m_enuStatus == SlotBar.enuStatus.NoAction &&
+                    m_BarList[1].m_enuStatus == SlotBar.enuStatus.NoAction &&
+                    m_BarList[2].m_enuStatus == SlotBar.enuStatus.NoAction &&
+                    m_BarList[3].m_enuStatus == SlotBar.enuStatus.NoAction &&
+                    m_BarList[4].m_enuStatus == SlotBar.enuStatus.NoAction)
                 {
                     // Three or more special icons keep their highlight frame on. With fewer, the
                     // highlight is cleared.
@@ -493,7 +491,7 @@ namespace Galrimex
                     // The music for the base game or free spins is turned down while the win
                     // plays. ScoreShowEnd raises it again.
                     SoundMgr.m_Instance.SetMusicVolume((m_iRound == 0) ? 0 : 7, 0.5f);
-                    SoundMgr.m_Instance.PlaySound(11);
+                    SoundMgr.m_Instance.PlaySound(11, 0);
                 }
                 else if (m_iTimer == 90)
                 {
@@ -555,7 +553,7 @@ namespace Galrimex
                 }
                 else if (m_iTimer == 60)
                 {
-                    SoundMgr.m_Instance.PlaySound(7);
+                    SoundMgr.m_Instance.PlaySound(7, 0);
                     SoundMgr.m_Instance.StopMusic(4);
                     m_TransitionShow.Play(true);
                     m_FeatureMsg.Play();
@@ -1236,7 +1234,7 @@ namespace Galrimex
                 }
             }
 
-            SoundMgr.m_Instance.PlaySound(8);
+            SoundMgr.m_Instance.PlaySound(8, 0);
         }
 
         private void RunLineFinish()

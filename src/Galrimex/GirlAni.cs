@@ -250,7 +250,7 @@ namespace Galrimex
         //Standbyをループで再生
         private void PlayStandby()
         {
-            if (m_enuType == enuGirlAniType.happy
+            if (m_enuType == enuGirlAniType.drop
                 || m_enuType == enuGirlAniType.shock
                 || m_enuType == enuGirlAniType.bigshock
                 || m_enuType == enuGirlAniType.kiss

@@ -10,6 +10,38 @@ namespace Galrimex
     {
         public static SoundMgr m_Instance = null;
 
+        /// <summary>
+        /// Normal and Summon are the clip bank of the table and LED show (m_Sounds2); Music3 is the
+        /// loop channel of the LED show's music.
+        /// </summary>
+        public enum enuChannel
+        {
+            Normal = 2,
+            Summon = 2,
+            Music3 = 12,
+        }
+
+        /// <summary>
+        /// Clips of m_Sounds2. Each girl level's drop and kiss sounds sit two places before the
+        /// previous level's (thin, thinkiss); the LED digits are count3 - 1..3.
+        /// </summary>
+        public enum enuSound
+        {
+            thin = 4,
+            thinkiss = 5,
+            countdown = 6,
+            count3 = 9,
+            stickstart = 10,
+        }
+
+        /// <summary>
+        /// Music of m_Sounds2.
+        /// </summary>
+        public enum enuMusic
+        {
+            fly = 22,
+        }
+
         [SerializeField]
         public AudioClip[] m_Sounds;
         [SerializeField]

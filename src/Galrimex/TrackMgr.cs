@@ -366,7 +366,7 @@ namespace Galrimex
                         // here because m_iTimer is already 1.
                         if (m_bResetBall)
                         {
-                            if (m_iTimer == 1) SoundMgr.m_Instance.PlaySound(1);
+                            if (m_iTimer == 1) SoundMgr.m_Instance.PlaySound(1, 1);
                             if (m_iTimer % 2 == 0)
                             {
                                 m_Ball2.transform.localPosition = m_ResetPos[m_iTimer / 2];
@@ -391,11 +391,11 @@ namespace Galrimex
                         // of the three balls is in play.
                         m_Man.Play(m_iLiftStatus, ManAni.enuType.man_02_lift, m_iBall);
                         if (m_iBall == 0)
-                            SoundMgr.m_Instance.PlaySound(15);
+                            SoundMgr.m_Instance.PlaySound(15, 1);
                         else if (m_iBall == 1)
-                            SoundMgr.m_Instance.PlaySound(20);
+                            SoundMgr.m_Instance.PlaySound(20, 1);
                         else if (m_iBall == 2)
-                            SoundMgr.m_Instance.PlaySound(17);
+                            SoundMgr.m_Instance.PlaySound(17, 1);
                     }
                     else if(m_iTimer > 1)
                     {
@@ -449,11 +449,11 @@ namespace Galrimex
                         if(m_iTimer / 2 == m_LiftPos[m_iBall].Length - 1)
                         {
                             if (m_iBall == 0)
-                                SoundMgr.m_Instance.PlaySound(16);
+                                SoundMgr.m_Instance.PlaySound(16, 1);
                             else if (m_iBall == 1)
-                                SoundMgr.m_Instance.PlaySound(21);
+                                SoundMgr.m_Instance.PlaySound(21, 1);
                             else if (m_iBall == 2)
-                                SoundMgr.m_Instance.PlaySound(19);
+                                SoundMgr.m_Instance.PlaySound(19, 1);
                             
                             m_Ball.depth = 20;
                             m_Wood.depth = 22;
@@ -514,7 +514,7 @@ namespace Galrimex
                         {
                             m_Man.Play(m_iLiftStatus, ManAni.enuType.man_01_fail);
                             m_Ball.transform.localScale = new Vector2(1.28f, 1.28f);
-                            SoundMgr.m_Instance.PlaySound(18);
+                            SoundMgr.m_Instance.PlaySound(18, 1);
                         }
 
 
@@ -550,7 +550,7 @@ namespace Galrimex
                         if(m_iTimer / 2 == m_FoodPos[0].Length - 1)
                         {
                             SoundMgr.m_Instance.StopMusic(13);
-                            SoundMgr.m_Instance.PlaySound(8);
+                            SoundMgr.m_Instance.PlaySound(8, 1);
                             Track.Pause();
                             m_enuStatus = enuStatus.FoodWait;
                             // The cursor steps back one place so that the first forward step in
@@ -631,7 +631,7 @@ namespace Galrimex
                             // The target's x is saved once. FoodShow and RedBallShow change only y
                             // after this.
                             m_Pos.x = m_Foods[m_iSelectTarget].m_FoodTrans.localPosition.x;
-                            SoundMgr.m_Instance.PlaySound(7);
+                            SoundMgr.m_Instance.PlaySound(7, 1);
                             break;
                         }
                     }
@@ -653,7 +653,7 @@ namespace Galrimex
                             if (m_FUNBall != null)
                                 m_FUNBall(3);
                             m_enuStatus = enuStatus.RedBallShow;
-                            SoundMgr.m_Instance.PlaySound(6);
+                            SoundMgr.m_Instance.PlaySound(6, 1);
                             m_iTimer = 0;
                             break;
                         }
@@ -748,16 +748,16 @@ namespace Galrimex
             m_iDelayWin = win ? 30 : 1;
             m_enuStatus = enuStatus.BallLiftBack;
             m_iTimer = 0;
-            m_Man.Play(m_iLiftStatus, win ? ManAni.enuType.man_01_lift : ManAni.enuType.man_01_liftBALLwood, m_iBall);
+            m_Man.Play(m_iLiftStatus, win ? ManAni.enuType.man_01_BALLwin : ManAni.enuType.man_01_BALLback, m_iBall);
 
             if (win)
             {
                 if (m_iBall == 0)
-                    SoundMgr.m_Instance.PlaySound(22);
+                    SoundMgr.m_Instance.PlaySound(22, 1);
                 else if (m_iBall == 1)
-                    SoundMgr.m_Instance.PlaySound(24);
+                    SoundMgr.m_Instance.PlaySound(24, 1);
                 else if (m_iBall == 2)
-                    SoundMgr.m_Instance.PlaySound(23);
+                    SoundMgr.m_Instance.PlaySound(23, 1);
             }
         }
 
@@ -771,7 +771,7 @@ namespace Galrimex
             m_enuStatus = enuStatus.BallRun;
             m_iTimer = 0;
             Track.Play();
-            SoundMgr.m_Instance.PlayMusic(3, 13);
+            SoundMgr.m_Instance.PlayMusic(3, 13, 1);
             m_iBall = ball;
             m_bFail = bFail;
             m_bWinStatu = bLastWin;
@@ -798,7 +798,7 @@ namespace Galrimex
                 m_Foods[i].SetCoverGlow(false);
             }
             Track.Play();
-            SoundMgr.m_Instance.PlayMusic(3, 13);
+            SoundMgr.m_Instance.PlayMusic(3, 13, 1);
             m_iSelectCount = 0;
         }
 
@@ -837,7 +837,7 @@ namespace Galrimex
         public void setManSup()
         {
             m_Man.Play(m_iLiftStatus, ManAni.enuType.man_02_sup, -1);
-            SoundMgr.m_Instance.PlaySound(m_iLiftStatus == 0 ? 13 : 14);
+            SoundMgr.m_Instance.PlaySound(m_iLiftStatus == 0 ? 13 : 14, 1);
         }
 
         public void setManBack()

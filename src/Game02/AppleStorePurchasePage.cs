@@ -176,7 +176,7 @@ namespace Game02
             {
                 SkuDetails detail = detailList[i];
 
-                vipCoin = Lobby.InAppPurchaseProductID.GetPriceValueTWD(detail.Sku);
+                vipCoin = InAppPurchaseProductID.GetPriceValueTWD(detail.Sku);
                 if (vipCoin <= purchaseLimit)
                 {
                     hasItemInRange = true;
@@ -193,7 +193,7 @@ namespace Game02
                 {
                     SkuDetails detail = detailList[i];
 
-                    vipCoin = Lobby.InAppPurchaseProductID.GetPriceValueTWD(detail.Sku);
+                    vipCoin = InAppPurchaseProductID.GetPriceValueTWD(detail.Sku);
 
                     if (!ShouldDisplay(detail))
                     {
@@ -219,7 +219,7 @@ namespace Game02
                     item.SetLock(false);
 
                     // 設定道具點數數量
-                    int point = Lobby.InAppPurchaseProductID.GetPointInApple(detail.Sku);
+                    int point = InAppPurchaseProductID.GetPointInApple(detail.Sku);
                     item.SetPoint(point);
                     // 設定道具是否為HOT
                     bool isHot = IsShowHot(detail);

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Utility;
-using Game;
-using Common;
 
 namespace Game02
 {

@@ -354,7 +354,7 @@ namespace Game02
                     m_StorePointMgr.RcvStorePointResult(ref temp);
                     break;
                 case 49:
-                    Boolean iii = m_StorePointMgr.RcvBelvanixCardLegalResult(ref temp);
+                    Boolean iii = m_StorePointMgr.RcvYoeCardLegalResult(ref temp);
                     break;
                 case 52:
                 case 53:
@@ -719,5 +719,6 @@ namespace Game02
         }
 
         public Public.RentetiaIOStream io = null;
+        public MasterService master = new MasterService();
     }
 }

@@ -87,7 +87,7 @@ namespace Game02
 			if (mInAppPurchase == null)
 			{
 				var message = string.Format("{0}", Utility.RentetiaUtility.GetSystemMsg(102012));   // 購買無法使用。
-				var msgBox = UIMsgBox.Show(
+				UIMsgBox.Show(
 					message,
 					null,
 					null,
@@ -101,7 +101,7 @@ namespace Game02
 				var message = string.Format("{0}\n{1}",
 					Utility.RentetiaUtility.GetSystemMsg(102012),
 					mInAppPurchase.NotSupportedMessage);
-				var msgBox = UIMsgBox.Show(
+				UIMsgBox.Show(
 					message,
 					null,
 					null,
@@ -116,7 +116,7 @@ namespace Game02
 				var message = string.Format("{0}\n{1}",
 					Utility.RentetiaUtility.GetSystemMsg(102012),
 					mInAppPurchase.QueryInventoryFailedMessage);
-				var msgBox = UIMsgBox.Show(
+				UIMsgBox.Show(
 					message,
 					null,
 					null,
@@ -505,7 +505,7 @@ namespace Game02
 			purchasePayload.PlayerName = BasicInfo.playerName;
             purchasePayload.GoogleAccount = mBoundGoogleAccount;
 			
-			Lobby.InAppPurchase.PurchaseRequest purchaseRequest = mInAppPurchase.RequestPurchase(productDetail.Sku, purchasePayload.ConvertToString());
+			InAppPurchase.PurchaseRequest purchaseRequest = mInAppPurchase.RequestPurchase(productDetail.Sku, purchasePayload.ConvertToString());
 			XMain.instance.ShowLoading(null, 0, true);
 			yield return purchaseRequest;
 			XMain.instance.DestroyLoading();

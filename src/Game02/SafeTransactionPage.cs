@@ -1,7 +1,6 @@
 using System;
 using Utility;
 using Game02;
-using Protocol;
 using UnityEngine;
 
 namespace Game02

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using page;
-using page.mail;
 using Public;
 using Utility;
-using State;
 using A;
 
 namespace Game02

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Cross;
 using Utility;
-using MsgID;
 using System.Collections.Generic;
 using System;
 using System.Text;
@@ -12,6 +10,16 @@ namespace Game02
 	
 	public class TransactionRoomPage : MonoBehaviour
 	{
+		/// <summary>
+		/// A side's state in a safe-trade record, as SetTradeStatusText reads it (0 to 2).
+		/// </summary>
+		public enum Status : byte
+		{
+			Doing = 0,
+			Done = 1,
+			Abort = 2
+		}
+
 		[HideInInspector]
 		public Game02 					m_Game02;
 		[HideInInspector]

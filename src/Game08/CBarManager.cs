@@ -135,7 +135,7 @@ namespace Game08
                 }
 
                 //轉動音樂
-                CSoundPlayer._instance.PlayLoop(1, 1f);
+                CSoundPlayer._instance.PlayLoop(1, 1);
             }
         }
 
@@ -151,7 +151,7 @@ namespace Game08
             }
 
             //轉動音樂
-            CSoundPlayer._instance.PlayLoop(1, 1f);
+            CSoundPlayer._instance.PlayLoop(1, 1);
         }
 
         public bool isRun()

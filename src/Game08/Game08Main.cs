@@ -218,7 +218,7 @@ namespace Game08
         {
             UIEventListener.Get(m_btnAllStop.gameObject).onClick = onBtnAllStopClick;
 
-            m_textNumberScore.init();
+            m_textNumberScore.init(0, 10);
 
             m_gameControl.offlineMode = m_bTestMode;
             m_gameControl.onRunScoreEnd.Add(new EventDelegate(onRunScoreEnd));

@@ -5,7 +5,6 @@ using UnityEngine;
 using Utility;
 using Public;
 using Lobby;
-using Arrow;
 
 namespace Game09
 {

@@ -4,7 +4,6 @@ using System;
 
 using Game11;
 
-using tColor4f = MathTypes.ColorOfFloat;
 
 namespace Game11
 {

@@ -132,7 +132,7 @@ namespace Game11
             rank.visible = true;
             // Offline mode always shows rank_1. A level of 0 or below shows rank_n, and any other
             // level is mapped by the lobby.
-            if (Game11.instance.getOfflineMode == true)
+            if (Game.instance.getOfflineMode == true)
             {
                 rank.spriteName = "rank_1";
             }
@@ -207,7 +207,7 @@ namespace Game11
 
         private void setPlayerPhoto(string sNickName, int iSix)
         {
-            if(Game11.instance.getOfflineMode == true)
+            if(Game.instance.getOfflineMode == true)
                 return;
         }
 

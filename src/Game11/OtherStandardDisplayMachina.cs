@@ -132,7 +132,7 @@ namespace Game11 {
         /// lineStart/lineEnd for the line, returns 0 when the run is under 3, and otherwise reports
         /// a positive score to the line score displayer.
         /// </summary>
-        private int countScore(int index, DisplayUnit t0, DisplayUnit t1, DisplayUnit t2, DisplayUnit t3, DisplayUnit t4, bool present, int iTypeStarLight = 0)
+        private int countScore(int index, DisplayUnit t0, DisplayUnit t1, DisplayUnit t2, DisplayUnit t3, DisplayUnit t4, bool present = false, int iTypeStarLight = 0)
         {
             int i = 0;
             int num2 = 0;

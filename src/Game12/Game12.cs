@@ -1,12 +1,6 @@
-using Badlogic.Game;
-using Badlogic.Protocol;
-using GameControl;
-using GameNetwork;
-using PublicDefine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using TABLE;
 using UnityEngine;
 using UnityEngine.UI;
 

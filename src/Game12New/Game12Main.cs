@@ -44,19 +44,25 @@ namespace Game12New
         private Dictionary<int, AudioSource> m_dicChannel = new Dictionary<int, AudioSource>();
 
         /// <summary>
-        /// Seat answer: type byte, 2-byte machine number, then a nonzero byte when a round is still
-        /// running (its step, switch count, listen flags, player and computer hands and seas
-        /// follow), then the 4-byte money.
+        /// Seat answer, laid out as the table server sends it: type byte, 2-byte machine number,
+        /// a nonzero byte at 3 when a round is still running, the 4-byte money at 9 (then the
+        /// three pools); a running round's step, switch count, listen flags, both hands and both
+        /// seas follow from 19.
         /// </summary>
         public override void gameInitialData(byte[] data)
         {
             ByteArray bt = new ByteArray(data);
             bt.position = 1;
             m_GamePanel.machineNo = ByteArray.readInt(bt, 2);
-            int iStep = bt.readUnsignedByte();
-            if (iStep != 0)
+            int iRunning = bt.readUnsignedByte();
+            bt.position = 9;
+            m_iPlayerMoney = ByteArray.readInt(bt, 4);
+            Lobby.BasicInfo.Money = m_iPlayerMoney;
+            m_BetPanel.Init();
+            if (iRunning != 0)
             {
-                m_sReconnectData.iStep = iStep;
+                bt.position = 19;
+                m_sReconnectData.iStep = bt.readUnsignedByte();
                 m_sReconnectData.iSwitchTime = bt.readUnsignedByte();
                 m_sReconnectData.bListen_Player = bt.readUnsignedByte() != 0;
                 m_sReconnectData.bListen_Com = bt.readUnsignedByte() != 0;
@@ -65,12 +71,6 @@ namespace Game12New
                 m_DataMgr.m_PlayerData.SetSeaMJ(ReadTiles(bt, bt.readUnsignedByte()));
                 m_DataMgr.m_ComData.SetSeaMJ(ReadTiles(bt, bt.readUnsignedByte()));
                 m_sReconnectData.sPassCard = string.Empty;
-            }
-            m_iPlayerMoney = ByteArray.readInt(bt, 4);
-            Lobby.BasicInfo.Money = m_iPlayerMoney;
-            m_BetPanel.Init();
-            if (iStep != 0)
-            {
                 m_GamePanel.SetStep(CGamePanel.enuStep.Reconnect);
             }
         }
@@ -102,15 +102,15 @@ namespace Game12New
             CMJData com = m_DataMgr.m_ComData;
             switch (id)
             {
-                case 20:    // 發牌: money, 13 player tiles, 13 computer tiles, babies, switch count
+                case 20:    // 發牌: money from byte 2, 13 player tiles, 13 computer tiles, babies
                 case 30:    // 大滿貫 (same layout)
+                    bt.position = 2;
                     m_iPlayerMoney = ByteArray.readInt(bt, 4);
                     player.SetHand(ReadTiles(bt, 13));
                     com.SetHand(ReadTiles(bt, 13));
                     player.SetSeaMJ(new List<int>());
                     com.SetSeaMJ(new List<int>());
                     m_DataMgr.m_listBaby = ReadTiles(bt, bt.readUnsignedByte());
-                    m_iSwitchTimes = bt.readUnsignedByte();
                     return id == 20 ? CGamePanel.enuStep.Deal : CGamePanel.enuStep.BigMax;
                 case 22:    // 換牌後的手牌
                     player.SetHandKeepState(ReadTiles(bt, 13));
@@ -217,18 +217,6 @@ namespace Game12New
                     return CGamePanel.enuStep.Idle;
             }
             return CGamePanel.enuStep.Idle;
-        }
-
-        private int m_iSwitchTimes;
-
-        void Update()
-        {
-            // The deal answer carries the switch count; the panel shows it once the deal starts.
-            if (m_iSwitchTimes > 0 && m_GamePanel.m_eStep == CGamePanel.enuStep.Deal)
-            {
-                m_GamePanel.switchTimes = m_iSwitchTimes;
-                m_iSwitchTimes = 0;
-            }
         }
 
         private static List<int> ReadTiles(ByteArray bt, int iCount)

@@ -1,3 +1,4 @@
+using Game26;
 namespace Game15
 {
 	public class Ball : PhysicsObject

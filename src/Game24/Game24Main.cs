@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CMD;
 using UnityEngine;
 using Public;
 using System.Collections;
@@ -125,28 +124,28 @@ namespace Game24
         /// <summary>
         /// An index of -1 applies to all three reels; any other value must be 0 to 2.
         /// </summary>
-        public void SetStopActive(bool isShow, int index)
+        public void SetStopActive(bool _state, int index = -1)
         {
             if (index == -1)
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    hand[i].SetActive(isShow);
-                    stopLine[i].isEnabled = isShow;
+                    hand[i].SetActive(_state);
+                    stopLine[i].isEnabled = _state;
                 }
             }
             else
             {
-                hand[index].SetActive(isShow);
-                stopLine[index].isEnabled = isShow;
+                hand[index].SetActive(_state);
+                stopLine[index].isEnabled = _state;
             }
         }
 
-        public void SetStopAni(bool isShow)
+        public void SetStopAni(bool _state)
         {
             for (int i = 0; i < 3; i++)
             {
-                hand[i].SetActive(isShow);
+                hand[i].SetActive(_state);
             }
         }
 

@@ -27,6 +27,14 @@ namespace Game24
         }
 
         public AudioClip[] AllSounds;
+        /// <summary>Indexes into AllSounds that the code names (GoReplayMachine plays 7 and 8 as the bonus loops).</summary>
+        public static class SoundName
+        {
+            public const int BtnSound = 0;
+            public const int NearMiss = 6;
+            public const int BigBonusStage1 = 7;
+            public const int BonusStage1 = 8;
+        }
         public enum AllLoopSoundName
         {
             gogoChanceSound = 0,

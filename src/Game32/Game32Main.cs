@@ -1354,7 +1354,7 @@ namespace Game32
         /// <summary>
         /// Index -1 targets all five reels at once; otherwise the index must be 0-4.
         /// </summary>
-        public void SetStopActive(bool isShow, int index)
+        public void SetStopActive(bool isShow, int? index)
         {
             if (index == -1)
             {
@@ -1366,8 +1366,8 @@ namespace Game32
             }
             else
             {
-                btnStopSlot[index].SetActive(isShow);
-                hand[index].SetActive(isShow);
+                btnStopSlot[index.Value].SetActive(isShow);
+                hand[index.Value].SetActive(isShow);
             }
         }
 

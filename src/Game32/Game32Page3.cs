@@ -214,7 +214,7 @@ namespace Game32{
 				Game32Main.GetInstance.currentWin = WinBet;
 				Game32Root.GetInstance.cGameControlMgr.scoreValue = Game32Main.GetInstance.currentWin;
 				var source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(31),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
-				Game32Root.ChangePage(Game32Root.Page.Page1 ,true,true);
+				Game32Root.ChangePage((int)Game32Root.PageState.PAGE_MAIN ,true,true);
 			}
 		}
 

@@ -147,7 +147,7 @@ public class Game32Root : GameInstance
     /// Ignored when there is no instance, the page is out of range, or it is already current.
     /// bColseNow true hides the old page; false leaves it visible under the new one.
     /// </summary>
-    public static void ChangePage(int nPage, bool bShowRateGet, bool bColseNow)
+    public static void ChangePage(int nPage, bool bShowRateGet = false, bool bColseNow = false)
     {
         if (_instance == null) 
             return;

@@ -47,7 +47,7 @@ namespace Game32
             downpic = slotObj.transform.Find("downpic").gameObject;
             if(Game32Main.GetInstance.currentSlotState == Game32Main.SlotState.downpic)
                 downpic.GetComponent<UISprite>().spriteName = "icon" + (oriField - 1) + "_1";
-            else if(Game32Main.GetInstance.currentSlotState == Game32Main.SlotState.hide)
+            else if(Game32Main.GetInstance.currentSlotState == Game32Main.SlotState.uppic)
             {
                 uppic.GetComponent<UISprite>().spriteName = "icon" + (oriField - 1) + "_1";
 				downpic.GetComponent<UISprite>().spriteName = "icon" + (oriField - 1) + "_1";

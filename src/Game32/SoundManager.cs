@@ -10,6 +10,18 @@ namespace Game32
     
     public AudioClip[] AllSounds;
 
+    /// <summary>
+    /// Named clips of AllSounds, at indexes the numbered calls leave free.
+    /// </summary>
+    public enum GameSound
+    {
+        bingo = 3,
+        Marry = 4,
+        TransferToMarry = 5,
+        Win = 7,
+        Click2 = 8,
+    }
+
     private static SoundManager _instance = null;
     public static SoundManager GetInstance
     {

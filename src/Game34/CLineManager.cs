@@ -41,6 +41,10 @@ namespace Game34
         public List<CLineNode> m_listNodes = new List<CLineNode>();
         public List<CAniSlot> m_listAniSlot = new List<CAniSlot>();
         public List<CBonusSnake> m_listBonusSnake = new List<CBonusSnake>();
+        /// <summary>Set in the scene: odds of a win line by icon * CGameData.MAX_LINE + length - 1, times the line bet.</summary>
+        public int[] m_aryLineOdds;
+        /// <summary>Set in the scene: odds of the sky horses by their number, times the line bet.</summary>
+        public int[] m_aryHorseOdds;
         /// <summary>
         /// Starts at Normal rather than Idle, so IsPlaying reports true until a line sequence or
         /// horse animation first reaches Idle.

@@ -51,7 +51,7 @@ namespace Game34
                 m_aryAniNum[i].Play();
             }
 
-            play(1);
+            play(1, null);
         }
 
         public void SetResult(int[] aryITarget, int[] aryINum)

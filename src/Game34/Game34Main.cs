@@ -1,6 +1,5 @@
 using UnityEngine;
 using Public;
-using Global;
 using System;
 
 namespace Game34

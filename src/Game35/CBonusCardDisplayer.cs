@@ -1,6 +1,4 @@
-using Package318;
 using UnityEngine;
-using UnityExtensionComponement;
 
 namespace Game35
 {

@@ -51,7 +51,6 @@ namespace Game39
 		public CGameControlMgr gameControlMgr;
 		public CHistoricalInfo historicalInfo;
 		public SlotMachine slotMachine;
-		public SpecialIconManager specialIconMgr;
 		public Game39BonusGame bonusGame;
 		public RunScoreManager runScoreManager;
 		public ParticleEffect particleEffect;
@@ -93,6 +92,7 @@ namespace Game39
 		public int[][] lines = BuildLines();
 
 		private JudgeLines judgeLines = new JudgeLines();
+		private SpecialIconManager specialIconMgr;
 		private GameStep gameStep = GameStep.Idle;
 		private bool isTurbo;
 		private bool isOpenStopAll;
@@ -102,6 +102,7 @@ namespace Game39
 		private bool isTotemInWait, isTotemOutWait, isIconCloudWait;
 		private bool isSpecialSlotFadeIn = true;
 		private long currentWinMoneyTotal;
+		private long lineWin;
 		private int maryIndex, fsIndex, princessIndex, geniusIndex, roundIconIndex, miniIndex, freeSpinIndex;
 
 		void Awake()
@@ -109,6 +110,8 @@ namespace Game39
 			instance = this;
 			judgeLines.Init(lines);
 			slotMachine.Init(rowData);
+			// The special features' manager sits on this object and takes its controller from it.
+			specialIconMgr = GetComponent<SpecialIconManager>();
 			specialIconMgr.Init();
 			bonusGame.Init();
 		}
@@ -215,6 +218,7 @@ namespace Game39
 
 		void Update()
 		{
+			specialIconMgr.SpecialIconUpdate();
 			bonusGame.BonusGameUpdate();
 			particleEffect.tick();
 			switch (gameStep)
@@ -224,7 +228,7 @@ namespace Game39
 						ShowLines();
 					break;
 				case GameStep.Line:
-					if (runScoreManager.IsRunOver_Add())
+					if (lineWin == 0 || runScoreManager.IsRunOver_Add())
 						LineEnd();
 					break;
 				case GameStep.End:
@@ -509,6 +513,7 @@ namespace Game39
 				particleEffect.PlayParticle(win);
 				AddTotalScore(win);
 			}
+			lineWin = win;
 			gameStep = GameStep.Line;
 		}
 

@@ -13,7 +13,6 @@ namespace Game41
         public CGameControlMgr m_GameControl;
         public MainGame m_MainGame;
         public TriangleMgr m_TriangleMgr;
-        public BonusGame m_BonusGame;
 
         public MainGameData m_MainGameData;
         public bool m_bIsRecvBetReturn = false;

@@ -8,6 +8,12 @@ namespace Game43
 	/// </summary>
 	public class FlowControl : MonoBehaviour
 	{
+		/// <summary>Flags of Play named by callers: ePeepResult ends a squeeze (doOpenCard).</summary>
+		public enum enumMode
+		{
+			ePeepResult = 2,
+		}
+
 		private delegate void updateDelegate();
 		private int ticks;
 

@@ -17,6 +17,9 @@ namespace Game43
 		ePlayer = 2,
 		eBoth = 3,
 		eNone = 0,
+		eBankerPair = eBanker,
+		ePlayerPair = ePlayer,
+		eBothPair = eBoth,
 	}
 
 	public enum eResultType

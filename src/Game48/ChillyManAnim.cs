@@ -65,6 +65,15 @@ namespace Game48
             m_Sprite.spriteName = "man_" + m_State + "_00";
         }
 
+        public void ResetValue()
+        {
+            m_State = "Standby";
+            m_AnimPlay = false;
+            m_iTimer = 0;
+            m_SpriteIndex = 0;
+            SetDishFoodClose();
+        }
+
         public void SetDishFoodClose()
         {
             m_DishFood.alpha = 0f;

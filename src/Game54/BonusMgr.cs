@@ -42,6 +42,14 @@ namespace Game54 {
         //執行Delegate
         public m_delegate m_BonusEnd = null;
 
+        /// <summary>Bonus scenes, as NowBonusState holds them (Scene_Mouse, Scene_Cat, Scene_Lion).</summary>
+        public enum enuBonusGameState
+        {
+            Main = 0,
+            Pop = 1,
+            Gimmick = 2,
+        }
+
         //遊戲狀態
         public enum enuBonusStep
         {

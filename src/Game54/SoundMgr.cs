@@ -4,6 +4,18 @@ namespace Game54 {
 
     public class SoundMgr : MonoBehaviour {
 
+        /// <summary>Loops of the bonus scenes: SOUND_BONUS_CAT_BGM is a clip index, SOUND_BONUS_MOUSE_MART its loop channel.</summary>
+        public static class MUSIC_E {
+            public const int SOUND_BONUS_CAT_BGM = 3;
+            public const int SOUND_BONUS_MOUSE_MART = 6;
+        }
+
+        /// <summary>Clip indices of the wizard change sounds.</summary>
+        public static class SOUND_E {
+            public const int SOUND_CHANGEWIZARD = 25;
+            public const int SOUND_WIZARDCHANGE = 26;
+        }
+
         private bool IsExternalFile = false;
 
         public AudioClip[] Sounds;

@@ -122,6 +122,12 @@ namespace Game60
 		{
 			_instance = this;
 			m_judgeLines.Init(m_ary3X5Lines, m_ary3X3Lines);
+			m_slotMachine3X5.Init();
+			m_slotMachine3X3.Init();
+			m_LinesMgr3X5.Init();
+			m_LinesMgr3X3.Init();
+			// The free game waits for its lines' reveal to end before it scores the round.
+			m_LinesMgr3X5.onAllLineEnd += m_FreeGameMgr.m_FGGameFlow.SetAllLineAniFinish;
 		}
 
 		void OnDestroy()
@@ -132,10 +138,6 @@ namespace Game60
 
 		public void Init()
 		{
-			m_slotMachine3X5.Init();
-			m_slotMachine3X3.Init();
-			m_LinesMgr3X5.Init();
-			m_LinesMgr3X3.Init();
 			m_LinesMgr3X5.InitCamera(XMain.instance != null ? XMain.instance.mainCamera : m_currentCamera);
 			m_LinesMgr3X3.InitCamera(XMain.instance != null ? XMain.instance.mainCamera : m_currentCamera);
 			m_gameControlMgr.reset();
@@ -258,11 +260,8 @@ namespace Game60
 			m_lastPacket = bt.ToArray();
 			gameData.m_sServerData = string.Join(",", m_lastPacket);
 			gameData.m_iDataLength = m_lastPacket.Length;
-			long finalMoney = bt.readLong(8);
-			if (MachineSelector.isSilverMode)
-				gameData.m_ifinalPlayerSilver = finalMoney;
-			else
-				gameData.m_ifinalPlayerGold = finalMoney;
+			// The balance of the coin played (silver or gold, as MachineSelector.isSilverMode says).
+			gameData.m_ifinalPlayerGold = gameData.m_ifinalPlayerSilver = bt.readLong(8);
 			gameData.m_ifinalWinMoney = bt.readLong(8);
 			byte[] packed = new byte[8];
 			for (int i = 0; i < 8; i++)
@@ -410,7 +409,7 @@ namespace Game60
 					m_Score.StartShow(false);
 				}
 			}
-			else if (m_iTick > 60 && m_Score.IsRunOver_Add())
+			else if (m_iTick > 60 && (GetMainGameWin() == 0 || m_Score.IsRunOver_Add()))
 			{
 				long win = GetMainGameWin();
 				if (win > 0)

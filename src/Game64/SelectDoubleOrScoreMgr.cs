@@ -33,7 +33,7 @@ namespace Game64
 
             m_aniBtnScore.SetActive(false);
             m_aniBtnDouble.SetActive(false);
-            m_zoomSelectDoubleOrScore.reset();
+            m_zoomSelectDoubleOrScore.reset(0f);
         }
 
         public void SetEnable(bool isEnable)

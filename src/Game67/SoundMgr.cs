@@ -20,6 +20,43 @@ namespace Game67
         int LoadIndex;
         int SetIndex;
 
+        /// <summary>
+        /// Clip indexes of Sounds played once (PlaySound). The numbered calls use 7 and 9 to 11.
+        /// </summary>
+        public static class eSoundName
+        {
+            public const int Click = 5;
+            public const int NGWild = 6;
+            public const int PaylineExsit = 8;
+            public const int RGFE_Open = 12;
+            public const int RGFE_BG = 13;
+            public const int RGBigWin_Scoring_End = 14;
+        }
+
+        /// <summary>
+        /// Clip indexes of Sounds played as loops (PlayMusic); 0 is GameMain's MUSIC_LOOP_NG.
+        /// </summary>
+        public static class eMusicName
+        {
+            public const int BackGroundLoop = 0;
+            public const int RG = 1;
+            public const int RG_FireLoop = 2;
+            public const int WildWinLoop = 3;
+            public const int BigWinRG = 4;
+        }
+
+        /// <summary>
+        /// Loop channels of m_LoopSounds; 0 and 3 are GameMain's CHANNEL_NG_MUSIC and CHANNEL_RG_MUSIC.
+        /// </summary>
+        public static class eMusicNum
+        {
+            public const int BackGroundLoop = 0;
+            public const int BigWin = 1;
+            public const int RG_FireLoop = 2;
+            public const int RG = 3;
+            public const int WildWinLoop = 4;
+        }
+
         public void Awake()
         {
             if (IsExternalFile)

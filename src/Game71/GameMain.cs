@@ -1,9 +1,6 @@
-using Game71X;
 using UnityEngine;
-using BrinolinApp;
 using Public;
 using Utility;
-using Game127X;
 
 namespace Game71
 {
@@ -246,7 +243,7 @@ namespace Game71
         {
             if (AniFormat.IsWinning)
             {
-                SoundMgr.PlaySound(AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_2 ? SoundMgr.SoundType.LINE_3A : ((AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_1) ? SoundMgr.SoundType.LINE_2A : SoundMgr.SoundType.LINE_4));
+                SoundMgr.PlaySound(AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_2 ? SoundMgr.SoundType.LINK_HIGH : ((AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_1) ? SoundMgr.SoundType.LINK_LOW : SoundMgr.SoundType.LINK));
                 LineMgr.runLineAni();
             }
             else

@@ -209,7 +209,7 @@ namespace Game72
 			if( GoldCount <= UnitIndex )
 				return;
 
-			SoundMgr.SoundType goldSound = UnitIndex == 0 ? SoundMgr.SoundType.GOLD7_1 : ( UnitIndex == 1 ? SoundMgr.SoundType.GOLD7_2 : SoundMgr.SoundType.GOLD7_3 );
+			SoundMgr.SoundType goldSound = UnitIndex == 0 ? SoundMgr.SoundType.GOLD_7_1 : ( UnitIndex == 1 ? SoundMgr.SoundType.GOLD_7_2 : SoundMgr.SoundType.GOLD_7_3 );
 			this.SoundMgr.PlaySound( goldSound );
 			this.GoldAniControl.openTheLight7 (UnitIndex);
 

@@ -265,8 +265,8 @@ namespace Game72
             if (AniFormat.IsWinning)
             {
                 this.SoundMgr.PlaySound(
-                    AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_2_NUMBER ? SoundMgr.SoundType.BIG_WIN :
-                        AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_1_NUMBER ? SoundMgr.SoundType.SMALL_WIN : SoundMgr.SoundType.WINNING);
+                    AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_2_NUMBER ? SoundMgr.SoundType.LINK_HIGH :
+                        AniFormat.WinningStatus == GameProperty.ANY_ANIMAL_STATUS_1_NUMBER ? SoundMgr.SoundType.LINK_LOW : SoundMgr.SoundType.LINK);
 
                 this.LineMgr.runLineAni();
                 if (AniFormat.WinningStatus == GameProperty.IndependenceAnimalStatusNumber)

@@ -1,3 +1,4 @@
+using RecordItemData = Game76.Game76.RecordItemData;
 using UnityEngine;
 
 namespace Game76 {

@@ -1,3 +1,4 @@
+using ItemData = Game76.Game76.ItemData;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -70,9 +70,9 @@ namespace Lobby
         private void Awake()
         {
             sInstance = this;
-            mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).Build();
-            mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetChannelName(ChannelMgr.CurChannelName).Build();
-            mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).Build();
+            mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).SetFilter(CreateFilter()).Build();
+            mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetFilter(CreateFilter()).SetChannelName(ChannelMgr.CurChannelName).Build();
+            mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).SetFilter(CreateFilter()).Build();
             mCurrentRecord.Value = mChannelRecord;
         }
 
@@ -125,6 +125,17 @@ namespace Lobby
             return record != null ? record.AddMessage(packet) : null;
         }
 
+        /// <summary>
+        /// A record keeps only what its filter lets through: one switchable link per kind the chat
+        /// settings can hide (stickers, custom stickers, voices), all off at first.
+        /// </summary>
+        public static MessageFilter CreateFilter()
+        {
+            return new TypeFilter<StickerMessage>("Sticker")
+                .AddSubFilter(new TypeFilter<CustomStickerMessage>("CustomSticker"))
+                .AddSubFilter(new TypeFilter<CustomVoiceMessage>("CustomVoice"));
+        }
+
         // A whisper the local player sent names the partner in its second nickname unit.
         private static string WhisperTarget(ChatPacket packet)
         {
@@ -145,7 +156,7 @@ namespace Lobby
             if (!mPlayerRecords.TryGetValue(playerName, out record))
             {
                 Player target = PlayerDataCenter.GetPlayer(playerName) ?? new Player(playerName);
-                record = new PlayerChatRecord.Builder(playerName).SetChatTarget(target).Build();
+                record = new PlayerChatRecord.Builder(playerName).SetFilter(CreateFilter()).SetChatTarget(target).Build();
                 mPlayerRecords.Add(playerName, record);
             }
             return record;

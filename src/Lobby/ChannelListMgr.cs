@@ -221,9 +221,9 @@ namespace Lobby
 		/// </summary>
 		public void JoinChannel( string ChannelName, string Psw ) {
 			
-			XMain.instance.send( XMain.instance.encodeMSG( new byte[][] {
+			XMain.instance.send( ByteUtility.Concat( new byte[][] {
 				new byte[]{0, 18},
-				XMain.instance.encodeMSG( ChannelName + "," + Psw )}));
+				System.Text.Encoding.Unicode.GetBytes( ChannelName + "," + Psw )}));
 		}
 		
 		public void AddChannel(string Name, int Count, bool bLocked)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UniRx;
 using Utility;
-using GameLibrary;
 
 namespace Lobby
 {

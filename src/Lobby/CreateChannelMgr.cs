@@ -38,7 +38,7 @@ namespace Lobby
 			}
 			// Name and password are joined by a comma, so a comma in either field shifts where the
 			// receiver splits them.
-			byte[] data = ByteArrayHelper.Concat(new byte[][]
+			byte[] data = ByteUtility.Concat(new byte[][]
 			{
 				new byte[] { 0, 19 },
 				Encoding.Unicode.GetBytes(m_ChannelName.value + "," + m_ChannelPsw.value)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UniRx;
-using DataCenter;
 using Lobby;
 using Utility;
 

@@ -76,7 +76,7 @@ namespace Lobby
         public void OnResult(PickImageResult result)
         {
             XMain.instance.DestroyLoading();
-            if (result.Error == PickImageResult.PickImageError.None)
+            if (result.Error == PickImageResult.ResultError.None)
             {
                 UploadFile(result.ImagePath);
             }

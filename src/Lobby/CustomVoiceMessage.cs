@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using Utility;
-using StorySystem;
 using UniRx;
 
 namespace Lobby

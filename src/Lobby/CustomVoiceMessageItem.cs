@@ -4,7 +4,6 @@ using UniRx;
 namespace Lobby
 {
     using UnityEngine;
-    using DataCenter;
     /// <summary>
     /// Chat row for a recorded voice clip. Tapping the background toggles playback, and the row
     /// reflects the clip's status and progress.

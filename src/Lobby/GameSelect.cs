@@ -5,8 +5,6 @@ using OnePF;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Date;
-using Link;
 using UniRx;
 namespace Lobby
 {

@@ -1,5 +1,4 @@
 using GoldPig;
-using NGUI.Meseum;
 using System;
 using System.Collections.Generic;
 using UniRx;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UniRx;
-using DataCenter;
 using Utility;
 
 namespace Lobby

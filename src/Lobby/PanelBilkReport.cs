@@ -386,7 +386,7 @@ namespace Lobby
 
 			// The packet is the two bytes 0 and 29, followed by the UTF-16 text. The panel closes
 			// and the callback fires only if send returns true.
-			if (XMain.instance.send (Utils.combineBuff (new byte[][] {
+			if (XMain.instance.send (ByteUtility.Concat (new byte[][] {
 				new byte[]{ 0, 29 },
 				System.Text.Encoding.Unicode.GetBytes (text)
 

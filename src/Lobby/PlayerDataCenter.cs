@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using XX;
 using Utility;
 using Public;
 using Lobby;

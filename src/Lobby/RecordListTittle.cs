@@ -1,7 +1,6 @@
 using System;
 using UniRx;
 using Utility;
-using NetBilling;
 using UnityEngine;
 
 namespace Lobby

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UniRx;
 using Utility;
-using NetBilling;
 using UnityEngine;
 using Action = System.Action;
 

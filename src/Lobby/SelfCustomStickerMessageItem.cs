@@ -1,7 +1,6 @@
 using System;
 using Public;
 using UniRx;
-using NetBilling;
 using UnityEngine;
 
 namespace Lobby

@@ -1,4 +1,3 @@
-using NGUI.Meseum;
 using System;
 using System.Collections.Generic;
 using UniRx;

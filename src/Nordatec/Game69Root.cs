@@ -1,7 +1,5 @@
 using Lobby;
-using PaySystem;
 using Public;
-using UI.Popout;
 using Utility;
 using System;
 using System.Collections.Generic;

@@ -26,7 +26,7 @@ namespace Public {
 		/// <summary>
         /// 给目标Create一个加载器
         /// </summary>
-        public static bool Create(string prefabName, OnComplete a_onComplete, bool a_showLoading = false, bool a_showDownloading = true) {
+        public static bool Create(string prefabName, OnComplete a_onComplete, bool a_showLoading = false, bool a_showDownloading = true, bool isUiPanel = false) {
             if (XMain.isDestroy) return false;
 
             if (string.IsNullOrEmpty(prefabName)) return false;
@@ -87,7 +87,7 @@ namespace Public {
             }
         }
 
-        public static void Delete(GameObject prefabName) {
+        public static void Delete(GameObject prefabName = null) {
         }
 
         void OnDestroy() {

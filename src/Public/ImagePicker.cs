@@ -447,7 +447,7 @@ namespace Public
 
         //如果有默认图片image texture，需要上传到文件服务器；
         //silentMode：开启静默模式时不显示loading，不弹msgbox
-        public void uploadDefaultPhoto(bool silentMode)
+        public void uploadDefaultPhoto(bool silentMode = false)
         {
             // Encoded once and the field cleared right after starting, so later calls upload
             // nothing.

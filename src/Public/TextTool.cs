@@ -8,13 +8,13 @@ namespace Public
         ///  得到utf16编码的字符串. 去除非法字符.
         /// </summary>
         /// <param name="data">要解码的byte[]</param>
-        /// <param name="startIndex">起始点</param>
-        /// <param name="count">个数</param>
+        /// <param name="itemStart">起始点</param>
+        /// <param name="byteLength">个数</param>
         /// <returns>string</returns>
-        public static string safeGetUTF16String(byte[] data, int startIndex, int count)
+        public static string safeGetUTF16String(byte[] data, int itemStart, int byteLength)
         {
             // Decodes little-endian UTF-16 and replaces each invalid code unit with '?'.
-            string str = Encoding.Unicode.GetString(data, startIndex, count);
+            string str = Encoding.Unicode.GetString(data, itemStart, byteLength);
             str = replaceInvalidChar(str, '?');
             return str;
         }

@@ -150,7 +150,7 @@ namespace Selnoto
                     // reports nearlyStop, which gives the left-to-right stop cascade.
                     if (quickStop == true)
                     {
-                        if (roll[0].getState() == CSingleRoll.STATE.ROLL)
+                        if (roll[0].getState() == CSingleRoll.START)
                         {
                             roll[0].stopRoll();
                         }
@@ -159,7 +159,7 @@ namespace Selnoto
                         {
                             if (roll[i - 1].nearlyStop)
                             {
-                                if (roll[i].getState() == CSingleRoll.STATE.ROLL)
+                                if (roll[i].getState() == CSingleRoll.START)
                                 {                                    
                                     roll[i].stopRoll();
                                 }
@@ -168,7 +168,7 @@ namespace Selnoto
                     }
                     else
                     {
-                        if (roll[0].getState() == CSingleRoll.STATE.ROLL)
+                        if (roll[0].getState() == CSingleRoll.START)
                         { 
                             roll[0].stopRoll();
                         }
@@ -177,7 +177,7 @@ namespace Selnoto
                         {
                             if (roll[i - 1].nearlyStop)
                             {
-                                if (roll[i].getState() == CSingleRoll.STATE.ROLL)
+                                if (roll[i].getState() == CSingleRoll.START)
                                 {
                                     roll[i].stopRoll();
                                 }
@@ -214,7 +214,7 @@ namespace Selnoto
                 isRolling = false;
                 for (i = 0; i < 5; i++)
                 {
-                    if (roll[i].getState() != CSingleRoll.STATE.IDLE)
+                    if (roll[i].getState() != CSingleRoll.NO_ACTION)
                     {
                         isRolling = true;
                         break;
@@ -590,7 +590,7 @@ namespace Selnoto
 
             isStop = true;
 
-            if (wheel.state == CWheel.STATE.ROLL)
+            if (wheel.state == CWheel.START)
             {
                 wheel.stopRoll();
             }

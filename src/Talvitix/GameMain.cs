@@ -663,11 +663,11 @@ namespace Talvitix
             // mode.
             if (m_iSlotRound < 4 && m_GameData.GetHasComboMode())
             {
-                m_TransSceneAnimMgr.SetRunScore(_ScoreNum, ScoreMgr.enumShowType.Combo, m_iSlotRound);
+                m_TransSceneAnimMgr.SetRunScore(_ScoreNum, ScoreMgr.enumShowType.Combo, m_iSlotRound, true);
             }
             else
             {
-                m_TransSceneAnimMgr.SetRunScore(_ScoreNum, ScoreMgr.enumShowType.None, m_iSlotRound);
+                m_TransSceneAnimMgr.SetRunScore(_ScoreNum, ScoreMgr.enumShowType.None, m_iSlotRound, true);
             }
 
         }
@@ -984,7 +984,7 @@ namespace Talvitix
             // once.
             if (m_ClientTotalMoney > 0)
             {
-                if (m_GameControl.m_eBigWinType == Public.WinType.WinType_None)//小於大獎倍率
+                if (m_GameControl.m_eBigWinType == Public.BigWinType.None)//小於大獎倍率
                 {
                     m_SoundMgr.PlaySound(SoundMgr.Index_NGYouWin);
                 }
@@ -1097,7 +1097,7 @@ namespace Talvitix
             Debug.Log("OnGoldFrameAnimEnd - " + _state);
             if (_state == SpriteAnim.enuAnimStep.Close.ToString())
             {
-                m_SlotMgr.play(m_IsTurbo);
+                m_SlotMgr.play(m_IsTurbo, null);
             }
             else if (_state == SpriteAnim.enuAnimStep.Open2.ToString())
             {

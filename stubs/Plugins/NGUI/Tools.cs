@@ -58,7 +58,7 @@ public static class NGUITools
         return widget;
     }
 
-    public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName, int depth)
+    public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName, int depth = int.MaxValue)
     {
         UISprite sprite = AddWidget<UISprite>(go, depth);
         sprite.type = UIBasicSprite.Type.Simple;
@@ -163,6 +163,8 @@ public static class NGUIMath
     public static Bounds CalculateRelativeWidgetBounds(Transform trans) { return CalculateRelativeWidgetBounds(trans, trans, false); }
 
     public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content) { return CalculateRelativeWidgetBounds(relativeTo, content, false); }
+
+    public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive) { return CalculateRelativeWidgetBounds(trans, trans, considerInactive); }
 
     /// <summary>Box around the corners of the widgets under content, in relativeTo's local space.</summary>
     public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content, bool considerInactive)

@@ -1,8 +1,9 @@
 // Stand-in for the engine's Android bridge (AndroidJavaObject/Class/Proxy, AndroidJNI,
 // AndroidJNIHelper) and for UnityEngine.Social: this device has no Java runtime, so asking for a
 // Java class throws AndroidJavaException as the engine does for a class that is not there (the
-// callers catch it), but for the app's own permission helper, which answers as on a device where
-// the user has granted every permission; a proxy can be made but is never called back. The social platform has a
+// callers catch it), but for the app's own utility classes: the permission helper answers as on a
+// device where the user has granted every permission, the phone helper as a device with no phone
+// ids (no IMEI, serial or unique id); a proxy can be made but is never called back. The social platform has a
 // local user that is signed out and whose sign-in fails.
 using System;
 using UnityEngine.SocialPlatforms;
@@ -37,15 +38,20 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         const string PermissionUtil = "com.obravo.libutility.permission.PermissionUtil";
+        const string PhoneUtils = "com.obravo.libutility.phone.PhoneUtils";
+        readonly string mClassName;
 
         public AndroidJavaClass(string className)
         {
-            if (className != PermissionUtil) throw NotFound(className);
+            if (className != PermissionUtil && className != PhoneUtils) throw NotFound(className);
+            mClassName = className;
         }
 
         // The permission helper: no permission left to ask for, every one granted, no rationale.
+        // The phone helper: no ids (null).
         protected override T Answer<T>(string methodName)
         {
+            if (mClassName != PermissionUtil) return default;
             if (typeof(T) == typeof(string[])) return (T)(object)new string[0];
             return methodName == "hasPermission" ? (T)(object)true : default;
         }

@@ -94,9 +94,11 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => Set(name, value);
         public void SetInteger(string name, int value) => Set(name, value);
+        public void SetInteger(int id, int value) => mValues[id] = value;
         public int GetInteger(string name) => Get<int>(name);
         public void SetFloat(string name, float value) => Set(name, value);
         public void SetTrigger(string name) => Set(name, true);
+        public void SetTrigger(int id) => mValues[id] = true;
         public void ResetTrigger(string name) => Set(name, false);
 
         public int GetLayerIndex(string layerName)

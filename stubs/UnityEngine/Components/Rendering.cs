@@ -225,7 +225,10 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) => Reinitialize(width, height);
 
-        void Reinitialize(int w, int h)
+        // Nothing is drawn, so there is no copy on a graphics card to update.
+        public void Apply() { }
+
+        public void Reinitialize(int w, int h)
         {
             base.width = Math.Max(0, w);
             base.height = Math.Max(0, h);

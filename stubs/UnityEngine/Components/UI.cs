@@ -1,6 +1,7 @@
 // Stand-in for the engine's uGUI module (UnityEngine.UI, UnityEngine.EventSystems): the graphic
-// components keep their text, color, sprite and material, a Button keeps its click event, and a
-// mesh effect is handed a VertexHelper that keeps the vertices it is given; nothing is drawn.
+// components keep their text, color, sprite, texture and material, an InputField keeps its text,
+// a Button keeps its click event, and a mesh effect is handed a VertexHelper that keeps the
+// vertices it is given; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -51,6 +52,11 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
     }
 
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+    }
+
     public abstract class BaseMeshEffect : UIBehaviour
     {
         public abstract void ModifyMesh(VertexHelper vh);
@@ -63,5 +69,10 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = string.Empty;
     }
 }

@@ -348,6 +348,8 @@ namespace UnityEngine
         }
 
         // The clip is blank (the stand-in decodes no audio): one second of silence named after the URL.
+        public AudioClip GetAudioClip() { return GetAudioClip(true, false); }
+
         public AudioClip GetAudioClip(bool threeD, bool stream)
         {
             return AudioClip.Create(Path.GetFileNameWithoutExtension(url), 44100, 1, 44100, stream);

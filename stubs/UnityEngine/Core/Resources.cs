@@ -127,7 +127,11 @@ namespace UnityEngine
         // The prefab the bundle's data describes, or null when it holds no data for the asset.
         Object Described(string name)
         {
-            if (m_Data.ValueKind != System.Text.Json.JsonValueKind.Object || !m_Data.TryGetProperty(name, out var asset)) return null;
+            if (m_Data.ValueKind != System.Text.Json.JsonValueKind.Object) return null;
+            System.Text.Json.JsonElement asset = default;
+            foreach (var a in m_Data.EnumerateObject())
+                if (string.Equals(a.Name, name, StringComparison.OrdinalIgnoreCase)) asset = a.Value;  // asset names ignore case
+            if (asset.ValueKind != System.Text.Json.JsonValueKind.Object) return null;
             GameObject prefab = new GameObject(name, false, true);
             foreach (var component in asset.EnumerateObject())
             {

@@ -220,6 +220,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { localRotation = m_LocalRotation * Quaternion.Euler(eulers); }
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
+        public void Rotate(Vector3 axis, float angle) { Vector3 a = axis.normalized * MathF.Sin(angle * 0.5f * Mathf.Deg2Rad); localRotation = m_LocalRotation * new Quaternion(a.x, a.y, a.z, MathF.Cos(angle * 0.5f * Mathf.Deg2Rad)); }
 
         public void Translate(Vector3 translation) { position = position + TransformDirection(translation); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }

@@ -1,0 +1,32 @@
+namespace Activity
+{
+	/// <summary>
+	/// Byte helpers of the purchase-bonus requests, on the rules of A.br: big-endian numbers, a
+	/// length as two bytes.
+	/// </summary>
+	public static class BitReverter
+	{
+		/// <summary>
+		/// A length prefix: two bytes, high first.
+		/// </summary>
+		public static byte[] ToBytes(int length)
+		{
+			return A.br.aol(length);
+		}
+
+		public static byte[] GetBytes(int value)
+		{
+			return A.br.aoj(value);
+		}
+
+		public static int ToInt16(byte[] data, int offset)
+		{
+			return A.br.gvp(data, offset);
+		}
+
+		public static byte[] Concat(byte[][] parts)
+		{
+			return A.br.aoi(parts);
+		}
+	}
+}

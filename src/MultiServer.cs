@@ -1,0 +1,8 @@
+/// <summary>
+/// Services a link holds open beside the main one (A.aj.agb, 60000), by service code. The
+/// lottery's is the one XMain.addService opens without the ten-second timeout report: main + 19.
+/// </summary>
+public enum MultiServer
+{
+    Lottery = 60000 + 19,
+}

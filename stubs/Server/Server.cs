@@ -1,0 +1,481 @@
+// Stand-in for the game's server and download host (not this project's code): a plain server on
+// 127.0.0.1 that answers what the client sends, as the README's "Wire format" and "Download host"
+// sections define it. HTTP: the version file SceneVer.txt with the CRC-32 of every file served,
+// blank bundles, the system text bundle built from src/Data/SystemTxt.txt and the LobbyPanel prefab
+// with the lobby's root on it. TCP: the hub (hello, service open/close, keep-alive), the login of the
+// one account it is started with, then basic info and the games to enable, and a game service's
+// seat entry.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Server
+{
+    public sealed class StandInServer : IDisposable
+    {
+        public const int MainService = 60000;
+        public const string LoginTitleId = "19";
+
+        readonly string account;
+        readonly string password;
+        readonly List<int> games;
+        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<long, string> sessions = new Dictionary<long, string>();
+        readonly HttpListener http = new HttpListener();
+        readonly TcpListener tcp;
+        readonly List<TcpClient> links = new List<TcpClient>();
+        byte[] sceneVer;
+        volatile bool running;
+
+        public int HttpPort { get; }
+        public int TcpPort { get { return ((IPEndPoint)tcp.LocalEndpoint).Port; } }
+
+        /// <summary>
+        /// The two download mirrors, as the client has two (ports HttpPort and HttpPort + 1), in the
+        /// form of the DownloadBaseURL setting.
+        /// </summary>
+        public string BaseUrls { get { return Mirror(0) + "," + Mirror(1); } }
+
+        string Mirror(int index) { return "http://127.0.0.1:" + (HttpPort + index) + "/"; }
+
+        /// <summary>
+        /// The server of one account; systemTxt is the text of src/Data/SystemTxt.txt, games the ids
+        /// it runs (the version file lists their bundles; the lobby is told to enable them). Port 0
+        /// takes a free port.
+        /// </summary>
+        public StandInServer(string account, string password, string systemTxt, IEnumerable<int> games, int httpPort, int tcpPort)
+        {
+            this.account = account;
+            this.password = password;
+            this.games = new List<int>(games);
+            HttpPort = httpPort != 0 ? httpPort : FreePorts();
+            tcp = new TcpListener(IPAddress.Loopback, tcpPort);
+
+            string json = "{\"SystemTxtObject\": {\"SystemTxtObject\": {\"systemTXT\": " + JsonString(systemTxt) + "}}}";
+            AddBundle("Android", "{}");
+            AddBundle("systemtxtobject", json);
+            AddBundle("login", "{}");
+            AddBundle("lobby", "{}");
+            AddBundle("lobbypanel", "{\"LobbyPanel\": {\"Lobby.Lobby\": {}}}");
+            foreach (int id in this.games)
+                AddBundle(string.Format("game{0:D2}", id), "{}");
+
+            StringBuilder ver = new StringBuilder("Ver,5.21\r\nVerFree,5.21\r\n");
+            foreach (KeyValuePair<string, byte[]> file in files)
+                ver.Append(file.Key).Append(',').Append(Crc32(file.Value)).Append("\r\n");
+            sceneVer = Encoding.UTF8.GetBytes(ver.ToString());
+        }
+
+        // A bundle and its manifest; a blank one holds no assets ("{}": the engine stand-in answers
+        // each asset asked of it with a blank placeholder).
+        void AddBundle(string name, string content)
+        {
+            files[name] = Encoding.UTF8.GetBytes(content);
+            files[name + ".manifest"] = Encoding.UTF8.GetBytes("{}");
+        }
+
+        /// <summary>CRC-32 as the client's RentetiaUtility.GetCRC32 writes it: 8 upper-case hex digits, most significant first.</summary>
+        public static string Crc32(byte[] data)
+        {
+            return System.IO.Hashing.Crc32.HashToUInt32(data).ToString("X8");
+        }
+
+        static string JsonString(string text)
+        {
+            StringBuilder b = new StringBuilder("\"");
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\') b.Append('\\').Append(c);
+                else if (c < 0x20) b.Append("\\u").Append(((int)c).ToString("x4"));
+                else b.Append(c);
+            }
+            return b.Append('"').ToString();
+        }
+
+        // A free port whose next one is free too.
+        static int FreePorts()
+        {
+            while (true)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                try
+                {
+                    TcpListener next = new TcpListener(IPAddress.Loopback, port + 1);
+                    next.Start();
+                    next.Stop();
+                    return port;
+                }
+                catch (SocketException) { }
+            }
+        }
+
+        static void Log(string line)
+        {
+            Console.WriteLine("Server: " + line);
+        }
+
+        public void Start()
+        {
+            running = true;
+            http.Prefixes.Add(Mirror(0));
+            http.Prefixes.Add(Mirror(1));
+            http.Start();
+            tcp.Start();
+            new Thread(ServeHttp) { IsBackground = true, Name = "Server HTTP" }.Start();
+            new Thread(AcceptLinks) { IsBackground = true, Name = "Server TCP" }.Start();
+            Log("download host on " + BaseUrls + ", game server on 127.0.0.1:" + TcpPort + ", account " + account + ", games " + string.Join(",", games));
+        }
+
+        public void Dispose()
+        {
+            running = false;
+            try { http.Close(); } catch (Exception) { }
+            try { tcp.Stop(); } catch (Exception) { }
+            lock (links)
+            {
+                foreach (TcpClient link in links)
+                    link.Close();
+                links.Clear();
+            }
+        }
+
+        // ---- HTTP: the version file and the bundles ----
+
+        void ServeHttp()
+        {
+            while (running)
+            {
+                HttpListenerContext context;
+                try { context = http.GetContext(); }
+                catch (Exception) { return; }
+                string name = Uri.UnescapeDataString(context.Request.Url.AbsolutePath.TrimStart('/'));
+                byte[] body;
+                if (name.Equals("SceneVer.txt", StringComparison.OrdinalIgnoreCase))
+                    body = sceneVer;
+                else if (!files.TryGetValue(name, out body))
+                    body = null;
+                Log("GET " + name + (body == null ? " -> 404" : " -> " + body.Length + " bytes"));
+                try
+                {
+                    context.Response.StatusCode = body == null ? 404 : 200;
+                    if (body != null)
+                    {
+                        context.Response.ContentLength64 = body.Length;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    }
+                    context.Response.Close();
+                }
+                catch (Exception) { }
+            }
+        }
+
+        // ---- TCP: frames, the hub and the services ----
+
+        void AcceptLinks()
+        {
+            while (running)
+            {
+                TcpClient link;
+                try { link = tcp.AcceptTcpClient(); }
+                catch (Exception) { return; }
+                lock (links)
+                    links.Add(link);
+                new Thread(() => Serve(link)) { IsBackground = true, Name = "Server link" }.Start();
+            }
+        }
+
+        sealed class Link
+        {
+            public NetworkStream Stream;
+            public long Session;
+            public bool LoggedIn;
+            public readonly HashSet<int> Services = new HashSet<int>();
+        }
+
+        void Serve(TcpClient client)
+        {
+            Link link = new Link { Stream = client.GetStream() };
+            Log("link from " + client.Client.RemoteEndPoint);
+            try
+            {
+                client.ReceiveTimeout = 60000;
+                while (running)
+                {
+                    byte[] head = Read(link.Stream, 4);
+                    int length = head[0] << 24 | head[1] << 16 | head[2] << 8 | head[3];
+                    if (length < 2)
+                        break;
+                    byte[] body = Read(link.Stream, length);
+                    int service = body[0] << 8 | body[1];
+                    byte[] payload = new byte[length - 2];
+                    Array.Copy(body, 2, payload, 0, payload.Length);
+                    if (!(service == 0 ? Hub(link, payload) : Receive(link, service, payload)))
+                        break;
+                }
+            }
+            catch (Exception) { }
+            Log("link closed");
+            client.Close();
+            lock (links)
+                links.Remove(client);
+        }
+
+        static byte[] Read(NetworkStream stream, int count)
+        {
+            byte[] data = new byte[count];
+            for (int read = 0; read < count;)
+            {
+                int n = stream.Read(data, read, count - read);
+                if (n <= 0)
+                    throw new EndOfStreamException();
+                read += n;
+            }
+            return data;
+        }
+
+        static void Send(Link link, int service, params byte[][] parts)
+        {
+            int length = 2;
+            foreach (byte[] p in parts) length += p.Length;
+            byte[] frame = new byte[4 + length];
+            frame[0] = (byte)(length >> 24); frame[1] = (byte)(length >> 16); frame[2] = (byte)(length >> 8); frame[3] = (byte)length;
+            frame[4] = (byte)(service >> 8); frame[5] = (byte)service;
+            int at = 6;
+            foreach (byte[] p in parts) { Array.Copy(p, 0, frame, at, p.Length); at += p.Length; }
+            lock (link)
+                link.Stream.Write(frame, 0, frame.Length);
+        }
+
+        static byte[] U16(int value) { return new byte[] { (byte)(value >> 8), (byte)value }; }
+
+        static byte[] U64(long value)
+        {
+            byte[] b = new byte[8];
+            for (int i = 0; i < 8; i++) b[i] = (byte)(value >> (56 - 8 * i));
+            return b;
+        }
+
+        static byte[] Text(string s)
+        {
+            byte[] t = Encoding.Unicode.GetBytes(s);
+            byte[] b = new byte[2 + t.Length];
+            U16(t.Length).CopyTo(b, 0);
+            t.CopyTo(b, 2);
+            return b;
+        }
+
+        // Hub frames (service 0); false ends the link.
+        bool Hub(Link link, byte[] p)
+        {
+            if (p.Length == 0)
+                return true;
+            int service = p.Length >= 3 ? p[1] << 8 | p[2] : 0;
+            switch (p[0])
+            {
+                case 0x00:
+                    if (p.Length < 10 || p[1] != 99)
+                        return false;
+                    long session = 0;
+                    for (int i = 2; i < 10; i++) session = session << 8 | p[i];
+                    bool resumed;
+                    lock (sessions)
+                        resumed = session != 0 && sessions.ContainsKey(session);
+                    link.Session = resumed ? session : 0;
+                    link.LoggedIn = resumed;
+                    Log("hello, session " + (resumed ? "resumed" : "new"));
+                    Send(link, 0, new byte[] { 0x00, 99, (byte)(resumed ? 1 : 0) });
+                    return true;
+                case 0x01:
+                    if (p.Length < 3)
+                        return true;
+                    link.Services.Add(service);
+                    Log("service " + service + " opened");
+                    Send(link, 0, new byte[] { 0x02 }, U16(service));
+                    return true;
+                case 0x04:
+                    if (p.Length < 3)
+                        return true;
+                    Log("service " + service + " closed: " + Encoding.Unicode.GetString(p, 3, (p.Length - 3) & ~1));
+                    link.Services.Remove(service);
+                    if (service != MainService)
+                        return true;
+                    lock (sessions)
+                        sessions.Remove(link.Session);
+                    return false;
+                case 0x05:
+                    Send(link, 0, new byte[] { 0x05 });
+                    return true;
+                default:
+                    return true;
+            }
+        }
+
+        // A service's frame; false ends the link.
+        bool Receive(Link link, int service, byte[] p)
+        {
+            if (service == MainService)
+            {
+                if (p.Length >= 3 && p[0] == 0 && p[1] == 0xF0 && p[2] == 0x01)
+                    Login(link, p);
+                else if (p.Length >= 2)
+                    Log("main " + p[0] + "," + p[1] + (p.Length > 2 ? "," + p[2] : string.Empty) + " (" + p.Length + " bytes) taken");
+                return true;
+            }
+            if (!link.LoggedIn || !link.Services.Contains(service) || p.Length == 0)
+                return true;
+            switch (p[0])
+            {
+                case 11:
+                    if (p.Length < 3)
+                        return true;
+                    // EnterGame_Success, state Success, the machine (seat) number in 3 bytes, no icons.
+                    Log("game service " + service + ": seat " + (p[1] << 8 | p[2]) + " entered");
+                    Send(link, service, new byte[] { 11, 1, 0, p[1], p[2], 0, 0 });
+                    break;
+                case 12:
+                    Log("game service " + service + ": seat left" + (p.Length > 1 && p[1] == 1 ? ", kept" : string.Empty));
+                    Send(link, service, new byte[] { 12 });
+                    break;
+                default:
+                    Log("game service " + service + ": command " + p[0] + " taken");
+                    break;
+            }
+            return true;
+        }
+
+        // 00 F0 01 platform, then length-prefixed UTF-16 fields: version, machine id, app name,
+        // instant-play id; the account-type byte; account, password, third-party id, web key, app
+        // id, app key, FCM token.
+        void Login(Link link, byte[] p)
+        {
+            int at = 4;
+            string[] head = new string[4];
+            for (int i = 0; i < 4; i++) head[i] = Field(p, ref at);
+            int type = at < p.Length ? p[at++] : -1;
+            string acc = Field(p, ref at);
+            string pwd = Field(p, ref at);
+            Log("login of '" + acc + "' (type " + type + ", version " + head[0] + ", app " + head[2] + ")");
+            if (type != 100 || acc != account || pwd != password)
+            {
+                string why = type != 100 ? "This server takes account logins only." : "Wrong account or password for '" + acc + "'.";
+                Log("login refused: " + why);
+                Send(link, MainService, new byte[] { 0, 2 }, U16(int.Parse(LoginTitleId)), Encoding.Unicode.GetBytes(why));
+                return;
+            }
+            long session;
+            lock (sessions)
+            {
+                do session = Random.Shared.NextInt64(1, long.MaxValue); while (sessions.ContainsKey(session));
+                sessions[session] = acc;
+            }
+            link.Session = session;
+            link.LoggedIn = true;
+            link.Services.Add(MainService);
+            Log("login accepted, session " + session.ToString("X16"));
+            Send(link, MainService, new byte[] { 0, 1 }, U64(session));
+
+            // Basic info: sex, level, rank, money, silver, games still running for the player, the
+            // "account\tname\tphoto" text and the server's clock.
+            Send(link, MainService, new byte[] { 0, 3, 0 }, U16(1), new byte[] { 0 }, U64(0), U64(0), new byte[] { 0 },
+                Text(acc + "\t" + acc + "\t"), U64(DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+            byte[][] enable = new byte[games.Count + 2][];
+            enable[0] = new byte[] { 0, 32 };
+            enable[1] = U16(games.Count);
+            for (int i = 0; i < games.Count; i++) enable[i + 2] = U16(games[i]);
+            Send(link, MainService, enable);
+            Log("sent basic info and " + games.Count + " games to enable");
+        }
+
+        static string Field(byte[] p, ref int at)
+        {
+            if (at + 2 > p.Length)
+                return string.Empty;
+            int length = p[at] << 8 | p[at + 1];
+            at += 2;
+            length = Math.Min(length, p.Length - at);
+            string s = Encoding.Unicode.GetString(p, at, length);
+            at += length;
+            return s;
+        }
+    }
+
+    public static class Program
+    {
+        // Server <account> <password> [--http 8080] [--tcp 9580] [--games 7,8,...] [--src DIR]
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: Server <account> <password> [--http 8080] [--tcp 9580] [--games 7,8,...] [--src DIR]");
+                return 2;
+            }
+            int httpPort = 8080, tcpPort = 9580;
+            string src = null, gameList = null;
+            for (int i = 2; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--http": httpPort = int.Parse(args[i + 1]); break;
+                    case "--tcp": tcpPort = int.Parse(args[i + 1]); break;
+                    case "--games": gameList = args[i + 1]; break;
+                    case "--src": src = args[i + 1]; break;
+                }
+            }
+            src = src ?? FindSrc();
+            if (src == null)
+            {
+                Console.Error.WriteLine("Server: src/Data/SystemTxt.txt not found; run from the repository or give --src");
+                return 2;
+            }
+            using (StandInServer server = new StandInServer(args[0], args[1], File.ReadAllText(Path.Combine(src, "Data", "SystemTxt.txt")),
+                gameList != null ? ParseGames(gameList) : GameFolders(src), httpPort, tcpPort))
+            {
+                server.Start();
+                using (ManualResetEvent stop = new ManualResetEvent(false))
+                {
+                    Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
+                    stop.WaitOne();
+                }
+            }
+            return 0;
+        }
+
+        static string FindSrc()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "src", "Data", "SystemTxt.txt")))
+                    return Path.Combine(d.FullName, "src");
+            return null;
+        }
+
+        static List<int> ParseGames(string list)
+        {
+            List<int> ids = new List<int>();
+            foreach (string s in list.Split(',', StringSplitOptions.RemoveEmptyEntries))
+                ids.Add(int.Parse(s.Trim()));
+            return ids;
+        }
+
+        // The games of the client's src/GameNN folders.
+        public static List<int> GameFolders(string src)
+        {
+            List<int> ids = new List<int>();
+            foreach (string dir in Directory.GetDirectories(src, "Game*"))
+            {
+                int id;
+                if (int.TryParse(Path.GetFileName(dir).Substring(4), out id) && id > 0 && !ids.Contains(id))
+                    ids.Add(id);
+            }
+            ids.Sort();
+            return ids;
+        }
+    }
+}

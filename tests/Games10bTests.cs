@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+public class Games10bTests
+{
+    /// <summary>
+    /// Game50's spin result: nine bytes of 4-bit icons for the 4,3,3,3,4 reels, then 0xFF. Icon
+    /// 2 on the top row of reels 0 to 2 wins on lines 3, 30 and 33, 30 times the bet each.
+    /// </summary>
+    [Fact]
+    public void Game50SpinResultScoresItsLines()
+    {
+        byte[] data = { 20, 0, 0, 0x27, 0x10, 0, 0, 0, 90, 0x32, 0x54, 0x62, 0x27, 0x43, 0x65, 0x37, 0x54, 0x06, 0xFF };
+
+        Game50.GameData result = new Game50.GameData(data, 1);
+
+        Assert.Equal(10000, result.m_iPlayerMoney_Server);
+        Assert.Single(result.m_NormalGameList);
+        Assert.Equal(new[] { 3, 30, 33 }, result.m_NormalGameList[0].m_LineList);
+        Assert.Equal(90, result.m_iTotalGameScore);
+        Assert.False(result.m_bHasBonus);
+    }
+
+    /// <summary>
+    /// The tutorial's own spin result for Evrolia (GameDemoTeach), fed to the root as the demo
+    /// does: money and score big-endian, then icons low nibble first, the 15 stopped cells and the
+    /// icons that fall in after.
+    /// </summary>
+    [Fact]
+    public void EvroliaReadsTheTutorialSpin()
+    {
+        Evrolia.GameRoot root = new GameObject().AddComponent<Evrolia.GameRoot>();
+        byte[] data = { 20, 28, 167, 148, 39, 0, 0, 0, 100, 146, 37, 5, 5, 82, 16, 145, 153, 34, 67, 18, 34, 4, 255 };
+
+        root.NetworkHandle(ref data);
+
+        Assert.Equal(480744487, root.m_GameData.m_iPlayerMoney_Server);
+        Assert.Equal(100, root.m_GameData.m_MainRound.m_iScore);
+        Assert.Equal(new[] { 2, 9, 5, 2, 5, 0, 5, 0, 2, 5, 0, 1, 1, 9, 9 }, root.m_GameData.m_MainRound.m_Icons);
+        Assert.Equal(new[] { 9, 2, 2, 3, 4, 2, 1, 2, 2, 4, 0 }, root.m_GameData.m_MainRound.m_IconsList);
+    }
+
+    /// <summary>
+    /// Dalnetia's spin result splits into the paid round and the free rounds after it, each with
+    /// its icons, win and free games.
+    /// </summary>
+    [Fact]
+    public void DalnetiaSplitsPaidAndFreeRounds()
+    {
+        Dalnetia.GameRoot root = new GameObject().AddComponent<Dalnetia.GameRoot>();
+        byte[] data = { 20, 0, 0, 1, 0, 0, 0, 0, 50, 3,
+                        1, 2, 3, 0, 0, 0, 20, 5, 0,
+                        4, 5, 6, 0, 0, 0, 30, 0, 0 };
+
+        root.RecvBetReturn(data);
+
+        Assert.True(root.m_bServerResult);
+        Assert.Equal(256, root.m_iServerPlayerMoney);
+        Assert.Equal(50, root.m_iServerReturnGetMoney);
+        Assert.Equal(2, root.m_MainGameDataList.Count);
+        Assert.False(root.m_MainGameDataList[0].IsFreeGame);
+        Assert.Equal(5, root.m_MainGameDataList[0].FreeGameNum);
+        Assert.True(root.m_MainGameDataList[1].IsFreeGame);
+        Assert.Equal(new[] { 4, 5, 6 }, root.m_MainGameDataList[1].IconsData);
+        Assert.Equal(30, root.m_MainGameDataList[1].GameMoney);
+    }
+
+    /// <summary>
+    /// Game29's spin result: money, win and the 15 icons, then the turntable's award slots and
+    /// sides, then the free spins with their icons and wins.
+    /// </summary>
+    [Fact]
+    public void Game29ReadsBonusAndFreeSpins()
+    {
+        Game29.MainGame game = new GameObject().AddComponent<Game29.MainGame>();
+        byte[] data = { 20, 0, 0, 3, 232, 0, 0, 1, 44, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 9, 9, 12, 13, 14,
+                        2, 8, 3, 1, 2,
+                        1, 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 3, 3, 3, 3, 3, 0, 0, 0, 150 };
+
+        game.RecvResult(data);
+
+        Assert.Equal(1000, game.m_iServerMoney);
+        Assert.Equal(300, game.m_iServerWin);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 9, 9, 12, 13, 14 }, game.m_aryIcons);
+        Assert.Equal(new[] { 8, 3 }, game.m_listAward);
+        Assert.Equal(new[] { 1, 2 }, game.m_listChoose);
+        Assert.Single(game.m_listFreeIcons);
+        Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 3, 3, 3, 3, 3 }, game.m_listFreeIcons[0]);
+        Assert.Equal(new[] { 150 }, game.m_listFreeWin);
+    }
+}
