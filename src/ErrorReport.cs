@@ -11,7 +11,7 @@ public class ErrorReport : MonoBehaviour
 {
     #region 回傳速度
 
-    private static string postURL = "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec";
+    private static string postURL = PlayerPrefs.GetString("ErrorReportURL", "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec");
     public static bool sendConnectSpeed = false;
     public static string serverAddress = string.Empty;
     public static int connectSpeed = 0;

@@ -6,13 +6,15 @@
 // the LobbyPanel once the lobby scene has loaded.
 //   start [--pref Key=Value]... [--login account password]
 using System;
+using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static string account;
     static string password;
     static bool loginMade;
+    static bool lobbyInfo;
 
     static int Main(string[] args)
     {
@@ -61,6 +63,10 @@ static class Program
                 Application.Quit();
             }
             EngineHost.RunFrame();
+            bool hasInfo = !XMain.isDestroy && XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo;
+            if (hasInfo && !lobbyInfo)
+                Debug.Log("Host: the lobby has the basic info of " + Lobby.BasicInfo.playerName);
+            lobbyInfo = hasInfo;
         }
         EngineHost.RunUntilQuit();
         Debug.Log("Host: quit");
@@ -68,21 +74,62 @@ static class Program
     }
 
     /// <summary>
-    /// The boot scene's root: XMain with the screenshot mask and the UI camera it uses.
+    /// The boot scene's root as XMain uses it: XMain with the screenshot mask, the UI camera, the
+    /// loading panel and the message box (their widgets hold text and state; nothing is drawn).
     /// </summary>
     public static XMain Boot()
     {
         GameObject root = new GameObject("DorleNex Online");
-        GameObject mask = new GameObject("screenshotMask");
-        mask.transform.parent = root.transform;
-        GameObject camera = new GameObject("UICamera");
-        camera.transform.parent = root.transform;
-        camera.AddComponent<Camera>();
-        camera.AddComponent<UICamera>();
+        GameObject mask = Child<Transform>(root, "screenshotMask").gameObject;
+        Camera camera = Child<Camera>(root, "UICamera");
+        camera.gameObject.AddComponent<UICamera>();
+
+        Public.Loading loading = Child<Public.Loading>(root, "Loading");
+        loading.cameraFirst = camera;
+        loading.progressLabel = Child<UILabel>(loading.gameObject, "progressLabel");
+        GameObject transparent = Child<Transform>(loading.gameObject, "transparentPanel").gameObject;
+        GameObject fullScreen = Child<Transform>(loading.gameObject, "fullScreenPanel").gameObject;
+        transparent.SetActive(false);
+        fullScreen.SetActive(false);
+        Serialized(loading, "transparentPanel", transparent);
+        Serialized(loading, "fullScreenPanel", fullScreen);
+        Serialized(loading, "lblMsg", Child<UILabel>(loading.gameObject, "lblMsg"));
+        Serialized(loading, "lblMsgNew", Child<UILabel>(loading.gameObject, "lblMsgNew"));
+        Serialized(loading, "progressBar", Child<UISprite>(loading.gameObject, "progressBar"));
+        Serialized(loading, "progressIcon", Child<UISprite>(loading.gameObject, "progressIcon"));
+
+        UIMsgBox box = Child<UIMsgBox>(root, "UIMsgBox");
+        box.m_Title = Child<UILabel>(box.gameObject, "Title");
+        box.m_Message = Child<UILabel>(box.gameObject, "Message");
+        box.m_OkBtnCaption = Child<UILabel>(box.gameObject, "OkCaption");
+        box.m_CancelBtnCaption = Child<UILabel>(box.gameObject, "CancelCaption");
+        box.m_OnlyOkBtnCaption = Child<UILabel>(box.gameObject, "OnlyOkCaption");
+        box.m_OkBtn = Child<UIButton>(box.gameObject, "Ok");
+        box.m_OnlyOkBtn = Child<UIButton>(box.gameObject, "OnlyOk");
+        box.m_CancelBtn = Child<UIButton>(box.gameObject, "Cancel");
+        box.m_BGWidget = Child<UIWidget>(box.gameObject, "BG");
+        box.m_MessageWidget = Child<UIWidget>(box.gameObject, "MessageArea");
+        box.m_ShowAgainBtn = Child<UISprite>(box.gameObject, "ShowAgain");
+        box.gameObject.SetActive(false);
+
         XMain main = root.AddComponent<XMain>();
         main.screenshotMask = mask;
+        main._loading = loading;
         Debug.Log("Host: created \"DorleNex Online\" with XMain");
         return main;
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    // A field the scene sets though the script keeps it private ([SerializeField]).
+    static void Serialized(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static void OnLoadedScene(object sender, string scene)

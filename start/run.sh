@@ -18,4 +18,5 @@ trap 'kill $SERVER_PID 2>/dev/null' EXIT INT TERM
 sleep 1
 dotnet "$START" --pref TheServerList=127.0.0.1:9580 \
   --pref DownloadBaseURL=http://127.0.0.1:8080/,http://127.0.0.1:8081/ \
+  --pref ErrorReportURL=http://127.0.0.1:8080/ErrorReport \
   --login "$ACCOUNT" "$LOGIN_PASSWORD"
