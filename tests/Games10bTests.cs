@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,21 +24,35 @@ public class Games10bTests
 
     /// <summary>
     /// The tutorial's own spin result for Evrolia (GameDemoTeach), fed to the root as the demo
-    /// does: money and score big-endian, then icons low nibble first, the 15 stopped cells and the
-    /// icons that fall in after.
+    /// does, with a bonus after its 0xFF end mark: the main round's winning cells and
+    /// multipliers, the bonus icons, then one bonus round of two cascade steps. The main round
+    /// keeps the total less what the bonus steps score.
     /// </summary>
     [Fact]
-    public void EvroliaReadsTheTutorialSpin()
+    public void EvroliaReadsTheTutorialSpinAndItsBonus()
     {
         Evrolia.GameRoot root = new GameObject().AddComponent<Evrolia.GameRoot>();
-        byte[] data = { 20, 28, 167, 148, 39, 0, 0, 0, 100, 146, 37, 5, 5, 82, 16, 145, 153, 34, 67, 18, 34, 4, 255 };
+        byte[] data = { 20, 28, 167, 148, 39, 0, 0, 0, 100, 146, 37, 5, 5, 82, 16, 145, 153, 34, 67, 18, 34, 4, 255,
+            0x04, 0x21, 0, 0, 0x20, 0, 0, 0, 0, 0, 0x60, 0x00, 1, 2,
+            0, 0, 0, 30, 0x33, 0x33, 0x33, 0x33, 0x33, 0x33, 0x33, 0x33, 0x03, 0, 0, 0, 0, 0, 0, 0, 0x00, 0x07,
+            0, 0, 0, 0, 0x44, 0x44, 0x44, 0x44, 0x44, 0x44, 0x44, 0x44, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 
         root.NetworkHandle(ref data);
 
-        Assert.Equal(480744487, root.m_GameData.m_iPlayerMoney_Server);
-        Assert.Equal(100, root.m_GameData.m_MainRound.m_iScore);
-        Assert.Equal(new[] { 2, 9, 5, 2, 5, 0, 5, 0, 2, 5, 0, 1, 1, 9, 9 }, root.m_GameData.m_MainRound.m_Icons);
-        Assert.Equal(new[] { 9, 2, 2, 3, 4, 2, 1, 2, 2, 4, 0 }, root.m_GameData.m_MainRound.m_IconsList);
+        Evrolia.NewGameData game = root.m_GameData;
+        Assert.Equal(480744487, game.m_iPlayerMoney_Server);
+        Assert.Equal(new[] { 2, 9, 5, 2, 5, 0, 5, 0, 2, 5, 0, 1, 1, 9, 9 }, game.m_MainRound.m_Icons);
+        Assert.Equal(new[] { 9, 2, 2, 3, 4, 2, 1, 2, 2, 4, 0 }, game.m_MainRound.m_IconsList);
+        Assert.Equal(70, game.m_MainRound.m_iScore);
+        Assert.Equal(new[] { 0, 5, 10 }, Enumerable.Range(0, 15).Where(i => game.m_MainRound.m_IsLines[i]));
+        Assert.Equal(2, game.m_MainRound.m_ExtraBase[5]);
+        Assert.Equal(new[] { 13, 14 }, Enumerable.Range(0, 15).Where(i => game.m_BonusIcons[i]));
+        Evrolia.NewGameData.RoundData first = Assert.Single(game.m_BonusList).m_Round[0];
+        Assert.Equal(2, game.m_BonusList[0].m_Round.Count);
+        Assert.Equal(30, first.m_iScore);
+        Assert.Equal(3, first.m_ExtraBase[0]);
+        Assert.Equal(new[] { 0, 1, 2 }, Enumerable.Range(0, 15).Where(i => first.m_IsLines[i]));
+        Assert.Equal(4, game.m_BonusList[0].m_Round[1].m_Icons[14]);
     }
 
     /// <summary>

@@ -7,6 +7,9 @@ namespace Dralano
     /// while welcoming), the player's name the hurt numbers compare with, and the score levels that
     /// pick the size of a hit; hands a chosen room to the RPG part and ends the fight when the boss
     /// dies.
+    /// Attack result packet (command 20): [1] command, [2] player name byte count, the name in
+    /// UTF-16, [4] the attack, [4] the boss's HP after it; handed to RPGMain.recvPlayerAttack, and
+    /// an HP of 0 ends the fight. History (184) and other commands are ignored.
     /// </summary>
     public class Game52Root : GameInstance
     {
@@ -29,6 +32,9 @@ namespace Dralano
         public string m_sRoomName = string.Empty;
         public int m_nRoomGameID;
         public bool m_bBossIsDead;
+        public string m_sAttackPlayer = string.Empty;
+        public int m_nAttack;
+        public int m_nBossCurrentHP;
 
         private void Start()
         {
@@ -59,6 +65,20 @@ namespace Dralano
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvAttack(data);
+            m_RPGMain.recvPlayerAttack(m_sAttackPlayer, m_nAttack, m_nBossCurrentHP);
+        }
+
+        public void RecvAttack(byte[] data)
+        {
+            int index = 1;
+            int nameByteCount = A.br.gvo(data, index); index += 2;
+            m_sAttackPlayer = Public.TextTool.safeGetUTF16String(data, index, nameByteCount); index += nameByteCount;
+            m_nAttack = A.br.aoi(data, index); index += 4;
+            m_nBossCurrentHP = A.br.aoi(data, index);
+            SetBossIsDead(m_nBossCurrentHP <= 0);
         }
 
         public override void backToSelector()

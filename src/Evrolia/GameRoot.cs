@@ -6,7 +6,8 @@ namespace Evrolia
 {
     /// <summary>
     /// Root of the game: sends the bet, turns the spin result (packet 20) into a NewGameData,
-    /// stops the reels on it, adds its score and hands a bonus to BonusGame. The tutorial
+    /// stops the reels on it, frames its winning cells, adds its score and hands the bonus rounds
+    /// to BonusGame, which adds theirs step by step. The tutorial
     /// (GameDemoTeach) presses spin through OnClickSpin and feeds its own packet 20.
     /// </summary>
     public class GameRoot : GameInstance
@@ -120,6 +121,8 @@ namespace Evrolia
             m_GameControl.setBtnBetEnabled(false);
             m_GameControl.setBtnExitEnabled(false);
             m_GameControl.scoreValue = 0;
+            m_BonusGame.m_GameAni.StopAni();
+            m_BonusGame.m_FrameAni.CloseMask();
 
             m_Slot.Play();
             m_GameStatus = enuGameStatus.START;
@@ -145,6 +148,9 @@ namespace Evrolia
                     return;
 
                 m_GameControl.scoreValue += m_GameData.m_MainRound.m_iScore;
+                m_BonusGame.m_GameAni.setIconList(m_GameData.m_MainRound.m_Icons);
+                m_BonusGame.m_GameAni.setAniPlay(m_GameData.m_MainRound.m_IsLines);
+                m_BonusGame.m_FrameAni.SetFrameLoopAni(m_GameData.m_MainRound.m_IsLines);
                 if (m_GameData.m_BonusList.Count > 0)
                 {
                     m_BonusGame.SetBonus(m_GameData.m_BonusList, m_GameData.m_BonusIcons, m_GameControl.IsTurbo() ? 0 : 1);

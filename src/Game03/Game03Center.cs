@@ -7,6 +7,8 @@ namespace Game03
     /// <summary>
     /// Root of the fruit machine: plays the spins of a result code one after the other on the nine
     /// reels and holds the line-stop flags the reels read.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, then the rest of the packet
+    /// is the result code as ASCII text, in MissionObj's format. History (184) is ignored.
     /// </summary>
     public class Game03Center : GameInstance
     {
@@ -25,6 +27,10 @@ namespace Game03
         public bool m_bStopLine2Click;
         public bool m_bStopLine3Click;
         public bool m_bStopAllClick;
+
+        public long m_lServerMoney;
+        public long m_lWinMoney;
+        public string m_sResultCode = "";
 
         public MissionObj m_NowMission = new MissionObj();
         private Queue<MissionObj> m_Missions = new Queue<MissionObj>();
@@ -85,6 +91,20 @@ namespace Game03
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvResult(data);
+            playNextMission();
+        }
+
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            m_sResultCode = bt.readString(0, System.Text.Encoding.ASCII);
+            m_Missions = new Queue<MissionObj>(MissionObj.Parse(m_sResultCode));
         }
 
         public override void backToSelector()

@@ -19,6 +19,10 @@ namespace Game14
     /// <summary>
     /// Root of the 7x7 explode slot: holds the round the grid reads (_CurrentData), plays the
     /// sounds, and goes on when the grid reports its explosions, a jackpot or a bonus.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x49 cell icons (8 and up
+    /// are bonus forms, as in CPointData), [1] jackpot type (0 none), [1] line count, then per
+    /// line [1] icon type, [4] score, [1] cell count and [1] per cell index. History (184) is
+    /// ignored.
     /// </summary>
     public class Game14Main : GameInstance
     {
@@ -40,6 +44,8 @@ namespace Game14
             get { return m_CurrentData; }
         }
 
+        public long m_lServerMoney;
+        public long m_lWinMoney;
         public bool m_bTurnJP;
         public bool m_bTurnBonus;
 
@@ -83,6 +89,42 @@ namespace Game14
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvResult(data);
+            m_SlotMgr.SetStop();
+        }
+
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            m_CurrentData = new CRoundData();
+            for (int i = 0; i < 49; i++)
+            {
+                int icon = bt.readUnsignedByte();
+                m_CurrentData.m_listPoint.Add(new CPointData(icon, icon / 8));
+            }
+            m_CurrentData.m_iJPType = bt.readUnsignedByte();
+            int lines = bt.readUnsignedByte();
+            for (int i = 0; i < lines; i++)
+            {
+                SLineData line = new SLineData();
+                line.iconType = bt.readUnsignedByte();
+                line.iScore = bt.readInt(4);
+                line.listIndex = new List<int>();
+                int cells = bt.readUnsignedByte();
+                for (int j = 0; j < cells; j++)
+                {
+                    int index = bt.readUnsignedByte();
+                    line.listIndex.Add(index);
+                    if (!m_CurrentData.m_listAllLineIndex.Contains(index))
+                        m_CurrentData.m_listAllLineIndex.Add(index);
+                }
+                m_CurrentData.m_listLineData.Add(line);
+            }
         }
 
         public override void backToSelector()

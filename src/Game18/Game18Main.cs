@@ -7,6 +7,8 @@ namespace Game18
     /// <summary>
     /// Root of the five-card game: holds the card prefabs, the stage and finish state its parts
     /// read, plays their sounds and ticks the table each frame.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x5 card codes,
+    /// [1] win kind (below 4 lights cards, see CNormalMachina.slowReveal). History (184) is ignored.
     /// </summary>
     public class Game18Main : GameInstance
     {
@@ -30,6 +32,10 @@ namespace Game18
         /// <summary>Set when a bet is raised; the message shower checks the event status once.</summary>
         public bool bCheck;
         public bool m_bRevealDone;
+        public long m_lServerMoney;
+        public long m_lWinMoney;
+        public List<int> m_aryResultCards = new List<int>();
+        public int m_iWinKind;
 
         public bool getTestMode
         {
@@ -104,6 +110,22 @@ namespace Game18
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvResult(data);
+            m_NormalMachina.slowReveal(m_aryResultCards[0], m_aryResultCards[1], m_aryResultCards[2], m_aryResultCards[3], m_aryResultCards[4], m_iWinKind);
+        }
+
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            m_aryResultCards = new List<int>();
+            for (int i = 0; i < 5; i++)
+                m_aryResultCards.Add(bt.readUnsignedByte());
+            m_iWinKind = bt.readUnsignedByte();
         }
 
         public override void backToSelector()

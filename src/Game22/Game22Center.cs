@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Public;
 using UnityEngine;
 
@@ -6,6 +7,9 @@ namespace Game22
     /// <summary>
     /// Root of the cube slot, reached through GetInstance: holds the control manager its parts read
     /// and starts the scene's opening when it enters the game.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x25 cube icons (the
+    /// targets CubesMgr.SetUnitTarget takes), [1] won-line count, [1] per won line. History (184)
+    /// is ignored.
     /// </summary>
     public class Game22Center : GameInstance
     {
@@ -19,6 +23,10 @@ namespace Game22
         public CGameControlMgr m_GameControl;
         public SceneMgr m_SceneMgr;
         public CubesMgr m_CubesMgr;
+        public long m_lServerMoney;
+        public long m_lWinMoney;
+        public int[] m_aryGrid = new int[25];
+        public List<int> m_listBoomLine = new List<int>();
 
         void Awake()
         {
@@ -50,6 +58,27 @@ namespace Game22
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvResult(data);
+            m_CubesMgr.SetUnitTarget(m_aryGrid);
+            m_CubesMgr.SetBoomLine(m_listBoomLine);
+            m_CubesMgr.StartSlot();
+        }
+
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            m_aryGrid = new int[25];
+            for (int i = 0; i < 25; i++)
+                m_aryGrid[i] = bt.readUnsignedByte();
+            m_listBoomLine = new List<int>();
+            int count = bt.readUnsignedByte();
+            for (int i = 0; i < count; i++)
+                m_listBoomLine.Add(bt.readUnsignedByte());
         }
 
         public override void backToSelector()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Public;
 using UnityEngine;
 
@@ -6,6 +7,9 @@ namespace Game28
     /// <summary>
     /// Root of the LED/disc game: sets up the LEDs, disc, win lines and bonus animation once and
     /// ticks them every frame.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x16 strip lamp colours,
+    /// [1] x4 corner lamp colours (0-4 as in Led.Show), [1] line count, then per line [1] colour
+    /// and [1] position (0-9, as in LineShower.Show). History (184) is ignored.
     /// </summary>
     public class Game28Main : GameInstance
     {
@@ -14,6 +18,11 @@ namespace Game28
         public Disc m_Disc;
         public LineShower m_LineShower;
         public BonusGame m_BonusGame;
+        public long m_lServerMoney;
+        public long m_lWinMoney;
+        public int[] m_aryStripColor = new int[16];
+        public int[] m_aryArcColor = new int[4];
+        public List<int[]> m_aryLines = new List<int[]>();
 
         private void Start()
         {
@@ -39,6 +48,33 @@ namespace Game28
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] != 20)
+                return;
+            RecvResult(data);
+            m_Disc.StartDisc();
+            for (int i = 0; i < 16; i++)
+                m_Led.Show(1, m_aryStripColor[i], i);
+            for (int i = 0; i < 4; i++)
+                m_Led.Show(2, m_aryArcColor[i], i);
+            m_LineShower.Hide();
+            foreach (int[] line in m_aryLines)
+                m_LineShower.Show(line[0], line[1]);
+        }
+
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            for (int i = 0; i < 16; i++)
+                m_aryStripColor[i] = bt.readUnsignedByte();
+            for (int i = 0; i < 4; i++)
+                m_aryArcColor[i] = bt.readUnsignedByte();
+            m_aryLines = new List<int[]>();
+            int count = bt.readUnsignedByte();
+            for (int i = 0; i < count; i++)
+                m_aryLines.Add(new int[] { bt.readUnsignedByte(), bt.readUnsignedByte() });
         }
 
         public override void backToSelector()
