@@ -63,6 +63,39 @@ public class Games13bTests
     }
 
     [Fact]
+    public void Game54BonusStreamFollowsCrystalBallSwordAndClusterAsCreateDataWritesIt()
+    {
+        var data = new GameObject().AddComponent<Game54.GameData>();
+        var p = new List<byte> { 20 };
+        Put(p, 5000, 4); Put(p, 280, 4);
+        p.AddRange(new byte[] { 0x21, 0x32, 0x13, 0x21, 0x32, 0x13, 0x21, 0x32, 0x13 });
+        p.Add(254);
+        // cat board: four crystal balls on bar 0, no cluster; skill 0; the crystal ball picks the mouse
+        p.AddRange(new byte[] { 1, 5, 5, 5, 5, 0, 1, 2, 3, 2, 3, 0, 1, 1, 0, 3, 2, 3, 2, 0, 1, 2, 3, 0, 1, 0, 0 });
+        // mouse board: one sword, no cluster; skill 0; back to the cat board, crystal balls refilled 0,0,0,2
+        p.AddRange(new byte[] { 5, 0, 1, 2, 3, 0, 1, 2, 1, 2, 3, 3, 0, 1, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 0, 0, 0, 2 });
+        // three 0s burst; one skill attack on bar 0 row 5; cat state and the four cleared cells refilled
+        p.AddRange(new byte[] { 1, 5, 1, 3, 2, 1, 0 });
+        data.ReceiveAllGameData(p.ToArray(), 100);
+
+        Assert.Equal(4, data.GetBonusRound_Count());
+        Assert.Equal(new List<int> { 0, -1, -1, -1, -1, 1 }, data.GetBonusGameData_Grid(1)[2]);
+        Assert.Equal(1, data.GetBonusGameData_CrystalBallNum(0));
+        Assert.Equal(new List<int> { 4, 0, 1, 2, 3 }, data.GetBonusGameData_CrystalBall(0));
+        Assert.Equal(0, data.GetBonusGameData_ChangeState(0));
+        Assert.Equal(2, data.GetBonusGameData_SwordMouseNum(0));
+        Assert.Equal(new List<int> { 1, 0 }, data.GetBonusGameData_SwordMouse(0));
+        Assert.True(data.GetBonusGameData_isBoom(2, true));
+        Assert.Equal(new List<int> { 3, 3, 3, 3, 0, 0 }, data.GetBonusGameData_BoomMap(2)[0]);
+        Assert.Equal(new List<int> { 0, 0, 0, 2, 0, 1 }, data.GetBonusGameData_Grid(3)[0]);
+        Assert.Equal(new List<int> { 1, 1, 1, 0, 0, 0 }, data.GetBonusGameData_BoomMap(3)[0]);
+        Assert.Equal(3 * 80 + 40, data.GetBonusGameData_WinScore(3));
+        Assert.Equal(new[] { 0, 10 }, new[] { data.GetBonusGameData_MagicValue(0), data.GetBonusGameData_MagicValue(1) });
+        Assert.Equal(new List<int> { 3, 1, 1, 5 }, data.GetBonusGameData_SkillAttack(0));
+        Assert.Equal(new List<int> { 3, 2, 1, 2, 0, 0 }, data.GetBonusGameData_Grid(4)[0]);
+    }
+
+    [Fact]
     public void GalnevikBetResultSplitsRoundsAndMergedPrizeIconsGetOneBigFrame()
     {
         var p = new List<byte> { 20, 0 };
