@@ -30,18 +30,9 @@ namespace UniRx
         public T Value { get; private set; }
     }
 
+    // No caller moves an item, so no move is ever sent; subscribers only name the event type.
     public struct CollectionMoveEvent<T>
     {
-        public CollectionMoveEvent(int oldIndex, int newIndex, T value)
-        {
-            OldIndex = oldIndex;
-            NewIndex = newIndex;
-            Value = value;
-        }
-
-        public int OldIndex { get; private set; }
-        public int NewIndex { get; private set; }
-        public T Value { get; private set; }
     }
 
     public interface IReadOnlyReactiveCollection<T>
@@ -83,14 +74,6 @@ namespace UniRx
             base.ClearItems();
             if (collectionReset != null) collectionReset.OnNext(Unit.Default);
             if (beforeCount > 0 && countChanged != null) countChanged.OnNext(Count);
-        }
-
-        public void Move(int oldIndex, int newIndex)
-        {
-            T item = this[oldIndex];
-            base.RemoveItem(oldIndex);
-            base.InsertItem(newIndex, item);
-            if (collectionMove != null) collectionMove.OnNext(new CollectionMoveEvent<T>(oldIndex, newIndex, item));
         }
 
         // Reorders in place without events (MailBoxMgr.SortMail sorts before the view is given the list).
