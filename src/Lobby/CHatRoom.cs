@@ -74,6 +74,23 @@ namespace Lobby
             mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetFilter(CreateFilter()).SetChannelName(ChannelMgr.CurChannelName).Build();
             mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).SetFilter(CreateFilter()).Build();
             mCurrentRecord.Value = mChannelRecord;
+            mCurrentRecord.Subscribe(_ => SetSenderTargets());
+            ChannelMgr.CurChannelName.Subscribe(_ => SetSenderTargets());
+        }
+
+        /// <summary>
+        /// The room's senders write to the shown record: a channel record to its channel by name,
+        /// the world record to the world, a player's record to that player as a whisper.
+        /// </summary>
+        private void SetSenderTargets()
+        {
+            MessageRecord record = mCurrentRecord.Value;
+            if (record == null)
+                return;
+            var channel = record as ChannelChatRecord;
+            string name = channel != null && channel.ChannelName != null ? channel.ChannelName.Value : record.Name;
+            foreach (var sender in GetComponentsInChildren<MessageSender>(true))
+                sender.SetTarget(record.Type, name);
         }
 
         private void OnEnable()

@@ -432,7 +432,7 @@ namespace Lobby
             return true;
         }
 
-        public bool RcvWhisperErrorMessage(ref byte[] Data)
+        public static bool RcvWhisperErrorMessage(ref byte[] Data)
         {
             // Codes 1 and 2 have localised texts; any other code is shown as a raw number.
             switch (Data[2])

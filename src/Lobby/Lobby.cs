@@ -13,7 +13,9 @@ namespace Lobby
     /// comes, so panels made later (by Creator or on demand) still get their packets. Opcodes:
     /// 3 basic info, 11 missions, 17 chat lines, 18 channels, 21 gifts, 22/23/25 whispers (old chat),
     /// 29 customer service, 30 rank, 31 activation code, 32 games to enable, 33 money and silver,
-    /// 48 friends, 49 player info, 96 gold pig, 121 follow, 169 egg activity, 170 mail, 171 lottery poker.
+    /// 48 friends, 49 player info, 96 gold pig, 121 follow, 169 egg activity, 170 mail, 171 lottery poker,
+    /// 172 limited wheel. It stays across scenes, as the games that use it assume, and runs the
+    /// queue of lobby jobs each frame.
     /// </summary>
     public class Lobby : MonoBehaviour
     {
@@ -37,6 +39,7 @@ namespace Lobby
         public const int OP_GRAB_EGG = 169;
         public const int OP_MAIL = 170;
         public const int OP_LOTTERY_POKER = 171;
+        public const int OP_LIMITED_WHEEL = 172;
 
         public static string strReferralMoney = "0";
 
@@ -87,7 +90,7 @@ namespace Lobby
 
         private static readonly int[] Opcodes = { OP_BASIC_INFO, OP_MISSION, OP_CHAT, OP_CHANNEL, OP_GIFT, OP_WHISPER_FROM_OTHER,
             OP_WHISPER_TO_OTHER, OP_WHISPER_ERROR, OP_CUSTOMER_SERVICE, OP_RANK, OP_ACTIVE_CODE, OP_ENABLE_GAMES, OP_MONEY,
-            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER };
+            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER, OP_LIMITED_WHEEL };
 
         private DateTime mServerTime = DateTime.Now;
         private float mServerTimeAt;
@@ -109,6 +112,7 @@ namespace Lobby
 
         private void Awake()
         {
+            DontDestroyOnLoad(gameObject);
             if (MailBoxMgr == null)
                 MailBoxMgr = GetComponentInChildren<MailBoxMgr>(true);
             if (MailBoxMgr == null)
@@ -120,6 +124,11 @@ namespace Lobby
                 GoldPigMgr = new GoldPig.GoldPigMgr();
             mServerTimeAt = Time.realtimeSinceStartup;
             InvokeRepeating("TickServerTime", 1f, 1f);
+        }
+
+        private void Update()
+        {
+            LobbyPreJobBase.updateJobs();
         }
 
         private void OnDestroy()
@@ -146,7 +155,7 @@ namespace Lobby
             x.addPacketProcessor(OP_GIFT, RcvGift);
             x.addPacketProcessor(OP_WHISPER_FROM_OTHER, (ref byte[] d) => m_ChatController == null || m_ChatController.RcvMsgFromOther(ref d));
             x.addPacketProcessor(OP_WHISPER_TO_OTHER, (ref byte[] d) => m_ChatController == null || m_ChatController.RcvMsgToOther(ref d));
-            x.addPacketProcessor(OP_WHISPER_ERROR, (ref byte[] d) => m_ChatController == null || m_ChatController.RcvWhisperErrorMessage(ref d));
+            x.addPacketProcessor(OP_WHISPER_ERROR, ChatControler.RcvWhisperErrorMessage);
             x.addPacketProcessor(OP_MISSION, MissionAchieveNetwork.RcvMissionAchieveData);
             x.addPacketProcessor(OP_CUSTOMER_SERVICE, PanelCustomerService.rcvMsgFromServer);
             x.addPacketProcessor(OP_RANK, PanelRank.rcvMsgFromServer);
@@ -158,6 +167,7 @@ namespace Lobby
             x.addPacketProcessor(OP_GRAB_EGG, RcvGrabEgg);
             x.addPacketProcessor(OP_MAIL, (ref byte[] d) => MailBoxMgr == null || MailBoxMgr.RxMailBox(ref d));
             x.addPacketProcessor(OP_LOTTERY_POKER, (ref byte[] d) => m_LotteryPokerMgr == null || m_LotteryPokerMgr.RcvLotteryPoker(ref d));
+            x.addPacketProcessor(OP_LIMITED_WHEEL, (ref byte[] d) => { LobbyPreJobBase.addJob(new LimitedWhellJob(ref d)); return true; });
         }
 
         /// <summary>
@@ -245,7 +255,9 @@ namespace Lobby
 
         /// <summary>
         /// [0,21,0,0,result,passwordType] answers the gift password check that GiftMsgBox waits for
-        /// (result 1 goes on, anything else stops); [0,21,1,result,text] answers a sent gift.
+        /// (result 1 goes on, anything else stops); [0,21,1,result,text] answers a sent gift;
+        /// [0,21,99] one item and [0,21,100,count(2)] count items, each index(2) price(4) and a
+        /// length-prefixed name, answer the item price requests of ItemPanel.
         /// </summary>
         public bool RcvGift(ref byte[] data)
         {
@@ -260,6 +272,20 @@ namespace Lobby
                     UIMsgBox.Show(TextTool.safeGetUTF16String(data, 4, data.Length - 4));
                 if (data[3] == 1)
                     preGiftSend = null;
+            }
+            else if (data[2] == 99 || data[2] == 100)
+            {
+                int offset = data[2] == 99 ? 3 : 5;
+                for (int i = data[2] == 99 ? 1 : A.br.gvp(data, 3); i > 0; i--)
+                {
+                    int index = A.br.gvp(data, offset);
+                    int price = A.br.aok(data, offset + 2);
+                    int length = A.br.gvp(data, offset + 6);
+                    string name = TextTool.safeGetUTF16String(data, offset + 8, length);
+                    offset += 8 + length;
+                    ItemInfo.setItemPrice(index, price);
+                    ItemInfo.addBasicItemInfo(index, name, price);
+                }
             }
             return true;
         }

@@ -12,7 +12,7 @@ namespace Lobby
             Normal = 0,
             Game = 1,
             UpCard = 2,
-            Gift = 3,
+            Gift = 4,
         }
 
         /// <summary>
