@@ -40,6 +40,11 @@ namespace Game03
             m_Instance = this;
         }
 
+        private void Start()
+        {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
+        }
+
         private void OnDestroy()
         {
             if (m_Instance == this)
@@ -87,6 +92,18 @@ namespace Game03
             m_GameControl.reset();
             m_Missions.Clear();
             m_FruitMachine.Reset();
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)

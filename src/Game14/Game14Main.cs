@@ -51,6 +51,7 @@ namespace Game14
 
         void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_SlotMgr.m_Main = this;
         }
 
@@ -85,6 +86,18 @@ namespace Game14
             m_bTurnJP = m_bTurnBonus = false;
             m_SlotMgr._bBonus = false;
             m_SlotMgr.ResetAllSlot();
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)

@@ -44,6 +44,7 @@ namespace Game18
 
         private void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_NormalMachina.initNormalMachina(gameObject);
             m_MessageShower.initMessageShower(gameObject);
         }
@@ -106,6 +107,18 @@ namespace Game18
             m_iCurrentStage = 0;
             m_bRevealDone = false;
             m_NormalMachina.reset();
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)

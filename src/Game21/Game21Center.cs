@@ -5,8 +5,12 @@ namespace Game21
 {
     /// <summary>
     /// Root of the frame slot, reached through Game21Center.instance: plays its sounds by type,
-    /// takes the centre bonus answer (packet 24) and pays a pending bonus once its lines have been
-    /// shown.
+    /// sends the spin on the Play button and rolls the nine frames onto its result, takes the
+    /// centre bonus answer (packet 24) and pays a pending bonus once its lines have been shown.
+    /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x9 final symbols in the
+    /// frames' order (column by column, 4 the centre; above 9 a centre special, which leads into
+    /// the bonus request 24), [1] won lines (bit i is line i of ASTheFrameMgr.fr). Once the frames
+    /// have stopped the won lines play and the win is paid.
     /// </summary>
     public class Game21Center : GameInstance
     {
@@ -56,6 +60,9 @@ namespace Game21
         public CBonusAction ActionBouns = new CBonusAction();
         public int BounsState;
         public int iWaitToBonusTick;
+        public long m_lServerMoney;
+        public long m_lWinMoney;
+        public int m_iWinLines;
 
         private AudioSource[] m_Loops = new AudioSource[(int)SOUND_TYPE.MAX];
 
@@ -66,6 +73,8 @@ namespace Game21
 
         void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
+            m_FrameMgr.EventOver += OnFramesOver;
             m_FrameMgr.init();
             m_StarShine.EventEffectOver += m_FrameMgr.EventEffectOver;
         }
@@ -130,9 +139,57 @@ namespace Game21
             ActionBouns.flag1 = 0;
         }
 
+        /// <summary>
+        /// The Play button: asks the server for a spin (packet 20) and takes the bet off the money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
+        }
+
         public override void NetworkHandle(ref byte[] data)
         {
-            EventRecivePacket(data);
+            if (data[0] == 20)
+                RecvResult(data);
+            else
+                EventRecivePacket(data);
+        }
+
+        /// <summary>
+        /// The spin result: the frames' final symbols are set and the frames rolled onto them,
+        /// the stop count and lines of the last round cleared.
+        /// </summary>
+        public void RecvResult(byte[] data)
+        {
+            ByteArray bt = new ByteArray(data);
+            bt.position = 1;
+            m_lServerMoney = bt.readLong(8);
+            m_lWinMoney = bt.readLong(8);
+            m_FrameMgr.stopCount = 0;
+            m_FrameMgr.theStop = true;
+            System.Array.Clear(m_FrameMgr.lines, 0, m_FrameMgr.lines.Length);
+            for (int i = 0; i < 9; i++)
+                m_FrameMgr.SetFinalFrame(i, bt.readUnsignedByte());
+            m_iWinLines = bt.readUnsignedByte();
+            m_FrameMgr.Play(1);
+        }
+
+        /// <summary>
+        /// The frames have stopped (after the centre's respin when it led into a bonus): the won
+        /// lines play, which pays a pending bonus, and the spin's win is paid.
+        /// </summary>
+        private void OnFramesOver(bool over)
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                if ((m_iWinLines & (1 << i)) != 0)
+                    m_FrameMgr.PlayAnimation(i);
+            }
+            if (m_lWinMoney > 0)
+                m_GameControl.AddScore(m_lWinMoney);
         }
 
         public override void backToSelector()

@@ -33,6 +33,11 @@ namespace Game22
             m_Instance = this;
         }
 
+        void Start()
+        {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
+        }
+
         void OnDestroy()
         {
             if (m_Instance == this)
@@ -54,6 +59,18 @@ namespace Game22
         {
             m_GameControl.setBtnPlayEnabled(true);
             m_GameControl.setBtnBetEnabled(true);
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)

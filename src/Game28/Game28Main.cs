@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Game28
 {
     /// <summary>
-    /// Root of the LED/disc game: sets up the LEDs, disc, win lines and bonus animation once and
-    /// ticks them every frame.
+    /// Root of the LED/disc game: sets up the LEDs (their idle show running), disc, win lines and
+    /// bonus animation once and ticks them every frame; a result's lamps blink.
     /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x16 strip lamp colours,
     /// [1] x4 corner lamp colours (0-4 as in Led.Show), [1] line count, then per line [1] colour
     /// and [1] position (0-9, as in LineShower.Show). History (184) is ignored.
@@ -26,8 +26,10 @@ namespace Game28
 
         private void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_LineShower.m_root = this;
             m_Led.initLed();
+            m_Led.Mode1();
             m_Disc.initDisc();
             m_LineShower.initLineShower();
             m_BonusGame.initBonusGame();
@@ -46,12 +48,25 @@ namespace Game28
             m_LineShower.Hide();
         }
 
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
+        }
+
         public override void NetworkHandle(ref byte[] data)
         {
             if (data[0] != 20)
                 return;
             RecvResult(data);
             m_Disc.StartDisc();
+            m_Led.Mode3();
             for (int i = 0; i < 16; i++)
                 m_Led.Show(1, m_aryStripColor[i], i);
             for (int i = 0; i < 4; i++)

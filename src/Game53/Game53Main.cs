@@ -22,10 +22,27 @@ namespace Game53
         public long m_lWinMoney;
         public Queue<int[]> m_Cards = new Queue<int[]>();
 
+        private void Start()
+        {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
+        }
+
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
             ResetTable();
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)

@@ -38,6 +38,7 @@ namespace Wellevel
 
         void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_SlotMgr.m_EffectMgr.EffectInit();
             m_SlotMgr.m_EffectMgr.m_EffectEnd = onSlotActionOver;
             m_ScoreMgr.ScoreInit();
@@ -54,6 +55,18 @@ namespace Wellevel
             m_GameControl.reset();
             m_iGameRound = 0;
             m_SlotMgr.m_EffectMgr.ResetEffect();
+        }
+
+        /// <summary>
+        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
+        /// money.
+        /// </summary>
+        public void OnBtnPlayClick()
+        {
+            byte[] sendBuffer = new byte[] { 20 };
+            Lobby.ItemPanel.UseDockCard(ref sendBuffer);
+            GameNetworkMgr.Current.Send(sendBuffer);
+            Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
         }
 
         public override void NetworkHandle(ref byte[] data)
