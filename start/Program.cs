@@ -2,10 +2,12 @@
 // program at this machine), creates the root GameObject "DorleNex Online" with XMain on it as the boot
 // scene does, and runs the engine stand-in's frames in real time until Application.Quit. Scenes load
 // empty here, so where a scene's own script would act the host makes that one call: with --login, the
-// login screen's account login once the login scene has loaded, and the lobby scene's request for
-// the LobbyPanel once the lobby scene has loaded.
+// login screen's account login once the login scene has loaded, the lobby scene's request for the
+// LobbyPanel once the lobby scene has loaded, and the end of the lobby's loading once it has its basic
+// info. A message box shown is printed; a console line "ok" or "cancel" clicks its button.
 //   start [--pref Key=Value]... [--login account password]
 using System;
+using System.Collections.Concurrent;
 using System.Reflection;
 using UnityEngine;
 
@@ -15,6 +17,8 @@ public static class Program
     static string password;
     static bool loginMade;
     static bool lobbyInfo;
+    static string shownBox;
+    static readonly ConcurrentQueue<string> answers = new ConcurrentQueue<string>();
 
     static int Main(string[] args)
     {
@@ -52,6 +56,7 @@ public static class Program
             stopping = stopAsked = true;
             e.Cancel = true;
         };
+        new System.Threading.Thread(ReadAnswers) { IsBackground = true }.Start();
         Debug.Log("Host: running frames until Application.Quit (Ctrl+C)");
         EngineHost.paced = true;
         while (!EngineHost.quitRequested)
@@ -65,8 +70,13 @@ public static class Program
             EngineHost.RunFrame();
             bool hasInfo = !XMain.isDestroy && XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo;
             if (hasInfo && !lobbyInfo)
+            {
                 Debug.Log("Host: the lobby has the basic info of " + Lobby.BasicInfo.playerName);
+                LobbyLoaded();
+            }
             lobbyInfo = hasInfo;
+            if (!XMain.isDestroy)
+                MessageBox(XMain.instance.GetComponentInChildren<UIMsgBox>(true));
         }
         EngineHost.RunUntilQuit();
         Debug.Log("Host: quit");
@@ -144,6 +154,45 @@ public static class Program
             Debug.Log("Host: the lobby scene asks for LobbyPanel");
             Public.BundleLoader.Create("LobbyPanel", null);
         }
+    }
+
+    /// <summary>
+    /// The lobby scene's end of loading, as GameSelect.HideLoading makes it once the lobby has its
+    /// basic info: message boxes held while the lobby loaded are shown (RulePanel.onClickAgree).
+    /// </summary>
+    public static void LobbyLoaded()
+    {
+        Debug.Log("Host: the lobby scene ends its loading");
+        UIMsgBox.loadingLobby = false;
+        UIMsgBox.OnLobbyLoaded();
+    }
+
+    static void ReadAnswers()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+            answers.Enqueue(line.Trim().ToLowerInvariant());
+    }
+
+    /// <summary>
+    /// Prints the message box when it shows another message, and clicks the button a console line
+    /// names (ok or cancel) as a user's touch would.
+    /// </summary>
+    static void MessageBox(UIMsgBox box)
+    {
+        bool shown = box != null && box.gameObject.activeInHierarchy;
+        string text = shown ? box.m_Title.text + ": " + box.m_Message.text : null;
+        if (shown && text != shownBox)
+            Debug.Log("Host: message box \"" + text + "\" (" + (box.m_CancelBtn.gameObject.activeSelf ? "ok or cancel" : "ok") + ")");
+        shownBox = text;
+        string answer;
+        if (!answers.TryDequeue(out answer) || !shown)
+            return;
+        UIButton button = answer == "cancel" ? box.m_CancelBtn : answer != "ok" ? null : box.m_OnlyOkBtn.gameObject.activeSelf ? box.m_OnlyOkBtn : box.m_OkBtn;
+        if (button == null || !button.gameObject.activeInHierarchy)
+            return;
+        Debug.Log("Host: " + answer + " clicked");
+        UICamera.Notify(button.gameObject, "OnClick", null);
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 #!/bin/sh
 # Starts the server stand-in (stubs/Server) for an account and the program (start/) pointed at it by
 # its settings, logging in with that account (or with a third argument as the password, to see a
-# refusal). Ctrl+C quits the program; the server stops with it.
+# refusal). Ctrl+C quits the program (in the lobby it asks to log out first: type ok or cancel);
+# the server stops with it.
 #   start/run.sh [account [password [login-password]]]
 set -e
 cd "$(dirname "$0")/.."
@@ -19,4 +20,5 @@ sleep 1
 dotnet "$START" --pref TheServerList=127.0.0.1:9580 \
   --pref DownloadBaseURL=http://127.0.0.1:8080/,http://127.0.0.1:8081/ \
   --pref ErrorReportURL=http://127.0.0.1:8080/ErrorReport \
+  --pref BulletinURL=http://127.0.0.1:8080/ \
   --login "$ACCOUNT" "$LOGIN_PASSWORD"

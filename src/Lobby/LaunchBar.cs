@@ -72,8 +72,38 @@ namespace Lobby
         public void switchLottery(GameObject go) { if (lobby != null) Switch(lobby.panelLottery); }
         public void switchPanelRank(GameObject go) { if (lobby != null) Switch(lobby.panelRank); }
         public void switchCustomerService(GameObject go) { if (lobby != null) Switch(lobby.panelCustomerService); }
-        public void switchACode(GameObject go) { if (lobby != null && lobby.activeCode != null) Switch(lobby.activeCode.gameObject); }
-        public void onClickBulletin(GameObject go) { if (lobby != null) Switch(lobby.panelBulletin); }
+
+        /// <summary>
+        /// Opening asks the server for the code with the button locked, until PanelActiveCode's
+        /// answer releases it (enableACodeBtn).
+        /// </summary>
+        public void switchACode(GameObject go)
+        {
+            if (lobby == null || lobby.activeCode == null)
+                return;
+            bool wasOpen = lobby.activeCode.gameObject.activeSelf;
+            Switch(lobby.activeCode.gameObject);
+            if (wasOpen || !lobby.activeCode.gameObject.activeSelf)
+                return;
+            var collider = btnACode != null ? btnACode.GetComponent<Collider>() : null;
+            if (collider != null)
+                collider.enabled = false;
+            XMain.instance.send(new byte[] { 0, Lobby.OP_ACTIVE_CODE });
+        }
+
+        /// <summary>
+        /// Opening loads the notices (once a panel).
+        /// </summary>
+        public void onClickBulletin(GameObject go)
+        {
+            if (lobby == null || lobby.panelBulletin == null)
+                return;
+            bool wasOpen = lobby.panelBulletin.activeSelf;
+            Switch(lobby.panelBulletin);
+            if (!wasOpen && lobby.panelBulletin.activeSelf)
+                lobby.panelBulletin.GetComponent<PanelBulletin>().LoadBulletin();
+        }
+
         public void SwitchMission(GameObject go) { Switch(panelMission); }
         public void switchGuide(GameObject go = null) { Switch(panelGuide); }
         public void switchPuzzle(GameObject go) { Switch(panelPuzzle); }

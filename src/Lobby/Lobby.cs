@@ -13,7 +13,8 @@ namespace Lobby
     /// comes, so panels made later (by Creator or on demand) still get their packets. Opcodes:
     /// 3 basic info, 11 missions, 17 chat lines, 18 channels, 21 gifts, 22/23/25 whispers (old chat),
     /// 29 customer service, 30 rank, 31 activation code, 32 games to enable, 33 money and silver,
-    /// 48 friends, 49 player info, 96 gold pig, 121 follow, 169 egg activity, 170 mail, 171 lottery poker.
+    /// 48 friends, 49 player info, 96 gold pig, 121 follow, 169 egg activity, 170 mail, 171 lottery poker,
+    /// 172 lottery.
     /// </summary>
     public class Lobby : MonoBehaviour
     {
@@ -37,6 +38,7 @@ namespace Lobby
         public const int OP_GRAB_EGG = 169;
         public const int OP_MAIL = 170;
         public const int OP_LOTTERY_POKER = 171;
+        public const int OP_LOTTERY = 172;
 
         public static string strReferralMoney = "0";
 
@@ -87,7 +89,7 @@ namespace Lobby
 
         private static readonly int[] Opcodes = { OP_BASIC_INFO, OP_MISSION, OP_CHAT, OP_CHANNEL, OP_GIFT, OP_WHISPER_FROM_OTHER,
             OP_WHISPER_TO_OTHER, OP_WHISPER_ERROR, OP_CUSTOMER_SERVICE, OP_RANK, OP_ACTIVE_CODE, OP_ENABLE_GAMES, OP_MONEY,
-            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER };
+            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER, OP_LOTTERY };
 
         private DateTime mServerTime = DateTime.Now;
         private float mServerTimeAt;
@@ -158,6 +160,7 @@ namespace Lobby
             x.addPacketProcessor(OP_GRAB_EGG, RcvGrabEgg);
             x.addPacketProcessor(OP_MAIL, (ref byte[] d) => MailBoxMgr == null || MailBoxMgr.RxMailBox(ref d));
             x.addPacketProcessor(OP_LOTTERY_POKER, (ref byte[] d) => m_LotteryPokerMgr == null || m_LotteryPokerMgr.RcvLotteryPoker(ref d));
+            x.addPacketProcessor(OP_LOTTERY, PanelLottery.rcvMsgFromServer);
         }
 
         /// <summary>
@@ -249,6 +252,8 @@ namespace Lobby
         /// </summary>
         public bool RcvGift(ref byte[] data)
         {
+            if (data[2] == PanelGiftShop.SUB_GOODS || data[2] == PanelGiftShop.SUB_BUY)
+                return PanelGiftShop.rcvMsgFromServer(ref data);
             if (data[2] == 0)
             {
                 GiftMsgBox.passwordType = data.Length > 5 ? data[5] : 0;

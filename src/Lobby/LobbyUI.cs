@@ -232,11 +232,14 @@ namespace Lobby
     }
 
     /// <summary>
-    /// The gift shop: its goods, and the buy box that sends [0,34] gift index(2) amount(4).
+    /// The gift shop: opened, it asks for its goods ([0,21,2]) and lists the answer, a GiftItemUnit
+    /// a gift, whose button opens the buy box; a buy sends [0,21,3] gift index(2) amount(4), and
+    /// the server's answer to it is shown. What was bought comes as items and money.
     /// </summary>
     public class PanelGiftShop : MonoBehaviour
     {
-        public const int OP_BUY_GIFT = 0x22;
+        public const int SUB_GOODS = 2;
+        public const int SUB_BUY = 3;
 
         public class GiftData
         {
@@ -245,6 +248,8 @@ namespace Lobby
             public string m_sSpriteName = string.Empty;
             public int m_nMoney;
             public int m_nBuyUnit = 1;
+            public int m_nFeedbackMoney;
+            public string m_sDescription = string.Empty;
         }
 
         public class BuyData
@@ -257,19 +262,71 @@ namespace Lobby
         public delegate void BuyDelegate(BuyData data);
 
         public PanelBuyGiftMsgBox m_BuyMsgBox;
-        public List<GiftData> m_Gifts = new List<GiftData>();
+        public UIGrid m_Grid;
+        public GiftItemUnit m_ItemPrefab;
 
-        public void OpenBuy(GiftData gift)
+        void Start()
         {
-            if (m_BuyMsgBox == null)
-                return;
+            XMain.instance.send(new byte[] { 0, Lobby.OP_GIFT, SUB_GOODS });
+        }
+
+        /// <summary>
+        /// [0,21,2] count(1), then a gift each: index(2) price(4) buy unit(2) feedback money(4),
+        /// strings name, sprite and description; [0,21,3] the answer to a buy, a text.
+        /// </summary>
+        public static bool rcvMsgFromServer(ref byte[] data)
+        {
+            if (data[2] == SUB_BUY)
+            {
+                UIMsgBox.Show(Public.TextTool.safeGetUTF16String(data, 3, data.Length - 3));
+                return true;
+            }
+            Lobby lobby = XMain.isDestroy ? null : XMain.instance.lobby;
+            PanelGiftShop shop = lobby != null && lobby.functionPanel != null ? lobby.functionPanel.GetComponentInChildren<PanelGiftShop>() : null;
+            if (shop == null)
+                return true;
+            NGUITools.DestroyChildren(shop.m_Grid.transform);
+            ByteArray goods = new ByteArray(data);
+            goods.position = 3;
+            for (int i = goods.readUnsignedByte(); i > 0; i--)
+            {
+                GiftData gift = new GiftData();
+                gift.m_nIndex = goods.readInt(2);
+                gift.m_nMoney = goods.readInt(4);
+                gift.m_nBuyUnit = goods.readInt(2);
+                gift.m_nFeedbackMoney = goods.readInt(4);
+                gift.m_sName = goods.readStringIncludeLength(2);
+                gift.m_sSpriteName = goods.readStringIncludeLength(2);
+                gift.m_sDescription = goods.readStringIncludeLength(2);
+                shop.AddUnit(gift);
+            }
+            shop.m_Grid.repositionNow = true;
+            return true;
+        }
+
+        void AddUnit(GiftData gift)
+        {
+            GiftItemUnit unit = NGUITools.AddChild(m_Grid.gameObject, m_ItemPrefab.gameObject).GetComponent<GiftItemUnit>();
+            unit.m_sprItemPic.spriteName = gift.m_sSpriteName;
+            unit.m_txtName.text = gift.m_sName;
+            unit.m_txtPrice.text = gift.m_nMoney.ToString();
+            unit.m_txtBuyUnit.text = gift.m_nBuyUnit.ToString();
+            unit.m_txtDescription.text = gift.m_sDescription;
+            unit.m_txtFeedbackMoney.text = gift.m_nFeedbackMoney.ToString();
+            unit.m_goHasFeedback.SetActive(gift.m_nFeedbackMoney > 0);
+            unit.m_goNoFeedback.SetActive(gift.m_nFeedbackMoney <= 0);
+            UIEventListener.Get(unit.m_goOpenBuyMsgBoxBtn).onClick = go => OpenBuy(gift);
+        }
+
+        void OpenBuy(GiftData gift)
+        {
             m_BuyMsgBox.m_BuyDlegate = Buy;
             m_BuyMsgBox.Show(gift);
         }
 
-        public void Buy(BuyData data)
+        void Buy(BuyData data)
         {
-            XMain.instance.send(A.br.aoi(new byte[] { 0, OP_BUY_GIFT }, A.br.aol(data.m_GiftData.m_nIndex), A.br.aoj(data.m_nAmount)));
+            XMain.instance.send(A.br.aoi(new byte[] { 0, Lobby.OP_GIFT, SUB_BUY }, A.br.aol(data.m_GiftData.m_nIndex), A.br.aoj(data.m_nAmount)));
         }
     }
 

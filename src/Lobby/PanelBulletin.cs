@@ -28,9 +28,9 @@ namespace Lobby {
 
 			XMain.instance.ShowLoading();
 
-			string sys_bulletin = "https://bulletin.example/Bulletin_System.aspx";
+			string sys_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "Bulletin_System.aspx";
 			string str2 = "a href=\"Bulletin_read.aspx?NNo=";
-			string urlSys = "https://bulletin.example/mobileHD/Bulletin.aspx";
+			string urlSys = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "mobileHD/Bulletin.aspx";
 			WWW www = new WWW(sys_bulletin);
 			yield return www;
 			if(!string.IsNullOrEmpty(www.error)){
@@ -95,10 +95,10 @@ namespace Lobby {
 		IEnumerator loadBulletin_EventText () {
 
 
-			string read_bulletin = "https://bulletin.example/Bulletin_Event.aspx";
+			string read_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "Bulletin_Event.aspx";
 			string str2 = "a href=\"Bulletin_read.aspx?NNo=";
 
-			string ui_bulletin = "https://bulletin.example/mobileHD/Bulletin.aspx?Lto=2";
+			string ui_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "mobileHD/Bulletin.aspx?Lto=2";
 			WWW  www = new WWW(read_bulletin);
 			yield return www;
 			if(!string.IsNullOrEmpty(www.error)){

@@ -82,6 +82,58 @@ namespace Lobby
             }
         }
 
+        /// <summary>
+        /// The lottery service's answers, [0,172] kind then its data: 0 ticket numbers count(2)
+        /// number(4)..., 1 draw date (8, file time) and award(4), 2 a log line (the rest is text),
+        /// 3 the draw is over; for the star lottery (PanelLotteryDorleNex) 4 a ticket issue(4)
+        /// count(1) number(1)..., 5 title and content (two strings), 6 a number drawn in issue(4)
+        /// number(1), 0 clearing the drawn numbers.
+        /// </summary>
+        public static bool rcvMsgFromServer(ref byte[] data)
+        {
+            if (data.Length <= 2)
+                return true;
+            int offset = 3;
+            switch (data[2])
+            {
+                case 0:
+                    int count = A.br.gvp(data, offset);
+                    for (int i = 0; i < count; i++)
+                        add(A.br.aok(data, offset + 2 + i * 4), false);
+                    refreshUI();
+                    break;
+                case 1:
+                    award = A.br.aok(data, offset + 8);
+                    setDate(A.br.gvn(data, offset));
+                    break;
+                case 2:
+                    addLog(Public.TextTool.safeGetUTF16String(data, offset, data.Length - offset));
+                    break;
+                case 3:
+                    luckyFinish();
+                    break;
+                case 4:
+                    PanelLotteryDorleNex.LotteryData ticket = new PanelLotteryDorleNex.LotteryData();
+                    ticket.issue = A.br.aok(data, offset);
+                    ticket.numbers = new int[data[offset + 4]];
+                    for (int i = 0; i < ticket.numbers.Length; i++)
+                        ticket.numbers[i] = data[offset + 5 + i];
+                    PanelLotteryDorleNex.add(ticket);
+                    break;
+                case 5:
+                    ByteArray text = new ByteArray(data);
+                    text.position = offset;
+                    PanelLotteryDorleNex.setTitleAndContent(text.readStringIncludeLength(2), text.readStringIncludeLength(2));
+                    break;
+                case 6:
+                    PanelLotteryDorleNex.currentIssue = A.br.aok(data, offset);
+                    PanelLotteryDorleNex.addOpenNumber(data[offset + 4]);
+                    PanelLotteryDorleNex.refreshOpenNumbers();
+                    break;
+            }
+            return true;
+        }
+
         public static void luckyFinish()
         {
             GameObject go = XMain.instance.lobby.panelLottery;

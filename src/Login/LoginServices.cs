@@ -81,8 +81,9 @@ namespace Login
     }
 
     /// <summary>
-    /// The Facebook sign-in: with a signed-in SDK it logs in with the SDK's token; the create page
-    /// flags tell LoginMainProcess whether the Facebook account-creation page is up.
+    /// The Facebook sign-in: the SDK's sign-in gives the token that logs in, or its refusal is
+    /// shown; the create page flags tell LoginMainProcess whether the Facebook account-creation page
+    /// is up.
     /// </summary>
     public class FBLoginMgr : MonoBehaviour
     {
@@ -94,11 +95,23 @@ namespace Login
 
         public void OnLoginFBBtnClick()
         {
-            if (!FB.IsLoggedIn || string.IsNullOrEmpty(accessToken))
+            if (!FB.IsInitialized)
             {
-                Debug.Log("Facebook: no account is signed in.");
+                FB.Init(OnLoginFBBtnClick);
                 return;
             }
+            FB.LogInWithReadPermissions(new[] { "public_profile" }, OnFBLogin);
+        }
+
+        private void OnFBLogin(ILoginResult result)
+        {
+            if (!FB.IsLoggedIn || result.AccessToken == null)
+            {
+                if (!string.IsNullOrEmpty(result.Error))
+                    UIMsgBox.Show(result.Error);
+                return;
+            }
+            accessToken = result.AccessToken.TokenString;
             MainService.loginType = MainService.LoginType.LoginByFB;
             XMain.instance.Login(string.Empty, string.Empty, string.Empty);
         }

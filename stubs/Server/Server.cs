@@ -68,6 +68,24 @@ namespace Server
             foreach (KeyValuePair<string, byte[]> file in files)
                 ver.Append(file.Key).Append(',').Append(Crc32(file.Value)).Append("\r\n");
             sceneVer = Encoding.UTF8.GetBytes(ver.ToString());
+
+            // The bulletin pages PanelBulletin reads (not in the version file): system notices of
+            // this server, and an event notice for each game it runs.
+            List<string> events = new List<string>();
+            foreach (int id in this.games)
+                events.Add(string.Format("Game{0:D2} is open", id));
+            files["Bulletin_System.aspx"] = Bulletin(new[] { "Server for " + account + " since " + DateTime.Now.ToString("yyyy/MM/dd HH:mm"), this.games.Count + " games open" });
+            files["Bulletin_Event.aspx"] = Bulletin(events);
+        }
+
+        // A notice list page: a link to Bulletin_read.aspx?NNo=n with the title as its text, a line each.
+        static byte[] Bulletin(IEnumerable<string> titles)
+        {
+            StringBuilder page = new StringBuilder("<html><body><ul>\r\n");
+            int n = 0;
+            foreach (string title in titles)
+                page.Append("<li><a href=\"Bulletin_read.aspx?NNo=").Append(++n).Append("\">").Append(WebUtility.HtmlEncode(title)).Append("</a></li>\r\n");
+            return Encoding.UTF8.GetBytes(page.Append("</ul></body></html>\r\n").ToString());
         }
 
         // A bundle and its manifest; a blank one holds no assets ("{}": the engine stand-in answers
