@@ -14,8 +14,8 @@ namespace Lobby
     /// 3 basic info, 11 missions, 17 chat lines, 18 channels, 21 gifts, 22/23/25 whispers (old chat),
     /// 29 customer service, 30 rank, 31 activation code, 32 games to enable, 33 money and silver,
     /// 48 friends, 49 player info, 96 gold pig, 121 follow, 169 egg activity, 170 mail, 171 lottery poker,
-    /// 172 limited wheel. It stays across scenes, as the games that use it assume, and runs the
-    /// queue of lobby jobs each frame.
+    /// 172 limited wheel, 173 lottery. It stays across scenes, as the games that use it assume, and
+    /// runs the queue of lobby jobs each frame.
     /// </summary>
     public class Lobby : MonoBehaviour
     {
@@ -40,6 +40,7 @@ namespace Lobby
         public const int OP_MAIL = 170;
         public const int OP_LOTTERY_POKER = 171;
         public const int OP_LIMITED_WHEEL = 172;
+        public const int OP_LOTTERY = 173;
 
         public static string strReferralMoney = "0";
 
@@ -90,7 +91,8 @@ namespace Lobby
 
         private static readonly int[] Opcodes = { OP_BASIC_INFO, OP_MISSION, OP_CHAT, OP_CHANNEL, OP_GIFT, OP_WHISPER_FROM_OTHER,
             OP_WHISPER_TO_OTHER, OP_WHISPER_ERROR, OP_CUSTOMER_SERVICE, OP_RANK, OP_ACTIVE_CODE, OP_ENABLE_GAMES, OP_MONEY,
-            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER, OP_LIMITED_WHEEL };
+            OP_FRIEND, OP_PLAYER_INFO, OP_GOLD_PIG, OP_FOLLOW, OP_GRAB_EGG, OP_MAIL, OP_LOTTERY_POKER, OP_LIMITED_WHEEL,
+            OP_LOTTERY };
 
         private DateTime mServerTime = DateTime.Now;
         private float mServerTimeAt;
@@ -168,6 +170,7 @@ namespace Lobby
             x.addPacketProcessor(OP_MAIL, (ref byte[] d) => MailBoxMgr == null || MailBoxMgr.RxMailBox(ref d));
             x.addPacketProcessor(OP_LOTTERY_POKER, (ref byte[] d) => m_LotteryPokerMgr == null || m_LotteryPokerMgr.RcvLotteryPoker(ref d));
             x.addPacketProcessor(OP_LIMITED_WHEEL, (ref byte[] d) => { LobbyPreJobBase.addJob(new LimitedWhellJob(ref d)); return true; });
+            x.addPacketProcessor(OP_LOTTERY, PanelLottery.rcvMsgFromServer);
         }
 
         /// <summary>
@@ -261,6 +264,8 @@ namespace Lobby
         /// </summary>
         public bool RcvGift(ref byte[] data)
         {
+            if (data[2] == PanelGiftShop.SUB_GOODS || data[2] == PanelGiftShop.SUB_BUY)
+                return PanelGiftShop.rcvMsgFromServer(ref data);
             if (data[2] == 0)
             {
                 GiftMsgBox.passwordType = data.Length > 5 ? data[5] : 0;
