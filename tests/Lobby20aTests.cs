@@ -168,6 +168,7 @@ public class Lobby20aTests
         MyMainController controller;
         MainService main = Setup(out lobby, out controller);
         UIMsgBox.loadingLobby = true;
+        Shown();     // what earlier tests left held
         GameObject input = Child(lobby.ChatRoom.gameObject, "Input");
         input.SetActive(false);
         var sender = input.AddComponent<TextMessageSender>();
