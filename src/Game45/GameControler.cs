@@ -8,7 +8,7 @@ namespace Game45
     /// <summary>
     /// Root of the rotate-pin grid game: sends a spin, turns the result packet (20) into the
     /// cascades of GameData, plays them on the grid one after the other, then the bonus plate
-    /// steps, and ends with the total score.
+    /// steps, and ends by running the total score (onRunScoreEnd follows).
     /// </summary>
     public class GameControler : GameInstance
     {
@@ -34,7 +34,8 @@ namespace Game45
 
         /// <summary>
         /// The spin button: starts the grid and asks the server for a result; in the demo the
-        /// tutorial hands the result in itself.
+        /// tutorial (GameDemoTeach) is asked for its prepared result, which it hands to
+        /// NetworkHandle.
         /// </summary>
         public void buttonAct()
         {
@@ -49,6 +50,8 @@ namespace Game45
                 GameNetworkMgr.Current.Send(sendBuffer);
                 BasicInfo.Money -= m_GameControl.totalBetValue;
             }
+            else
+                FindObjectOfType<GameDemo.GameDemoTeach>().SpinToPlayGame();
         }
 
         public override void NetworkHandle(ref byte[] data)
@@ -128,6 +131,7 @@ namespace Game45
                 messageShower.showScore(m_GameData.TotalScore, false);
                 m_GameControl.AddScore(m_GameData.TotalScore);
             }
+            m_GameControl.RunScoreAfterFlash();
             m_bPlaying = false;
         }
 

@@ -7,7 +7,8 @@ namespace Game61
     /// <summary>
     /// Root of the dice-god slot: sends a spin, turns the result (packet 20) into the boards of
     /// CGameData, stops the reels on them, shows the lines and the win of the base game and of
-    /// each free or super-wild game, plays the treasure bonus, and pays the server's total.
+    /// each free or super-wild game, plays the treasure bonus, and runs the server's total
+    /// (onRunScoreEnd follows).
     /// </summary>
     public class Game61Main : GameInstance
     {
@@ -38,7 +39,8 @@ namespace Game61
 
         /// <summary>
         /// The spin button: starts the reels and asks the server for a result; in the demo the
-        /// tutorial hands the result in itself.
+        /// tutorial (GameDemoTeach) is asked for its prepared result, which it hands to
+        /// NetworkHandle.
         /// </summary>
         public void OnBtnPlayClick()
         {
@@ -54,6 +56,8 @@ namespace Game61
                 GameNetworkMgr.Current.Send(sendBuffer);
                 BasicInfo.Money -= m_GameControl.totalBetValue;
             }
+            else
+                FindObjectOfType<GameDemo.GameDemoTeach>().SpinToPlayGame();
         }
 
         public override void NetworkHandle(ref byte[] data)
@@ -128,6 +132,7 @@ namespace Game61
         {
             if (m_GameData.m_iServerWinMoney > 0)
                 m_GameControl.AddScore(m_GameData.m_iServerWinMoney);
+            m_GameControl.RunScoreAfterFlash();
             m_BarMachine.SetGameMode(CGameData.enuGameType.Normal);
             m_bPlaying = false;
         }

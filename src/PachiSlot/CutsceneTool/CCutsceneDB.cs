@@ -7,7 +7,9 @@ namespace PachiSlot.CutsceneTool
     /// <summary>
     /// The cutscenes of a game, two levels under this object: one child per group, the cutscenes
     /// below it. A cutscene is found by its object name with or without the "Cut" prefix, or by its
-    /// index in that order (0 is the default cutscene).
+    /// index in that order (0 is the default cutscene). A cutscene is handed out switched on, as
+    /// CutsceneHelper.Initialize collects its stage clips from active objects only and
+    /// CutsceneHelper.Stop switches it off after it has played.
     /// </summary>
     public class CCutsceneDB : MonoBehaviour
     {
@@ -41,13 +43,19 @@ namespace PachiSlot.CutsceneTool
             Cutscene cutscene;
             if (string.IsNullOrEmpty(name) || !mByName.TryGetValue(name.Replace("Cut", string.Empty), out cutscene))
                 return null;
-            return cutscene;
+            return SwitchOn(cutscene);
         }
 
         public Cutscene GetCutscene(int index)
         {
             Collect();
-            return (index >= 0 && index < mList.Count) ? mList[index] : null;
+            return (index >= 0 && index < mList.Count) ? SwitchOn(mList[index]) : null;
+        }
+
+        static Cutscene SwitchOn(Cutscene cutscene)
+        {
+            cutscene.gameObject.SetActive(true);
+            return cutscene;
         }
 
         /// <summary>Cutscenes not yet warmed up by OptimizeNext.</summary>
@@ -62,7 +70,7 @@ namespace PachiSlot.CutsceneTool
 
         /// <summary>
         /// Warms up the next cutscene: it is switched on once so its objects wake, then left off
-        /// until it is played.
+        /// until it is handed out.
         /// </summary>
         public void OptimizeNext()
         {
