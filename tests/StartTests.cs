@@ -65,7 +65,7 @@ public class StartTests
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 7), 150));
                 Assert.True(GameNetworkMgr.Current.Write(new byte[] { 11, 0, 3 }));
                 Assert.True(EngineHost.RunUntil(() => answer != null, 150));
-                Assert.Equal(new byte[] { 11, 1, 0, 0, 3, 0, 0 }, answer);
+                Assert.Equal(new byte[] { 11, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, answer);
             }
             finally
             {

@@ -64,16 +64,21 @@ namespace Selmenex
                 m_Instance = null;
         }
 
-        /// <summary>
-        /// Layout after the opcode: the 2-byte machine number, then the saved board as
-        /// Game80Main.RxInGame reads it (a 2-byte size and that many cells).
-        /// </summary>
         public override void gameInitialData(byte[] data)
+        {
+        }
+
+        /// <summary>
+        /// Answer 111, as the other mixed games read it: the coin type byte, the 4-byte machine
+        /// number, then the saved board as Game80Main.RxInGame reads it (a 2-byte size and that
+        /// many cells).
+        /// </summary>
+        public override void NewGameInitialData(byte[] data)
         {
             m_coinMode = MachineSelector.isSilverMode ? 2 : 1;
             ByteArray bt = new ByteArray(data);
-            bt.position = 1;
-            int machineNo = bt.readInt(2);
+            bt.position = 2;
+            int machineNo = ByteArray.readInt(bt, 4);
             m_game.rxInitGame();
             m_game.RxInGame(bt);
             m_GameControl.machineNo = machineNo;

@@ -4,7 +4,7 @@
 // blank bundles, the system text bundle built from src/Data/SystemTxt.txt and the LobbyPanel prefab
 // with the lobby's root on it. TCP: the hub (hello, service open/close, keep-alive), the login of the
 // one account it is started with, then basic info and the games to enable, and a game service's
-// seat entry.
+// seat entry and a mixed group's login.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +28,8 @@ namespace Server
         readonly HttpListener http = new HttpListener();
         readonly TcpListener tcp;
         readonly List<TcpClient> links = new List<TcpClient>();
+        // The account's money (it starts with none).
+        readonly long money = 0;
         byte[] sceneVer;
         volatile bool running;
 
@@ -197,6 +199,8 @@ namespace Server
             public long Session;
             public bool LoggedIn;
             public readonly HashSet<int> Services = new HashSet<int>();
+            // The game each mixed group's service logged in for (01 + game).
+            public readonly Dictionary<int, int> MixedGames = new Dictionary<int, int>();
         }
 
         void Serve(TcpClient client)
@@ -254,6 +258,8 @@ namespace Server
         }
 
         static byte[] U16(int value) { return new byte[] { (byte)(value >> 8), (byte)value }; }
+
+        static byte[] U32(long value) { return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value }; }
 
         static byte[] U64(long value)
         {
@@ -330,14 +336,21 @@ namespace Server
             }
             if (!link.LoggedIn || !link.Services.Contains(service) || p.Length == 0)
                 return true;
+            bool mixed = Array.IndexOf(MixedGroups, service - MainService) >= 0;
             switch (p[0])
             {
+                case 1:
+                    if (!mixed || p.Length < 3)
+                        goto default;
+                    // The mixed login: the group's service now plays that game; the answer 7 is
+                    // the reserve data of a single machine (no machine held, 4-byte number 0).
+                    link.MixedGames[service] = p[1] << 8 | p[2];
+                    Log("game service " + service + ": mixed login of game " + link.MixedGames[service]);
+                    Send(link, service, new byte[] { 7, 0, 0, 0, 0 });
+                    break;
                 case 11:
-                    if (p.Length < 3)
-                        return true;
-                    // EnterGame_Success, state Success, the machine (seat) number in 3 bytes, no icons.
-                    Log("game service " + service + ": seat " + (p[1] << 8 | p[2]) + " entered");
-                    Send(link, service, new byte[] { 11, 1, 0, p[1], p[2], 0, 0 });
+                    if (p.Length >= 2)
+                        Seat(link, service, mixed, p);
                     break;
                 case 12:
                     Log("game service " + service + ": seat left" + (p.Length > 1 && p[1] == 1 ? ", kept" : string.Empty));
@@ -348,6 +361,77 @@ namespace Server
                     break;
             }
             return true;
+        }
+
+        // ---- Seat entry ----
+
+        // Services 60000 + these are the mixed groups (GameFramework.MixGameServiceIDs).
+        static readonly int[] MixedGroups = { 898, 899 };
+
+        // Games whose code takes its entry from answer 111 (NewGameInitialData); the mixed groups'
+        // games do too. 55 and 57 are Galnevik and Peldetix (README, "Wire format").
+        static readonly int[] NewEntryGames = { 10, 39, 48, 54, 55, 57, 58, 59, 66 };
+
+        // The board a fresh machine shows in answer 111, where the game's reader needs one: Game54
+        // takes a one-byte "no layout" block, Galnevik a 5 x 4 board, Galrimex a 5 x 3 board.
+        static byte[] Board(int game)
+        {
+            int cells = game == 54 ? 1 : game == 55 ? 20 : game == 58 ? 15 : 0;
+            byte[] board = new byte[2 + cells];
+            U16(cells).CopyTo(board, 0);
+            return board;
+        }
+
+        // 11 hi lo (a seat), 11 b (a single machine: the stand-in gives machine 1; b is 1 for
+        // silver, 2 on a mixed group), Game11's 11 group seat 1 and the table games' 11 table; the
+        // answer's layout is the game's (README, "Wire format").
+        void Seat(Link link, int service, bool mixed, byte[] p)
+        {
+            int game = service - MainService;
+            if (mixed)
+                link.MixedGames.TryGetValue(service, out game);
+            if (game == 11 || game == 27 || game == 43)
+            {
+                Log("game service " + service + ": table or seat " + (game == 11 && p.Length >= 3 ? (p[1] - 1) * 8 + p[2] : p[1]) + " entered");
+                Send(link, service, TableAnswer(game));
+                return;
+            }
+            bool single = p.Length == 2;
+            int machine = single ? 1 : p[1] << 8 | p[2];
+            Log("game service " + service + ": game " + game + ", machine " + machine + " entered");
+            if (mixed || Array.IndexOf(NewEntryGames, game) >= 0)
+            {
+                // Enter_Success: the coin type (1 silver), the machine in 4 bytes on a mixed group
+                // and 3 elsewhere, the board; the history blocks are left out (read as zero).
+                byte[] head = { 111, (byte)(single && p[1] == (mixed ? 2 : 1) ? 1 : 0), (byte)(machine >> 24), (byte)(machine >> 16), (byte)(machine >> 8), (byte)machine };
+                Send(link, service, mixed ? head : new byte[] { head[0], head[1], head[3], head[4], head[5] }, Board(game));
+                return;
+            }
+            // EnterGame_Success: the machine in 2 bytes, then 20 bytes of the game's fields, zero
+            // (no round in play) but game 12's money at byte 9.
+            byte[] answer = new byte[23];
+            answer[0] = 11;
+            U16(machine).CopyTo(answer, 1);
+            if (game == 12)
+                U32(money).CopyTo(answer, 9);
+            Send(link, service, answer);
+        }
+
+        // Game11: 25 card numbers, 13 bytes of lights and level (none), the 4-byte money. Game27:
+        // state 2 (no round open), count-down 0, no bets, no past rounds. Game43: player code 0,
+        // table flag 0, bet limit 1, no pluses, step 0 (waiting to start).
+        byte[] TableAnswer(int game)
+        {
+            if (game == 27)
+                return new byte[] { 11, 2, 0, 0, 0 };
+            if (game == 43)
+                return new byte[] { 11, 0, 0, 1, 0, 0, 0, 0 };
+            byte[] answer = new byte[1 + 25 + 13 + 4];
+            answer[0] = 11;
+            for (int i = 1; i <= 25; i++)
+                answer[i] = (byte)i;
+            U32(money).CopyTo(answer, 39);
+            return answer;
         }
 
         // 00 F0 01 platform, then length-prefixed UTF-16 fields: version, machine id, app name,
@@ -383,7 +467,7 @@ namespace Server
 
             // Basic info: sex, level, rank, money, silver, games still running for the player, the
             // "account\tname\tphoto" text and the server's clock.
-            Send(link, MainService, new byte[] { 0, 3, 0 }, U16(1), new byte[] { 0 }, U64(0), U64(0), new byte[] { 0 },
+            Send(link, MainService, new byte[] { 0, 3, 0 }, U16(1), new byte[] { 0 }, U64(money), U64(0), new byte[] { 0 },
                 Text(acc + "\t" + acc + "\t"), U64(DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
             byte[][] enable = new byte[games.Count + 2][];
             enable[0] = new byte[] { 0, 32 };

@@ -1,0 +1,349 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Each form of seat entry the games send, from the game's root as its scene holds it, through
+/// GameFramework and MachineSelector (or the game's own service), against the server stand-in: the
+/// answer comes in the form the root reads, and the game is set up on the machine asked for or given.
+/// </summary>
+public class SeatEntryTests
+{
+    static string Src([CallerFilePath] string testFile = "")
+    {
+        return Path.Combine(Path.GetDirectoryName(testFile), "..", "src");
+    }
+
+    [Fact]
+    public void EachGameIsSeatedInTheFormItsRootReads()
+    {
+        FieldInfo systemTxtLoaded = typeof(XMain).GetField("downloadSystemTxt", BindingFlags.Static | BindingFlags.NonPublic);
+        systemTxtLoaded.SetValue(null, false);      // a boot loads the system text, as a new process does
+        string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+        string dataPath = Path.Combine(Path.GetTempPath(), "SeatEntryTests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+        EngineHost.Reset();
+        using (Server.StandInServer server = new Server.StandInServer("tester", "secret",
+            File.ReadAllText(Path.Combine(Src(), "Data", "SystemTxt.txt")), new[] { 7 }, 0, 0))
+        {
+            server.Start();
+            PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
+            PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
+            EngineHost.paced = true;
+            try
+            {
+                Program.Boot();
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.isInLogin(), 600));
+                Lobby.GameSelect.Dispose();
+                Assert.True(Program.Login("tester", "secret"));
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.isInLobby(), 600));
+
+                var seat = GameFramework.enuMachineType.OldMachine;
+                var single = GameFramework.enuMachineType.SingleMachine;
+
+                // A seat is answered 11 with the seat: the added roots read it at byte 1.
+                Assert.Equal("38", Enter(49, typeof(Game49.GameRoot), seat, 38));
+                Assert.Equal("40", Enter(12, typeof(Game12New.Game12Main), seat, 40));
+
+                // A single machine of a game that takes its entry from 111: machine 1 and the board
+                // its reader needs (Galrimex: 5 reels of 3).
+                Scene.Counts["m_BarList"] = 5;
+                Scene.Values["Count"] = 3;
+                Assert.Equal("1", Enter(58, typeof(Galrimex.GameRoot), single, 0, r =>
+                {
+                    GameObject icon = ((Galrimex.GameRoot)r).m_IconUnit;
+                    Scene.Child(icon, "Icon").AddComponent<UISprite>();
+                    Scene.Child(icon, "Wild").AddComponent<UISprite>();
+                    Scene.Once(r, typeof(Galrimex.SoundMgr));
+                }));
+
+                // A mixed game: its login on group 899 is answered 7 (no machine held, which opens
+                // the enter button), its single machine 111 with the machine in four bytes.
+                Scene.Counts["BarUnits"] = 3;
+                Assert.Equal("1", Enter(71, typeof(Game71.GameMain), single, 0));
+
+                // The table games' own services: Game27's dice table and Game43's baccarat table
+                // take their table, Game11 its card and the money.
+                Own<Game27.Game27>(27, g =>
+                {
+                    Scene.Fill(g.m_TablePanel.m_prefabTable.AddComponent<Game27.Table>());
+                    g.m_SoundsLoader.AllSounds = new[] { AudioClip.Create("bmg1", 1, 1, 44100, false) };
+                }, g => g.m_TablePanel.enterOneTable(3), g => g.m_GameState == Game27.Game27.eState.eInside);
+
+                Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, null, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
+                Assert.Equal(1, baccarat.gamePanel.betArea.betLimitFlag);
+
+                Lobby.BasicInfo.Money = 99;
+                Game11.Game bingo = Own<Game11.Game>(11, g =>
+                {
+                    Scene.Child(Scene.Child(g.gameObject, "Game"), "LeftTop");
+                    Scene.Fill(Scene.Child(g.gameObject, "Res").AddComponent<Game11.Game11Res>());
+                    GameObject table = Scene.Child(g.m_selector.subUnitPrefab, "T01");
+                    table.AddComponent<UISprite>();
+                    for (int i = 1; i <= 8; i++)
+                        Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
+                }, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
+                Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25 }, bingo.m_aryInitNumber);
+                Assert.Equal(0, Lobby.BasicInfo.Money);
+            }
+            finally
+            {
+                EngineHost.paced = false;
+                GameNetworkMgr.Destroy();
+                XMain.isDestroy = true;      // ends XMain's network thread
+                Thread.Sleep(100);
+                EngineHost.Reset();
+                XMain.isDestroy = false;
+                XMain._currentLoadSceneName = null;
+                UIMsgBox.loadingLobby = false;
+                systemTxtLoaded.SetValue(null, false);
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPath);
+                EngineHost.Reset();
+                try { Directory.Delete(dataPath, true); } catch (IOException) { }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The scene GameNN: GameFramework with its MachineSelector and the game's root as children; the
+    /// game's scripts start first, then GameFramework opens the game's service (and on a mixed group
+    /// logs in). The entry is made as the seat or the single machine's button makes it; answers
+    /// the machine number the game shows.
+    /// </summary>
+    static string Enter(int id, Type rootType, GameFramework.enuMachineType type, int seatNo, Action<GameInstance> arrange = null)
+    {
+        Scene.Values["UseNewHistoricalData"] = true;
+        GameObject scene = new GameObject(string.Format("Game{0:D2}", id));
+        scene.SetActive(false);
+        GameFramework framework = scene.AddComponent<GameFramework>();
+        GameInstance root = (GameInstance)Scene.Child(scene, "Game").AddComponent(rootType);
+        framework.gameInstance = root;
+        framework.gameID = (byte)id;
+        framework.MachineType = type;
+        framework.seatQuantity = 100;
+        Scene.Fill(root);
+        Scene.Fill(framework);
+        MachineSelector selector = framework.machineSelector;
+        Scene.Fill(selector.subUnitPrefab.AddComponent<MachineUnit>());
+        selector.randomButton.gameObject.AddComponent<UISprite>();
+        selector.myuiGrid.AddComponent<UIWidget>();
+        selector.myScrollView.gameObject.AddComponent<UIScrollView>();
+        foreach (Public.CGameControlMgr control in scene.GetComponentsInChildren<Public.CGameControlMgr>(true))
+        {
+            Scene.Prefab<Public.AutoBet>(control, "p_AutoBet").autoNumber.gameObject.AddComponent<BoxCollider>();
+            Scene.Prefab<Public.CBetMgr>(control, "p_BetMgr");
+            Scene.Prefab<Public.CScoreMgr>(control, "p_Score");
+        }
+        foreach (Public.CHistoricalInfo history in scene.GetComponentsInChildren<Public.CHistoricalInfo>(true))
+        {
+            Scene.At(history, "TitleSet/txtNo", typeof(UILabel));
+            foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
+                for (int i = 0; i <= 6; i++)      // rows 0-5 and the session's row 6
+                    ((UILabel)Scene.At(history, column + i, typeof(UILabel))).text = "0";
+        }
+        foreach (Public.DrawLineMgr lines in scene.GetComponentsInChildren<Public.DrawLineMgr>(true))
+            lines.m_LineRoot.gameObject.AddComponent<Canvas>();
+        if (arrange != null)
+            arrange(root);
+        Scene.Counts.Clear();
+        Scene.Values.Clear();
+
+        bool mixed = GameFramework.IsMixGame(id);
+        framework.enabled = false;
+        scene.SetActive(true);
+        EngineHost.RunFrames(2);
+        framework.enabled = true;
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
+        if (mixed)
+            Assert.True(EngineHost.RunUntil(() => selector.m_SingleMachine.m_btnEnter.isEnabled, 150));
+        EngineHost.RunFrames(5);
+        if (type == GameFramework.enuMachineType.OldMachine)
+            selector.clickEnter(seatNo);
+        else
+            selector.EnterSingleMachine(selector.m_SingleMachine.gameObject);
+        Assert.True(EngineHost.RunUntil(() => GameFramework.isChangedToGame && root.gameObject.activeSelf, 150));
+
+        Component shown = root is Game12New.Game12Main ? (Component)((Game12New.Game12Main)root).m_GamePanel : root.GetComponentInChildren<Public.CGameControlMgr>(true);
+        string machine = Label(shown, "m_txtMachineNo");
+        UnityEngine.Object.Destroy(scene);
+        EngineHost.RunFrames(2);
+        GameNetworkMgr.Destroy();
+        EngineHost.RunFrames(10);
+        return machine;
+    }
+
+    /// <summary>A game with its own service: its root as the scene holds it, the entry its table or seat click makes.</summary>
+    static T Own<T>(int id, Action<T> arrange, Action<T> enter, Func<T, bool> entered) where T : MonoBehaviour
+    {
+        GameObject scene = new GameObject(string.Format("Game{0:D2}", id));
+        scene.SetActive(false);
+        T root = scene.AddComponent<T>();
+        Scene.Fill(root);
+        if (arrange != null)
+            arrange(root);
+        scene.SetActive(true);
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + id), 150));
+        EngineHost.RunFrames(5);
+        enter(root);
+        Assert.True(EngineHost.RunUntil(() => entered(root), 150));
+        return root;
+    }
+
+    static string Label(object script, string field)
+    {
+        return ((UILabel)script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script)).text;
+    }
+}
+
+/// <summary>
+/// A game scene's objects as the scene holds them: each reference a script serializes (public, or
+/// [SerializeField]) is set to an object of its type on a child of its own, with what a scene object
+/// commonly carries besides (a sprite, animation, sound); its number labels read 0, its arrays and
+/// lists hold 25 items (or Counts by field name); a game script the scene has once is shared by the
+/// fields of its type.
+/// </summary>
+static class Scene
+{
+    public static Dictionary<string, int> Counts = new Dictionary<string, int>();
+    // Values the scene gives its scripts' fields, by field name.
+    public static Dictionary<string, object> Values = new Dictionary<string, object>();
+
+    public static void Fill(Component script)
+    {
+        Fill(script, script.gameObject, 5, new Dictionary<Type, Component>());
+    }
+
+    static void Fill(object target, GameObject owner, int depth, Dictionary<Type, Component> shared)
+    {
+        if (target is Component c && !shared.ContainsKey(c.GetType()))
+            shared[c.GetType()] = c;
+        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+                    continue;
+                object value = f.GetValue(target);
+                Type ft = f.FieldType;
+                object given;
+                if (Values.TryGetValue(f.Name, out given) && ft.IsInstanceOfType(given))
+                {
+                    f.SetValue(target, given);
+                    continue;
+                }
+                int count;
+                if (!Counts.TryGetValue(f.Name, out count))
+                    count = 25;
+                if (ft.IsArray && ft.GetArrayRank() == 1 && Fillable(ft.GetElementType()))
+                {
+                    Array a = (Array)value ?? Array.CreateInstance(ft.GetElementType(), count);
+                    for (int i = 0; i < a.Length; i++)
+                        if (a.GetValue(i) == null)
+                            a.SetValue(Make(ft.GetElementType(), owner, f.Name + i, depth, shared, false), i);
+                    f.SetValue(target, a);
+                }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    Type et = ft.GetGenericArguments()[0];
+                    IList l = (IList)value ?? (IList)Activator.CreateInstance(ft);
+                    if (l.Count == 0 && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)))
+                        for (int i = 0; i < count; i++)
+                            l.Add(Make(et, owner, f.Name + i, depth, shared, false));
+                    f.SetValue(target, l);
+                }
+                else if (value == null && Fillable(ft))
+                    f.SetValue(target, Make(ft, owner, f.Name, depth, shared, true));
+            }
+        }
+    }
+
+    static bool Fillable(Type t)
+    {
+        if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material) || t == typeof(Texture))
+            return true;
+        if (t == typeof(string) || !t.IsClass || t.IsAbstract || typeof(UnityEngine.Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t))
+            return false;
+        return t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null;
+    }
+
+    static object Make(Type t, GameObject owner, string name, int depth, Dictionary<Type, Component> shared, bool share)
+    {
+        if (depth <= 0)
+            return null;
+        if (t == typeof(GameObject))
+            return Dress(Child(owner, name));
+        if (t == typeof(AudioClip))
+            return AudioClip.Create(name, 1, 1, 44100, false);
+        if (t == typeof(Material))
+            return new Material(Shader.Find("Unlit/Texture"));
+        if (t == typeof(Texture))
+            return new Texture2D(2, 2);
+        if (typeof(Component).IsAssignableFrom(t))
+        {
+            if (share && t.Assembly == typeof(GameInstance).Assembly || t.IsAbstract)
+                foreach (Component known in shared.Values)
+                    if (t.IsInstanceOfType(known))
+                        return known;
+            if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
+                return null;
+            GameObject go = Child(owner, name);
+            Component c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+            Dress(go);
+            if (c is UILabel label)
+                label.text = "0";
+            Fill(c, go, t.Assembly == typeof(GameInstance).Assembly ? depth - 1 : 1, shared);
+            return c;
+        }
+        object o = Activator.CreateInstance(t);
+        Fill(o, owner, depth - 1, shared);
+        return o;
+    }
+
+    static GameObject Dress(GameObject go)
+    {
+        foreach (Type t in new[] { typeof(UISprite), typeof(Animator), typeof(Animation), typeof(AudioSource) })
+            if (go.GetComponent(t) == null && (t != typeof(UISprite) || go.GetComponent<UIWidget>() == null))
+                go.AddComponent(t);
+        return go;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    /// <summary>An object the scene holds at a path under a script's object, with its component.</summary>
+    public static Component At(Component under, string path, Type type)
+    {
+        Transform t = under.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = t.Find(part);
+            t = next != null ? next : Child(t.gameObject, part).transform;
+        }
+        return t.GetComponent(type) ?? t.gameObject.AddComponent(type);
+    }
+
+    /// <summary>A script the scene holds once, on an object of its own.</summary>
+    public static void Once(Component root, Type type)
+    {
+        Fill(Child(root.gameObject, type.Name).AddComponent(type));
+    }
+
+    /// <summary>The prefab a script's field holds carries its script.</summary>
+    public static T Prefab<T>(object owner, string field) where T : Component
+    {
+        GameObject prefab = (GameObject)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+        T c = prefab.GetComponent<T>() ?? prefab.AddComponent<T>();
+        Fill(c);
+        return c;
+    }
+}
