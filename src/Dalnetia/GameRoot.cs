@@ -49,7 +49,7 @@ namespace Dalnetia
         public int m_iServerReturnGetMoney;
 
         /// <summary>
-        /// Layout after the type byte and one reserved byte: a 3-byte machine number, then the
+        /// Layout after the type byte: a 2-byte machine number, then the
         /// no-bonus rounds and the history tables.
         /// </summary>
         public override void gameInitialData(byte[] data)
@@ -61,8 +61,8 @@ namespace Dalnetia
             m_bIsBackClick = false;
 
             ByteArray baData = new ByteArray(data);
-            baData.position = 2;
-            m_GameControl.machineNo = ByteArray.readInt(baData, 3);
+            baData.position = 1;
+            m_GameControl.machineNo = ByteArray.readInt(baData, 2);
             m_GameControl.m_HistoricalInfo.SetNoBonusRounds_New(baData);
             m_GameControl.m_HistoricalInfo.SetHistoricalData_New(baData);
         }

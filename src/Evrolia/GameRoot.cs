@@ -39,7 +39,7 @@ namespace Evrolia
         }
 
         /// <summary>
-        /// Layout after the type byte and one reserved byte: a 3-byte machine number, a 2-byte
+        /// Layout after the type byte: a 2-byte machine number, a 2-byte
         /// icon count, one byte per icon, then the no-bonus rounds and the history tables.
         /// </summary>
         public override void gameInitialData(byte[] data)
@@ -51,8 +51,8 @@ namespace Evrolia
             m_GameData = null;
 
             ByteArray baData = new ByteArray(data);
-            baData.position = 2;
-            m_GameControl.machineNo = ByteArray.readInt(baData, 3);
+            baData.position = 1;
+            m_GameControl.machineNo = ByteArray.readInt(baData, 2);
 
             int iCount = ByteArray.readInt(baData, 2);
             int[] icons = new int[iCount];

@@ -27,7 +27,7 @@ namespace Game29
         }
 
         /// <summary>
-        /// Layout after the type byte and one reserved byte: a 3-byte machine number, then the
+        /// Layout after the type byte: a 2-byte machine number, then the
         /// no-bonus rounds and the history tables, which also pick the background music.
         /// </summary>
         public override void gameInitialData(byte[] data)
@@ -36,8 +36,8 @@ namespace Game29
             m_GameControlMgr.m_HistoricalInfo.init();
 
             ByteArray baData = new ByteArray(data);
-            baData.position = 2;
-            m_GameControlMgr.machineNo = ByteArray.readInt(baData, 3);
+            baData.position = 1;
+            m_GameControlMgr.machineNo = ByteArray.readInt(baData, 2);
             m_BonusRounds.recvUpdateHistory(baData);
 
             m_MainGame.m_enuStatus = MainGame.enuStatus.NO_ACTION;

@@ -10,7 +10,7 @@ namespace Game30
     /// Packet, puts a round's board into the BallData cells, shows its lines through LineShower and
     /// its win through WinScore between the round, burst and game-over banners of Message, then
     /// runs the whole win.
-    /// Seat answer (11): [1] command, [1] state, [3] machine number; the rest is not read.
+    /// Seat answer (11): [1] command, [2] machine number; the rest is not read.
     /// Play sends [1] 20, [1] the bet / 100 (and the item card in use, as ItemPanel adds it).
     /// Result packet (command 20): [1] command, [4] balance, [4] win, [1] round count, then per
     /// round the 6x6 board row by row, [1] a cell (high nibble colour, low nibble remaining), and
@@ -168,7 +168,7 @@ namespace Game30
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
-            m_GameControl.machineNo = data[2] << 16 | data[3] << 8 | data[4];
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_bPlaying = false;
         }
 

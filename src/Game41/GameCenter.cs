@@ -28,7 +28,7 @@ namespace Game41
         }
 
         /// <summary>
-        /// Seat answer: the type byte and one reserved byte, a 3-byte machine number, then one
+        /// Seat answer: the type byte, a 2-byte machine number, then one
         /// colour byte per tile for the opening board.
         /// </summary>
         public override void gameInitialData(byte[] data)
@@ -36,8 +36,8 @@ namespace Game41
             m_GameControl.reset();
             m_GameControl.setBtnPlayPic(BtnPlayType.BtnPlayType_Spin);
             ByteArray bt = new ByteArray(data);
-            bt.position = 2;
-            m_GameControl.machineNo = ByteArray.readInt(bt, 3);
+            bt.position = 1;
+            m_GameControl.machineNo = ByteArray.readInt(bt, 2);
             for (int i = 0; i < m_IniTriangleData.Length; i++)
             {
                 m_IniTriangleData[i] = (byte)bt.readUnsignedByte();

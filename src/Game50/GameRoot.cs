@@ -59,7 +59,7 @@ namespace Game50
         }
 
         /// <summary>
-        /// Layout after the type byte and one reserved byte: a 3-byte machine number, a 2-byte
+        /// Layout after the type byte: a 2-byte machine number, a 2-byte
         /// icon count and one byte per icon, filled reel by reel (4, 3, 3, 3, 4 cells), then the
         /// no-bonus rounds and the history tables.
         /// </summary>
@@ -73,8 +73,8 @@ namespace Game50
             m_GameData = null;
 
             ByteArray baData = new ByteArray(data);
-            baData.position = 2;
-            m_GameControl.machineNo = ByteArray.readInt(baData, 3);
+            baData.position = 1;
+            m_GameControl.machineNo = ByteArray.readInt(baData, 2);
 
             int iCount = ByteArray.readInt(baData, 2);
             int[][] icons = new int[5][];

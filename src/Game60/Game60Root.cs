@@ -16,7 +16,7 @@ namespace Game60
 		}
 
 		/// <summary>
-		/// After the type byte: history type (1), machine number (3), icon count (2), then one byte per icon, 15 for
+		/// After the type byte: history type (1), machine number (4, as on every mixed group), icon count (2), then one byte per icon, 15 for
 		/// the 3X5 reels and 9 for the 3X3 board; the history follows.
 		/// </summary>
 		public override void NewGameInitialData(byte[] data)
@@ -25,7 +25,7 @@ namespace Game60
 			ByteArray buffer = new ByteArray(data);
 			buffer.position = 1;
 			int historyType = buffer.readUnsignedByte();
-			int machineNo = ByteArray.readInt(buffer, 3);
+			int machineNo = ByteArray.readInt(buffer, 4);
 			int iconLength = ByteArray.readInt(buffer, 2);
 			m_game60Main.m_gameControlMgr.machineNo = machineNo;
 			for (int i = 0; i < iconLength; i++)
