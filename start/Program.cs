@@ -85,7 +85,8 @@ public static class Program
 
     /// <summary>
     /// The boot scene's root as XMain uses it: XMain with the screenshot mask, the UI camera, the
-    /// loading panel and the message box (their widgets hold text and state; nothing is drawn).
+    /// loading panel, the message box and the photo picker (their widgets hold text and state;
+    /// nothing is drawn).
     /// </summary>
     public static XMain Boot()
     {
@@ -122,9 +123,18 @@ public static class Program
         box.m_ShowAgainBtn = Child<UISprite>(box.gameObject, "ShowAgain");
         box.gameObject.SetActive(false);
 
+        Public.ImagePicker picker = Child<Public.ImagePicker>(root, "ImagePicker");
+        picker.selectPage = Child<UIWidget>(picker.gameObject, "selectPage").gameObject;
+        picker.btnSelectFromPhoto = Child<UIButton>(picker.selectPage, "btnSelectFromPhoto").gameObject;
+        picker.btnSelectFromCamera = Child<UIButton>(picker.selectPage, "btnSelectFromCamera").gameObject;
+        picker.btnSelectDelete = Child<UIButton>(picker.selectPage, "btnSelectDelete").gameObject;
+        picker.btnSelectClose = Child<UIButton>(picker.selectPage, "btnSelectClose").gameObject;
+        picker.btnSelectDefaultPhoto = Child<UIButton>(picker.selectPage, "btnSelectDefaultPhoto").gameObject;
+
         XMain main = root.AddComponent<XMain>();
         main.screenshotMask = mask;
         main._loading = loading;
+        main.imagePicker = picker;
         Debug.Log("Host: created \"DorleNex Online\" with XMain");
         return main;
     }
@@ -196,8 +206,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The login screen (inactive: it has no UI here) registers with XMain as its Start does; then
-    /// the account login as its buttons make it (onClickNormalLogin, onClickNormalLoginOK).
+    /// The login screen (inactive: nothing is drawn; it holds the panels it shows and hides) registers
+    /// with XMain as its Start does; then the account login as its buttons make it
+    /// (onClickNormalLogin, onClickNormalLoginOK).
     /// </summary>
     public static bool Login(string account, string password)
     {
@@ -205,6 +216,10 @@ public static class Program
         screen.SetActive(false);
         Login.LoginMainProcess login = screen.AddComponent<Login.LoginMainProcess>();
         login.m_FBLoginMgr = screen.AddComponent<Login.FBLoginMgr>();
+        // The panels and buttons the screen shows and hides (InitUI sets them up again after a refusal).
+        foreach (string part in new[] { "loginPanel", "selectLoginPanel", "btnNormalLogin", "btnInstantLogin", "forgetPwd", "serverPopList", "objBackground", "btnWebClose" })
+            typeof(Login.LoginMainProcess).GetField(part).SetValue(login, Child<Transform>(screen, part).gameObject);
+        login.selectLoginPanel.AddComponent<Login.LoginSelectLogin>();
         XMain.instance.loginCreated(login);
         MainService.loginType = MainService.LoginType.LoginByOldAccount;
         Debug.Log("Host: login as " + account);

@@ -48,9 +48,11 @@ public class StartTests
                 Assert.True(EngineHost.RunUntil(() => UIMsgBox.IsShow(), 600));
                 Assert.Equal(RentetiaUtility.GetSystemMsg(19) + "Wrong account or password for 'tester'.", message.text);
                 Assert.True(XMain.instance.isInLogin());
-                UIMsgBox.ClearMsgBox();
+                UIMsgBox box = XMain.instance.GetComponentInChildren<UIMsgBox>(true);
+                XMain.instance.login.loginPanel.SetActive(false);
+                UICamera.Notify(box.m_OnlyOkBtn.gameObject, "OnClick", null);      // OK: the login screen is set up again
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.login.loginPanel.activeSelf, 100));
 
-                Lobby.GameSelect.Dispose();      // as the login screen's InitUI does: no game street yet
                 Assert.True(Program.Login("tester", "secret"));
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.isInLobby(), 600));
                 Public.BundleLoader.Create("LobbyPanel", null);      // as the lobby scene does (start/ too)
