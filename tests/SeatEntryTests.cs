@@ -50,6 +50,7 @@ public class SeatEntryTests
                 // A seat is answered 11 with the seat: the added roots read it at byte 1.
                 Assert.Equal("38", Enter(49, typeof(Game49.GameRoot), seat, 38));
                 Assert.Equal("40", Enter(12, typeof(Game12New.Game12Main), seat, 40));
+                Assert.Equal("7", Enter(61, typeof(Game61.Game61Main), seat, 7));
 
                 // A single machine of a game that takes its entry from 111: machine 1 and the board
                 // its reader needs (Galrimex: 5 reels of 3).

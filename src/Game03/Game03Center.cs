@@ -90,6 +90,7 @@ namespace Game03
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_Missions.Clear();
             m_FruitMachine.Reset();
         }

@@ -135,6 +135,7 @@ namespace Game21
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             BounsState = 0;
             ActionBouns.flag1 = 0;
         }

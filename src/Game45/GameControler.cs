@@ -138,6 +138,7 @@ namespace Game45
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_bPlaying = false;
             normalGame.reset();
             bonusGame.reset();

@@ -80,6 +80,7 @@ namespace Game46
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_LineMgr.Idle();
             m_ScoreMgr.Reset();
         }

@@ -170,6 +170,7 @@ namespace Game61
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_bPlaying = false;
             ResetNormal();
         }

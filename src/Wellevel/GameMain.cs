@@ -53,6 +53,7 @@ namespace Wellevel
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = data[1] << 8 | data[2];
             m_iGameRound = 0;
             m_SlotMgr.m_EffectMgr.ResetEffect();
         }
