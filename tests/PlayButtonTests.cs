@@ -121,11 +121,13 @@ public class PlayButtonTests
             case 14:
                 var g14 = go.AddComponent<Game14.Game14Main>();
                 g14.m_GameControl = control;
+                g14.m_arySound = new AudioClip[3];
                 var slots = Kid(go, "Slots");
                 slots.SetActive(false);
                 g14.m_SlotMgr = slots.AddComponent<Game14.CSlotMgr>();
                 g14.m_SlotMgr.m_PrefabSlot = Prefab(typeof(UISprite), typeof(Game14.CSlotUnit));
                 g14.m_SlotMgr.m_PrefabRunSlot = Prefab(typeof(UISprite), typeof(Game14.CRunSlotUnit));
+                g14.m_SlotMgr.m_PrefabRunSlot.SetActive(true);      // as the asset is: its Awake hid this copy
                 for (int i = 0; i < 7; i++)
                     g14.m_SlotMgr.m_listPanels.Add(Part<UIPanel>(slots, "Row" + i));
                 slots.SetActive(true);

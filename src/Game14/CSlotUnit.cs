@@ -5,7 +5,8 @@ namespace Game14
     /// <summary>
     /// One cell of the 7x7 grid: shows its point, levels it up, plays its line, explosion and
     /// bonus, and runs its running copy; it reports each finished step to CSlotMgr. An exploded
-    /// cell is idle (empty) until a new point fades in.
+    /// cell is idle (empty) until a new point fades in. An empty or running cell switches its
+    /// sprite off, not its object, so it goes on ticking (a cell may explode twice in a round).
     /// </summary>
     public class CSlotUnit : MonoBehaviour
     {
@@ -41,7 +42,7 @@ namespace Game14
         {
             m_Point = null;
             m_eState = enuState.Idle;
-            m_Sprite.gameObject.SetActive(false);
+            m_Sprite.enabled = false;
         }
 
         public bool IsIdle()
@@ -54,7 +55,7 @@ namespace Game14
             m_Point = point;
             if (bShow || m_eState == enuState.Idle)
                 m_eState = enuState.Show;
-            m_Sprite.gameObject.SetActive(true);
+            m_Sprite.enabled = true;
             m_Sprite.spriteName = m_Mother.m_sPreName + point.m_iIcon;
         }
 
@@ -99,7 +100,7 @@ namespace Game14
         public void Spin()
         {
             m_eState = enuState.Run;
-            m_Sprite.gameObject.SetActive(false);
+            m_Sprite.enabled = false;
             m_RunSlot.Run();
         }
 
@@ -120,7 +121,7 @@ namespace Game14
         {
             m_RunSlot.Stop();
             m_eState = enuState.Show;
-            m_Sprite.gameObject.SetActive(true);
+            m_Sprite.enabled = true;
             m_Mother.OnStopEnd();
         }
 
@@ -134,7 +135,7 @@ namespace Game14
             else if (m_eState == enuState.Boom && m_iTick >= 0 && ++m_iTick == m_iBoomTick)
             {
                 m_iTick = -1;
-                m_Sprite.gameObject.SetActive(false);
+                m_Sprite.enabled = false;
                 m_Mother.OnBoomEnd();
             }
             else if (m_eState == enuState.Run && m_bReSpin && ++m_iTick == m_iReSpinTick)

@@ -18,7 +18,11 @@ namespace Game14
 
     /// <summary>
     /// Root of the 7x7 explode slot: holds the round the grid reads (_CurrentData), plays the
-    /// sounds, and goes on when the grid reports its explosions, a jackpot or a bonus.
+    /// sounds, and goes on when the grid reports its explosions, a jackpot or a bonus. Play runs
+    /// the columns; the result stops them, the won lines play and explode, new points fade in,
+    /// then the win is run into the money.
+    /// Seat answer (11): [1] command, [2] machine number; the rest is not read (the grid starts on
+    /// icon 0).
     /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x49 cell icons (8 and up
     /// are bonus forms, as in CPointData), [1] jackpot type (0 none), [1] line count, then per
     /// line [1] icon type, [4] score, [1] cell count and [1] per cell index. History (184) is
@@ -48,11 +52,38 @@ namespace Game14
         public long m_lWinMoney;
         public bool m_bTurnJP;
         public bool m_bTurnBonus;
+        private bool m_bPlaying;
 
         void Start()
         {
             m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_SlotMgr.m_Main = this;
+            m_SlotMgr.OnFinish += OnSlotFinish;
+        }
+
+        /// <summary>
+        /// The grid has stopped on the result, or new points have faded in after the explosions:
+        /// the won lines play (their cells then explode), else the round's win is run.
+        /// </summary>
+        private void OnSlotFinish()
+        {
+            if (m_CurrentData.m_listAllLineIndex.Count > 0)
+            {
+                m_SlotMgr.PlayLine(m_CurrentData.m_listLineData);
+                return;
+            }
+            RunWin();
+        }
+
+        /// <summary>
+        /// The round is over: its win is shown in the score and run into the money, and Play may
+        /// start the next round.
+        /// </summary>
+        private void RunWin()
+        {
+            m_GameControl.scoreValue = m_lWinMoney;
+            m_GameControl.RunScoreAfterFlash();
+            m_bPlaying = false;
         }
 
         public void PlaySound(SoundFx fx)
@@ -69,9 +100,13 @@ namespace Game14
             m_SlotMgr.FadeOut();
         }
 
+        /// <summary>
+        /// The won lines led to a jackpot instead of explosions: the round ends with its win.
+        /// </summary>
         public void OnTurnJP()
         {
             m_bTurnJP = true;
+            RunWin();
         }
 
         public void OnTurnBonus()
@@ -83,21 +118,27 @@ namespace Game14
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
-            m_bTurnJP = m_bTurnBonus = false;
+            m_GameControl.machineNo = data[1] << 8 | data[2];
+            m_bTurnJP = m_bTurnBonus = m_bPlaying = false;
             m_SlotMgr._bBonus = false;
             m_SlotMgr.ResetAllSlot();
+            m_SlotMgr.InitEnterRoom(new List<int>(new int[49]));
         }
 
         /// <summary>
-        /// The Play button: asks the server for a result (packet 20) and takes the bet off the
-        /// money.
+        /// The Play button: asks the server for a result (packet 20), takes the bet off the money
+        /// and runs the columns until the result stops them.
         /// </summary>
         public void OnBtnPlayClick()
         {
+            if (m_bPlaying)
+                return;
+            m_bPlaying = true;
             byte[] sendBuffer = new byte[] { 20 };
             Lobby.ItemPanel.UseDockCard(ref sendBuffer);
             GameNetworkMgr.Current.Send(sendBuffer);
             Lobby.BasicInfo.Money -= m_GameControl.totalBetValue;
+            m_SlotMgr.PlayColRun();
         }
 
         public override void NetworkHandle(ref byte[] data)
