@@ -152,6 +152,39 @@ public class PlayButtonTests
             case 22:
                 var g22 = go.AddComponent<Game22.Game22Center>();
                 g22.m_GameControl = control;
+                Kid(go, "Camera", typeof(AudioListener));
+                var scene = g22.m_SceneMgr = Part<Game22.SceneMgr>(go, "Scene");
+                scene.m_GameRoot = g22;
+                scene.m_Anim_Panel = Part<Animation>(go, "Scene/Panel");
+                scene.m_Anim_Cam = Part<Animation>(go, "Scene/Cam");
+                scene.m_Anim_Light = Part<Animation>(go, "Scene/Light");
+                scene.m_Anim_SceneEffect = Part<Animation>(go, "Scene/Effect");
+                var cubes = g22.m_CubesMgr = Part<Game22.CubesMgr>(go, "Cubes");
+                cubes.m_SoundMgr = Part<Game22.SoundMgr>(go, "Sound");
+                cubes.m_SoundMgr.Sounds = new AudioClip[31];
+                cubes.MatChanger = Part<Game22.MatChange>(go, "Mats");
+                for (int i = 0; i < 3; i++)
+                    cubes.MatChanger.m_Mats[i] = new Material((Shader)null);
+                cubes.EffectMgr = Part<Game22.CubeEffectMgr>(go, "Effects");
+                for (int side = 0; side < 2; side++)
+                    cubes.m_CubeSide[side] = Part<Game22.CubeSideAnim>(cubes.gameObject, "Side" + side);
+                // The four outer rows slide up, left, down and right onto their end cube (the head).
+                var toHead = new[] { new Vector3(0f, 0f, 1f), new Vector3(-1f, 0f, 0f), new Vector3(0f, 0f, -1f), new Vector3(1f, 0f, 0f) };
+                var face = new Mesh { uv = new Vector2[4] };       // a face's icon is the cell its uvs point at
+                for (int i = 0; i < 25; i++)
+                {
+                    (cubes.EffectMgr.EffectObject[i] = Kid(go, "Effects/Boom" + i)).SetActive(false);
+                    (cubes.EffectMgr.FrameObject[i] = Kid(go, "Effects/Frame" + i)).SetActive(false);
+                    var cube = Kid(i < 24 ? cubes.m_CubeSide[i < 16 ? 0 : 1].gameObject : cubes.gameObject, "Cube-" + (i + 1));
+                    if (i < 16)
+                        cube.transform.localPosition = toHead[i / 4] * (-0.1f * (3 - i % 4));
+                    for (int f = 1; f <= 6; f++)
+                        Kid(cube, "Object" + f, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().sharedMesh = face;
+                    cube.AddComponent<Game22.CubeIconMgr>();
+                    var unit = cube.AddComponent<Game22.CubeUnit>();
+                    unit.m_fShakeSpeed = 60f;
+                    unit.i_Radius = 0.005f;
+                }
                 return g22;
             case 28:
                 var g28 = go.AddComponent<Game28.Game28Main>();
@@ -162,8 +195,8 @@ public class PlayButtonTests
                 g28.m_Led.aStripLedUnit = Prefab(typeof(UISprite));
                 g28.m_Led.aStripAniUnit = Prefab(typeof(UISprite));
                 g28.m_Disc = Part<Game28.Disc>(go, "Disc");
-                Kid(g28.m_Disc.gameObject, "aAnimate", typeof(UISprite));
-                Kid(g28.m_Disc.gameObject, "aAnimate1", typeof(UISprite));
+                Kid(g28.m_Disc.gameObject, "aAnimate", typeof(UISprite)).GetComponent<UISprite>().spriteName = "Disc0";
+                Kid(g28.m_Disc.gameObject, "aAnimate1", typeof(UISprite)).GetComponent<UISprite>().spriteName = "Disc0";
                 g28.m_LineShower = Part<Game28.LineShower>(go, "Lines");
                 for (int i = 0; i < 10; i++)
                 {
@@ -186,6 +219,103 @@ public class PlayButtonTests
             case 53:
                 var g53 = go.AddComponent<Game53.Game53Main>();
                 g53.m_GameControl = control;
+                Kid(go, "Camera", typeof(AudioListener));
+                var sound = Part<Game53.SoundMgr>(go, "Sound");
+                sound.m_Sounds = new AudioClip[32];
+                sound.m_SE = new AudioClip[2];
+                sound.m_Voices = new AudioClip[16];
+                var cards = g53.m_CardMgr = Part<Game53.CardMgr>(go, "Cards");
+                cards.m_fOffset = 100f;
+                // The card on show: ten cards, each in four colours.
+                var show = cards.m_ShowCard = Part<Game53.CardShow>(go, "Cards/Show");
+                show.m_Trans = show.transform;
+                show.m_CardTexture = new Game53.CardTexture[10];
+                for (int i = 0; i < 10; i++)
+                    show.m_CardTexture[i] = new Game53.CardTexture { m_Card = new Texture2D(4, 4), m_Word = new Texture[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) } };
+                show.m_Show = new GameObject[4];
+                show.m_OutCardAdd = new GameObject[4];
+                show.m_CardRenderers = new Renderer[4];
+                show.m_InitRenderers = new Renderer[4];
+                for (int c = 0; c < 4; c++)
+                {
+                    show.m_Show[c] = Kid(show.gameObject, "Show" + c, typeof(Animator));
+                    show.m_CardRenderers[c] = Part<MeshRenderer>(show.gameObject, "Show" + c + "/Card");
+                    show.m_InitRenderers[c] = Part<MeshRenderer>(show.gameObject, "Init" + c);
+                    show.m_OutCardAdd[c] = Kid(show.gameObject, "Out/Add/" + c);
+                }
+                show.m_OutCardRoot = Kid(show.gameObject, "Out").transform;
+                show.m_OutCard = Part<UISprite>(show.gameObject, "Out/Card");
+                show.m_OutCardFrame = Part<UISprite>(show.gameObject, "Out/Frame");
+                show.m_OutCardWord = Part<UISprite>(show.gameObject, "Out/Word");
+                show.m_OutCardAddRoot = Part<UIWidget>(show.gameObject, "Out/Add");
+                // The closed row the cards are dealt from and the open row they are laid in.
+                for (int r = 0; r < 2; r++)
+                {
+                    var row = Part<Game53.CardMove>(go, r == 0 ? "Cards/Closed" : "Cards/Open");
+                    row.m_bOpen = r == 1;
+                    for (int i = 0; i < 4; i++)
+                    {
+                        var unit = Part<Game53.CardUnit>(row.gameObject, "Card" + i);
+                        unit.m_Trans = unit.transform;
+                        unit.m_Widget = unit.gameObject.AddComponent<UIWidget>();
+                        unit.m_Units = new[] { Part<UISprite>(unit.gameObject, "Face"), Part<UISprite>(unit.gameObject, "Frame"), Part<UISprite>(unit.gameObject, "Word") };
+                        unit.m_Waits = new Game53.CardWait[0];
+                        row.m_CardUnits.Add(unit);
+                    }
+                    if (r == 0)
+                        cards.m_ColseCard = row;
+                    else
+                        cards.m_OpenCard = row;
+                }
+                var cat = cards.m_Cat = Part<Game53.CatChatMgr>(go, "Cat");
+                cat.m_Tans = cat.transform;
+                cat.m_fMoveX = 200f;
+                cat.m_Cat = Part<Game53.CatAni>(go, "Cat/Body");
+                cat.m_Cat.m_Cat = cat.m_Cat.gameObject.AddComponent<UISprite>();
+                cat.m_Cat.m_TP = cat.m_Cat.gameObject.AddComponent<TweenPosition>();
+                cat.m_Cat.m_iIdleTick = 30;
+                cat.m_Cat.m_iTick = 3;
+                cat.m_Widget = Part<UIWidget>(go, "Cat/Bubble");
+                cat.m_Msg = Part<UISprite>(go, "Cat/Bubble/Text");
+                var success = cards.m_SuccessEffect = Part<Game53.SuccessEffectMgr>(go, "Success");
+                success.m_EffectRoot = success.gameObject.AddComponent<UIWidget>();
+                success.m_Msgs = new GameObject[3];
+                success.m_Effects = new GameObject[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    success.m_Msgs[i] = Kid(success.gameObject, "Msg" + i, typeof(Game53.AniCallBack), typeof(Animator));
+                    success.m_Effects[i] = Kid(success.gameObject, "Effect" + i, typeof(Game53.AniCallBack), typeof(Animator));
+                }
+                var bg = g53.m_BGMgr = Part<Game53.BGMgr>(go, "BG");
+                bg.m_BonusBG = Kid(go, "BG/Bonus", typeof(UIWidget), typeof(Game53.BonusBGAni)).GetComponent<UIWidget>();
+                bg.m_Round = Part<Game53.ScoreXBase>(go, "BG/Round");
+                bg.m_Round.m_Label = bg.m_Round.gameObject.AddComponent<UILabel>();
+                bg.m_MainObj = new[] { Kid(go, "BG/MainObj") };
+                bg.m_BonusObj = new[] { Kid(go, "BG/BonusObj") };
+                bg.m_MainBGFrames = new[] { Part<UISprite>(go, "BG/Frame0"), Part<UISprite>(go, "BG/Frame1"), Part<UISprite>(go, "BG/Frame2") };
+                // The bonus wilds: three curves over fifteen cells.
+                var wild = g53.m_BonusWildMgr = Part<Game53.BonusWildMgr>(go, "Wild");
+                wild.m_ReadyFrame = Kid(go, "Wild/Ready");
+                wild.m_Curve = new Game53.BonusWildCurve[3];
+                for (int i = 0; i < 3; i++)
+                    wild.m_Curve[i] = Part<Game53.BonusWildCurve>(go, "Wild/Curve" + i);
+                for (int i = 0; i < 15; i++)
+                {
+                    var cell = Part<Game53.BonusWildShow>(go, "Wild/WildShow" + i);
+                    var frames = new GameObject[4];
+                    for (int f = 0; f < 4; f++)
+                    {
+                        frames[f] = Kid(cell.gameObject, "Frames" + f, typeof(UISprite), typeof(Game53.FrameAni));
+                        frames[f].GetComponent<Game53.FrameAni>().m_Sprite = frames[f].GetComponent<UISprite>();
+                        frames[f].GetComponent<Game53.FrameAni>().Count = 1;
+                    }
+                    cell.m_Ready = new[] { frames[0], frames[1] };
+                    cell.m_WildxBase = new[] { frames[2], frames[3] };
+                    cell.m_Explosion = Kid(cell.gameObject, "Explosion");
+                    cell.m_Extend = Kid(cell.gameObject, "Extend");
+                    cell.m_ExtendFx = Part<UISprite>(cell.gameObject, "ExtendFx");
+                    wild.m_WildShowList.Add(cell);
+                }
                 return g53;
             case 99:
                 var well = go.AddComponent<Wellevel.GameMain>();

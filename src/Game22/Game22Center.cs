@@ -7,9 +7,14 @@ namespace Game22
     /// <summary>
     /// Root of the cube slot, reached through GetInstance: holds the control manager its parts read
     /// and starts the scene's opening when it enters the game.
+    /// Seat answer (11): [1] command, [2] machine number; the rest is not read.
     /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x25 cube icons (the
-    /// targets CubesMgr.SetUnitTarget takes), [1] won-line count, [1] per won line. History (184)
-    /// is ignored.
+    /// targets CubesMgr.SetUnitTarget takes), [1] won-line count, [1] per won line: a row of
+    /// CubesMgr, 0-3 the outer rows of four (slots 4r to 4r+3), 4 the inner ring and the centre
+    /// (16-24). History (184) is ignored.
+    /// The top panel bursts onto the icons and the slot turns; once the cubes are ready the won
+    /// lines explode (coming back with the same icons) and are covered; when they are ready again
+    /// the win is run.
     /// </summary>
     public class Game22Center : GameInstance
     {
@@ -27,6 +32,7 @@ namespace Game22
         public long m_lWinMoney;
         public int[] m_aryGrid = new int[25];
         public List<int> m_listBoomLine = new List<int>();
+        private bool m_bExploded;
 
         void Awake()
         {
@@ -78,9 +84,37 @@ namespace Game22
             if (data[0] != 20)
                 return;
             RecvResult(data);
+            m_bExploded = false;
+            m_CubesMgr.m_CallBack = OnCubesState;
             m_CubesMgr.SetUnitTarget(m_aryGrid);
             m_CubesMgr.SetBoomLine(m_listBoomLine);
-            m_CubesMgr.StartSlot();
+            m_CubesMgr.StartTopPanelBoom(m_aryGrid);
+        }
+
+        /// <summary>
+        /// The cubes are ready: after the slot the won lines explode, after their cover (or with
+        /// none) the round's win is run.
+        /// </summary>
+        private void OnCubesState(string state)
+        {
+            if (state != "NG_ReadyToBoom")
+                return;
+            if (!m_bExploded && m_listBoomLine.Count > 0)
+            {
+                m_bExploded = true;
+                bool[] explored = new bool[25];
+                foreach (int line in m_listBoomLine)
+                {
+                    for (int i = line * 4; i < (line < 4 ? line * 4 + 4 : 25); i++)
+                        explored[i] = true;
+                }
+                m_CubesMgr.SetExploredMap(explored);
+                m_CubesMgr.SetUnitNext(m_aryGrid);
+                m_CubesMgr.StartExplore();
+                return;
+            }
+            m_GameControl.scoreValue = m_lWinMoney;
+            m_GameControl.RunScoreAfterFlash();
         }
 
         public void RecvResult(byte[] data)

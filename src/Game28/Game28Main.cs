@@ -6,7 +6,9 @@ namespace Game28
 {
     /// <summary>
     /// Root of the LED/disc game: sets up the LEDs (their idle show running), disc, win lines and
-    /// bonus animation once and ticks them every frame; a result's lamps blink.
+    /// bonus animation once and ticks them every frame; a result's lamps blink and its lines show
+    /// while the disc turns, and once the disc's burst has ended the win is run.
+    /// Seat answer (11): [1] command, [2] machine number; the rest is not read.
     /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] x16 strip lamp colours,
     /// [1] x4 corner lamp colours (0-4 as in Led.Show), [1] line count, then per line [1] colour
     /// and [1] position (0-9, as in LineShower.Show). History (184) is ignored.
@@ -23,6 +25,7 @@ namespace Game28
         public int[] m_aryStripColor = new int[16];
         public int[] m_aryArcColor = new int[4];
         public List<int[]> m_aryLines = new List<int[]>();
+        private bool m_bPlaying;
 
         private void Start()
         {
@@ -40,11 +43,20 @@ namespace Game28
             m_Led.tick();
             m_Disc.tick();
             m_BonusGame.tick();
+            // The disc's burst runs 30 ticks: then the round's win is run.
+            if (m_bPlaying && m_Disc.GetCount() > 30)
+            {
+                m_bPlaying = false;
+                m_GameControl.scoreValue = m_lWinMoney;
+                m_GameControl.RunScoreAfterFlash();
+            }
         }
 
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = (data[1] << 8) | data[2];
+            m_bPlaying = false;
             m_LineShower.Hide();
         }
 
@@ -66,6 +78,7 @@ namespace Game28
                 return;
             RecvResult(data);
             m_Disc.StartDisc();
+            m_bPlaying = true;
             m_Led.Mode3();
             for (int i = 0; i < 16; i++)
                 m_Led.Show(1, m_aryStripColor[i], i);
@@ -94,6 +107,7 @@ namespace Game28
 
         public override void backToSelector()
         {
+            m_bPlaying = false;
             m_LineShower.Hide();
             m_BonusGame.Hide();
         }

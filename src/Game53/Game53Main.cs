@@ -7,10 +7,11 @@ namespace Game53
     /// <summary>
     /// Root of the cat card game: holds the card table, the background and the bonus wilds, and
     /// puts them back to their start when a seat is entered or left.
+    /// Seat answer (11): [1] command, [2] machine number; the rest is not read.
     /// Result packet (command 20): [1] command, [8] balance, [8] win, [1] card count, then per card
     /// [1] card id, [1] colour, [1] enuCardType, [1] enuCardState, [1] special (non-zero). The
-    /// cards are shown one after the other, each when CardMgr reports the last one finished.
-    /// History (184) is ignored.
+    /// cards are shown one after the other: each once CardMgr has dealt the last one and its show
+    /// has ended; after the last the win is run. History (184) is ignored.
     /// </summary>
     public class Game53Main : GameInstance
     {
@@ -21,15 +22,35 @@ namespace Game53
         public long m_lServerMoney;
         public long m_lWinMoney;
         public Queue<int[]> m_Cards = new Queue<int[]>();
+        private bool m_bPlaying;
+        private bool m_bDealing;
 
         private void Start()
         {
             m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
         }
 
+        private void Update()
+        {
+            if (!m_bPlaying || m_bDealing)
+                return;
+            // CardMgr takes a card only from NoAction or Idle (NoAction stays when it drew none).
+            if (m_CardMgr.m_enuStatus != CardMgr.enuStatus.Idle && m_CardMgr.m_enuStatus != CardMgr.enuStatus.NoAction)
+                return;
+            if (m_Cards.Count > 0)
+            {
+                ShowNextCard();
+                return;
+            }
+            m_bPlaying = false;
+            m_GameControl.scoreValue = m_lWinMoney;
+            m_GameControl.RunScoreAfterFlash();
+        }
+
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.reset();
+            m_GameControl.machineNo = (data[1] << 8) | data[2];
             ResetTable();
         }
 
@@ -50,8 +71,8 @@ namespace Game53
             if (data[0] != 20)
                 return;
             RecvResult(data);
-            m_CardMgr.OnShowCardFinish = ShowNextCard;
-            ShowNextCard();
+            m_CardMgr.OnShowCardFinish = OnCardDealt;
+            m_bPlaying = true;
         }
 
         public void RecvResult(byte[] data)
@@ -68,10 +89,17 @@ namespace Game53
 
         private void ShowNextCard()
         {
-            if (m_Cards.Count == 0)
-                return;
             int[] card = m_Cards.Dequeue();
+            m_bDealing = true;
             m_CardMgr.Show(card[0], card[1], (enuCardType)card[2], (enuCardState)card[3], card[4] != 0);
+        }
+
+        /// <summary>
+        /// CardMgr has dealt the card (or drawn none for it).
+        /// </summary>
+        private void OnCardDealt()
+        {
+            m_bDealing = false;
         }
 
         public override void backToSelector()
@@ -82,7 +110,10 @@ namespace Game53
         private void ResetTable()
         {
             m_Cards.Clear();
+            m_bPlaying = false;
+            m_bDealing = false;
             m_CardMgr.Reset();
+            m_CardMgr.InitCloseCard();
             m_BonusWildMgr.Stop();
             m_BGMgr.SetBG(false);
         }
