@@ -21,7 +21,7 @@ public class PlayButtonTests
     /// bar holds the money, and the game's service on a link that is wanted but not run: what the
     /// game sends waits in the link's queue, which is returned.
     /// </summary>
-    static Queue<byte[]> Enter(int game, long money)
+    internal static Queue<byte[]> Enter(int game, long money)
     {
         EngineHost.Reset();
         new GameObject("DorleNex Online").AddComponent<XMain>().enabled = false;
@@ -42,7 +42,7 @@ public class PlayButtonTests
         return queue;
     }
 
-    static void Leave()
+    internal static void Leave()
     {
         GameNetworkMgr.Current = null;
         EngineHost.Reset();
@@ -110,7 +110,7 @@ public class PlayButtonTests
     }
 
     /// <summary>The game's root with what its Start reads, as its scene holds them.</summary>
-    static GameInstance Root(int game, GameObject go, Public.CGameControlMgr control)
+    internal static GameInstance Root(int game, GameObject go, Public.CGameControlMgr control)
     {
         switch (game)
         {

@@ -12,11 +12,6 @@ using Xunit;
 /// </summary>
 public class Rounds26aTests
 {
-    static object Call(string helper, params object[] args)
-    {
-        return typeof(PlayButtonTests).GetMethod(helper, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
-    }
-
     static void Press(Public.CGameControlMgr control)
     {
         EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
@@ -38,7 +33,7 @@ public class Rounds26aTests
     /// </summary>
     static (GameInstance, Public.CGameControlMgr, Queue<byte[]>, UILabel, List<string>) Seat(int game)
     {
-        var sent = (Queue<byte[]>)Call("Enter", game, 10000L);
+        var sent = PlayButtonTests.Enter(game, 10000L);
         var errors = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>
         {
@@ -46,10 +41,10 @@ public class Rounds26aTests
                 errors.Add(text);
         };
         var go = new GameObject("Game");
-        var control = (Public.CGameControlMgr)typeof(RoundsTests).GetMethod("ControlPanel", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { go });
+        var control = RoundsTests.ControlPanel(go);
         var machine = control.transform.Find("MachineNo").GetComponent<UILabel>();
         go.SetActive(false);
-        var root = (GameInstance)Call("Root", game, go, control);
+        var root = PlayButtonTests.Root(game, go, control);
         go.SetActive(true);             // the scene loads
         go.SetActive(false);            // GameFramework.Start: the machine selector first
         GameNetworkMgr.OnRcvNetworkData.Clear();
@@ -69,7 +64,7 @@ public class Rounds26aTests
     static void Leave()
     {
         GameNetworkMgr.OnRcvNetworkData.Clear();
-        Call("Leave");
+        PlayButtonTests.Leave();
     }
 
     /// <summary>

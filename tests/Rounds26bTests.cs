@@ -12,11 +12,6 @@ using Xunit;
 /// </summary>
 public class Rounds26bTests
 {
-    static object Call(string helper, params object[] args)
-    {
-        return typeof(PlayButtonTests).GetMethod(helper, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
-    }
-
     static object Get(object o, string field)
     {
         return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
@@ -28,18 +23,17 @@ public class Rounds26bTests
     /// </summary>
     static GameInstance Seat(int game, out Public.CGameControlMgr control, List<string> errors)
     {
-        Call("Enter", game, 10000L);
+        PlayButtonTests.Enter(game, 10000L);
         Application.logMessageReceived += (condition, stack, type) =>
         {
             if (type == LogType.Exception)
                 errors.Add(condition + stack);
         };
         // The control panel as its prefab holds it (tests/RoundsTests.cs builds it).
-        control = (Public.CGameControlMgr)typeof(RoundsTests).GetMethod("ControlPanel", BindingFlags.NonPublic | BindingFlags.Static)
-            .Invoke(null, new object[] { new GameObject("UI") });
+        control = RoundsTests.ControlPanel(new GameObject("UI"));
         var go = new GameObject("Game");
         go.SetActive(false);
-        var root = (GameInstance)Call("Root", game, go, control);
+        var root = PlayButtonTests.Root(game, go, control);
         go.SetActive(true);
         EngineHost.RunFrame();
 
@@ -121,7 +115,7 @@ public class Rounds26bTests
             }
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { Call("Leave"); }
+        finally { PlayButtonTests.Leave(); }
     }
 
     /// <summary>
@@ -149,7 +143,7 @@ public class Rounds26bTests
             }
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { Call("Leave"); }
+        finally { PlayButtonTests.Leave(); }
     }
 
     /// <summary>
@@ -179,7 +173,7 @@ public class Rounds26bTests
             Assert.Equal(new[] { "card03", "card06" }, Open(cards));
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { Call("Leave"); }
+        finally { PlayButtonTests.Leave(); }
     }
 
     /// <summary>The faces laid in Game53's open row, oldest first.</summary>

@@ -34,7 +34,7 @@ public class RoundsTests
     /// The control panel as its prefab holds it: play and info buttons, the machine number, and
     /// the auto-bet, bet and score prefabs that its Awake puts under it.
     /// </summary>
-    static CGameControlMgr ControlPanel(GameObject parent)
+    internal static CGameControlMgr ControlPanel(GameObject parent)
     {
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);

@@ -115,13 +115,15 @@ namespace UnityEngine
         internal Bounds bounds;
 
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
+        Vector2[] mUv = new Vector2[0];
+        // As the engine does, the mesh hands out and takes a copy of its UVs.
+        public Vector2[] uv { get => (Vector2[])mUv.Clone(); set => mUv = (Vector2[])value.Clone(); }
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
 
         internal Mesh Copy() => new Mesh
         {
-            name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone(),
+            name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = uv,
             colors = (Color[])colors.Clone(), triangles = (int[])triangles.Clone(), bounds = bounds
         };
 
