@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -12,8 +13,9 @@ using Xunit;
 /// <summary>
 /// Lobby parts run from their entries as a user meets them: through start/'s host code against the
 /// server stand-in (the Facebook button refused, the lobby's end of loading, bulletin, activation
-/// code, gift shop, Ctrl+C's logout question), and the lottery service's answers through the main
-/// service's dispatch. Panels are built as their prefabs hold them.
+/// code, gift shop, the chat room's lines, channels and records, Ctrl+C's logout question), and the
+/// lottery service's answers through the main service's dispatch. Panels are built as their
+/// prefabs hold them.
 /// </summary>
 public class Lobby20bTests
 {
@@ -101,6 +103,116 @@ public class Lobby20bTests
         return shop;
     }
 
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+    }
+
+    /// <summary>
+    /// A list as the chat prefabs hold one: a clipped vertical scroll view with its scroll bar, the
+    /// wrap content's rows and the bound widget, and a pool of the item prefabs.
+    /// </summary>
+    static T ScrollList<T>(GameObject list, out UIScrollView view, out UIWidget bound, out PrefabInstancePool pool,
+        params GameObject[] items) where T : UIWrapContent
+    {
+        view = Child<UIScrollView>(list, "ScrollView");
+        view.movement = UIScrollView.Movement.Vertical;
+        view.verticalScrollBar = Child<UIScrollBar>(list, "ScrollBar");
+        UIPanel panel = view.gameObject.AddComponent<UIPanel>();
+        panel.clipping = UIDrawCall.Clipping.SoftClip;
+        panel.baseClipRegion = new Vector4(0, -160, 400, 400);
+        T wrap = Child<T>(view.gameObject, "Wrap");
+        wrap.itemSize = 40;
+        for (int i = 0; i < 8; i++)
+            Child<Transform>(wrap.gameObject, "Row " + i);
+        bound = Child<UIWidget>(view.gameObject, "Bound");
+        pool = Child<PrefabInstancePool>(list, "Pool");
+        pool.prefabs = items;
+        return wrap;
+    }
+
+    /// <summary>An item prefab: the component, its fields given new widgets of their types.</summary>
+    static GameObject Item<T>(params string[] widgets) where T : Component
+    {
+        var prefab = new GameObject(typeof(T).Name);
+        prefab.SetActive(false);
+        T item = prefab.AddComponent<T>();
+        foreach (string name in widgets)
+        {
+            FieldInfo field = typeof(T).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var widget = new GameObject(name);
+            widget.transform.parent = item.transform;
+            field.SetValue(item, widget.AddComponent(field.FieldType));
+        }
+        return item.gameObject;
+    }
+
+    /// <summary>
+    /// The chat room prefab as Creator adds it under the function panel: the room with its top bar
+    /// (channel and player lists), record list, message list and text input.
+    /// </summary>
+    static GameObject ChatRoomPrefab()
+    {
+        var prefab = new GameObject("ChatRoomV2");
+        prefab.SetActive(false);
+        prefab.AddComponent<ChatRoom>();
+        UIChatTopBar bar = Child<UIChatTopBar>(prefab, "TopBar");
+        Set(bar, "m_spIcon", Child<UISprite>(bar.gameObject, "Icon"));
+        Set(bar, "m_txtTitle", Child<UILabel>(bar.gameObject, "Title"));
+        GameObject buttons = Child<Transform>(bar.gameObject, "ChannelButtons").gameObject;
+        Set(bar, "m_goChannelButtons", buttons);
+        Set(bar, "m_BtnChannel", Child<UIButton>(buttons, "BtnChannel"));
+        Set(bar, "m_BtnPlayers", Child<UIButton>(buttons, "BtnPlayers"));
+        Set(bar, "m_txtPlayerCount", Child<UILabel>(buttons, "PlayerCount"));
+        Set(bar, "m_PlayerBtns", new List<PlayerButton>());
+        UIChannelList channels = Child<UIChannelList>(bar.gameObject, "ChannelList");
+        channels.m_WrapContent = ScrollList<MultiRowWrapContent>(channels.gameObject, out channels.m_ScrollView,
+            out channels.m_ScrollViewBound, out channels.m_Pool, Item<UIChannelItem>("m_txtChannelName", "m_txtQuantity", "m_spPopularity", "m_spBG", "m_spSelect"));
+        Set(bar, "channelList", channels);
+        UIChannelPlayerList players = Child<UIChannelPlayerList>(bar.gameObject, "PlayerList");
+        players.m_WrapContent = ScrollList<EnhancedWrapContent>(players.gameObject, out players.m_ScrollView,
+            out players.m_ScrollViewBound, out players.m_Pool);
+        Set(bar, "channelPlayerList", players);
+
+        RecordListView records = Child<RecordListView>(prefab, "Records");
+        Set(records, "mWrapContent", ScrollList<EnhancedWrapContent>(records.gameObject, out UIScrollView view, out UIWidget bound,
+            out PrefabInstancePool pool, Item<ChannelRecordItem>("iconSprite", "nameLabel", "shortDesrcptionLabel", "notificationSprite", "notificationLabel"),
+            Item<PlayerRecordItem>("iconSprite", "nameLabel", "shortDesrcptionLabel", "notificationSprite", "notificationLabel", "relationshipIcon", "headShot")));
+        Set(records, "mScrollView", view);
+        Set(records, "mScrollViewBound", bound);
+        Set(records, "mPool", pool);
+        foreach (GameObject item in pool.prefabs)
+            Set(item.GetComponent<RecordItem>(), "toggle", item.AddComponent<UIToggle>());
+
+        MessageListView messages = Child<MessageListView>(prefab, "Messages");
+        GameObject line = Item<SelfTextMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "textContent");
+        Set(line.GetComponent<SelfTextMessageItem>(), "lineHeight", 40);
+        Set(messages, "mWrapContent", ScrollList<EnhancedWrapContent>(messages.gameObject, out view, out bound, out pool, line));
+        Set(messages, "mScrollView", view);
+        Set(messages, "mBound", bound);
+        Set(messages, "mPool", pool);
+        Set(messages, "mExtraInfo", Child<UISprite>(messages.gameObject, "ExtraInfo"));
+        Set(messages, "mExtraInfoLabel", Child<UILabel>(messages.gameObject, "ExtraInfoLabel"));
+
+        TextMessageSender sender = Child<TextMessageSender>(prefab, "Input");
+        Set(sender, "prohitedWord", sender.gameObject.AddComponent<ProhibitedWord>());
+        TextMessageSubmission submission = sender.gameObject.AddComponent<TextMessageSubmission>();
+        Set(submission, "sendButton", Child<UIButton>(sender.gameObject, "Send"));
+        Set(submission, "inputField", Child<UIInput>(sender.gameObject, "Field"));
+        Set(submission, "messageSender", sender);
+        return prefab;
+    }
+
+    /// <summary>The text of each line the room's message list shows.</summary>
+    static List<string> Lines(ChatRoom room)
+    {
+        var lines = new List<string>();
+        foreach (SelfTextMessageItem item in room.GetComponentInChildren<MessageListView>().GetComponentsInChildren<SelfTextMessageItem>())
+            if (item.transform.parent.parent.name == "Wrap")
+                lines.Add(item.transform.Find("textContent").GetComponent<UILabel>().text);
+        return lines;
+    }
+
     [Fact]
     public void LobbyPartsRunFromTheirEntriesAgainstTheServerStandIn()
     {
@@ -121,6 +233,9 @@ public class Lobby20bTests
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
             PlayerPrefs.SetString("BulletinURL", server.BaseUrls.Split(',')[0]);
+            FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldReportUrl = reportUrl.GetValue(null);
+            reportUrl.SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");     // a handler's exception shows in the server's log
             EngineHost.paced = true;
             try
             {
@@ -142,15 +257,19 @@ public class Lobby20bTests
                 Assert.True(Program.Login("tester", "secret"));
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.isInLobby(), 600));
                 Public.BundleLoader.Create("LobbyPanel", null);
-                Assert.True(EngineHost.RunUntil(() => XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo, 600));
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.lobby != null, 600));
+                Lobby.Lobby lobby = XMain.instance.lobby;
+                lobby.functionPanel = new GameObject("FunctionPanel");
+                lobby.functionPanel.transform.parent = lobby.transform;
+                // The chat room, as Creator adds it at the lobby's start.
+                lobby.ChatRoom = NGUITools.AddChild(lobby.functionPanel, ChatRoomPrefab()).GetComponent<ChatRoom>();
+                lobby.ChatRoom.gameObject.SetActive(true);
+                Assert.True(EngineHost.RunUntil(() => lobby.isRecvBasicInfo, 600));
                 Assert.True(UIMsgBox.loadingLobby);
                 Program.LobbyLoaded();      // as the host does once the lobby has its basic info
                 Assert.False(UIMsgBox.loadingLobby);
 
-                Lobby.Lobby lobby = XMain.instance.lobby;
                 lobby.launchBar = Child<LaunchBar>(lobby.gameObject);
-                lobby.functionPanel = new GameObject("FunctionPanel");
-                lobby.functionPanel.transform.parent = lobby.transform;
 
                 // Bulletin: the button opens the panel and loads both notice pages from the server.
                 PanelBulletin bulletin = BulletinPanel(lobby.gameObject);
@@ -226,6 +345,62 @@ public class Lobby20bTests
                 Assert.Equal("Bought 5 Rose", box.m_Message.text);
                 UIMsgBox.ClearMsgBox();
 
+                // Chat: the launch bar's chat button opens the room. The server put the account
+                // in its first channel; a line typed in the room's input comes back from the
+                // server and shows in the message list.
+                ChatRoom room = lobby.ChatRoom;
+                lobby.launchBar.SwitchChat();
+                Assert.True(room.gameObject.activeSelf);
+                UIChatTopBar topBar = room.GetComponentInChildren<UIChatTopBar>();
+                UILabel title = topBar.transform.Find("Title").GetComponent<UILabel>();
+                UIInput input = room.GetComponentInChildren<UIInput>();
+                GameObject send = input.transform.parent.Find("Send").gameObject;
+                Assert.True(EngineHost.RunUntil(() => title.text == "Channel 1", 300));
+                input.value = "Hello";
+                Click(send);
+                Assert.True(EngineHost.RunUntil(() => Lines(room).Contains("Hello"), 300));
+                Assert.Equal(string.Empty, input.value);
+
+                // The top bar's channel button opens the channel list; a channel picked there and
+                // confirmed is joined, and the server moves the account to it.
+                UIButton channelButton = topBar.transform.Find("ChannelButtons/BtnChannel").GetComponent<UIButton>();
+                EventDelegate.Add(channelButton.onClick, topBar.OpenChannelList);     // as the prefab's button holds it
+                Click(channelButton.gameObject);
+                UIChannelItem second = null;
+                foreach (UIChannelItem item in topBar.GetComponentsInChildren<UIChannelItem>())
+                    if (item.Info.m_ChannelName == "Channel 2")
+                        second = item;
+                Click(second.gameObject);
+                Assert.True(UIMsgBox.IsShow());
+                Click(box.m_OkBtn.gameObject);
+                Assert.True(EngineHost.RunUntil(() => title.text == "Channel 2", 300));
+                Assert.True(Logged(log, "Server: account in channel Channel 2"));
+
+                // The world record, picked in the record list: the top bar's World form, the
+                // channel's line no longer shown; a world line comes back into it.
+                foreach (RecordItem item in room.GetComponentInChildren<RecordListView>().GetComponentsInChildren<RecordItem>())
+                    if (item.Content == room.WorldRecord)
+                        Click(item.gameObject);
+                Assert.Same(room.WorldRecord, room.CurrentRecord.Value);
+                Assert.Equal("全頻聊天", title.text);
+                Assert.False(topBar.transform.Find("ChannelButtons").gameObject.activeSelf);
+                Assert.Empty(Lines(room));
+                Assert.False(Logged(log, "ErrorReport"));
+                input.value = "Hi all";
+                Click(send);
+                Assert.True(EngineHost.RunUntil(() => room.WorldRecord.FilteredMessages.Count == 1, 300));
+                Assert.Equal("Hi all", ((TextMessage)room.WorldRecord.FilteredMessages[0]).Content);
+
+                // An empty line is refused: nothing is sent.
+                input.value = "   ";
+                Click(send);
+                Assert.True(UIMsgBox.IsShow());
+                Assert.Equal("發話內容不得為空白", box.m_Message.text);
+                UIMsgBox.ClearMsgBox();
+                EngineHost.RunFrames(30);
+                Assert.Equal("   ", input.value);
+                Assert.Equal(1, room.WorldRecord.FilteredMessages.Count);
+
                 // Ctrl+C (Application.Quit) in the lobby asks to log out; OK logs out.
                 Application.Quit();
                 Assert.True(UIMsgBox.IsShow());
@@ -244,6 +419,7 @@ public class Lobby20bTests
                 XMain._currentLoadSceneName = null;
                 systemTextLoaded.SetValue(null, false);
                 PlayerPrefs.DeleteKey("BulletinURL");
+                reportUrl.SetValue(null, oldReportUrl);
                 UIMsgBox.loadingLobby = false;
                 Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPath);
                 EngineHost.Reset();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
@@ -22,6 +23,7 @@ namespace Lobby
         private ChannelChatRecord mChannelRecord;
         private ChannelChatRecord mSystemRecord;
         private readonly Dictionary<string, PlayerChatRecord> mPlayerRecords = new Dictionary<string, PlayerChatRecord>();
+        private readonly ReactiveCollection<MessageRecord> mRecords = new ReactiveCollection<MessageRecord>();
         private readonly ReactiveProperty<MessageRecord> mCurrentRecord = new ReactiveProperty<MessageRecord>();
         private readonly ReactiveProperty<ChatPage> mCurrentPage = new ReactiveProperty<ChatPage>(ChatPage.Main);
         private readonly ReactiveProperty<bool> mIsOpened = new ReactiveProperty<bool>(false);
@@ -70,12 +72,39 @@ namespace Lobby
         private void Awake()
         {
             sInstance = this;
-            mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).SetFilter(CreateFilter()).Build();
+            mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).SetFilter(CreateFilter()).SetChannelName(new ReactiveProperty<string>("全頻聊天")).Build();
             mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetFilter(CreateFilter()).SetChannelName(ChannelMgr.CurChannelName).Build();
             mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).SetFilter(CreateFilter()).Build();
+            mRecords.Add(mChannelRecord);
+            mRecords.Add(mWorldRecord);
             mCurrentRecord.Value = mChannelRecord;
             mCurrentRecord.Subscribe(_ => SetSenderTargets());
             ChannelMgr.CurChannelName.Subscribe(_ => SetSenderTargets());
+        }
+
+        /// <summary>
+        /// The room's views, once all of them have started (a frame on): its record list lists the
+        /// records it holds and a pick there shows that record; the message list and the top bar
+        /// follow the shown record.
+        /// </summary>
+        private IEnumerator Start()
+        {
+            yield return null;
+            var recordList = GetComponentInChildren<RecordListView>(true);
+            if (recordList != null)
+            {
+                recordList.SetContents(mRecords);
+                recordList.OnSelectedEvent += (sender, record) => SetCurrentRecord(record);
+            }
+            var messageList = GetComponentInChildren<MessageListView>(true);
+            var topBar = GetComponentInChildren<UIChatTopBar>(true);
+            mCurrentRecord.Subscribe(record =>
+            {
+                if (messageList != null)
+                    messageList.SetContents(record);
+                if (topBar != null)
+                    topBar.SetRecord(record);
+            });
         }
 
         /// <summary>
@@ -175,6 +204,7 @@ namespace Lobby
                 Player target = PlayerDataCenter.GetPlayer(playerName) ?? new Player(playerName);
                 record = new PlayerChatRecord.Builder(playerName).SetFilter(CreateFilter()).SetChatTarget(target).Build();
                 mPlayerRecords.Add(playerName, record);
+                mRecords.Add(record);
             }
             return record;
         }

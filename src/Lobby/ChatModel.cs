@@ -217,10 +217,10 @@ namespace Lobby
 
         public MessageType Type { get; set; }
         public DateTime Time { get; set; }
-        private object mViewData;
+        private object mViewData = new MessageViewData();
 
         /// <summary>
-        /// What the list view keeps for this line (a MessageViewData).
+        /// What the list view keeps for this line (a MessageViewData, there from the start).
         /// </summary>
         public object ViewData
         {

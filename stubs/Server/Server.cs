@@ -348,6 +348,10 @@ namespace Server
             {
                 if (p.Length >= 3 && p[0] == 0 && p[1] == 0xF0 && p[2] == 0x01)
                     Login(link, p);
+                else if (link.LoggedIn && p.Length >= 4 && p[0] == 0 && p[1] == 0x11 && p[2] >= 2 && p[2] <= 4)
+                    Chat(link, p);
+                else if (link.LoggedIn && p.Length >= 2 && p[0] == 0 && p[1] == 0x12)
+                    JoinChannel(link, p);
                 else if (p.Length >= 2)
                     Log("main " + p[0] + "," + p[1] + (p.Length > 2 ? "," + p[2] : string.Empty) + " (" + p.Length + " bytes) taken");
                 return true;
@@ -493,6 +497,7 @@ namespace Server
             for (int i = 0; i < games.Count; i++) enable[i + 2] = U16(games[i]);
             Send(link, MainService, enable);
             Log("sent basic info and " + games.Count + " games to enable");
+            SendChannel(link, 5);
         }
 
         static string Field(byte[] p, ref int at)
@@ -505,6 +510,67 @@ namespace Server
             string s = Encoding.Unicode.GetString(p, at, length);
             at += length;
             return s;
+        }
+
+        // ---- Chat and channels (README, "Main service packets") ----
+
+        static readonly string[] Channels = { "Channel 1", "Channel 2", "Channel 3" };
+
+        // The channel the account is in; the one player of its channel.
+        volatile string channel = Channels[0];
+
+        // 00 12 sub with every channel and its count (5 the list, 6 the counts), then 00 12 02 the
+        // account's channel and its player record.
+        void SendChannel(Link link, byte sub)
+        {
+            var parts = new List<byte[]> { new byte[] { 0, 0x12, sub } };
+            foreach (string name in Channels)
+            {
+                parts.Add(Text(name));
+                parts.Add(U16(name == channel ? 1 : 0));
+            }
+            Send(link, MainService, parts.ToArray());
+            Send(link, MainService, new byte[] { 0, 0x12, 2 }, Text(channel), new byte[] { 0, 0 }, Text(account), Text(string.Empty));
+            Log("account in channel " + channel);
+        }
+
+        // 00 12 "name,password" (UTF-16LE, no count): a listed channel is joined, its password
+        // ignored (no channel is locked).
+        void JoinChannel(Link link, byte[] p)
+        {
+            string name = Encoding.Unicode.GetString(p, 2, (p.Length - 2) & ~1).Split(',')[0];
+            if (Array.IndexOf(Channels, name) < 0)
+            {
+                Log("join of channel '" + name + "' taken: no such channel");
+                return;
+            }
+            channel = name;
+            SendChannel(link, 6);
+        }
+
+        // 00 11 type [string target when 3] unit: the line goes back to its sender as 00 11 type,
+        // the account's name (and the whisper's target), ":" and the unit, and the end of the line.
+        void Chat(Link link, byte[] p)
+        {
+            int at = 3;
+            var parts = new List<byte[]> { new byte[] { 0, 0x11, p[2], 1, 255, 255, 255 }, Text(account) };
+            if (p[2] == 3)
+            {
+                parts.Add(new byte[] { 1, 255, 255, 255 });
+                parts.Add(Text(Field(p, ref at)));
+            }
+            parts.Add(new byte[] { 3, 255, 255, 255 });
+            parts.Add(Text(":"));
+            // The client's words are 03 string; the line's are 03 r g b string (white).
+            if (at < p.Length && p[at] == 3)
+            {
+                parts.Add(new byte[] { 3, 255, 255, 255 });
+                at++;
+            }
+            parts.Add(p.AsSpan(at).ToArray());
+            parts.Add(new byte[] { 0 });
+            Log("chat line of type " + p[2] + " sent back");
+            Send(link, MainService, parts.ToArray());
         }
     }
 
