@@ -390,6 +390,7 @@ public class Lobby20bTests
                 Click(send);
                 Assert.True(EngineHost.RunUntil(() => room.WorldRecord.FilteredMessages.Count == 1, 300));
                 Assert.Equal("Hi all", ((TextMessage)room.WorldRecord.FilteredMessages[0]).Content);
+                Assert.True(EngineHost.RunUntil(() => Lines(room).Contains("Hi all"), 300));
 
                 // An empty line is refused: nothing is sent.
                 input.value = "   ";
@@ -400,6 +401,7 @@ public class Lobby20bTests
                 EngineHost.RunFrames(30);
                 Assert.Equal("   ", input.value);
                 Assert.Equal(1, room.WorldRecord.FilteredMessages.Count);
+                Assert.False(Logged(log, "ErrorReport"));
 
                 // Ctrl+C (Application.Quit) in the lobby asks to log out; OK logs out.
                 Application.Quit();

@@ -7,7 +7,7 @@ namespace Utility
     /// <summary>
     /// Reuses list items: one prefab per item component type. Obtain hands out a freed instance of
     /// the type or a new one made from the prefab that carries that component, as a child of the
-    /// pool; Free hides an instance and keeps it for the next Obtain.
+    /// pool; Free hides an instance, takes it back under the pool and keeps it for the next Obtain.
     /// </summary>
     public class PrefabInstancePool : MonoBehaviour
     {
@@ -51,6 +51,7 @@ namespace Utility
                 mFree.Add(type, free);
             }
             instance.SetActive(false);
+            instance.transform.SetParent(transform, false);
             if (!free.Contains(instance))
                 free.Push(instance);
         }
