@@ -43,6 +43,9 @@ public class SeatEntryTests
                 Lobby.GameSelect.Dispose();
                 Assert.True(Program.Login("tester", "secret"));
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.isInLobby(), 600));
+                // The lobby's root, whose machine info the single machines' cards read.
+                Public.BundleLoader.Create("LobbyPanel", null);
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo, 600));
 
                 var seat = GameFramework.enuMachineType.OldMachine;
                 var single = GameFramework.enuMachineType.SingleMachine;
@@ -50,9 +53,53 @@ public class SeatEntryTests
                 // A seat is answered 11 with the seat: the added roots read it at byte 1.
                 Assert.Equal("38", Enter(49, typeof(Game49.GameRoot), seat, 38));
                 Assert.Equal("40", Enter(12, typeof(Game12New.Game12Main), seat, 40));
+                // Game31 reads jackpots and a 20-byte record from the same answer (to byte 30).
+                Assert.Equal("12", Enter(31, typeof(Game31.Game31Center), seat, 12, r =>
+                {
+                    Game31.Game31Center g = (Game31.Game31Center)r;
+                    foreach (string b in new[] { "btn1000", "btn5000", "btn10000", "btn50000" })
+                        Scene.At(g.m_BetArea, b, typeof(UIButton));
+                    foreach (string b in new[] { "Capitulate", "Double", "GetOne", "Stop", "Separate" })
+                        Scene.At(g.NextStepBtn.transform, b, typeof(UIButton));
+                    foreach (string b in new[] { "ClearBet", "StartGame", "KeepBet" })
+                        Scene.At(g.Bet.transform, b, typeof(UIButton));
+                    Scene.At(g.MessageBox.transform, "MessageLabel", typeof(UISprite));
+                    for (int i = 1; i <= 20; i++)
+                    {
+                        Scene.At(g.RecordView.TxTArray_B.transform, i.ToString(), typeof(UILabel));
+                        Scene.At(g.RecordView.TxTArray_P.transform, i.ToString(), typeof(UILabel));
+                    }
+                    // The table as its scripts find it: Game31/GameRoot/GamePanel with the chips
+                    // mover, the banker's row and the four seats Player01-04.
+                    g.gameObject.name = "GameRoot";
+                    Scene.Once(g, typeof(Game31.Game31SoundMgr));
+                    Transform panel = Scene.Child(g.gameObject, "GamePanel").transform;
+                    Component chips = Scene.Part(panel, "MoveChips", typeof(Game31.Game31ChipsAnim));
+                    for (int i = 0; i < 20; i++)
+                        Scene.Part(chips, "moveChip_" + i, typeof(UISprite), typeof(Game31.Game31ChipsAnim_Unit));
+                    g.BankerState_m = (Game31.Game31BankerState)Scene.Part(panel, "Banker", typeof(Game31.Game31BankerState), typeof(Game31.Game31LabelShow));
+                    Scene.Part(g.BankerState_m, "SendPoint");
+                    for (int c = 1; c <= 8; c++)
+                        Scene.Part(g.BankerState_m, "Cards/Card" + c, typeof(UISprite), typeof(Game31.Game31CardAnim));
+                    for (int p = 0; p < 4; p++)
+                    {
+                        Component seat = g.PlayerState[p] = (Game31.Game31PlayerState)Scene.Part(panel, "Player0" + (p + 1),
+                            typeof(Game31.Game31PlayerState), typeof(Game31.Game31LabelShow), typeof(Game31.Game31CardGroupAnim), typeof(Game31.Game31InsurChipsAnim));
+                        foreach (string zone in new[] { "PlayBg", "PlayBgPair" })
+                            Scene.Part(seat, zone, typeof(Game31.Game31PlayerCircleBGAnim), typeof(UIButton));
+                        foreach (string point in new[] { "SendPoint", "WinPoint" })
+                            Scene.Part(seat, point);
+                        foreach (string stack in new[] { "NormalChips", "N_WinChips", "PairChips", "P_WinChips", "InsurChips", "I_WinChips" })
+                            for (int c = 1; c <= 10; c++)
+                                Scene.Part(seat, stack + "/Chip" + c, typeof(UISprite));
+                        for (int c = 1; c <= 8; c++)
+                            Scene.Part(seat, "Cards/Card" + c, typeof(UISprite), typeof(Game31.Game31CardAnim));
+                    }
+                }));
 
-                // A single machine of a game that takes its entry from 111: machine 1 and the board
-                // its reader needs (Galrimex: 5 reels of 3).
+                // A single machine of a game that takes its entry from 111: its service opening
+                // sends the reserve data (no machine held, which turns Enter on), the entry gets
+                // machine 1 and the board its reader needs (Galrimex: 5 reels of 3).
                 Scene.Counts["m_BarList"] = 5;
                 Scene.Values["Count"] = 3;
                 Assert.Equal("1", Enter(58, typeof(Galrimex.GameRoot), single, 0, r =>
@@ -61,6 +108,16 @@ public class SeatEntryTests
                     Scene.Child(icon, "Icon").AddComponent<UISprite>();
                     Scene.Child(icon, "Wild").AddComponent<UISprite>();
                     Scene.Once(r, typeof(Galrimex.SoundMgr));
+                }));
+                // Lanririo (game 62 here) takes 111 with the machine in three bytes: 6 reels of 4.
+                Scene.Values["BarCount"] = 6;
+                Scene.Values["IconCount"] = 4;
+                Assert.Equal("1", Enter(62, typeof(Lanririo.GameMain), single, 0, r =>
+                {
+                    Lanririo.SlotMgr slots = ((Lanririo.GameMain)r).m_SlotMgr;
+                    Scene.Part(slots.m_Icon.transform, "Icon", typeof(UISprite));
+                    for (int i = 0; i < 6; i++)
+                        Scene.Child(slots.gameObject, "SlotBar" + i);
                 }));
 
                 // A mixed game: its login on group 899 is answered 7 (no machine held, which opens
@@ -78,6 +135,32 @@ public class SeatEntryTests
 
                 Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, null, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
                 Assert.Equal(1, baccarat.gamePanel.betArea.betLimitFlag);
+
+                // Game64's own framework: its table entry is answered as GameRoot reads it.
+                Game64.Table table = null;
+                Game64.GameFramework_Game64 dice = Own<Game64.GameFramework_Game64>(64, g =>
+                {
+                    g.gameID = 64;
+                    g.gameInstance = Scene.Child(g.gameObject, "Game").AddComponent<Game64.GameRoot>();
+                    Scene.Fill(g.gameInstance);
+                    Controls(g.gameObject);
+                    Game64.ResultList results = ((Game64.GameRoot)g.gameInstance).m_GameMain.m_ResultList;
+                    Scene.Prefab<Game64.ResultUnit>(results, "m_prefabResultUnit");
+                    Scene.Child(results.m_ScrollViewl.gameObject, "Grid");
+                    foreach (Game64.BetAreaUnit area in g.GetComponentsInChildren<Game64.BetAreaUnit>(true))
+                    {
+                        foreach (string fade in new[] { "Select", "TableLight/Win_Other", "TableLight/Win_Own" })
+                            ((Game64.FadeEffect)Scene.Part(area, fade, typeof(Game64.FadeEffect))).m_Widget = Scene.At(area, fade, typeof(UISprite)) as UIWidget;
+                        foreach (string chips in new[] { "Less", "Many" })
+                            Scene.Part(area, "WinChips/" + chips + "/PS_WinChips/Chip_All", typeof(ParticleSystem));
+                    }
+                    Scene.Once(g, typeof(Game64.SoundMgr));
+                    table = Scene.Child(g.tableMachine.grid.gameObject, "3").AddComponent<Game64.Table>();
+                    Scene.Fill(table);
+                    table.index = 3;
+                }, g => UIEventListener.Get(table.m_btnEnter.gameObject).onClick(table.m_btnEnter.gameObject),
+                    g => Game64.GameFramework_Game64.isChangedToGame && g.gameInstance.gameObject.activeSelf);
+                Assert.Equal("3", Label(((Game64.GameRoot)dice.gameInstance).m_GameMain.m_GameControlMgr, "m_txtMachineNo"));
 
                 Lobby.BasicInfo.Money = 99;
                 Game11.Game bingo = Own<Game11.Game>(11, g =>
@@ -134,21 +217,7 @@ public class SeatEntryTests
         selector.randomButton.gameObject.AddComponent<UISprite>();
         selector.myuiGrid.AddComponent<UIWidget>();
         selector.myScrollView.gameObject.AddComponent<UIScrollView>();
-        foreach (Public.CGameControlMgr control in scene.GetComponentsInChildren<Public.CGameControlMgr>(true))
-        {
-            Scene.Prefab<Public.AutoBet>(control, "p_AutoBet").autoNumber.gameObject.AddComponent<BoxCollider>();
-            Scene.Prefab<Public.CBetMgr>(control, "p_BetMgr");
-            Scene.Prefab<Public.CScoreMgr>(control, "p_Score");
-        }
-        foreach (Public.CHistoricalInfo history in scene.GetComponentsInChildren<Public.CHistoricalInfo>(true))
-        {
-            Scene.At(history, "TitleSet/txtNo", typeof(UILabel));
-            foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
-                for (int i = 0; i <= 6; i++)      // rows 0-5 and the session's row 6
-                    ((UILabel)Scene.At(history, column + i, typeof(UILabel))).text = "0";
-        }
-        foreach (Public.DrawLineMgr lines in scene.GetComponentsInChildren<Public.DrawLineMgr>(true))
-            lines.m_LineRoot.gameObject.AddComponent<Canvas>();
+        Controls(scene);
         if (arrange != null)
             arrange(root);
         Scene.Counts.Clear();
@@ -160,7 +229,7 @@ public class SeatEntryTests
         EngineHost.RunFrames(2);
         framework.enabled = true;
         Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
-        if (mixed)
+        if (type == GameFramework.enuMachineType.SingleMachine)
             Assert.True(EngineHost.RunUntil(() => selector.m_SingleMachine.m_btnEnter.isEnabled, 150));
         EngineHost.RunFrames(5);
         if (type == GameFramework.enuMachineType.OldMachine)
@@ -176,6 +245,26 @@ public class SeatEntryTests
         GameNetworkMgr.Destroy();
         EngineHost.RunFrames(10);
         return machine;
+    }
+
+    /// <summary>The game controls of a scene with the prefabs and rows their scripts find.</summary>
+    static void Controls(GameObject scene)
+    {
+        foreach (Public.CGameControlMgr control in scene.GetComponentsInChildren<Public.CGameControlMgr>(true))
+        {
+            Scene.Prefab<Public.AutoBet>(control, "p_AutoBet").autoNumber.gameObject.AddComponent<BoxCollider>();
+            Scene.Prefab<Public.CBetMgr>(control, "p_BetMgr");
+            Scene.Prefab<Public.CScoreMgr>(control, "p_Score");
+        }
+        foreach (Public.CHistoricalInfo history in scene.GetComponentsInChildren<Public.CHistoricalInfo>(true))
+        {
+            Scene.At(history, "TitleSet/txtNo", typeof(UILabel));
+            foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
+                for (int i = 0; i <= 6; i++)      // rows 0-5 and the session's row 6
+                    ((UILabel)Scene.At(history, column + i, typeof(UILabel))).text = "0";
+        }
+        foreach (Public.DrawLineMgr lines in scene.GetComponentsInChildren<Public.DrawLineMgr>(true))
+            lines.m_LineRoot.gameObject.AddComponent<Canvas>();
     }
 
     /// <summary>A game with its own service: its root as the scene holds it, the entry its table or seat click makes.</summary>
@@ -330,6 +419,20 @@ static class Scene
             t = next != null ? next : Child(t.gameObject, part).transform;
         }
         return t.GetComponent(type) ?? t.gameObject.AddComponent(type);
+    }
+
+    /// <summary>An object the scene holds at a path under another with its scripts, filled; answers the first.</summary>
+    public static Component Part(Component under, string path, params Type[] types)
+    {
+        Component first = At(under, path, typeof(Transform));
+        foreach (Type type in types)
+        {
+            Component c = first.gameObject.GetComponent(type) ?? first.gameObject.AddComponent(type);
+            if (type.Assembly == typeof(GameInstance).Assembly)
+                Fill(c);
+            first = first is Transform ? c : first;
+        }
+        return first;
     }
 
     /// <summary>A script the scene holds once, on an object of its own.</summary>

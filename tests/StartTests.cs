@@ -65,7 +65,10 @@ public class StartTests
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 7), 150));
                 Assert.True(GameNetworkMgr.Current.Write(new byte[] { 11, 0, 3 }));
                 Assert.True(EngineHost.RunUntil(() => answer != null, 150));
-                Assert.Equal(new byte[] { 11, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, answer);
+                byte[] seated = new byte[102];      // 11, the seat, zeros (README, "Seat entry")
+                seated[0] = 11;
+                seated[2] = 3;
+                Assert.Equal(seated, answer);
             }
             finally
             {

@@ -322,6 +322,7 @@ namespace Server
                     link.Services.Add(service);
                     Log("service " + service + " opened");
                     Send(link, 0, new byte[] { 0x02 }, U16(service));
+                    ServiceOpened(link, service);
                     return true;
                 case 0x04:
                     if (p.Length < 3)
@@ -387,8 +388,23 @@ namespace Server
         static readonly int[] MixedGroups = { 898, 899 };
 
         // Games whose code takes its entry from answer 111 (NewGameInitialData); the mixed groups'
-        // games do too. 55 and 57 are Galnevik and Peldetix (README, "Wire format").
-        static readonly int[] NewEntryGames = { 10, 39, 48, 54, 55, 57, 58, 59, 66 };
+        // games do too. 55, 57 and 62 are Galnevik, Peldetix and Lanririo (README, "Wire format").
+        static readonly int[] NewEntryGames = { 10, 39, 48, 54, 55, 57, 58, 59, 62, 66 };
+
+        // The length of answer 11: Game24's layout, the longest that a reader of it takes.
+        const int SeatAnswerLength = 102;
+
+        // A single machine outside the mixed groups (a game of answer 111 but Game10, whose seats
+        // MachineSelector reads as a seat map): when its service opens, the reserve data of no
+        // machine held (2-byte number 0), which turns the single machine's Enter button on.
+        void ServiceOpened(Link link, int service)
+        {
+            int game = service - MainService;
+            if (game == 10 || Array.IndexOf(NewEntryGames, game) < 0)
+                return;
+            Log("game service " + service + ": no machine held");
+            Send(link, service, new byte[] { 7, 0, 0 });
+        }
 
         // The board a fresh machine shows in answer 111, where the game's reader needs one: Game54
         // takes a one-byte "no layout" block, Galnevik a 5 x 4 board, Galrimex a 5 x 3 board.
@@ -408,7 +424,7 @@ namespace Server
             int game = service - MainService;
             if (mixed)
                 link.MixedGames.TryGetValue(service, out game);
-            if (game == 11 || game == 27 || game == 43)
+            if (game == 11 || game == 27 || game == 43 || game == 64)
             {
                 Log("game service " + service + ": table or seat " + (game == 11 && p.Length >= 3 ? (p[1] - 1) * 8 + p[2] : p[1]) + " entered");
                 Send(link, service, TableAnswer(game));
@@ -425,9 +441,9 @@ namespace Server
                 Send(link, service, mixed ? head : new byte[] { head[0], head[1], head[3], head[4], head[5] }, Board(game));
                 return;
             }
-            // EnterGame_Success: the machine in 2 bytes, then 20 bytes of the game's fields, zero
-            // (no round in play) but game 12's money at byte 9.
-            byte[] answer = new byte[23];
+            // EnterGame_Success: the machine in 2 bytes, then the game's fields, zero (no round in
+            // play, no jackpot, no history) but game 12's money at byte 9.
+            byte[] answer = new byte[SeatAnswerLength];
             answer[0] = 11;
             U16(machine).CopyTo(answer, 1);
             if (game == 12)
@@ -437,13 +453,25 @@ namespace Server
 
         // Game11: 25 card numbers, 13 bytes of lights and level (none), the 4-byte money. Game27:
         // state 2 (no round open), count-down 0, no bets, no past rounds. Game43: player code 0,
-        // table flag 0, bet limit 1, no pluses, step 0 (waiting to start).
+        // table flag 0, bet limit 1, no pluses, step 0 (waiting to start). Game64: state 1
+        // (success), no players, 17 past results of three empty dice (5 + 5*6 + 5*36 = 215) and
+        // stage 255 (waiting for the next round).
         byte[] TableAnswer(int game)
         {
             if (game == 27)
                 return new byte[] { 11, 2, 0, 0, 0 };
             if (game == 43)
                 return new byte[] { 11, 0, 0, 1, 0, 0, 0, 0 };
+            if (game == 64)
+            {
+                byte[] table = new byte[1 + 1 + 2 + 17 + 1];
+                table[0] = 11;
+                table[1] = 1;
+                for (int i = 4; i < 21; i++)
+                    table[i] = 5 + 5 * 6 + 5 * 36;
+                table[21] = 255;
+                return table;
+            }
             byte[] answer = new byte[1 + 25 + 13 + 4];
             answer[0] = 11;
             for (int i = 1; i <= 25; i++)
