@@ -544,7 +544,7 @@ namespace Server
 
         static readonly string[] Channels = { "Channel 1", "Channel 2", "Channel 3" };
 
-        // The channel the account is in; the one player of its channel.
+        // The channel the account is in (its one player).
         volatile string channel = Channels[0];
 
         // 00 12 sub with every channel and its count (5 the list, 6 the counts), then 00 12 02 the
