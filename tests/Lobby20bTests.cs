@@ -187,7 +187,10 @@ public class Lobby20bTests
         MessageListView messages = Child<MessageListView>(prefab, "Messages");
         GameObject line = Item<SelfTextMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "textContent");
         Set(line.GetComponent<SelfTextMessageItem>(), "lineHeight", 40);
-        Set(messages, "mWrapContent", ScrollList<EnhancedWrapContent>(messages.gameObject, out view, out bound, out pool, line));
+        Set(messages, "mWrapContent", ScrollList<EnhancedWrapContent>(messages.gameObject, out view, out bound, out pool, line,
+            Item<SelfGoldPigMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "heartNumber"),
+            Item<SelfCustomVoiceMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "statusSprite",
+                "timeleftLabel", "playProgress", "playSpriteAnim", "loadingSpriteAnim", "backgroundSprite")));
         Set(messages, "mScrollView", view);
         Set(messages, "mBound", bound);
         Set(messages, "mPool", pool);
@@ -200,16 +203,23 @@ public class Lobby20bTests
         Set(submission, "sendButton", Child<UIButton>(sender.gameObject, "Send"));
         Set(submission, "inputField", Child<UIInput>(sender.gameObject, "Field"));
         Set(submission, "messageSender", sender);
+        Child<GoldPigMessageSender>(prefab, "GoldPig");
+        Child<CustomVoiceMessageSender>(prefab, "Voice");
         return prefab;
     }
 
-    /// <summary>The text of each line the room's message list shows.</summary>
+    /// <summary>The text of each line the room's message list shows (of a kind, its label).</summary>
     static List<string> Lines(ChatRoom room)
     {
+        return Lines<SelfTextMessageItem>(room, "textContent");
+    }
+
+    static List<string> Lines<T>(ChatRoom room, string label) where T : MessageItem
+    {
         var lines = new List<string>();
-        foreach (SelfTextMessageItem item in room.GetComponentInChildren<MessageListView>().GetComponentsInChildren<SelfTextMessageItem>())
+        foreach (T item in room.GetComponentInChildren<MessageListView>().GetComponentsInChildren<T>())
             if (item.transform.parent.parent.name == "Wrap")
-                lines.Add(item.transform.Find("textContent").GetComponent<UILabel>().text);
+                lines.Add(item.transform.Find(label).GetComponent<UILabel>().text);
         return lines;
     }
 
@@ -378,9 +388,14 @@ public class Lobby20bTests
 
                 // The world record, picked in the record list: the top bar's World form, the
                 // channel's line no longer shown; a world line comes back into it.
-                foreach (RecordItem item in room.GetComponentInChildren<RecordListView>().GetComponentsInChildren<RecordItem>())
-                    if (item.Content == room.WorldRecord)
-                        Click(item.gameObject);
+                UIToggle RecordItemOf(MessageRecord record)
+                {
+                    foreach (RecordItem item in room.GetComponentInChildren<RecordListView>().GetComponentsInChildren<RecordItem>())
+                        if (item.Content == record)
+                            return item.GetComponent<UIToggle>();
+                    return null;
+                }
+                Click(RecordItemOf(room.WorldRecord).gameObject);
                 Assert.Same(room.WorldRecord, room.CurrentRecord.Value);
                 Assert.Equal("全頻聊天", title.text);
                 Assert.False(topBar.transform.Find("ChannelButtons").gameObject.activeSelf);
@@ -401,6 +416,26 @@ public class Lobby20bTests
                 EngineHost.RunFrames(30);
                 Assert.Equal("   ", input.value);
                 Assert.Equal(1, room.WorldRecord.FilteredMessages.Count);
+                Assert.False(Logged(log, "ErrorReport"));
+
+                // A whisper record opened from the lobby (its 0x31 answer opens it) is marked in the
+                // record list; a voice sent there comes back as the account's voice line. World,
+                // touched in the list, is shown again; gold pig hearts sent in the channel come back
+                // as a gold pig line with their count.
+                lobby.RequestOpenPlayerChat("Dan");
+                Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,49,0 (10 bytes) taken"), 300));
+                Dispatch(Main(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.br.aoj(0L), Str("Dan")));
+                Assert.Same(room.GetPlayerChatRecord("Dan"), room.CurrentRecord.Value);
+                Assert.True(RecordItemOf(room.CurrentRecord.Value).value);
+                Assert.False(RecordItemOf(room.WorldRecord).value);
+                ChatRoom.GetMessageSender<CustomVoiceMessageSender>().SendCustomSticker("Voice1");
+                Assert.True(EngineHost.RunUntil(() => Lines<SelfCustomVoiceMessageItem>(room, "senderNameLabel").Contains("tester"), 300));
+                Assert.Equal("Voice1", ((CustomVoiceMessage)room.CurrentRecord.Value.FilteredMessages[0]).FileName);
+                Click(RecordItemOf(room.WorldRecord).gameObject);
+                Assert.Same(room.WorldRecord, room.CurrentRecord.Value);
+                Click(RecordItemOf(room.ChannelRecord).gameObject);
+                ChatRoom.GetMessageSender<GoldPigMessageSender>().SendChatGoldPig(3);
+                Assert.True(EngineHost.RunUntil(() => Lines<SelfGoldPigMessageItem>(room, "heartNumber").Contains("3/10"), 300));
                 Assert.False(Logged(log, "ErrorReport"));
 
                 // Ctrl+C (Application.Quit) in the lobby asks to log out; OK logs out.

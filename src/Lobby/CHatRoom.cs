@@ -84,8 +84,8 @@ namespace Lobby
 
         /// <summary>
         /// The room's views, once all of them have started (a frame on): its record list lists the
-        /// records it holds and a pick there shows that record; the message list and the top bar
-        /// follow the shown record.
+        /// records it holds and a pick there shows that record; the record list, the message list
+        /// and the top bar follow the shown record.
         /// </summary>
         private IEnumerator Start()
         {
@@ -100,6 +100,8 @@ namespace Lobby
             var topBar = GetComponentInChildren<UIChatTopBar>(true);
             mCurrentRecord.Subscribe(record =>
             {
+                if (recordList != null)
+                    recordList.Select(record);
                 if (messageList != null)
                     messageList.SetContents(record);
                 if (topBar != null)

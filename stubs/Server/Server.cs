@@ -578,6 +578,8 @@ namespace Server
 
         // 00 11 type [string target when 3] unit: the line goes back to its sender as 00 11 type,
         // the account's name (and the whisper's target), ":" and the unit, and the end of the line.
+        // A gold pig unit (100) comes back as a gold pig line, type 6 in a channel, 7 a whisper; a
+        // voice unit (07 name) with the url the client's reader takes after the name (empty).
         void Chat(Link link, byte[] p)
         {
             int at = 3;
@@ -587,6 +589,8 @@ namespace Server
                 parts.Add(new byte[] { 1, 255, 255, 255 });
                 parts.Add(Text(Field(p, ref at)));
             }
+            if (p[2] != 4 && at < p.Length && p[at] == 100)
+                parts[0][2] = (byte)(p[2] == 3 ? 7 : 6);
             parts.Add(new byte[] { 3, 255, 255, 255 });
             parts.Add(Text(":"));
             // The client's words are 03 string; the line's are 03 r g b string (white).
@@ -596,8 +600,10 @@ namespace Server
                 at++;
             }
             parts.Add(p.AsSpan(at).ToArray());
+            if (at < p.Length && p[at] == 7)
+                parts.Add(new byte[] { 0, 0 });
             parts.Add(new byte[] { 0 });
-            Log("chat line of type " + p[2] + " sent back");
+            Log("chat line of type " + parts[0][2] + " sent back");
             Send(link, MainService, parts.ToArray());
         }
     }
