@@ -72,6 +72,7 @@ namespace Game31
             CardTotalCount++;
             if (NumShow)
                 SetCardNum(CardSum);
+            Game31Center.GetInstance.CardAnimOver_ALL();
         }
 
         public void SetCardNum(int sum)
