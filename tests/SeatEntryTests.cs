@@ -25,6 +25,9 @@ public class SeatEntryTests
     {
         FieldInfo systemTxtLoaded = typeof(XMain).GetField("downloadSystemTxt", BindingFlags.Static | BindingFlags.NonPublic);
         systemTxtLoaded.SetValue(null, false);      // a boot loads the system text, as a new process does
+        TextWriter console = Console.Out;
+        FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.Static | BindingFlags.NonPublic);
+        object oldReportUrl = reportUrl.GetValue(null);
         string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         string dataPath = Path.Combine(Path.GetTempPath(), "SeatEntryTests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
@@ -137,12 +140,17 @@ public class SeatEntryTests
                 Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, null, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
                 Assert.Equal(1, baccarat.gamePanel.betArea.betLimitFlag);
 
-                // Game64's own framework: its table entry is answered as GameRoot reads it.
-                Game64.Table table = null;
+                // Game64's own framework: its service opening lists the stand-in's tables (no one
+                // seated), the table touched is entered and answered as GameRoot reads it; no
+                // handler's exception goes to ErrorReport.
+                var log = new StringWriter();
+                Console.SetOut(log);
+                reportUrl.SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");
                 Game64.GameFramework_Game64 dice = Own<Game64.GameFramework_Game64>(64, g =>
                 {
                     g.gameID = 64;
                     g.gameInstance = Scene.Child(g.gameObject, "Game").AddComponent<Game64.GameRoot>();
+                    ((Game64.GameRoot)g.gameInstance).m_GameFramework = g;
                     Scene.Fill(g.gameInstance);
                     Controls(g.gameObject);
                     Game64.ResultList results = ((Game64.GameRoot)g.gameInstance).m_GameMain.m_ResultList;
@@ -156,12 +164,18 @@ public class SeatEntryTests
                             Scene.Part(area, "WinChips/" + chips + "/PS_WinChips/Chip_All", typeof(ParticleSystem));
                     }
                     Scene.Once(g, typeof(Game64.SoundMgr));
-                    table = Scene.Child(g.tableMachine.grid.gameObject, "3").AddComponent<Game64.Table>();
-                    Scene.Fill(table);
-                    table.index = 3;
-                }, g => UIEventListener.Get(table.m_btnEnter.gameObject).onClick(table.m_btnEnter.gameObject),
-                    g => Game64.GameFramework_Game64.isChangedToGame && g.gameInstance.gameObject.activeSelf);
+                    Scene.Fill(g.tableMachine.tablePrefab.AddComponent<Game64.Table>());
+                }, g =>
+                {
+                    Assert.True(EngineHost.RunUntil(() => g.tableMachine.grid.transform.childCount == 6, 150));
+                    Game64.Table table = g.tableMachine.grid.transform.Find("3").GetComponent<Game64.Table>();
+                    Assert.Equal("0", table.m_txtPeopleNumber.text);
+                    UICamera.Notify(table.m_btnEnter.gameObject, "OnClick", null);
+                }, g => Game64.GameFramework_Game64.isChangedToGame && g.gameInstance.gameObject.activeSelf);
                 Assert.Equal("3", Label(((Game64.GameRoot)dice.gameInstance).m_GameMain.m_GameControlMgr, "m_txtMachineNo"));
+                EngineHost.RunFrames(10);
+                Console.SetOut(console);
+                Assert.DoesNotContain("ErrorReport", log.ToString());
 
                 Lobby.BasicInfo.Money = 99;
                 Game11.Game bingo = Own<Game11.Game>(11, g =>
@@ -179,6 +193,8 @@ public class SeatEntryTests
             finally
             {
                 EngineHost.paced = false;
+                Console.SetOut(console);
+                reportUrl.SetValue(null, oldReportUrl);
                 GameNetworkMgr.Destroy();
                 XMain.isDestroy = true;      // ends XMain's network thread
                 Thread.Sleep(100);

@@ -243,6 +243,8 @@ namespace Server
                 }
             }
             catch (Exception) { }
+            lock (game64Seats)
+                game64Seats.Remove(link);
             Log("link closed");
             client.Close();
             lock (links)
@@ -329,6 +331,9 @@ namespace Server
                         return true;
                     Log("service " + service + " closed: " + Encoding.Unicode.GetString(p, 3, (p.Length - 3) & ~1));
                     link.Services.Remove(service);
+                    if (service == MainService + 64)
+                        lock (game64Seats)
+                            game64Seats.Remove(link);
                     if (service != MainService)
                         return true;
                     lock (sessions)
@@ -377,6 +382,9 @@ namespace Server
                     break;
                 case 12:
                     Log("game service " + service + ": seat left" + (p.Length > 1 && p[1] == 1 ? ", kept" : string.Empty));
+                    if (service == MainService + 64)
+                        lock (game64Seats)
+                            game64Seats.Remove(link);
                     Send(link, service, new byte[] { 12 });
                     break;
                 default:
@@ -398,12 +406,34 @@ namespace Server
         // The length of answer 11: Game24's layout, the longest that a reader of it takes.
         const int SeatAnswerLength = 102;
 
-        // A single machine outside the mixed groups (a game of answer 111 but Game10, whose seats
-        // MachineSelector reads as a seat map): when its service opens, the reserve data of no
-        // machine held (2-byte number 0), which turns the single machine's Enter button on.
+        // Game64's tables (chosen here) and the table each link sits at.
+        const int Game64Tables = 6;
+        readonly Dictionary<Link, int> game64Seats = new Dictionary<Link, int>();
+
+        // Game64: when its service opens, its table list `01 count people(2)...`, the people of a
+        // table being the links that sit there. A single machine outside the mixed groups (a game
+        // of answer 111 but Game10, whose seats MachineSelector reads as a seat map): when its
+        // service opens, the reserve data of no machine held (2-byte number 0), which turns the
+        // single machine's Enter button on.
         void ServiceOpened(Link link, int service)
         {
             int game = service - MainService;
+            if (game == 64)
+            {
+                int[] people = new int[Game64Tables + 1];
+                lock (game64Seats)
+                    foreach (int table in game64Seats.Values)
+                        if (table <= Game64Tables)
+                            people[table]++;
+                byte[] list = new byte[2 + 2 * Game64Tables];
+                list[0] = 1;
+                list[1] = Game64Tables;
+                for (int table = 1; table <= Game64Tables; table++)
+                    U16(people[table]).CopyTo(list, 2 * table);
+                Log("game service " + service + ": " + Game64Tables + " tables listed");
+                Send(link, service, list);
+                return;
+            }
             if (game == 10 || Array.IndexOf(NewEntryGames, game) < 0)
                 return;
             Log("game service " + service + ": no machine held");
@@ -431,6 +461,9 @@ namespace Server
             if (game == 11 || game == 27 || game == 43 || game == 64)
             {
                 Log("game service " + service + ": table or seat " + (game == 11 && p.Length >= 3 ? (p[1] - 1) * 8 + p[2] : p[1]) + " entered");
+                if (game == 64)
+                    lock (game64Seats)
+                        game64Seats[link] = p[1];
                 Send(link, service, TableAnswer(game));
                 return;
             }
