@@ -36,6 +36,9 @@ public class SeatEntryTests
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
             EngineHost.paced = true;
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);        // the server's lines: what it takes
             try
             {
                 Program.Boot();
@@ -54,6 +57,23 @@ public class SeatEntryTests
                 Assert.Equal("38", Enter(49, typeof(Game49.GameRoot), seat, 38));
                 Assert.Equal("40", Enter(12, typeof(Game12New.Game12Main), seat, 40));
                 Assert.Equal("7", Enter(61, typeof(Game61.Game61Main), seat, 7));
+                // GameFramework may start before the root (the engine gives no order): the lines
+                // the seat answer hides are set up all the same, the game is shown and Play sends.
+                Action<GameInstance> play = r =>
+                {
+                    EngineHost.RunFrame();      // the root's Start, now that the game shows
+                    r.GetComponentInChildren<Public.CGameControlMgr>(true).onBtnPlayClick();
+                    string sent = "game service " + (A.aj.agb + r.GetComponentInParent<GameFramework>().gameID) + ": command 20 taken";
+                    Assert.True(EngineHost.RunUntil(() => { lock (Console.Out) return log.ToString().Contains(sent); }, 150));
+                };
+                Assert.Equal("7", Enter(28, typeof(Game28.Game28Main), seat, 7, r =>
+                {
+                    Game28.Game28Main g = (Game28.Game28Main)r;
+                    foreach (string colour in new[] { "Yellow", "Purple", "Red", "Blue", "Green" })
+                        for (int i = 0; i < 10; i++)
+                            Scene.At(Scene.At(g.m_LineShower, colour, typeof(UIWidget)), (colour == "Yellow" ? "aYellowLines" : "Lines") + i, typeof(UISprite));
+                }, play));
+                Assert.Equal("7", Enter(61, typeof(Game61.Game61Main), seat, 7, null, play));
                 // Game31 reads jackpots and a 20-byte record from the same answer (to byte 30).
                 Assert.Equal("12", Enter(31, typeof(Game31.Game31Center), seat, 12, r =>
                 {
@@ -178,6 +198,7 @@ public class SeatEntryTests
             }
             finally
             {
+                Console.SetOut(console);
                 EngineHost.paced = false;
                 GameNetworkMgr.Destroy();
                 XMain.isDestroy = true;      // ends XMain's network thread
@@ -196,11 +217,11 @@ public class SeatEntryTests
 
     /// <summary>
     /// The scene GameNN: GameFramework with its MachineSelector and the game's root as children; the
-    /// game's scripts start first, then GameFramework opens the game's service (and on a mixed group
-    /// logs in). The entry is made as the seat or the single machine's button makes it; answers
-    /// the machine number the game shows.
+    /// game's scripts start first (with play, GameFramework does), then GameFramework opens the game's
+    /// service (and on a mixed group logs in). The entry is made as the seat or the single machine's
+    /// button makes it, play runs on the game shown; answers the machine number the game shows.
     /// </summary>
-    static string Enter(int id, Type rootType, GameFramework.enuMachineType type, int seatNo, Action<GameInstance> arrange = null)
+    static string Enter(int id, Type rootType, GameFramework.enuMachineType type, int seatNo, Action<GameInstance> arrange = null, Action<GameInstance> play = null)
     {
         Scene.Values["UseNewHistoricalData"] = true;
         GameObject scene = new GameObject(string.Format("Game{0:D2}", id));
@@ -225,7 +246,7 @@ public class SeatEntryTests
         Scene.Values.Clear();
 
         bool mixed = GameFramework.IsMixGame(id);
-        framework.enabled = false;
+        framework.enabled = play != null;
         scene.SetActive(true);
         EngineHost.RunFrames(2);
         framework.enabled = true;
@@ -238,6 +259,8 @@ public class SeatEntryTests
         else
             selector.EnterSingleMachine(selector.m_SingleMachine.gameObject);
         Assert.True(EngineHost.RunUntil(() => GameFramework.isChangedToGame && root.gameObject.activeSelf, 150));
+        if (play != null)
+            play(root);
 
         Component shown = root is Game12New.Game12Main ? (Component)((Game12New.Game12Main)root).m_GamePanel : root.GetComponentInChildren<Public.CGameControlMgr>(true);
         string machine = Label(shown, "m_txtMachineNo");

@@ -27,6 +27,15 @@ namespace Game28
         public List<int[]> m_aryLines = new List<int[]>();
         private bool m_bPlaying;
 
+        /// <summary>
+        /// The win lines are set up when the scene loads: the seat answer (gameInitialData) hides
+        /// them while the game may still wait behind the machine selector, before its Start.
+        /// </summary>
+        private void Awake()
+        {
+            m_LineShower.initLineShower();
+        }
+
         private void Start()
         {
             m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
@@ -34,7 +43,6 @@ namespace Game28
             m_Led.initLed();
             m_Led.Mode1();
             m_Disc.initDisc();
-            m_LineShower.initLineShower();
             m_BonusGame.initBonusGame();
         }
 

@@ -27,9 +27,18 @@ namespace Game61
         private int m_iSubGame;
         private NormalGameData m_CurData;
 
-        void Start()
+        /// <summary>
+        /// The lines are set up when the scene loads: the seat answer (gameInitialData) idles them
+        /// while the game may still wait behind the machine selector, before its Start.
+        /// </summary>
+        void Awake()
         {
             m_LineMgr.Init(this);
+        }
+
+        void Start()
+        {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_EffectMgr.m_Main = this;
             m_EffectMgr.Init();
             m_BarMachine.m_Main = this;
