@@ -36,6 +36,7 @@ public class SeatEntryTests
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
             EngineHost.paced = true;
+            TextWriter console = Console.Out;
             try
             {
                 Program.Boot();
@@ -121,6 +122,46 @@ public class SeatEntryTests
                         Scene.Child(slots.gameObject, "SlotBar" + i);
                 }));
 
+                // Evdevia (game 63 here), a multi-ratio machine: its service opening sends the
+                // reserve data, which picks the first ratio of its machine info (1:30); the entry
+                // asks for that ratio and the answer 11 carries it: the control panel shows the
+                // machine and the credit, the money over the ratio.
+                typeof(CMachineInfoFileMgr).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                XMain.instance.lobby.machineInfoFile = new TextAsset("0\t63\t\t\t\t\t0\t30,100");
+                typeof(RoundsTests).GetMethod("InfoBar", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                Lobby.BasicInfo.Money = 3000;
+                PachiSlot.CGameControlMgr_Pachi pachi = null;
+                PachiSlot.SymbolList strip = ScriptableObject.CreateInstance<PachiSlot.SymbolList>();
+                typeof(PachiSlot.SymbolList).GetField("symbols", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(strip, new[] { PachiSlot.Symbol.BELL });
+                Scene.Values["symbolList"] = new[] { strip, strip, strip };
+                Scene.Values["symbolInfo"] = ScriptableObject.CreateInstance<PachiSlot.SymbolInfo>();
+                Scene.Values["defaultScreenSpriteNames"] = new[] { "0" };
+                // A packet handler's exception goes to ErrorReport, here the stand-in's log.
+                typeof(ErrorReport).GetField("postURL", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");
+                StringWriter log = new StringWriter();
+                Console.SetOut(log);
+                Assert.Equal("1", Enter(63, typeof(Evdevia.Game), GameFramework.enuMachineType.MultiRatioMachine, 0, r =>
+                {
+                    Scene.Prefab<Evdevia.GameConnection>(r, "OnlineConnection");
+                    // The ratio card: its options in a scrolled grid, an option a toggle with its label.
+                    Component card = r.transform.parent.GetComponent<GameFramework>().machineSelector.m_MultiRatioMachine;
+                    Component options = Scene.Part(card, "Options", typeof(UIPanel), typeof(UIScrollView));
+                    Scene.Part(card, "OptionContainer", typeof(UIGrid)).transform.parent = options.transform;
+                    Scene.Part(card, "OptionPrefab", typeof(UIToggle), typeof(UIButton));
+                    Scene.At(card, "OptionPrefab/Label", typeof(UILabel));
+                    // The slot: three reels of one strip, a cell a sprite of the symbols' atlas.
+                    Evdevia.GameManager manager = ((Evdevia.Game)r).Manager;
+                    Evdevia.SlotManager slot = (Evdevia.SlotManager)Scene.Part(manager, "slot", typeof(UIPanel), r.GetType().Assembly.GetType("Evdevia.SlotPrizeSelector"), typeof(Evdevia.SlotManager)).GetComponent(typeof(Evdevia.SlotManager));
+                    Scene.Prefab<Evdevia.SlotCell>(slot, "cellPrefab").GetComponent<UISprite>().atlas = Scene.Child(slot.gameObject, "Atlas").AddComponent<UIAtlas>();
+                    typeof(Evdevia.GameManager).GetField("slot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, slot);
+                    pachi = r.GetComponentInChildren<PachiSlot.CGameControlMgr_Pachi>(true);
+                }));
+                Console.SetOut(console);
+                Assert.Contains("game 63, machine 1 entered", log.ToString());
+                Assert.DoesNotContain("ErrorReport", log.ToString());
+                Assert.Equal("30", Label(pachi, "BetRationNumber"));
+                Assert.Equal("100", Label(pachi, "CreditNumber"));
+
                 // A mixed game: its login on group 899 is answered 7 (no machine held, which opens
                 // the enter button), its single machine 111 with the machine in four bytes.
                 Scene.Counts["BarUnits"] = 3;
@@ -178,6 +219,7 @@ public class SeatEntryTests
             }
             finally
             {
+                Console.SetOut(console);
                 EngineHost.paced = false;
                 GameNetworkMgr.Destroy();
                 XMain.isDestroy = true;      // ends XMain's network thread
@@ -230,17 +272,19 @@ public class SeatEntryTests
         EngineHost.RunFrames(2);
         framework.enabled = true;
         Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
-        if (type == GameFramework.enuMachineType.SingleMachine)
-            Assert.True(EngineHost.RunUntil(() => selector.m_SingleMachine.m_btnEnter.isEnabled, 150));
+        UISingleMachine card = type == GameFramework.enuMachineType.MultiRatioMachine ? selector.m_MultiRatioMachine : selector.m_SingleMachine;
+        if (type != GameFramework.enuMachineType.OldMachine)
+            Assert.True(EngineHost.RunUntil(() => card.m_btnEnter.isEnabled, 150));
         EngineHost.RunFrames(5);
         if (type == GameFramework.enuMachineType.OldMachine)
             selector.clickEnter(seatNo);
         else
-            selector.EnterSingleMachine(selector.m_SingleMachine.gameObject);
+            selector.EnterSingleMachine(card.gameObject);
         Assert.True(EngineHost.RunUntil(() => GameFramework.isChangedToGame && root.gameObject.activeSelf, 150));
 
+        Component pachi = root.GetComponentInChildren<PachiSlot.CGameControlMgr_Pachi>(true);
         Component shown = root is Game12New.Game12Main ? (Component)((Game12New.Game12Main)root).m_GamePanel : root.GetComponentInChildren<Public.CGameControlMgr>(true);
-        string machine = Label(shown, "m_txtMachineNo");
+        string machine = pachi != null ? Label(pachi, "MachineNumber") : Label(shown, "m_txtMachineNo");
         UnityEngine.Object.Destroy(scene);
         EngineHost.RunFrames(2);
         GameNetworkMgr.Destroy();

@@ -395,16 +395,21 @@ namespace Server
         // games do too. 55, 57 and 62 are Galnevik, Peldetix and Lanririo (README, "Wire format").
         static readonly int[] NewEntryGames = { 10, 39, 48, 54, 55, 57, 58, 59, 62, 66 };
 
+        // Evdevia is game 63 here (README, "Wire format"): a multi-ratio machine, whose entry
+        // 11 ratio(2) asks for the bet ratio its answer 11 carries.
+        const int EvdeviaGame = 63;
+
         // The length of answer 11: Game24's layout, the longest that a reader of it takes.
         const int SeatAnswerLength = 102;
 
         // A single machine outside the mixed groups (a game of answer 111 but Game10, whose seats
-        // MachineSelector reads as a seat map): when its service opens, the reserve data of no
-        // machine held (2-byte number 0), which turns the single machine's Enter button on.
+        // MachineSelector reads as a seat map, and Evdevia's multi-ratio machine): when its service
+        // opens, the reserve data of no machine held (2-byte number 0), which turns the single
+        // machine's Enter button on.
         void ServiceOpened(Link link, int service)
         {
             int game = service - MainService;
-            if (game == 10 || Array.IndexOf(NewEntryGames, game) < 0)
+            if (game == 10 || Array.IndexOf(NewEntryGames, game) < 0 && game != EvdeviaGame)
                 return;
             Log("game service " + service + ": no machine held");
             Send(link, service, new byte[] { 7, 0, 0 });
@@ -434,7 +439,7 @@ namespace Server
                 Send(link, service, TableAnswer(game));
                 return;
             }
-            bool single = p.Length == 2;
+            bool single = p.Length == 2 || game == EvdeviaGame;
             int machine = single ? 1 : p[1] << 8 | p[2];
             Log("game service " + service + ": game " + game + ", machine " + machine + " entered");
             if (mixed || Array.IndexOf(NewEntryGames, game) >= 0)
@@ -443,6 +448,13 @@ namespace Server
                 // and 3 elsewhere, the board; the history blocks are left out (read as zero).
                 byte[] head = { 111, (byte)(single && p[1] == (mixed ? 2 : 1) ? 1 : 0), (byte)(machine >> 24), (byte)(machine >> 16), (byte)(machine >> 8), (byte)machine };
                 Send(link, service, mixed ? head : new byte[] { head[0], head[1], head[3], head[4], head[5] }, Board(game));
+                return;
+            }
+            // Evdevia's EnterGame_Success: the machine, the bet ratio asked for, no replay, hammer
+            // 0 and the three reels at 0.
+            if (game == EvdeviaGame)
+            {
+                Send(link, service, new byte[] { 11 }, U16(machine), new byte[] { p[1], p[2], 0, 0, 0, 0, 0 });
                 return;
             }
             // EnterGame_Success: the machine in 2 bytes, then the game's fields, zero (no round in
