@@ -939,6 +939,8 @@ public partial class XMain : MonoBehaviour
 	private List<int> mConnectedMultiServices = new List<int>();
 	private void OnMultiServiceConncted(int serviceId)
 	{
+		if(serviceId == curAddServiceCode)
+			CancelInvoke("doServiceTimeout");
 		if(!mConnectedMultiServices.Contains(serviceId))
 		{
 			mConnectedMultiServices.Add(serviceId);

@@ -30,6 +30,50 @@ public class Rounds30aTests
         flip.Parent_Player = seat;
     }
 
+    /// <summary>The table as its scripts find it: its buttons, the record's rows, GamePanel with
+    /// the chips mover, the banker's row and the four seats Player01-04.</summary>
+    internal static void Table(Game31.Game31Center g)
+    {
+        foreach (string b in new[] { "btn1000", "btn5000", "btn10000", "btn50000" })
+            Scene.At(g.m_BetArea, b, typeof(UIButton));
+        foreach (string b in new[] { "Capitulate", "Double", "GetOne", "Stop", "Separate" })
+            Scene.At(g.NextStepBtn.transform, b, typeof(UIButton));
+        foreach (string b in new[] { "ClearBet", "StartGame", "KeepBet" })
+            Scene.At(g.Bet.transform, b, typeof(UIButton));
+        Scene.At(g.MessageBox.transform, "MessageLabel", typeof(UISprite));
+        for (int i = 1; i <= 20; i++)
+        {
+            Scene.At(g.RecordView.TxTArray_B.transform, i.ToString(), typeof(UILabel));
+            Scene.At(g.RecordView.TxTArray_P.transform, i.ToString(), typeof(UILabel));
+        }
+        g.RecordView.m_ScrollViewl.gameObject.AddComponent<UIPanel>();
+        Scene.Once(g, typeof(Game31.Game31SoundMgr));
+        Scene.Counts.Clear();
+        Scene.Values.Clear();
+        Transform panel = Scene.Child(g.gameObject, "GamePanel").transform;
+        Component chips = Scene.Part(panel, "MoveChips", typeof(Game31.Game31ChipsAnim));
+        for (int i = 0; i < 20; i++)
+            Scene.Part(chips, "moveChip_" + i, typeof(UISprite), typeof(Game31.Game31ChipsAnim_Unit));
+        g.BankerState_m = (Game31.Game31BankerState)Scene.Part(panel, "Banker", typeof(Game31.Game31BankerState), typeof(Game31.Game31LabelShow));
+        Scene.Part(g.BankerState_m, "SendPoint");
+        for (int c = 1; c <= 8; c++)
+            Card(g.BankerState_m, c, null);
+        for (int p = 0; p < 4; p++)
+        {
+            Component seat = g.PlayerState[p] = (Game31.Game31PlayerState)Scene.Part(panel, "Player0" + (p + 1),
+                typeof(Game31.Game31PlayerState), typeof(Game31.Game31LabelShow), typeof(Game31.Game31CardGroupAnim), typeof(Game31.Game31InsurChipsAnim));
+            foreach (string zone in new[] { "PlayBg", "PlayBgPair" })
+                Scene.Part(seat, zone, typeof(Game31.Game31PlayerCircleBGAnim), typeof(UIButton));
+            foreach (string point in new[] { "SendPoint", "WinPoint" })
+                Scene.Part(seat, point);
+            foreach (string stack in new[] { "NormalChips", "N_WinChips", "PairChips", "P_WinChips", "InsurChips", "I_WinChips" })
+                for (int c = 1; c <= 10; c++)
+                    Scene.Part(seat, stack + "/Chip" + c, typeof(UISprite));
+            for (int c = 1; c <= 8; c++)
+                Card(seat, c, (Game31.Game31PlayerState)seat);
+        }
+    }
+
     [Fact]
     public void Game31RoundDealsEveryCardPaysAndTakesTheNextBet()
     {
@@ -50,44 +94,7 @@ public class Rounds30aTests
             Scene.Values["m_GameControl"] = RoundsTests.ControlPanel(scene);
             Scene.Counts["Sounds"] = 51;
             Scene.Fill(g);
-            foreach (string b in new[] { "btn1000", "btn5000", "btn10000", "btn50000" })
-                Scene.At(g.m_BetArea, b, typeof(UIButton));
-            foreach (string b in new[] { "Capitulate", "Double", "GetOne", "Stop", "Separate" })
-                Scene.At(g.NextStepBtn.transform, b, typeof(UIButton));
-            foreach (string b in new[] { "ClearBet", "StartGame", "KeepBet" })
-                Scene.At(g.Bet.transform, b, typeof(UIButton));
-            Scene.At(g.MessageBox.transform, "MessageLabel", typeof(UISprite));
-            for (int i = 1; i <= 20; i++)
-            {
-                Scene.At(g.RecordView.TxTArray_B.transform, i.ToString(), typeof(UILabel));
-                Scene.At(g.RecordView.TxTArray_P.transform, i.ToString(), typeof(UILabel));
-            }
-            g.RecordView.m_ScrollViewl.gameObject.AddComponent<UIPanel>();
-            Scene.Once(g, typeof(Game31.Game31SoundMgr));
-            Scene.Counts.Clear();
-            Scene.Values.Clear();
-            Transform panel = Scene.Child(g.gameObject, "GamePanel").transform;
-            Component chips = Scene.Part(panel, "MoveChips", typeof(Game31.Game31ChipsAnim));
-            for (int i = 0; i < 20; i++)
-                Scene.Part(chips, "moveChip_" + i, typeof(UISprite), typeof(Game31.Game31ChipsAnim_Unit));
-            g.BankerState_m = (Game31.Game31BankerState)Scene.Part(panel, "Banker", typeof(Game31.Game31BankerState), typeof(Game31.Game31LabelShow));
-            Scene.Part(g.BankerState_m, "SendPoint");
-            for (int c = 1; c <= 8; c++)
-                Card(g.BankerState_m, c, null);
-            for (int p = 0; p < 4; p++)
-            {
-                Component seat = g.PlayerState[p] = (Game31.Game31PlayerState)Scene.Part(panel, "Player0" + (p + 1),
-                    typeof(Game31.Game31PlayerState), typeof(Game31.Game31LabelShow), typeof(Game31.Game31CardGroupAnim), typeof(Game31.Game31InsurChipsAnim));
-                foreach (string zone in new[] { "PlayBg", "PlayBgPair" })
-                    Scene.Part(seat, zone, typeof(Game31.Game31PlayerCircleBGAnim), typeof(UIButton));
-                foreach (string point in new[] { "SendPoint", "WinPoint" })
-                    Scene.Part(seat, point);
-                foreach (string stack in new[] { "NormalChips", "N_WinChips", "PairChips", "P_WinChips", "InsurChips", "I_WinChips" })
-                    for (int c = 1; c <= 10; c++)
-                        Scene.Part(seat, stack + "/Chip" + c, typeof(UISprite));
-                for (int c = 1; c <= 8; c++)
-                    Card(seat, c, (Game31.Game31PlayerState)seat);
-            }
+            Table(g);
             scene.SetActive(true);
             EngineHost.RunFrame();
             var seated = new byte[102];

@@ -81,45 +81,10 @@ public class SeatEntryTests
                 // Game31 reads jackpots and a 20-byte record from the same answer (to byte 30).
                 Assert.Equal("12", Enter(31, typeof(Game31.Game31Center), seat, 12, r =>
                 {
-                    Game31.Game31Center g = (Game31.Game31Center)r;
-                    foreach (string b in new[] { "btn1000", "btn5000", "btn10000", "btn50000" })
-                        Scene.At(g.m_BetArea, b, typeof(UIButton));
-                    foreach (string b in new[] { "Capitulate", "Double", "GetOne", "Stop", "Separate" })
-                        Scene.At(g.NextStepBtn.transform, b, typeof(UIButton));
-                    foreach (string b in new[] { "ClearBet", "StartGame", "KeepBet" })
-                        Scene.At(g.Bet.transform, b, typeof(UIButton));
-                    Scene.At(g.MessageBox.transform, "MessageLabel", typeof(UISprite));
-                    for (int i = 1; i <= 20; i++)
-                    {
-                        Scene.At(g.RecordView.TxTArray_B.transform, i.ToString(), typeof(UILabel));
-                        Scene.At(g.RecordView.TxTArray_P.transform, i.ToString(), typeof(UILabel));
-                    }
                     // The table as its scripts find it: Game31/GameRoot/GamePanel with the chips
                     // mover, the banker's row and the four seats Player01-04.
-                    g.gameObject.name = "GameRoot";
-                    Scene.Once(g, typeof(Game31.Game31SoundMgr));
-                    Transform panel = Scene.Child(g.gameObject, "GamePanel").transform;
-                    Component chips = Scene.Part(panel, "MoveChips", typeof(Game31.Game31ChipsAnim));
-                    for (int i = 0; i < 20; i++)
-                        Scene.Part(chips, "moveChip_" + i, typeof(UISprite), typeof(Game31.Game31ChipsAnim_Unit));
-                    g.BankerState_m = (Game31.Game31BankerState)Scene.Part(panel, "Banker", typeof(Game31.Game31BankerState), typeof(Game31.Game31LabelShow));
-                    Scene.Part(g.BankerState_m, "SendPoint");
-                    for (int c = 1; c <= 8; c++)
-                        Scene.Part(g.BankerState_m, "Cards/Card" + c, typeof(UISprite), typeof(Game31.Game31CardAnim));
-                    for (int p = 0; p < 4; p++)
-                    {
-                        Component seat = g.PlayerState[p] = (Game31.Game31PlayerState)Scene.Part(panel, "Player0" + (p + 1),
-                            typeof(Game31.Game31PlayerState), typeof(Game31.Game31LabelShow), typeof(Game31.Game31CardGroupAnim), typeof(Game31.Game31InsurChipsAnim));
-                        foreach (string zone in new[] { "PlayBg", "PlayBgPair" })
-                            Scene.Part(seat, zone, typeof(Game31.Game31PlayerCircleBGAnim), typeof(UIButton));
-                        foreach (string point in new[] { "SendPoint", "WinPoint" })
-                            Scene.Part(seat, point);
-                        foreach (string stack in new[] { "NormalChips", "N_WinChips", "PairChips", "P_WinChips", "InsurChips", "I_WinChips" })
-                            for (int c = 1; c <= 10; c++)
-                                Scene.Part(seat, stack + "/Chip" + c, typeof(UISprite));
-                        for (int c = 1; c <= 8; c++)
-                            Scene.Part(seat, "Cards/Card" + c, typeof(UISprite), typeof(Game31.Game31CardAnim));
-                    }
+                    r.gameObject.name = "GameRoot";
+                    Rounds30aTests.Table((Game31.Game31Center)r);
                 }));
 
                 // A single machine of a game that takes its entry from 111: its service opening
@@ -159,7 +124,6 @@ public class SeatEntryTests
                 Scene.Values["symbolList"] = new[] { strip, strip, strip };
                 Scene.Values["symbolInfo"] = ScriptableObject.CreateInstance<PachiSlot.SymbolInfo>();
                 Scene.Values["defaultScreenSpriteNames"] = new[] { "0" };
-                int from = log.ToString().Length;
                 Assert.Equal("1", Enter(63, typeof(Evdevia.Game), GameFramework.enuMachineType.MultiRatioMachine, 0, r =>
                 {
                     Scene.Prefab<Evdevia.GameConnection>(r, "OnlineConnection");
@@ -176,8 +140,7 @@ public class SeatEntryTests
                     typeof(Evdevia.GameManager).GetField("slot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, slot);
                     pachi = r.GetComponentInChildren<PachiSlot.CGameControlMgr_Pachi>(true);
                 }));
-                Assert.Contains("game 63, machine 1 entered", log.ToString().Substring(from));
-                Assert.DoesNotContain("ErrorReport", log.ToString().Substring(from));
+                Assert.Contains("game 63, machine 1 entered", log.ToString());
                 Assert.Equal("30", Label(pachi, "BetRationNumber"));
                 Assert.Equal("100", Label(pachi, "CreditNumber"));
 
@@ -187,20 +150,27 @@ public class SeatEntryTests
                 Assert.Equal("1", Enter(71, typeof(Game71.GameMain), single, 0));
 
                 // The table games' own services: Game27's dice table and Game43's baccarat table
-                // take their table, Game11 its card and the money.
+                // take their table, Game11 its card and the money; the dealer's animations have a
+                // frame, Game43's lists scroll in their panels and its music is there.
+                Scene.Values["m_AniName"] = new[] { "0" };
                 Own<Game27.Game27>(27, g =>
                 {
                     Scene.Fill(g.m_TablePanel.m_prefabTable.AddComponent<Game27.Table>());
                     g.m_SoundsLoader.AllSounds = new[] { AudioClip.Create("bmg1", 1, 1, 44100, false) };
                 }, g => g.m_TablePanel.enterOneTable(3), g => g.m_GameState == Game27.Game27.eState.eInside);
 
-                Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, null, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
+                Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, g =>
+                {
+                    foreach (UIScrollView view in g.GetComponentsInChildren<UIScrollView>(true))
+                        view.gameObject.AddComponent<UIPanel>();
+                    foreach (Game43.PlayerListPanel list in g.GetComponentsInChildren<Game43.PlayerListPanel>(true))
+                        list.grid.transform.parent = list.m_ScrollView.transform;
+                    g.Sounds.AllSounds = new[] { AudioClip.Create("backgroung", 1, 1, 44100, false) };
+                }, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
                 Assert.Equal(1, baccarat.gamePanel.betArea.betLimitFlag);
 
                 // Game64's own framework: its service opening lists the stand-in's tables (no one
-                // seated), the table touched is entered and answered as GameRoot reads it; no
-                // handler's exception goes to ErrorReport.
-                from = log.ToString().Length;
+                // seated), the table touched is entered and answered as GameRoot reads it.
                 Game64.GameFramework_Game64 dice = Own<Game64.GameFramework_Game64>(64, g =>
                 {
                     g.gameID = 64;
@@ -229,7 +199,6 @@ public class SeatEntryTests
                 }, g => Game64.GameFramework_Game64.isChangedToGame && g.gameInstance.gameObject.activeSelf);
                 Assert.Equal("3", Label(((Game64.GameRoot)dice.gameInstance).m_GameMain.m_GameControlMgr, "m_txtMachineNo"));
                 EngineHost.RunFrames(10);
-                Assert.DoesNotContain("ErrorReport", log.ToString().Substring(from));
 
                 Lobby.BasicInfo.Money = 99;
                 Game11.Game bingo = Own<Game11.Game>(11, g =>
@@ -243,6 +212,9 @@ public class SeatEntryTests
                 }, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
                 Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25 }, bingo.m_aryInitNumber);
                 Assert.Equal(0, Lobby.BasicInfo.Money);
+                EngineHost.RunFrames(10);       // no packet handler's exception reached ErrorReport
+                lock (Console.Out)
+                    Assert.DoesNotContain("ErrorReport", log.ToString());
             }
             finally
             {
