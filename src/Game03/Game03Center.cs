@@ -60,7 +60,10 @@ namespace Game03
         private void playNextMission()
         {
             if (m_Missions.Count == 0)
+            {
+                m_GameControl.RunScoreAfterFlash();
                 return;
+            }
             m_NowMission = m_Missions.Dequeue();
             m_bStopLine1Click = m_bStopLine2Click = m_bStopLine3Click = m_bStopAllClick = false;
             if (m_NowMission.m_RunType == MissionObj.RUN_TYPE.X_RANDOM7)
@@ -84,7 +87,9 @@ namespace Game03
         {
             if (m_NowMission.m_nScore > 0)
                 m_GameControl.AddScore(m_NowMission.m_nScore);
-            playNextMission();
+            // The last reel reports its stop before it leaves its stop step: the next spin starts
+            // on the next frame, once every reel has settled.
+            Invoke("playNextMission", 0f);
         }
 
         public override void gameInitialData(byte[] data)

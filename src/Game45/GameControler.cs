@@ -25,6 +25,11 @@ namespace Game45
         private int m_iBonusStep;
         private bool m_bPlaying;
 
+        void Start()
+        {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(buttonAct));
+        }
+
         public AudioSource playSound(int index, bool loop)
         {
             if (m_AllSounds == null || index < 0 || index >= m_AllSounds.Length)

@@ -75,6 +75,7 @@ namespace Game46
             if (m_bFree)
                 m_FreeMgr.FadeOut(20);
             m_GameControl.AddScore(m_DataMgr.m_GameData.m_iWinMoney);
+            m_GameControl.RunScoreAfterFlash();
         }
 
         public override void gameInitialData(byte[] data)

@@ -127,6 +127,7 @@ namespace Wellevel
                 case "GameOverAnimEnd":
                     m_iGameRound = 0;
                     m_GameControl.AddScore(m_GameData.GetGameScore_Client());
+                    m_GameControl.RunScoreAfterFlash();
                     break;
             }
         }
