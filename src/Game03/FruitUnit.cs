@@ -340,13 +340,12 @@ namespace Game03
                         // Restored to its start value for the next spin's bounce.
                         m_fCurrentSpeed = 6;
                         m_nSoundTimes = 0;
+                        m_State = STATE.SHOW;
 
                         if (m_EndCallBack != null)
                         {
                             m_EndCallBack(m_nUnitID);
                         }
-
-                        m_State = STATE.SHOW;
                     }
 
                     break;

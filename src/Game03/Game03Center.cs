@@ -87,9 +87,7 @@ namespace Game03
         {
             if (m_NowMission.m_nScore > 0)
                 m_GameControl.AddScore(m_NowMission.m_nScore);
-            // The last reel reports its stop before it leaves its stop step: the next spin starts
-            // on the next frame, once every reel has settled.
-            Invoke("playNextMission", 0f);
+            playNextMission();
         }
 
         public override void gameInitialData(byte[] data)
