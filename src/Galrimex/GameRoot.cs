@@ -115,6 +115,7 @@ namespace Galrimex
             m_LinesMgr.onAllLineEnd = RunLineFinish;
 
             m_Score.onScoreShowEnd = ScoreShowEnd;
+            m_GameControl.onRunScoreEnd.Add(new EventDelegate(ScoreRunEndGameOver));
 
             m_Bonus1.onBonusScoreAdd = BonusScoreAdd;
             m_Bonus1.onBonusEnd = BonusEnd;

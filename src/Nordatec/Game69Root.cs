@@ -256,6 +256,7 @@ namespace Nordatec
             m_Score.onScoreShowEnd = new UIShowScoreMgr.Delegate(ScoreShowEnd);
             m_BullAni.OnAniEnd = new BullAni.VoidDelegate(OnBullAniEnd);
             m_SpinCounter.OnBonusRoundx5End = new SpinCounter.VoidDelegate(BonusStartEnd);
+            m_GameControl.onRunScoreEnd.Add(new EventDelegate(ScoreRunEnd));
 
             UIEventListener.Get(m_SlotPull.gameObject).onClick = OnPullBar;
         }
