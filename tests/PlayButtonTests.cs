@@ -466,7 +466,7 @@ public class PlayButtonTests
             Assert.True(frames.singleFields[4].theAnimation.isPlaying);
             Assert.False(frames.singleFields[1].theAnimation.isPlaying);
             EngineHost.RunFrames(200);
-            Assert.Equal(50, control.scoreValue);
+            Assert.Equal(9750, Lobby.BasicInfo.Money);
 
             control.onBtnPlayClick();
             sent.Clear();
@@ -476,7 +476,7 @@ public class PlayButtonTests
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 3000));
             Assert.Equal(A.bh.Frame(service, new byte[] { 24 }), sent.Dequeue());
             Assert.Equal(11, frames.singleFields[4].lastIndex);
-            Assert.Equal(9400, Lobby.BasicInfo.Money);
+            Assert.Equal(9450, Lobby.BasicInfo.Money);       // 9750 less the bet of 300
         }
         finally { Leave(); }
     }

@@ -191,6 +191,7 @@ namespace Game21
             }
             if (m_lWinMoney > 0)
                 m_GameControl.AddScore(m_lWinMoney);
+            m_GameControl.RunScoreAfterFlash();
         }
 
         public override void backToSelector()
