@@ -295,7 +295,7 @@ public class SeatEntryTests
     }
 
     /// <summary>The game controls of a scene with the prefabs and rows their scripts find.</summary>
-    static void Controls(GameObject scene)
+    internal static void Controls(GameObject scene)
     {
         foreach (Public.CGameControlMgr control in scene.GetComponentsInChildren<Public.CGameControlMgr>(true))
         {

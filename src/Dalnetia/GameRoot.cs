@@ -149,7 +149,7 @@ namespace Dalnetia
         /// </summary>
         public void NormalStartGame()
         {
-            if (BaseBet <= 0 || !m_bDone)
+            if (BaseBet <= 0)
                 return;
 
             if (!TestMode)
