@@ -50,12 +50,20 @@ namespace Game50
 
         private static readonly int[] NormalRows = { 4, 3, 3, 3, 4 };
 
+        /// <summary>
+        /// The reels are built when the scene loads: the seat answer (gameInitialData) fills them
+        /// while the game may still wait behind the machine selector, before its Start.
+        /// </summary>
+        void Awake()
+        {
+            m_Slot.SetSlotPlayer();
+        }
+
         void Start()
         {
             m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnClickSpin));
             m_GameControl.onRunScoreEnd.Add(new EventDelegate(ScoreRunEnd));
             m_BonusGame.onBonusEnd = BonusEnd;
-            m_Slot.SetSlotPlayer();
         }
 
         /// <summary>
@@ -85,7 +93,9 @@ namespace Game50
                 for (int j = 0; j < NormalRows[i]; j++, index++)
                     icons[i][j] = index < iCount ? baData.readUnsignedByte() : Random.Range(0, 8);
             }
+            m_Lines.SetType(false);
             m_Slot.Init(icons);
+            m_IconAni.SetSize(NormalRows);
 
             m_GameControl.m_HistoricalInfo.SetNoBonusRounds_New(baData);
             m_GameControl.m_HistoricalInfo.SetHistoricalData_New(baData);

@@ -223,6 +223,7 @@ namespace Game60
 			m_gameControlMgr.setBtnExitEnabled(false);
 			m_gameControlMgr.setBtnPlayEnabled(false);
 			m_gameControlMgr.setBtnBetEnabled(false);
+			m_gameControlMgr.scoreValue = 0;
 			IconEffectReset();
 			m_eGameType = eGameType.MainGame;
 			m_slotMachine3X5.Reset();
