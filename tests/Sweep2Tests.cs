@@ -142,7 +142,7 @@ public class Sweep2Tests
         foreach (var reel in machine.m_aryRunSlotUnit)
         {
             reel.m_SlotUnitPrefab.GetComponent<UISprite>().height = 150;
-            reel.m_SlotUnitPrefab.AddComponent<TweenColor>().animationCurve = null;
+            reel.m_SlotUnitPrefab.AddComponent<TweenColor>();
         }
         for (int i = 0; i < reels; i++)
             Scene.Child(machine.m_tmIconFrame.gameObject, "IconFrameBar" + i);

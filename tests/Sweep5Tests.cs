@@ -96,8 +96,8 @@ public class Sweep5Tests
             Child(main.m_Line.gameObject, "Line" + a, typeof(UISprite));
         root.m_GameMapData.LineMapData = Enumerable.Range(0, 100).Select(a => Enumerable.Range(0, 5).Select(r => r * 4 + a % 4).ToArray()).ToArray();
         Child(main.m_scoreNumber.p_goFreeGame, "X2", typeof(UISprite));
-        main.m_scoreNumber.p_goFreeGame.AddComponent<TweenPosition>().animationCurve = null;
-        main.m_scoreNumber.p_prefabNumber.AddComponent<TweenPosition>().animationCurve = null;
+        main.m_scoreNumber.p_goFreeGame.AddComponent<TweenPosition>();
+        main.m_scoreNumber.p_prefabNumber.AddComponent<TweenPosition>();
         Scene.Fill(Child(main.m_scoreNumber.p_prefabNumber, "Digit", typeof(UISprite), typeof(Dalnetia.CSpriteAni)).GetComponent<Dalnetia.CSpriteAni>());
         Child(scene, "Sound", typeof(Dalnetia.CSoundPlayer)).GetComponent<Dalnetia.CSoundPlayer>().m_aryClip = new AudioClip[40];
         var buttons = Child(scene, "Buttons").AddComponent<Dalnetia.GameRootButton>();
