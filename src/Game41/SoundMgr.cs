@@ -15,6 +15,11 @@ namespace Game41
         AudioSource m_LoopSound = new AudioSource();
         AudioSource m_BGMusic = new AudioSource();
 
+        void Awake()
+        {
+            m_Instance = this;
+        }
+
         public void PlaySound( int e_iIndex )
         {
             if( e_iIndex < 0 )

@@ -382,7 +382,9 @@ namespace Valravik
             m_Lines = m_Calculator.getResult(m_Board);
             m_bLineDone = false;
             allPayLine = Groups(m_Lines);
-            m_vBoom = Cells(m_Lines);
+            m_vBoom = new List<int>(new int[CELLS]);
+            foreach (int cell in Cells(m_Lines))
+                m_vBoom[cell] = 1;
         }
 
         private void SetBonusLines()
@@ -390,7 +392,9 @@ namespace Valravik
             m_BonusLines = m_Calculator.getBonusResult(m_BonusBoard, CandyIndex.WILD);
             m_bBonusLineDone = false;
             bonusAllPayLine = Groups(m_BonusLines);
-            m_vBonusBoom = Cells(m_BonusLines);
+            m_vBonusBoom = new List<int>(new int[CELLS]);
+            foreach (int cell in Cells(m_BonusLines))
+                m_vBonusBoom[cell] = 1;
         }
 
         private int Score(List<PayLine> lines, PayTable table)
