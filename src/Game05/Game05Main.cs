@@ -891,7 +891,7 @@ namespace Game05
             }
             else
             {
-                mainScore.SetScore(0);
+                mainScore.Reset();
             }
 
             // Waits for the score counter to finish before publishing winScore to the control
@@ -1778,8 +1778,8 @@ namespace Game05
         }
 
         /// <summary>
-        /// Ends the round. Online, the score run-down is started and onRunScoreEnd is presumably
-        /// reached once it ends. Offline, scoreValue is zeroed and the round finishes at once.
+        /// Ends the round. Online, the score run-down is started and onRunScoreEnd is reached once
+        /// it ends. Offline, scoreValue is zeroed and the round finishes at once.
         /// </summary>
         public void Stage10()
         {

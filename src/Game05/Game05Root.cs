@@ -52,6 +52,7 @@ namespace Game05
         {
             instance = this;
             game05Main.cGameControlMgr.offlineMode =OfflineMode;
+            game05Main.cGameControlMgr.onRunScoreEnd.Add(new EventDelegate(game05Main.onRunScoreEnd));
 
             if (OfflineMode)
                 MusicPlayer.Mute();
