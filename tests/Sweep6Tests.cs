@@ -5,11 +5,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A Game05 round as its scene holds it (Game05/GameRoot with OutsidePanel, BG and the bonus info),
-/// seated by the 11 answer, started from its Start button and handed the result 20: the reels stop
-/// on it, the line's win reaches the score and the money, the server's credit is taken and Play
-/// sends the next bet. The bonus, wall and horse pages, which a round without a special stage does
-/// not open, are left out of the scene.
+/// Rounds of the sweep's games that needed a mend, played as their scenes hold them. Game05 (as
+/// Game05/GameRoot holds it with OutsidePanel, BG and the bonus info), seated by the 11 answer,
+/// started from its Start button and handed the result 20: the reels stop on it, the line's win
+/// reaches the score and the money, the server's credit is taken and Play sends the next bet; the
+/// bonus, wall and horse pages, which a round without a special stage does not open, are left out.
+/// Game09: a round whose result lands on the car place pays the car run; the next round, a plain
+/// line, pays its own win and no more.
 /// </summary>
 public class Sweep6Tests
 {
@@ -20,11 +22,20 @@ public class Sweep6Tests
         return p;
     }
 
+    /// <summary>The info bar's back button and the player's level (20), beside the money PlayButtonTests.Enter gives.</summary>
+    static void InfoBar()
+    {
+        Lobby.BasicInfo info = XMain.instance.lobby.basicInfo;
+        info.btnBack = Scene.Child(info.gameObject, "Back");
+        info.PlayerLevel = info.btnBack.AddComponent<UILabel>();
+        info.PlayerLevel.text = "20";
+    }
+
     [Fact]
     public void Game05RoundWithoutScatterEndsInTheMoneyAndPlaysAgain()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(5, 10000L);
-        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");     // the info bar's back button
+        InfoBar();
         try
         {
             var go = Scene.Child(new GameObject("Game05"), "GameRoot");
@@ -111,6 +122,69 @@ public class Sweep6Tests
                 Assert.True(EngineHost.RunUntil(() => control.scoreValue == 10000, 1500));
                 Assert.True(EngineHost.RunUntil(() => control.scoreValue == 0 && control.transform.Find("Play").GetComponent<UIButton>().isEnabled, 1500));
                 Assert.Equal(money - 900 + 10000, Lobby.BasicInfo.Money);
+            }
+            Assert.Empty(errors);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
+
+    [Fact]
+    public void Game09RoundPaysItsOwnWinAfterACarRound()
+    {
+        Queue<byte[]> sent = PlayButtonTests.Enter(9, 10000L);
+        InfoBar();
+        try
+        {
+            var go = new GameObject("Game09");
+            Public.CGameControlMgr control = RoundsTests.ControlPanel(go);
+            control.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+            go.SetActive(false);
+            go.AddComponent<Game09.SoundMgr>();
+            // The ring: place 20 (T) and places 2 and 5 of the car run hold symbol 4, which pays 5 a
+            // reel hit and 10 a line, at a quarter of the bet.
+            var grid = Scene.Child(go, "Grid").AddComponent<Game09.GridAction>();
+            grid.iGridWin[19] = grid.iGridWin[4] = grid.iGridWin[1] = 4;
+            grid.iIconWin[3] = 5;
+            grid.iLineWin[3] = 10;
+            grid.bmpGame1 = Scene.Child(grid.gameObject, "Game1").AddComponent<UISprite>();
+            var main = go.AddComponent<Game09.Game09Main>();
+            main.m_GameControl = control;
+            main.gridAction = grid;
+            Scene.Fill(main);
+            foreach (Game09.Finger f in go.GetComponentsInChildren<Game09.Finger>(true))
+                f.m_sSprName = new[] { "finger1", "finger2" };
+            go.SetActive(true);
+            control.onBtnPlayEvent.Add(new EventDelegate(main.ButtonStart));      // as the scene joins it
+            EngineHost.RunFrame();
+            main.gameInitialData(new byte[] { 11, 0, 7 });
+            foreach (string f in new[] { "m_iBetUnit", "m_iMaxBet", "m_iLevelBet" })
+                typeof(Public.CGameControlMgr).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, f == "m_iBetUnit" ? 400 : 10);
+            var errors = new List<string>();
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(text + stack);
+            };
+            // The car place (H) with its run from place 5 back: places 5 and 2 pay their three reel
+            // hits, and the line of 4s; then place T: its three hits and the line.
+            foreach (var (board, win) in new[] { ("444HE", 2 * 3 * 5 * 100 + 10 * 100), ("444T", 3 * 5 * 100 + 10 * 100) })
+            {
+                long money = Lobby.BasicInfo.Money;
+                EventDelegate.Execute(control.onBtnBetEvent);        // the bet panel's add
+                Assert.Equal(400, control.totalBetValue);
+                control.transform.Find("Play").SendMessage("OnClick");
+                Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 9, new byte[] { 20, 0, 100 }) }, sent);
+                sent.Clear();
+                var p = new List<byte> { 20, 0, 1 };
+                Put(p, 500000, 4); Put(p, 1000, 3); Put(p, 2000, 3); Put(p, win, 4); Put(p, money - 400 + win, 4);
+                p.AddRange(System.Text.Encoding.Unicode.GetBytes(board));
+                byte[] data = p.ToArray();
+                main.NetworkHandle(ref data);
+                Assert.True(EngineHost.RunUntil(() => control.scoreValue != 0, 1000));
+                Assert.Equal(win, control.scoreValue);
+                Assert.True(EngineHost.RunUntil(() => control.transform.Find("Play").GetComponent<UIButton>().isEnabled, 1000));
+                Assert.Equal(money - 400 + win, Lobby.BasicInfo.Money);
+                control.totalBetValue = 0;
             }
             Assert.Empty(errors);
         }

@@ -146,6 +146,7 @@ namespace Game09
 		{
 			m_Target = grid;
 			turnPoint = iconPoint + linePoint;
+			carPoint = sendPoint = 0;
 			bonusPoint = bBonus ? bonus : 0;
 			m_BonusIcon = lineIcon;
 			bAddCar = bJack;
