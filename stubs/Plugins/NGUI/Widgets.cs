@@ -100,7 +100,7 @@ public class UIWidget : UIRect
     public UIDrawCall.OnRenderCallback onRender;
     public bool autoResizeBoxCollider;
 
-    protected Material mMaterial;
+    [SerializeField] protected Material mMaterial;
 
     public Color color { get { return mColor; } set { mColor = value; } }
 
