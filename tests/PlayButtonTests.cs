@@ -77,7 +77,7 @@ public class PlayButtonTests
     }
 
     /// <summary>A child at the path (made as needed) with the components.</summary>
-    static GameObject Kid(GameObject parent, string path, params Type[] components)
+    internal static GameObject Kid(GameObject parent, string path, params Type[] components)
     {
         GameObject go = parent;
         foreach (string name in path.Split('/'))

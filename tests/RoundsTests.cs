@@ -279,6 +279,52 @@ public class RoundsTests
         return teach;
     }
 
+    /// <summary>Game45's root as its scene holds it: the control panel, the grid of 19 cells, the
+    /// eight rates and the message shower with its arrows (the bonus plate is the caller's).</summary>
+    internal static Game45.GameControler Game45Root(GameObject root)
+    {
+        var main = root.AddComponent<Game45.GameControler>();
+        main.m_GameControl = ControlPanel(root);
+        var grid = main.normalGame = Child<Game45.NormalGameMgr>(root, "NormalGame");
+        grid.mother = grid.grandmom = main;
+        grid.lightFrames = new UISprite[19];
+        for (int i = 0; i < 19; i++)
+        {
+            var cell = Child<Game45.SlotGridMgr>(grid.gameObject, "Cell" + i);
+            cell.frame0 = Child<UISprite>(cell.gameObject, "Frame0");
+            cell.frame1 = Child<UISprite>(cell.gameObject, "Frame1");
+            cell.hokaMovie = Child<UISprite>(cell.gameObject, "Movie");
+            cell.backLight = grid.lightFrames[i] = Child<UISprite>(cell.gameObject, "Light");
+            grid.m_AllSlotMgr.Add(cell);
+        }
+        var rates = main.rateMachina = Child<Game45.RateMachina>(root, "Rates");
+        rates.grandmom = main;
+        rates.rates = new Game45.NewRateNumberDisplayer[8];
+        for (int i = 0; i < 8; i++)
+        {
+            var rate = rates.rates[i] = Child<Game45.NewRateNumberDisplayer>(rates.gameObject, "Rate" + i);
+            rate.background = Child<UISprite>(rate.gameObject, "Background");
+            rate.x = Child<Game45.DigitAnimateSprite>(rate.gameObject, "X");
+            rate.d10 = Child<Game45.DigitAnimateSprite>(rate.gameObject, "D10");
+            rate.d1 = Child<Game45.DigitAnimateSprite>(rate.gameObject, "D1");
+            foreach (var digit in new[] { rate.x, rate.d10, rate.d1 })
+                digit.mainSprite = digit.gameObject.AddComponent<UISprite>();
+        }
+        var shower = main.messageShower = Child<Game45.MessageShower>(root, "Messages");
+        shower.grandmom = main;
+        shower.bonusGgameMessage = Child<UISprite>(shower.gameObject, "Bonus");
+        shower.gameOverMessage = Child<UISprite>(shower.gameObject, "GameOver");
+        shower.shader = Child<Game45.SceneChange>(shower.gameObject, "Shader");
+        shower.score = Child<Game45.ShowScoreMgr>(shower.gameObject, "Score");
+        shower.score.m_Label = shower.score.gameObject.AddComponent<UILabel>();
+        shower.frame = Child<UISprite>(shower.gameObject, "Frame");
+        shower.renderTarget = Child<UITexture>(shower.gameObject, "Target");
+        shower.m_ArrowEffect = Child<Game45.CArrowEffectMgr>(shower.gameObject, "Arrows");
+        for (int i = 0; i < 19; i++)
+            shower.m_ArrowEffect.m_Arrows[i] = Child<Transform>(shower.m_ArrowEffect.gameObject, "Arrow" + i).gameObject;
+        return main;
+    }
+
     // The tutorial's script up to its spin: it hooks into the game view, waits (a blank line)
     // while the spin is pressed, and shows its skip button once the round's score has run.
     const string SpinScript = "WaitIntoGameView:0\n\nskip";
@@ -296,45 +342,8 @@ public class RoundsTests
             EngineHost.paced = false;
             var root = new GameObject("Game45");
             root.SetActive(false);
-            var main = root.AddComponent<Game45.GameControler>();
-            main.m_GameControl = ControlPanel(root);
-            var grid = main.normalGame = Child<Game45.NormalGameMgr>(root, "NormalGame");
-            grid.mother = grid.grandmom = main;
-            grid.lightFrames = new UISprite[19];
-            for (int i = 0; i < 19; i++)
-            {
-                var cell = Child<Game45.SlotGridMgr>(grid.gameObject, "Cell" + i);
-                cell.frame0 = Child<UISprite>(cell.gameObject, "Frame0");
-                cell.frame1 = Child<UISprite>(cell.gameObject, "Frame1");
-                cell.hokaMovie = Child<UISprite>(cell.gameObject, "Movie");
-                cell.backLight = grid.lightFrames[i] = Child<UISprite>(cell.gameObject, "Light");
-                grid.m_AllSlotMgr.Add(cell);
-            }
-            var rates = main.rateMachina = Child<Game45.RateMachina>(root, "Rates");
-            rates.grandmom = main;
-            rates.rates = new Game45.NewRateNumberDisplayer[8];
-            for (int i = 0; i < 8; i++)
-            {
-                var rate = rates.rates[i] = Child<Game45.NewRateNumberDisplayer>(rates.gameObject, "Rate" + i);
-                rate.background = Child<UISprite>(rate.gameObject, "Background");
-                rate.x = Child<Game45.DigitAnimateSprite>(rate.gameObject, "X");
-                rate.d10 = Child<Game45.DigitAnimateSprite>(rate.gameObject, "D10");
-                rate.d1 = Child<Game45.DigitAnimateSprite>(rate.gameObject, "D1");
-                foreach (var digit in new[] { rate.x, rate.d10, rate.d1 })
-                    digit.mainSprite = digit.gameObject.AddComponent<UISprite>();
-            }
-            var shower = main.messageShower = Child<Game45.MessageShower>(root, "Messages");
-            shower.grandmom = main;
-            shower.bonusGgameMessage = Child<UISprite>(shower.gameObject, "Bonus");
-            shower.gameOverMessage = Child<UISprite>(shower.gameObject, "GameOver");
-            shower.shader = Child<Game45.SceneChange>(shower.gameObject, "Shader");
-            shower.score = Child<Game45.ShowScoreMgr>(shower.gameObject, "Score");
-            shower.score.m_Label = shower.score.gameObject.AddComponent<UILabel>();
-            shower.frame = Child<UISprite>(shower.gameObject, "Frame");
-            shower.renderTarget = Child<UITexture>(shower.gameObject, "Target");
-            shower.m_ArrowEffect = Child<Game45.CArrowEffectMgr>(shower.gameObject, "Arrows");
-            for (int i = 0; i < 19; i++)
-                shower.m_ArrowEffect.m_Arrows[i] = Child<Transform>(shower.m_ArrowEffect.gameObject, "Arrow" + i).gameObject;
+            var main = Game45Root(root);
+            var shower = main.messageShower;
             var plate = new GameObject("BonusPlate");
             plate.SetActive(false);
             plate.transform.parent = root.transform;

@@ -126,45 +126,9 @@ public class Sweep1Tests
         {
             var root = new GameObject("Game45");
             root.SetActive(false);
-            var main = root.AddComponent<Game45.GameControler>();
-            var control = main.m_GameControl = RoundsTests.ControlPanel(root);
-            var grid = main.normalGame = Kid<Game45.NormalGameMgr>(root, "NormalGame");
-            grid.mother = grid.grandmom = main;
-            grid.lightFrames = new UISprite[19];
-            for (int i = 0; i < 19; i++)
-            {
-                var cell = Kid<Game45.SlotGridMgr>(grid.gameObject, "Cell" + i);
-                cell.frame0 = Kid<UISprite>(cell.gameObject, "Frame0");
-                cell.frame1 = Kid<UISprite>(cell.gameObject, "Frame1");
-                cell.hokaMovie = Kid<UISprite>(cell.gameObject, "Movie");
-                cell.backLight = grid.lightFrames[i] = Kid<UISprite>(cell.gameObject, "Light");
-                grid.m_AllSlotMgr.Add(cell);
-            }
-            var rates = main.rateMachina = Kid<Game45.RateMachina>(root, "Rates");
-            rates.grandmom = main;
-            rates.rates = new Game45.NewRateNumberDisplayer[8];
-            for (int i = 0; i < 8; i++)
-            {
-                var rate = rates.rates[i] = Kid<Game45.NewRateNumberDisplayer>(rates.gameObject, "Rate" + i);
-                rate.background = Kid<UISprite>(rate.gameObject, "Background");
-                rate.x = Kid<Game45.DigitAnimateSprite>(rate.gameObject, "X");
-                rate.d10 = Kid<Game45.DigitAnimateSprite>(rate.gameObject, "D10");
-                rate.d1 = Kid<Game45.DigitAnimateSprite>(rate.gameObject, "D1");
-                foreach (var digit in new[] { rate.x, rate.d10, rate.d1 })
-                    digit.mainSprite = digit.gameObject.AddComponent<UISprite>();
-            }
-            var shower = main.messageShower = Kid<Game45.MessageShower>(root, "Messages");
-            shower.grandmom = main;
-            shower.bonusGgameMessage = Kid<UISprite>(shower.gameObject, "Bonus");
-            shower.gameOverMessage = Kid<UISprite>(shower.gameObject, "GameOver");
-            shower.shader = Kid<Game45.SceneChange>(shower.gameObject, "Shader");
-            shower.score = Kid<Game45.ShowScoreMgr>(shower.gameObject, "Score");
-            shower.score.m_Label = shower.score.gameObject.AddComponent<UILabel>();
-            shower.frame = Kid<UISprite>(shower.gameObject, "Frame");
-            shower.renderTarget = Kid<UITexture>(shower.gameObject, "Target");
-            shower.m_ArrowEffect = Kid<Game45.CArrowEffectMgr>(shower.gameObject, "Arrows");
-            for (int i = 0; i < 19; i++)
-                shower.m_ArrowEffect.m_Arrows[i] = Kid<Transform>(shower.m_ArrowEffect.gameObject, "Arrow" + i).gameObject;
+            var main = RoundsTests.Game45Root(root);
+            var control = main.m_GameControl;
+            var shower = main.messageShower;
             var plate = main.bonusGame = Kid<Game45.BonusPlate>(root, "BonusPlate");
             plate.gameObject.SetActive(false);
             plate.ratePic = Kid<UISprite>(plate.gameObject, "Rate");

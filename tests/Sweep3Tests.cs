@@ -11,24 +11,6 @@ using Xunit;
 /// </summary>
 public class Sweep3Tests
 {
-    static GameObject Kid(GameObject parent, string path, params Type[] components)
-    {
-        GameObject go = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = go.transform.Find(name);
-            if (found == null)
-            {
-                found = new GameObject(name).transform;
-                found.parent = go.transform;
-            }
-            go = found.gameObject;
-        }
-        foreach (Type type in components)
-            go.AddComponent(type);
-        return go;
-    }
-
     /// <summary>
     /// The game entered with 100000 (PlayButtonTests.Enter), the lobby's back button given, and
     /// the exceptions the frames log collected.
@@ -94,14 +76,14 @@ public class Sweep3Tests
             var control = RoundsTests.ControlPanel(scene);
             var center = scene.AddComponent<Game41.GameCenter>();
             center.m_GameControl = control;
-            Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
+            PlayButtonTests.Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
             var triangle = new GameObject("Triangle");
             var tri = triangle.AddComponent<Game41.Triangle>();
-            tri.m_gTriangle = Kid(triangle, "Up", typeof(MeshRenderer));
-            tri.m_gTriangleDown = Kid(triangle, "Down", typeof(MeshRenderer));
-            tri.m_gWildEffect = Kid(triangle, "Wild");
-            tri.m_gBonusEffect = Kid(triangle, "Bonus");
-            var board = Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
+            tri.m_gTriangle = PlayButtonTests.Kid(triangle, "Up", typeof(MeshRenderer));
+            tri.m_gTriangleDown = PlayButtonTests.Kid(triangle, "Down", typeof(MeshRenderer));
+            tri.m_gWildEffect = PlayButtonTests.Kid(triangle, "Wild");
+            tri.m_gBonusEffect = PlayButtonTests.Kid(triangle, "Bonus");
+            var board = PlayButtonTests.Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
             board.m_GameCenter = center;
             board.m_TrianglePreFab = triangle;
             board.m_TriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
@@ -110,22 +92,22 @@ public class Sweep3Tests
             board.m_TriangleColor = new Texture[9];
             board.m_TriangleBonusColor = board.m_TriangleWildColor = new Texture[2];
             center.m_TriangleMgr = board;
-            var main = Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
+            var main = PlayButtonTests.Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
             main.m_GameCenter = center;
             main.m_TriangleMgr = board;
             center.m_MainGame = main;
-            var show = Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
+            var show = PlayButtonTests.Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
             show.m_GameCenter = center;
-            show.m_ScoreShowBG = Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
-            show.m_Score = Kid(show.gameObject, "BG/Score");
+            show.m_ScoreShowBG = PlayButtonTests.Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
+            show.m_Score = PlayButtonTests.Kid(show.gameObject, "BG/Score");
             for (int i = 0; i < 4; i++)
-                show.m_Result[i] = Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
-            show.m_Bonus = Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
-            show.m_ScoreNumber = Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
+                show.m_Result[i] = PlayButtonTests.Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
+            show.m_Bonus = PlayButtonTests.Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
+            show.m_ScoreNumber = PlayButtonTests.Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
             show.m_ScoreNumber.NumberPrefab = new GameObject("Digit", typeof(UISprite));
             show.m_ScoreNumber.NumberCount = 10;
             main.m_ShowScoreMgr = show;
-            var bonus = Kid(scene, "Bonus");
+            var bonus = PlayButtonTests.Kid(scene, "Bonus");
             bonus.SetActive(false);
             main.m_BonusGame = bonus.AddComponent<Game41.BonusGame>();
             Seat(scene, center, control);
@@ -175,49 +157,49 @@ public class Sweep3Tests
             // Valravik/Root/Game42Main/MainGame, as MainBG finds it.
             var scene = new GameObject("Valravik");
             scene.SetActive(false);
-            var rootGo = Kid(scene, "Root");
+            var rootGo = PlayButtonTests.Kid(scene, "Root");
             var control = RoundsTests.ControlPanel(rootGo);
-            var history = Kid(control.gameObject, "History");
+            var history = PlayButtonTests.Kid(control.gameObject, "History");
             history.SetActive(false);
             control.m_HistoricalInfo = history.AddComponent<Public.CHistoricalInfo>();
-            control.m_HistoricalInfo.m_txtTitle = Kid(history, "Title", typeof(UILabel)).GetComponent<UILabel>();
-            control.m_HistoricalInfo.m_btnClose = Kid(history, "BtnClose", typeof(UIButton)).GetComponent<UIButton>();
-            Kid(history, "TitleSet/txtNo", typeof(UILabel));
+            control.m_HistoricalInfo.m_txtTitle = PlayButtonTests.Kid(history, "Title", typeof(UILabel)).GetComponent<UILabel>();
+            control.m_HistoricalInfo.m_btnClose = PlayButtonTests.Kid(history, "BtnClose", typeof(UIButton)).GetComponent<UIButton>();
+            PlayButtonTests.Kid(history, "TitleSet/txtNo", typeof(UILabel));
             foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
                 for (int i = 0; i <= 6; i++)
-                    Kid(history, column + i, typeof(UILabel)).GetComponent<UILabel>().text = "0";
+                    PlayButtonTests.Kid(history, column + i, typeof(UILabel)).GetComponent<UILabel>().text = "0";
             var root = rootGo.AddComponent<Valravik.GameRoot>();
             root.m_GameControlMgr = control;
-            var m = Kid(rootGo, "Game42Main");
+            var m = PlayButtonTests.Kid(rootGo, "Game42Main");
             var main = m.AddComponent<Valravik.Game42MainGame>();
             root.m_MainGame = main;
-            Kid(m, "MainGame/MainMask", typeof(UITexture));
-            Scene.Fill(Kid(m, "MainGame").AddComponent<Valravik.MainGame>());
-            Scene.Fill(Kid(m, "MainGame/LightMask", typeof(UITexture)).AddComponent<Valravik.LightMask>());
+            PlayButtonTests.Kid(m, "MainGame/MainMask", typeof(UITexture));
+            Scene.Fill(PlayButtonTests.Kid(m, "MainGame").AddComponent<Valravik.MainGame>());
+            Scene.Fill(PlayButtonTests.Kid(m, "MainGame/LightMask", typeof(UITexture)).AddComponent<Valravik.LightMask>());
             Scene.Fill(m.AddComponent<Valravik.CBgAlphaAni>());
-            Kid(m, "WordWidget/GameState/GameOver", typeof(UIWidget), typeof(Valravik.CGameOver));
+            PlayButtonTests.Kid(m, "WordWidget/GameState/GameOver", typeof(UIWidget), typeof(Valravik.CGameOver));
             Func<GameObject, Valravik.CandyEffect> effect = go =>
             {
                 for (int i = 0; i < 5; i++)
-                    Kid(go, "Slot" + i);
+                    PlayButtonTests.Kid(go, "Slot" + i);
                 var e = go.AddComponent<Valravik.CandyEffect>();
                 Scene.Fill(e);
                 e.boom.AddComponent<Valravik.CAnimate>();
                 e.boom2.AddComponent<Valravik.CAnimate>();
-                Scene.Fill(Kid(e.boom3, "boom").AddComponent<Valravik.CBonusIconBoom>());
+                Scene.Fill(PlayButtonTests.Kid(e.boom3, "boom").AddComponent<Valravik.CBonusIconBoom>());
                 return e;
             };
-            main.m_CandyEffect = effect(Kid(m, "Effect"));
-            main.m_Combo = Kid(m, "Combo").AddComponent<Valravik.CCombo>();
-            Kid(main.m_Combo.gameObject, "Label", typeof(UILabel));
-            var bonus = Kid(m, "Bonus");
+            main.m_CandyEffect = effect(PlayButtonTests.Kid(m, "Effect"));
+            main.m_Combo = PlayButtonTests.Kid(m, "Combo").AddComponent<Valravik.CCombo>();
+            PlayButtonTests.Kid(main.m_Combo.gameObject, "Label", typeof(UILabel));
+            var bonus = PlayButtonTests.Kid(m, "Bonus");
             main.m_Bonus = bonus.AddComponent<Valravik.BonusMain>();
-            main.m_Bonus.m_CandyEffect = effect(Kid(bonus, "Effect"));
-            Scene.Fill(main.m_Bonus.m_Score = Kid(bonus, "Score").AddComponent<Valravik.CRunScore>());
-            Scene.Fill(main.m_Bonus.m_Round = Kid(bonus, "Round").AddComponent<Valravik.CRound>());
+            main.m_Bonus.m_CandyEffect = effect(PlayButtonTests.Kid(bonus, "Effect"));
+            Scene.Fill(main.m_Bonus.m_Score = PlayButtonTests.Kid(bonus, "Score").AddComponent<Valravik.CRunScore>());
+            Scene.Fill(main.m_Bonus.m_Round = PlayButtonTests.Kid(bonus, "Round").AddComponent<Valravik.CRound>());
             main.m_Bonus.m_Round.WidgetComboNo.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
-            var combo = Kid(bonus, "WordWidget/combo_num", typeof(Valravik.CCombo));
-            Kid(combo, "Label", typeof(UILabel));
+            var combo = PlayButtonTests.Kid(bonus, "WordWidget/combo_num", typeof(Valravik.CCombo));
+            PlayButtonTests.Kid(combo, "Label", typeof(UILabel));
             Scene.Counts["m_aryObj"] = 0;
             Scene.Counts["m_arySlot"] = 5;
             Scene.Counts["m_aryBoomNum"] = 6;
@@ -230,25 +212,25 @@ public class Sweep3Tests
             Scene.Once(root, typeof(Valravik.CoroutineMgr));
             foreach (var candle in scene.GetComponentsInChildren<Valravik.CCandle>(true))
                 foreach (string side in new[] { "CandleLeft", "CandleRight" })
-                    Kid(candle.gameObject, side, typeof(UISprite), typeof(Valravik.CAnimate));
+                    PlayButtonTests.Kid(candle.gameObject, side, typeof(UISprite), typeof(Valravik.CAnimate));
             var item = main.m_CandyPanel.m_ItemPrefab;
-            Kid(item, "icon", typeof(UISprite));
-            Kid(item, "iconBG", typeof(UISprite));
-            Kid(item, "bonusIconAni");
+            PlayButtonTests.Kid(item, "icon", typeof(UISprite));
+            PlayButtonTests.Kid(item, "iconBG", typeof(UISprite));
+            PlayButtonTests.Kid(item, "bonusIconAni");
             Scene.Fill(item.AddComponent<Valravik.CandyItem>());
             foreach (var w in scene.GetComponentsInChildren<Valravik.CBubbleCtrl>(true).SelectMany(c => c.m_aryBoomNum))
                 w.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
             foreach (var slot in scene.GetComponentsInChildren<Valravik.CBonusCandySlot>(true))
             {
-                Kid(slot.m_SlotPrefeb, "iconBG", typeof(UISprite));
-                Kid(slot.m_SlotPrefeb, "magicCircleAni");
+                PlayButtonTests.Kid(slot.m_SlotPrefeb, "iconBG", typeof(UISprite));
+                PlayButtonTests.Kid(slot.m_SlotPrefeb, "magicCircleAni");
                 Scene.Fill(slot.m_SlotPrefeb.AddComponent<Valravik.CBonusCandyItem>());
             }
             foreach (var score in scene.GetComponentsInChildren<Valravik.CBigWinRunScore>(true))
             {
-                Kid(score.gameObject, "Nums", typeof(UISprite));
+                PlayButtonTests.Kid(score.gameObject, "Nums", typeof(UISprite));
                 for (int i = 1; i <= 7; i++)
-                    Kid(score.gameObject, "Nums/Num" + i, typeof(UISprite));
+                    PlayButtonTests.Kid(score.gameObject, "Nums/Num" + i, typeof(UISprite));
             }
             Seat(scene, root, control);
             int service = A.aj.agb + 42;
