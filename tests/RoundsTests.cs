@@ -18,7 +18,7 @@ using Xunit;
 /// </summary>
 public class RoundsTests
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
+    internal static T Child<T>(GameObject parent, string name) where T : Component
     {
         var go = new GameObject(name);
         go.transform.parent = parent.transform;

@@ -11,13 +11,6 @@ using Xunit;
 /// </summary>
 public class Sweep1Tests
 {
-    static T Kid<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
     static void Press(Public.CGameControlMgr control)
     {
         EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
@@ -81,18 +74,18 @@ public class Sweep1Tests
             go.SetActive(false);
             var control = RoundsTests.ControlPanel(go);
             var center = (Game03.Game03Center)PlayButtonTests.Root(3, go, control);
-            Kid<Game03.SoundMgr>(go, "Sound");
-            var machine = center.m_FruitMachine = Kid<Game03.FruitMachine>(go, "Machine");
+            RoundsTests.Child<Game03.SoundMgr>(go, "Sound");
+            var machine = center.m_FruitMachine = RoundsTests.Child<Game03.FruitMachine>(go, "Machine");
             machine.m_GameCenter = center;
             for (int i = 0; i < 9; i++)
             {
-                var unit = machine.m_FruitUnits[i] = Kid<Game03.FruitUnit>(machine.gameObject, "Fruit" + i);
-                Kid<UISprite>(unit.gameObject, "CurrentIcon");
-                Kid<UISprite>(unit.gameObject, "NextIcon");
+                var unit = machine.m_FruitUnits[i] = RoundsTests.Child<Game03.FruitUnit>(machine.gameObject, "Fruit" + i);
+                RoundsTests.Child<UISprite>(unit.gameObject, "CurrentIcon");
+                RoundsTests.Child<UISprite>(unit.gameObject, "NextIcon");
             }
             for (int i = 0; i < 3; i++)
             {
-                center.m_HoldTipAnis[i] = Kid<Game03.HoldTipAni>(go, "Hold" + i);
+                center.m_HoldTipAnis[i] = RoundsTests.Child<Game03.HoldTipAni>(go, "Hold" + i);
                 center.m_HoldTipAnis[i].gameObject.AddComponent<UISprite>();
                 center.m_HoldTipAnis[i].m_sSprName = new[] { "hold" };
             }
@@ -129,17 +122,17 @@ public class Sweep1Tests
             var main = RoundsTests.Game45Root(root);
             var control = main.m_GameControl;
             var shower = main.messageShower;
-            var plate = main.bonusGame = Kid<Game45.BonusPlate>(root, "BonusPlate");
+            var plate = main.bonusGame = RoundsTests.Child<Game45.BonusPlate>(root, "BonusPlate");
             plate.gameObject.SetActive(false);
-            plate.ratePic = Kid<UISprite>(plate.gameObject, "Rate");
-            plate.outerPin = Kid<Game45.RotatePin>(plate.gameObject, "Outer");
+            plate.ratePic = RoundsTests.Child<UISprite>(plate.gameObject, "Rate");
+            plate.outerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Outer");
             plate.outerPin.pin = plate.outerPin.gameObject;
-            plate.outerPin.outerFrame = Kid<Game45.OutFrame>(plate.gameObject, "Frame");
-            plate.innerPin = Kid<Game45.RotatePin>(plate.gameObject, "Inner");
+            plate.outerPin.outerFrame = RoundsTests.Child<Game45.OutFrame>(plate.gameObject, "Frame");
+            plate.innerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Inner");
             plate.innerPin.pin = plate.innerPin.gameObject;
-            plate.topRound = Kid<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
-            plate.level = Kid<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
-            plate.round = Kid<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
+            plate.topRound = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
+            plate.level = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
+            plate.round = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
             foreach (var number in new[] { plate.topRound, plate.level, plate.round })
                 number.m_Label = number.gameObject.AddComponent<UILabel>();
             var errors = Seat(root, main, control, 1000);
@@ -176,13 +169,13 @@ public class Sweep1Tests
             var control = RoundsTests.ControlPanel(go);
             var main = (Game46.Game46Main)PlayButtonTests.Root(46, go, control);
             main.m_LineMgr.m_widget = main.m_LineMgr.gameObject.AddComponent<UIWidget>();
-            Kid<Game46.CSoundMgr>(go, "Sound").m_arySound = new AudioClip[30];
-            var score = main.m_ScoreMgr = Kid<UIWidget>(go, "Score").gameObject.AddComponent<Game46.CScoreMgr>();
-            score.m_SpNum = Kid<UIWidget>(score.gameObject, "Number").gameObject.AddComponent<CSpriteNumber>();
-            score.m_goX2 = Kid<UISprite>(score.gameObject, "X2").gameObject;
-            score.m_CoinEffect = Kid<Game46.CCoinEffect>(score.gameObject, "Coins");
-            score.m_CoinEffect.m_Particle = Kid<ParticleSystem>(score.m_CoinEffect.gameObject, "Particle");
-            main.m_FreeMgr = Kid<Game46.CFreeMgr>(go, "Free");
+            RoundsTests.Child<Game46.CSoundMgr>(go, "Sound").m_arySound = new AudioClip[30];
+            var score = main.m_ScoreMgr = RoundsTests.Child<UIWidget>(go, "Score").gameObject.AddComponent<Game46.CScoreMgr>();
+            score.m_SpNum = RoundsTests.Child<UIWidget>(score.gameObject, "Number").gameObject.AddComponent<CSpriteNumber>();
+            score.m_goX2 = RoundsTests.Child<UISprite>(score.gameObject, "X2").gameObject;
+            score.m_CoinEffect = RoundsTests.Child<Game46.CCoinEffect>(score.gameObject, "Coins");
+            score.m_CoinEffect.m_Particle = RoundsTests.Child<ParticleSystem>(score.m_CoinEffect.gameObject, "Particle");
+            main.m_FreeMgr = RoundsTests.Child<Game46.CFreeMgr>(go, "Free");
             var errors = Seat(go, main, control, 1);
 
             Press(control);
@@ -216,30 +209,30 @@ public class Sweep1Tests
             go.SetActive(false);
             var control = RoundsTests.ControlPanel(go);
             var main = (Wellevel.GameMain)PlayButtonTests.Root(99, go, control);
-            main.m_SoundMgr = Kid<Wellevel.SoundMgr>(go, "Sound");
+            main.m_SoundMgr = RoundsTests.Child<Wellevel.SoundMgr>(go, "Sound");
             main.m_SoundMgr.m_Sounds = new AudioClip[20];
-            main.m_GameData = Kid<Wellevel.GameData>(go, "Data");
+            main.m_GameData = RoundsTests.Child<Wellevel.GameData>(go, "Data");
             var slot = main.m_SlotMgr;
             slot.m_SlotAnim = slot.gameObject.AddComponent<Animator>();
             for (int i = 0; i < 9; i++)
-                slot.m_Icons[i] = Kid<UISprite>(slot.gameObject, "Icon" + i);
-            slot.m_EffectMgr.m_FG_LogoAnim = Kid<Animator>(go, "Logo");
-            slot.m_EffectMgr.m_GameOverAnim = Kid<Animator>(go, "GameOver");
-            slot.m_EffectMgr.m_FG_RoundAnim.m_FG_Round = Kid<Animator>(go, "Round");
+                slot.m_Icons[i] = RoundsTests.Child<UISprite>(slot.gameObject, "Icon" + i);
+            slot.m_EffectMgr.m_FG_LogoAnim = RoundsTests.Child<Animator>(go, "Logo");
+            slot.m_EffectMgr.m_GameOverAnim = RoundsTests.Child<Animator>(go, "GameOver");
+            slot.m_EffectMgr.m_FG_RoundAnim.m_FG_Round = RoundsTests.Child<Animator>(go, "Round");
             var lines = slot.m_EffectMgr.m_LineAnimMgr;
             lines.m_LineAnims = new Animation[15];
             lines.m_LineNumAnim = new Wellevel.LineNumAnim[15];
             for (int i = 0; i < 15; i++)
             {
-                lines.m_LineAnims[i] = Kid<Animation>(lines.gameObject, "Line" + i);
-                lines.m_LineNumAnim[i] = Kid<Wellevel.LineNumAnim>(lines.gameObject, "Number" + i);
-                lines.m_LineNumAnim[i].m_Num = Kid<AnimatedAlpha>(lines.m_LineNumAnim[i].gameObject, "Lit");
-                lines.m_LineNumAnim[i].m_NumBlack = Kid<AnimatedAlpha>(lines.m_LineNumAnim[i].gameObject, "Black");
+                lines.m_LineAnims[i] = RoundsTests.Child<Animation>(lines.gameObject, "Line" + i);
+                lines.m_LineNumAnim[i] = RoundsTests.Child<Wellevel.LineNumAnim>(lines.gameObject, "Number" + i);
+                lines.m_LineNumAnim[i].m_Num = RoundsTests.Child<AnimatedAlpha>(lines.m_LineNumAnim[i].gameObject, "Lit");
+                lines.m_LineNumAnim[i].m_NumBlack = RoundsTests.Child<AnimatedAlpha>(lines.m_LineNumAnim[i].gameObject, "Black");
             }
-            main.m_ScoreMgr.m_MyScore_Trans = Kid<Transform>(main.m_ScoreMgr.gameObject, "Numbers");
+            main.m_ScoreMgr.m_MyScore_Trans = RoundsTests.Child<Transform>(main.m_ScoreMgr.gameObject, "Numbers");
             main.m_ScoreMgr.m_CoinEffect.m_Particle = main.m_ScoreMgr.m_CoinEffect.m_ParticleSys.gameObject;
-            main.m_ScoreMgr.m_CoinEffect.m_Plane = Kid<Transform>(go, "Plane").gameObject;
-            var events = Kid<Wellevel.AnimEvent>(go, "Events");
+            main.m_ScoreMgr.m_CoinEffect.m_Plane = RoundsTests.Child<Transform>(go, "Plane").gameObject;
+            var events = RoundsTests.Child<Wellevel.AnimEvent>(go, "Events");
             var errors = Seat(go, main, control, 1000);
 
             Press(control);
