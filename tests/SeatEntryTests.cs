@@ -78,6 +78,42 @@ public class SeatEntryTests
                             Scene.At(Scene.At(g.m_LineShower, colour, typeof(UIWidget)), (colour == "Yellow" ? "aYellowLines" : "Lines") + i, typeof(UISprite));
                 }, play));
                 Assert.Equal("7", Enter(61, typeof(Game61.Game61Main), seat, 7, null, play));
+                // Valravik and Torvarex (Play wired by the scene): what the seat answer resets is
+                // set up all the same, and the game is seated and shown.
+                Action<GameInstance> shown = r => EngineHost.RunFrame();
+                Assert.Equal("7", Enter(42, typeof(Valravik.GameRoot), seat, 7, r =>
+                {
+                    Valravik.Game42MainGame main = ((Valravik.GameRoot)r).m_MainGame;
+                    r.transform.parent.name = "Valravik";       // Valravik/Root/Game42Main/MainGame, as MainBG finds it
+                    r.name = "Root";
+                    main.name = "Game42Main";
+                    Scene.At(main, "MainGame/MainMask", typeof(UITexture));
+                    foreach (string side in new[] { "CandleLeft", "CandleRight" })
+                        Scene.Part(main.m_norCandle, side, typeof(UISprite), typeof(Valravik.CAnimate));
+                    Transform item = main.m_CandyPanel.m_ItemPrefab.transform;
+                    Scene.At(item, "icon", typeof(UISprite));
+                    Scene.At(item, "iconBG", typeof(UISprite));
+                    Scene.At(item, "bonusIconAni", typeof(Transform));
+                    Scene.Fill(item.gameObject.AddComponent<Valravik.CandyItem>());
+                }, shown));
+                Assert.Equal("7", Enter(56, typeof(Torvarex.GameRoot), seat, 7, r =>
+                {
+                    Torvarex.Game56Main main = ((Torvarex.GameRoot)r).m_game;
+                    Scene.Values["m_Main"] = main;
+                    Scene.Values["m_aryPictures"] = new string[0];
+                    Scene.Counts["m_listBarUnit"] = 0;
+                    Torvarex.CIconAni icons = (Torvarex.CIconAni)Scene.Part(main, "AniPanel/FrameAni", typeof(Torvarex.CIconAni));
+                    for (int i = 0; i < 17; i++)
+                        foreach (Component under in new Component[] { icons.m_IconWidget, icons })
+                            Scene.Part(under, (under == icons ? "Frame" : "Sprite") + i, typeof(UISprite), typeof(Torvarex.CAnimate));
+                    foreach (string sprite in new[] { "Body", "Body/SpriteHead", "Sprite16Loop", "Sprite16Transform", "Sprite16Big" })
+                        Scene.Part(icons.m_IconWidget, sprite, typeof(UISprite), typeof(Torvarex.CAnimate));
+                    foreach (string frame in new[] { "BonusFrame", "TransformFrame" })
+                        Scene.Part(icons, frame, typeof(UISprite), typeof(Torvarex.CAnimate));
+                    Scene.Part(main, "MainEffect", typeof(Torvarex.CNormalAni));
+                    Scene.Part(main, "Game/NormalGame", typeof(Torvarex.CBarMachine));
+                    Scene.Fill(main.gameObject.AddComponent<Torvarex.CSceneAlpha>());
+                }, shown));
                 // Game31 reads jackpots and a 20-byte record from the same answer (to byte 30).
                 Assert.Equal("12", Enter(31, typeof(Game31.Game31Center), seat, 12, r =>
                 {
@@ -100,15 +136,19 @@ public class SeatEntryTests
                     Scene.Once(r, typeof(Galrimex.SoundMgr));
                 }));
                 // Lanririo (game 62 here) takes 111 with the machine in three bytes: 6 reels of 4.
-                Scene.Values["BarCount"] = 6;
-                Scene.Values["IconCount"] = 4;
-                Assert.Equal("1", Enter(62, typeof(Lanririo.GameMain), single, 0, r =>
+                // Its reels are built before the entry, whichever starts first.
+                foreach (Action<GameInstance> first in new[] { null, shown })
                 {
-                    Lanririo.SlotMgr slots = ((Lanririo.GameMain)r).m_SlotMgr;
-                    Scene.Part(slots.m_Icon.transform, "Icon", typeof(UISprite));
-                    for (int i = 0; i < 6; i++)
-                        Scene.Child(slots.gameObject, "SlotBar" + i);
-                }));
+                    Scene.Values["BarCount"] = 6;
+                    Scene.Values["IconCount"] = 4;
+                    Assert.Equal("1", Enter(62, typeof(Lanririo.GameMain), single, 0, r =>
+                    {
+                        Lanririo.SlotMgr slots = ((Lanririo.GameMain)r).m_SlotMgr;
+                        Scene.Part(slots.m_Icon.transform, "Icon", typeof(UISprite));
+                        for (int i = 0; i < 6; i++)
+                            Scene.Child(slots.gameObject, "SlotBar" + i);
+                    }, first));
+                }
 
                 // Evdevia (game 63 here), a multi-ratio machine: its service opening sends the
                 // reserve data, which picks the first ratio of its machine info (1:30); the entry

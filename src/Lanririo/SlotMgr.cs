@@ -48,7 +48,9 @@ namespace Lanririo
 
 	    int m_iBarBonusIcons;
 
-	    void Start () {
+	    // The reels are built when the scene loads: the entry (111) sets their icons while the
+	    // game may still wait behind the machine selector, before its Start.
+	    void Awake () {
 
             for (int i = 0; i < BarCount; i++)
             {
@@ -61,7 +63,9 @@ namespace Lanririo
                  m_SlotBarList.Add(o.GetComponent<SlotBar>());
 
             }
+	    }
 
+	    void Start () {
             ExplodeMap = new bool[BarCount][];
             ExplodeData = new int[BarCount][];
 	    // One last-drop icon per bar, rebuilt on each SetExplodeTarget.

@@ -51,7 +51,7 @@ namespace Torvarex
         private int m_iAlphaD;
         private bool m_bTick;
         // Use this for initialization
-        void Start()
+        void Awake()
         {
 
             m_listPicName = new List<string[]>();

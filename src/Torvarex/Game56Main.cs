@@ -76,16 +76,22 @@ namespace Torvarex
         public Camera m_FreeCamera;
         public UIWidget FreeTool;
 
-        void Start()
+        // The parts the seat answer (RxInGame) resets are found when the scene loads: it comes
+        // while the game may still wait behind the machine selector, before its Start.
+        void Awake()
         {
             m_IconAni = gameObject.transform.Find("AniPanel/FrameAni").GetComponent<CIconAni>();
             m_NormalAni = gameObject.transform.Find("MainEffect").GetComponent<CNormalAni>();
             m_BarMachine = gameObject.transform.Find("Game/NormalGame").GetComponent<CBarMachine>();
+            m_SceneAlpha = this.gameObject.GetComponent<CSceneAlpha>();
+        }
+
+        void Start()
+        {
             m_BarMachine.m_funExpect += new CBarMachine.FUNDEF_Expect(OnExpect);
             m_BonusGame = gameObject.transform.Find("BonusGame").GetComponent<BonusGame>();
             m_InBonusAni = gameObject.transform.Find("ScorePanel/InBonusGame").GetComponent<CInBonusAni>();
             m_InBonusAni.m_FUNOVER += new CInBonusAni.FUNDEF_InBonus(OnBonusInGameOver);
-            m_SceneAlpha = this.gameObject.GetComponent<CSceneAlpha>();
             m_FreeNum = gameObject.transform.Find("ScorePanel/free_spins_ani").GetComponent<CFreeNum>();
             m_FreeNum.initFreeNum();
             m_FreeAlpha = gameObject.transform.Find("AniPanel/Windows_Frame").GetComponent<CFreeAlpha>();

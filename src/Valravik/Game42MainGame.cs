@@ -22,10 +22,17 @@ namespace Valravik
 		{
 		}
 
+		// The control and the candles are taken when the scene loads: the seat answer
+		// (InitMainGame) uses them while the game may still wait behind the machine selector.
+		private void Awake()
+		{
+			this.m_GameControlMgr = GameRoot.instance.m_GameControlMgr;
+			this.m_norCandle.initCandle();
+		}
+
 		private void Start()
 		{
 			this.m_bgAlphaAni = base.gameObject.GetComponent<CBgAlphaAni>();
-			this.m_GameControlMgr = GameRoot.instance.m_GameControlMgr;
 			this.m_GameData.m_funData += new GameData.FUNDEF_Data(this.rxStart);
 			this.m_Score.m_funOverMove += new CRunScore.FUNDEF_CallBackOverMove(this.onScoreOverMove);
 			this.m_Score.m_fuRunOver_Add += new CRunScore.FUNDEF_CallBackOverMove(this.onScoreOverADD);
@@ -41,7 +48,6 @@ namespace Valravik
 			this.m_Combo.initStart();
 			this.m_LightMask = base.gameObject.transform.Find("MainGame/LightMask").GetComponent<LightMask>();
 			this.m_MainGameBgAni = base.gameObject.transform.Find("MainGame").GetComponent<MainGame>();
-			this.m_norCandle.initCandle();
 			this.m_norCandle.setPic(false);
 			this.m_youWon.Init(this.m_GameControlMgr.transform);
 		}
