@@ -73,6 +73,7 @@ namespace Game16
             // ahead.
             Time.maximumDeltaTime = 1f;
             this.controlPanel.m_AutoBet.btnAutoBet.onClick.Add(new EventDelegate(new EventDelegate.Callback(this.onBtnAutoBetClick)));
+            this.controlPanel.onRunScoreEnd.Add(new EventDelegate(new EventDelegate.Callback(this.RunScoreEnd)));
             XMain.instance.CheckQueueDataCallback(new CheckQueueData(this.SetQueueDataInfo));
             if (this.controlPanel.offlineMode)
             {
@@ -433,8 +434,8 @@ namespace Game16
                 SoundManager.GetInstance.PlayOnce(15);
                 this.winShow.FadeIn(5, this.controlPanel.scoreValue, BigWinType.None, null);
             }
-            // Runs score display whether or not anything was won; it presumably leads to
-            // RunScoreEnd and the next round.
+            // Runs score display whether or not anything was won; it leads to RunScoreEnd and the
+            // next round.
             this.controlPanel.RunScoreAfterFlash(false);
         }
 
