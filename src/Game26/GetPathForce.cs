@@ -12,7 +12,8 @@ namespace Game26 {
 		/// <summary>
 		/// suggestForce (0..1, how far the player pulled) picks the entry at that position of the
 		/// hole's list. Without a list the strength is spread over the range that clears the top of
-		/// the chute: rising 410 units against a gravity of 0.1 a step needs sqrt(2*0.1*410).
+		/// the chute: rising 410 units against a gravity of 0.1 a step needs sqrt(2*0.1*410), and
+		/// half as much again for the 8% a step the top arc takes off.
 		/// </summary>
 		public int getForce (float suggestForce, int hole) {
 			if (suggestForce < 0) {
@@ -24,7 +25,7 @@ namespace Game26 {
 			if (forces != null && forces.Length > 0) {
 				return forces [(int) (suggestForce * (forces.Length - 1))];
 			}
-			int min = (int) (Math.Sqrt (2 * 0.1 * 410) * PhysicsCounter.ratial);
+			int min = (int) (Math.Sqrt (2 * 0.1 * 410) * 1.5 * PhysicsCounter.ratial);
 			return min + (int) (min * 0.2f * suggestForce) + random.Next (1000);
 		}
 	}
