@@ -168,7 +168,7 @@ public class RoundsTests
 
     static readonly StringWriter serverLog = new StringWriter();
 
-    static bool ServerSaid(string line)
+    internal static bool ServerSaid(string line)
     {
         lock (serverLog)
             return serverLog.ToString().Contains("Server: " + line);
@@ -189,7 +189,7 @@ public class RoundsTests
     /// XMain booted and logged in to the server stand-in as tests/StartTests.cs does it, in the
     /// lobby; the console (where the server logs what it takes) is kept for ServerSaid.
     /// </summary>
-    static void LoggedIn(Action body)
+    internal static void LoggedIn(Action body)
     {
         string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         string dataPath = Path.Combine(Path.GetTempPath(), "RoundsTests-" + Guid.NewGuid().ToString("N"));

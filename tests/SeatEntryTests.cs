@@ -315,7 +315,7 @@ public class SeatEntryTests
     }
 
     /// <summary>A game with its own service: its root as the scene holds it, the entry its table or seat click makes.</summary>
-    static T Own<T>(int id, Action<T> arrange, Action<T> enter, Func<T, bool> entered) where T : MonoBehaviour
+    internal static T Own<T>(int id, Action<T> arrange, Action<T> enter, Func<T, bool> entered) where T : MonoBehaviour
     {
         GameObject scene = new GameObject(string.Format("Game{0:D2}", id));
         scene.SetActive(false);

@@ -405,6 +405,7 @@ namespace Game43
 		{
 			totalBet = money;
 			if (lblTotalBet != null) lblTotalBet.text = money.ToString();
+			controller.btnBet.isEnabled = controller.btnBetCancel.isEnabled = money > 0;
 		}
 
 		public int getTotalBet()
