@@ -23,7 +23,7 @@ public class Sweep6Tests
     }
 
     /// <summary>The info bar's back button and the player's level (20), beside the money PlayButtonTests.Enter gives.</summary>
-    static void InfoBar()
+    internal static void InfoBar()
     {
         Lobby.BasicInfo info = XMain.instance.lobby.basicInfo;
         info.btnBack = Scene.Child(info.gameObject, "Back");

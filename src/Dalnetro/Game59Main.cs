@@ -171,6 +171,7 @@ namespace Dalnetro
             this.m_currentJudgeLines.Init(this.m_aryLines);
             // When every payline animation has finished, the slot machine is notified.
             this.m_drawLineMgr.onAllLineEnd += new DrawLineMgr.DelegateLineEnd(this.m_slotMachine.LineFinish);
+            this.m_gameControlMgr.onRunScoreEnd.Add(new EventDelegate(this.GameEndFinish));
             this.m_linePanel.alpha = 0.0f;
             this.m_bonusGame.Init();
             this.m_freeGame.Init();

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Rounds of the sweep's games that needed a mend, played as their scenes hold them. Dalnetro
+/// (Game59Root over Game59Main, the scene's 20 pay lines and its reels), entered by 111, started
+/// from its BtnPlay and handed the result 20: the reels stop, the lines' win shows in the score and
+/// runs into the money, the round's end takes the server's balance, sends 23 and gives Play back.
+/// </summary>
+public class Sweep9Tests
+{
+    static List<byte> Put(List<byte> p, long v, int n)
+    {
+        for (int i = n - 1; i >= 0; i--)
+            p.Add((byte)(v >> (8 * i)));
+        return p;
+    }
+
+    [Fact]
+    public void DalnetroRoundEndsInTheMoneyAndPlaysAgain()
+    {
+        Queue<byte[]> sent = PlayButtonTests.Enter(59, 10000L);
+        Sweep6Tests.InfoBar();
+        try
+        {
+            var go = Scene.Child(new GameObject("Dalnetro"), "Game59");
+            go.SetActive(false);
+            var root = go.AddComponent<Dalnetro.Game59Root>();
+            var main = root.m_game59Main = Scene.Child(go, "Main").AddComponent<Dalnetro.Game59Main>();
+            Public.CGameControlMgr control = main.m_gameControlMgr = RoundsTests.ControlPanel(go);
+            control.m_HistoricalInfo = main.m_historicalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+            Scene.Values["UseNewHistoricalData"] = true;
+            Scene.Fill(main.m_historicalInfo);
+            Scene.Counts["m_aryRunSlotUnit"] = 5;
+            Scene.Values["m_SlotIconCount"] = 3;
+            Scene.Fill(root);
+            Scene.Counts["m_AllSounds"] = 60;
+            Scene.Once(root, typeof(Dalnetro.SoundManager));
+            foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Namespace == "Dalnetro").ToArray())
+                Scene.Fill(c);
+            SeatEntryTests.Controls(go);
+            var slots = main.m_slotMachine;
+            for (int i = 0; i < 5; i++)
+                Scene.At(slots.m_tmIconFrame, "IconFameBar" + i, typeof(Transform));
+            for (int i = 1; i <= 20; i++)
+                Scene.Part(slots.m_tmMagnificationEffect, "magnification" + i, typeof(Dalnetro.GSpriteAniCtrl));
+            Scene.Prefab<Dalnetro.GSpriteAniCtrl>(slots, "m_iconAniPrefab");
+            Scene.Prefab<Dalnetro.GSpriteAniCtrl>(slots, "m_iconFramePrefab");
+            Scene.Prefab<ParticleSystem>(slots, "m_fireWalPrefab");
+            foreach (var rate in go.GetComponentsInChildren<Dalnetro.BasebagRateAni>(true))
+                foreach (string part in new[] { "rateBG", "RateNumG", "RateNumLight" })
+                    Scene.At(rate, part, typeof(UISprite));
+            // The scene's 20 pay lines, three way points each.
+            var points = (Transform)typeof(Public.DrawLineMgr).GetField("m_LinePosData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(main.m_drawLineMgr);
+            for (int n = 0; n < 20; n++)
+                for (int w = 0; w < 3; w++)
+                    Scene.At(points, "Line" + n + "/P" + w, typeof(Transform)).transform.localPosition = new Vector3(w * 150, n * 10, 0);
+            for (int i = 1; i <= 7; i++)
+                Scene.At(main.m_Score, "Nums/Num" + i, typeof(UISprite));
+            Scene.At(main.m_Score, "Nums", typeof(UISprite));
+            Scene.Counts.Clear();
+            Scene.Values.Clear();
+            foreach (UISprite s in go.GetComponentsInChildren<UISprite>(true).Concat(new[] { slots.m_iconAniPrefab, slots.m_iconFramePrefab }.Select(p => p.GetComponent<UISprite>())))
+                s.spriteName = "icon_1";
+            var errors = new List<string>();
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(text + stack);
+            };
+            go.SetActive(true);
+            EngineHost.RunFrame();
+            // The entry 111: coin 0, machine 7, the 15 icons of the board.
+            var entry = new List<byte> { 111, 0, 0, 0, 7, 0, 15 };
+            entry.AddRange(new byte[15]);
+            root.NewGameInitialData(entry.ToArray());
+            EngineHost.RunFrame();
+            Assert.Equal(7, control.machineNo);
+            control.totalBetValue = 100;
+            var play = new GameObject("BtnPlay");
+            for (int round = 0; round < 2; round++)
+            {
+                long money = Lobby.BasicInfo.Money;
+                main.OnButtonClick(play);
+                Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 59, new byte[] { 20, 1 }) }, sent);
+                sent.Clear();
+                Assert.Equal(money - 100, Lobby.BasicInfo.Money);
+                // The result: balance, win, an empty board (icon 0 on every cell, which every line
+                // pays: 72000 at a bet of 100, as the client's line judge counts it), no free
+                // spins, no bonus rounds.
+                var result = new List<byte> { 20 };
+                Put(result, money - 100 + 72000, 4);
+                Put(result, 72000, 4);
+                result.AddRange(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+                byte[] data = result.ToArray();
+                root.NetworkHandle(ref data);
+                Assert.True(EngineHost.RunUntil(() => control.scoreValue == 72000, 1500));
+                Assert.True(EngineHost.RunUntil(() => control.transform.Find("Play").GetComponent<UIButton>().isEnabled, 1500));
+                Assert.Equal(money - 100 + 72000, Lobby.BasicInfo.Money);
+                Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 59, new byte[] { 23 }) }, sent);
+                sent.Clear();
+            }
+            Assert.Empty(errors);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
+}
