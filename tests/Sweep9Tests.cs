@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -102,6 +104,77 @@ public class Sweep9Tests
                 Assert.Equal(money - 100 + 72000, Lobby.BasicInfo.Money);
                 Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 59, new byte[] { 23 }) }, sent);
                 sent.Clear();
+            }
+            Assert.Empty(errors);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
+
+    /// <summary>
+    /// Game11 (Game as its scene holds it, with the animator manager): seated by its 11 answer
+    /// (the card 1 to 25, level 0, money 10000) through its own service on a link that is not run,
+    /// Spin sends the bet of 700 and the spin answer's five balls land in holes 1 to 5, the card's
+    /// top row: the row's line pays 20000 into the table's win and the control's score, the money
+    /// is the server's, and the next spin shows its own win only.
+    /// </summary>
+    [Fact]
+    public void Game11SpinShowsItsLineWinAndSpinsAgain()
+    {
+        PlayButtonTests.Enter(11, 0L);
+        Sweep6Tests.InfoBar();
+        // XMain's controller, whose link (not run) the game's own service is added to.
+        var controller = (MyMainController)RuntimeHelpers.GetUninitializedObject(typeof(MyMainController));
+        A.bp link = controller.serviceManager = new A.bp(null);
+        link.hubCloseExit();
+        typeof(XMain).GetField("controller", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(XMain.instance, controller);
+        var sent = (Queue<byte[]>)typeof(A.aj).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.amw);
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Exception && !stack.Contains("SendDebugLog"))     // the unanswered service's report
+                errors.Add(text + stack);
+        };
+        try
+        {
+            var scene = new GameObject("Game11");
+            scene.SetActive(false);
+            var g = scene.AddComponent<Game11.Game>();
+            Scene.Fill(g);
+            Scene.Child(Scene.Child(g.gameObject, "Game"), "LeftTop");
+            Scene.Fill(Scene.Child(g.gameObject, "Res").AddComponent<Game11.Game11Res>());
+            GameObject table = Scene.Child(g.m_selector.subUnitPrefab, "T01");
+            table.AddComponent<UISprite>();
+            for (int i = 1; i <= 8; i++)
+                Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
+            Scene.Once(g, typeof(Game11.CAnimatorManager));
+            SeatEntryTests.Controls(scene);
+            scene.SetActive(true);
+            EngineHost.RunFrames(5);
+            var seat = new List<byte> { 11 };
+            for (int i = 1; i <= 25; i++)
+                seat.Add((byte)i);
+            seat.AddRange(new byte[11]);
+            seat.Add(1);        // level 0
+            Put(seat, 10000, 4);
+            g.Receive(seat.ToArray());
+            Assert.True(g.m_goGame.activeSelf);
+            g._BetMgr = 700;
+            for (int round = 0; round < 2; round++)
+            {
+                sent.Clear();
+                long money = Lobby.BasicInfo.Money;
+                g.OnClickSpin();
+                Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 11, new byte[] { 20, 7 }) }, sent);
+                // Money and bounty, then each ball's launch and its landing in hole b + 1.
+                var p = Put(Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
+                for (int b = 0; b < 5; b++)
+                {
+                    p.AddRange(new byte[] { (byte)(b * 30), 0, 1, 0, 0, 100, 100, 0, 0, 0x4E, 0x20 });
+                    p.AddRange(new byte[] { (byte)(b * 30 + b + 1), 0, 4, 10, 0, 20, 0, 0x27, 0x10, 0, 0 });
+                }
+                g.Receive(p.ToArray());
+                Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == money - 700 + 20000, 3000));
+                Assert.True(EngineHost.RunUntil(() => g.m_scoreWin.getScore() == 20000 && g.m_scoreMgr.scoreValue == 20000, 300));
             }
             Assert.Empty(errors);
         }

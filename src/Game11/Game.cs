@@ -197,6 +197,8 @@ namespace Game11
             m_bSpinning = true;
             m_Res.playSound(Game11Res.ESOUNDTYPE.SPIN_BTN);
             m_display.reset(false);
+            m_scoreWin.reset();
+            m_scoreMgr.scoreValue = 0;
             m_display.betOnceLevel();
             m_service.aox(new byte[] { 20, (byte)(_BetMgr / 100) });
         }
@@ -258,6 +260,7 @@ namespace Game11
                 m_bSpinning = false;
                 m_display.setBallInHoleStatus(m_plate.resultList);
                 m_display.startFinalBountyProcess(m_iFinalBounty);
+                m_display.m_bingoLineScoreDisplayer.play();
                 if (m_iFinalBounty > 0)
                 {
                     m_display.startBingoAnimate();
