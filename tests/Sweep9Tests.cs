@@ -100,7 +100,8 @@ public class Sweep9Tests
                 byte[] data = result.ToArray();
                 root.NetworkHandle(ref data);
                 Assert.True(EngineHost.RunUntil(() => control.scoreValue == 72000, 1500));
-                Assert.True(EngineHost.RunUntil(() => control.transform.Find("Play").GetComponent<UIButton>().isEnabled, 1500));
+                Assert.True(EngineHost.RunUntil(() => sent.Count == 1, 1500));
+                Assert.True(control.transform.Find("Play").GetComponent<UIButton>().isEnabled);
                 Assert.Equal(money - 100 + 72000, Lobby.BasicInfo.Money);
                 Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 59, new byte[] { 23 }) }, sent);
                 sent.Clear();
