@@ -499,7 +499,7 @@ namespace Server
             Send(link, service, answer);
         }
 
-        // Game11: 25 card numbers, 13 bytes of lights and level (none), the 4-byte money. Game27:
+        // Game11: 25 card numbers, 12 bytes of lights and level (none), the 4-byte money. Game27:
         // state 2 (no round open), count-down 0, no bets, no past rounds. Game43: player code 0,
         // table flag 0, bet limit 1, no pluses, step 0 (waiting to start). Game64: state 1
         // (success), no players, 17 past results of three empty dice (5 + 5*6 + 5*36 = 215) and
@@ -520,11 +520,11 @@ namespace Server
                 table[21] = 255;
                 return table;
             }
-            byte[] answer = new byte[1 + 25 + 13 + 4];
+            byte[] answer = new byte[1 + 25 + 12 + 4];
             answer[0] = 11;
             for (int i = 1; i <= 25; i++)
                 answer[i] = (byte)i;
-            U32(money).CopyTo(answer, 39);
+            U32(money).CopyTo(answer, 38);
             return answer;
         }
 
