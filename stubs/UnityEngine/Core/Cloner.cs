@@ -186,8 +186,22 @@ namespace UnityEngine
                 return true;
             }
             if (declared.IsPrimitive || declared.IsEnum || declared == typeof(string) || declared == typeof(decimal)) return true;
-            if (declared.IsValueType) return declared.Assembly == s_Engine || declared.IsSerializable;
+            if (declared.IsValueType && (declared.Assembly == s_Engine || !declared.IsSerializable))
+                return declared.Assembly == s_Engine;
             if (depth > 7) return false;
+            if (declared.IsValueType)
+            {
+                // A serializable struct of the game's is copied field by field, its references
+                // pointed at the copy as in a class (value is a boxed copy already).
+                foreach (FieldInfo f in FieldsOf(declared))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    object item;
+                    if (TryCopy(f.GetValue(value), f.FieldType, map, depth + 1, out item)) f.SetValue(value, item);
+                }
+                return true;
+            }
             if (declared.IsArray)
             {
                 if (declared.GetArrayRank() != 1) return false;
