@@ -33,7 +33,7 @@ public class Lobby20aTests
         return listener;
     }
 
-    static byte[] Str(string s)
+    internal static byte[] Str(string s)
     {
         byte[] b = Encoding.Unicode.GetBytes(s);
         return A.br.aoi(A.br.aol(b.Length), b);
@@ -56,7 +56,7 @@ public class Lobby20aTests
     /// pointed at Peer), and a lobby as LobbyPanel holds it: its info bar, chat room and function
     /// panel under it.
     /// </summary>
-    static MainService Setup(out Lobby.Lobby lobby, out MyMainController controller)
+    internal static MainService Setup(out Lobby.Lobby lobby, out MyMainController controller)
     {
         RentetiaUtility.initSystemMsgs(new[] { "12189,ENABLE_SERVER_LIST", "30010,(whisper error 1)", "30011,(whisper error 2)" });
         PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + ((IPEndPoint)Peer.LocalEndpoint).Port);
@@ -85,7 +85,7 @@ public class Lobby20aTests
         return controller.main;
     }
 
-    static void Dispatch(MainService main, byte[] packet)
+    internal static void Dispatch(MainService main, byte[] packet)
     {
         var args = new object[] { packet };
         Assert.True((bool)typeof(MainService).GetMethod("processPacket", Any).Invoke(main, args));
@@ -133,7 +133,7 @@ public class Lobby20aTests
     /// Points the download mirrors at a closed port on 127.0.0.1, so a bundle not on the device
     /// fails to load; answers the mirrors set before.
     /// </summary>
-    static string[] RefuseDownloads()
+    internal static string[] RefuseDownloads()
     {
         string[] mirrors = RentetiaUtility.baseUrl;
         var closed = Listen();
@@ -150,7 +150,7 @@ public class Lobby20aTests
         return false;
     }
 
-    static void Cleanup(Lobby.Lobby lobby)
+    internal static void Cleanup(Lobby.Lobby lobby)
     {
         UIMsgBox.loadingLobby = false;
         UnityEngine.Object.DestroyImmediate(lobby.gameObject);

@@ -30,7 +30,7 @@ public class Lobby20bTests
         return A.br.aoi(A.br.aol(b.Length), b);
     }
 
-    static T Child<T>(GameObject parent, string name = null) where T : Component
+    internal static T Child<T>(GameObject parent, string name = null) where T : Component
     {
         var go = new GameObject(name ?? typeof(T).Name);
         if (parent != null)

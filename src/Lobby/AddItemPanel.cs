@@ -11,7 +11,7 @@ namespace Lobby
         private string mMessage;
         private UIPanel panel;
         private bool isHideMsgBox;
-        void Start ()
+        void Awake ()
         {
             card.spriteName = string.Empty;
         }

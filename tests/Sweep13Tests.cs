@@ -1,0 +1,50 @@
+using Lobby;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The lobby's item panel, shop and lottery used as a user would.
+/// </summary>
+public class Sweep13Tests
+{
+    /// <summary>
+    /// A gift gained shows the panel of the new item with its picture: the panel clears its
+    /// placeholder when it is made, before ItemPanel shows the item on it, not after.
+    /// </summary>
+    [Fact]
+    public void AGainedItemShowsItsPicture()
+    {
+        Lobby.Lobby lobby;
+        MyMainController controller;
+        MainService main = Lobby20aTests.Setup(out lobby, out controller);
+        string[] mirrors = Lobby20aTests.RefuseDownloads();
+        UIMsgBox.loadingLobby = true;       // the box its closing shows is held
+        ItemPanel.Destroy();
+        Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), Lobby20aTests.Str("Rose")));
+
+        ItemPanel.addItem(60001, 1);
+        Public.BundleLoader loader = XMain.instance.GetComponent<Public.BundleLoader>();
+        Assert.Equal("PanelAddItem", loader.prefabName);
+        // The prefab as the bundle holds it, handed over as the loader does once it is made.
+        var go = new GameObject("PanelAddItem");
+        go.SetActive(false);
+        var panel = go.AddComponent<AddItemPanel>();
+        panel.card = Lobby20bTests.Child<UISprite>(go, "card");
+        panel.card.spriteName = "card";
+        panel.msg = Lobby20bTests.Child<UILabel>(go, "msg");
+        panel.tweenerNode = Lobby20bTests.Child<Transform>(go, "tween").gameObject;
+        panel.tweenerAlpha = panel.tweenerNode.AddComponent<TweenAlpha>();
+        go.SetActive(true);
+        loader.onComplete(go);
+        EngineHost.RunFrames(2);
+        Assert.Same(lobby.functionPanel.transform, go.transform.parent);
+        Assert.EndsWith("Rose", panel.msg.text);
+        Assert.Equal("DefaultGift2", panel.card.spriteName);
+
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.GetComponent<Public.BundleLoader>() == null, 300));
+        panel.onClose();
+        ItemPanel.Destroy();
+        Utility.RentetiaUtility.baseUrl = mirrors;
+        Lobby20aTests.Cleanup(lobby);
+    }
+}
