@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class Rounds26aTests
 {
-    static void Press(Public.CGameControlMgr control)
+    internal static void Press(Public.CGameControlMgr control)
     {
         EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
     }

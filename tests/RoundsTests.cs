@@ -153,7 +153,7 @@ public class RoundsTests
     /// <summary>
     /// The lobby's info bar (name, money and the back button) as the lobby panel holds it.
     /// </summary>
-    static Lobby.BasicInfo InfoBar()
+    internal static Lobby.BasicInfo InfoBar()
     {
         var bar = new GameObject("BasicInfoBar");
         bar.SetActive(false);

@@ -156,7 +156,7 @@ public class SeatEntryTests
                 // machine and the credit, the money over the ratio.
                 typeof(CMachineInfoFileMgr).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 XMain.instance.lobby.machineInfoFile = new TextAsset("0\t63\t\t\t\t\t0\t30,100");
-                typeof(RoundsTests).GetMethod("InfoBar", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                RoundsTests.InfoBar();
                 Lobby.BasicInfo.Money = 3000;
                 PachiSlot.CGameControlMgr_Pachi pachi = null;
                 PachiSlot.SymbolList strip = ScriptableObject.CreateInstance<PachiSlot.SymbolList>();

@@ -11,11 +11,6 @@ using Xunit;
 /// </summary>
 public class Sweep1Tests
 {
-    static void Press(Public.CGameControlMgr control)
-    {
-        EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
-    }
-
     /// <summary>
     /// The loaded root (go, inactive, its parts given) seated on machine 7 as Rounds26aTests.Seat
     /// does it, a bet chosen; exceptions logged go to errors.
@@ -45,7 +40,7 @@ public class Sweep1Tests
         return errors;
     }
 
-    static void Leave()
+    internal static void Leave()
     {
         GameNetworkMgr.OnRcvNetworkData.Clear();
         PlayButtonTests.Leave();
@@ -91,7 +86,7 @@ public class Sweep1Tests
             }
             var errors = Seat(go, center, control, 300);
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 3, new byte[] { 20 }) }, sent);
             sent.Clear();
             var result = Head(9700, 1340, 8);
@@ -100,7 +95,7 @@ public class Sweep1Tests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11040, 1500));
             Assert.All(machine.m_FruitUnits.Skip(1), unit => Assert.Equal("fr0", unit.transform.Find("CurrentIcon").GetComponent<UISprite>().spriteName));
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -137,7 +132,7 @@ public class Sweep1Tests
                 number.m_Label = number.gameObject.AddComponent<UILabel>();
             var errors = Seat(root, main, control, 1000);
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 45, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9000, Lobby.BasicInfo.Money);
@@ -147,7 +142,7 @@ public class Sweep1Tests
             GameNetworkMgr.Current.receive(result.ToArray());
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 9040, 600));
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -178,7 +173,7 @@ public class Sweep1Tests
             main.m_FreeMgr = RoundsTests.Child<Game46.CFreeMgr>(go, "Free");
             var errors = Seat(go, main, control, 1);
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 46, new byte[] { 20 }) }, sent);
             sent.Clear();
             long win = main.m_DataMgr.m_LineDataMap.Length * 1000L;
@@ -187,7 +182,7 @@ public class Sweep1Tests
             GameNetworkMgr.Current.receive(result.ToArray());
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 9999 + win, 300));
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -235,7 +230,7 @@ public class Sweep1Tests
             var events = RoundsTests.Child<Wellevel.AnimEvent>(go, "Events");
             var errors = Seat(go, main, control, 1000);
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 99, new byte[] { 20 }) }, sent);
             sent.Clear();
             // Games12Tests' result: line 0 of icon 3 through a lightning x2 pays 2000.
@@ -249,7 +244,7 @@ public class Sweep1Tests
             events.LineAnimEnd_01();        // line 0's clip's end
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11000, 400));
 
-            Press(control);
+            Rounds26aTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }

@@ -54,12 +54,6 @@ public class Sweep3Tests
         control.totalBetValue = 1000;
     }
 
-    static void Leave()
-    {
-        GameNetworkMgr.OnRcvNetworkData.Clear();
-        PlayButtonTests.Leave();
-    }
-
     /// <summary>
     /// Game41: Play drops the board (its sound manager registered), the bet answer's four-tile
     /// group pays 2600 through the score banner (its animation's cue given as the clip would) and
@@ -140,7 +134,7 @@ public class Sweep3Tests
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
-        finally { Leave(); }
+        finally { Sweep1Tests.Leave(); }
     }
 
     /// <summary>
@@ -258,6 +252,6 @@ public class Sweep3Tests
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
-        finally { Leave(); }
+        finally { Sweep1Tests.Leave(); }
     }
 }

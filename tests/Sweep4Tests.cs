@@ -10,12 +10,6 @@ using Xunit;
 /// </summary>
 public class Sweep4Tests
 {
-    static void Put(List<byte> p, long v, int n)
-    {
-        for (int i = n - 1; i >= 0; i--)
-            p.Add((byte)(v >> (8 * i)));
-    }
-
     /// <summary>
     /// The game entered with 10000, its root as the scene holds it (SeatEntryTests' Scene, the
     /// control panel's prefabs), its scripts started, then seated on machine 7 by its 111 answer
@@ -39,8 +33,8 @@ public class Sweep4Tests
         EngineHost.RunFrame();
         root.setupCommunication();
         var seat = new List<byte> { 111, 0 };
-        Put(seat, 7, machineBytes);
-        Put(seat, cells, 2);
+        Sweep6Tests.Put(seat, 7, machineBytes);
+        Sweep6Tests.Put(seat, cells, 2);
         seat.AddRange(new byte[cells]);
         root.NewGameInitialData(seat.ToArray());
         Application.logMessageReceived += (text, stack, type) =>
@@ -49,12 +43,6 @@ public class Sweep4Tests
                 errors.Add(text);
         };
         return root;
-    }
-
-    static void Leave()
-    {
-        GameNetworkMgr.OnRcvNetworkData.Clear();
-        PlayButtonTests.Leave();
     }
 
     /// <summary>
@@ -91,7 +79,7 @@ public class Sweep4Tests
             Assert.Equal(9000, Lobby.BasicInfo.Money);
 
             var p = new List<byte> { 0x78 };
-            Put(p, 19500, 8); Put(p, 0, 8); Put(p, 6000, 8); Put(p, 4, 2);
+            Sweep6Tests.Put(p, 19500, 8); Sweep6Tests.Put(p, 0, 8); Sweep6Tests.Put(p, 6000, 8); Sweep6Tests.Put(p, 4, 2);
             p.AddRange(new byte[] { 0x01, 0x33, 0x33, 0x33 });
             GameNetworkMgr.Current.receive(p.ToArray());
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 6000, 600));
@@ -104,7 +92,7 @@ public class Sweep4Tests
             Assert.Single(sent);
             Assert.Empty(errors);
         }
-        finally { Leave(); }
+        finally { Sweep1Tests.Leave(); }
     }
 
     /// <summary>
@@ -142,7 +130,7 @@ public class Sweep4Tests
 
             // Cells column * 3 + row, two a byte, low nibble first: the middle row all 7.
             var p = new List<byte> { 0x14 };
-            Put(p, 19500, 4); Put(p, 1200, 4);
+            Sweep6Tests.Put(p, 19500, 4); Sweep6Tests.Put(p, 1200, 4);
             p.AddRange(new byte[] { 0x71, 0x22, 0x37, 0x73, 0x44, 0x57, 0x75, 0x06, 0 });
             GameNetworkMgr.Current.receive(p.ToArray());
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 1200, 600));
@@ -157,6 +145,6 @@ public class Sweep4Tests
             Assert.Single(sent);
             Assert.Empty(errors);
         }
-        finally { Leave(); }
+        finally { Sweep1Tests.Leave(); }
     }
 }

@@ -15,7 +15,7 @@ using Xunit;
 /// </summary>
 public class Sweep6Tests
 {
-    static List<byte> Put(List<byte> p, long v, int n)
+    internal static List<byte> Put(List<byte> p, long v, int n)
     {
         for (int i = n - 1; i >= 0; i--)
             p.Add((byte)(v >> (8 * i)));

@@ -13,13 +13,6 @@ using Xunit;
 /// </summary>
 public class Sweep7Tests
 {
-    static List<byte> Put(List<byte> p, long v, int n)
-    {
-        for (int i = n - 1; i >= 0; i--)
-            p.Add((byte)(v >> (8 * i)));
-        return p;
-    }
-
     [Fact]
     public void Game26BallsReachTheBoardAndTheRoundEndsInTheMoney()
     {
@@ -76,7 +69,7 @@ public class Sweep7Tests
                 sent.Clear();
                 // Started: bet 5 hundreds, the board's map, the jackpot, the player's gold.
                 var start = new List<byte> { 20, 1 };
-                Put(Put(Put(Put(start, 5, 2), 2 | 8, 3), 777, 4), money - 500, 4);
+                Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(start, 5, 2), 2 | 8, 3), 777, 4), money - 500, 4);
                 byte[] data = start.ToArray();
                 mgr.NetworkHandle(ref data);
                 for (int shots = 0; mgr.currentGameStatus != 3; shots++)
@@ -94,7 +87,7 @@ public class Sweep7Tests
                 Assert.Equal(5, sent.Count(p => p[6] == 22));
                 sent.Clear();
                 var result = new List<byte> { 22, 1 };
-                Put(Put(Put(result, 1500, 4), 800, 4), money - 500 + 1500, 4);
+                Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(result, 1500, 4), 800, 4), money - 500 + 1500, 4);
                 data = result.ToArray();
                 mgr.NetworkHandle(ref data);
                 long score = 0;

@@ -14,13 +14,6 @@ using Xunit;
 /// </summary>
 public class Sweep9Tests
 {
-    static List<byte> Put(List<byte> p, long v, int n)
-    {
-        for (int i = n - 1; i >= 0; i--)
-            p.Add((byte)(v >> (8 * i)));
-        return p;
-    }
-
     [Fact]
     public void DalnetroRoundEndsInTheMoneyAndPlaysAgain()
     {
@@ -94,8 +87,8 @@ public class Sweep9Tests
                 // pays: 72000 at a bet of 100, as the client's line judge counts it), no free
                 // spins, no bonus rounds.
                 var result = new List<byte> { 20 };
-                Put(result, money - 100 + 72000, 4);
-                Put(result, 72000, 4);
+                Sweep6Tests.Put(result, money - 100 + 72000, 4);
+                Sweep6Tests.Put(result, 72000, 4);
                 result.AddRange(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
                 byte[] data = result.ToArray();
                 root.NetworkHandle(ref data);
@@ -156,7 +149,7 @@ public class Sweep9Tests
                 seat.Add((byte)i);
             seat.AddRange(new byte[11]);
             seat.Add(1);        // level 0
-            Put(seat, 10000, 4);
+            Sweep6Tests.Put(seat, 10000, 4);
             g.Receive(seat.ToArray());
             Assert.True(g.m_goGame.activeSelf);
             g._BetMgr = 700;
@@ -167,7 +160,7 @@ public class Sweep9Tests
                 g.OnClickSpin();
                 Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 11, new byte[] { 20, 7 }) }, sent);
                 // Money and bounty, then each ball's launch and its landing in hole b + 1.
-                var p = Put(Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
+                var p = Sweep6Tests.Put(Sweep6Tests.Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
                 for (int b = 0; b < 5; b++)
                 {
                     p.AddRange(new byte[] { (byte)(b * 30), 0, 1, 0, 0, 100, 100, 0, 0, 0x4E, 0x20 });
