@@ -68,7 +68,20 @@ namespace Lobby
             panel.SetActive(open);
         }
 
-        public void switchItem(GameObject go) { if (lobby != null) Switch(lobby.panelItems); }
+        /// <summary>
+        /// Opening sets the bag up (ItemPanel.Show): no card detail left open, the bag or the card
+        /// list, the rows.
+        /// </summary>
+        public void switchItem(GameObject go)
+        {
+            if (lobby == null || lobby.panelItems == null)
+                return;
+            bool wasOpen = lobby.panelItems.activeSelf;
+            Switch(lobby.panelItems);
+            if (!wasOpen && lobby.panelItems.activeSelf)
+                lobby.panelItems.GetComponent<ItemPanel>().Show();
+        }
+
         public void switchLottery(GameObject go) { if (lobby != null) Switch(lobby.panelLottery); }
         public void switchPanelRank(GameObject go) { if (lobby != null) Switch(lobby.panelRank); }
         public void switchCustomerService(GameObject go) { if (lobby != null) Switch(lobby.panelCustomerService); }
