@@ -9,7 +9,10 @@ namespace Dralano
     /// dies.
     /// Attack result packet (command 20): [1] command, [2] player name byte count, the name in
     /// UTF-16, [4] the attack, [4] the boss's HP after it; handed to RPGMain.recvPlayerAttack, and
-    /// an HP of 0 ends the fight. History (184) and other commands are ignored.
+    /// an HP of 0 ends the fight. The boss list (40) goes to the notice board and the room list (41)
+    /// to the room list; a room's join sends its entry `42 name(2 + UTF-16)`, whose answer 42 is
+    /// [1] 1 entered (then the boss's name, [4] max HP, [4] HP) or 0 refused. History (184) and
+    /// other commands are ignored.
     /// </summary>
     public class Game52Root : GameInstance
     {
@@ -48,6 +51,7 @@ namespace Dralano
             m_nRoomGameID = gameID;
             m_bBossIsDead = false;
             m_GameState = enumGAMESTATE.ENTER_ROOM;
+            GameNetworkMgr.Current.Send(A.br.aoi(new byte[] { 42 }, A.br.aol(roomNameByteCount), A.br.aoi(roomName)));
         }
 
         public void SetBossIsDead(bool dead)
@@ -65,10 +69,30 @@ namespace Dralano
 
         public override void NetworkHandle(ref byte[] data)
         {
+            if (data[0] == 40)
+                m_Room.m_NoticeRoom.recvNoticeRoomListData(ref data);
+            else if (data[0] == 41)
+                m_Room.recvRoomListData(ref data);
+            else if (data[0] == 42)
+                RecvEnterRoom(data);
             if (data[0] != 20)
                 return;
             RecvAttack(data);
             m_RPGMain.recvPlayerAttack(m_sAttackPlayer, m_nAttack, m_nBossCurrentHP);
+        }
+
+        public void RecvEnterRoom(byte[] data)
+        {
+            if (data[1] != 1)
+            {
+                m_GameState = enumGAMESTATE.WELCOME;
+                return;
+            }
+            int index = 2;
+            int nameByteCount = A.br.gvo(data, index); index += 2;
+            string bossName = Public.TextTool.safeGetUTF16String(data, index, nameByteCount); index += nameByteCount;
+            m_RPGMain.initGame(bossName, A.br.aoi(data, index), A.br.aoi(data, index + 4));
+            m_RPGMain.m_Window.SetBoss(m_nRoomGameID);
         }
 
         public void RecvAttack(byte[] data)

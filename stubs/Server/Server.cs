@@ -245,6 +245,8 @@ namespace Server
             catch (Exception) { }
             lock (game64Seats)
                 game64Seats.Remove(link);
+            lock (dralanoPlayers)
+                dralanoPlayers.Remove(link);
             Log("link closed");
             client.Close();
             lock (links)
@@ -380,6 +382,11 @@ namespace Server
                     if (p.Length >= 2)
                         Seat(link, service, mixed, p);
                     break;
+                case 42:
+                    if (service != MainService + DralanoGame || p.Length < 3)
+                        goto default;
+                    DralanoEntry(link, service, Encoding.Unicode.GetString(p, 3, Math.Min(p[1] << 8 | p[2], p.Length - 3)));
+                    break;
                 case 12:
                     Log("game service " + service + ": seat left" + (p.Length > 1 && p[1] == 1 ? ", kept" : string.Empty));
                     if (service == MainService + 64)
@@ -497,6 +504,62 @@ namespace Server
             if (game == 12)
                 U32(money).CopyTo(answer, 9);
             Send(link, service, answer);
+            if (game == DralanoGame)
+                DralanoLists(link, service);
+        }
+
+        // Dralano is game 52: its scheduled bosses (name, open time, max HP, max players) and its
+        // rooms (name, game, boss, max HP, HP, max players), chosen here (README, "Seat entry"); a
+        // room's players are the links that entered it, until they enter another or the link ends.
+        const int DralanoGame = 52;
+        static readonly (string Name, string Open, int MaxHP, int MaxPlayers)[] DralanoBosses =
+            { ("Dragon", "20:00", 5000000, 30), ("Golem", "22:00", 2000000, 1) };
+        static readonly (string Name, int Game, string Boss, int MaxHP, int HP, int MaxPlayers)[] DralanoRooms =
+        {
+            ("Slime Den", 50, "Slime", 100000, 100000, 10), ("Dragon 1", 14, "Dragon", 5000000, 5000000, 30),
+            ("Golem 1", 50, "Golem", 2000000, 2000000, 1), ("Dragon 2", 14, "Dragon", 5000000, 0, 30),
+        };
+        readonly Dictionary<Link, string> dralanoPlayers = new Dictionary<Link, string>();
+
+        int DralanoPlayers(string room)
+        {
+            int players = 0;
+            lock (dralanoPlayers)
+                foreach (string entered in dralanoPlayers.Values)
+                    if (entered == room)
+                        players++;
+            return players;
+        }
+
+        // After Dralano's seat answer: the boss list `40 count(1)` and the room list `41 count(2)`.
+        void DralanoLists(Link link, int service)
+        {
+            List<byte[]> bosses = new List<byte[]> { new byte[] { 40, (byte)DralanoBosses.Length } };
+            foreach (var boss in DralanoBosses)
+                bosses.AddRange(new[] { Text(boss.Name), Text(boss.Open), U32(boss.MaxHP), U16(boss.MaxPlayers) });
+            Send(link, service, bosses.ToArray());
+            List<byte[]> rooms = new List<byte[]> { new byte[] { 41 }, U16(DralanoRooms.Length) };
+            foreach (var room in DralanoRooms)
+                rooms.AddRange(new[] { Text(room.Name), new byte[] { (byte)room.Game }, U32(room.MaxHP), U32(room.HP), U16(room.MaxPlayers), U16(DralanoPlayers(room.Name)) });
+            Send(link, service, rooms.ToArray());
+            Log("game service " + service + ": " + DralanoBosses.Length + " bosses and " + DralanoRooms.Length + " rooms listed");
+        }
+
+        // A room's entry `42 name`: `42 1 boss maxHP(4) HP(4)` from its room, `42 0` for a room
+        // that is full, whose boss is dead or that is not listed.
+        void DralanoEntry(Link link, int service, string name)
+        {
+            foreach (var room in DralanoRooms)
+                if (room.Name == name && room.HP > 0 && DralanoPlayers(name) < room.MaxPlayers)
+                {
+                    lock (dralanoPlayers)
+                        dralanoPlayers[link] = name;
+                    Log("game service " + service + ": room " + name + " entered");
+                    Send(link, service, new byte[] { 42, 1 }, Text(room.Boss), U32(room.MaxHP), U32(room.HP));
+                    return;
+                }
+            Log("game service " + service + ": room " + name + " refused");
+            Send(link, service, new byte[] { 42, 0 });
         }
 
         // Game11: 25 card numbers, 12 bytes of lights and level (none), the 4-byte money. Game27:
