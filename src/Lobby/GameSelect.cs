@@ -824,6 +824,7 @@ namespace Lobby
                 // 檢查是否要顯示首儲加碼活動
                 TryShowFirstPurchaseBonusAdvertising( lobby, mEnterLobbyTimes );
 
+                TryShowGoldPigAdvertising(lobby, mEnterLobbyTimes);
                 // 檢查是否要顯示新品回饋活動
                 TryShowIntroductionFeedbackAdvertising(lobby, mEnterLobbyTimes);
 
