@@ -825,6 +825,7 @@ namespace Lobby
                 TryShowFirstPurchaseBonusAdvertising( lobby, mEnterLobbyTimes );
 
                 TryShowGoldPigAdvertising(lobby, mEnterLobbyTimes);
+
                 // 檢查是否要顯示新品回饋活動
                 TryShowIntroductionFeedbackAdvertising(lobby, mEnterLobbyTimes);
 
