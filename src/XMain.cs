@@ -468,6 +468,7 @@ public partial class XMain : MonoBehaviour
 	//按下ESC鍵事件
 	private void Update () {
 		GotoLoginCheck();
+		reconnectDisplay();
 		
 		//check back key
 		if (Input.GetKeyDown(KeyCode.Escape)) {
