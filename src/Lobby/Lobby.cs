@@ -330,7 +330,17 @@ namespace Lobby
             if (m_UIPlayerInfo == null)
                 m_UIPlayerInfo = GetComponentInChildren<PlayerInfoMgr>(true);
             if (m_UIPlayerInfo != null)
-                m_UIPlayerInfo.Open(info, ratio, achievement, mPlayerInfoPage, mPlayerInfoTrigger);
+            {
+                // The pig page waits for its info (loading overlay) before the panel shows it.
+                m_UIPlayerInfo.m_UIGoldPig.Init(ref info);
+                if (m_UIPlayerInfo.Open(info, ratio, achievement, mPlayerInfoPage, mPlayerInfoTrigger))
+                {
+                    if (m_UIPlayerInfo.m_bSelf)
+                        GoldPigMgr.TxGetPigInfo_Self();
+                    else
+                        GoldPigMgr.TxGetPigInfo_Other(ref info);
+                }
+            }
             if (mPendingChatName == info.PlayerName)
             {
                 mPendingChatName = null;

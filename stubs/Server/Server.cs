@@ -358,6 +358,8 @@ namespace Server
                     Chat(link, p);
                 else if (link.LoggedIn && p.Length >= 2 && p[0] == 0 && p[1] == 0x12)
                     JoinChannel(link, p);
+                else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 0x60)
+                    GoldPig(link, p);
                 else if (p.Length >= 2)
                     Log("main " + p[0] + "," + p[1] + (p.Length > 2 ? "," + p[2] : string.Empty) + " (" + p.Length + " bytes) taken");
                 return true;
@@ -649,6 +651,86 @@ namespace Server
             parts.Add(new byte[] { 0 });
             Log("chat line of type " + parts[0][2] + " sent back");
             Send(link, MainService, parts.ToArray());
+        }
+
+        // ---- Gold pig (README, "Main service packets", 0x60) ----
+
+        // The helps a player may give (the server's run is one day).
+        const int PigStamina = 5;
+
+        // Each player's pig, the names that helped it: the account's and ten other players' (chosen
+        // here), who have each helped the account's, so it is a gold pig (ten hearts).
+        Dictionary<string, List<string>> pigs;
+
+        // The helps a player gave: the pigs it is a helper (a heart) of.
+        int Used(string name)
+        {
+            int used = 0;
+            foreach (List<string> helpers in pigs.Values)
+                used += helpers.Contains(name) ? 1 : 0;
+            return used;
+        }
+
+        static byte[] U24(int value) { return new byte[] { (byte)(value >> 16), (byte)(value >> 8), (byte)value }; }
+
+        // 00 60 01 own info, 04 name another's: stamina(3) used(3) count(3) and the helpers' names
+        // (another's after 01 and its name). 03 cashes in the own gold pig: 01 and its hearts in
+        // silver (10000 a heart, as the client counts it), the pig emptied. 02 name helps a pig: the
+        // account becomes its helper (a heart), once a pig, as stamina allows. A refusal: 00 text.
+        void GoldPig(Link link, byte[] p)
+        {
+            int at = 3;
+            string name = p[2] == 2 || p[2] == 4 ? Field(p, ref at) : account;
+            string refusal = null;
+            var answer = new List<byte[]> { new byte[] { 0, 0x60, p[2] } };
+            lock (this)
+            {
+                if (pigs == null)
+                {
+                    pigs = new Dictionary<string, List<string>> { [account] = new List<string>() };
+                    for (int i = 1; i <= 10; i++)
+                    {
+                        pigs["Player " + i] = new List<string>();
+                        pigs[account].Add("Player " + i);
+                    }
+                }
+                List<string> helpers;
+                if (p[2] < 1 || p[2] > 4)
+                {
+                    Log("main 0,96," + p[2] + " (" + p.Length + " bytes) taken");
+                    return;
+                }
+                if (!pigs.TryGetValue(name, out helpers))
+                    refusal = "No such player";
+                else if (p[2] == 1 || p[2] == 4)
+                {
+                    if (p[2] == 4)
+                        answer.AddRange(new[] { new byte[] { 1 }, Text(name) });
+                    answer.AddRange(new[] { U24(PigStamina), U24(Used(name)), U24(helpers.Count) });
+                    foreach (string helper in helpers)
+                        answer.Add(Text(helper));
+                }
+                else if (p[2] == 3 && helpers.Count < 10)
+                    refusal = "The pig needs 10 hearts";
+                else if (p[2] == 3)
+                {
+                    answer.AddRange(new[] { new byte[] { 1 }, U32(helpers.Count * 10000L) });
+                    helpers.Clear();
+                }
+                else if (helpers.Contains(account))
+                    refusal = "Already helped";
+                else if (Used(account) >= PigStamina)
+                    refusal = "No stamina left";
+                else
+                {
+                    helpers.Add(account);
+                    answer.Add(new byte[] { 1 });
+                }
+            }
+            if (refusal != null)
+                answer.AddRange(new[] { new byte[] { 0 }, Text(refusal) });
+            Log("gold pig " + p[2] + " of " + name + (refusal != null ? " refused: " + refusal : " answered"));
+            Send(link, MainService, answer.ToArray());
         }
     }
 
