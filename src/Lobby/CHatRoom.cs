@@ -80,6 +80,7 @@ namespace Lobby
             mCurrentRecord.Value = mChannelRecord;
             mCurrentRecord.Subscribe(_ => SetSenderTargets());
             ChannelMgr.CurChannelName.Subscribe(_ => SetSenderTargets());
+            PlayerDataCenter.OnPlayerRelationshipChanged += (name, oldValue, newValue, error) => ChannelMgr.UpdatePlayerRelationship(name, newValue);
         }
 
         /// <summary>
@@ -138,6 +139,8 @@ namespace Lobby
         {
             if (sInstance == this)
                 sInstance = null;
+            if (mChannelMgr != null)
+                mChannelMgr.Destroy();
         }
 
         /// <summary>

@@ -60,6 +60,8 @@ namespace Lobby
 			Utility.ClickOutsideEventListener.Get(channelList.gameObject).OnClickOutside += CloseChannelList;
 
 			Utility.ClickOutsideEventListener.Get(channelPlayerList.gameObject).OnClickOutside += ClosePlayerList;
+
+			ChatRoom.GetPlayerDataCenter().OnPlayerRelationshipChanged += UpdatePlayerRelationship;
 		}
 
 		public void SetRecord(MessageRecord record)
@@ -164,6 +166,7 @@ namespace Lobby
 				// through SetRecord.
 				m_txtTitle.text = m_rRecord.Name;
 				m_goChannelButtons.SetActive(false);
+				UpdatePlayerBtn(m_rRecord.Name, ((PlayerChatRecord)m_rRecord).TargetRelationship);
 				break;
 			}
 		}
