@@ -121,7 +121,10 @@ namespace Lobby
                 MailBoxMgr = gameObject.AddComponent<MailBoxMgr>();
             RegisterPacketProcessors();
             if (!XMain.isDestroy && XMain.instance != null)
+            {
                 XMain.instance.lobby = this;
+                XMain.instance.onGraphicUpdate += FollowPanelUpdate;
+            }
             if (GoldPigMgr == null)
                 GoldPigMgr = new GoldPig.GoldPigMgr();
             mServerTimeAt = Time.realtimeSinceStartup;
@@ -141,7 +144,17 @@ namespace Lobby
                     XMain.instance.delPacketProcessor(op);
                 if (XMain.instance.lobby == this)
                     XMain.instance.lobby = null;
+                XMain.instance.onGraphicUpdate -= FollowPanelUpdate;
             }
+        }
+
+        /// <summary>
+        /// The follow panel's state machine runs on XMain's graphic tick (every 0.1 s).
+        /// </summary>
+        private void FollowPanelUpdate(bool isLoadingScene)
+        {
+            if (followPanel != null)
+                followPanel.GraphicUpdate();
         }
 
         private void RegisterPacketProcessors()
