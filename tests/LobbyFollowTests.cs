@@ -73,12 +73,9 @@ public class LobbyFollowTests
                 go.SetActive(true);
                 lobby.followPanel = panel;
 
-                // Its first pass asks for random players to follow. The stand-in takes 121 without
-                // answering, so the answer "none to follow" (00 79 02 00), which a manual follow
-                // waits for, is given here.
-                Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,121,2 (3 bytes) taken") && panel.isFristListenEnd, 300));
-                var controller = (MyMainController)typeof(XMain).GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
-                Lobby20aTests.Dispatch(controller.main, new byte[] { 0, 121, 2, 0 });
+                // Its first pass asks for random players to follow; the stand-in has none online
+                // (00 79 02 00), which a manual follow waits for.
+                Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: follow 2 refused") && panel.isFristListenEnd && !panel.isSendRequest, 300));
 
                 // A player's follow button in the chat room's player list.
                 PlayerButton button = Lobby20bTests.Child<PlayerButton>(lobby.gameObject, "BtnFollow");
@@ -88,7 +85,9 @@ public class LobbyFollowTests
                 UIMsgBox.ClearMsgBox();     // what earlier tests left shown
                 UICamera.Notify(button.GetComponentInChildren<UIButton>().gameObject, "OnClick", null);
                 Assert.False(UIMsgBox.IsShow());
-                Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,121,1 (9 bytes) taken"), 300));
+                // Bob is not online there: the follow fails (21163).
+                Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: follow 1 of Bob refused") && UIMsgBox.IsShow(), 300));
+                Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21163), XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);
                 Assert.False(Logged(log, "ErrorReport"));
             }
             finally

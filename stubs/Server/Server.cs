@@ -362,6 +362,8 @@ namespace Server
                     JoinChannel(link, p);
                 else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 0x60)
                     GoldPig(link, p);
+                else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 121 && (p[2] == 1 || p[2] == 2))
+                    Follow(link, p);
                 else if (p.Length >= 2)
                     Log("main " + p[0] + "," + p[1] + (p.Length > 2 ? "," + p[2] : string.Empty) + " (" + p.Length + " bytes) taken");
                 return true;
@@ -714,6 +716,17 @@ namespace Server
             parts.Add(new byte[] { 0 });
             Log("chat line of type " + parts[0][2] + " sent back");
             Send(link, MainService, parts.ToArray());
+        }
+
+        // ---- Follow (README, "Main service packets", 121) ----
+
+        // No other player is online here: a random follow (02) finds none, `00 79 02 00`; the
+        // follow of a name (01 and the name, UTF-16LE to the end) fails, `00 79 01 00` and the name.
+        void Follow(Link link, byte[] p)
+        {
+            string name = p[2] == 1 ? Encoding.Unicode.GetString(p, 3, p.Length - 3) : string.Empty;
+            Log("follow " + p[2] + (name.Length > 0 ? " of " + name : string.Empty) + " refused: no other player online");
+            Send(link, MainService, new byte[] { 0, 121, p[2], 0 }, Encoding.Unicode.GetBytes(name));
         }
 
         // ---- Gold pig (README, "Main service packets", 0x60) ----
