@@ -80,7 +80,15 @@ namespace Lobby
             mCurrentRecord.Value = mChannelRecord;
             mCurrentRecord.Subscribe(_ => SetSenderTargets());
             ChannelMgr.CurChannelName.Subscribe(_ => SetSenderTargets());
-            PlayerDataCenter.OnPlayerRelationshipChanged += (name, oldValue, newValue, error) => ChannelMgr.UpdatePlayerRelationship(name, newValue);
+            PlayerDataCenter.OnPlayerRelationshipChanged += (name, oldValue, newValue, error) =>
+            {
+                ChannelMgr.UpdatePlayerRelationship(name, newValue);
+                // A whisper record opened before the data center held its partner takes the one
+                // it holds now.
+                PlayerChatRecord record;
+                if (mPlayerRecords.TryGetValue(name, out record) && PlayerDataCenter.GetPlayer(name) != null)
+                    record.ChatTarget = PlayerDataCenter.GetPlayer(name);
+            };
         }
 
         /// <summary>
