@@ -21,9 +21,6 @@ public class Dralano34Tests
     {
         RoundsTests.LoggedIn(() =>
         {
-            FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.Static | BindingFlags.NonPublic);
-            object oldReportUrl = reportUrl.GetValue(null);
-            reportUrl.SetValue(null, PlayerPrefs.GetString("DownloadBaseURL").Split(',')[0] + "ErrorReport");
             try
             {
                 // The scene Game52: GameFramework with its MachineSelector and the root, whose room
@@ -109,7 +106,6 @@ public class Dralano34Tests
             }
             finally
             {
-                reportUrl.SetValue(null, oldReportUrl);
                 Scene.Counts.Clear();
                 Scene.Values.Clear();
             }

@@ -90,37 +90,26 @@ public class Lobby33aTests
     {
         RoundsTests.LoggedIn(() =>
         {
-            FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", Any);
-            object oldReportUrl = reportUrl.GetValue(null);
-            // A handler's exception goes to ErrorReport, here the stand-in's log.
-            reportUrl.SetValue(null, PlayerPrefs.GetString("DownloadBaseURL").Split(',')[0] + "ErrorReport");
-            try
-            {
-                Lobby.Lobby lobby = XMain.instance.lobby;
-                lobby.basicInfo.PlayerLevel = Lobby20bTests.Child<UILabel>(lobby.basicInfo.gameObject, "Level");
-                lobby.basicInfo.rank = Lobby20bTests.Child<UISprite>(lobby.basicInfo.gameObject, "Rank");
-                // The follow panel, whose players the info's buttons look up.
-                var follow = new GameObject("FollowPanel");
-                follow.SetActive(false);
-                follow.transform.parent = lobby.transform;
-                lobby.followPanel = follow.AddComponent<FollowPanel>();
-                Scene.Fill(lobby.followPanel);
-                Scene.Prefab<FollowUnit>(lobby.followPanel, "unit").gameObject.SetActive(false);
-                follow.SetActive(true);
-                Program.LobbyLoaded();
-                XMain.instance.DestroyLoading();        // the lobby's loading overlay ended, as GameSelect.HideLoading ends it
-                // The account at level 30 (the pig's level), as basic info tells it.
-                Lobby20aTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
-                    new byte[] { 0 }, Lobby20aTests.Str("tester\ttester\t"), A.br.aoj(0L)));
-                Assert.Equal(30, BasicInfo.Level);
-                body(lobby);
-                EngineHost.RunFrames(10);
-                Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
-            }
-            finally
-            {
-                reportUrl.SetValue(null, oldReportUrl);
-            }
+            Lobby.Lobby lobby = XMain.instance.lobby;
+            lobby.basicInfo.PlayerLevel = Lobby20bTests.Child<UILabel>(lobby.basicInfo.gameObject, "Level");
+            lobby.basicInfo.rank = Lobby20bTests.Child<UISprite>(lobby.basicInfo.gameObject, "Rank");
+            // The follow panel, whose players the info's buttons look up.
+            var follow = new GameObject("FollowPanel");
+            follow.SetActive(false);
+            follow.transform.parent = lobby.transform;
+            lobby.followPanel = follow.AddComponent<FollowPanel>();
+            Scene.Fill(lobby.followPanel);
+            Scene.Prefab<FollowUnit>(lobby.followPanel, "unit").gameObject.SetActive(false);
+            follow.SetActive(true);
+            Program.LobbyLoaded();
+            XMain.instance.DestroyLoading();        // the lobby's loading overlay ended, as GameSelect.HideLoading ends it
+            // The account at level 30 (the pig's level), as basic info tells it.
+            Lobby20aTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
+                new byte[] { 0 }, Lobby20aTests.Str("tester\ttester\t"), A.br.aoj(0L)));
+            Assert.Equal(30, BasicInfo.Level);
+            body(lobby);
+            EngineHost.RunFrames(10);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
     }
 

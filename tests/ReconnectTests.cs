@@ -12,40 +12,29 @@ public class ReconnectTests
     [Fact]
     public void ADroppedLinkShowsTheLoadingUntilTheSessionIsResumed()
     {
-        FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.NonPublic | BindingFlags.Static);
-        object oldReportUrl = reportUrl.GetValue(null);
-        try
+        RoundsTests.LoggedIn(() =>
         {
-            RoundsTests.LoggedIn(() =>
-            {
-                // A packet handler's exception goes to ErrorReport, here the stand-in's log.
-                reportUrl.SetValue(null, PlayerPrefs.GetString("DownloadBaseURL").Split(',')[0] + "ErrorReport");
-                UILabel message = XMain.instance._loading.transform.Find("lblMsg").GetComponent<UILabel>();
-                // The lobby's loading ends, as GameSelect.HideLoading ends it (the host's part too).
-                XMain.instance.DestroyLoading();
-                Program.LobbyLoaded();
-                Assert.False(XMain.instance.isLoadingShowing());
+            UILabel message = XMain.instance._loading.transform.Find("lblMsg").GetComponent<UILabel>();
+            // The lobby's loading ends, as GameSelect.HideLoading ends it (the host's part too).
+            XMain.instance.DestroyLoading();
+            Program.LobbyLoaded();
+            Assert.False(XMain.instance.isLoadingShowing());
 
-                // The link drops under the transport (its socket closes, as a lost network does).
-                MyMainController controller = (MyMainController)typeof(XMain)
-                    .GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
-                ((A.bh)typeof(A.aj).GetField("agk", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .GetValue(controller.serviceManager.amw)).Close();
+            // The link drops under the transport (its socket closes, as a lost network does).
+            MyMainController controller = (MyMainController)typeof(XMain)
+                .GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
+            ((A.bh)typeof(A.aj).GetField("agk", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(controller.serviceManager.amw)).Close();
 
-                Assert.True(EngineHost.RunUntil(() => XMain.instance.isLoadingShowing(), 120));
-                Assert.Equal(RentetiaUtility.GetSystemMsg(12010), message.text);
-                // After 5 to 10 s the hello with the session: resumed, the loading goes.
-                Assert.True(EngineHost.RunUntil(() => !XMain.instance.isLoadingShowing(), 900));
-                Assert.True(RoundsTests.ServerSaid("hello, session resumed"));
-                Assert.True(XMain.instance.isInLobby());
-                Assert.False(UIMsgBox.IsShow());
-                EngineHost.RunFrames(10);
-                Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
-            });
-        }
-        finally
-        {
-            reportUrl.SetValue(null, oldReportUrl);
-        }
+            Assert.True(EngineHost.RunUntil(() => XMain.instance.isLoadingShowing(), 120));
+            Assert.Equal(RentetiaUtility.GetSystemMsg(12010), message.text);
+            // After 5 to 10 s the hello with the session: resumed, the loading goes.
+            Assert.True(EngineHost.RunUntil(() => !XMain.instance.isLoadingShowing(), 900));
+            Assert.True(RoundsTests.ServerSaid("hello, session resumed"));
+            Assert.True(XMain.instance.isInLobby());
+            Assert.False(UIMsgBox.IsShow());
+            EngineHost.RunFrames(10);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
     }
 }

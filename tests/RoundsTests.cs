@@ -187,10 +187,13 @@ public class RoundsTests
 
     /// <summary>
     /// XMain booted and logged in to the server stand-in as tests/StartTests.cs does it, in the
-    /// lobby; the console (where the server logs what it takes) is kept for ServerSaid.
+    /// lobby; the console (where the server logs what it takes) is kept for ServerSaid, and a
+    /// handler's exception goes to ErrorReport, here the stand-in's log ("GET ErrorReport").
     /// </summary>
     internal static void LoggedIn(Action body)
     {
+        FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.Static | BindingFlags.NonPublic);
+        object oldReportUrl = reportUrl.GetValue(null);
         string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         string dataPath = Path.Combine(Path.GetTempPath(), "RoundsTests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
@@ -205,6 +208,7 @@ public class RoundsTests
             server.Start();
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
+            reportUrl.SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");
             EngineHost.paced = true;
             try
             {
@@ -230,6 +234,7 @@ public class RoundsTests
                 XMain._currentLoadSceneName = null;
                 UIMsgBox.loadingLobby = false;
                 ForgetSystemText();
+                reportUrl.SetValue(null, oldReportUrl);
                 Console.SetOut(console);
                 Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", oldPath);
                 EngineHost.Reset();
