@@ -99,6 +99,8 @@ public class LobbyChatBarTests
             Assert.Equal("Icon_Friend2", friendIcon.spriteName);
             Assert.Equal(1f, dan.m_spRelationship.alpha);
             Assert.Equal("friend_Green", dan.m_spRelationship.spriteName);
+            // His whisper record's partner is the one the data center now holds: a friend.
+            Assert.Equal(PlayerRelationship.Friend, lobby.ChatRoom.GetPlayerChatRecord("Dan").TargetRelationship);
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
 
             // Logged out, the room is gone; its channels' popularity is no longer checked
