@@ -71,6 +71,7 @@ public class Lobby33bTests
     {
         Lobby.Lobby lobby;
         MyMainController controller;
+        EngineHost.Reset();     // no object an earlier test left logs into this test's listener
         MainService main = Lobby20aTests.Setup(out lobby, out controller);
         var errors = new List<string>();
         Application.LogCallback log = (text, stack, type) =>

@@ -14,6 +14,9 @@ public class ReconnectTests
     {
         FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.NonPublic | BindingFlags.Static);
         object oldReportUrl = reportUrl.GetValue(null);
+        // Message boxes that earlier tests left held (UIMsgBox.loadingLobby) are not this boot's.
+        object held = typeof(UIMsgBox).GetField("queue4LoadingLobby", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        held.GetType().GetMethod("Clear").Invoke(held, null);
         try
         {
             RoundsTests.LoggedIn(() =>

@@ -30,6 +30,10 @@ public class Sweep7Tests
             Public.CGameControlMgr control = RoundsTests.ControlPanel(go);
             go.SetActive(false);
             var mgr = go.AddComponent<Game26.NormalGameMgr>();
+            // The strengths are random; without the scene's board and strength tables a few of
+            // them leave a ball resting on this board (status 5, no next ball): a fixed seed.
+            var pathForce = (Game26.GetPathForce)typeof(Game26.NormalGameMgr).GetField("pathForce", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mgr);
+            pathForce.random = new System.Random(26);
             mgr.controler = control;
             mgr.history = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
             Game26.OrthWorld world = mgr.world = Scene.Child(go, "World").AddComponent<Game26.OrthWorld>();
