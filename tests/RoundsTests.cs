@@ -202,6 +202,8 @@ public class RoundsTests
             serverLog.GetStringBuilder().Clear();
         Console.SetOut(TextWriter.Synchronized(serverLog));
         EngineHost.Reset();
+        // Message boxes that earlier tests left held for the lobby's loading are not this boot's.
+        ((Queue<UIMsgBox.MsgBoxInfo>)typeof(UIMsgBox).GetField("queue4LoadingLobby", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         using (var server = new Server.StandInServer("tester", "secret",
             File.ReadAllText(Path.Combine(Src(), "Data", "SystemTxt.txt")), new[] { 30 }, 0, 0))
         {
