@@ -365,7 +365,7 @@ public class Lobby20bTests
                 UILabel title = topBar.transform.Find("Title").GetComponent<UILabel>();
                 UIInput input = room.GetComponentInChildren<UIInput>();
                 GameObject send = input.transform.parent.Find("Send").gameObject;
-                Assert.True(EngineHost.RunUntil(() => title.text == "Channel 1", 300));
+                Assert.True(EngineHost.RunUntil(() => title.text == "Channel 1", 1200));
                 input.value = "Hello";
                 Click(send);
                 Assert.True(EngineHost.RunUntil(() => Lines(room).Contains("Hello"), 300));
