@@ -43,12 +43,8 @@ public class Dralano34Tests
                 Scene.Values["m_sSpriteNames"] = "0123456789".Select(d => d.ToString()).ToArray();
                 Scene.Prefab<Dralano.HurtNumber>(icon.m_TipHurtNumberMgr, "m_prefabHurtNumber");
                 Scene.Once(root, typeof(Dralano.SoundMgr));
-                Scene.Fill(framework);
+                SeatEntryTests.Selector(framework);
                 MachineSelector selector = framework.machineSelector;
-                Scene.Fill(selector.subUnitPrefab.AddComponent<MachineUnit>());
-                selector.randomButton.gameObject.AddComponent<UISprite>();
-                selector.myuiGrid.AddComponent<UIWidget>();
-                selector.myScrollView.gameObject.AddComponent<UIScrollView>();
                 foreach (UIScrollView view in scene.GetComponentsInChildren<UIScrollView>(true))
                     view.gameObject.AddComponent<UIPanel>();
                 // The game's scripts start with the scene, then GameFramework.

@@ -282,6 +282,19 @@ public class SeatEntryTests
     /// service (and on a mixed group logs in). The entry is made as the seat or the single machine's
     /// button makes it, play runs on the game shown; answers the machine number the game shows.
     /// </summary>
+    /// <summary>
+    /// GameFramework's parts and its MachineSelector as the scene holds them.
+    /// </summary>
+    internal static void Selector(GameFramework framework)
+    {
+        Scene.Fill(framework);
+        MachineSelector selector = framework.machineSelector;
+        Scene.Fill(selector.subUnitPrefab.AddComponent<MachineUnit>());
+        selector.randomButton.gameObject.AddComponent<UISprite>();
+        selector.myuiGrid.AddComponent<UIWidget>();
+        selector.myScrollView.gameObject.AddComponent<UIScrollView>();
+    }
+
     static string Enter(int id, Type rootType, GameFramework.enuMachineType type, int seatNo, Action<GameInstance> arrange = null, Action<GameInstance> play = null)
     {
         Scene.Values["UseNewHistoricalData"] = true;
@@ -294,12 +307,7 @@ public class SeatEntryTests
         framework.MachineType = type;
         framework.seatQuantity = 100;
         Scene.Fill(root);
-        Scene.Fill(framework);
-        MachineSelector selector = framework.machineSelector;
-        Scene.Fill(selector.subUnitPrefab.AddComponent<MachineUnit>());
-        selector.randomButton.gameObject.AddComponent<UISprite>();
-        selector.myuiGrid.AddComponent<UIWidget>();
-        selector.myScrollView.gameObject.AddComponent<UIScrollView>();
+        Selector(framework);
         Controls(scene);
         if (arrange != null)
             arrange(root);
@@ -312,6 +320,7 @@ public class SeatEntryTests
         EngineHost.RunFrames(2);
         framework.enabled = true;
         Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
+        MachineSelector selector = framework.machineSelector;
         UISingleMachine card = type == GameFramework.enuMachineType.MultiRatioMachine ? selector.m_MultiRatioMachine : selector.m_SingleMachine;
         if (type != GameFramework.enuMachineType.OldMachine)
             Assert.True(EngineHost.RunUntil(() => card.m_btnEnter.isEnabled, 150));
