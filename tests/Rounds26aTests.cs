@@ -34,30 +34,12 @@ public class Rounds26aTests
     static (GameInstance, Public.CGameControlMgr, Queue<byte[]>, UILabel, List<string>) Seat(int game)
     {
         var sent = PlayButtonTests.Enter(game, 10000L);
-        var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error)
-                errors.Add(text);
-        };
         var go = new GameObject("Game");
         var control = RoundsTests.ControlPanel(go);
         var machine = control.transform.Find("MachineNo").GetComponent<UILabel>();
         go.SetActive(false);
         var root = PlayButtonTests.Root(game, go, control);
-        go.SetActive(true);             // the scene loads
-        go.SetActive(false);            // GameFramework.Start: the machine selector first
-        GameNetworkMgr.OnRcvNetworkData.Clear();
-        root.setupCommunication();
-        GameNetworkMgr.OnRcvNetworkData.Add((ref byte[] data) =>
-        {
-            if (data[0] == 11)
-                root.gameInitialData(data);        // GameFramework's seat answer
-        });
-        GameNetworkMgr.Current.receive(new byte[23] { 11, 0, 7, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-        go.SetActive(true);
-        EngineHost.RunFrame();
-        control.totalBetValue = 300;
+        var errors = Sweep1Tests.Seat(go, root, control, 300);
         return (root, control, sent, machine, errors);
     }
 

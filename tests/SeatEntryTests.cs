@@ -241,15 +241,7 @@ public class SeatEntryTests
                 EngineHost.RunFrames(10);
 
                 Lobby.BasicInfo.Money = 99;
-                Game11.Game bingo = Own<Game11.Game>(11, g =>
-                {
-                    Scene.Child(Scene.Child(g.gameObject, "Game"), "LeftTop");
-                    Scene.Fill(Scene.Child(g.gameObject, "Res").AddComponent<Game11.Game11Res>());
-                    GameObject table = Scene.Child(g.m_selector.subUnitPrefab, "T01");
-                    table.AddComponent<UISprite>();
-                    for (int i = 1; i <= 8; i++)
-                        Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
-                }, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
+                Game11.Game bingo = Own<Game11.Game>(11, Game11Parts, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
                 Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25 }, bingo.m_aryInitNumber);
                 Assert.Equal(0, Lobby.BasicInfo.Money);
                 EngineHost.RunFrames(10);       // no packet handler's exception reached ErrorReport
@@ -282,6 +274,20 @@ public class SeatEntryTests
     /// service (and on a mixed group logs in). The entry is made as the seat or the single machine's
     /// button makes it, play runs on the game shown; answers the machine number the game shows.
     /// </summary>
+    /// <summary>
+    /// Game11's parts its scene holds beside the root: the top-left corner, its resources and a
+    /// table of eight machines in the selector's unit.
+    /// </summary>
+    internal static void Game11Parts(Game11.Game g)
+    {
+        Scene.Child(Scene.Child(g.gameObject, "Game"), "LeftTop");
+        Scene.Fill(Scene.Child(g.gameObject, "Res").AddComponent<Game11.Game11Res>());
+        GameObject table = Scene.Child(g.m_selector.subUnitPrefab, "T01");
+        table.AddComponent<UISprite>();
+        for (int i = 1; i <= 8; i++)
+            Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
+    }
+
     /// <summary>
     /// GameFramework's parts and its MachineSelector as the scene holds them.
     /// </summary>

@@ -12,10 +12,11 @@ using Xunit;
 public class Sweep1Tests
 {
     /// <summary>
-    /// The loaded root (go, inactive, its parts given) seated on machine 7 as Rounds26aTests.Seat
-    /// does it, a bet chosen; exceptions logged go to errors.
+    /// The loaded root (go, inactive, its parts given) seated on machine 7, a bet chosen: the seat
+    /// answer is received while the game, loaded, waits behind the machine selector; exceptions
+    /// logged go to errors.
     /// </summary>
-    static List<string> Seat(GameObject go, GameInstance root, Public.CGameControlMgr control, long bet)
+    internal static List<string> Seat(GameObject go, GameInstance root, Public.CGameControlMgr control, long bet)
     {
         var errors = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>

@@ -134,12 +134,7 @@ public class Sweep9Tests
             scene.SetActive(false);
             var g = scene.AddComponent<Game11.Game>();
             Scene.Fill(g);
-            Scene.Child(Scene.Child(g.gameObject, "Game"), "LeftTop");
-            Scene.Fill(Scene.Child(g.gameObject, "Res").AddComponent<Game11.Game11Res>());
-            GameObject table = Scene.Child(g.m_selector.subUnitPrefab, "T01");
-            table.AddComponent<UISprite>();
-            for (int i = 1; i <= 8; i++)
-                Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
+            SeatEntryTests.Game11Parts(g);
             Scene.Once(g, typeof(Game11.CAnimatorManager));
             SeatEntryTests.Controls(scene);
             scene.SetActive(true);
