@@ -77,6 +77,7 @@ public class Dralano34Tests
                 Assert.Equal("2000000", icon.m_HpTip.m_txtCurrentHp.text);
                 Assert.Equal("100 %", icon.m_HpTip.m_txtHpPercentage.text);
                 Assert.Equal("Boss50_01", icon.m_BossID[0].spriteName);
+                Assert.Equal("Golem", icon.m_txtBossName.text);
 
                 // Attacks (20) as the game service hands them: the bar goes down, then the boss dies.
                 foreach (int hp in new[] { 1500000, 0 })

@@ -93,6 +93,7 @@ namespace Dralano
             string bossName = Public.TextTool.safeGetUTF16String(data, index, nameByteCount); index += nameByteCount;
             m_RPGMain.initGame(bossName, A.br.aoi(data, index), A.br.aoi(data, index + 4));
             m_RPGMain.m_Window.SetBoss(m_nRoomGameID);
+            m_RPGMain.m_Window.m_BossIconMgr.setBossName(bossName);
         }
 
         public void RecvAttack(byte[] data)
