@@ -28,7 +28,7 @@ public class Lobby33aTests
     /// The player info panel as the lobby holds it (shown once, then hidden): its tabs, the gold pig
     /// page under tab 5 of each tab bar, the pig's reward screen and the base info as prefabs.
     /// </summary>
-    static PlayerInfoMgr PlayerInfo(Lobby.Lobby lobby)
+    internal static PlayerInfoMgr PlayerInfo(Lobby.Lobby lobby)
     {
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -86,7 +86,7 @@ public class Lobby33aTests
         return A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), Lobby20aTests.Str(name));
     }
 
-    static void LoggedInAtLevel30(Action<Lobby.Lobby> body)
+    internal static void LoggedInAtLevel30(Action<Lobby.Lobby> body)
     {
         RoundsTests.LoggedIn(() =>
         {

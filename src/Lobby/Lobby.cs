@@ -101,6 +101,7 @@ namespace Lobby
         private int mPlayerInfoPage;
         private TriggerSource mPlayerInfoTrigger = TriggerSource.Unknow;
         private string mPendingChatName;
+        private string mPlayerInfoName;
 
         public static Action updateReferralUI = () => { };
 
@@ -318,7 +319,8 @@ namespace Lobby
 
         /// <summary>
         /// [0,49] platform(1) level(2) rank(1) sex(1) money(8), a length-prefixed name, then
-        /// count(1) active ratios of 2 bytes and count(1) achievements of 2 bytes.
+        /// count(1) active ratios of 2 bytes and count(1) achievements of 2 bytes. Each answer records
+        /// the player's gender; the info opens only for the name OpenPlayerInfo asked for.
         /// </summary>
         public bool RcvPlayerInfo(ref byte[] data)
         {
@@ -340,10 +342,12 @@ namespace Lobby
                 for (int i = data[offset++]; i > 0 && offset + 1 < data.Length; i--, offset += 2)
                     achievement.Add(A.br.gvp(data, offset));
 
+            UITextureWithUserPhoto.UpdateGender(info.PlayerName, info.Gender);
             if (m_UIPlayerInfo == null)
                 m_UIPlayerInfo = GetComponentInChildren<PlayerInfoMgr>(true);
-            if (m_UIPlayerInfo != null)
+            if (m_UIPlayerInfo != null && mPlayerInfoName == info.PlayerName)
             {
+                mPlayerInfoName = null;
                 // The pig page waits for its info (loading overlay) before the panel shows it.
                 m_UIPlayerInfo.m_UIGoldPig.Init(ref info);
                 if (m_UIPlayerInfo.Open(info, ratio, achievement, mPlayerInfoPage, mPlayerInfoTrigger))
@@ -369,6 +373,7 @@ namespace Lobby
                 return;
             mPlayerInfoPage = targetPage;
             mPlayerInfoTrigger = triggerSource;
+            mPlayerInfoName = playerName;
             SendNameRequest(OP_PLAYER_INFO, playerName);
         }
 

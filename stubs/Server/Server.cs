@@ -30,6 +30,9 @@ namespace Server
         readonly List<TcpClient> links = new List<TcpClient>();
         // The account's money (it starts with none).
         readonly long money = 0;
+        // The account's sex, level and rank, as basic info and its player info (0x31) give them.
+        const byte Sex = 0, Rank = 0;
+        const int Level = 1;
         byte[] sceneVer;
         volatile bool running;
 
@@ -360,6 +363,8 @@ namespace Server
                     Chat(link, p);
                 else if (link.LoggedIn && p.Length >= 2 && p[0] == 0 && p[1] == 0x12)
                     JoinChannel(link, p);
+                else if (link.LoggedIn && p.Length >= 4 && p[0] == 0 && p[1] == 0x31)
+                    PlayerInfo(link, p);
                 else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 0x60)
                     GoldPig(link, p);
                 else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 121 && (p[2] == 1 || p[2] == 2))
@@ -628,7 +633,7 @@ namespace Server
 
             // Basic info: sex, level, rank, money, silver, games still running for the player, the
             // "account\tname\tphoto" text and the server's clock.
-            Send(link, MainService, new byte[] { 0, 3, 0 }, U16(1), new byte[] { 0 }, U64(money), U64(0), new byte[] { 0 },
+            Send(link, MainService, new byte[] { 0, 3, Sex }, U16(Level), new byte[] { Rank }, U64(money), U64(0), new byte[] { 0 },
                 Text(acc + "\t" + acc + "\t"), U64(DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
             byte[][] enable = new byte[games.Count + 2][];
             enable[0] = new byte[] { 0, 32 };
@@ -729,6 +734,27 @@ namespace Server
             Send(link, MainService, new byte[] { 0, 121, p[2], 0 }, Encoding.Unicode.GetBytes(name));
         }
 
+        // ---- Player info (README, "Main service packets", 0x31) ----
+
+        // 00 31 string name: the account's info (its basic info's level, rank, sex and money) or a
+        // gold pig player's (chosen here: level 30, rank 0, sex 1, no money), platform 1, no ratios
+        // and no achievements: `00 31 1 level(2) rank sex money(8) string name 00 00`. Other names get
+        // no answer (the request is logged as taken).
+        void PlayerInfo(Link link, byte[] p)
+        {
+            int at = 2;
+            string name = Field(p, ref at);
+            bool known;
+            lock (this)
+                known = Pigs().ContainsKey(name);
+            Log("main 0,49,0 (" + p.Length + " bytes) taken" + (known ? ", player info of " + name + " answered" : string.Empty));
+            if (!known)
+                return;
+            bool own = name == account;
+            Send(link, MainService, new byte[] { 0, 0x31, 1 }, U16(own ? Level : 30), new byte[] { own ? Rank : (byte)0, own ? Sex : (byte)1 },
+                U64(own ? money : 0), Text(name), new byte[] { 0, 0 });
+        }
+
         // ---- Gold pig (README, "Main service packets", 0x60) ----
 
         // The helps a player may give (the server's run is one day).
@@ -737,6 +763,21 @@ namespace Server
         // Each player's pig, the names that helped it: the account's and ten other players' (chosen
         // here), who have each helped the account's, so it is a gold pig (ten hearts).
         Dictionary<string, List<string>> pigs;
+
+        // The pigs, made on first use (under the lock).
+        Dictionary<string, List<string>> Pigs()
+        {
+            if (pigs == null)
+            {
+                pigs = new Dictionary<string, List<string>> { [account] = new List<string>() };
+                for (int i = 1; i <= 10; i++)
+                {
+                    pigs["Player " + i] = new List<string>();
+                    pigs[account].Add("Player " + i);
+                }
+            }
+            return pigs;
+        }
 
         // The helps a player gave: the pigs it is a helper (a heart) of.
         int Used(string name)
@@ -761,22 +802,13 @@ namespace Server
             var answer = new List<byte[]> { new byte[] { 0, 0x60, p[2] } };
             lock (this)
             {
-                if (pigs == null)
-                {
-                    pigs = new Dictionary<string, List<string>> { [account] = new List<string>() };
-                    for (int i = 1; i <= 10; i++)
-                    {
-                        pigs["Player " + i] = new List<string>();
-                        pigs[account].Add("Player " + i);
-                    }
-                }
                 List<string> helpers;
                 if (p[2] < 1 || p[2] > 4)
                 {
                     Log("main 0,96," + p[2] + " (" + p.Length + " bytes) taken");
                     return;
                 }
-                if (!pigs.TryGetValue(name, out helpers))
+                if (!Pigs().TryGetValue(name, out helpers))
                     refusal = "No such player";
                 else if (p[2] == 1 || p[2] == 4)
                 {
