@@ -14,7 +14,7 @@ public class Lobby33aTests
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-    static MainService Service()
+    internal static MainService Service()
     {
         return ((MyMainController)typeof(XMain).GetField("controller", Any).GetValue(XMain.instance)).main;
     }
@@ -123,8 +123,8 @@ public class Lobby33aTests
             PlayerInfoMgr info = PlayerInfo(lobby);
             UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("tester", 0, Public.TriggerSource.Unknow);
+            Lobby20aTests.Dispatch(Service(), InfoOf("tester"));      // before the stand-in's answer
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (16 bytes) taken"), 300));
-            Lobby20aTests.Dispatch(Service(), InfoOf("tester"));
             Assert.False(XMain.instance.isLoadingShowing());
             Click(info.TabSelf.buttons[5]);
             Assert.True(XMain.instance.isLoadingShowing());
@@ -156,8 +156,8 @@ public class Lobby33aTests
             info = PlayerInfo(lobby);
             page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("Player 3", 0, Public.TriggerSource.Unknow);
+            Lobby20aTests.Dispatch(Service(), InfoOf("Player 3"));      // before the stand-in's answer
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (20 bytes) taken"), 300));
-            Lobby20aTests.Dispatch(Service(), InfoOf("Player 3"));
             Click(info.TabOthers.buttons[5]);
             Assert.True(XMain.instance.isLoadingShowing());
             Assert.True(EngineHost.RunUntil(() => page.m_txtName.text == "Player 3", 300));

@@ -7,32 +7,62 @@ using Xunit;
 
 /// <summary>
 /// A player's info asked from the lobby, logged in to the server stand-in, which answers it (0x31):
-/// a photo's gender request records the gender and opens nothing; the own info opens.
+/// the panel made anew from the lobby's prefab after each close, and a photo's gender request
+/// answered without opening it.
 /// </summary>
 public class Lobby37Tests
 {
+    static PlayerInfoMgr Opened(Lobby.Lobby lobby, string name)
+    {
+        lobby.OpenPlayerInfo(name, 0, TriggerSource.Unknow);
+        Assert.True(EngineHost.RunUntil(() => lobby.m_UIPlayerInfo != null && lobby.m_UIPlayerInfo.gameObject.activeSelf, 300));
+        Assert.Equal(lobby.transform, lobby.m_UIPlayerInfo.transform.parent);
+        Assert.Equal(name, lobby.m_UIPlayerInfo.m_PlayerBaseInfo.m_PlayerName.text);
+        return lobby.m_UIPlayerInfo;
+    }
+
     [Fact]
-    public void GenderAnswerOnlyRecordsTheGenderAndTheOwnInfoOpens()
+    public void InfoReopensFromThePrefabAndAGenderAnswerOnlyRecordsTheGender()
     {
         Lobby33aTests.LoggedInAtLevel30(lobby =>
         {
-            PlayerInfoMgr info = Lobby33aTests.PlayerInfo(lobby);
+            // The panel as the lobby holds it: a prefab, none open.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            PlayerInfoMgr prefab = Lobby33aTests.PlayerInfo(lobby);
+            prefab.transform.parent = prefabs.transform;
+            lobby.p_pfbPlayerInfo = prefab.gameObject;
 
-            // A photo's gender request, as UITextureWithUserPhoto.getGender sends it.
+            // Own info: the account's name and money, its pig asked for (00 60 01).
+            PlayerInfoMgr info = Opened(lobby, "tester");
+            Assert.Equal(BasicInfo.Money.ToString(), info.m_PlayerBaseInfo.m_Money.text);
+            Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("gold pig 1 of tester answered"), 300));
+
+            // Closed with its button; another's info opens anew and asks for that pig (00 60 04 name).
+            info.OnCloseBtnClick();
+            EngineHost.RunFrame();
+            Assert.True(info == null);
+            info = Opened(lobby, "Player 3");
+            Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("gold pig 4 of Player 3 answered"), 300));
+
+            // A refusal of that pig, as the server sends it, closes the info.
+            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x60, 4, 0 }, Lobby20aTests.Str("No such player")));
+            Assert.True(EngineHost.RunUntil(() => info == null, 300));
+            Assert.Null(lobby.m_UIPlayerInfo);
+            UIMsgBox.ClearMsgBox();
+
+            // A photo's gender request (as UITextureWithUserPhoto.getGender sends it): the answer
+            // records the gender and opens no info.
             var genders = (Dictionary<string, int>)typeof(UITextureWithUserPhoto).GetField("genderDB", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             lobby.SendAskPlayerGender("Player 5");
             Assert.True(EngineHost.RunUntil(() => genders.ContainsKey("Player 5"), 300));
             Assert.Equal(1, genders["Player 5"]);
             EngineHost.RunFrames(10);
-            Assert.False(info.gameObject.activeSelf);
+            Assert.Null(lobby.GetComponentInChildren<PlayerInfoMgr>(true));
             Assert.False(RoundsTests.ServerSaid("gold pig 4 of Player 5"));
 
-            // Own info: the account's name and money, its pig asked for (00 60 01).
-            lobby.OpenPlayerInfo("tester", 0, TriggerSource.Unknow);
-            Assert.True(EngineHost.RunUntil(() => info.gameObject.activeSelf, 300));
-            Assert.Equal("tester", info.m_PlayerBaseInfo.m_PlayerName.text);
-            Assert.Equal(BasicInfo.Money.ToString(), info.m_PlayerBaseInfo.m_Money.text);
-            Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("gold pig 1 of tester answered"), 300));
+            // A further info still opens.
+            Opened(lobby, "Player 1");
         });
     }
 }

@@ -65,6 +65,7 @@ namespace Lobby
         public ChatRoom ChatRoom;
         public FriendsMgr m_FriendsMgr;
         public PlayerInfoMgr m_UIPlayerInfo;
+        public GameObject p_pfbPlayerInfo;
         public UIMission m_UIMission;
         public SoundPanel panelSound;
         public Announcement panelAnnouncement;
@@ -345,6 +346,8 @@ namespace Lobby
             UITextureWithUserPhoto.UpdateGender(info.PlayerName, info.Gender);
             if (m_UIPlayerInfo == null)
                 m_UIPlayerInfo = GetComponentInChildren<PlayerInfoMgr>(true);
+            if (m_UIPlayerInfo == null && mPlayerInfoName == info.PlayerName)
+                m_UIPlayerInfo = NGUITools.AddChild(gameObject, p_pfbPlayerInfo).GetComponent<PlayerInfoMgr>();
             if (m_UIPlayerInfo != null && mPlayerInfoName == info.PlayerName)
             {
                 mPlayerInfoName = null;

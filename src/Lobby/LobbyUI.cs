@@ -134,6 +134,16 @@ namespace Lobby
             bOffline = !XMain.isDestroy && XMain.instance.lobby != null && !XMain.instance.lobby.IsOnlinePlayer(info.PlayerName)
                 && info.PlayerName != BasicInfo.playerName;
             UpdateTip();
+            if (mStarted && m_OnInitialized != null)
+                m_OnInitialized();
+        }
+
+        bool mStarted;
+
+        // A base info made with a new panel reports itself initialized once it has started.
+        void Start()
+        {
+            mStarted = true;
             if (m_OnInitialized != null)
                 m_OnInitialized();
         }
