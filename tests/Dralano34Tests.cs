@@ -47,11 +47,8 @@ public class Dralano34Tests
                 MachineSelector selector = framework.machineSelector;
                 foreach (UIScrollView view in scene.GetComponentsInChildren<UIScrollView>(true))
                     view.gameObject.AddComponent<UIPanel>();
-                // The game's scripts start with the scene, then GameFramework.
-                framework.enabled = false;
+                // GameFramework starts first (the engine gives no order): the game waits unstarted.
                 scene.SetActive(true);
-                EngineHost.RunFrames(2);
-                framework.enabled = true;
                 Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 52), 150));
                 EngineHost.RunFrames(5);
 

@@ -65,6 +65,9 @@ namespace Dralano
         {
             m_GameState = enumGAMESTATE.WELCOME;
             m_Room.reset();
+            // The notice board's list is set up now, as reset sets up the room list: the boss list
+            // follows while the game may still wait behind the machine selector, before its Start.
+            m_Room.m_NoticeRoom.m_List.UpdateItem();
         }
 
         public override void NetworkHandle(ref byte[] data)
