@@ -199,14 +199,7 @@ public class SeatEntryTests
                     g.m_SoundsLoader.AllSounds = new[] { AudioClip.Create("bmg1", 1, 1, 44100, false) };
                 }, g => g.m_TablePanel.enterOneTable(3), g => g.m_GameState == Game27.Game27.eState.eInside);
 
-                Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, g =>
-                {
-                    foreach (UIScrollView view in g.GetComponentsInChildren<UIScrollView>(true))
-                        view.gameObject.AddComponent<UIPanel>();
-                    foreach (Game43.PlayerListPanel list in g.GetComponentsInChildren<Game43.PlayerListPanel>(true))
-                        list.grid.transform.parent = list.m_ScrollView.transform;
-                    g.Sounds.AllSounds = new[] { AudioClip.Create("backgroung", 1, 1, 44100, false) };
-                }, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
+                Game43.GameCenter baccarat = Own<Game43.GameCenter>(43, Game43Parts, g => g.tablePanel.onSelectTable(2), g => g.gamePanel.gameObject.activeSelf);
                 Assert.Equal(1, baccarat.gamePanel.betArea.betLimitFlag);
 
                 // Game64's own framework: its service opening lists the stand-in's tables (no one
@@ -286,6 +279,18 @@ public class SeatEntryTests
         table.AddComponent<UISprite>();
         for (int i = 1; i <= 8; i++)
             Scene.Fill(Scene.Child(table, "planetMachineUnit_" + i.ToString("00")).AddComponent<Game11.CPlanetMachineUnit>());
+    }
+
+    /// <summary>
+    /// Game43's parts its scene holds: its lists scroll in their panels and its music is there.
+    /// </summary>
+    internal static void Game43Parts(Game43.GameCenter g)
+    {
+        foreach (UIScrollView view in g.GetComponentsInChildren<UIScrollView>(true))
+            view.gameObject.AddComponent<UIPanel>();
+        foreach (Game43.PlayerListPanel list in g.GetComponentsInChildren<Game43.PlayerListPanel>(true))
+            list.grid.transform.parent = list.m_ScrollView.transform;
+        g.Sounds.AllSounds = new[] { AudioClip.Create("backgroung", 1, 1, 44100, false) };
     }
 
     /// <summary>

@@ -289,7 +289,7 @@ namespace Game43
 			else if (step == (int)Step.洗牌)
 			{
 				roads.Clear();
-				if (roadPanel != null) roadPanel.parseAllRoadData(roads.ToArray());
+				if (roadPanel != null) roadPanel.resetAllRoadData();
 				wordShuffling.SetActive(true);
 				GameCenter.instance.flowControl.Play(5);
 			}
