@@ -31,10 +31,12 @@ namespace Game12{
 		
 		public void playWord(){
 				// Blanks the opponent's discard slot returned by GetComOcean (kind 0, num 0)
-				// before redrawing the discards.
+				// before redrawing the discards; there is none (-1) on a win on the first draw.
 				int index = mother.allMaAction.GetComOcean();
-				mother.comOceanMa[index].mahjongState.SetKind(0);
-				mother.comOceanMa[index].mahjongState.SetNum(0);
+				if(index > -1){
+					mother.comOceanMa[index].mahjongState.SetKind(0);
+					mother.comOceanMa[index].mahjongState.SetNum(0);
+				}
 				mother.allMaAction.ShowOceanMa();
 				mother.actionTextAni[4].gameObject.SetActive(true);
 				mother.actionTextAni[4].setPlay();
