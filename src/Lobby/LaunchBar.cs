@@ -117,7 +117,10 @@ namespace Lobby
                 lobby.panelBulletin.GetComponent<PanelBulletin>().LoadBulletin();
         }
 
-        public void SwitchMission(GameObject go) { Switch(panelMission); }
+        /// <summary>
+        /// A null sender (the mission panel's own calls) only closes the panel.
+        /// </summary>
+        public void SwitchMission(GameObject go) { if (go != null || panelMission != null && panelMission.activeSelf) Switch(panelMission); }
         public void switchGuide(GameObject go = null) { Switch(panelGuide); }
         public void switchPuzzle(GameObject go) { Switch(panelPuzzle); }
         public void onClickOption(GameObject go) { Switch(panelOption); }
@@ -153,7 +156,7 @@ namespace Lobby
         public void UpdateMissionTip()
         {
             if (missionTip != null && lobby != null && lobby.m_UIMission != null)
-                missionTip.SetActive(true);
+                missionTip.SetActive(MissionAchieveNetwork.m_AllMission.Count > 0);
         }
 
         public void setLotteryTickets(int count)
