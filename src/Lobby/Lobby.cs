@@ -288,6 +288,7 @@ namespace Lobby
             }
             else if (data[2] == 1)
             {
+                XMain.instance.DestroyLoading();
                 if (data.Length > 4)
                     UIMsgBox.Show(TextTool.safeGetUTF16String(data, 4, data.Length - 4));
                 if (data[3] == 1)
