@@ -89,6 +89,13 @@ namespace Lobby
                 if (mPlayerRecords.TryGetValue(name, out record) && PlayerDataCenter.GetPlayer(name) != null)
                     record.ChatTarget = PlayerDataCenter.GetPlayer(name);
             };
+            // The friend list's players come with no relationship event.
+            PlayerDataCenter.OnInitialized += () =>
+            {
+                foreach (var record in mPlayerRecords.Values)
+                    if (PlayerDataCenter.GetPlayer(record.Name) != null)
+                        record.ChatTarget = PlayerDataCenter.GetPlayer(record.Name);
+            };
         }
 
         /// <summary>

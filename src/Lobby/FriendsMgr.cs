@@ -26,7 +26,7 @@ namespace Lobby
 
         void Start()
         {
-            gameObject.SetActive(false);
+            // Awake hid the panel; Start runs at its first open, which keeps it shown.
         }
         //-------------------------------------------------------------------------
         public void Initialize(PlayerDataCenter playerDataCenter)

@@ -1,0 +1,91 @@
+using Lobby;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The lobby's friends (0x30), logged in to the server stand-in: the friend list the server sends
+/// shown by the launch bar's friends button, and a whisper record opened before that list came.
+/// </summary>
+public class LobbyFriendsTests
+{
+    /// <summary>A player in the lobby as the friend list sends one: gender 1, rank 0, no figure.</summary>
+    static byte[] Record(string name)
+    {
+        return A.br.aoi(new byte[] { 1, 0 }, Lobby20aTests.Str(name), Lobby20aTests.Str(string.Empty));
+    }
+
+    /// <summary>00 30 01: Ann a friend in the lobby, Bob a friend away, Cat blocked and away.</summary>
+    static readonly byte[] FriendList = A.br.aoi(new byte[] { 0, 0x30, 1 }, A.br.aol(3),
+        new byte[] { 1 }, A.br.aol(1), new byte[] { 1 }, Record("Ann"),
+        new byte[] { 0 }, A.br.aol(1), new byte[] { 1 }, Lobby20aTests.Str("Bob"),
+        new byte[] { 0 }, A.br.aol(1), new byte[] { 0 }, Lobby20aTests.Str("Cat"));
+
+    static ChatRoom Room(Lobby.Lobby lobby)
+    {
+        lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
+        lobby.ChatRoom = Lobby20bTests.Child<ChatRoom>(lobby.functionPanel, "ChatRoom");
+        return lobby.ChatRoom;
+    }
+
+    /// <summary>A list of the friends panel: its slider list of FriendUnit rows.</summary>
+    static FriendsListMgr List(GameObject panel, string name)
+    {
+        FriendsListMgr list = Lobby20bTests.Child<FriendsListMgr>(panel, name);
+        list.m_List = Lobby20bTests.Child<SliderPanel>(list.gameObject, "List");
+        Scene.Fill(list.m_List);
+        Object.DestroyImmediate(list.m_List.m_ScrollView.gameObject);
+        list.m_List.m_ScrollView = null;
+        list.m_List.m_ItemPrefab.SetActive(false);
+        Scene.Fill(list.m_List.m_ItemPrefab.AddComponent<FriendUnit>());
+        list.m_List.m_SliderBar.backgroundWidget = Lobby20bTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject);
+        list.m_List.m_SliderBar.thumb = Lobby20bTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject).transform;
+        return list;
+    }
+
+    [Fact]
+    public void TheFriendsButtonShowsTheFriendList()
+    {
+        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        {
+            ChatRoom room = Room(lobby);
+            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
+            // The friends panel as Creator adds it (it hides itself) and initializes it.
+            GameObject panel = Scene.Child(lobby.functionPanel, "FriendsMgr");
+            panel.SetActive(false);
+            FriendsMgr friends = panel.AddComponent<FriendsMgr>();
+            friends.m_FriendsList = List(panel, "FriendsList");
+            friends.m_BlackList = List(panel, "BlackList");
+            panel.SetActive(true);
+            friends.Initialize(room.PlayerDataCenter);
+            lobby.m_FriendsMgr = friends;
+            Assert.False(panel.activeSelf);
+            Lobby20aTests.Dispatch(Lobby33aTests.Service(), FriendList);
+
+            lobby.launchBar.SwitchFriends();
+            EngineHost.RunFrames(3);
+            Assert.True(panel.activeSelf);
+            var names = new System.Collections.Generic.List<string>();
+            foreach (FriendUnit row in panel.GetComponentsInChildren<FriendUnit>())
+                names.Add(row.m_sName.text);
+            Assert.Equal(new[] { "Ann", "Bob", "Cat" }, names);
+        });
+    }
+
+    [Fact]
+    public void AWhisperRecordOpenedBeforeTheFriendListTakesItsFriend()
+    {
+        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        {
+            ChatRoom room = Room(lobby);
+            // Ann's whisper (00 11 03: her name, ":", the words) comes before the friend list.
+            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 3, 1, 255, 255, 255 }, Lobby20aTests.Str("Ann"),
+                new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str(":"), new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str("hi"), new byte[] { 0 }));
+            PlayerChatRecord record = room.GetPlayerChatRecord("Ann");
+            Assert.Equal(1, record.FilteredMessages.Count);
+            Lobby20aTests.Dispatch(Lobby33aTests.Service(), FriendList);
+            Assert.Same(room.PlayerDataCenter.GetPlayer("Ann"), record.ChatTarget);
+            Assert.True(record.TargetRelationship.IsFriend());
+            Assert.Equal(PlayerStatus.Online, record.TargetStatus);
+        });
+    }
+}
