@@ -44,6 +44,8 @@ public class Lobby37Tests
             Assert.True(info == null);
             info = Opened(lobby, "Player 3");
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("gold pig 4 of Player 3 answered"), 300));
+            EngineHost.RunFrame();
+            Assert.True(info.m_WhisperBtn.isEnabled);       // not in the lists: not known to be offline
 
             // A refusal of that pig, as the server sends it, closes the info.
             Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x60, 4, 0 }, Lobby20aTests.Str("No such player")));

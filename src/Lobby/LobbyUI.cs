@@ -131,8 +131,11 @@ namespace Lobby
                 m_Money.text = info.Money.ToString();
             if (m_Rank != null)
                 m_Rank.spriteName = info.Rank == 0 ? "rank_n" : "rank_" + info.Rank;
-            bOffline = !XMain.isDestroy && XMain.instance.lobby != null && !XMain.instance.lobby.IsOnlinePlayer(info.PlayerName)
-                && info.PlayerName != BasicInfo.playerName;
+            // Offline only for a known player marked so; another's status is unknown, and a whisper
+            // asks whether they are online (MessageSender).
+            Lobby lobby = XMain.isDestroy ? null : XMain.instance.lobby;
+            Player player = lobby == null || lobby.ChatRoom == null ? null : lobby.ChatRoom.PlayerDataCenter.GetPlayer(info.PlayerName);
+            bOffline = player != null && player.Status.Value == PlayerStatus.Offline && info.PlayerName != BasicInfo.playerName;
             UpdateTip();
             if (mStarted && m_OnInitialized != null)
                 m_OnInitialized();
