@@ -380,6 +380,7 @@ public class Lobby20bTests
                 foreach (UIChannelItem item in topBar.GetComponentsInChildren<UIChannelItem>())
                     if (item.Info.m_ChannelName == "Channel 2")
                         second = item;
+                Assert.Equal("0", second.m_txtQuantity.text);         // its count: the account is in Channel 1
                 Click(second.gameObject);
                 Assert.True(UIMsgBox.IsShow());
                 Click(box.m_OkBtn.gameObject);

@@ -48,5 +48,11 @@ namespace UniRx
         {
             return subject.Subscribe(observer);
         }
+
+        // The value's text (a label shows a count so).
+        public override string ToString()
+        {
+            return Value == null ? string.Empty : Value.ToString();
+        }
     }
 }
