@@ -11,7 +11,8 @@ namespace Lobby
         public GameObject panelMission;
         public GameObject panelGuide;
         public GameObject panelPuzzle;
-        public GameObject panelOption;
+        /// <summary>The option panel: the sound panel Creator made for the lobby.</summary>
+        public GameObject panelOption { get { var l = lobby; return l != null && l.panelSound != null ? l.panelSound.gameObject : null; } }
         public GameObject whisperTip;
         public GameObject missionTip;
         public UILabel lotteryTicketLabel;
@@ -123,7 +124,22 @@ namespace Lobby
         public void SwitchMission(GameObject go) { if (go != null || panelMission != null && panelMission.activeSelf) Switch(panelMission); }
         public void switchGuide(GameObject go = null) { Switch(panelGuide); }
         public void switchPuzzle(GameObject go) { Switch(panelPuzzle); }
-        public void onClickOption(GameObject go) { Switch(panelOption); }
+
+        /// <summary>
+        /// Opens the option panel by its open() and closes it by its close(), which saves the settings.
+        /// </summary>
+        public void onClickOption(GameObject go)
+        {
+            if (!mEnabled || panelOption == null)
+                return;
+            if (panelOption.activeSelf)
+                lobby.panelSound.close();
+            else
+            {
+                checkMutex(panelOption);
+                lobby.panelSound.open();
+            }
+        }
 
         public void SwitchChat()
         {

@@ -4,8 +4,8 @@ namespace Lobby
 {
     /// <summary>
     /// Event leaderboard panel. Packet data lives in static fields so it survives the panel being
-    /// destroyed and recreated; an open instance is refreshed from rcvMsgFromServer, a new one
-    /// fills itself in Start.
+    /// destroyed and recreated; an open instance is refreshed from rcvMsgFromServer, a shown one
+    /// fills itself in OnEnable (the launch bar shows the same panel again).
     /// </summary>
     public class PanelRank : MonoBehaviour
     {
@@ -61,7 +61,7 @@ namespace Lobby
         static List<string> namesOLD = new List<string>();
         static List<int> scoresOLD = new List<int>();
         static int curScore = 0;
-        void Start()
+        void OnEnable()
         {
             UIEventListener.Get(btnRank).onClick = onClickTab;
             UIEventListener.Get(btnAward).onClick = onClickTab;
@@ -576,7 +576,7 @@ namespace Lobby
                 }
             }
             // The open panel is redrawn only for the part the packet changed; a closed panel picks
-            // the data up in Start.
+            // the data up in OnEnable.
             if (XMain.instance.lobby.panelRank != null)
             {
                 if (XMain.instance.lobby.panelRank.activeSelf)
