@@ -249,6 +249,8 @@ namespace Login
             Public.UITextureWithUserPhoto.Clear();
             StickerUtils.Dispose();
             Lobby.LotteryAnimData.Dispose();
+            Lobby.PanelLottery.clear();
+            Lobby.PanelLotteryDorleNex.clear();
             TeachMgr.Dispose();
             Lobby.UIReferralList.Dispose();
             Lobby.GameSelect.Dispose();
