@@ -168,13 +168,15 @@ public static class Program
 
     /// <summary>
     /// The lobby scene's end of loading, as GameSelect.HideLoading makes it once the lobby has its
-    /// basic info: message boxes held while the lobby loaded are shown (RulePanel.onClickAgree).
+    /// basic info: message boxes held while the lobby loaded are shown (RulePanel.onClickAgree),
+    /// and the loading overlay ends.
     /// </summary>
     public static void LobbyLoaded()
     {
         Debug.Log("Host: the lobby scene ends its loading");
         UIMsgBox.loadingLobby = false;
         UIMsgBox.OnLobbyLoaded();
+        XMain.instance.DestroyLoading();
     }
 
     static void ReadAnswers()

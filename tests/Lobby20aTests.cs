@@ -75,6 +75,7 @@ public class Lobby20aTests
         info.PlayerMoney = Child(info.gameObject, "money").AddComponent<UILabel>();
         info.PlayerSilver = Child(info.gameObject, "silver").AddComponent<UILabel>();
         info.rank = Child(info.gameObject, "rank").AddComponent<UISprite>();
+        info.sex = Child(info.gameObject, "sex").AddComponent<UISprite>();
         var room = Child(panel, "ChatRoom").AddComponent<ChatRoom>();
         lobby = panel.AddComponent<Lobby.Lobby>();
         lobby.basicInfo = info;

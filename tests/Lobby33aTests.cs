@@ -102,7 +102,6 @@ public class Lobby33aTests
             Scene.Prefab<FollowUnit>(lobby.followPanel, "unit").gameObject.SetActive(false);
             follow.SetActive(true);
             Program.LobbyLoaded();
-            XMain.instance.DestroyLoading();        // the lobby's loading overlay ended, as GameSelect.HideLoading ends it
             // The account at level 30 (the pig's level), as basic info tells it.
             Lobby20aTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
                 new byte[] { 0 }, Lobby20aTests.Str("tester\ttester\t"), A.br.aoj(0L)));

@@ -57,6 +57,7 @@ public class LobbyTests
         info.PlayerMoney = Label(info.gameObject);
         info.PlayerSilver = Label(info.gameObject);
         info.rank = new GameObject("rank").AddComponent<UISprite>();
+        info.sex = new GameObject("sex").AddComponent<UISprite>();
         var room = new GameObject("ChatRoom").AddComponent<ChatRoom>();
         lobby = panel.AddComponent<Lobby.Lobby>();
         lobby.basicInfo = info;
@@ -84,6 +85,7 @@ public class LobbyTests
         Assert.Equal("Tester", BasicInfo.playerName);
         Assert.Equal(123456789L, BasicInfo.Money);
         Assert.Equal(12, BasicInfo.Level);
+        Assert.Equal("girl", lobby.basicInfo.sex.spriteName);        // sex 1, the own photo's gender too
 
         Dispatch(main, new byte[] { 0, 0x20, 0, 2, 0, 2, 0, 4 });
         Assert.True(GameSelect.GetGameEntry(2).Enabled);

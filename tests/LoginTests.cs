@@ -53,7 +53,6 @@ public class LoginTests
         RoundsTests.LoggedIn(() =>
         {
             Program.LobbyLoaded();
-            XMain.instance.DestroyLoading();
             UILabel tickets = TicketCount();
             Lobby20aTests.Dispatch(Lobby33aTests.Service(), Ticket(91512345));
             Assert.Equal("1", tickets.text);

@@ -16,7 +16,6 @@ public class ReconnectTests
         {
             UILabel message = XMain.instance._loading.transform.Find("lblMsg").GetComponent<UILabel>();
             // The lobby's loading ends, as GameSelect.HideLoading ends it (the host's part too).
-            XMain.instance.DestroyLoading();
             Program.LobbyLoaded();
             Assert.False(XMain.instance.isLoadingShowing());
 

@@ -161,6 +161,7 @@ public class RoundsTests
         info.PlayerName = Child<UILabel>(bar, "Name");
         info.PlayerMoney = Child<UILabel>(bar, "Money");
         info.PlayerSilver = Child<UILabel>(bar, "Silver");
+        info.sex = Child<UISprite>(bar, "Sex");
         info.btnBack = Child<Transform>(bar, "Back").gameObject;
         XMain.instance.lobby.basicInfo = info;
         return info;

@@ -215,6 +215,8 @@ namespace Lobby
             UpdateMoneyAndSilver(money, silver);
             if (fields.Length > 1)
                 UITextureWithUserPhoto.UpdateGender(fields[1], sex);
+            if (basicInfo != null)
+                basicInfo.Gender = sex;
 
             isRecvBasicInfo = true;
             return true;
