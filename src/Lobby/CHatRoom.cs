@@ -80,21 +80,24 @@ namespace Lobby
             mCurrentRecord.Value = mChannelRecord;
             mCurrentRecord.Subscribe(_ => SetSenderTargets());
             ChannelMgr.CurChannelName.Subscribe(_ => SetSenderTargets());
+            // A whisper record opened before the data center held its partner takes the one it
+            // holds now: on a relationship change, and for the friend list (which raises none).
+            Action<PlayerChatRecord> relink = record =>
+            {
+                if (PlayerDataCenter.GetPlayer(record.Name) != null)
+                    record.ChatTarget = PlayerDataCenter.GetPlayer(record.Name);
+            };
             PlayerDataCenter.OnPlayerRelationshipChanged += (name, oldValue, newValue, error) =>
             {
                 ChannelMgr.UpdatePlayerRelationship(name, newValue);
-                // A whisper record opened before the data center held its partner takes the one
-                // it holds now.
                 PlayerChatRecord record;
-                if (mPlayerRecords.TryGetValue(name, out record) && PlayerDataCenter.GetPlayer(name) != null)
-                    record.ChatTarget = PlayerDataCenter.GetPlayer(name);
+                if (mPlayerRecords.TryGetValue(name, out record))
+                    relink(record);
             };
-            // The friend list's players come with no relationship event.
             PlayerDataCenter.OnInitialized += () =>
             {
                 foreach (var record in mPlayerRecords.Values)
-                    if (PlayerDataCenter.GetPlayer(record.Name) != null)
-                        record.ChatTarget = PlayerDataCenter.GetPlayer(record.Name);
+                    relink(record);
             };
         }
 

@@ -429,7 +429,7 @@ namespace Lobby
             return player != null && player.Status.Value == PlayerStatus.Online;
         }
 
-        private Player FindPlayer(string playerName)
+        public Player FindPlayer(string playerName)
         {
             if (ChatRoom == null)
                 return null;

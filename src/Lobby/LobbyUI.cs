@@ -133,8 +133,7 @@ namespace Lobby
                 m_Rank.spriteName = info.Rank == 0 ? "rank_n" : "rank_" + info.Rank;
             // Offline only for a known player marked so; another's status is unknown, and a whisper
             // asks whether they are online (MessageSender).
-            Lobby lobby = XMain.isDestroy ? null : XMain.instance.lobby;
-            Player player = lobby == null || lobby.ChatRoom == null ? null : lobby.ChatRoom.PlayerDataCenter.GetPlayer(info.PlayerName);
+            Player player = XMain.isDestroy || XMain.instance.lobby == null ? null : XMain.instance.lobby.FindPlayer(info.PlayerName);
             bOffline = player != null && player.Status.Value == PlayerStatus.Offline && info.PlayerName != BasicInfo.playerName;
             UpdateTip();
             if (mStarted && m_OnInitialized != null)

@@ -26,7 +26,8 @@ namespace Lobby
         private static Queue<Color> colorsFromServer = new Queue<Color>();	//客服消息背景颜色
         private static int launchBarNum = 0;	//主界面客服提示数字
         private static int displayCount = 0;	//要在屏幕上显示的数目
-        // Each showing takes the messages kept while the panel was hidden (the launch bar shows the same panel again).
+        // Each showing takes the messages kept while the panel was hidden (the launch bar shows the
+        // same panel again).
         void OnEnable()
         {
             while(msgsFromServer.Count > 0)
