@@ -8,7 +8,7 @@ namespace Lobby
 {
     /// <summary>
     /// The chat room panel of the lobby (the V2/V3 prefab Creator adds): it holds the channel
-    /// records (world, channel, system), one record per whisper partner, the friend data and the
+    /// records (world, channel), one record per whisper partner, the friend data and the
     /// channel list, and routes the chat lines the lobby receives into them. The statics reach the
     /// open room from anywhere in the lobby.
     /// </summary>
@@ -21,12 +21,13 @@ namespace Lobby
         private ChannelMgr mChannelMgr;
         private ChannelChatRecord mWorldRecord;
         private ChannelChatRecord mChannelRecord;
-        private ChannelChatRecord mSystemRecord;
         private readonly Dictionary<string, PlayerChatRecord> mPlayerRecords = new Dictionary<string, PlayerChatRecord>();
         private readonly ReactiveCollection<MessageRecord> mRecords = new ReactiveCollection<MessageRecord>();
         private readonly ReactiveProperty<MessageRecord> mCurrentRecord = new ReactiveProperty<MessageRecord>();
         private readonly ReactiveProperty<ChatPage> mCurrentPage = new ReactiveProperty<ChatPage>(ChatPage.Main);
         private readonly ReactiveProperty<bool> mIsOpened = new ReactiveProperty<bool>(false);
+
+        [SerializeField] ChatRoomSettings settings;
 
         public PlayerDataCenter PlayerDataCenter
         {
@@ -58,7 +59,6 @@ namespace Lobby
 
         public ChannelChatRecord WorldRecord { get { return mWorldRecord; } }
         public ChannelChatRecord ChannelRecord { get { return mChannelRecord; } }
-        public ChannelChatRecord SystemRecord { get { return mSystemRecord; } }
         public IEnumerable<PlayerChatRecord> PlayerRecords { get { return mPlayerRecords.Values; } }
 
         /// <summary>
@@ -74,7 +74,8 @@ namespace Lobby
             sInstance = this;
             mWorldRecord = new ChannelChatRecord.Builder("World", MessageType.World).SetFilter(CreateFilter()).SetChannelName(new ReactiveProperty<string>("全頻聊天")).Build();
             mChannelRecord = new ChannelChatRecord.Builder("Channel", MessageType.Channel).SetFilter(CreateFilter()).SetChannelName(ChannelMgr.CurChannelName).Build();
-            mSystemRecord = new ChannelChatRecord.Builder("System", MessageType.System).SetFilter(CreateFilter()).Build();
+            FollowSettings(mWorldRecord, settings != null ? settings.AllChannel : null);
+            FollowSettings(mChannelRecord, settings != null ? settings.Channel : null);
             mRecords.Add(mChannelRecord);
             mRecords.Add(mWorldRecord);
             mCurrentRecord.Value = mChannelRecord;
@@ -162,9 +163,9 @@ namespace Lobby
         }
 
         /// <summary>
-        /// Puts a chat line into its record: a whisper into the partner's record, system lines
-        /// into the system record, world lines into the world record and the rest into the
-        /// channel record. Returns the message the record kept (null when its filter dropped it).
+        /// Puts a chat line into its record: a whisper into the partner's record, world lines into
+        /// the world record and the rest (system and item lines too) into the channel record.
+        /// Returns the message the record kept (null when its filter dropped it).
         /// </summary>
         public BaseMessage AddMessage(ChatPacket packet)
         {
@@ -180,10 +181,6 @@ namespace Lobby
                         record = GetPlayerChatRecord(partner);
                         break;
                     }
-                case MessageType.System:
-                case MessageType.UseItem:
-                    record = mSystemRecord;
-                    break;
                 case MessageType.World:
                     record = mWorldRecord;
                     break;
@@ -203,6 +200,38 @@ namespace Lobby
             return new TypeFilter<StickerMessage>("Sticker")
                 .AddSubFilter(new TypeFilter<CustomStickerMessage>("CustomSticker"))
                 .AddSubFilter(new TypeFilter<CustomVoiceMessage>("CustomVoice"));
+        }
+
+        /// <summary>
+        /// A record follows its group of the chat room settings: a display switch turned off
+        /// enables the filter of that kind, turned on disables it, and the record's list is
+        /// rebuilt. The shown record's followers let go of it while it is rebuilt and then take
+        /// it again.
+        /// </summary>
+        private void FollowSettings(MessageRecord record, IReadOnlySettingGroup group)
+        {
+            if (group == null)
+                return;
+            FollowSwitch(record, group.ShouldDisplaySticker, "Sticker");
+            FollowSwitch(record, group.ShouldDisplayCustomSticker, "CustomSticker");
+            FollowSwitch(record, group.ShouldDisplayCustomVoice, "CustomVoice");
+        }
+
+        private void FollowSwitch(MessageRecord record, IReadOnlyReactiveProperty<bool> display, string filter)
+        {
+            display.Subscribe(isDisplayed =>
+            {
+                if (isDisplayed)
+                    record.Filter.DisableFilter(filter);
+                else
+                    record.Filter.EnableFilter(filter);
+                bool isShown = mCurrentRecord.Value == record;
+                if (isShown)
+                    mCurrentRecord.Value = null;
+                record.RebuildFilterdMessage(true);
+                if (isShown)
+                    mCurrentRecord.Value = record;
+            });
         }
 
         // A whisper the local player sent names the partner in its second nickname unit.
@@ -226,6 +255,7 @@ namespace Lobby
             {
                 Player target = PlayerDataCenter.GetPlayer(playerName) ?? new Player(playerName);
                 record = new PlayerChatRecord.Builder(playerName).SetFilter(CreateFilter()).SetChatTarget(target).Build();
+                FollowSettings(record, settings != null ? settings.Player : null);
                 mPlayerRecords.Add(playerName, record);
                 mRecords.Add(record);
             }
@@ -261,7 +291,6 @@ namespace Lobby
         {
             mWorldRecord.ClearAllMessage();
             mChannelRecord.ClearAllMessage();
-            mSystemRecord.ClearAllMessage();
             foreach (var record in mPlayerRecords.Values)
                 record.ClearAllMessage();
         }

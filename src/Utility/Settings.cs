@@ -11,8 +11,11 @@ namespace Utility
     {
         const string Prefix = "Settings.";
 
-        /// <summary>Every chat display and auto-play bit of ChatSettingMgr and ChatTextMgr on.</summary>
-        const int AllChatSettings = 0x1F1F1F00;
+        /// <summary>
+        /// Every chat display and auto-play bit on: those of ChatSettingMgr and ChatTextMgr (bits
+        /// 8-28) and those of the chat room settings' ChatSettingFlag (bits 0-14).
+        /// </summary>
+        const int AllChatSettings = 0x1F1F1F00 | 0x7FFF;
 
         /// <summary>Last account login, "account,password".</summary>
         public string userName = string.Empty;

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Lobby;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The chat window's channel record lists the system lines, and the chat room settings' display
+/// switches hide and show their kind of message: through start/'s host code against the server
+/// stand-in, the room built as Lobby20bTests builds its prefab, with its settings panel.
+/// </summary>
+public class Lobby40Tests
+{
+    static object Lobby20b(string method, params object[] args)
+    {
+        return typeof(Lobby20bTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+    }
+
+    static GameObject Item<T>(params string[] widgets)
+    {
+        return (GameObject)typeof(Lobby20bTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
+            .MakeGenericMethod(typeof(T)).Invoke(null, new object[] { widgets });
+    }
+
+    /// <summary>A group of the settings panel: a toggle for each switch.</summary>
+    static SettingGroup Group(GameObject panel, string name)
+    {
+        var group = new SettingGroup();
+        foreach (string toggle in new[] { "stickerToggle", "customStickerToggle", "customVoiceToggle", "autoPlayVoiceToggle", "playNotificationSound" })
+            Lobby20b("Set", group, toggle, Lobby20bTests.Child<UIToggle>(panel, name + "." + toggle));
+        return group;
+    }
+
+    static byte[] Line(MessageType type, params byte[][] units)
+    {
+        return A.br.aoi(new byte[] { 0, 0x11, (byte)type }, A.br.aoi(units), new byte[] { 0 });
+    }
+
+    static byte[] Words(string text)
+    {
+        return A.br.aoi(new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str(text));
+    }
+
+    static byte[] Sticker(string sender, int sticker)
+    {
+        return A.br.aoi(new byte[] { 1, 255, 255, 255 }, Lobby20aTests.Str(sender), Words(":"), new byte[] { 4 }, A.br.aok(sticker));
+    }
+
+    /// <summary>The system lines the room's message list shows.</summary>
+    static List<string> Shown(ChatRoom room)
+    {
+        return (List<string>)typeof(Lobby20bTests).GetMethods(BindingFlags.NonPublic | BindingFlags.Static)
+            .First(method => method.Name == "Lines" && method.IsGenericMethod)
+            .MakeGenericMethod(typeof(SystemMessageItem)).Invoke(null, new object[] { room, "textContent" });
+    }
+
+    static int Count<T>(MessageRecord record)
+    {
+        int count = 0;
+        for (int i = 0; i < record.FilteredMessages.Count; i++)
+            if (record.FilteredMessages[i] is T)
+                count++;
+        return count;
+    }
+
+    [Fact]
+    public void TheChannelRecordListsSystemLinesAndTheSwitchesHideTheirKind()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            Lobby.Lobby lobby = XMain.instance.lobby;
+            lobby.functionPanel = new GameObject("FunctionPanel");
+            lobby.functionPanel.transform.parent = lobby.transform;
+            // The chat room's prefab with its system line rows and its settings panel.
+            GameObject prefab = (GameObject)Lobby20b("ChatRoomPrefab");
+            Utility.PrefabInstancePool pool = prefab.transform.Find("Messages/Pool").GetComponent<Utility.PrefabInstancePool>();
+            pool.prefabs = pool.prefabs.Concat(new[] { Item<SystemMessageItem>("container", "contentBg", "timeLabel", "textContent"),
+                Item<StickerMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "stickerAnim") }).ToArray();
+            ChatRoomSettings panel = Lobby20bTests.Child<ChatRoomSettings>(prefab, "Settings");
+            GameObject go = panel.gameObject;
+            foreach (string field in new[] { "toggleButton", "versionButton", "versionLabel", "tweener", "transparentSlider", "chatRoomBackground", "clearButton" })
+            {
+                FieldInfo info = typeof(ChatRoomSettings).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
+                info.SetValue(panel, Lobby20bTests.Child<Transform>(go, field).gameObject.AddComponent(info.FieldType));
+            }
+            Lobby20b("Set", panel, "chatRoom", prefab.GetComponent<ChatRoom>());
+            Lobby20b("Set", panel, "allChannelGroup", Group(go, "AllChannel"));
+            Lobby20b("Set", panel, "channelGroup", Group(go, "Channel"));
+            Lobby20b("Set", panel, "playerGroup", Group(go, "Player"));
+            Lobby20b("Set", prefab.GetComponent<ChatRoom>(), "settings", panel);
+            lobby.ChatRoom = NGUITools.AddChild(lobby.functionPanel, prefab).GetComponent<ChatRoom>();
+            lobby.ChatRoom.gameObject.SetActive(true);
+            Program.LobbyLoaded();
+            ChatRoom room = lobby.ChatRoom;
+            ChatRoomSettings settings = room.GetComponentInChildren<ChatRoomSettings>();
+            Assert.True(EngineHost.RunUntil(() => room.GetComponentInChildren<UIChatTopBar>().transform.Find("Title").GetComponent<UILabel>().text == "Channel 1", 300));
+
+            // A new install's settings read every switch on.
+            foreach (IReadOnlySettingGroup group in new[] { settings.AllChannel, settings.Channel, settings.Player })
+                Assert.True(group.ShouldDisplaySticker.Value && group.ShouldDisplayCustomSticker.Value && group.ShouldDisplayCustomVoice.Value
+                    && group.ShouldAutoPlayVoice.Value && group.ShouldPlayNotificationSound.Value);
+
+            // The server's notice, an item use and the lobby's own notice are listed by the shown
+            // channel record and shown in its message list.
+            MainService main = (MainService)Lobby20b("Main");
+            Lobby20aTests.Dispatch(main, Line(MessageType.System, Words("Server restarts at 5")));
+            Lobby20aTests.Dispatch(main, Line(MessageType.UseItem, Words("Ann used a rose")));
+            lobby.AddSystemMessage("Mission done");
+            Assert.Equal(3, Count<SystemMessage>(room.ChannelRecord));
+            Assert.True(EngineHost.RunUntil(() => Shown(room).Count == 3, 60));
+            Assert.Contains("Server restarts at 5", string.Join("|", Shown(room)));
+
+            // Stickers in the channel and the world; the channel group's sticker switch turned off
+            // hides the channel's, the one there and a new one, while the world's still shows.
+            Lobby20aTests.Dispatch(main, Line(MessageType.Channel, Sticker("Ann", 7)));
+            Lobby20aTests.Dispatch(main, Line(MessageType.World, Sticker("Bob", 8)));
+            UIToggle channelSticker = settings.transform.Find("Channel.stickerToggle").GetComponent<UIToggle>();
+            Lobby20b("Click", channelSticker.gameObject);
+            Assert.False(settings.Channel.ShouldDisplaySticker.Value);
+            Lobby20aTests.Dispatch(main, Line(MessageType.Channel, Sticker("Cat", 9)));
+            Assert.Equal(0, Count<StickerMessage>(room.ChannelRecord));
+            Assert.Equal(1, Count<StickerMessage>(room.WorldRecord));
+            EngineHost.RunFrames(2);
+            Assert.Equal(3, Shown(room).Count);     // the shown list, rebuilt, holds each line once
+
+            // Turned on again, both show.
+            Lobby20b("Click", channelSticker.gameObject);
+            Assert.Equal(2, Count<StickerMessage>(room.ChannelRecord));
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
+}
