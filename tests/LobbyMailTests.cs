@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Text;
 using Lobby;
 using UnityEngine;
@@ -53,6 +54,63 @@ public class LobbyMailTests
             Assert.Equal("Sent", XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);
             UIMsgBox.ClearMsgBox();
             ItemPanel.Destroy();
+        });
+    }
+
+    /// <summary>
+    /// The lobby's mailbox asks for its mail once the server has connected the mail service
+    /// (60903): the mail panel, opened from the lobby's mail button, lists the stand-in's welcome
+    /// mail; picking it reads it, and its delete, confirmed, removes it.
+    /// </summary>
+    [Fact]
+    public void TheMailPanelReadsAndDeletesTheWelcomeMail()
+    {
+        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        {
+            MailBoxMgr mail = lobby.MailBoxMgr;
+            Assert.True(EngineHost.RunUntil(() => mail.m_AllMails.Count == 1, 300));
+            Assert.Equal(1, mail.UnReadCount.Value);
+            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
+            lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
+            var street = new GameObject("GameSelect");
+            street.SetActive(false);
+            street.AddComponent<GameSelect>().OnBtnMailBoxClick();
+            Public.BundleLoader loader = System.Array.Find(XMain.instance.GetComponents<Public.BundleLoader>(), l => l.prefabName == "PanelMailBox");
+
+            // The panel as the bundle holds it, its list as the chat prefabs hold one, a row a mail.
+            var go = new GameObject("PanelMailBox");
+            go.SetActive(false);
+            var panel = go.AddComponent<MailBoxMain>();
+            var list = Lobby20bTests.Child<UIMailBoxList>(go, "List");
+            var row = new GameObject("Row");
+            row.SetActive(false);
+            Scene.Fill(row.AddComponent<UIMailBoxListItem>());
+            object[] args = { go, null, null, null, new[] { row } };
+            list.m_WrapContent = (EnhancedWrapContent)typeof(Lobby20bTests).GetMethod("ScrollList", BindingFlags.NonPublic | BindingFlags.Static)
+                .MakeGenericMethod(typeof(EnhancedWrapContent)).Invoke(null, args);
+            list.m_ScrollView = (UIScrollView)args[1];
+            list.m_ScrollViewBound = (UIWidget)args[2];
+            list.m_Pool = (Utility.PrefabInstancePool)args[3];
+            typeof(MailBoxMain).GetField("m_MailBoxList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, list);
+            Scene.Fill(panel);
+            go.SetActive(true);
+            loader.onComplete(go);
+            EngineHost.RunFrames(2);
+            Assert.Same(lobby.functionPanel.transform, go.transform.parent);
+
+            UIMailBoxListItem item = go.GetComponentInChildren<UIMailBoxListItem>();
+            Assert.Equal(Server.StandInServer.MailSender, item.Info.m_sender);
+            item.GetComponentInChildren<UIToggle>().value = true;      // the row picked
+            Assert.True(EngineHost.RunUntil(() => mail.UnReadCount.Value == 0, 300));
+            Assert.Equal(MailStatus.Read, item.Info.Status.Value);
+
+            UIButton delete = (UIButton)typeof(UIMailDisplayer).GetField("m_BtnDelete", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(go.GetComponentInChildren<UIMailDisplayer>());
+            EventDelegate.Execute(delete.onClick);
+            UICamera.Notify(XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(EngineHost.RunUntil(() => mail.m_AllMails.Count == 0, 300));
+            Assert.True(RoundsTests.ServerSaid("mail 3, 1 sent back, 0 in the mailbox"));
+            UnityEngine.Object.DestroyImmediate(street);
         });
     }
 }

@@ -3,8 +3,8 @@
 // sections define it. HTTP: the version file SceneVer.txt with the CRC-32 of every file served,
 // blank bundles, the system text bundle built from src/Data/SystemTxt.txt and the LobbyPanel prefab
 // with the lobby's root on it. TCP: the hub (hello, service open/close, keep-alive), the login of the
-// one account it is started with, then basic info and the games to enable, and a game service's
-// seat entry and a mixed group's login.
+// one account it is started with, then basic info and the games to enable, the mail service and
+// the account's mailbox, and a game service's seat entry and a mixed group's login.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,6 +81,7 @@ namespace Server
                 events.Add(string.Format("Game{0:D2} is open", id));
             files["Bulletin_System.aspx"] = Bulletin(new[] { "Server for " + account + " since " + DateTime.Now.ToString("yyyy/MM/dd HH:mm"), this.games.Count + " games open" });
             files["Bulletin_Event.aspx"] = Bulletin(events);
+            mailbox = new List<Mail> { NewMail(MailSender, "Welcome", "Welcome to DorleNex Online, " + account + "!") };
         }
 
         // A notice list page: a link to Bulletin_read.aspx?NNo=n with the title as its text, a line each.
@@ -369,6 +370,8 @@ namespace Server
                     GoldPig(link, p);
                 else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 121 && (p[2] == 1 || p[2] == 2))
                     Follow(link, p);
+                else if (link.LoggedIn && p.Length >= 3 && p[0] == 0 && p[1] == 170)
+                    MailRequest(link, p);
                 else if (p.Length >= 2)
                     Log("main " + p[0] + "," + p[1] + (p.Length > 2 ? "," + p[2] : string.Empty) + " (" + p.Length + " bytes) taken");
                 return true;
@@ -642,6 +645,8 @@ namespace Server
             Send(link, MainService, enable);
             Log("sent basic info and " + games.Count + " games to enable");
             SendChannel(link, 5);
+            Send(link, 0, new byte[] { 0x02 }, U16(MailService));
+            Log("service " + MailService + " (mail) connected");
         }
 
         static string Field(byte[] p, ref int at)
@@ -839,6 +844,105 @@ namespace Server
                 answer.AddRange(new[] { new byte[] { 0 }, Text(refusal) });
             Log("gold pig " + p[2] + " of " + name + (refusal != null ? " refused: " + refusal : " answered"));
             Send(link, MainService, answer.ToArray());
+        }
+
+        // ---- Mail (README, "Main service packets", 170) ----
+
+        // The mail service, a service of the server's side: connected (02 60903) once the account
+        // has logged in, as the lobby's mailbox waits for it before it asks for its mail. The mail
+        // requests and answers go on the main service.
+        public const int MailService = MainService + 903;
+
+        // The sender of the server's own mail, an official sender (type 1, the helper).
+        public const string MailSender = "DorleNex Online";
+
+        sealed class Mail
+        {
+            public long Stid;
+            public string Sender, Title, Content;
+            public DateTime Deadline;
+            public bool Read;
+        }
+
+        // The account's mailbox: a welcome mail from the start, then the mail the account sends
+        // itself; a mail keeps 30 days.
+        readonly List<Mail> mailbox;
+        long lastStid;
+
+        Mail NewMail(string sender, string title, string content)
+        {
+            return new Mail { Stid = ++lastStid, Sender = sender, Title = title, Content = content, Deadline = DateTime.Now.AddDays(30) };
+        }
+
+        // A mail: `00 AA 01 stid(LE8) sender deadline(LE8 FileTime) title content link itemType(2)
+        // itemCount(4) status(1)`, with no link and no item.
+        static byte[][] MailPacket(Mail m)
+        {
+            return new[] { new byte[] { 0, 170, 1 }, BitConverter.GetBytes(m.Stid), Text(m.Sender), BitConverter.GetBytes(m.Deadline.ToFileTime()),
+                Text(m.Title), Text(m.Content), Text(string.Empty), new byte[6], new byte[] { (byte)(m.Read ? 1 : 0) } };
+        }
+
+        // A string of a mail request: its byte count (LE4) and UTF-16LE text.
+        static string LeText(byte[] p, ref int at)
+        {
+            int length = at + 4 <= p.Length ? Math.Clamp(BitConverter.ToInt32(p, at), 0, p.Length - at - 4) : 0;
+            string s = Encoding.Unicode.GetString(p, Math.Min(at + 4, p.Length), length);
+            at += 4 + length;
+            return s;
+        }
+
+        // 00 AA sub: 1 the mailbox, a packet a mail (above); 2 stid(LE8) reads a mail → `02 stid 01
+        // ""`, an unknown one `02 stid 01 "No such mail"`; 3 stid deletes it → `03 stid`; 6 deletes
+        // the read ones → `06 01 ""`; 4 sends one (strings addressee, title, content, itemType(LE4),
+        // amount(LE double)) → `04 01 ""` and, to the account itself, the mail as 01, or `04 00`
+        // and why (another name, more money than the account has); 101 the official senders →
+        // `65 01 "DorleNex Online"`. Other subs get no answer.
+        void MailRequest(Link link, byte[] p)
+        {
+            byte sub = p[2];
+            long stid = p.Length >= 11 ? BitConverter.ToInt64(p, 3) : 0;
+            var answers = new List<byte[][]>();
+            lock (this)
+            {
+                Mail mail = mailbox.Find(m => m.Stid == stid);
+                if (sub == 1)
+                    foreach (Mail m in mailbox)
+                        answers.Add(MailPacket(m));
+                else if (sub == 2 && p.Length >= 11)
+                {
+                    if (mail != null)
+                        mail.Read = true;
+                    answers.Add(new[] { new byte[] { 0, 170, 2 }, BitConverter.GetBytes(stid), new byte[] { 1 }, Text(mail != null ? string.Empty : "No such mail") });
+                }
+                else if (sub == 3 && mail != null)
+                {
+                    mailbox.Remove(mail);
+                    answers.Add(new[] { new byte[] { 0, 170, 3 }, BitConverter.GetBytes(stid) });
+                }
+                else if (sub == 6)
+                {
+                    mailbox.RemoveAll(m => m.Read);
+                    answers.Add(new[] { new byte[] { 0, 170, 6, 1 }, Text(string.Empty) });
+                }
+                else if (sub == 4)
+                {
+                    int at = 3;
+                    string to = LeText(p, ref at), title = LeText(p, ref at), content = LeText(p, ref at);
+                    double amount = at + 12 <= p.Length ? BitConverter.ToDouble(p, at + 4) : 0;
+                    string refusal = to != account ? "No player named " + to : amount > money ? "Not enough money" : null;
+                    answers.Add(new[] { new byte[] { 0, 170, 4, (byte)(refusal == null ? 1 : 0) }, Text(refusal ?? string.Empty) });
+                    if (refusal == null)
+                    {
+                        mailbox.Add(NewMail(account, title, content));
+                        answers.Add(MailPacket(mailbox[mailbox.Count - 1]));
+                    }
+                }
+                else if (sub == 101)
+                    answers.Add(new[] { new byte[] { 0, 170, 101, 1 }, Text(MailSender) });
+                Log("mail " + sub + ", " + answers.Count + " sent back, " + mailbox.Count + " in the mailbox");
+            }
+            foreach (byte[][] answer in answers)
+                Send(link, MainService, answer);
         }
     }
 
