@@ -6,14 +6,16 @@ namespace Selmenex
     /// The lucky wheel scene. Game80Main hands it the stage's wheel value (OnSetNum: a multiple
     /// of the bet, or FREE_GAME) halfway into the scene change and calls OnSceneFinish once the
     /// scene is in; the wheel then spins SPIN_TICKS calls of tick, shows the value for SHOW_TICKS
-    /// and hands back: FREE_GAME starts the free game (OnRxFreeGame), any other value ends the
-    /// wheel (OnLWEnd).
+    /// and hands back: FREE_GAME shows the free game's banner and hands it its data (OnRxFreeGame),
+    /// then CHANGE_TICKS later changes the scene and starts it (OnSceneOver); any other value
+    /// changes back to the normal game and ends the wheel (OnLWEnd).
     /// </summary>
     public class LuckyWheel : MonoBehaviour
     {
         public const int FREE_GAME = 254;
         public const int SPIN_TICKS = 90;
         public const int SHOW_TICKS = 45;
+        public const int CHANGE_TICKS = 90;
 
         public Transform m_Wheel;
         public UILabel m_Num;
@@ -63,11 +65,26 @@ namespace Selmenex
             }
             else if (m_iTick == SPIN_TICKS + SHOW_TICKS)
             {
-                m_iTick = -1;
+                Game80Main game = GameRoot.instance.m_game;
                 if (m_iNum == FREE_GAME)
-                    GameRoot.instance.m_game.OnRxFreeGame();
+                {
+                    game.m_MsgMgr.PlayLwToFreeGame();
+                    game.OnRxFreeGame();
+                }
                 else
-                    GameRoot.instance.m_game.OnLWEnd();
+                {
+                    m_iTick = -1;
+                    game.m_MsgMgr.PlayLwToNg();
+                    game.m_BgAlpha.Ani2Play();
+                    game.OnLWEnd();
+                }
+            }
+            else if (m_iTick == SPIN_TICKS + SHOW_TICKS + CHANGE_TICKS)
+            {
+                // The free game's banner is in: the scene changes to the free game, which starts.
+                m_iTick = -1;
+                GameRoot.instance.m_game.m_BgAlpha.Ani3Play();
+                GameRoot.instance.m_game.m_FreeGame.OnSceneOver();
             }
         }
     }
