@@ -3,7 +3,8 @@
 // Java class throws AndroidJavaException as the engine does for a class that is not there (the
 // callers catch it), but for the app's own utility classes: the permission helper answers as on a
 // device where the user has granted every permission, the phone helper as a device with no phone
-// ids (no IMEI, serial or unique id); a proxy can be made but is never called back. The social platform has a
+// ids (no IMEI, serial or unique id), the media helper as a device whose share sheet and image
+// picker the user leaves (no answer, nothing deleted); a proxy can be made but is never called back. The social platform has a
 // local user that is signed out and whose sign-in fails.
 using System;
 using UnityEngine.SocialPlatforms;
@@ -39,16 +40,17 @@ namespace UnityEngine
     {
         const string PermissionUtil = "com.obravo.libutility.permission.PermissionUtil";
         const string PhoneUtils = "com.obravo.libutility.phone.PhoneUtils";
+        const string MediaUtils = "com.obravo.libutility.media.MediaUtils";
         readonly string mClassName;
 
         public AndroidJavaClass(string className)
         {
-            if (className != PermissionUtil && className != PhoneUtils) throw NotFound(className);
+            if (className != PermissionUtil && className != PhoneUtils && className != MediaUtils) throw NotFound(className);
             mClassName = className;
         }
 
         // The permission helper: no permission left to ask for, every one granted, no rationale.
-        // The phone helper: no ids (null).
+        // The phone and media helpers: no ids, no answer (null or 0).
         protected override T Answer<T>(string methodName)
         {
             if (mClassName != PermissionUtil) return default;
