@@ -85,7 +85,7 @@ public static class Program
 
     /// <summary>
     /// The boot scene's root as XMain uses it: XMain with the screenshot mask, the UI camera, the
-    /// loading panel, the message box and the photo picker (their widgets hold text and state;
+    /// loading panel with the input box, the message box and the photo picker (their widgets hold text and state;
     /// nothing is drawn).
     /// </summary>
     public static XMain Boot()
@@ -108,6 +108,18 @@ public static class Program
         Serialized(loading, "lblMsgNew", Child<UILabel>(loading.gameObject, "lblMsgNew"));
         Serialized(loading, "progressBar", Child<UISprite>(loading.gameObject, "progressBar"));
         Serialized(loading, "progressIcon", Child<UISprite>(loading.gameObject, "progressIcon"));
+        // The text-input prompt, found under the loading object; hidden, so its Awake (which hooks
+        // its buttons) runs on its first Show.
+        GameObject inputGo = Child<Transform>(loading.gameObject, "UIInputMsgBox").gameObject;
+        inputGo.SetActive(false);
+        UIInputMsgBox input = inputGo.AddComponent<UIInputMsgBox>();
+        input.m_Input = Child<UIInput>(inputGo, "Input");
+        input.m_Input.label = Child<UILabel>(input.m_Input.gameObject, "Label");
+        input.m_Message = Child<UILabel>(inputGo, "Message");
+        input.m_OkBtn = Child<UIButton>(inputGo, "Ok");
+        input.m_CancelBtn = Child<UIButton>(inputGo, "Cancel");
+        input.m_BGWidget = Child<UIWidget>(inputGo, "BG");
+        input.m_MessageWidget = Child<UIWidget>(inputGo, "MessageArea");
 
         UIMsgBox box = Child<UIMsgBox>(root, "UIMsgBox");
         box.m_Title = Child<UILabel>(box.gameObject, "Title");
