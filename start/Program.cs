@@ -85,8 +85,8 @@ public static class Program
 
     /// <summary>
     /// The boot scene's root as XMain uses it: XMain with the screenshot mask, the UI camera, the
-    /// loading panel with the input box, the message box and the photo picker (their widgets hold text and state;
-    /// nothing is drawn).
+    /// loading panel with the input box, the message box and the photo picker (their widgets hold
+    /// text and state; nothing is drawn).
     /// </summary>
     public static XMain Boot()
     {
