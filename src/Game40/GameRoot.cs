@@ -64,6 +64,7 @@ namespace Game40
 
         void Start()
         {
+            m_GameControl.onBtnPlayEvent.Add(new EventDelegate(m_NormalGame.OnClickSpin));
             m_GameControl.onRunScoreEnd.Add(new EventDelegate(m_NormalGame.WashScoreFinish));
         }
 
