@@ -3,10 +3,12 @@ using UnityEngine;
 namespace Game49
 {
     /// <summary>
-    /// One board of bonus stones. NowCreate deals a type to each stone (GameBulletinBoard's
-    /// strategy: the scripted stones come from setBallAry, the rest are drawn), TestStart rolls
-    /// them, tick moves them each frame, and once all have reached MapConfig.FailurePoint the
-    /// board reports status 1 through m_FUNBallStatu. OverStart clears the board (status 2).
+    /// One board of bonus stones. NowCreate sets the stones out, TestStart deals a type to each
+    /// (GameBulletinBoard's strategy: the scripted stones come from setBallAry, which CBonusGame
+    /// calls after NowCreate on the first round) and rolls them, tick moves them each frame, and
+    /// once all have reached MapConfig.FailurePoint the board reports status 1 through
+    /// m_FUNBallStatu. TestFire takes the scripted stones off to the hands. OverStart clears the
+    /// board (status 2).
     /// </summary>
     public class GameManager : MonoBehaviour
     {
@@ -47,8 +49,6 @@ namespace Game49
             GameBulletinBoard.SetGameManager(this);
             for (int i = 0; i < m_aryBall.Length; i++)
             {
-                m_aryBall[i].m_Item.setByte(GameBulletinBoard.GameStrategy());
-                m_aryBall[i].m_Item.iNo = i;
                 m_aryBall[i].processIndex = 0f;
                 m_aryBall[i].gameObject.SetActive(true);
             }
@@ -61,12 +61,18 @@ namespace Game49
 
         public void TestStart()
         {
+            for (int i = 0; i < m_aryBall.Length; i++)
+            {
+                m_aryBall[i].m_Item.setByte(GameBulletinBoard.GameStrategy());
+                m_aryBall[i].m_Item.iNo = i;
+            }
             m_bStart = true;
         }
 
         public void TestFire()
         {
-            TestStart();
+            foreach (int i in SCRIPTED_INDEX)
+                m_aryBall[i].gameObject.SetActive(false);
         }
 
         public void setTick(bool b)

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Audit of Valravik, Torvarex, Game49 and Game50 as a new user plays them: the jobs found broken.
+/// </summary>
+public class GamesAudit40dTests
+{
+    /// <summary>
+    /// Game49: a spin whose board holds three bonus icons starts the stone bonus with the
+    /// server's row. The stones roll in carrying that row, the hands show it, push, and the
+    /// stones are revealed and scored.
+    /// </summary>
+    [Fact]
+    public void Game49BonusStonesCarryTheServersRowAndAreRevealed()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            EngineHost.paced = false;
+            var scene = new GameObject("Game49");
+            scene.SetActive(false);
+            var root = scene.AddComponent<Game49.GameRoot>();
+            root.m_GameControl = RoundsTests.ControlPanel(scene);
+            Scene.Counts["m_aryBonusHand"] = Scene.Counts["m_aryBall"] = Scene.Counts["m_aryBallAnil"] = 4;
+            Scene.Counts["m_GameManager"] = 2;
+            Scene.Fill(root);
+            Scene.Counts.Clear();
+            var bonus = root.m_BonusGame;
+            foreach (var manager in bonus.m_GameManager)
+            {
+                manager.m_aryBall = new Game49.Ball[25];
+                for (int i = 0; i < 25; i++)
+                    Scene.Fill(manager.m_aryBall[i] = Scene.Child(manager.gameObject, "Ball" + i).AddComponent<Game49.Ball>());
+            }
+            bonus.m_GameManager[1].m_iMgrNo = 1;
+            scene.SetActive(true);
+            EngineHost.RunFrames(2);
+            root.m_GameControl.totalBetValue = 1000;
+
+            // The spin's answer: three bonus icons on the board, then the stone row 10 22 31 50.
+            var packet = new List<byte> { 20, 0, 0, 0x13, 0x88, 0, 0, 0, 0 };
+            var grid = new byte[28];
+            Array.Copy(new byte[] { 0, 1, 2, 3, 3, 2, 1, 0, 9, 9, 9, 0, 1, 2, 3, 4 }, 0, grid, 6, 16);
+            packet.AddRange(grid);
+            packet.AddRange(new byte[] { 10, 22, 31, 50 });
+            byte[] data = packet.ToArray();
+            root.NetworkHandle(ref data);
+            Assert.True(EngineHost.RunUntil(() => bonus.m_eGameStep == Game49.CBonusGame.enumIGameStep.Push, 300));
+            string[] shown = Array.ConvertAll(bonus.m_aryBonusHand, h => h.m_ball.spriteName);
+            Assert.Equal(new[] { "iconBonus_02", "iconBonus_03", "iconBonus_04", "iconBonus_06" }, shown);
+            Assert.True(EngineHost.RunUntil(() => bonus.m_eGameStep > Game49.CBonusGame.enumIGameStep.Push, 300));
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
+}
