@@ -21,7 +21,8 @@ public class InputBox40Tests
     /// <summary>
     /// A silver game's single machine (game 71, a mixed game, silver by its game street line):
     /// with no silver and some money its silver button asks for the star coins to exchange; the
-    /// count typed goes out as the exchange 07, then the silver seat entry 11 2.
+    /// count typed goes out as the exchange 07, then the silver seat entry 11 2. The exchange's
+    /// answer changes the money and silver, and the game switches into silver mode.
     /// </summary>
     [Fact]
     public void SilverButtonExchangesTheStarCoinsTyped()
@@ -48,6 +49,11 @@ public class InputBox40Tests
             SeatEntryTests.Controls(scene);
             Scene.Counts.Clear();
             Scene.Values.Clear();
+            // Sprite names as a prefab holds them (a serialized string is not null), for the mode switch.
+            foreach (UISprite sprite in scene.GetComponentsInChildren<UISprite>(true))
+                sprite.spriteName = sprite.name;
+            foreach (UIButton button in scene.GetComponentsInChildren<UIButton>(true))
+                button.hoverSprite = button.pressedSprite = button.disabledSprite = "";
             framework.enabled = false;          // the game's scripts start first
             scene.SetActive(true);
             EngineHost.RunFrames(2);
@@ -56,14 +62,24 @@ public class InputBox40Tests
             card.m_btnSilverCoin.name = "BtnSilverCoin";
             Assert.True(EngineHost.RunUntil(() => card.m_btnSilverCoin.isEnabled, 150));
             Assert.True(EngineHost.RunUntil(() => Time.time > 2, 150));     // the button takes one click in 2 s
-            Lobby.BasicInfo.Money = 1000;
+            Lobby.BasicInfo.Money = 100000;     // the account's (its basic info came before this info bar)
+            UIMsgBox.loadingLobby = false;      // the lobby loaded (GameSelect's end of loading)
 
             framework.machineSelector.EnterSingleMachine(card.m_btnSilverCoin.gameObject);
             Type("5");
             string service = "game service " + (A.aj.agb + GameFramework.FindMixGameServiceID(71)) + ": ";
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid(service + "game 71, machine 1 entered"), 150));
-            Assert.True(RoundsTests.ServerSaid(service + "command 7 taken"));
-            EngineHost.RunFrames(10);       // the entry's answer taken (the silver art it then loads is not served)
+            Assert.True(RoundsTests.ServerSaid(service + "exchange of 5 star coins done"));
+            // The answer 00 21: 5 star coins less, 500 silver more (100 a coin), and "兌換成功" shown.
+            Assert.True(EngineHost.RunUntil(() => UIMsgBox.IsShow(), 150));
+            Assert.Equal((99995L, 500L), (Lobby.BasicInfo.Money, Lobby.BasicInfo.Silver));
+            UIMsgBox box = XMain.instance.GetComponentInChildren<UIMsgBox>(true);
+            Assert.Equal("兌換成功", box.m_Message.text);
+            UICamera.Notify(box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            // Then the silver art loads (SilverModePrefab) and the game comes on in silver mode.
+            Assert.True(EngineHost.RunUntil(() => GameFramework.isChangedToGame && !XMain.instance.isLoadingShowing(), 300));
+            Assert.False(GameFramework.isGoldModeResourceLoading);
+            Assert.NotNull(scene.GetComponentInChildren<SilverModeResource>());
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
             Lobby.GameSelect.Dispose();
             Object.Destroy(scene);

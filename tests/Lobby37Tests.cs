@@ -35,7 +35,7 @@ public class Lobby37Tests
 
             // Own info: the account's name and money, its pig asked for (00 60 01).
             PlayerInfoMgr info = Opened(lobby, "tester");
-            Assert.Equal(BasicInfo.Money.ToString(), info.m_PlayerBaseInfo.m_Money.text);
+            Assert.Equal("100000", info.m_PlayerBaseInfo.m_Money.text);
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("gold pig 1 of tester answered"), 300));
 
             // Closed with its button; another's info opens anew and asks for that pig (00 60 04 name).

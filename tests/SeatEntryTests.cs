@@ -236,7 +236,7 @@ public class SeatEntryTests
                 Lobby.BasicInfo.Money = 99;
                 Game11.Game bingo = Own<Game11.Game>(11, Game11Parts, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
                 Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25 }, bingo.m_aryInitNumber);
-                Assert.Equal(0, Lobby.BasicInfo.Money);
+                Assert.Equal(100000, Lobby.BasicInfo.Money);    // the account's, from the seat answer
                 EngineHost.RunFrames(10);       // no packet handler's exception reached ErrorReport
                 lock (Console.Out)
                     Assert.DoesNotContain("ErrorReport", log.ToString());

@@ -28,8 +28,9 @@ namespace Server
         readonly HttpListener http = new HttpListener();
         readonly TcpListener tcp;
         readonly List<TcpClient> links = new List<TcpClient>();
-        // The account's money (it starts with none).
-        readonly long money = 0;
+        // The account's money (star coins; it starts with 100000, chosen here) and silver (none),
+        // changed by the silver exchange (under the lock).
+        long money = 100000, silver;
         // The account's sex, level and rank, as basic info and its player info (0x31) give them.
         const byte Sex = 0, Rank = 0;
         const int Level = 1;
@@ -66,6 +67,8 @@ namespace Server
             AddBundle("login", "{}");
             AddBundle("lobby", "{}");
             AddBundle("lobbypanel", "{\"LobbyPanel\": {\"Lobby.Lobby\": {}}}");
+            // The silver mode's art, loaded by CGameControlMgr.ChangeGoldMode: its SilverModeResource, the art blank.
+            AddBundle("silvermodeprefab", "{\"SilverModePrefab\": {\"SilverModeResource\": {}}}");
             foreach (int id in this.games)
                 AddBundle(string.Format("game{0:D2}", id), "{}");
 
@@ -399,6 +402,11 @@ namespace Server
                         goto default;
                     DralanoEntry(link, service, Encoding.Unicode.GetString(p, 3, Math.Min(p[1] << 8 | p[2], p.Length - 3)));
                     break;
+                case 7:
+                    if (p.Length != 5)
+                        goto default;
+                    Exchange(link, service, p[1] << 24 | p[2] << 16 | p[3] << 8 | p[4]);
+                    break;
                 case 12:
                     Log("game service " + service + ": seat left" + (p.Length > 1 && p[1] == 1 ? ", kept" : string.Empty));
                     if (service == MainService + 64)
@@ -411,6 +419,41 @@ namespace Server
                     break;
             }
             return true;
+        }
+
+        // ---- Silver exchange ----
+
+        // The silver a star coin buys: 100, as the client's gold-to-silver page counts it
+        // (Game02.ExchangeSilver); the count asked for is 1 to 100, as MachineSelector's prompt
+        // "兌換銀幣:請輸入星幣數量[1:100]" states.
+        const int SilverPerStarCoin = 100, MaxExchange = 100;
+
+        // A game service's `07 count(4)` (MachineSelector.sendExchangeSilverCoin, which then waits
+        // for the lobby's money or a message): the account's money less count, its silver more
+        // count × 100, sent as `00 21 money(8) silver(8)`; a count out of 1 to 100 or above the
+        // money is refused with the message `00 66 title(2) text` (title 0; the text is a system
+        // message's number or words): 102180 ("金幣不足，無法兌換銀幣"), or for a count out of range
+        // "數量錯誤", the client's own words for a wrong count.
+        void Exchange(Link link, int service, int count)
+        {
+            long newMoney, newSilver;
+            bool refused;
+            lock (this)
+            {
+                refused = count < 1 || count > MaxExchange || count > money;
+                if (!refused)
+                {
+                    money -= count;
+                    silver += (long)count * SilverPerStarCoin;
+                }
+                newMoney = money;
+                newSilver = silver;
+            }
+            Log("game service " + service + ": exchange of " + count + " star coins " + (refused ? "refused" : "done, money " + newMoney + ", silver " + newSilver));
+            if (refused)
+                Send(link, MainService, new byte[] { 0, 102, 0, 0 }, Encoding.Unicode.GetBytes(count >= 1 && count <= MaxExchange ? "102180" : "數量錯誤"));
+            else
+                Send(link, MainService, new byte[] { 0, 0x21 }, U64(newMoney), U64(newSilver));
         }
 
         // ---- Seat entry ----
@@ -636,7 +679,7 @@ namespace Server
 
             // Basic info: sex, level, rank, money, silver, games still running for the player, the
             // "account\tname\tphoto" text and the server's clock.
-            Send(link, MainService, new byte[] { 0, 3, Sex }, U16(Level), new byte[] { Rank }, U64(money), U64(0), new byte[] { 0 },
+            Send(link, MainService, new byte[] { 0, 3, Sex }, U16(Level), new byte[] { Rank }, U64(money), U64(silver), new byte[] { 0 },
                 Text(acc + "\t" + acc + "\t"), U64(DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
             byte[][] enable = new byte[games.Count + 2][];
             enable[0] = new byte[] { 0, 32 };
