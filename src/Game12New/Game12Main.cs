@@ -268,7 +268,14 @@ namespace Game12New
 
         public void TxDeal() { Send(20, m_iBaseBet, m_iBaseRatio == 1000 ? 1 : 0); }
         public void TxBigMax() { Send(30); }
-        public void TxGameOver() { Send(21); }
+        /// <summary>The round is over: the bet panel takes the next stake and the player may leave.</summary>
+        public void TxGameOver()
+        {
+            Send(21);
+            m_BetPanel.Init();
+            Lobby.BasicInfo.BackEnabled = true;
+        }
+
         public void TxPlayer_DrawStart() { Send(26); }
         public void TxPlayer_Draw() { Send(23); }
         public void TxPlayer_LastDraw() { Send(49); }
