@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Picks each media endpoint by GameConfig.IsTestServer; every property returns the formal address
-/// unless the test flag is on.
+/// unless the test flag is on. The formal hosts are the settings MediaURL and PhotoURL (as BulletinURL).
 /// </summary>
 public class ResourceURL
 {
-    static readonly string CustomStickerInfoFormalServer = "https://media.example/AlbumGet.ashx";
+    static string CustomStickerInfoFormalServer { get { return PlayerPrefs.GetString("MediaURL", "https://media.example/") + "AlbumGet.ashx"; } }
     /// <summary>
     /// Test addresses are empty strings, so with the flag on, callers get an empty URL rather than
     /// a formal one.
@@ -27,7 +27,7 @@ public class ResourceURL
     /// <summary>
     /// The folder URLs end with a slash so a file name can be appended directly.
     /// </summary>
-    static readonly string CustomStickerFormalServer = "https://media.example/uploads/album/";
+    static string CustomStickerFormalServer { get { return PlayerPrefs.GetString("MediaURL", "https://media.example/") + "uploads/album/"; } }
     static readonly string CustomStickerTestServer = "";
     public static string CustomSticker
     {
@@ -41,7 +41,7 @@ public class ResourceURL
         }
     }
 
-	static readonly string CustomVoiceFormalServer = "https://media.example/uploads/voice/";
+	static string CustomVoiceFormalServer { get { return PlayerPrefs.GetString("MediaURL", "https://media.example/") + "uploads/voice/"; } }
     static readonly string CustomVoiceTestServer = "";
     public static string CustomVoice
     {
@@ -55,7 +55,7 @@ public class ResourceURL
         }
     }
 
-    static readonly string UploadCustomStickerFormalServer = "https://media.example/AlbumUpload.ashx";
+    static string UploadCustomStickerFormalServer { get { return PlayerPrefs.GetString("MediaURL", "https://media.example/") + "AlbumUpload.ashx"; } }
     static readonly string UploadCustomStickerTestServer = "";
     public static string UploadCustomSticker
     {
@@ -69,7 +69,7 @@ public class ResourceURL
         }
     }
 
-    static readonly string UploadCustomVoiceFormalServer = "https://media.example/VoiceUpload.ashx";
+    static string UploadCustomVoiceFormalServer { get { return PlayerPrefs.GetString("MediaURL", "https://media.example/") + "VoiceUpload.ashx"; } }
     static readonly string UploadCustomVoiceTestServer = "";
     public static string UploadCustomVoice
     {
@@ -86,7 +86,7 @@ public class ResourceURL
     /// <summary>
     /// Photo download has its own host, separate from the sticker and voice media host.
     /// </summary>
-    static readonly string DownloadPhotoFormalServer = "https://photos.example/getimgV2.ashx";
+    static string DownloadPhotoFormalServer { get { return PlayerPrefs.GetString("PhotoURL", "https://photos.example/") + "getimgV2.ashx"; } }
     static readonly string DownloadPhotoTestServer = "";
     public static string DownloadPhoto
     {

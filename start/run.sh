@@ -21,4 +21,6 @@ dotnet "$START" --pref TheServerList=127.0.0.1:9580 \
   --pref DownloadBaseURL=http://127.0.0.1:8080/,http://127.0.0.1:8081/ \
   --pref ErrorReportURL=http://127.0.0.1:8080/ErrorReport \
   --pref BulletinURL=http://127.0.0.1:8080/ \
+  --pref PhotoURL=http://127.0.0.1:8080/ \
+  --pref MediaURL=http://127.0.0.1:8080/ \
   --login "$ACCOUNT" "$LOGIN_PASSWORD"

@@ -243,6 +243,8 @@ public class Lobby20bTests
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
             PlayerPrefs.SetString("BulletinURL", server.BaseUrls.Split(',')[0]);
+            PlayerPrefs.SetString("PhotoURL", server.BaseUrls.Split(',')[0]);
+            PlayerPrefs.SetString("MediaURL", server.BaseUrls.Split(',')[0]);
             FieldInfo reportUrl = typeof(ErrorReport).GetField("postURL", BindingFlags.NonPublic | BindingFlags.Static);
             object oldReportUrl = reportUrl.GetValue(null);
             reportUrl.SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");     // a handler's exception shows in the server's log

@@ -211,6 +211,8 @@ public class RoundsTests
             server.Start();
             PlayerPrefs.SetString("TheServerList", "127.0.0.1:" + server.TcpPort);
             PlayerPrefs.SetString("DownloadBaseURL", server.BaseUrls);
+            PlayerPrefs.SetString("PhotoURL", server.BaseUrls.Split(',')[0]);
+            PlayerPrefs.SetString("MediaURL", server.BaseUrls.Split(',')[0]);
             reportUrl.SetValue(null, server.BaseUrls.Split(',')[0] + "ErrorReport");
             EngineHost.paced = true;
             try

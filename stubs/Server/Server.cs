@@ -2,15 +2,18 @@
 // 127.0.0.1 that answers what the client sends, as the README's "Wire format" and "Download host"
 // sections define it. HTTP: the version file SceneVer.txt with the CRC-32 of every file served,
 // blank bundles, the system text bundle built from src/Data/SystemTxt.txt and the LobbyPanel prefab
-// with the lobby's root on it. TCP: the hub (hello, service open/close, keep-alive), the login of the
-// one account it is started with, then basic info and the games to enable, the mail service and
-// the account's mailbox, and a game service's seat entry and a mixed group's login.
+// with the lobby's root on it; the photo host's photos (a blank one kept per name) and the media
+// host's uploaded pictures (README "Photo and media hosts"). TCP: the hub (hello, service
+// open/close, keep-alive), the login of the one account it is started with, then basic info and
+// the games to enable, the mail service and the account's mailbox, and a game service's seat entry
+// and a mixed group's login.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 namespace Server
@@ -183,7 +186,7 @@ namespace Server
                 byte[] body;
                 if (name.Equals("SceneVer.txt", StringComparison.OrdinalIgnoreCase))
                     body = sceneVer;
-                else if (!files.TryGetValue(name, out body))
+                else if ((body = Media(name, context.Request)) == null && !files.TryGetValue(name, out body))
                     body = null;
                 Log("GET " + name + (body == null ? " -> 404" : " -> " + body.Length + " bytes"));
                 try
@@ -198,6 +201,77 @@ namespace Server
                 }
                 catch (Exception) { }
             }
+        }
+
+        // ---- HTTP: the photo host (PhotoURL) and the media host (MediaURL) ----
+
+        // A blank 1x1 PNG: the photo the photo host keeps for a name, as no photo was ever uploaded.
+        static readonly byte[] BlankPhoto = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
+
+        // The answer of a media POST, null for any other request. Each takes a form field "json":
+        // - getimgV2.ashx {nickMD5, crc}: "0" when crc is that of the photo kept for the name, else
+        //   "2\t<url>" with the url (photos/<hex of nickMD5>.png on this host) it is served at.
+        // - AlbumUpload.ashx {nick, order, crc} and the file "fileUpload": the file is kept as
+        //   uploads/album/<its CRC-32>.png; answer {"errorcode":"","errormessage":"","filename":
+        //   "<CRC-32>.png","url":"<its url>","crc":"<crc sent>","order":<order sent>}.
+        // What is kept is served by GET like the other files (a voice, uploads/voice/, is never kept).
+        byte[] Media(string name, HttpListenerRequest request)
+        {
+            if (request.HttpMethod != "POST" || (name != "getimgV2.ashx" && name != "AlbumUpload.ashx"))
+                return null;
+            MemoryStream received = new MemoryStream();
+            request.InputStream.CopyTo(received);
+            Dictionary<string, byte[]> form = Form(request.ContentType, received.ToArray());
+            JsonElement json = JsonDocument.Parse(form["json"]).RootElement;
+            string host = request.Url.GetLeftPart(UriPartial.Authority) + "/";
+            string answer;
+            if (name == "getimgV2.ashx")
+            {
+                string nickMD5 = json.GetProperty("nickMD5").GetString();
+                string file = "photos/" + Convert.ToHexString(Encoding.UTF8.GetBytes(nickMD5)) + ".png";
+                if (!files.ContainsKey(file))
+                    files[file] = BlankPhoto;
+                answer = json.GetProperty("crc").GetString() == Crc32(files[file]) ? "0" : "2\t" + host + file;
+                Log("photo of " + nickMD5 + ": " + answer);
+                return Encoding.UTF8.GetBytes(answer);
+            }
+            byte[] picture = form["fileUpload"];
+            string kept = Crc32(picture);
+            files["uploads/album/" + kept + ".png"] = picture;
+            int order = json.GetProperty("order").GetInt32();
+            answer = JsonSerializer.Serialize(new { errorcode = "", errormessage = "", filename = kept + ".png",
+                url = host + "uploads/album/" + kept + ".png", crc = json.GetProperty("crc").GetString(), order = order });
+            Log("sticker " + kept + ".png of " + json.GetProperty("nick").GetString() + " kept at order " + order);
+            return Encoding.UTF8.GetBytes(answer);
+        }
+
+        // The fields of a WWWForm body: url-encoded, or multipart with the boundary its type names.
+        static Dictionary<string, byte[]> Form(string type, byte[] body)
+        {
+            Dictionary<string, byte[]> fields = new Dictionary<string, byte[]>();
+            int at = (type ?? string.Empty).IndexOf("boundary=", StringComparison.Ordinal);
+            if (at < 0)
+            {
+                foreach (string pair in Encoding.UTF8.GetString(body).Split('&'))
+                {
+                    int eq = pair.IndexOf('=');
+                    if (eq > 0)
+                        fields[Uri.UnescapeDataString(pair.Substring(0, eq))] = Encoding.UTF8.GetBytes(Uri.UnescapeDataString(pair.Substring(eq + 1)));
+                }
+                return fields;
+            }
+            byte[] mark = Encoding.ASCII.GetBytes("\r\n--" + type.Substring(at + 9).Trim('"'));
+            ReadOnlySpan<byte> rest = body;
+            rest = rest.Slice(rest.IndexOf(mark.AsSpan(2)) + mark.Length - 2);
+            for (int end; (end = rest.IndexOf(mark)) >= 0; rest = rest.Slice(end + mark.Length))
+            {
+                ReadOnlySpan<byte> part = rest.Slice(0, end);
+                int head = part.IndexOf("\r\n\r\n"u8);
+                string headers = Encoding.UTF8.GetString(part.Slice(0, head));
+                int n = headers.IndexOf("name=\"", StringComparison.Ordinal) + 6;
+                fields[headers.Substring(n, headers.IndexOf('"', n) - n)] = part.Slice(head + 4).ToArray();
+            }
+            return fields;
         }
 
         // ---- TCP: frames, the hub and the services ----
