@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Picks each media endpoint by GameConfig.IsTestServer; every property returns the formal address
-/// unless the test flag is on. The formal hosts are the settings MediaURL and PhotoURL (as BulletinURL).
+/// unless the test flag is on. The formal hosts are the settings MediaURL and PhotoURL (as
+/// BulletinURL).
 /// </summary>
 public class ResourceURL
 {
