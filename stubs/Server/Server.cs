@@ -1,12 +1,12 @@
 // Stand-in for the game's server and download host (not this project's code): a plain server on
 // 127.0.0.1 that answers what the client sends, as the README's "Wire format" and "Download host"
 // sections define it. HTTP: the version file SceneVer.txt with the CRC-32 of every file served,
-// blank bundles, the system text bundle built from src/Data/SystemTxt.txt and the LobbyPanel prefab
-// with the lobby's root on it; the photo host's photos (a blank one kept per name) and the media
-// host's uploaded pictures (README "Photo and media hosts"). TCP: the hub (hello, service
-// open/close, keep-alive), the login of the one account it is started with, then basic info and
-// the games to enable, the mail service and the account's mailbox, and a game service's seat entry
-// and a mixed group's login.
+// blank bundles, the system text bundle built from src/Data/SystemTxt.txt, the LobbyPanel prefab
+// with the lobby's root on it and the SilverModePrefab holding SilverModeResource; the photo host's
+// photos (a blank one kept per name) and the media host's uploaded pictures (README "Photo and
+// media hosts"). TCP: the hub (hello, service open/close, keep-alive), the login of the one account
+// it is started with, then basic info and the games to enable, the mail service and the account's
+// mailbox, and a game service's seat entry, a mixed group's login and the silver exchange.
 using System;
 using System.Collections.Generic;
 using System.IO;
