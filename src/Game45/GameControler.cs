@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Public;
 using UnityEngine;
@@ -101,10 +102,20 @@ namespace Game45
             {
                 bonusGame.gameObject.SetActive(true);
                 bonusGame.moveIn();
-                callBackBonusEnded();
+                StartCoroutine(playBonusWhenIn());
                 return;
             }
             endRound();
+        }
+
+        /// <summary>
+        /// The first bonus step waits for the plate to slide in (BonusPlate.Update moves it to 0);
+        /// a step started at once would stop the slide and leave the plate out of view.
+        /// </summary>
+        private IEnumerator playBonusWhenIn()
+        {
+            yield return new WaitUntil(() => bonusGame.transform.localPosition.x <= 0);
+            callBackBonusEnded();
         }
 
         /// <summary>

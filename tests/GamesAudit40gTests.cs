@@ -1,0 +1,61 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Audit of Game53, Game18, Game14 and Game45 as a new user plays them: the jobs found broken.
+/// </summary>
+public class GamesAudit40gTests
+{
+    /// <summary>
+    /// Game45: a spin whose three scatters (icon 7 in columns 1-3) trigger the bonus plate; the
+    /// plate slides in, its pins turn on screen for the one bonus step, and the step's win is paid.
+    /// </summary>
+    [Fact]
+    public void Game45BonusPlateComesInAndPaysItsStep()
+    {
+        PlayButtonTests.Enter(45, 10000L);
+        try
+        {
+            var root = new GameObject("Game45");
+            root.SetActive(false);
+            var main = RoundsTests.Game45Root(root);
+            var control = main.m_GameControl;
+            var plate = main.bonusGame = RoundsTests.Child<Game45.BonusPlate>(root, "BonusPlate");
+            plate.gameObject.SetActive(false);
+            plate.mother = plate.grandmom = main;
+            plate.ratePic = RoundsTests.Child<UISprite>(plate.gameObject, "Rate");
+            plate.outerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Outer");
+            plate.outerPin.pin = plate.outerPin.gameObject;
+            plate.outerPin.outerFrame = RoundsTests.Child<Game45.OutFrame>(plate.gameObject, "Frame");
+            var tile = new GameObject("Tile").AddComponent<Game45.SingleFrame>();     // the ring's tile prefab
+            plate.outerPin.outerFrame.singleObject = tile.gameObject;
+            tile.slight = RoundsTests.Child<UISprite>(tile.gameObject, "Light");
+            tile.icon = RoundsTests.Child<UISprite>(tile.gameObject, "Icon");
+            tile.icon.spriteName = "bonus0";
+            plate.innerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Inner");
+            plate.innerPin.pin = plate.innerPin.gameObject;
+            plate.topRound = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
+            plate.level = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
+            plate.round = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
+            foreach (var number in new[] { plate.topRound, plate.level, plate.round })
+                number.m_Label = number.gameObject.AddComponent<UILabel>();
+            var errors = Sweep1Tests.Seat(root, main, control, 1000);
+
+            Rounds26aTests.Press(control);
+            Assert.Equal(9000, Lobby.BasicInfo.Money);
+            var p = new System.Collections.Generic.List<byte> { 20 };
+            p.AddRange(A.br.aoj(11000L).Skip(4));
+            p.AddRange(A.br.aoj(2000L).Skip(4));
+            // Cells 1-3 (columns 1-3) scatters, the rest icon 8; multipliers 1; then the bonus
+            // step outside 0, inside 2: 1 x 2 x the bet.
+            p.AddRange(new byte[] { 0x87, 0x77, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x80, 1, 1, 1, 1, 1, 1, 1, 1, 255, 0, 2 });
+            GameNetworkMgr.Current.receive(p.ToArray());
+            Assert.True(EngineHost.RunUntil(() => plate.gameObject.activeSelf && !plate.canStart(), 600));
+            Assert.Equal(0f, plate.transform.localPosition.x);
+            Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11000, 1500));
+            Assert.Empty(errors);
+        }
+        finally { Sweep1Tests.Leave(); }
+    }
+}
