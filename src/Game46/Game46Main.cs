@@ -21,6 +21,7 @@ namespace Game46
         {
             m_GameControl.onBtnPlayEvent.Add(new EventDelegate(OnBtnPlayClick));
             m_LineMgr.Init(this);
+            m_ScoreMgr.OnFinish += OnScoreEnd;
         }
 
         /// <summary>
@@ -55,14 +56,22 @@ namespace Game46
         }
 
         /// <summary>
-        /// After a spin's lines: its win is shown, then the next free spin is played, or the round
-        /// ends.
+        /// After a spin's lines: its win is shown, and once the score has finished showing it the
+        /// next free spin is played, or the round ends.
         /// </summary>
         public void OnLinePlayEnd()
         {
             long win = m_DataMgr.GetNormalData().IWinMoney;
             if (win > 0)
+            {
                 m_ScoreMgr.PlayNumber(win, m_bFree);
+                return;
+            }
+            OnScoreEnd();
+        }
+
+        private void OnScoreEnd()
+        {
             if (m_DataMgr.IsNextGame())
             {
                 if (!m_bFree)
