@@ -85,8 +85,8 @@ public static class Program
 
     /// <summary>
     /// The boot scene's root as XMain uses it: XMain with the screenshot mask, the UI camera, the
-    /// loading panel with the input box, the message box and the photo picker (their widgets hold
-    /// text and state; nothing is drawn).
+    /// loading panel with the input box, the message box, the photo picker and the in-app purchase
+    /// controller (their widgets hold text and state; nothing is drawn).
     /// </summary>
     public static XMain Boot()
     {
@@ -142,6 +142,10 @@ public static class Program
         picker.btnSelectDelete = Child<UIButton>(picker.selectPage, "btnSelectDelete").gameObject;
         picker.btnSelectClose = Child<UIButton>(picker.selectPage, "btnSelectClose").gameObject;
         picker.btnSelectDefaultPhoto = Child<UIButton>(picker.selectPage, "btnSelectDefaultPhoto").gameObject;
+
+        // The in-app purchase controller XMain.Awake sets up and the purchase jobs find under the
+        // root; its editor inventory texts are read only in the editor.
+        Child<Lobby.InAppPurchase>(root, "InAppPurchase");
 
         XMain main = root.AddComponent<XMain>();
         main.screenshotMask = mask;
