@@ -224,6 +224,16 @@ namespace Game41
                     if (++m_iTimer >= MoveFrames)
                     {
                         m_enuRowStatus = enuRowStatus.RESULTSHOW;
+                        m_iTimer = 0;
+                        if (m_BonusBall != null) m_BonusBall.SetBallStatus(0, NewBonusBall.enuStatus.SETAWARD);
+                        if (m_CheckRow != null) m_CheckRow();
+                    }
+                    break;
+                case enuRowStatus.RESULTSHOW:
+                    // Selector's SETRESULT waits for every row once more: when its balls have faded.
+                    if (m_iTimer == 0 && (m_BonusBall == null || m_BonusBall.m_bCheckResult))
+                    {
+                        m_iTimer = 1;
                         if (m_CheckRow != null) m_CheckRow();
                     }
                     break;

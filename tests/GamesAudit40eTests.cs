@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Audit of Game60, Game11, Game41 and Game21 as a new user plays them: the jobs found broken.
+/// </summary>
+public class GamesAudit40eTests
+{
+    /// <summary>
+    /// Game41: a bet whose answer carries a bonus (one row at level 1, whose ball ends the game)
+    /// leads from the board into the bonus game, its banners' and notices' cues given as their
+    /// clips would; the row is picked when the timer runs out, its result shown and scored, the
+    /// game-over ends the bonus and the round settles with the server's money.
+    /// </summary>
+    [Fact]
+    public void Game41BonusGamePlaysToItsEndAndSettlesTheRound()
+    {
+        var sent = PlayButtonTests.Enter(41, 100000L);
+        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error)
+                errors.Add(text + stack);
+        };
+        try
+        {
+            var scene = new GameObject("Game41");
+            scene.SetActive(false);
+            var control = RoundsTests.ControlPanel(scene);
+            var center = scene.AddComponent<Game41.GameCenter>();
+            center.m_GameControl = control;
+            PlayButtonTests.Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
+            var triangle = new GameObject("Triangle");
+            var tri = triangle.AddComponent<Game41.Triangle>();
+            tri.m_gTriangle = PlayButtonTests.Kid(triangle, "Up", typeof(MeshRenderer));
+            tri.m_gTriangleDown = PlayButtonTests.Kid(triangle, "Down", typeof(MeshRenderer));
+            tri.m_gWildEffect = PlayButtonTests.Kid(triangle, "Wild");
+            tri.m_gBonusEffect = PlayButtonTests.Kid(triangle, "Bonus");
+            var board = center.m_TriangleMgr = PlayButtonTests.Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
+            board.m_GameCenter = center;
+            board.m_TrianglePreFab = triangle;
+            board.m_TriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
+            board.m_DownTriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
+            board.m_InitColorMaterials = Enumerable.Range(0, 9).Select(i => new Material((Shader)null)).ToArray();
+            board.m_TriangleColor = new Texture[9];
+            board.m_TriangleBonusColor = board.m_TriangleWildColor = new Texture[2];
+            var main = center.m_MainGame = PlayButtonTests.Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
+            main.m_GameCenter = center;
+            main.m_TriangleMgr = board;
+            var show = main.m_ShowScoreMgr = PlayButtonTests.Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
+            show.m_GameCenter = center;
+            show.m_ScoreShowBG = PlayButtonTests.Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
+            show.m_Score = PlayButtonTests.Kid(show.gameObject, "BG/Score");
+            for (int i = 0; i < 4; i++)
+                show.m_Result[i] = PlayButtonTests.Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
+            show.m_Bonus = PlayButtonTests.Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
+            show.m_ScoreNumber = PlayButtonTests.Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
+            show.m_ScoreNumber.NumberPrefab = new GameObject("Digit", typeof(UISprite));
+            show.m_ScoreNumber.NumberCount = 10;
+            // The bonus game: its selector of three rows, their balls, the round banner, the timer.
+            var bonus = PlayButtonTests.Kid(scene, "Bonus");
+            bonus.SetActive(false);
+            main.m_BonusGame = bonus.AddComponent<Game41.BonusGame>();
+            main.m_BonusGame.m_GameCenter = center;
+            var selector = main.m_BonusGame.m_Selector = PlayButtonTests.Kid(bonus, "Selector").AddComponent<Game41.Selector>();
+            selector.m_BonusGame = main.m_BonusGame;
+            selector.m_ShowScoreMgr = show;
+            selector.m_Camera = PlayButtonTests.Kid(bonus, "Camera").AddComponent<Camera>();
+            selector.m_SelectRowPrefab = new GameObject("Row", typeof(Game41.SelectRow));
+            selector.SelectRowPosY = new[] { 100f, 0f, -100f };
+            var ball = new GameObject("Ball");
+            foreach (string part in new[] { "RedBall", "BlueBall", "Question" })
+                PlayButtonTests.Kid(ball, part, typeof(UISprite));
+            selector.m_NewBonusBallRow = new Game41.NewBonusBall[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var balls = PlayButtonTests.Kid(bonus, "Balls" + i);
+                balls.SetActive(false);
+                (selector.m_NewBonusBallRow[i] = balls.AddComponent<Game41.NewBonusBall>()).m_BallPrefab = ball;
+                balls.SetActive(true);
+            }
+            var round = selector.m_BonusRoundMgr = PlayButtonTests.Kid(bonus, "Round").AddComponent<Game41.BonusRoundMgr>();
+            round.RoundBG = PlayButtonTests.Kid(bonus, "Round/BG");
+            round.m_RoundNumber = PlayButtonTests.Kid(bonus, "Round/Number").AddComponent<Game41.NumberShow>();
+            round.m_RoundNumber.NumberPrefab = show.m_ScoreNumber.NumberPrefab;
+            round.m_RoundNumber.NumberCount = 2;
+            var timer = PlayButtonTests.Kid(bonus, "Timer");
+            timer.SetActive(false);
+            selector.m_BonusAutoTimer = timer.AddComponent<Game41.AutoTimer>();
+            selector.m_BonusAutoTimer.NumberPrefab = show.m_ScoreNumber.NumberPrefab;
+            selector.m_BonusAutoTimer.m_TimeGo = PlayButtonTests.Kid(timer, "Go").AddComponent<UISprite>();
+            selector.m_BonusAutoTimer.m_TimeText = PlayButtonTests.Kid(timer, "Text").AddComponent<UISprite>();
+            timer.SetActive(true);
+
+            scene.SetActive(true);
+            EngineHost.RunFrame();
+            scene.SetActive(false);
+            GameNetworkMgr.OnRcvNetworkData.Clear();
+            center.setupCommunication();
+            var seat = new byte[102];
+            seat[0] = 11;
+            seat[2] = 7;
+            center.gameInitialData(seat);
+            scene.SetActive(true);
+            EngineHost.RunFrames(10);
+            control.totalBetValue = 1000;
+
+            control.onBtnPlayClick();
+            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 41, new byte[] { 20, 10 }) }, sent);
+            // A board with no group and one bonus tile; the bonus: one row open at level 1, its
+            // result 18 (game over). The server's money after the round: 99500.
+            var cells = Enumerable.Range(0, 26).Select(i => (byte)(i == 12 ? 7 : 1 + i % 6)).ToList();
+            var result = new List<byte> { 20, 0, 1, 0x84, 0xAC, 0, 0, 0, 0, (byte)cells.Count };
+            for (int i = 0; i < cells.Count; i += 2)
+                result.Add((byte)(cells[i] << 4 | cells[i + 1]));
+            result.AddRange(new byte[] { 1, 1, 18 });
+            GameNetworkMgr.Current.receive(result.ToArray());
+            Assert.Empty(center.m_MainGameData._RoundDataList[0]._GroupDataList);
+
+            bool cued = false;
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                // The banner's clip cues its notice; the notices' clips end them (the bonus
+                // notice also closes the board).
+                bool shown = show.m_ScoreShowBG.gameObject.activeSelf;
+                if (shown && !cued)
+                {
+                    show.m_ScoreShowBG.SetShowResult();
+                    show.m_ScoreShowBG.SetShowBonus();
+                }
+                cued = shown;
+                if (show.m_Bonus.gameObject.activeSelf)
+                {
+                    show.m_Bonus.ShowResultOver();
+                    show.m_Bonus.MainGameClose();
+                }
+                if (show.m_Result[3].gameObject.activeSelf)
+                    show.m_Result[3].ShowResultOver();
+                return Lobby.BasicInfo.Money == 99500;
+            }, 3000));
+            Assert.False(bonus.activeSelf);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+        finally { Sweep1Tests.Leave(); }
+    }
+}
