@@ -147,4 +147,37 @@ public class GamesAudit40eTests
         }
         finally { Sweep1Tests.Leave(); }
     }
+
+    /// <summary>
+    /// Game11: seated at a machine, the bet button sends the spin; its answer's five balls roll
+    /// into their holes, the card is scored and the money becomes the server's.
+    /// </summary>
+    [Fact]
+    public void Game11BetButtonSpinsTheBallsIntoTheirHoles()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            Game11.Game bingo = SeatEntryTests.Own<Game11.Game>(11, g =>
+            {
+                SeatEntryTests.Game11Parts(g);
+                SeatEntryTests.Controls(g.gameObject);
+            }, g => g.m_selector.clickEnter(17), g => g.m_goGame.activeSelf);
+            Lobby.BasicInfo.Money = 1000;
+
+            EventDelegate.Execute(Game11.Game.m_Res.m_betButton.onClick);
+            Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("game service 60011: command 20 taken"), 300));
+            // Money 950, no bounty; each ball launched at frame 1 and in its hole (3, 6, 9, 12, 15) at frame 4.
+            var answer = new List<byte> { 20, 0, 0, 3, 0xB6, 0, 0, 0, 0 };
+            for (int b = 0; b < 5; b++)
+            {
+                answer.AddRange(new byte[] { (byte)(b * 30), 0, 1, 0, 0, 100, 0, 0, 0, 0, 200 });
+                answer.AddRange(new byte[] { (byte)(b * 30 + 3 + 3 * b), 0, 4, 10, 0, 20, 0, 0, 0, 0, 0 });
+            }
+            bingo.Receive(answer.ToArray());
+            Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 950, 600));
+            Assert.Equal(new[] { 3, 6, 9, 12, 15 }, bingo.m_plate.resultList);
+            EngineHost.RunFrames(10);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
 }

@@ -75,6 +75,7 @@ namespace Game11
             m_floor.init(this, false);
             m_coins.init(this);
             m_scoreWin.init();
+            EventDelegate.Add(m_Res.m_betButton.onClick, OnClickSpin);
             m_goGame.SetActive(false);
 
             m_selector.setupMachineFormate(GAME_ID, "Game11", m_iMachineQuantity, 0, m_atlasSeat);
@@ -187,7 +188,7 @@ namespace Game11
             m_selector.gameObject.SetActive(true);
         }
 
-        /// <summary>The spin button: sends the bet in hundreds.</summary>
+        /// <summary>The bet button (m_Res.m_betButton): sends the bet in hundreds.</summary>
         public void OnClickSpin()
         {
             if (m_bSpinning || m_service == null || Lobby.BasicInfo.Money < _BetMgr)
