@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -179,5 +180,35 @@ public class GamesAudit40eTests
             EngineHost.RunFrames(10);
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
+    }
+
+    /// <summary>
+    /// Game21: a spin whose centre lands on a special asks for the centre bonus; its answer
+    /// respins the centre, the won line plays and its win and the bonus value reach the money.
+    /// </summary>
+    [Fact]
+    public void Game21CentreBonusReachesTheMoney()
+    {
+        var sent = PlayButtonTests.Enter(21, 10000);
+        var flags = BindingFlags.Static | BindingFlags.NonPublic;
+        var control = (Public.CGameControlMgr)typeof(PlayButtonTests).GetMethod("Control", flags).Invoke(null, new object[] { 300L });
+        var center = (Game21.Game21Center)typeof(PlayButtonTests).GetMethod("Board", flags).Invoke(null, new object[] { control });
+        EngineHost.RunFrame();
+        try
+        {
+            control.onBtnPlayClick();
+            sent.Clear();
+            var result = new List<byte> { 20 };
+            result.AddRange(A.br.aoj(9700L));
+            result.AddRange(A.br.aoj(50L));
+            result.AddRange(new byte[] { 3, 1, 2, 4, 11, 5, 6, 7, 3, 1 << 3 });
+            byte[] data = result.ToArray();
+            center.NetworkHandle(ref data);
+            Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 3000));
+            data = new byte[] { 24, 3, 0, 1, 0xF4 };       // the centre turns to 3, a bonus of 500
+            center.NetworkHandle(ref data);
+            Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 10250, 3000));
+        }
+        finally { PlayButtonTests.Leave(); }
     }
 }

@@ -90,6 +90,7 @@ namespace Game21
             if (BounsState != 100 || ++iWaitToBonusTick < m_iBonusWaitTick)
                 return;
             m_GameControl.AddScore(ActionBouns.flag1);
+            m_GameControl.RunScoreAfterFlash();
             ActionBouns.flag1 = 0;
             ActionBouns.theBegin = false;
             BounsState = 0;
