@@ -323,8 +323,13 @@ namespace Lobby
             XMain.instance.lobby.launchBar.switchLottery(null);
         }
 
+        /// <summary>
+        /// Sorts every ticket again, so a ticket a new draw date moves is in one list only.
+        /// </summary>
         public static void UpdateToBag()
         {
+            currentNumbers.Clear();
+            nextNumbers.Clear();
             for (int i = 0; i < LotteryList.Count; i++)
             {
                 UpdateToBag(LotteryList[i]);

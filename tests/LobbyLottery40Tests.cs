@@ -1,0 +1,42 @@
+using System;
+using Lobby;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The ticket lottery, logged in to the server stand-in: the launch bar's ticket count across a
+/// draw and the next draw's date.
+/// </summary>
+public class LobbyLottery40Tests
+{
+    /// <summary>
+    /// Three tickets of the draw on the 9th at 20:00, two of them for the next draw; the draw over,
+    /// the next draw's date (the 10th) makes those two current: the launch bar counts two tickets.
+    /// </summary>
+    [Fact]
+    public void TheNextDrawsDateCountsEachTicketOnce()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            Lobby.Lobby lobby = XMain.instance.lobby;
+            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
+            lobby.launchBar.lotteryTicketLabel = Lobby20bTests.Child<UILabel>(lobby.gameObject);
+            PanelLottery tickets = Lobby20bTests.Child<PanelLottery>(lobby.gameObject, "PanelLottery");
+            Scene.Fill(tickets);
+            lobby.panelLottery = tickets.gameObject;
+            PanelLottery.clear();
+            MainService main = Lobby33aTests.Service();
+            DateTime draw = new DateTime(2024, 5, 9, 20, 0, 0);
+            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.ToFileTime()), A.br.aoj(5000)));
+            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(3), A.br.aoj(91512345), A.br.aoj(92100001), A.br.aoj(101000002)));
+            Lobby20aTests.Dispatch(main, new byte[] { 0, 173, 3 });
+            Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
+            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.AddDays(1).ToFileTime()), A.br.aoj(5000)));
+            Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
+            Assert.Equal("[fff33f]本期:0002張" + Environment.NewLine + "下期:0000張[-]", tickets.lblTicketNumber.text);
+            EngineHost.RunFrames(5);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+            PanelLottery.clear();
+        });
+    }
+}
