@@ -2,13 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// The lobby's background music: one track at a time from Resources "LobbyMusic/&lt;index&gt;"
-/// on its own source, at the music volume. Games mute it while their own music plays; each Mute
-/// needs its Unmute. doUpdate, on the graphic tick, keeps the source's volume and mute in step.
+/// on its own source, at the music volume. Games mute it while their own music plays: Mute and
+/// Unmute set the state, however often each is called. doUpdate, on the graphic tick, keeps
+/// the source's volume and mute in step.
 /// </summary>
 public static class MusicPlayer
 {
     static AudioSource mSource;
-    static int mMuteTimes;
+    static bool mMuted;
     static bool mLoop = true;
 
     public static bool loop
@@ -47,15 +48,13 @@ public static class MusicPlayer
 
     public static void Mute()
     {
-        ++mMuteTimes;
+        mMuted = true;
         doUpdate();
     }
 
-    /// <summary>Undoes one Mute; extra calls are ignored.</summary>
     public static void Unmute()
     {
-        if (mMuteTimes > 0)
-            --mMuteTimes;
+        mMuted = false;
         doUpdate();
     }
 
@@ -63,7 +62,7 @@ public static class MusicPlayer
     {
         if (mSource == null)
             return;
-        mSource.mute = mMuteTimes > 0;
+        mSource.mute = mMuted;
         mSource.volume = SoundPlayer.GetVolume(SoundPlayer.SoundType.Music);
     }
 
@@ -75,6 +74,6 @@ public static class MusicPlayer
             Object.Destroy(mSource.gameObject);
         }
         mSource = null;
-        mMuteTimes = 0;
+        mMuted = false;
     }
 }
