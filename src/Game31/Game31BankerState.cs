@@ -16,7 +16,7 @@ namespace Game31
         private Transform SendPoint;
         private int CardTotalCount;
         private int WhichCard, CardNum, CardSum;
-        private bool NumShow;
+        private bool NumShow, HasAce;
         private bool isSending, isRecovering;
         private Vector3 SetPosition;
         private float Speed;
@@ -56,6 +56,7 @@ namespace Game31
             CardNum = _CardNum;
             CardSum = _CardSum;
             NumShow = _NumShow;
+            HasAce = _HasAce;
             UISprite card = BankerCards[WhichCard - 1];
             card.spriteName = "53";
             card.alpha = 1f;
@@ -70,14 +71,18 @@ namespace Game31
         public void CardAnimOver()
         {
             CardTotalCount++;
+            // A total under 11 with an ace also flashes the ace counted high, as a seat's does.
             if (NumShow)
-                SetCardNum(CardSum);
+            {
+                BankerLabel.CardNumShow(CardSum, CardSum < 11 && HasAce);
+                BankerLabel.ActiveCardNum(true);
+            }
             Game31Center.GetInstance.CardAnimOver_ALL();
         }
 
         public void SetCardNum(int sum)
         {
-            BankerLabel.CardNumShow(sum, true);
+            BankerLabel.CardNumShow(sum, false);
             BankerLabel.ActiveCardNum(true);
         }
 
