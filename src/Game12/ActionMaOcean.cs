@@ -4,8 +4,9 @@ namespace Game12
 {
 	/// <summary>
 	/// The last draw from the sea bottom (message 49): the tag lists up to ten tiles, two digits
-	/// each, laid face down in lastOceanMa and turned up one every 20 frames; then both hands are
-	/// revealed by ActionMaEndShow, which ends the round. SetItem keeps the message itself.
+	/// each, laid face down in lastOceanMa and turned up one every 20 frames; then the payout the
+	/// message carried (Game12Main.dealyMoney) goes into the money and the credit, and both hands
+	/// are revealed by ActionMaEndShow, which ends the round. SetItem keeps the message itself.
 	/// </summary>
 	public class ActionMaOcean : MonoBehaviour
 	{
@@ -70,6 +71,9 @@ namespace Game12
 			else if (index == m_iCount + 2)
 			{
 				accepTick = false;
+				Lobby.BasicInfo.Money += mother.mother.dealyMoney;
+				mother.mother.dealyMoney = 0;
+				mother.mother.ShowCredit();
 				mother.actionMaEndShow.Play(0);
 			}
 		}
