@@ -138,7 +138,8 @@ namespace Game09
 		}
 
 		/// <summary>
-		/// The result: the light slows onto place grid; the stop buttons wake. bJack starts the car
+		/// The result: the light slows onto place grid and stays there until the reels stand; the
+		/// stop buttons wake. bJack starts the car
 		/// run afterwards, bBonus the jackpot show of the line's symbol.
 		/// </summary>
 		public void SetTurnAction(int grid, bool bReal, long iconPoint, bool[] bIcon, bool bLine, long linePoint,
@@ -265,7 +266,7 @@ namespace Game09
 					{
 						StepLight();
 					}
-					else
+					else if (!Game09Main.m_instance.iconScroll.bShowingResult)
 					{
 						ShowLamps();
 						m_ShowGrids.Clear();

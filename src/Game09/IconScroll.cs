@@ -60,6 +60,11 @@ namespace Game09
 			m_Frame = 0;
 		}
 
+		/// <summary>
+		/// True from the result until all three reels stand.
+		/// </summary>
+		public bool bShowingResult { get { return m_HasResult; } }
+
 		public void StopScroll1() { m_StopAsked[0] = true; }
 		public void StopScroll2() { m_StopAsked[1] = true; }
 		public void StopScroll3() { m_StopAsked[2] = true; }
