@@ -52,4 +52,66 @@ public class GamesAudit40jTests
         }
         finally { PlayButtonTests.Leave(); }
     }
+
+    /// <summary>
+    /// Game48: a spin whose three lucky icons (11) land on reels 1 to 3. Once the icons have
+    /// shown, the screen changes to the lucky wheel.
+    /// </summary>
+    [Fact]
+    public void Game48ThreeLuckyIconsBringTheLuckyWheel()
+    {
+        Queue<byte[]> sent = PlayButtonTests.Enter(48, 10000L);
+        Sweep6Tests.InfoBar();
+        var errors = new List<string>();
+        Application.LogCallback log = (text, stack, type) =>
+        {
+            if (type == LogType.Exception)
+                errors.Add(text + stack);
+        };
+        Application.logMessageReceived += log;
+        try
+        {
+            var go = new GameObject("Game48");
+            var control = RoundsTests.ControlPanel(go);
+            go.SetActive(false);
+            var root = go.AddComponent<Game48.Game48Root>();
+            root.m_GameControl = control;
+            root.m_GameControl.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+            root.m_MainGame = Scene.Child(go, "Main").AddComponent<Game48.GameMain>();
+            root.m_MainGame.m_GameControl = root.m_GameControl;
+            foreach (var (field, n) in new[] { ("m_SlotBar", 5), ("IconAnimUnit", 15), ("LineObj", 20), ("m_BroWildAnim", 2), ("Sounds", 40) })
+                Scene.Counts[field] = n;
+            // a reel's cell: its symbol, frame and background
+            var cell = new GameObject("SlotUnit");
+            cell.SetActive(false);
+            cell.AddComponent<UISprite>().height = 100;
+            var frame = (Game48.IconFrameAnim)Scene.Part(cell.transform, "Frame", typeof(Game48.IconFrameAnim));
+            frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
+            Scene.At(cell.transform, "Bg", typeof(UISprite));
+            Scene.Values["m_SlotUnitPrefab"] = cell;
+            Scene.Fill(root.m_MainGame);
+            Scene.Counts.Clear();
+            Scene.Values.Clear();
+            go.SetActive(true);
+            EngineHost.RunFrame();
+            root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
+            root.m_GameControl.totalBetValue = 100;
+            root.m_MainGame.onClickPlayGame();
+            Assert.Single(sent);
+            var p = new List<byte> { 20 };
+            p.AddRange(System.BitConverter.GetBytes(9900)); p.AddRange(System.BitConverter.GetBytes(0));
+            p.AddRange(System.BitConverter.GetBytes((short)1));
+            // reel by reel, three rows each: 1 2 3 / 11 4 5 / 11 6 7 / 11 8 9 / 2 3 4; the wheel's prize 5
+            p.AddRange(new byte[] { 0x12, 0x3B, 0x45, 0xB6, 0x7B, 0x89, 0x23, 0x40, 5 });
+            byte[] data = p.ToArray();
+            root.NetworkHandle(ref data);
+            Assert.True(EngineHost.RunUntil(() => root.m_MainGame.m_SlotGame.alpha == 0f, 2000));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+            PlayButtonTests.Leave();
+        }
+    }
 }

@@ -3,9 +3,11 @@ using UnityEngine;
 namespace Game48
 {
     /// <summary>
-    /// One of the 15 reel cells on a win: the frame alone (a line shown), or the icon's own
-    /// animation, played once, which then reports to m_Mother.IconUnitAnimOver. A cell stays
-    /// shown until ResetValue, so an icon on several lines plays and reports only once.
+    /// One of the 15 reel cells on a win: the frame alone (icon 999: the line cells lit again
+    /// together), or the icon's own animation, played once, which then reports to
+    /// m_Mother.IconUnitAnimOver (the bonus icons, which also come with the second flag set, wait
+    /// for that report). A cell stays shown until ResetValue, so an icon on several lines plays
+    /// and reports only once.
     /// </summary>
     public class IconAnimUnit : MonoBehaviour
     {
@@ -38,7 +40,7 @@ namespace Game48
             m_Icon.spriteName = m_SpriteName + m_SpriteIndex.ToString("00");
         }
 
-        public void SetIconShow(bool _Active, bool _isFrameOnly, bool _isFreeGame, int _IconID)
+        public void SetIconShow(bool _Active, bool _isFrame, bool _isFreeGame, int _IconID)
         {
             m_Frame.alpha = _Active ? 1f : 0f;
             if (!_Active)
@@ -46,7 +48,7 @@ namespace Game48
                 ResetValue();
                 return;
             }
-            if (_isFrameOnly || m_isShow)
+            if (_IconID == 999 || m_isShow)
                 return;
 
             m_isShow = true;
