@@ -55,7 +55,8 @@ public class GamesAudit40jTests
 
     /// <summary>
     /// Game48: a spin whose three lucky icons (11) land on reels 1 to 3. Once the icons have
-    /// shown, the screen changes to the lucky wheel.
+    /// shown, the screen changes to the lucky wheel; its prize (5 times the bet) is paid and the
+    /// Play button takes the next spin.
     /// </summary>
     [Fact]
     public void Game48ThreeLuckyIconsBringTheLuckyWheel()
@@ -89,6 +90,7 @@ public class GamesAudit40jTests
             frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
             Scene.At(cell.transform, "Bg", typeof(UISprite));
             Scene.Values["m_SlotUnitPrefab"] = cell;
+            Scene.Values["m_RotSpeed_Ready"] = 1f; Scene.Values["m_RotReady_Angle"] = 20f; Scene.Values["m_RotSpeed_Rotating"] = 10f; Scene.Values["m_RotCount"] = 2;
             Scene.Fill(root.m_MainGame);
             Scene.Counts.Clear();
             Scene.Values.Clear();
@@ -96,16 +98,19 @@ public class GamesAudit40jTests
             EngineHost.RunFrame();
             root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
             root.m_GameControl.totalBetValue = 100;
-            root.m_MainGame.onClickPlayGame();
-            Assert.Single(sent);
+            control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
+            control.transform.Find("Play").SendMessage("OnClick");
+            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 48, new byte[] { 20, 1 }) }, sent);
             var p = new List<byte> { 20 };
-            p.AddRange(System.BitConverter.GetBytes(9900)); p.AddRange(System.BitConverter.GetBytes(0));
+            p.AddRange(System.BitConverter.GetBytes(10400)); p.AddRange(System.BitConverter.GetBytes(500));
             p.AddRange(System.BitConverter.GetBytes((short)1));
             // reel by reel, three rows each: 1 2 3 / 11 4 5 / 11 6 7 / 11 8 9 / 2 3 4; the wheel's prize 5
             p.AddRange(new byte[] { 0x12, 0x3B, 0x45, 0xB6, 0x7B, 0x89, 0x23, 0x40, 5 });
             byte[] data = p.ToArray();
             root.NetworkHandle(ref data);
             Assert.True(EngineHost.RunUntil(() => root.m_MainGame.m_SlotGame.alpha == 0f, 2000));
+            Assert.True(EngineHost.RunUntil(() => control.transform.Find("Play").GetComponent<UIButton>().isEnabled, 3000));
+            Assert.Equal(10400, Lobby.BasicInfo.Money);
             Assert.Empty(errors);
         }
         finally
