@@ -119,4 +119,49 @@ public class GamesAudit40jTests
             PlayButtonTests.Leave();
         }
     }
+
+    /// <summary>
+    /// Game15: the server has started the round; the player pulls and lets go of the plunger. The
+    /// ball clears the top curve onto the board, and the next ball is asked of the server.
+    /// </summary>
+    [Fact]
+    public void Game15ShotBallReachesTheBoardAndTheNextIsAskedFor()
+    {
+        Queue<byte[]> sent = PlayButtonTests.Enter(15, 10000L);
+        Sweep6Tests.InfoBar();
+        try
+        {
+            var go = new GameObject("Game15");
+            var control = RoundsTests.ControlPanel(go);
+            control.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+            go.SetActive(false);
+            var mgr = go.AddComponent<Game15.NormalGameMgr>();
+            mgr.controler = control;
+            foreach (var (f, n) in new[] { ("balls", 16), ("holeLights", 16), ("numberLights", 16), ("pins", 0) })
+                Scene.Counts[f] = n;
+            Scene.Fill(mgr);
+            Scene.Once(mgr, typeof(Game15.VoiceActor));
+            Scene.Counts.Clear();
+            go.SetActive(true);
+            control.onBtnPlayEvent.Add(new EventDelegate(mgr.buttonAct));      // as the scene joins it
+            EngineHost.RunFrame();
+            mgr.gameInitialData(new byte[30]);
+            control.totalBetValue = 100;
+            control.setBtnPlayEnabled(true);        // as a bet made lets it
+            control.transform.Find("Play").SendMessage("OnClick");
+            Assert.Single(sent);
+            byte[] start = { 0x14, 1, 0, 0, 0, 0, 0, 0, 3, 9 };       // return hole 3, bar hole 9
+            mgr.NetworkHandle(ref start);
+            byte[] first = { 0x15, 1, 0, 0, 0, 0, 5 };
+            mgr.NetworkHandle(ref first);
+            EngineHost.RunFrames(80);       // the hole lamps settle and ball 1 stands at the plunger
+            sent.Clear();
+            control.transform.Find("Play").SendMessage("OnClick");
+            EngineHost.RunFrames(30);
+            mgr.hitler.release();           // as letting go of the mouse does
+            Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 300));
+            Assert.Equal(A.bh.Frame(A.aj.agb + 15, new byte[] { 0x15, 2, 6 }), sent.Peek());
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
 }

@@ -15,7 +15,8 @@ namespace Game15
         /// <summary>
         /// force (0..1, how far the plunger was pulled) picks the entry at that position of the
         /// hole's list. Without a list the strength is spread over the range that clears the top
-        /// curve: rising 461 units against a gravity of 0.07 a step needs sqrt(2*0.07*461).
+        /// curve: the curve takes 8% of the speed a step, so a ball needs some 13 units a step to
+        /// leave it for the board (less falls back to the plunger).
         /// </summary>
         public int getForce(float force, int hole)
         {
@@ -26,7 +27,7 @@ namespace Game15
             int[] forces = (hole >= 0 && hole < forceLevel.Length) ? forceLevel[hole] : null;
             if (forces != null && forces.Length > 0)
                 return forces[(int)(force * (forces.Length - 1))];
-            int min = (int)(Math.Sqrt(2 * 0.07 * 461) * PhysicsCounter.ratial);
+            int min = (int)(13 * PhysicsCounter.ratial);
             return min + (int)(min * 0.2f * force) + random.Next(1000);
         }
     }
