@@ -66,7 +66,8 @@ namespace UnityEngine
         {
             get
             {
-                if (!mStarted || mPaused || mClip == null) return false;
+                // A destroyed source plays no more.
+                if (m_Destroyed || !mStarted || mPaused || mClip == null) return false;
                 // Also while a delayed start is still waiting, as in the engine.
                 return loop ? mClip.length > 0f : Elapsed < mClip.length;
             }
