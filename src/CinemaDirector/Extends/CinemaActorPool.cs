@@ -6,7 +6,8 @@ namespace CinemaDirector.Extends
 	/// <summary>
 	/// Keeps the prefab instances that cutscene actors live in, by prefab name. Obtain lends an
 	/// instance (a free one, else a new one of the prefab in Resources), Find lends one that exists,
-	/// Free takes one back and DisableFreedActor deactivates those taken back.
+	/// Free takes back the last lent one (a foreground cutscene frees its actor before the
+	/// background under it) and DisableFreedActor deactivates those taken back.
 	/// The actor is the object at the path below the instance's root.
 	/// </summary>
 	public class CinemaActorPool : MonoBehaviour
@@ -61,7 +62,7 @@ namespace CinemaDirector.Extends
 
 		public void Free(string name)
 		{
-			Entry entry = GetEntries(name).Find(e => e.lent);
+			Entry entry = GetEntries(name).FindLast(e => e.lent);
 			if (entry != null)
 				entry.lent = false;
 		}
