@@ -64,109 +64,14 @@ public class GamesAudit40dTests
     [Fact]
     public void ValravikBonusStartsOnceTheDoorHasOpened()
     {
-        var sent = PlayButtonTests.Enter(42, 100000L);
-        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
-        var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error)
-                errors.Add(text + stack);
-        };
+        var (_, errors) = Sweep3Tests.Enter(42);
         try
         {
-            // Valravik/Root/Game42Main/MainGame, as MainBG finds it.
-            var scene = new GameObject("Valravik");
-            scene.SetActive(false);
-            var rootGo = PlayButtonTests.Kid(scene, "Root");
-            var control = RoundsTests.ControlPanel(rootGo);
-            var history = PlayButtonTests.Kid(control.gameObject, "History");
-            history.SetActive(false);
-            control.m_HistoricalInfo = history.AddComponent<Public.CHistoricalInfo>();
-            control.m_HistoricalInfo.m_txtTitle = PlayButtonTests.Kid(history, "Title", typeof(UILabel)).GetComponent<UILabel>();
-            control.m_HistoricalInfo.m_btnClose = PlayButtonTests.Kid(history, "BtnClose", typeof(UIButton)).GetComponent<UIButton>();
-            PlayButtonTests.Kid(history, "TitleSet/txtNo", typeof(UILabel));
-            foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
-                for (int i = 0; i <= 6; i++)
-                    PlayButtonTests.Kid(history, column + i, typeof(UILabel)).GetComponent<UILabel>().text = "0";
-            var root = rootGo.AddComponent<Valravik.GameRoot>();
-            root.m_GameControlMgr = control;
-            var m = PlayButtonTests.Kid(rootGo, "Game42Main");
-            var main = m.AddComponent<Valravik.Game42MainGame>();
-            root.m_MainGame = main;
-            PlayButtonTests.Kid(m, "MainGame/MainMask", typeof(UITexture));
-            Scene.Fill(PlayButtonTests.Kid(m, "MainGame").AddComponent<Valravik.MainGame>());
-            Scene.Fill(PlayButtonTests.Kid(m, "MainGame/LightMask", typeof(UITexture)).AddComponent<Valravik.LightMask>());
-            Scene.Fill(m.AddComponent<Valravik.CBgAlphaAni>());
-            PlayButtonTests.Kid(m, "WordWidget/GameState/GameOver", typeof(UIWidget), typeof(Valravik.CGameOver));
-            Func<GameObject, Valravik.CandyEffect> effect = go =>
-            {
-                for (int i = 0; i < 5; i++)
-                    PlayButtonTests.Kid(go, "Slot" + i);
-                var e = go.AddComponent<Valravik.CandyEffect>();
-                Scene.Fill(e);
-                e.boom.AddComponent<Valravik.CAnimate>();
-                e.boom2.AddComponent<Valravik.CAnimate>();
-                Scene.Fill(PlayButtonTests.Kid(e.boom3, "boom").AddComponent<Valravik.CBonusIconBoom>());
-                return e;
-            };
-            main.m_CandyEffect = effect(PlayButtonTests.Kid(m, "Effect"));
-            main.m_Combo = PlayButtonTests.Kid(m, "Combo").AddComponent<Valravik.CCombo>();
-            PlayButtonTests.Kid(main.m_Combo.gameObject, "Label", typeof(UILabel));
-            var bonus = PlayButtonTests.Kid(m, "Bonus");
-            main.m_Bonus = bonus.AddComponent<Valravik.BonusMain>();
-            main.m_Bonus.m_CandyEffect = effect(PlayButtonTests.Kid(bonus, "Effect"));
-            Scene.Fill(main.m_Bonus.m_Score = PlayButtonTests.Kid(bonus, "Score").AddComponent<Valravik.CRunScore>());
-            Scene.Fill(main.m_Bonus.m_Round = PlayButtonTests.Kid(bonus, "Round").AddComponent<Valravik.CRound>());
-            main.m_Bonus.m_Round.WidgetComboNo.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
-            var combo = PlayButtonTests.Kid(bonus, "WordWidget/combo_num", typeof(Valravik.CCombo));
-            PlayButtonTests.Kid(combo, "Label", typeof(UILabel));
-            Scene.Counts["m_aryObj"] = 0;
-            Scene.Counts["m_arySlot"] = 5;
-            Scene.Counts["m_aryBoomNum"] = 6;
-            Scene.Fill(main.m_Bonus);
-            Scene.Fill(main);
-            Scene.Counts.Remove("m_aryObj");
-            Scene.Counts.Remove("m_arySlot");
-            Scene.Counts.Remove("m_aryBoomNum");
-            Scene.Once(root, typeof(Valravik.SoundManager));
-            Scene.Once(root, typeof(Valravik.CoroutineMgr));
-            foreach (var candle in scene.GetComponentsInChildren<Valravik.CCandle>(true))
-                foreach (string side in new[] { "CandleLeft", "CandleRight" })
-                    PlayButtonTests.Kid(candle.gameObject, side, typeof(UISprite), typeof(Valravik.CAnimate));
-            var item = main.m_CandyPanel.m_ItemPrefab;
-            PlayButtonTests.Kid(item, "icon", typeof(UISprite));
-            PlayButtonTests.Kid(item, "iconBG", typeof(UISprite));
-            PlayButtonTests.Kid(item, "bonusIconAni");
-            Scene.Fill(item.AddComponent<Valravik.CandyItem>());
-            foreach (var w in scene.GetComponentsInChildren<Valravik.CBubbleCtrl>(true).SelectMany(c => c.m_aryBoomNum))
-                w.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
-            foreach (var slot in scene.GetComponentsInChildren<Valravik.CBonusCandySlot>(true))
-            {
-                PlayButtonTests.Kid(slot.m_SlotPrefeb, "iconBG", typeof(UISprite));
-                PlayButtonTests.Kid(slot.m_SlotPrefeb, "magicCircleAni");
-                Scene.Fill(slot.m_SlotPrefeb.AddComponent<Valravik.CBonusCandyItem>());
-            }
-            foreach (var score in scene.GetComponentsInChildren<Valravik.CBigWinRunScore>(true))
-            {
-                PlayButtonTests.Kid(score.gameObject, "Nums", typeof(UISprite));
-                for (int i = 1; i <= 7; i++)
-                    PlayButtonTests.Kid(score.gameObject, "Nums/Num" + i, typeof(UISprite));
-            }
-            m.transform.Find("MainGame").gameObject.AddComponent<UIWidget>();     // the board's fade
+            var (scene, root, control, main) = Sweep3Tests.ValravikScene();
+            main.transform.Find("MainGame").gameObject.AddComponent<UIWidget>();     // the board's fade
             main.m_Bonus.m_GameData = main.m_GameData;                          // the scene's one GameData
             main.m_Bonus.m_Round.gameObject.AddComponent<UIWidget>();
-            scene.SetActive(true);
-            EngineHost.RunFrame();
-            scene.SetActive(false);
-            GameNetworkMgr.OnRcvNetworkData.Clear();
-            root.setupCommunication();
-            var seat = new byte[102];
-            seat[0] = 11;
-            seat[2] = 7;
-            root.gameInitialData(seat);
-            scene.SetActive(true);
-            EngineHost.RunFrames(10);
-            control.totalBetValue = 1000;
+            Sweep3Tests.Seat(scene, root, control);
 
             main.OnButtonClick(new GameObject("BtnPlay"));
             // No group; three bonus candies (7); one bonus round.

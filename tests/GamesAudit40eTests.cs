@@ -19,53 +19,11 @@ public class GamesAudit40eTests
     [Fact]
     public void Game41BonusGamePlaysToItsEndAndSettlesTheRound()
     {
-        var sent = PlayButtonTests.Enter(41, 100000L);
-        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
-        var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error)
-                errors.Add(text + stack);
-        };
+        var (sent, errors) = Sweep3Tests.Enter(41);
         try
         {
-            var scene = new GameObject("Game41");
-            scene.SetActive(false);
-            var control = RoundsTests.ControlPanel(scene);
-            var center = scene.AddComponent<Game41.GameCenter>();
-            center.m_GameControl = control;
-            PlayButtonTests.Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
-            var triangle = new GameObject("Triangle");
-            var tri = triangle.AddComponent<Game41.Triangle>();
-            tri.m_gTriangle = PlayButtonTests.Kid(triangle, "Up", typeof(MeshRenderer));
-            tri.m_gTriangleDown = PlayButtonTests.Kid(triangle, "Down", typeof(MeshRenderer));
-            tri.m_gWildEffect = PlayButtonTests.Kid(triangle, "Wild");
-            tri.m_gBonusEffect = PlayButtonTests.Kid(triangle, "Bonus");
-            var board = center.m_TriangleMgr = PlayButtonTests.Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
-            board.m_GameCenter = center;
-            board.m_TrianglePreFab = triangle;
-            board.m_TriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
-            board.m_DownTriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
-            board.m_InitColorMaterials = Enumerable.Range(0, 9).Select(i => new Material((Shader)null)).ToArray();
-            board.m_TriangleColor = new Texture[9];
-            board.m_TriangleBonusColor = board.m_TriangleWildColor = new Texture[2];
-            var main = center.m_MainGame = PlayButtonTests.Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
-            main.m_GameCenter = center;
-            main.m_TriangleMgr = board;
-            var show = main.m_ShowScoreMgr = PlayButtonTests.Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
-            show.m_GameCenter = center;
-            show.m_ScoreShowBG = PlayButtonTests.Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
-            show.m_Score = PlayButtonTests.Kid(show.gameObject, "BG/Score");
-            for (int i = 0; i < 4; i++)
-                show.m_Result[i] = PlayButtonTests.Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
-            show.m_Bonus = PlayButtonTests.Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
-            show.m_ScoreNumber = PlayButtonTests.Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
-            show.m_ScoreNumber.NumberPrefab = new GameObject("Digit", typeof(UISprite));
-            show.m_ScoreNumber.NumberCount = 10;
+            var (scene, control, center, main, show, bonus) = Sweep3Tests.Game41Scene();
             // The bonus game: its selector of three rows, their balls, the round banner, the timer.
-            var bonus = PlayButtonTests.Kid(scene, "Bonus");
-            bonus.SetActive(false);
-            main.m_BonusGame = bonus.AddComponent<Game41.BonusGame>();
             main.m_BonusGame.m_GameCenter = center;
             var selector = main.m_BonusGame.m_Selector = PlayButtonTests.Kid(bonus, "Selector").AddComponent<Game41.Selector>();
             selector.m_BonusGame = main.m_BonusGame;
@@ -96,19 +54,7 @@ public class GamesAudit40eTests
             selector.m_BonusAutoTimer.m_TimeGo = PlayButtonTests.Kid(timer, "Go").AddComponent<UISprite>();
             selector.m_BonusAutoTimer.m_TimeText = PlayButtonTests.Kid(timer, "Text").AddComponent<UISprite>();
             timer.SetActive(true);
-
-            scene.SetActive(true);
-            EngineHost.RunFrame();
-            scene.SetActive(false);
-            GameNetworkMgr.OnRcvNetworkData.Clear();
-            center.setupCommunication();
-            var seat = new byte[102];
-            seat[0] = 11;
-            seat[2] = 7;
-            center.gameInitialData(seat);
-            scene.SetActive(true);
-            EngineHost.RunFrames(10);
-            control.totalBetValue = 1000;
+            Sweep3Tests.Seat(scene, center, control);
 
             control.onBtnPlayClick();
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 41, new byte[] { 20, 10 }) }, sent);

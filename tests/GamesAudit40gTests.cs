@@ -21,25 +21,13 @@ public class GamesAudit40gTests
             root.SetActive(false);
             var main = RoundsTests.Game45Root(root);
             var control = main.m_GameControl;
-            var plate = main.bonusGame = RoundsTests.Child<Game45.BonusPlate>(root, "BonusPlate");
-            plate.gameObject.SetActive(false);
+            var plate = Sweep1Tests.Plate(root, main);
             plate.mother = plate.grandmom = main;
-            plate.ratePic = RoundsTests.Child<UISprite>(plate.gameObject, "Rate");
-            plate.outerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Outer");
-            plate.outerPin.pin = plate.outerPin.gameObject;
-            plate.outerPin.outerFrame = RoundsTests.Child<Game45.OutFrame>(plate.gameObject, "Frame");
             var tile = new GameObject("Tile").AddComponent<Game45.SingleFrame>();     // the ring's tile prefab
             plate.outerPin.outerFrame.singleObject = tile.gameObject;
             tile.slight = RoundsTests.Child<UISprite>(tile.gameObject, "Light");
             tile.icon = RoundsTests.Child<UISprite>(tile.gameObject, "Icon");
             tile.icon.spriteName = "bonus0";
-            plate.innerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Inner");
-            plate.innerPin.pin = plate.innerPin.gameObject;
-            plate.topRound = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
-            plate.level = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
-            plate.round = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
-            foreach (var number in new[] { plate.topRound, plate.level, plate.round })
-                number.m_Label = number.gameObject.AddComponent<UILabel>();
             var errors = Sweep1Tests.Seat(root, main, control, 1000);
 
             Rounds26aTests.Press(control);

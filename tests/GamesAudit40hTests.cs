@@ -20,18 +20,9 @@ public class GamesAudit40hTests
         var sent = PlayButtonTests.Enter(46, 10000L);
         try
         {
-            var go = new GameObject("Game46");
-            go.SetActive(false);
-            var control = RoundsTests.ControlPanel(go);
-            var main = (Game46.Game46Main)PlayButtonTests.Root(46, go, control);
-            main.m_LineMgr.m_widget = main.m_LineMgr.gameObject.AddComponent<UIWidget>();
-            RoundsTests.Child<Game46.CSoundMgr>(go, "Sound").m_arySound = new AudioClip[30];
-            var score = main.m_ScoreMgr = RoundsTests.Child<UIWidget>(go, "Score").gameObject.AddComponent<Game46.CScoreMgr>();
-            score.m_SpNum = RoundsTests.Child<UIWidget>(score.gameObject, "Number").gameObject.AddComponent<CSpriteNumber>();
-            score.m_goX2 = RoundsTests.Child<UISprite>(score.gameObject, "X2").gameObject;
-            score.m_CoinEffect = RoundsTests.Child<Game46.CCoinEffect>(score.gameObject, "Coins");
-            score.m_CoinEffect.m_Particle = RoundsTests.Child<ParticleSystem>(score.m_CoinEffect.gameObject, "Particle");
-            var free = main.m_FreeMgr = RoundsTests.Child<Game46.CFreeMgr>(go, "Free");
+            var (go, control, main) = Sweep1Tests.Game46Scene();
+            var score = main.m_ScoreMgr;
+            var free = main.m_FreeMgr;
             free.m_Clock = RoundsTests.Child<Game46.CClock>(free.gameObject, "Clock");
             free.m_Clock.m_Hand = RoundsTests.Child<Transform>(free.m_Clock.gameObject, "Hand");
             free.m_FreeNum = RoundsTests.Child<UIWidget>(free.gameObject, "Num").gameObject.AddComponent<CSpriteNumber>();

@@ -18,25 +18,7 @@ public class GamesAudit40jTests
         Sweep6Tests.InfoBar();
         try
         {
-            var go = new GameObject("Game09");
-            Public.CGameControlMgr control = RoundsTests.ControlPanel(go);
-            control.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
-            go.SetActive(false);
-            go.AddComponent<Game09.SoundMgr>();
-            var grid = Scene.Child(go, "Grid").AddComponent<Game09.GridAction>();
-            grid.bmpGame1 = Scene.Child(grid.gameObject, "Game1").AddComponent<UISprite>();
-            var main = go.AddComponent<Game09.Game09Main>();
-            main.m_GameControl = control;
-            main.gridAction = grid;
-            Scene.Fill(main);
-            foreach (Game09.Finger f in go.GetComponentsInChildren<Game09.Finger>(true))
-                f.m_sSprName = new[] { "finger1", "finger2" };
-            go.SetActive(true);
-            control.onBtnPlayEvent.Add(new EventDelegate(main.ButtonStart));      // as the scene joins it
-            EngineHost.RunFrame();
-            main.gameInitialData(new byte[] { 11, 0, 7 });
-            foreach (string f in new[] { "m_iBetUnit", "m_iMaxBet", "m_iLevelBet" })
-                typeof(Public.CGameControlMgr).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, f == "m_iBetUnit" ? 400 : 10);
+            var (main, control) = Sweep6Tests.Game09Scene();
             EventDelegate.Execute(control.onBtnBetEvent);
             var play = control.transform.Find("Play").GetComponent<UIButton>();
             play.SendMessage("OnClick");

@@ -19,15 +19,7 @@ public class GamesAudit40mTests
         XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
         try
         {
-            var scene = new GameObject("Game31");
-            scene.SetActive(false);
-            var g = Scene.Child(scene, "GameRoot").AddComponent<Game31.Game31Center>();
-            Scene.Values["m_GameControl"] = RoundsTests.ControlPanel(scene);
-            Scene.Counts["Sounds"] = 51;
-            Scene.Fill(g);
-            Rounds30aTests.Table(g);
-            scene.SetActive(true);
-            EngineHost.RunFrame();
+            var g = Rounds30aTests.Game31Scene();
             var seated = new byte[102];
             seated[0] = 11;
             g.gameInitialData(seated);

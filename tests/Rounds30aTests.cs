@@ -74,6 +74,21 @@ public class Rounds30aTests
         }
     }
 
+    /// <summary>Game31 as its scene holds it (Game31/GameRoot with its table), shown for a frame.</summary>
+    internal static Game31.Game31Center Game31Scene()
+    {
+        var scene = new GameObject("Game31");
+        scene.SetActive(false);
+        var g = Scene.Child(scene, "GameRoot").AddComponent<Game31.Game31Center>();
+        Scene.Values["m_GameControl"] = RoundsTests.ControlPanel(scene);
+        Scene.Counts["Sounds"] = 51;
+        Scene.Fill(g);
+        Table(g);
+        scene.SetActive(true);
+        EngineHost.RunFrame();
+        return g;
+    }
+
     [Fact]
     public void Game31RoundDealsEveryCardPaysAndTakesTheNextBet()
     {
@@ -88,15 +103,7 @@ public class Rounds30aTests
         Application.logMessageReceived += log;
         try
         {
-            var scene = new GameObject("Game31");
-            scene.SetActive(false);
-            var g = Scene.Child(scene, "GameRoot").AddComponent<Game31.Game31Center>();
-            Scene.Values["m_GameControl"] = RoundsTests.ControlPanel(scene);
-            Scene.Counts["Sounds"] = 51;
-            Scene.Fill(g);
-            Table(g);
-            scene.SetActive(true);
-            EngineHost.RunFrame();
+            var g = Game31Scene();
             var seated = new byte[102];
             seated[0] = 11;
             seated[2] = 12;

@@ -47,6 +47,43 @@ public class Sweep1Tests
         PlayButtonTests.Leave();
     }
 
+    /// <summary>Game45's bonus plate (hidden) under root, with its pins and round numbers.</summary>
+    internal static Game45.BonusPlate Plate(GameObject root, Game45.GameControler main)
+    {
+        var plate = main.bonusGame = RoundsTests.Child<Game45.BonusPlate>(root, "BonusPlate");
+        plate.gameObject.SetActive(false);
+        plate.ratePic = RoundsTests.Child<UISprite>(plate.gameObject, "Rate");
+        plate.outerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Outer");
+        plate.outerPin.pin = plate.outerPin.gameObject;
+        plate.outerPin.outerFrame = RoundsTests.Child<Game45.OutFrame>(plate.gameObject, "Frame");
+        plate.innerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Inner");
+        plate.innerPin.pin = plate.innerPin.gameObject;
+        plate.topRound = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
+        plate.level = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
+        plate.round = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
+        foreach (var number in new[] { plate.topRound, plate.level, plate.round })
+            number.m_Label = number.gameObject.AddComponent<UILabel>();
+        return plate;
+    }
+
+    /// <summary>Game46 as its scene holds it (hidden): the root, the lines, the sound, the score and the free game.</summary>
+    internal static (GameObject, Public.CGameControlMgr, Game46.Game46Main) Game46Scene()
+    {
+        var go = new GameObject("Game46");
+        go.SetActive(false);
+        var control = RoundsTests.ControlPanel(go);
+        var main = (Game46.Game46Main)PlayButtonTests.Root(46, go, control);
+        main.m_LineMgr.m_widget = main.m_LineMgr.gameObject.AddComponent<UIWidget>();
+        RoundsTests.Child<Game46.CSoundMgr>(go, "Sound").m_arySound = new AudioClip[30];
+        var score = main.m_ScoreMgr = RoundsTests.Child<UIWidget>(go, "Score").gameObject.AddComponent<Game46.CScoreMgr>();
+        score.m_SpNum = RoundsTests.Child<UIWidget>(score.gameObject, "Number").gameObject.AddComponent<CSpriteNumber>();
+        score.m_goX2 = RoundsTests.Child<UISprite>(score.gameObject, "X2").gameObject;
+        score.m_CoinEffect = RoundsTests.Child<Game46.CCoinEffect>(score.gameObject, "Coins");
+        score.m_CoinEffect.m_Particle = RoundsTests.Child<ParticleSystem>(score.m_CoinEffect.gameObject, "Particle");
+        main.m_FreeMgr = RoundsTests.Child<Game46.CFreeMgr>(go, "Free");
+        return (go, control, main);
+    }
+
     /// <summary>Command 20, then the balance and the win, each in n bytes.</summary>
     static List<byte> Head(long money, long win, int n)
     {
@@ -118,19 +155,7 @@ public class Sweep1Tests
             var main = RoundsTests.Game45Root(root);
             var control = main.m_GameControl;
             var shower = main.messageShower;
-            var plate = main.bonusGame = RoundsTests.Child<Game45.BonusPlate>(root, "BonusPlate");
-            plate.gameObject.SetActive(false);
-            plate.ratePic = RoundsTests.Child<UISprite>(plate.gameObject, "Rate");
-            plate.outerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Outer");
-            plate.outerPin.pin = plate.outerPin.gameObject;
-            plate.outerPin.outerFrame = RoundsTests.Child<Game45.OutFrame>(plate.gameObject, "Frame");
-            plate.innerPin = RoundsTests.Child<Game45.RotatePin>(plate.gameObject, "Inner");
-            plate.innerPin.pin = plate.innerPin.gameObject;
-            plate.topRound = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Top");
-            plate.level = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Level");
-            plate.round = RoundsTests.Child<Game45.RoundNumberDisplayer>(plate.gameObject, "Round");
-            foreach (var number in new[] { plate.topRound, plate.level, plate.round })
-                number.m_Label = number.gameObject.AddComponent<UILabel>();
+            Plate(root, main);
             var errors = Seat(root, main, control, 1000);
 
             Rounds26aTests.Press(control);
@@ -160,18 +185,7 @@ public class Sweep1Tests
         var sent = PlayButtonTests.Enter(46, 10000L);
         try
         {
-            var go = new GameObject("Game46");
-            go.SetActive(false);
-            var control = RoundsTests.ControlPanel(go);
-            var main = (Game46.Game46Main)PlayButtonTests.Root(46, go, control);
-            main.m_LineMgr.m_widget = main.m_LineMgr.gameObject.AddComponent<UIWidget>();
-            RoundsTests.Child<Game46.CSoundMgr>(go, "Sound").m_arySound = new AudioClip[30];
-            var score = main.m_ScoreMgr = RoundsTests.Child<UIWidget>(go, "Score").gameObject.AddComponent<Game46.CScoreMgr>();
-            score.m_SpNum = RoundsTests.Child<UIWidget>(score.gameObject, "Number").gameObject.AddComponent<CSpriteNumber>();
-            score.m_goX2 = RoundsTests.Child<UISprite>(score.gameObject, "X2").gameObject;
-            score.m_CoinEffect = RoundsTests.Child<Game46.CCoinEffect>(score.gameObject, "Coins");
-            score.m_CoinEffect.m_Particle = RoundsTests.Child<ParticleSystem>(score.m_CoinEffect.gameObject, "Particle");
-            main.m_FreeMgr = RoundsTests.Child<Game46.CFreeMgr>(go, "Free");
+            var (go, control, main) = Game46Scene();
             var errors = Seat(go, main, control, 1);
 
             Rounds26aTests.Press(control);

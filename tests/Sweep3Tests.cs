@@ -15,7 +15,7 @@ public class Sweep3Tests
     /// The game entered with 100000 (PlayButtonTests.Enter), the lobby's back button given, and
     /// the exceptions the frames log collected.
     /// </summary>
-    static (Queue<byte[]>, List<string>) Enter(int game)
+    internal static (Queue<byte[]>, List<string>) Enter(int game)
     {
         var sent = PlayButtonTests.Enter(game, 100000L);
         XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
@@ -32,7 +32,7 @@ public class Sweep3Tests
     /// The root shown once (its Start), then hidden behind the machine selector while the seat
     /// answer for machine 7 comes in as GameFramework joins it, then shown again; a bet of 1000.
     /// </summary>
-    static void Seat(GameObject scene, GameInstance root, Public.CGameControlMgr control)
+    internal static void Seat(GameObject scene, GameInstance root, Public.CGameControlMgr control)
     {
         scene.SetActive(true);
         EngineHost.RunFrame();
@@ -55,6 +55,141 @@ public class Sweep3Tests
     }
 
     /// <summary>
+    /// Game41 as its scene holds it (hidden): the control, the sound, the triangle board, the main
+    /// game, the score banner and the bonus (hidden).
+    /// </summary>
+    internal static (GameObject, Public.CGameControlMgr, Game41.GameCenter, Game41.MainGame, Game41.ShowScoreMgr, GameObject) Game41Scene()
+    {
+        var scene = new GameObject("Game41");
+        scene.SetActive(false);
+        var control = RoundsTests.ControlPanel(scene);
+        var center = scene.AddComponent<Game41.GameCenter>();
+        center.m_GameControl = control;
+        PlayButtonTests.Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
+        var triangle = new GameObject("Triangle");
+        var tri = triangle.AddComponent<Game41.Triangle>();
+        tri.m_gTriangle = PlayButtonTests.Kid(triangle, "Up", typeof(MeshRenderer));
+        tri.m_gTriangleDown = PlayButtonTests.Kid(triangle, "Down", typeof(MeshRenderer));
+        tri.m_gWildEffect = PlayButtonTests.Kid(triangle, "Wild");
+        tri.m_gBonusEffect = PlayButtonTests.Kid(triangle, "Bonus");
+        var board = PlayButtonTests.Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
+        board.m_GameCenter = center;
+        board.m_TrianglePreFab = triangle;
+        board.m_TriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
+        board.m_DownTriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
+        board.m_InitColorMaterials = Enumerable.Range(0, 9).Select(i => new Material((Shader)null)).ToArray();
+        board.m_TriangleColor = new Texture[9];
+        board.m_TriangleBonusColor = board.m_TriangleWildColor = new Texture[2];
+        center.m_TriangleMgr = board;
+        var main = PlayButtonTests.Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
+        main.m_GameCenter = center;
+        main.m_TriangleMgr = board;
+        center.m_MainGame = main;
+        var show = PlayButtonTests.Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
+        show.m_GameCenter = center;
+        show.m_ScoreShowBG = PlayButtonTests.Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
+        show.m_Score = PlayButtonTests.Kid(show.gameObject, "BG/Score");
+        for (int i = 0; i < 4; i++)
+            show.m_Result[i] = PlayButtonTests.Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
+        show.m_Bonus = PlayButtonTests.Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
+        show.m_ScoreNumber = PlayButtonTests.Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
+        show.m_ScoreNumber.NumberPrefab = new GameObject("Digit", typeof(UISprite));
+        show.m_ScoreNumber.NumberCount = 10;
+        main.m_ShowScoreMgr = show;
+        var bonus = PlayButtonTests.Kid(scene, "Bonus");
+        bonus.SetActive(false);
+        main.m_BonusGame = bonus.AddComponent<Game41.BonusGame>();
+        return (scene, control, center, main, show, bonus);
+    }
+
+    /// <summary>
+    /// Valravik as its scene holds it (hidden): the root with its control and history, the main
+    /// game with its candy board, effects, combo and bonus.
+    /// </summary>
+    internal static (GameObject, Valravik.GameRoot, Public.CGameControlMgr, Valravik.Game42MainGame) ValravikScene()
+    {
+        // Valravik/Root/Game42Main/MainGame, as MainBG finds it.
+        var scene = new GameObject("Valravik");
+        scene.SetActive(false);
+        var rootGo = PlayButtonTests.Kid(scene, "Root");
+        var control = RoundsTests.ControlPanel(rootGo);
+        var history = PlayButtonTests.Kid(control.gameObject, "History");
+        history.SetActive(false);
+        control.m_HistoricalInfo = history.AddComponent<Public.CHistoricalInfo>();
+        control.m_HistoricalInfo.m_txtTitle = PlayButtonTests.Kid(history, "Title", typeof(UILabel)).GetComponent<UILabel>();
+        control.m_HistoricalInfo.m_btnClose = PlayButtonTests.Kid(history, "BtnClose", typeof(UIButton)).GetComponent<UIButton>();
+        PlayButtonTests.Kid(history, "TitleSet/txtNo", typeof(UILabel));
+        foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
+            for (int i = 0; i <= 6; i++)
+                PlayButtonTests.Kid(history, column + i, typeof(UILabel)).GetComponent<UILabel>().text = "0";
+        var root = rootGo.AddComponent<Valravik.GameRoot>();
+        root.m_GameControlMgr = control;
+        var m = PlayButtonTests.Kid(rootGo, "Game42Main");
+        var main = m.AddComponent<Valravik.Game42MainGame>();
+        root.m_MainGame = main;
+        PlayButtonTests.Kid(m, "MainGame/MainMask", typeof(UITexture));
+        Scene.Fill(PlayButtonTests.Kid(m, "MainGame").AddComponent<Valravik.MainGame>());
+        Scene.Fill(PlayButtonTests.Kid(m, "MainGame/LightMask", typeof(UITexture)).AddComponent<Valravik.LightMask>());
+        Scene.Fill(m.AddComponent<Valravik.CBgAlphaAni>());
+        PlayButtonTests.Kid(m, "WordWidget/GameState/GameOver", typeof(UIWidget), typeof(Valravik.CGameOver));
+        Func<GameObject, Valravik.CandyEffect> effect = go =>
+        {
+            for (int i = 0; i < 5; i++)
+                PlayButtonTests.Kid(go, "Slot" + i);
+            var e = go.AddComponent<Valravik.CandyEffect>();
+            Scene.Fill(e);
+            e.boom.AddComponent<Valravik.CAnimate>();
+            e.boom2.AddComponent<Valravik.CAnimate>();
+            Scene.Fill(PlayButtonTests.Kid(e.boom3, "boom").AddComponent<Valravik.CBonusIconBoom>());
+            return e;
+        };
+        main.m_CandyEffect = effect(PlayButtonTests.Kid(m, "Effect"));
+        main.m_Combo = PlayButtonTests.Kid(m, "Combo").AddComponent<Valravik.CCombo>();
+        PlayButtonTests.Kid(main.m_Combo.gameObject, "Label", typeof(UILabel));
+        var bonus = PlayButtonTests.Kid(m, "Bonus");
+        main.m_Bonus = bonus.AddComponent<Valravik.BonusMain>();
+        main.m_Bonus.m_CandyEffect = effect(PlayButtonTests.Kid(bonus, "Effect"));
+        Scene.Fill(main.m_Bonus.m_Score = PlayButtonTests.Kid(bonus, "Score").AddComponent<Valravik.CRunScore>());
+        Scene.Fill(main.m_Bonus.m_Round = PlayButtonTests.Kid(bonus, "Round").AddComponent<Valravik.CRound>());
+        main.m_Bonus.m_Round.WidgetComboNo.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
+        var combo = PlayButtonTests.Kid(bonus, "WordWidget/combo_num", typeof(Valravik.CCombo));
+        PlayButtonTests.Kid(combo, "Label", typeof(UILabel));
+        Scene.Counts["m_aryObj"] = 0;
+        Scene.Counts["m_arySlot"] = 5;
+        Scene.Counts["m_aryBoomNum"] = 6;
+        Scene.Fill(main.m_Bonus);
+        Scene.Fill(main);
+        Scene.Counts.Remove("m_aryObj");
+        Scene.Counts.Remove("m_arySlot");
+        Scene.Counts.Remove("m_aryBoomNum");
+        Scene.Once(root, typeof(Valravik.SoundManager));
+        Scene.Once(root, typeof(Valravik.CoroutineMgr));
+        foreach (var candle in scene.GetComponentsInChildren<Valravik.CCandle>(true))
+            foreach (string side in new[] { "CandleLeft", "CandleRight" })
+                PlayButtonTests.Kid(candle.gameObject, side, typeof(UISprite), typeof(Valravik.CAnimate));
+        var item = main.m_CandyPanel.m_ItemPrefab;
+        PlayButtonTests.Kid(item, "icon", typeof(UISprite));
+        PlayButtonTests.Kid(item, "iconBG", typeof(UISprite));
+        PlayButtonTests.Kid(item, "bonusIconAni");
+        Scene.Fill(item.AddComponent<Valravik.CandyItem>());
+        foreach (var w in scene.GetComponentsInChildren<Valravik.CBubbleCtrl>(true).SelectMany(c => c.m_aryBoomNum))
+            w.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
+        foreach (var slot in scene.GetComponentsInChildren<Valravik.CBonusCandySlot>(true))
+        {
+            PlayButtonTests.Kid(slot.m_SlotPrefeb, "iconBG", typeof(UISprite));
+            PlayButtonTests.Kid(slot.m_SlotPrefeb, "magicCircleAni");
+            Scene.Fill(slot.m_SlotPrefeb.AddComponent<Valravik.CBonusCandyItem>());
+        }
+        foreach (var score in scene.GetComponentsInChildren<Valravik.CBigWinRunScore>(true))
+        {
+            PlayButtonTests.Kid(score.gameObject, "Nums", typeof(UISprite));
+            for (int i = 1; i <= 7; i++)
+                PlayButtonTests.Kid(score.gameObject, "Nums/Num" + i, typeof(UISprite));
+        }
+        return (scene, root, control, main);
+    }
+
+    /// <summary>
     /// Game41: Play drops the board (its sound manager registered), the bet answer's four-tile
     /// group pays 2600 through the score banner (its animation's cue given as the clip would) and
     /// the refills end the round with the server's money; Play sends again.
@@ -65,45 +200,7 @@ public class Sweep3Tests
         var (sent, errors) = Enter(41);
         try
         {
-            var scene = new GameObject("Game41");
-            scene.SetActive(false);
-            var control = RoundsTests.ControlPanel(scene);
-            var center = scene.AddComponent<Game41.GameCenter>();
-            center.m_GameControl = control;
-            PlayButtonTests.Kid(scene, "Sound").AddComponent<Game41.SoundMgr>().NewAllSounds = new AudioClip[30];
-            var triangle = new GameObject("Triangle");
-            var tri = triangle.AddComponent<Game41.Triangle>();
-            tri.m_gTriangle = PlayButtonTests.Kid(triangle, "Up", typeof(MeshRenderer));
-            tri.m_gTriangleDown = PlayButtonTests.Kid(triangle, "Down", typeof(MeshRenderer));
-            tri.m_gWildEffect = PlayButtonTests.Kid(triangle, "Wild");
-            tri.m_gBonusEffect = PlayButtonTests.Kid(triangle, "Bonus");
-            var board = PlayButtonTests.Kid(scene, "Triangles").AddComponent<Game41.TriangleMgr>();
-            board.m_GameCenter = center;
-            board.m_TrianglePreFab = triangle;
-            board.m_TriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
-            board.m_DownTriangleMaterials = Enumerable.Range(0, 25).Select(i => new Material((Shader)null)).ToArray();
-            board.m_InitColorMaterials = Enumerable.Range(0, 9).Select(i => new Material((Shader)null)).ToArray();
-            board.m_TriangleColor = new Texture[9];
-            board.m_TriangleBonusColor = board.m_TriangleWildColor = new Texture[2];
-            center.m_TriangleMgr = board;
-            var main = PlayButtonTests.Kid(scene, "MainGame").AddComponent<Game41.MainGame>();
-            main.m_GameCenter = center;
-            main.m_TriangleMgr = board;
-            center.m_MainGame = main;
-            var show = PlayButtonTests.Kid(scene, "Score").AddComponent<Game41.ShowScoreMgr>();
-            show.m_GameCenter = center;
-            show.m_ScoreShowBG = PlayButtonTests.Kid(show.gameObject, "BG").AddComponent<Game41.ScoreBG>();
-            show.m_Score = PlayButtonTests.Kid(show.gameObject, "BG/Score");
-            for (int i = 0; i < 4; i++)
-                show.m_Result[i] = PlayButtonTests.Kid(show.gameObject, "BG/Result" + i).AddComponent<Game41.ShowResult>();
-            show.m_Bonus = PlayButtonTests.Kid(show.gameObject, "BG/Bonus").AddComponent<Game41.ShowResult>();
-            show.m_ScoreNumber = PlayButtonTests.Kid(show.m_Score, "Number").AddComponent<Game41.NumberShow>();
-            show.m_ScoreNumber.NumberPrefab = new GameObject("Digit", typeof(UISprite));
-            show.m_ScoreNumber.NumberCount = 10;
-            main.m_ShowScoreMgr = show;
-            var bonus = PlayButtonTests.Kid(scene, "Bonus");
-            bonus.SetActive(false);
-            main.m_BonusGame = bonus.AddComponent<Game41.BonusGame>();
+            var (scene, control, center, _, show, _) = Game41Scene();
             Seat(scene, center, control);
             int service = A.aj.agb + 41;
 
@@ -148,84 +245,7 @@ public class Sweep3Tests
         var (sent, errors) = Enter(42);
         try
         {
-            // Valravik/Root/Game42Main/MainGame, as MainBG finds it.
-            var scene = new GameObject("Valravik");
-            scene.SetActive(false);
-            var rootGo = PlayButtonTests.Kid(scene, "Root");
-            var control = RoundsTests.ControlPanel(rootGo);
-            var history = PlayButtonTests.Kid(control.gameObject, "History");
-            history.SetActive(false);
-            control.m_HistoricalInfo = history.AddComponent<Public.CHistoricalInfo>();
-            control.m_HistoricalInfo.m_txtTitle = PlayButtonTests.Kid(history, "Title", typeof(UILabel)).GetComponent<UILabel>();
-            control.m_HistoricalInfo.m_btnClose = PlayButtonTests.Kid(history, "BtnClose", typeof(UIButton)).GetComponent<UIButton>();
-            PlayButtonTests.Kid(history, "TitleSet/txtNo", typeof(UILabel));
-            foreach (string column in new[] { "Bonus/txtBonus", "Rounds/txtRounds", "TotalBet/txtTotalBet", "Score/txtScore", "WinPro/txtWinPro", "BonusAve/txtBonusAve" })
-                for (int i = 0; i <= 6; i++)
-                    PlayButtonTests.Kid(history, column + i, typeof(UILabel)).GetComponent<UILabel>().text = "0";
-            var root = rootGo.AddComponent<Valravik.GameRoot>();
-            root.m_GameControlMgr = control;
-            var m = PlayButtonTests.Kid(rootGo, "Game42Main");
-            var main = m.AddComponent<Valravik.Game42MainGame>();
-            root.m_MainGame = main;
-            PlayButtonTests.Kid(m, "MainGame/MainMask", typeof(UITexture));
-            Scene.Fill(PlayButtonTests.Kid(m, "MainGame").AddComponent<Valravik.MainGame>());
-            Scene.Fill(PlayButtonTests.Kid(m, "MainGame/LightMask", typeof(UITexture)).AddComponent<Valravik.LightMask>());
-            Scene.Fill(m.AddComponent<Valravik.CBgAlphaAni>());
-            PlayButtonTests.Kid(m, "WordWidget/GameState/GameOver", typeof(UIWidget), typeof(Valravik.CGameOver));
-            Func<GameObject, Valravik.CandyEffect> effect = go =>
-            {
-                for (int i = 0; i < 5; i++)
-                    PlayButtonTests.Kid(go, "Slot" + i);
-                var e = go.AddComponent<Valravik.CandyEffect>();
-                Scene.Fill(e);
-                e.boom.AddComponent<Valravik.CAnimate>();
-                e.boom2.AddComponent<Valravik.CAnimate>();
-                Scene.Fill(PlayButtonTests.Kid(e.boom3, "boom").AddComponent<Valravik.CBonusIconBoom>());
-                return e;
-            };
-            main.m_CandyEffect = effect(PlayButtonTests.Kid(m, "Effect"));
-            main.m_Combo = PlayButtonTests.Kid(m, "Combo").AddComponent<Valravik.CCombo>();
-            PlayButtonTests.Kid(main.m_Combo.gameObject, "Label", typeof(UILabel));
-            var bonus = PlayButtonTests.Kid(m, "Bonus");
-            main.m_Bonus = bonus.AddComponent<Valravik.BonusMain>();
-            main.m_Bonus.m_CandyEffect = effect(PlayButtonTests.Kid(bonus, "Effect"));
-            Scene.Fill(main.m_Bonus.m_Score = PlayButtonTests.Kid(bonus, "Score").AddComponent<Valravik.CRunScore>());
-            Scene.Fill(main.m_Bonus.m_Round = PlayButtonTests.Kid(bonus, "Round").AddComponent<Valravik.CRound>());
-            main.m_Bonus.m_Round.WidgetComboNo.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
-            var combo = PlayButtonTests.Kid(bonus, "WordWidget/combo_num", typeof(Valravik.CCombo));
-            PlayButtonTests.Kid(combo, "Label", typeof(UILabel));
-            Scene.Counts["m_aryObj"] = 0;
-            Scene.Counts["m_arySlot"] = 5;
-            Scene.Counts["m_aryBoomNum"] = 6;
-            Scene.Fill(main.m_Bonus);
-            Scene.Fill(main);
-            Scene.Counts.Remove("m_aryObj");
-            Scene.Counts.Remove("m_arySlot");
-            Scene.Counts.Remove("m_aryBoomNum");
-            Scene.Once(root, typeof(Valravik.SoundManager));
-            Scene.Once(root, typeof(Valravik.CoroutineMgr));
-            foreach (var candle in scene.GetComponentsInChildren<Valravik.CCandle>(true))
-                foreach (string side in new[] { "CandleLeft", "CandleRight" })
-                    PlayButtonTests.Kid(candle.gameObject, side, typeof(UISprite), typeof(Valravik.CAnimate));
-            var item = main.m_CandyPanel.m_ItemPrefab;
-            PlayButtonTests.Kid(item, "icon", typeof(UISprite));
-            PlayButtonTests.Kid(item, "iconBG", typeof(UISprite));
-            PlayButtonTests.Kid(item, "bonusIconAni");
-            Scene.Fill(item.AddComponent<Valravik.CandyItem>());
-            foreach (var w in scene.GetComponentsInChildren<Valravik.CBubbleCtrl>(true).SelectMany(c => c.m_aryBoomNum))
-                w.gameObject.AddComponent<Valravik.Game42NumberDisplayer>();
-            foreach (var slot in scene.GetComponentsInChildren<Valravik.CBonusCandySlot>(true))
-            {
-                PlayButtonTests.Kid(slot.m_SlotPrefeb, "iconBG", typeof(UISprite));
-                PlayButtonTests.Kid(slot.m_SlotPrefeb, "magicCircleAni");
-                Scene.Fill(slot.m_SlotPrefeb.AddComponent<Valravik.CBonusCandyItem>());
-            }
-            foreach (var score in scene.GetComponentsInChildren<Valravik.CBigWinRunScore>(true))
-            {
-                PlayButtonTests.Kid(score.gameObject, "Nums", typeof(UISprite));
-                for (int i = 1; i <= 7; i++)
-                    PlayButtonTests.Kid(score.gameObject, "Nums/Num" + i, typeof(UISprite));
-            }
+            var (scene, root, control, main) = ValravikScene();
             Seat(scene, root, control);
             int service = A.aj.agb + 42;
 

@@ -31,6 +31,31 @@ public class Sweep6Tests
         info.PlayerLevel.text = "20";
     }
 
+    /// <summary>Game09 as its scene holds it, shown, seated on machine 7, its Play joined and its bet unit 400.</summary>
+    internal static (Game09.Game09Main, Public.CGameControlMgr) Game09Scene()
+    {
+        var go = new GameObject("Game09");
+        Public.CGameControlMgr control = RoundsTests.ControlPanel(go);
+        control.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+        go.SetActive(false);
+        go.AddComponent<Game09.SoundMgr>();
+        var grid = Scene.Child(go, "Grid").AddComponent<Game09.GridAction>();
+        grid.bmpGame1 = Scene.Child(grid.gameObject, "Game1").AddComponent<UISprite>();
+        var main = go.AddComponent<Game09.Game09Main>();
+        main.m_GameControl = control;
+        main.gridAction = grid;
+        Scene.Fill(main);
+        foreach (Game09.Finger f in go.GetComponentsInChildren<Game09.Finger>(true))
+            f.m_sSprName = new[] { "finger1", "finger2" };
+        go.SetActive(true);
+        control.onBtnPlayEvent.Add(new EventDelegate(main.ButtonStart));      // as the scene joins it
+        EngineHost.RunFrame();
+        main.gameInitialData(new byte[] { 11, 0, 7 });
+        foreach (string f in new[] { "m_iBetUnit", "m_iMaxBet", "m_iLevelBet" })
+            typeof(Public.CGameControlMgr).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, f == "m_iBetUnit" ? 400 : 10);
+        return (main, control);
+    }
+
     [Fact]
     public void Game05RoundWithoutScatterEndsInTheMoneyAndPlaysAgain()
     {
@@ -135,30 +160,13 @@ public class Sweep6Tests
         InfoBar();
         try
         {
-            var go = new GameObject("Game09");
-            Public.CGameControlMgr control = RoundsTests.ControlPanel(go);
-            control.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
-            go.SetActive(false);
-            go.AddComponent<Game09.SoundMgr>();
+            var (main, control) = Game09Scene();
             // The ring: place 20 (T) and places 2 and 5 of the car run hold symbol 4, which pays 5 a
             // reel hit and 10 a line, at a quarter of the bet.
-            var grid = Scene.Child(go, "Grid").AddComponent<Game09.GridAction>();
+            var grid = main.gridAction;
             grid.iGridWin[19] = grid.iGridWin[4] = grid.iGridWin[1] = 4;
             grid.iIconWin[3] = 5;
             grid.iLineWin[3] = 10;
-            grid.bmpGame1 = Scene.Child(grid.gameObject, "Game1").AddComponent<UISprite>();
-            var main = go.AddComponent<Game09.Game09Main>();
-            main.m_GameControl = control;
-            main.gridAction = grid;
-            Scene.Fill(main);
-            foreach (Game09.Finger f in go.GetComponentsInChildren<Game09.Finger>(true))
-                f.m_sSprName = new[] { "finger1", "finger2" };
-            go.SetActive(true);
-            control.onBtnPlayEvent.Add(new EventDelegate(main.ButtonStart));      // as the scene joins it
-            EngineHost.RunFrame();
-            main.gameInitialData(new byte[] { 11, 0, 7 });
-            foreach (string f in new[] { "m_iBetUnit", "m_iMaxBet", "m_iLevelBet" })
-                typeof(Public.CGameControlMgr).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, f == "m_iBetUnit" ? 400 : 10);
             var errors = new List<string>();
             Application.logMessageReceived += (text, stack, type) =>
             {
