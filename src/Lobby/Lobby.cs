@@ -218,6 +218,10 @@ namespace Lobby
             if (basicInfo != null)
                 basicInfo.Gender = sex;
 
+            // The own pig (stamina, hearts), which the lobby's tip, the chat's pig button and
+            // another's pig read before any player info opens.
+            if (!isRecvBasicInfo)
+                GoldPigMgr.TxGetPigInfo_Self();
             isRecvBasicInfo = true;
             return true;
         }
