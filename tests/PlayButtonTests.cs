@@ -25,6 +25,10 @@ public class PlayButtonTests
     {
         EngineHost.Reset();
         new GameObject("DorleNex Online").AddComponent<XMain>().enabled = false;
+        // Bundles a game asks for (a win show's effect) are asked of this machine, where no host
+        // answers, not of the built-in mirrors: the setting XMain's start reads.
+        PlayerPrefs.SetString(Utility.RentetiaUtility.DownloadBaseUrlKey, "http://127.0.0.1:9/");
+        Utility.RentetiaUtility.setBaseURL(string.Empty);
         var bar = new GameObject("LobbyPanel");
         bar.SetActive(false);
         XMain.instance.lobby = bar.AddComponent<Lobby.Lobby>();
