@@ -24,6 +24,7 @@ public class PlayButtonTests
     internal static Queue<byte[]> Enter(int game, long money)
     {
         EngineHost.Reset();
+        SoundPlayer.Dispose();      // a new program: no sound sources of an earlier one
         new GameObject("DorleNex Online").AddComponent<XMain>().enabled = false;
         // Bundles a game asks for (a win show's effect) are asked of this machine, where no host
         // answers, not of the built-in mirrors: the setting XMain's start reads.

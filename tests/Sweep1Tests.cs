@@ -221,6 +221,8 @@ public class Sweep1Tests
             var main = (Wellevel.GameMain)PlayButtonTests.Root(99, go, control);
             main.m_SoundMgr = RoundsTests.Child<Wellevel.SoundMgr>(go, "Sound");
             main.m_SoundMgr.m_Sounds = new AudioClip[20];
+            AudioClip music = AudioClip.Create("NG", 44100, 1, 44100, false);
+            main.m_SoundMgr.m_Musics = new[] { music, music };
             main.m_GameData = RoundsTests.Child<Wellevel.GameData>(go, "Data");
             var slot = main.m_SlotMgr;
             slot.m_SlotAnim = slot.gameObject.AddComponent<Animator>();
@@ -244,6 +246,9 @@ public class Sweep1Tests
             main.m_ScoreMgr.m_CoinEffect.m_Plane = RoundsTests.Child<Transform>(go, "Plane").gameObject;
             var events = RoundsTests.Child<Wellevel.AnimEvent>(go, "Events");
             var errors = Seat(go, main, control, 1000);
+            // Seated, the normal game's music plays (and stops when the player leaves, below).
+            System.Func<bool> musicPlays = () => Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == music && s.isPlaying);
+            Assert.True(musicPlays());
 
             Rounds26aTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 99, new byte[] { 20 }) }, sent);
@@ -262,6 +267,8 @@ public class Sweep1Tests
             Rounds26aTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
+            main.backToSelector();
+            Assert.False(musicPlays());
         }
         finally { Leave(); }
     }

@@ -56,6 +56,8 @@ namespace Wellevel
             m_GameControl.machineNo = data[1] << 8 | data[2];
             m_iGameRound = 0;
             m_SlotMgr.m_EffectMgr.ResetEffect();
+            // The normal game's music, as the family's other roots start it on the seat answer.
+            m_SoundMgr.PlayMusic(0, 0, true);
         }
 
         /// <summary>
@@ -80,6 +82,8 @@ namespace Wellevel
         {
             m_iGameRound = 0;
             m_SlotMgr.m_EffectMgr.ResetEffect();
+            m_SoundMgr.StopMusic(0, false);
+            m_SoundMgr.StopMusic(1, false);
         }
 
         public void RcvGameDataStart(byte[] data)
