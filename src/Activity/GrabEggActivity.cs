@@ -551,6 +551,8 @@ namespace Activity
 
 		private IEnumerator DoSharegScreenShot(SharedTarget target)
 		{
+			yield return null;
+
 			// The screenshot is taken once per result and reused by later shares until a new
 			// result resets the flag.
 			if (!mTakenScreenShot)
