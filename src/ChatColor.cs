@@ -98,9 +98,8 @@ public class ChatColor : MonoBehaviour
                             if (float.TryParse(tempSplitArrary[2], out b) &&
                                 float.TryParse(tempSplitArrary[3], out a))
                             {
-                                // Values are passed to Color unscaled, so 0..255 values from the
-                                // file stay above 1 rather than being normalised.
-                                tempColorData.m_Color = new Color(r, g, b, a);
+                                // Values in the file are 0..255 and are normalised to 0..1 for Color.
+                                tempColorData.m_Color = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
                                 tempColorData.m_ColorCode = tempColorCode;
 
                                 m_AllColorData.Add(tempName, tempColorData);
