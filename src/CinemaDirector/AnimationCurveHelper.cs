@@ -45,10 +45,10 @@ namespace CinemaDirector
                 return resIndex;
             }
 
-            // These stay default when the new time lies outside every pair or equals an existing
-            // key time.
-            var preKeyframe = new Keyframe();
-            var nextKeyframe = new Keyframe();
+            // These start as the last and first keys, the neighbours of a new key placed after or
+            // before every existing key.
+            var preKeyframe = curve[curve.length - 1];
+            var nextKeyframe = curve[0];
 
             // find between keys
             for (int i = 0; i < curve.length - 1; i++)
@@ -93,7 +93,7 @@ namespace CinemaDirector
             }
 
             // if new keyframe is not the last one
-            if (index < curve.length - 1)
+            if (index >= 0 && index < curve.length - 1)
             {
                 // Same for the right neighbour, whose left side now faces the new key.
                 int next = curve.MoveKey(index + 1, nextKeyframe);
