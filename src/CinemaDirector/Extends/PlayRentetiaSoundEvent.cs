@@ -112,13 +112,13 @@ namespace CinemaDirector.Extends
 			RentetiaAudioHelper rentetiaAudioHelper = Actor.GetComponent<RentetiaAudioHelper>();
 			if (rentetiaAudioHelper != null)
 			{
-				// Resume passes full volume, ignoring both the volume field and Muted.
+				// Resume uses the volume field and respects Muted.
 				rentetiaAudioHelper.ResumeSound(
 					mSoundID,
 					audioClip,
 					loop,
 					Cutscene.RunningTime - firetime,
-					1.0f
+					mMuted ? 0.0f : volume
 					);
 			}
 		}
