@@ -133,13 +133,13 @@ namespace CinemaDirector.Extends
 				{
 					if(mSelectedData != null)
 					{
-						// Resume passes full volume, ignoring the clip's volume and Muted.
+						// Resume uses the clip's volume, or zero when Muted.
 						rentetiaAudioHelper.ResumeSound(
 							mSoundID,
 							mSelectedData.clip,
 							false,
 							Cutscene.RunningTime - firetime,
-							1.0f
+							mMuted ? 0.0f : mSelectedData.volume
 							);
 					}
 				}
@@ -161,9 +161,9 @@ namespace CinemaDirector.Extends
 			RentetiaAudioHelper rentetiaAudioHelper = Actor.GetComponent<RentetiaAudioHelper>();
 			UISprite sprite = Actor.GetComponent<UISprite>();
 
-			// The skip branch runs once; after that, scrubbing falls through to the range checks
-			// below.
-			if(skipSound && !mSkipped)
+			// The skip branch runs on every scrub while skipSound is set; otherwise scrubbing
+			// falls through to the range checks below.
+			if(skipSound)
 			{
 				mSkipped = true;
 				if (rentetiaAudioHelper != null)
