@@ -35,9 +35,9 @@ namespace CinemaDirector.Extends
         public override void Initialize()
         {
             mSoundID = GetHashCode().ToString();
-            // Throws if audioData is empty; the pick is made once per Initialize, so replays keep
+            // Nothing is selected if audioData is empty; the pick is made once per Initialize, so replays keep
             // the same clip until re-initialized.
-            mSelected = audioData[Random.Range(0, audioData.Length)];
+            mSelected = audioData.Length > 0 ? audioData[Random.Range(0, audioData.Length)] : null;
             // The action's length follows the chosen clip, or zero when there is no clip.
             duration = (mSelected != null && mSelected.clip != null) ? mSelected.clip.length : 0;
         }
@@ -117,9 +117,8 @@ namespace CinemaDirector.Extends
             {
                 if (audioHelper != null && mSelected != null)
                 {
-                    // Resumes at full volume, ignoring both the muted flag and the selected
-                    // volume.
-                    audioHelper.ResumeSound(mSoundID, mSelected.clip, false, Cutscene.RunningTime - firetime, 1.0f);
+                    // Resumes at the selected volume, or silent when muted.
+                    audioHelper.ResumeSound(mSoundID, mSelected.clip, false, Cutscene.RunningTime - firetime, (mMuted ? 0 : mSelected.volume));
                 }
             }
         }
