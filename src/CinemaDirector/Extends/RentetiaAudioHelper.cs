@@ -127,6 +127,7 @@ namespace CinemaDirector.Extends
             // which replaces the old one in the map.
             if ((source == null) || (source.clip != clip))
             {
+                if ((source != null) && (source.isPlaying)) source.Stop();
                 source = SoundPlayer.Prepare().SetClip(clip).SetVolume(volume).SetLoop(loop).Play();
                 mSounds[name] = source;
             }
