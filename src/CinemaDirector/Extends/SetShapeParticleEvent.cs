@@ -127,9 +127,20 @@ namespace CinemaDirector.Extends
                     }
                 }
             }
-            // Copies the settings being applied, not the module's previous state, so Reverse
-            // reapplies these same values.
-            previousSettings.CopyFrom(settings);
+            // Captures the module's state before applying, so Reverse restores it.
+            previousSettings.shapeType = shape.shapeType;
+            previousSettings.useMeshColors = shape.useMeshColors;
+            previousSettings.useMeshMaterialIndex = shape.useMeshMaterialIndex;
+            previousSettings.meshMaterialIndex = shape.meshMaterialIndex;
+            previousSettings.angle = shape.angle;
+            previousSettings.radius = shape.radius;
+            previousSettings.arc = shape.arc;
+            previousSettings.normalOffset = shape.normalOffset;
+            previousSettings.randomDirection = shape.randomDirectionAmount > 0;
+            previousSettings.scale = shape.scale;
+            previousSettings.mesh = shape.mesh;
+            previousSettings.meshRenderer = shape.meshRenderer;
+            previousSettings.skinnedMeshRenderer = shape.skinnedMeshRenderer;
             settings.ApplyTo(shape);
         }
 
