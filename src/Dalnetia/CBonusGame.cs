@@ -609,6 +609,7 @@ namespace Dalnetia
 				m_bonusLine.reset ();
 
 				m_NumSlotMgr.play ();
+				m_listBlackIndex.Clear ();
 				for (int i = 0; i < 12; i++)
 				{
 					// Reads the previous round's data, because checkNext has already moved
@@ -653,6 +654,7 @@ namespace Dalnetia
 		public void init(GameRoot.MainGameData mainGameData)
 		{
 			m_aryITarget = new int[12];
+			m_iDataIndex = 0;
 			m_iGameOverMoney = mainGameData.BonusOverWinMoney;
 			m_listBonusGameData = mainGameData.m_BonusGameList;
 		}
