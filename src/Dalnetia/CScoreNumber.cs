@@ -74,7 +74,7 @@ namespace Dalnetia
 				m_listNum [m_listNum.Count - 1].init (m_v2Offset, m_v2End);
 			}
 
-			for(int i = 0; i < m_sScore.Length; i++)
+			for(int i = 0; i < m_listNum.Count; i++)
 			{
 				m_listNum [i].reset ();
 
