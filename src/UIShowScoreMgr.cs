@@ -45,7 +45,7 @@ public class UIShowScoreMgr : MonoBehaviour
 			this.m_Particle = obj.Find("Coins").gameObject;
 			this.m_Plane = obj.Find("Plane").gameObject;
 			// The buffer is sized to the system's max particles at build time; PlayParticle later
-			// raises the max to as many as 200.
+			// raises the max to as many as 200, and the move grows the buffer to match.
 			this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
 			this.m_ParticleMain = this.m_ParticleSys.main;
 			this.Reset();
@@ -121,6 +121,8 @@ public class UIShowScoreMgr : MonoBehaviour
 		{
 			if (this.m_bIsMoveToTarget)
 			{
+				if (this.m_aryParticles.Length < this.m_ParticleSys.main.maxParticles)
+					this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
 				this.m_iMax = this.m_ParticleSys.GetParticles(this.m_aryParticles);
 				for (this.i = 0; this.i < this.m_iMax; this.i++)
 				{

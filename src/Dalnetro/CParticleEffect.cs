@@ -17,8 +17,8 @@ namespace Dalnetro
         public Vector2 m_v2Vector;
 
         /// <summary>
-        /// Sized once in Start from the initial maxParticles; later PlayParticle calls raise
-        /// maxParticles up to 200, so GetParticles can return at most this array's length.
+        /// Sized in Start from the initial maxParticles and grown in tick when PlayParticle
+        /// raises maxParticles (up to 200), so GetParticles can return every live particle.
         /// </summary>
         private ParticleSystem.Particle[] m_aryParticles = null;
         private int m_iMax;
@@ -76,6 +76,8 @@ namespace Dalnetro
                 }
                 else if (m_iStatus == 1)
                 {
+                    if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                        m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                     m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
                     for (i = 0; i < m_iMax; i++)

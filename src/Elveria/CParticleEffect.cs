@@ -59,6 +59,8 @@ namespace Elveria
       {
         if (this.m_iStatus != 1)
           return;
+        if (this.m_aryParticles.Length < this.m_ParticleSys.main.maxParticles)
+            this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
         this.m_iMax = this.m_ParticleSys.GetParticles(this.m_aryParticles);
         this.i = 0;
         while (this.i < this.m_iMax)

@@ -28,8 +28,8 @@ namespace Evrolia
 
         private void Start()
         {
-            // The buffer is sized once from the inspector's maxParticles, so PlayParticle must
-            // never set maxParticles above it or GetParticles would return only part of the live
+            // The buffer is sized from the inspector's maxParticles here and grown in Update when
+            // PlayParticle sets maxParticles above it, so GetParticles returns all the live
             // coins.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
             v2Pos.x = 0.0f;
@@ -62,6 +62,8 @@ namespace Evrolia
             }
             else if (m_iStatus == (int)BonusStatus.Start2)
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
                 for (i = 0; i < m_iMax; i++)

@@ -32,7 +32,7 @@ namespace Galnevik
         void Start()
         {
             // Buffer sized from the inspector value; PlayParticle later sets maxParticles at most
-            // 200, so the inspector value must be at least that.
+            // 200, and tick grows the buffer to match.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
             m_ParticleMain = m_ParticleSys.main;
         }
@@ -61,6 +61,8 @@ namespace Galnevik
             }
             else if (m_iStatus == 1)  //飛行
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
                 for (i = 0; i < m_iMax; i++)

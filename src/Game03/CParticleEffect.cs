@@ -38,8 +38,8 @@ namespace Game03
         // Use this for initialization
         void Start()
         {
-            // Sized once from the inspector maxParticles; PlayParticle later sets at most 200, so
-            // this buffer must be at least that large or GetParticles returns fewer than are
+            // Sized from the inspector maxParticles; PlayParticle later sets at most 200, and tick
+            // grows this buffer to match, so GetParticles returns every particle that is
             // alive.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
 
@@ -85,6 +85,8 @@ namespace Game03
 
             else if (m_iStatus == 1)
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
                 for (i = 0; i < m_iMax; i++)
                 {

@@ -97,6 +97,8 @@ namespace Game10
             }
             else if (m_iStatus == 1)
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
                 for (int i = 0; i < m_iMax; ++i)

@@ -36,8 +36,8 @@ namespace Game50
         void Start()
         {
             // Buffer is sized from the max at Start. PlayParticle later sets maxParticles to at
-            // most 200, so the inspector value must be at least that, or GetParticles will return
-            // fewer.
+            // most 200, and tick grows the buffer to match, so GetParticles returns every live
+            // particle.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
             v2Pos.x = 0;
             v2Pos.y = -260;
@@ -51,6 +51,8 @@ namespace Game50
         {
             if (m_bIsMoveToTarget)
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
                 for (i = 0; i < m_iMax; ++i)

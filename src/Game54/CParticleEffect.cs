@@ -46,8 +46,8 @@ namespace Game54 {
         public Transform m_Particle_Trans;
 
         void Start() {
-            // Buffer sized from the asset's max at Start, so maxParticles set later in
-            // PlayParticle must not exceed it or GetParticles returns only what fits.
+            // Buffer sized from the asset's max at Start; tick grows it when PlayParticle sets a
+            // larger maxParticles, so GetParticles returns every live particle.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
             m_ParticleMain = m_ParticleSys.main;
         }
@@ -61,6 +61,8 @@ namespace Game54 {
                     GameMain.GetInstance.m_SoundMgr.PlaySound(11);
                 }
             } else if (m_iStatus == 1) {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 //從粒子系統得到所有的粒子，傳回給對應的陣列
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
                 for (i = 0; i < m_iMax; i++) {

@@ -31,8 +31,8 @@ namespace Game60
 
 		void Start()
 		{
-			// GetParticles fills at most this array's length, so maxParticles at Start caps how
-			// many particles tick can steer.
+			// GetParticles fills at most this array's length, so tick grows it when PlayParticle
+			// raises maxParticles above its value at Start.
 			m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
 			m_ParticleMain = m_ParticleSys.main;
 			m_v2ResetPos = m_Plane.transform.localPosition;
@@ -63,6 +63,8 @@ namespace Game60
 			}
 			else if (m_iStatus == 1)	//移動到獎金
 			{
+				if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+					m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
 				// Edits to the copied array affect the system only after SetParticles writes them
 				// back.
 				m_iMax = m_ParticleSys.GetParticles(m_aryParticles);

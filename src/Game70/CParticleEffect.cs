@@ -18,7 +18,7 @@ namespace Game70
 		private void Start()
 		{
 			// The buffer is sized from maxParticles as read at Start; PlayParticle may raise that
-			// limit later, and GetParticles fills no more than the buffer holds.
+			// limit later, and tick then grows the buffer so GetParticles returns every particle.
 			this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
 			this.m_ParticleMain = this.m_ParticleSys.main;
 			this.v2Pos.x = 0f;
@@ -50,6 +50,8 @@ namespace Game70
 			}
 			else if (this.m_iStatus == 1)
 			{
+				if (this.m_aryParticles.Length < this.m_ParticleSys.main.maxParticles)
+					this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
 				this.m_iMax = this.m_ParticleSys.GetParticles(this.m_aryParticles);
 				for (this.i = 0; this.i < this.m_iMax; this.i++)
 				{

@@ -65,6 +65,8 @@ namespace Game71
    }
    else if (m_iStatus == 1)
    {
+       if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+           m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
        m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
        for (i = 0; i < m_iMax; i++) {
            // Only particles in the last m_fTransTime seconds of life are frozen and pulled toward

@@ -37,8 +37,8 @@ namespace Lanririo
         void Start()
         {
             m_ParticleMain = m_ParticleSys.main;
-            // The buffer is sized from maxParticles at Start, so PlayParticle values of
-            // maxParticles above that can return only as many particles as the buffer holds.
+            // The buffer is sized from maxParticles at Start and grown in tick when PlayParticle
+            // sets maxParticles above that, so every live particle is returned.
             m_aryParticles = new ParticleSystem.Particle[m_ParticleMain.maxParticles];
         }
 
@@ -56,6 +56,8 @@ namespace Lanririo
             }
             else if (m_iStatus == 1)
             {
+                if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
                 // Each frame the particles are stopped and moved a fixed fraction of the remaining
                 // distance toward the target, so they ease in and never quite arrive.
                 m_iMax = m_ParticleSys.GetParticles(m_aryParticles);

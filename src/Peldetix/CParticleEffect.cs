@@ -40,7 +40,7 @@ namespace Peldetix
 		void Start () 
 		{
 			// Buffer is sized from maxParticles at Start; PlayParticle can raise maxParticles to
-			// 200, and GetParticles fills no more than this length.
+			// 200, and tick then grows it, since GetParticles fills no more than this length.
 			m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
 			m_ParticleMain = m_ParticleSys.main;
 		}
@@ -64,6 +64,8 @@ namespace Peldetix
 			}
 			else if(m_iStatus == 1)
 			{
+				if (m_aryParticles.Length < m_ParticleSys.main.maxParticles)
+					m_aryParticles = new ParticleSystem.Particle[m_ParticleSys.main.maxParticles];
 				m_iMax = m_ParticleSys.GetParticles(m_aryParticles);
 
 				for(i=0;i<m_iMax;++i)

@@ -106,6 +106,8 @@ namespace Talvitix
             }
             else if (m_iStatus == 1)
             {
+                if (m_aryParticles.Length < this.m_ParticleSys.main.maxParticles)
+                    m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
                 // 得到所有现存的粒子
                 this.m_iMax = this.m_ParticleSys.GetParticles(m_aryParticles);
 

@@ -40,8 +40,8 @@ namespace Wellevel
 
         /// <summary>
         /// Must run before PlayParticle, which writes into the cached main module; the buffer is
-        /// sized from the inspector maxParticles, which PlayParticle can raise to 200, and
-        /// GetParticles only fills up to the buffer length.
+        /// sized from the inspector maxParticles, which PlayParticle can raise to 200, and tick
+        /// grows it to match, so GetParticles returns every live particle.
         /// </summary>
         public void CoinInit()
         {
@@ -66,6 +66,8 @@ namespace Wellevel
             }
             else if (this.m_iStatus == 1)
             {
+                if (this.m_aryParticles.Length < this.m_ParticleSys.main.maxParticles)
+                    this.m_aryParticles = new ParticleSystem.Particle[this.m_ParticleSys.main.maxParticles];
                 this.m_iMax = this.m_ParticleSys.GetParticles(this.m_aryParticles);
                 this.i = 0;
                 while (this.i < this.m_iMax)
