@@ -431,21 +431,19 @@ namespace Dalnetro
                             {
                                 this.m_outSceneAlphaMgr.SetAlpha(0f);
                                 this.m_outTxt.Reset();
-                                // These are the three exits. A third out with no home run and no
-                                // rounds left ends the game. A third out with a lit home base
-                                // starts the next round and uses up one round. Anything else
-                                // continues with another play.
-                                if (((this.m_iOutTimes == 3) && !this.m_bhomeBase) && (this.m_iAllRountTimes == 0))
+                                // These are the three exits. A third out with no rounds left ends
+                                // the game. A third out with rounds left starts the next round and
+                                // uses up one round. Anything else continues with another play.
+                                if ((this.m_iOutTimes == 3) && (this.m_iAllRountTimes == 0))
                                 {
                                     this.m_endSceneAlphaMgr.SetAlpha(1f);
                                     this.OutSceneReset();
                                     this.SetSceneStep(eBonusStep.EndScene);
                                 }
-                                else if ((this.m_iOutTimes == 3) && this.m_bhomeBase)
+                                else if (this.m_iOutTimes == 3)
                                 {
                                     this.m_iRoundTitleNum++;
-                                    // This can reach zero or below; the end branch above checks
-                                    // only for exactly zero.
+                                    // This stops at zero, where the end branch above takes over.
                                     this.m_iAllRountTimes--;
                                     this.m_roundSceneAlphaMgr.SetAlpha(1f);
                                     this.m_maskAlphaMgr.FadeOutPlay(null);
