@@ -91,6 +91,7 @@ namespace Dalnetro
             m_bRunNum = isRunNum;
             if (!m_bRunNum)
             {
+                m_iRunScore = m_iCurrentTotal;
                 string strScore = m_iCurrentTotal.ToString();
                 ShowText(strScore);
             }
@@ -106,7 +107,7 @@ namespace Dalnetro
 
             m_fCurrentTotal = num;
 
-            m_bRunNum = isRunNum;
+            m_bRunNum = false;
             if (!m_bRunNum)
             {
                 string strScore = m_fCurrentTotal.ToString("0.0");
