@@ -99,6 +99,21 @@ public class Sweep9Tests
                 Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 59, new byte[] { 23 }) }, sent);
                 sent.Clear();
             }
+            // A win of eight digits (14400000 at a bet of 20000) counts up in the score's seven
+            // digit slots too, and the round ends in the money.
+            control.totalBetValue = 20000;
+            long before = Lobby.BasicInfo.Money;
+            main.OnButtonClick(play);
+            sent.Clear();
+            var big = new List<byte> { 20 };
+            Sweep6Tests.Put(big, before - 20000 + 14400000, 4);
+            Sweep6Tests.Put(big, 14400000, 4);
+            big.AddRange(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+            byte[] bigData = big.ToArray();
+            root.NetworkHandle(ref bigData);
+            Assert.True(EngineHost.RunUntil(() => control.scoreValue == 14400000, 1500));
+            Assert.True(EngineHost.RunUntil(() => sent.Count == 1, 1500));
+            Assert.Equal(before - 20000 + 14400000, Lobby.BasicInfo.Money);
             Assert.Empty(errors);
         }
         finally { PlayButtonTests.Leave(); }

@@ -81,10 +81,10 @@ namespace Dalnetro
             SpriteWidth = ScoreNums[0].width;
 
             Nums = tran.Find("Nums").transform.GetComponent<UISprite>();
+            OriginalVec = Nums.transform.localPosition;
             // Reset needs Nums and ScoreNums, so it must run after both lookups above.
             Reset();
 
-            OriginalVec = Nums.transform.localPosition;
         }
 
         void Update()
@@ -783,15 +783,15 @@ namespace Dalnetro
         {
             Nums.alpha = 1;
             setIndex = 0;
-            while (setIndex < StrScroe.Length)
+            while (setIndex < StrScroe.Length && setIndex < ScoreNums.Length)
             {
                 ScoreNums[setIndex].spriteName = preName + string.Empty;
                 ScoreNums[setIndex].alpha = 1;
                 setIndex++;
             }
 
-            // Only lengths 1 to 7 select a counting state. With any other length, m_State is left
-            // as it was.
+            // Lengths 1 to 6 select their own counting state, and 7 or more share the seven-digit
+            // state. With an empty string, m_State is left as it was.
             if (StrScroe.Length == 1)
                 m_State = STATE.RunScore_Under10;
             else if (StrScroe.Length == 2)
@@ -804,7 +804,7 @@ namespace Dalnetro
                 m_State = STATE.RunScore_Under100000;
             else if (StrScroe.Length == 6)
                 m_State = STATE.RunScore_Under1000000;
-            else if (StrScroe.Length == 7)
+            else if (StrScroe.Length >= 7)
                 m_State = STATE.RunScore_Under10000000;
         }
 
@@ -834,8 +834,8 @@ namespace Dalnetro
             SetVector.x = 1;
             SetVector.y = 1;
             Nums.transform.localScale = SetVector;
-            // OriginalVec is still zero during the call from Awake. Awake captures the real start
-            // position only after this line runs.
+            // Awake captures the real start position in OriginalVec before its call to Reset, so
+            // this line keeps that position.
             Nums.transform.localPosition = OriginalVec;
 
             m_State = STATE.IDLE;
