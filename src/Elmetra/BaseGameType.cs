@@ -306,6 +306,17 @@ namespace Elmetra
                 }
             }
         }
+        private bool IsSignHeldByEarlierLoser(List<BaseDataType.RecordAllItemMoney> listType2ItemMoney, int count, int sign)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                if (!listType2ItemMoney[i].isWin && listType2ItemMoney[i].useSignIndex == sign)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
         /// <summary>
         /// Winning items all share one fresh sign, which later becomes the target; losers get other
         /// signs.
@@ -340,7 +351,7 @@ namespace Elmetra
                             {
                                 index = UnityEngine.Random.Range(0, 6);
                             }
-                            while (m_bSingIsUse[index]);
+                            while (m_bSingIsUse[index] || IsSignHeldByEarlierLoser(listType2ItemMoney, i, index));
 
                             m_bSingIsUse[index] = true;
                             listType2ItemMoney[i].useSignIndex = index;
@@ -361,7 +372,7 @@ namespace Elmetra
                         while (m_bSingIsUse[index]);
 
                         // For i up to sameItemCount the picked index is not marked used, so a
-                        // later pick, or the target, may land on the same sign.
+                        // later losing pick may land on the same sign; the target skips it.
                         if (i <= sameItemCount)
                         {
                             listType2ItemMoney[i].useSignIndex = index;
@@ -430,7 +441,7 @@ namespace Elmetra
                             {
                                 index = UnityEngine.Random.Range(1, 100);
                             }
-                            while (m_listUseNum.Contains(index));
+                            while (m_listUseNum.Contains(index) || IsSignHeldByEarlierLoser(listType2ItemMoney, i, index));
 
                             m_listUseNum.Add(index);
                             listType2ItemMoney[i].useSignIndex = index;
