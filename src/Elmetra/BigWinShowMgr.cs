@@ -55,9 +55,9 @@ namespace Elmetra {
 
 		public void FadeOut() {
 
-			// Rates at or above the super-win threshold close the super-win animation; lower rates
-			// close the big-win one.
-			if (m_iWinRate >= this.m_scratchPage.GetSuperWinRata()) {
+			// An active super-win animation is closed; otherwise the big-win animation shown by
+			// FadeIn is closed.
+			if (this.m_bigWin[1].gameObject.activeSelf) {
 				SetSuperWinAni(false);
 			} else {
 				SetBigWinAni(false);
