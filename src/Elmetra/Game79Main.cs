@@ -550,11 +550,14 @@ namespace Elmetra{
             List<int> newList = new List<int>();
             List<int> randomList = new List<int>();
             
+            m_historyCardBuyCount.Clear();
+            m_listHistoryCardBuyCount.Clear();
+
             int cardCount = ByteArray.readInt(bt, 2);
             for(int index = 0; index < cardCount; index++){
                 int tempKey = ByteArray.readInt(bt, 2);
-                // The dictionary is not cleared here, so a second 111 packet with the same keys
-                // would throw.
+                // Both collections are cleared above, so a second 111 packet with the same keys
+                // rebuilds them.
                 m_historyCardBuyCount.Add(tempKey, ByteArray.readInt(bt, 4));
                 randomList.Add(tempKey);
             }
