@@ -33,9 +33,9 @@ namespace Elmetra
             m_frameAni = m_numPic.transform.Find("frame").GetComponent<UISpriteAnimation>();
             m_specialGameNum = gameObject.transform.Find("SpecialGame/CSpecialGameNum").GetComponent<NumberDisplayer>();
             m_ggSign = gameObject.transform.Find("SpecialGame/GG").GetComponent<UISprite>();
-            // Winnings take the prize as given; a rate of 0 leaves it alone, so prize 50 at rate 3
+            // Winnings take the prize when won, else 0; a rate of 0 leaves it alone, so prize 50 at rate 3
             // gives 150.
-            m_iWinMoney = prize;
+            m_iWinMoney = isWinPrize ? prize : 0;
             if (m_bSpecialGame)
             {
                 if (m_iSpecialRate != 0)
