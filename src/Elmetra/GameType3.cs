@@ -142,12 +142,12 @@ namespace Elmetra
                 sign_b = UnityEngine.Random.Range(1, 100);
             }
             while (sign_a == sign_b);
-            if (isWin && sign_a > sign_b || !isWin && sign_a < sign_b)
+            if (isWin && sign_a < sign_b || !isWin && sign_a > sign_b)
             {
                 num[0] = sign_b;
                 num[1] = sign_a;
             }
-            else if (!isWin && sign_a > sign_b || isWin && sign_a < sign_b)
+            else if (!isWin && sign_a < sign_b || isWin && sign_a > sign_b)
             {
                 num[0] = sign_a;
                 num[1] = sign_b;
