@@ -38,9 +38,9 @@ namespace Elmetra
 
         public void SetMarqueeMsgIndex()
         {
-            // With one message the cursor stays at 0. The wrap only triggers at exactly Count-1,
-            // so a message added after the cursor reaches the end does not move it.
-            if (this.m_iCurrentIndx != this.m_MarqueeMsg.Count - 1)
+            // With one message the cursor stays at 0. The wrap triggers at Count-1
+            // or past it, so the cursor never stays beyond the end of the list.
+            if (this.m_iCurrentIndx < this.m_MarqueeMsg.Count - 1)
             {
                 this.m_iCurrentIndx++;
             }
