@@ -9,6 +9,8 @@ namespace Elveria
   {
     public BonusGameAnim.onAniEnd m_OnEnterBonusGameFinished;
 
+    private int m_LastFinishedCallFrame = -2;
+
     private void OnDestroy()
     {
       this.m_OnEnterBonusGameFinished = null;
@@ -20,7 +22,10 @@ namespace Elveria
     /// </summary>
     public void onEnterBonusGameFinished()
     {
-      if (this.m_OnEnterBonusGameFinished == null)
+      int frame = Time.frameCount;
+      bool continuing = frame - this.m_LastFinishedCallFrame <= 1;
+      this.m_LastFinishedCallFrame = frame;
+      if (continuing || this.m_OnEnterBonusGameFinished == null)
         return;
       this.m_OnEnterBonusGameFinished();
     }

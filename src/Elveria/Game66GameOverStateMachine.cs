@@ -16,7 +16,7 @@ namespace Elveria
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-      // Fires on each update from 98% onward, so the exit callback may repeat.
+      // Fires on each update from 98% onward; GameOverAnim passes on only the first call of a run.
       if (stateInfo.normalizedTime < 0.98f || this.m_GameOverAnim == null)
         return;
       this.m_GameOverAnim.onExitBonusGameFinished();

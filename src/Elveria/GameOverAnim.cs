@@ -9,6 +9,8 @@ namespace Elveria
   {
     public GameOverAnim.onAniEnd m_OnExitBonusGameFinished;
 
+    private int m_LastFinishedCallFrame = -2;
+
     private void OnDestroy()
     {
       this.m_OnExitBonusGameFinished = null;
@@ -16,7 +18,10 @@ namespace Elveria
 
     public void onExitBonusGameFinished()
     {
-      if (this.m_OnExitBonusGameFinished == null)
+      int frame = Time.frameCount;
+      bool continuing = frame - this.m_LastFinishedCallFrame <= 1;
+      this.m_LastFinishedCallFrame = frame;
+      if (continuing || this.m_OnExitBonusGameFinished == null)
         return;
       this.m_OnExitBonusGameFinished();
     }
