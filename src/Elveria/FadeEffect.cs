@@ -78,6 +78,7 @@ namespace Elveria {
                 return;
             }
 
+            m_nDelayTick = 0;
             m_nDelayTargetTick = delayTick;
             m_bPlayDelay = true;
         }
