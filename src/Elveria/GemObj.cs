@@ -56,6 +56,10 @@ namespace Elveria
             // logic
 
             m_nTick = 0;
+            m_bPlayDelay = false;
+            bPlayShake = false;
+            pos = Vector3.zero;
+            m_transSprGem.localPosition = pos;
 
             gameObject.SetActive(false);
         }
