@@ -65,6 +65,7 @@ namespace Elveria
                 case GemTipMgr.eGemStage.eIdle:
                     {
                         m_fTargetPosY = m_fPosYIdle;
+                        m_bPlayDeadByHit = false;
 
                         m_sprGem.spriteName = m_sNameIdle;
                         m_fadeDead.setAlpha(0.0f);
@@ -84,6 +85,7 @@ namespace Elveria
                 case GemTipMgr.eGemStage.eLive:
                     {
                         m_fTargetPosY = m_fPosYLive;
+                        m_bPlayDeadByHit = false;
                         m_sprGem.spriteName = m_sNameLive;
                         m_fadeDead.setAlpha(0.0f);
                         for (int i = 0; i < m_fadeDeadBg.Length; ++i)
@@ -197,13 +199,14 @@ namespace Elveria
             if (m_bPlayMove)
             {
                 m_vPos.y += m_fYDelta;
-                m_trans.transform.localPosition = m_vPos;
-                // Movement stops only on an exact match. It relies on whole-unit steps from the
-                // start height reaching each target height exactly.
-                if (m_vPos.y == m_fTargetPosY)
+                // Movement stops once a step reaches or passes the target height, and the gem is
+                // placed exactly on it.
+                if ((m_fYDelta > 0.0f && m_vPos.y >= m_fTargetPosY) || (m_fYDelta < 0.0f && m_vPos.y <= m_fTargetPosY))
                 {
+                    m_vPos.y = m_fTargetPosY;
                     m_bPlayMove = false;
                 }
+                m_trans.transform.localPosition = m_vPos;
             }
 
             // Renderers are switched off only once the first particle system reports it has
