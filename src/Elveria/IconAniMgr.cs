@@ -35,8 +35,8 @@ namespace Elveria {
             // Rolls 0 and 1 stay null, and the Play and Stop calls check for that to return early.
             for (i = 2; i < m_nRollNum; ++i) {
 
-                // Left at the last roll's row count after the loop. The StopAll methods reuse it
-                // for every roll, so they assume all rolls from 2 up have the same row count.
+                // Left at the last roll's row count after the loop. The StopAll methods use
+                // each roll's own array length instead.
                 m_nRowNum   = GameRoot.instance.m_GameBasicData.ROW_NUM[i];
 
                 m_aniWild[i]           = new SpriteAnimation[m_nRowNum];
@@ -129,7 +129,7 @@ namespace Elveria {
         /// </summary>
         public void StopAllBounsStart() {
                 for (i = 2; i < m_nRollNum; ++i) {
-                    for (j = 0; j < m_nRowNum; ++j) {
+                    for (j = 0; j < m_aniBonusStart[i].Length; ++j) {
                         m_aniBonusStart[i][j].Stop();
                         m_aniBonusStart[i][j].Hide();
                     }
@@ -138,7 +138,7 @@ namespace Elveria {
 
         public void StopAllBounsIn() {
                 for (i = 2; i < m_nRollNum; ++i) {
-                    for (j = 0; j < m_nRowNum; ++j) {
+                    for (j = 0; j < m_aniBonusIn[i].Length; ++j) {
                         m_aniBonusIn[i][j].Stop();
                         m_aniBonusIn[i][j].Hide();
                     }
@@ -147,7 +147,7 @@ namespace Elveria {
 
         public void StopAllWild() {
                 for (i = 2; i < m_nRollNum; ++i) {
-                    for (j = 0; j < m_nRowNum; ++j) {
+                    for (j = 0; j < m_aniWild[i].Length; ++j) {
                         m_aniWild[i][j].Stop();
                         m_aniWild[i][j].Hide();
                     }
