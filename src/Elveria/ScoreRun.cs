@@ -75,8 +75,8 @@ namespace Elveria
 
             // reset hides every digit sprite, so the display starts empty until the first
             // setNumber.
-            reset();
             OriginalVec = m_Numbers.transform.localPosition;
+            reset();
         }
 
         /// <summary>
@@ -333,6 +333,10 @@ namespace Elveria
                 posNum.x = (float)(nLeastDigitPosX - m_nSpaceX * i2);
                 posNum.y = 0f;
                 m_sprNum[i2].transform.localPosition = posNum;
+            }
+            for (i2 = nDigit; i2 < m_sprNum.Length; i2++)
+            {
+                m_sprNum[i2].alpha = 0f;
             }
         }
     }
