@@ -136,6 +136,7 @@ namespace Elveria
                     m_Music[i].Stop();
                     m_Music[i] = null;
                 }
+                m_bMusicLowVolume[i] = false;
             }
 
             // init clears every playing flag so PlayMusic works again on every channel after a

@@ -68,6 +68,7 @@ namespace Game61
                 if (m_MusicChannel.clip.name.Equals(m_aryMusic[index].name))
                     return;
             }
+            m_bMusicLowVolume = false;
 
             if (bFadeIn)
             {
