@@ -298,8 +298,8 @@ namespace Elveria {
             m_UIEffect.SetActive(false);
             m_BonusLight.SetActive(false);
 
-            // Clears the exit flag, although this path sets m_bIsLuckyWinEnd when it completes.
-            m_bIsExitBonusGameEnd = false;
+            // Clears the lucky-win flag, which this path sets when it completes.
+            m_bIsLuckyWinEnd = false;
         }
         void PlayEnterBonusEnd() {
             m_aniBonusGame.SetTrigger("Out");
