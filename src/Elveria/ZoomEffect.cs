@@ -36,6 +36,7 @@ namespace Elveria
         int m_nStep = 0;
         float m_fToScale;
         float m_fDetal;
+        bool m_bToScale = false;
         private Vector3 tempScale = Vector3.one;
 
         public float getScale()
@@ -71,7 +72,7 @@ namespace Elveria
             {
                 // m_bBounce is checked on every frame, so changing it mid-zoom switches the update
                 // path.
-                if (m_bBounce)
+                if (m_bBounce && !m_bToScale)
                 {
                     if (m_ZoomType == ZoomType.eZoomIn)
                     {
@@ -229,6 +230,7 @@ namespace Elveria
             if (tick <= 0)
                 tick = 1;
             m_fToScale = 1.0f;
+            m_bToScale = false;
 
             // The scale is forced to 0 at once, so a zoom-in always starts from nothing.
             m_fCurrentValue = 0;
@@ -251,6 +253,7 @@ namespace Elveria
             if (tick <= 0)
                 tick = 1;
             m_fToScale = 0;
+            m_bToScale = false;
 
             // The scale is forced to 1 at once, so a zoom-out always starts from full size.
             m_fCurrentValue = 1.0f;
@@ -277,6 +280,7 @@ namespace Elveria
             this.tempScale.y = m_fCurrentValue;
             m_trans.localScale = tempScale;
             m_fToScale = ToScale;
+            m_bToScale = true;
 
             // Example: current 1.0 to target 0.5 over 10 ticks gives delta 0.5, zoom-out, step
             // -0.05 per frame.
