@@ -510,13 +510,14 @@ namespace Evdevia
 			mSelectedEnemyNumber = 0;
 			mSelectedDefeatNumber = 0;
 			mSelectedBonus = Prize.NONE;
-			mSelectedPrize = Prize.NONE;
+			mSelectedPrize = Prize.NONE_PRIZE;
 			mSelectedMovie = null;
 			// Movie data is loaded again before the state reset, so the option lists that follow
 			// are rebuilt from the reloaded movies.
 			MovieManager.LoadData();
 			State.Reset();
 			UpdateAllOption();
+			OnSelectMovie();
 		}
 
 		/// <summary>
