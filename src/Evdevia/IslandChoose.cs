@@ -102,7 +102,7 @@ namespace Evdevia
         }
 
         /// <summary>
-        /// Each call appends to the island lists without clearing them; they are only cleared once
+        /// Each call rebuilds the island lists from the given state; they are also cleared once
         /// a choice stops.
         /// </summary>
         public void AlterValue(string name, int value)
@@ -110,6 +110,8 @@ namespace Evdevia
             if (Constant.StringValue.ISLAND_STATE.Equals(name))
             {
                 this.mAlreadySetValue = true;
+                mBossRuledIslands.Clear();
+                mFreeIslands.Clear();
 
                 AssignArea(0, this.RedIsland, value);
                 AssignArea(1, this.GreenIsland, value);
