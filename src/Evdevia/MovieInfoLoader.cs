@@ -18,11 +18,11 @@ namespace Evdevia
 
             string[] strCutscene = new string[0];
             // Each record spans 18 fields, split on tab, newline or character code 23; the loop
-            // stops while at least 18 more fields remain, so a trailing partial record is dropped.
+            // runs while at least 18 more fields remain, so a trailing partial record is dropped.
             string[] strArray = asset.text.Split(Convert.ToChar(23), '\t', '\n');
-            // For example, 37 fields give records at index 0 and 18 only, since 36 < 37 - 18
+            // For example, 37 fields give records at index 0 and 18 only, since 36 <= 37 - 18
             // fails.
-            for (int index = 0; index < strArray.Length - 18; index += 18)
+            for (int index = 0; index <= strArray.Length - 18; index += 18)
             {
                 MovieInfo info = new MovieInfo();
                 info.SerialNumber = strArray[index];
