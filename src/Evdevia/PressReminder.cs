@@ -152,8 +152,8 @@ namespace Evdevia
 				evtReel.OnStopHandler -= OnReelStop;
 				evtReel.OnLocationChangedHandler -= OnReelLocationChanged;
 				
-				// At most three reels, so index 2 is the last.
-				if(mCurrent < 2)
+				// The last queued reel has no reel after it to arm.
+				if(mCurrent < mReelQueue.Count - 1)
 				{
 					mCurrent ++;
 					reelIndex = mReelQueue[mCurrent];
@@ -165,13 +165,13 @@ namespace Evdevia
 				for (int i = 0, imax = mReelQueue.Count; i < imax; i++)
 				{
 					reelIndex = mReelQueue[i];
-					BaseSlotReel reel = SlotManager.GetReel(i);
+					BaseSlotReel reel = SlotManager.GetReel(reelIndex);
 					
 					reel.OnStopHandler -= OnReelStop;
 					reel.OnStoppedHandler -= OnReelStopped;
 					reel.OnLocationChangedHandler -= OnReelLocationChanged;
 
-					Reminders[reelIndex].ShowFailure();
+					Reminders[i].ShowFailure();
 				}
 			}
 		}
