@@ -190,10 +190,14 @@ namespace Evdevia
         /// </summary>
         public override void Stop()
         {
-            // Stop is ignored unless the reel is at full speed; a stop during speed-up is handled
-            // through mMustStop once speed-up ends.
-            if (mStatus == Status.SPEEDUP || 
-                mStatus == Status.STOPPING ||
+            // Stop is ignored while stopping or idle; a stop during speed-up is kept in mMustStop
+            // and applied once speed-up ends.
+            if (mStatus == Status.SPEEDUP)
+            {
+                mMustStop = true;
+                return;
+            }
+            if (mStatus == Status.STOPPING ||
                 mStatus == Status.IDLE)
                 return;
 
