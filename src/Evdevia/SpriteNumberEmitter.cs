@@ -63,7 +63,10 @@ namespace Evdevia
             if (mChanged || mRenderer.mesh == null)
             {
                 mChanged = false;
+                Mesh oldMesh = mRenderer.mesh;
                 mRenderer.mesh = createNewMesh(mNumber);
+                if (oldMesh != null)
+                    DestroyImmediate(oldMesh);
                 mRenderer.sharedMaterial = mAtlas != null ? mAtlas.spriteMaterial : null;
             }
         }
