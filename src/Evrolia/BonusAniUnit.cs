@@ -32,7 +32,7 @@ namespace Evrolia {
 			OriginalPos = base.transform.localPosition;
 			// Speed is set so the trip takes RunTime frames; the centre is then moved to the local
 			// origin, so the marker heads to the origin rather than the point set in the scene.
-			Speed = Vector3.Distance(base.transform.localPosition, CenterPoint.transform.localPosition) / (float)RunTime;
+			Speed = Vector3.Distance(base.transform.localPosition, Vector3.zero) / (float)RunTime;
 			CenterPoint.transform.localPosition = new Vector3(0f, 0f, 0f);
 			UI_MySprite = GetComponent<UISprite>();
 			UI_MySprite.alpha = 0f;
