@@ -86,6 +86,7 @@ namespace Evrolia
 			m_iIndex = 0;
 			m_Sprite.spriteName = frames[ m_iIndex ];
 			m_iTick = tick;
+			Timer = 0;
 		}
 
 		/// <summary>
