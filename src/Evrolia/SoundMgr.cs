@@ -48,7 +48,8 @@ public class SoundMgr : MonoBehaviour {
     {
         if (m_Sounds[audioIndex])
         {
-            // Replacing a channel does not stop the source already playing on it.
+            // Replacing a channel stops the source already playing on it.
+            StopMusic(channel);
             m_Music[channel] = SoundPlayer.PlaySound(m_Sounds[audioIndex], true, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
         }
     }
