@@ -347,10 +347,15 @@ public class GASHAPI : MonoBehaviour
                     m_WWW = null;
                 }
 
+                if (m_EventSystem != null)
+                {
+                    m_EventSystem.SetActive(true);
+                }
+
                 if (m_OnFail != null)
                 {
-                    // The UI event system was turned off when the request started, and this path
-                    // does not turn it back on.
+                    // The UI event system was turned off when the request started, and it is
+                    // turned back on above.
                     m_OnFail("time out" + TimeOutMSG);
                 }
             }//if(Time.realtimeSinceStartup - m_ConnectStartTime > m_Timeout)
@@ -601,6 +606,8 @@ public class GASHAPI : MonoBehaviour
 
             if (!String.IsNullOrEmpty(SuccessMsg))
             {
+                m_bStartTimeoutCountdown = false;
+
                 if (OnSuccess != null)
                 {
                     OnSuccess(SuccessMsg);
@@ -725,7 +732,7 @@ public class GASHAPI : MonoBehaviour
     {
         m_CPID = CPID;
         m_GameID = GameID;
-        m_CustomPara.Clear();
+        m_CustomPara?.Clear();
         DefaultTimeout = 300;
 
         // If SrvType is outside the three cases, GashSrvURL keeps its previous value.
