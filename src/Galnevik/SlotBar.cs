@@ -141,7 +141,7 @@ namespace Galnevik
 		{
 			// A stop request is only recorded while spinning. It takes effect after the current
 			// random sequence finishes in updateRun.
-			if(m_eState == eState.eRunUpEffect || m_eState == eState.eRun)
+			if(m_eState == eState.eRunUpEffect || m_eState == eState.eReadyRunIcon || m_eState == eState.eRun)
 			{
 				m_bPlayStopSound	= bPlayStopSound;
 				m_nStopSoundType	= stopSoundType;
@@ -261,7 +261,8 @@ namespace Galnevik
 			{
 				moveToOriginal();
 				// The end check runs both before and after changeIcon, so an empty or already
-				// exhausted next-target sequence still moves on without feeding one more icon.
+				// exhausted next-target sequence moves on to eRun, whose changeIcon feeds a random
+				// icon instead of one more next-target icon.
 				if( isNextIconShowEnd() )
 				{
 					this.doCompleteReadyRunIcon();
@@ -270,7 +271,7 @@ namespace Galnevik
 
 				changeIcon();
 
-				if( isNextIconShowEnd() )
+				if( m_eState == eState.eReadyRunIcon && isNextIconShowEnd() )
 				{
 					this.doCompleteReadyRunIcon();
 					doStateRun();
