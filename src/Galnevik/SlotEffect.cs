@@ -264,6 +264,7 @@ namespace Galnevik
 		private void doStateShake()
 		{
 			m_State = State.eShake;
+			m_fStopDegree = 0;
 		}
 
 		//------------------
