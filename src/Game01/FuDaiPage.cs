@@ -132,9 +132,9 @@ namespace Game01
 			yield return new WaitForSeconds(1);
 			UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247) +
 						  Utility.RentetiaUtility.GetSystemMsg(252) +
-						  FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring(3),
+						  FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring("rentetia".Length),
 						  new UIMsgBox.OnClickEvent(OnPrizeMsgOK), null, MsgBoxType.MsgBoxType_Ok);
-			money = int.Parse(FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring(3));
+			money = int.Parse(FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring("rentetia".Length));
 		}
 
 		/// <summary>

@@ -266,7 +266,7 @@ namespace Game02
 						UISprite prizeIconSprite = BankItem [StopIndex].GetComponent<UISprite> ();
 						if (prizeIconSprite != null) {
 							// Sprites starting with "z" are cards and are looked up by name; any
-							// other sprite has its 3-character prefix cut off and the rest is
+							// other sprite has its "rentetia" prefix cut off and the rest is
 							// shown after message 252.
 							if (prizeIconSprite.spriteName.Substring (0, 1).Equals ("z")) {
 								cardNumber = Lobby.ItemInfo.getItemIndex (prizeIconSprite.spriteName);	
@@ -279,7 +279,7 @@ namespace Game02
 									UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247), OnPrizeMsgOK, null, MsgBoxType.MsgBoxType_Ok, 0f);
 								}
 							} else {
-								UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + prizeIconSprite.spriteName.Substring (3), OnPrizeMsgOK, null, MsgBoxType.MsgBoxType_Ok, 0f);
+								UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + prizeIconSprite.spriteName.Substring ("rentetia".Length), OnPrizeMsgOK, null, MsgBoxType.MsgBoxType_Ok, 0f);
 							}
 						} else {
 							UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247), OnPrizeMsgOK, null, MsgBoxType.MsgBoxType_Ok, 0f);
