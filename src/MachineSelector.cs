@@ -1188,6 +1188,9 @@ public	class	MachineSelector : MonoBehaviour {
 			XMain.instance.DestroyLoading();
 			UIMsgBox.Show(msg,null,null,MsgBoxType.MsgBoxType_Ok);
 			XMain.instance.onRcvAMGMsg -= OnRcvAMGMsg;
+			if(XMain.instance.lobby != null){
+				XMain.instance.lobby.onUpdateMoneyAndSilver -= OnUpdateMoneyAndSilver;
+			}
 		}
 
 		void sendExchangeSilverCoin(int iCount)

@@ -68,6 +68,10 @@ namespace Game02
             // The handler unsubscribes after the first server message, so each sent request shows
             // at most one message box.
             XMain.instance.onRcvAMGMsg -= OnRcvAMGMsg;  //只聽一次
+            if (null != XMain.instance.lobby)
+            {
+                XMain.instance.lobby.onUpdateMoneyAndSilver -= OnUpdateMoneyAndSilver;
+            }
         }
 
         public void openExchangePage()
