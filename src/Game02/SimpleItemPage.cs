@@ -222,6 +222,7 @@ namespace Game02
                     }
                     else
                     {
+                        spriteItem.spriteName = string.Empty;
                         GameObject.Destroy(tUnit.gameObject);
                     }
                 }
