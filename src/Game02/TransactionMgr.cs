@@ -274,7 +274,7 @@ namespace Game02
                         m_SafeTransactionPage = m_Root.ClosePage(m_SafeTransactionPage);
                         if (m_BackType == 2)
                             BackToBankPage();
-                        else if (m_SafeTransactionPage != null)
+                        else if (m_TransactionRoomPage != null)
                             XMain.instance.lobby.basicInfo.delBackEvent(m_TransactionRoomPage.gameObject);
                         m_BackType = 0;
                     }
