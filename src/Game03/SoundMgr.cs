@@ -59,6 +59,7 @@ namespace Game03
                 return;
 
             m_bPlayMusic[channel] = true;
+            m_bMusicLowVolume[channel] = false;
 
             if (fadeIn)
             {
@@ -145,8 +146,8 @@ namespace Game03
                     m_Music[i] = null;
                 }
             }
-            // Low-volume flags are not reset here, so a channel left low stays marked low for its
-            // next clip.
+            // Low-volume flags are not reset here; PlayMusic clears a channel's flag when its
+            // next clip starts.
             init();
         }
 
