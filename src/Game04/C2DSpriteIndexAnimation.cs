@@ -68,7 +68,7 @@ namespace Game04
 						if(loops == -1) {
 							nowFrame = 0;
 						}else {
-							loops--;
+							if(loops > 0) loops--;
 							// A loops value of 0 or 1 both end after one pass; the count is
 							// consumed, so play() again runs once.
 							if(loops <= 0) {
