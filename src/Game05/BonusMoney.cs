@@ -193,8 +193,7 @@ namespace Game05
 		}
 
 		/// <summary>
-		/// alphaTime is not cleared here, so a replay starts the fade at its end and alpha reaches
-		/// 1 on the first call.
+		/// alphaTime is cleared here, so a replay starts the fade from its beginning.
 		/// </summary>
 		public void Reset()
 		{
@@ -205,6 +204,7 @@ namespace Game05
 			this.explodeSize = this.resetExplodeSize;
 			this.explode.transform.localScale = this.explodeSize;
 			this.startAlpha = 0f;
+			this.alphaTime = 0f;
 			this.explode.alpha = this.startAlpha;
 			if (this.dragonL != null || this.dragonR != null)
 			{
