@@ -68,7 +68,7 @@ namespace Dalnetro
         void Start()
         {
             RebuildSpriteList();
-            if (bAlwaysPlay == false)
+            if (bAlwaysPlay == false && !_bPlayOnce)
                 enabled = false;
         }
         void Update()

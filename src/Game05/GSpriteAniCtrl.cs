@@ -167,7 +167,7 @@ namespace Game05
         {
             RebuildSpriteList();
 
-            if (bAlwaysPlay == false) enabled = false;
+            if (bAlwaysPlay == false && !_bPlayOnce) enabled = false;
         }
 
         void Update()

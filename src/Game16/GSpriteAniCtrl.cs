@@ -60,7 +60,7 @@ public class GSpriteAniCtrl : MonoBehaviour
     void Start()
     {
         RebuildSpriteList();
-        if (bAlwaysPlay == false)
+        if (bAlwaysPlay == false && !_bPlayOnce)
             this.enabled = false;
     }
 

@@ -57,7 +57,7 @@ namespace Game32 {
         #endregion
         void Start() {
             RebuildSpriteList();
-            if (!bAlwaysPlay) {
+            if (!bAlwaysPlay && !_bPlayOnce) {
                 enabled = false;
             }
         }

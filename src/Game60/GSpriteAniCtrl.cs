@@ -89,9 +89,10 @@ namespace Game60
 
 		private void Start()
 		{
-			// Unless it always plays, the component stays disabled until bPlayOnce is set.
+			// Unless it always plays or bPlayOnce is already set, the component stays disabled until
+			// bPlayOnce is set.
 			this.RebuildSpriteList();
-			if (!this.bAlwaysPlay)
+			if (!this.bAlwaysPlay && !this._bPlayOnce)
 			{
 				base.enabled = false;
 			}

@@ -78,8 +78,8 @@ namespace Valravik {
         void Start() {
             RebuildSpriteList();
 
-            // Unless bAlwaysPlay is set, stays disabled until bPlayOnce switches it on.
-            if (!bAlwaysPlay) {
+            // Unless bAlwaysPlay or bPlayOnce is set, stays disabled until bPlayOnce switches it on.
+            if (!bAlwaysPlay && !_bPlayOnce) {
                 //強制關閉.
                 enabled = false; 
             }
