@@ -55,6 +55,7 @@ namespace Game05
 
 		
 		private bool isDuel;//是否在打架中
+		private int dragonAniSerial;
 		private int triggerButtonIndex;
 
 		/// <summary>
@@ -215,6 +216,7 @@ namespace Game05
 		/// </summary>
 		IEnumerator DragonAniPlay()
 		{
+			int serial = ++dragonAniSerial;
 			SoundManager.GetInstance.PlayOnce (12);
 			dragonAni.AniPlay (partIndex);
 			while (dragonAni.isAnimationPlay)
@@ -223,7 +225,7 @@ namespace Game05
 			}
 			SetButtonEnabled (true);
 			yield return new WaitForSeconds (5f);
-			if (isDuel == false)
+			if (isDuel == false && serial == dragonAniSerial)
 			{
 				// The upper bound is exclusive, so this gives 1 to 6, the same range as the six
 				// movement buttons.
@@ -306,6 +308,7 @@ namespace Game05
 			// Set first so the pending 5 s auto-pick in DragonAniPlay does not start a second
 			// round.
 			isDuel = true;
+			dragonAniSerial++;
 			movementButton.Reset ();
 			SetButtonEnabled (false);
 			MovementButtonConcentrate ();
