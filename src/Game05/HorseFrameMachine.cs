@@ -145,6 +145,8 @@ namespace Game05
                     {
 
                         #region 最上層
+                        if (TopOuter.Count == 0)
+                            ProducePrefebObject(0);
                         if (TopOuter.Count > 0)
                         {
                             // rowIndex walks the launch order 0 to 4, and stopCount is both the
@@ -163,6 +165,8 @@ namespace Game05
                             ProducePrefebObject(0);
                         #endregion
                         #region 中間層
+                        if (MidOuter.Count == 0)
+                            ProducePrefebObject(1);
                         if (MidOuter.Count > 0)
                         {
                             int stopCount = MidStop[rowIndex];
@@ -181,6 +185,8 @@ namespace Game05
                             ProducePrefebObject(1);
                         #endregion
                         #region 最下層
+                        if (BottomOuter.Count == 0)
+                            ProducePrefebObject(2);
                         if (BottomOuter.Count > 0)
                         {
                             int stopCount = BottomStop[rowIndex];
