@@ -79,9 +79,9 @@ namespace Game05
         public void Ani2Play()
         {
             buttonSpreadOutDone++;
-            // The group counts finished buttons; the buttons light up only when exactly four have
-            // reported, and Reset must clear the count before a new spread.
-            if (buttonSpreadOutDone == 4)
+            // The group counts finished buttons; the buttons light up only when every used button
+            // has reported, and Reset must clear the count before a new spread.
+            if (buttonSpreadOutDone == Game05Root.GetInstance.game05BonusPage.movementNum)
             {
                 currentAniState = 0;
                 isAnimationPlay = false;
