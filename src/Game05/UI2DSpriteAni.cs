@@ -137,7 +137,7 @@ namespace Game05
 					else if (this.nNowEndIndex != this.AniTexture.Length)
 					{
 						this.nNowEndIndex = this.AniTexture.Length;
-						if (this.nNowIndex < this.nNowEndIndex)
+						if (this.nNowIndex >= 0 && this.nNowIndex < this.nNowEndIndex)
 						{
 							this._Texture.nextSprite = this.AniTexture[this.nNowIndex];
 						}
