@@ -34,9 +34,9 @@ namespace Game05
 			{
 				m_iTick += 1;
 
-				// t grows by 1/20 per frame but runs until tick 30, so t reaches 1.5 and the curve
-				// overshoots past its end point before ReadyEnd snaps it back.
-				m_movePos = getPointBezier(ref m_aryPos, (float)m_iTick/20);
+				// t grows by 1/30 per frame and runs until tick 30, so t reaches 1 at the curve's
+				// end point.
+				m_movePos = getPointBezier(ref m_aryPos, (float)m_iTick/30);
 
 				this.transform.localPosition = new Vector3(m_movePos.x, m_movePos.y, 0);
 
@@ -119,7 +119,7 @@ namespace Game05
 		/// </summary>
 		public void ReadyEnd()
 		{
-			// Snaps to the exact end point, which undoes the overshoot.
+			// Snaps to the exact end point.
 			Vector2 endPos = m_aryPos[3];
 			this.transform.localPosition = new Vector3(endPos.x, endPos.y);
 		}
