@@ -1021,10 +1021,11 @@ namespace Game06
             //直接發完
             else if (BetCount == 2)
             {
-                // Unlike RcvGameStartFour, Normal_Money is not reduced by the bonus here. With a
-                // nonzero bonus, the normal animation would count the bonus twice.
+                // As in RcvGameStartFour, Normal_Money is reduced by the bonus here, so each
+                // animation adds only its own share.
                 Normal_Money = Convert.ToInt32(Mission[10]) * 256 * 256 + Convert.ToInt32(Mission[11]) * 256 + Convert.ToInt32(Mission[12]);
                 Bonusl_Money = Convert.ToInt32(Mission[15]) * 256 * 256 + Convert.ToInt32(Mission[16]) * 256 + Convert.ToInt32(Mission[17]);
+                Normal_Money -= Bonusl_Money;
                 // Example of the big-endian decode: bytes 21, 112, 212 at indices 19-21 with 0 at
                 // index 18 give 21*65536 + 112*256 + 212 = 1405140.
                 FinalMoney = Convert.ToInt32(Mission[18]) * 256 * 256 * 256 + Convert.ToInt32(Mission[19]) * 256 * 256 + Convert.ToInt32(Mission[20]) * 256 + Convert.ToInt32(Mission[21]);
@@ -1045,8 +1046,9 @@ namespace Game06
                 ReceiveFromServerBet(TempCodeArray, 22);
             }
             // When BetCount is 1 or 2, ReceiveFromServerBet has already called ServerConfirmed, so
-            // this call is a second one. Any other BetCount reaches only this call.
-            ServerConfirmed();
+            // this call is skipped. Any other BetCount reaches only this call.
+            else
+                ServerConfirmed();
         }
 
         public void GuiBtnRestart()
