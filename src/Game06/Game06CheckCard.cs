@@ -570,8 +570,9 @@ namespace Game06
 					missionCodeArray[i + 1] += (i + 1);
 					CardList.Add(int.Parse(missionCodeArray[i + 1]));
 				}
-				// Unlike the other branches, CardList is not sorted here and CardSave is not
-				// cleared first; the removals below rely on the unsorted deal order.
+				// Unlike the other branches, CardList is not sorted here; the removals below rely
+				// on the unsorted deal order.
+				CardSave.Clear();
 				int ThreeCount = 0;
 				for (int i = 0; i < 7; i++)
 				{
@@ -623,8 +624,9 @@ namespace Game06
 					}
 					else
 					{
-						CardSave.RemoveAt(0);
-						CardSave.RemoveAt(0);
+						int PairIndex = Math.Max(0, CardSave.FindIndex(a => CardSave.FindAll(b => b / 100 == a / 100).Count == 2));
+						CardSave.RemoveAt(PairIndex);
+						CardSave.RemoveAt(PairIndex);
 					}
 				}
 				//在 CardSave 剩下 6 個時
