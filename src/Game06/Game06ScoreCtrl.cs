@@ -127,8 +127,9 @@ namespace Game06
                             this.RunScore += this.SaveScore;
                             this.StrScroe = this.RunScore.ToString();
 
-                            // Until RunScore reaches 10 no sprite is updated, so the slots stay
-                            // blank for those frames.
+                            // Until RunScore reaches 10 only the ones slot is updated.
+                            if( this.RunScore < 10 )
+                                this.ScoreNums[2].spriteName = this.StrScroe;
                             if( this.RunScore >= 10 && this.RunScore < 100 )
                             {
                                 // Slot 2 is the ones place for a three-digit score; slots 0, 1, 5
@@ -511,8 +512,9 @@ namespace Game06
         public void ShowScore()
         {
             // The length of the score text decides which slots are cleared, shown and moved.
-            // Lengths 1, 2 and 8 or more match no case, so nothing runs.
-            if( this.StrScroe.Length == 3 )
+            // Lengths 1 and 2 use the three-digit layout; 0 and 8 or more match no case, so
+            // nothing runs.
+            if( this.StrScroe.Length > 0 && this.StrScroe.Length <= 3 )
             {
                 this.ScoreNums[2].spriteName = string.Empty;
                 this.ScoreNums[3].spriteName = string.Empty;
