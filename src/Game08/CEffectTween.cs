@@ -97,6 +97,8 @@ namespace Game08
         public void move(int iTick)
         {
             gameObject.SetActive(true);
+            if (m_tm == null)
+                Start();
             m_iMoveTick = iTick;
             m_bPlaying = true;
             m_iTickTime = 0;
