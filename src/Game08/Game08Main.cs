@@ -443,7 +443,7 @@ namespace Game08
                                     else
                                     {
                                         m_sResultData = string.Empty;
-                                        setStep(enuStep.Score);
+                                        checkNext();
                                     }
                                 }
                                 // Return rather than break, so the counter is not incremented
@@ -708,8 +708,8 @@ namespace Game08
                 m_sResultData = m_sResultData.Substring(9);
             }
 
-            // Kind '1' defers payout: WuKong returns to Play or Score itself, and the pending
-            // score is added to scoreValue on a later checkNext.
+            // Kind '1' defers payout: WuKong returns to Play itself or ends through a later
+            // checkNext, which adds the pending score to scoreValue.
             if (m_iAnimationKind == '1')
             {
                 setStep(enuStep.WuKong);
