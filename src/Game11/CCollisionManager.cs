@@ -368,7 +368,7 @@ namespace Game11
             {
                 // Within 90 degrees of the wall normal, the heading turns by half the gap times
                 // the damping factor (0.9 at the rim).
-                折射徑度 = ((碰撞方向 - 慣性徑度) / 2) * 角度增減係數;
+                折射徑度 = (徑度差 / 2) * 角度增減係數;
                 徑度差1 = 慣性徑度 + 折射徑度;
             }
             else
