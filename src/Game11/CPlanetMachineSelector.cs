@@ -116,8 +116,8 @@ namespace Game11{
             }
             m_machineMachineLight.m_listMachineLightUnit = listColor;
             
-            // Data index and view index are equal here, so a table number above 71 would go past
-            // the 72 views.
+            // Data index and view index are equal here; repaintAsk skips a table number above 71,
+            // which has no view among the 72.
             for (int i = 0; i < m_iTotalTable; i++)
             {
                 repaintAsk(i, i);  
@@ -334,7 +334,7 @@ namespace Game11{
         /// </summary>
         private void repaintAsk(int dataIndex, int iTableIdx)
         {
-           
+            if (iTableIdx >= aryTableUnit.Length) return;
             aryTableUnit[iTableIdx].setTableNumber(dataIndex);
             int startMachine = dataIndex * 8;
            // 현재 프리펩으로 셋업된 머신유닛에 정보만 보내줌.
