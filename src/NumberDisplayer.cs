@@ -63,7 +63,7 @@ public class NumberDisplayer : MonoBehaviour
     {
         // The "#,0" format inserts group separators, so 1234567 becomes "1,234,567" and needs a
         // sprite named spriteNameFront plus ",".
-        this.ShowText(num.ToString("#,0"),isMoneySign);
+        this.ShowText(num.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture),isMoneySign);
     }
 
     public void SetNum(int num)

@@ -53,7 +53,7 @@ namespace Elmetra
         /// </summary>
         public void SetMoney(int num, bool isMoneySign = false, float signSpacing = 0)
         {
-            ShowText((num.ToString("#,0")), isMoneySign, signSpacing);
+            ShowText((num.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture)), isMoneySign, signSpacing);
         }
 
         public void SetNum(int num)

@@ -116,7 +116,7 @@ namespace Game11
 		{
 			// "N0" adds group separators, e.g. 12345 becomes "12,345", five digit sprites and one
 			// "dot" sprite.
-			string sTemp = iNum.ToString ("N0");
+			string sTemp = iNum.ToString ("N0", System.Globalization.CultureInfo.InvariantCulture);
 
 			if (sTemp.Length > m_listNum.Count)
 				setWorldCount (sTemp.Length);

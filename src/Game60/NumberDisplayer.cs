@@ -49,7 +49,7 @@ namespace Game60
 		public void SetMoney(int num,bool isMoneySign=false, float signSpacing = 0)
 		{
 			// "#,0" inserts group separators, so 1234567 becomes "1,234,567".
-			ShowText(num.ToString("#,0"),isMoneySign, signSpacing);
+			ShowText(num.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture),isMoneySign, signSpacing);
 		}
 		public void SetNum(int num)
 		{
