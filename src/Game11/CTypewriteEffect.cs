@@ -231,9 +231,8 @@ namespace Game11
 					m_aryWord [i].x = -iTotalWidth /2 + m_fShitPos;
 					break;
 				case Align.Right:
-					// Right alignment places glyphs from the total width leftward, so they come
-					// out in reverse order.
-					m_aryWord [i].x = iTotalWidth  - m_fShitPos;
+					// Right alignment places glyphs in order so the last one ends at the origin.
+					m_aryWord [i].x = -iTotalWidth + m_fShitPos;
 					break;
 				}
 				// With the effect on, glyphs start hidden and nextShow reveals them.
