@@ -105,6 +105,10 @@ namespace Game11
             {
                 BundleLoader.Create("PublicGameHelpBundle", onPublicBundleLoaded, true, false);
             }
+            else if (GameType == enuGameType.PachiGame)
+            {
+                BundleLoader.Create("PublicGameHelpBundle_Pachi", onPublicBundleLoaded, true, false);
+            }
         }
 
         void OnDestroy()
