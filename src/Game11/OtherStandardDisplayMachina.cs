@@ -915,6 +915,7 @@ namespace Game11 {
                 this.digits[i].updateStatus();
             }
             this.startSqwiz = false;
+            this.missionList.Clear();
             this.bTurn = false;
             this.aCount = 0;
             this.bCount = 0;
