@@ -220,6 +220,9 @@ namespace Game12
 						
 						if ( list.Count > 0 ) {
 							this.mother.bumpButton.isEnabled = true ;
+							if ( !this.mother.cover.isVisible ) {
+								this.mother.cover.gameObject.SetActive ( true ) ;	
+							}
 						}
 					}
 				
