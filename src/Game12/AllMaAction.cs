@@ -498,7 +498,7 @@ namespace Game12
             mother.comMa[13].transform.localPosition = new Vector3(mother.comMa[13].transform.localPosition.x,-114,0);
 
 
-		    if((mother.comMa[13].mahjongState.GetKind () != 9 ) &&(mother.comMa[13].mahjongState.GetNum () != 9))
+		    if((mother.comMa[13].mahjongState.GetKind () != 9 ) ||(mother.comMa[13].mahjongState.GetNum () != 9))
 		    {
 			    mother.comMa[13].SelectMa(mother.comMa[13].mahjongState.GetKind(),mother.comMa[13].mahjongState.GetNum());
                 mother.comMa[13].gameObject.SetActive(true);
