@@ -121,6 +121,7 @@ namespace Game12New
                     // must already hold 14 entries when PlayDraw is called.
                     m_DrawMJ.mMJ.SetMahjong(m_Main.m_DataMgr.m_PlayerData.m_listHand[13].名稱, true);
                     m_DrawMJ.mMJ.SetDora(m_Main.m_DataMgr.m_listBaby.Contains(m_Main.m_DataMgr.m_PlayerData.m_listHand[13].編號));
+                    m_DrawMJ.mMJ.gameObject.SetActive(true);
                     // Control passes back to the panel only after the reveal, so the player cannot
                     // act while the finger is still animating.
                     m_Main.m_GamePanel.SetStep(CGamePanel.enuStep.Player_Action);

@@ -90,6 +90,7 @@ namespace Game12New
         public void PlayDraw()
         {
             m_DrawMJ.SetMahjong(m_Main.m_DataMgr.m_ComData.m_listHand[13].名稱, true);
+            m_DrawMJ.gameObject.SetActive(true);
         }
 
         public void PlayDiscard()
