@@ -85,6 +85,7 @@ namespace Game12New
         
             m_listMJ[m_iSeaIndex].SetMahjong(iNum.ToString("D2"), false);
             m_listMJ[m_iSeaIndex].SetDepth(m_Widget.depth + 1);
+            m_listMJ[m_iSeaIndex].gameObject.SetActive(true);
 
             //剩下的牌關閉
             for (int i = m_iSeaIndex + 1, max = m_listMJ.Count; i < max; i++)
