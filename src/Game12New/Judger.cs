@@ -25,6 +25,7 @@ namespace Game12New
         private List<byte> m_手裏吃 = new List<byte>();
         private byte m_自風 = 99;
         private byte m_場風 = 99;
+        private string m_特殊番號 = string.Empty;
         public Judger()
         {
 
@@ -463,13 +464,12 @@ namespace Game12New
             if (判斷_國士無雙(m種類) || 判斷_大車輪(m種類) || 判斷_七對子(m種類))//特殊類型種類胡牌判斷
             {
                 string m台數判斷 = string.Empty;
-                // 番號 is passed by value, so codes written inside stay local and m台數判斷 stays empty
-                // here.
+                // 番號 is passed by value, so the codes built inside are read back from m_特殊番號.
                 int m該利用率所得分數 = 計算國士無雙七對子大車輪番數(m玩家全部擁有的牌種類, m_場上標示的寶牌, m台數判斷, 是否自摸, 是否立直, 是否一發, 是否海底, 是否槓上, 是否搶胡);
                 if (m該利用率所得分數 > m番數)
                 {
                     m番數 = m該利用率所得分數;
-                    番號 = m台數判斷;
+                    番號 = m_特殊番號;
                 }
             }
 
@@ -636,8 +636,8 @@ namespace Game12New
             // Thirteen orphans, 大車輪 and seven pairs are only scored for a closed hand, which uses
             // the state set by the caller.
             if (!m_門前清) { return 0; }
-            if (判斷_國士無雙(玩家身上全部牌子種類)) { 番號 = "1314"; return (13); }
-            if (判斷_大車輪(玩家身上全部牌子種類)) { 番號 = "1312"; return (13); }
+            if (判斷_國士無雙(玩家身上全部牌子種類)) { 番號 = "1314"; m_特殊番號 = 番號; return (13); }
+            if (判斷_大車輪(玩家身上全部牌子種類)) { 番號 = "1312"; m_特殊番號 = 番號; return (13); }
             // Seven pairs start at 2 and then add flush, terminal, simple, riichi, timing and
             // bonus-tile points. The code string is built the same way as for normal hands.
             if (判斷_七對子(玩家身上全部牌子種類))
@@ -675,6 +675,7 @@ namespace Game12New
                         番號 += "150" + m寶牌台數;
                     }
                 }
+                m_特殊番號 = 番號;
                 return m番數;
             }
             return 0;
@@ -747,7 +748,7 @@ namespace Game12New
         }
         /// <summary>
         /// Takes the highest and lowest kind among four number-suit triplets and kongs. A spread of
-        /// exactly 3 counts; m最左 holds the maximum and m最右 the minimum.
+        /// exactly 3 within one suit counts; m最左 holds the maximum and m最右 the minimum.
         /// </summary>
         private bool 判斷_四連刻(胡法 已分析過胡法)
         {
@@ -776,7 +777,7 @@ namespace Game12New
                     if (已分析過胡法.數字刻子[m純資料數] > m最左) { m最左 = 已分析過胡法.數字刻子[m純資料數]; }
                     if (已分析過胡法.數字刻子[m純資料數] < m最右) { m最右 = 已分析過胡法.數字刻子[m純資料數]; }
                 }
-                if (m最左 - m最右 == 3)
+                if (m最左 - m最右 == 3 && m最左 / 9 == m最右 / 9)
                 {
                     return true;
                 }
