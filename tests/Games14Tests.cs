@@ -280,6 +280,17 @@ public class Games14Tests
             Assert.True(giftRoot.transform.Find("Numbers/Item4/LightNumber").gameObject.activeSelf);
             Assert.False(giftRoot.transform.Find("Numbers/Item0/LightNumber").gameObject.activeSelf);
             Assert.Equal(1, box.m_nPokeTime);
+
+            // The opened box tapped again, then two boxes tapped before their reveals end: each
+            // new box shows the next number of the run and the third reveal ends the picking.
+            box.onButtonClick(boxRoot.transform.Find("Item4").gameObject);
+            box.onButtonClick(boxRoot.transform.Find("Item0").gameObject);
+            box.onButtonClick(boxRoot.transform.Find("Item2").gameObject);
+            EngineHost.RunFrames(30);
+            Assert.Equal("1", box.m_PokeBoxUnits[0].m_txtNumber.text);
+            Assert.Equal("9", box.m_PokeBoxUnits[2].m_txtNumber.text);
+            Assert.Equal(3, box.m_nPokeTime);
+            Assert.False(box.m_bCanPoke);
         }
         finally { XMain.isDestroy = false; }
     }

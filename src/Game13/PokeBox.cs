@@ -20,6 +20,8 @@ namespace Game13
 		/// </summary>
 		static int MAX_POKE_TIME = 0;
 
+		private int m_nPickCount = 0;
+
 		#endregion
 
 		#region StaticVariable
@@ -72,6 +74,7 @@ namespace Game13
 		{
 			m_bCanPoke = false;
 			m_nPokeTime = 0;
+			m_nPickCount = 0;
 
 			for (int i = 0; i < m_PokeBoxUnits.Length; ++i) {
 				m_PokeBoxUnits [i].reset ();
@@ -83,9 +86,9 @@ namespace Game13
 			if (!m_bCanPoke)
 				return;
 
-			// Caps taps at three while reveals are pending. The count only rises in pokeStop, so
-			// quick taps before a reveal finishes can reuse the same mission entry.
-			if (m_nPokeTime >= 3)
+			// Caps taps at three while reveals are pending. Picks are counted at tap time, so
+			// each tap takes its own mission entry; a box already opened takes none.
+			if (m_nPickCount >= 3 || obj.GetComponent<PokeBoxUnit> ().m_bIsPoke)
 				return;
 			// The first pick silences the start sound and drops the reference so it is stopped
 			// only once.
@@ -95,7 +98,7 @@ namespace Game13
 				Game13Main.GetInstance.m_soundStart = null;
 			}
 
-			int result = Game13Main.GetInstance.m_nMission [m_nPokeTime];
+			int result = Game13Main.GetInstance.m_nMission [m_nPickCount++];
 
 			// Relies on the scene objects being named exactly Item0..Item8; any other name is
 			// ignored.
