@@ -384,6 +384,7 @@ namespace Game15
 
 						final += strinit + data + "};\r\n";
 					}
+					Debug.Log(final);
 					return;
 				}
 			}
