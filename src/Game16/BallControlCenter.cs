@@ -187,6 +187,9 @@ namespace Game16
             if (currentReservedBalls == 0)
                 return;
 
+            if (System.Array.TrueForAll(balls, b => b.isUsing))
+                return;
+
             currentReservedBalls--;
             activeBalls++;
             ballHitted++;
@@ -203,8 +206,7 @@ namespace Game16
             decideForce = minumaForce + (force * range);
             decideForce += (float)(new System.Random().NextDouble() * 0.001f);
 
-            // Round-robin search for a free ball; the loop never ends if every ball in the pool
-            // has isUsing set.
+            // Round-robin search for a free ball; one is known to exist from the check above.
             while (true)
             {
                 tour++;

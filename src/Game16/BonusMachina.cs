@@ -118,11 +118,14 @@ public class BonusMachina : MonoBehaviour
 
     /// <summary>
     /// Takes the next free ball after the last one used, cycling through the pool. If every ball is
-    /// in use, this loop never exits.
+    /// in use, the shot waits.
     /// </summary>
     void shootOneBall()
     {
         if (currentReservedBalls == 0)
+            return;
+
+        if (System.Array.TrueForAll(balls, b => b.isUsing))
             return;
 
         currentReservedBalls--;
