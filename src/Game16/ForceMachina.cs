@@ -40,11 +40,10 @@ public class ForceMachina : MonoBehaviour
             }
         }
         // On screens with an aspect ratio between 1.8 and 2, the bottom is scaled by 720 over the
-        // screen height. This is integer division, so it is 0 when the height is over 720, 1 when
-        // it is between 361 and 720, and larger when it is 360 or less.
+        // screen height, computed as a floating-point ratio.
         if (wXh > 1.8f&& wXh < 2)
         {
-            oriPos.y = oriPos.y * (720 / Screen.height);
+            oriPos.y = oriPos.y * (720f / Screen.height);
         }
         // The gauge runs from the knob's starting y (0%) up to world y 0 (100%).
         maxPosY = 0;
