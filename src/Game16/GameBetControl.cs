@@ -170,10 +170,9 @@ namespace Game16
             int bet = int.Parse(txtInput.text);
             if (bet != (int)targetValue)
             {
-                // This distance is overwritten at once, so the shown bet always moves 10 per frame
-                // toward the target, whatever the gap.
+                // The shown bet moves toward the target by at most 10 per frame, never past it.
                 int value = Mathf.Abs(bet - (int)targetValue);
-                value = 10;
+                value = Mathf.Min(value, 10);
                 if (isMinusPressed)
                     value *= -1;
 
