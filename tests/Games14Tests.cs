@@ -77,6 +77,20 @@ public class Games14Tests
     }
 
     [Fact]
+    public void Game16AllKnifeBoardIsPaidOnceByItsFullBoardPrize()
+    {
+        EngineHost.Reset();
+        var bar = new GameObject().AddComponent<Game16.BarMachina>();
+        Scene.Fill(bar);
+        bar.Init();
+        // A normal round whose board is all knives (symbols 1 to 4), its top row three 2s.
+        var result = new Game16.Results { barResults = new[] { 2, 2, 2, 3, 4, 1, 4, 1, 3 } };
+
+        Assert.Equal(0, bar.judgeLineAndScore.JudgeLine(result));
+        Assert.Equal(375, bar.judgeLineAndScore.GetJudgeAllWinBall());
+    }
+
+    [Fact]
     public void Game24StopsAvoidLinesWithoutAPrizeAndMakeThePrizeLine()
     {
         EngineHost.Reset();

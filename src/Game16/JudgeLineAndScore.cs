@@ -57,7 +57,7 @@ namespace Game16
 			switch (this.currentResult.nowMission.m_RunType) {
 			case MissionControl.RUN_TYPE.N_COMMON :
 				JudgeAll ();
-				if (!isSameColor && !isKindGhost && !isKindBanner) {
+				if (!isSameColor && !isKindGhost && !isKindBanner && !isKindArmament) {
 					JudgeCommonLine ();
 				}				
 				break;
@@ -524,7 +524,8 @@ namespace Game16
 			for (int i = 0; i < 8; i ++) {
 				lineState [i] = false;
 				this.SingleLineEffectPlay (i, false);
-				// Clears bars 0 to 7 only; the board has nine bars.
+			}
+			for (int i = 0; i < this.maxBarNum; i ++) {
 				this.mother.bars [i].SlotBGEffectIsPlay (false);
 				this.mother.bars [i].GhostAniPlay(false);
 			}
