@@ -541,6 +541,7 @@ namespace Game22
 			// Staggers the strike by three frames per delay step; for example, step 4 waits 12
 			// frames.
 			this.HG_Delay = _DelayState * 3;
+			this.m_iTimer = 0;
 			this.m_Thunder = UnityEngine.Object.Instantiate<GameObject>(this.ThunderPrefab, Vector3.zero, Quaternion.identity);
 			// Parented to the cube's parent so that the local position set in SetEffectTranform
 			// shares the cube's coordinate space.
