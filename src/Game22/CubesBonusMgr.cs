@@ -290,23 +290,23 @@ namespace Game22
 
 		public void StartMoveCube02()
 		{
-			// m_iSetN walks 13, 11, 9 and so on down to 1, moving one cube per call, and after 1
+			// m_iSetN walks 13, 9, 5 and then 1, moving one cube per call, and after 1
 			// it is set to 15, which none of these branches match. Every call still adds one to
 			// the anim total.
 			if (this.m_iSetN == 13)
 			{
 				this.m_Cubes[14].StartMoveCube(this.CoverMoveTime);
-				this.m_iSetN = 11;
+				this.m_iSetN = 9;
 			}
 			else if (this.m_iSetN == 9)
 			{
 				this.m_Cubes[10].StartMoveCube(this.CoverMoveTime);
-				this.m_iSetN = 7;
+				this.m_iSetN = 5;
 			}
 			else if (this.m_iSetN == 5)
 			{
 				this.m_Cubes[6].StartMoveCube(this.CoverMoveTime);
-				this.m_iSetN = 3;
+				this.m_iSetN = 1;
 			}
 			else if (this.m_iSetN == 1)
 			{
