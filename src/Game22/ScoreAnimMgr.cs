@@ -74,6 +74,7 @@ namespace Game22
             _Timer = 0;
             TargetScore = _score;
             StrScroe = TargetScore.ToString();
+            CloseScoreNums();
             SetComboShow(_Combo);
             ShowScore();
         }
