@@ -1338,6 +1338,7 @@ namespace Game24
                     msg[3] = readDataByteArray.readUnsignedByte();
                     UIMsgBox.Show(Encoding.Unicode.GetString(msg));
                 }
+                return true;
             }
             else if (parsingData[1] == 1)
             {
@@ -1354,8 +1355,8 @@ namespace Game24
                 bountyTimes = parsingData[17];
             }
 
-            // This runs for both status values, so on a failure packet indexes 16 to 21 still have
-            // to exist and endupInitial is still called with whatever they hold.
+            // A failure packet returns above, so this runs only for a result packet, where indexes
+            // 16 to 21 hold the bonus state and the final money.
             if (parsingData[16] == 0)
                 currentAwardTimes = string.Empty;
             else
