@@ -240,6 +240,7 @@ namespace Game24
         public void SetMomoLineShine()
         {
             TimeCount = 0;
+            ShineCount = 0;
             MaxShineCount = 4;
             _showTime = 3;
             m_State = STATE.MomoLine;
