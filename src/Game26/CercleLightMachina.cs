@@ -710,7 +710,7 @@ namespace Game26
 
             //更新连续亮灯之数量
             int result = 0;
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i <= 12; i++)
             {
                 tcache = 0;
                 for (int j = i; j < 16; j++)
