@@ -36,6 +36,7 @@ namespace Game26
         public void turnOff()
         {
             this.order = false;
+            this.animateType = 0;
             for (int i = 0; i < this.lights.Length; i++)
             {
                 this.lights[i].turnOff();
