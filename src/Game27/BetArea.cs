@@ -165,8 +165,9 @@ namespace Game27
             {
                 betName = bt.readUnsignedByte();
                 betMoney = bt.readInt(2);
-                // The area byte is not range-checked here, unlike recvShowBetChip, so a value of
-                // 50 or more would throw.
+                // As in recvShowBetChip, records for areas 50 and above are read and then skipped.
+                if (betName >= 50)
+                    continue;
                 m_nSelfBets[betName] += betMoney;
                 m_BetUnits[betName].setTotalChip(m_nSelfBets[betName] + m_nTotalBets[betName]);
                 m_nSelfTotalBet += betMoney;
