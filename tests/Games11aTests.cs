@@ -47,6 +47,41 @@ public class Games11aTests
 	}
 
 	[Fact]
+	public void Game27OpeningAnotherSectionDropsTheUnconfirmedStakesFromTheTotal()
+	{
+		EngineHost.Reset();
+		var main = Go().AddComponent<Game27.Game27Main>();
+		Scene.Fill(main);
+		Scene.Prefab<Game27.ChipAnimation>(main.m_BetArea.m_ChipAnimationMag, "m_prefabChipAni");
+		foreach (Game27.ChipBetAniMag mag in main.m_BetArea.m_MyBetArea.m_chipBetAniMags)
+			Scene.Prefab<Game27.ChipBetAni>(mag, "m_prefabChipBetAni");
+		main.m_BetArea.init(main);
+		main.m_Root.m_bOfflineMode = true;
+		main.m_nState = (byte)Game27.Game27Main.State.Bet;
+		Game27.MyBetArea panel = main.m_BetArea.m_MyBetArea;
+		panel.setCanSelectChip(true);
+		panel.selectChip(1);            // 500
+
+		// 500 staked in section 2, then section 3 opened without OK: the stake is dropped.
+		panel.openBetArea(2);
+		panel.clickBet(13);
+		Assert.Equal(500, main.m_BetArea.getSelfTotalBet());
+		panel.openBetArea(3);
+		Assert.Equal(0, main.m_BetArea.getSelfTotalBet());
+		Assert.Equal("0", main.m_txtSelfTotalBet.text);
+		panel.clickBet(27);
+		panel.onClickOk();
+		Assert.Equal(500, main.m_BetArea.getSelfTotalBet());
+
+		// The next round repeats it (continue) and opens a section: the total stays 500.
+		main.m_BetArea.setRecordBet();
+		main.m_BetArea.reset();
+		main.onContinueClick();
+		panel.openBetArea(1);
+		Assert.Equal(500, main.m_BetArea.getSelfTotalBet());
+	}
+
+	[Fact]
 	public void Game60SpinResultGivesReelStopsExpectationAndBonusGame()
 	{
 		EngineHost.Reset();

@@ -220,8 +220,12 @@ namespace Game27
                 }
 
                 // Opening a section discards unconfirmed temp stakes from any other section by
-                // recopying the parent's stakes.
+                // recopying the parent's stakes; the section totals and the own total are counted
+                // again from them.
                 System.Array.Copy(m_Mother.m_nSelfBets, m_nTempSelfBets, m_nTempSelfBets.Length);
+                for (i = 0; i < 4; i++) m_nAreaTotalBet[i] = 0;
+                for (i = 0; i < 50; i++) m_nAreaTotalBet[getSpotArea(i)] += m_nTempSelfBets[i];
+                m_Mother.setSelfTotalBet(m_nAreaTotalBet[0] + m_nAreaTotalBet[1] + m_nAreaTotalBet[2] + m_nAreaTotalBet[3]);
                 refreshAreaBet(index);
 
                 gameObject.SetActive(true);
@@ -490,6 +494,14 @@ namespace Game27
                 m_btnOK.pressedSprite = "bu6_2";
                 m_btnOK.disabledSprite = "bu6_3";
             }
+        }
+
+        private int getSpotArea(int spot)
+        {
+            if (spot <= 12 || spot >= 48) return 0;
+            if (spot <= 26) return 1;
+            if (spot <= 41) return 2;
+            return 3;
         }
 
         private void setBtnReset(int areaIndex)
