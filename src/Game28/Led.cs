@@ -33,7 +33,7 @@ namespace Game28
         private int m_iMode = 0;
         private int m_iColor = 0;
         private int m_iCount = 0;
-        private int m_iSpeed = 0;
+        private int m_iSpeed = 1;
         private int m_iSpeed2 = 0;
 
 
