@@ -165,8 +165,8 @@ namespace Game29
 				m_bOpen = true;
 				break;
 			case CBonusGame.enumIBonusStep.LIGHT:		
-				// m_iAwardTime must be below the award list's count here. reMoveAward checks this
-				// before entering LIGHT, but the callback paths that increment it do not.
+				// m_iAwardTime must be below the award list's count here. reMoveAward and the
+				// wrong-side callback check this before entering LIGHT.
 				m_iWinAward 	= m_aryAward[m_iAwardTime];
 				LightTurnTable.Play(LightTurnTable.getLightTarGet(m_iWinAward), 8);
 				break;
@@ -431,7 +431,10 @@ namespace Game29
 					m_iChooseTime++;
 					m_iAwardTime++;
 					m_mother.ResetNormalGame();
-					backBonus(2);
+					if(m_iAwardTime >= m_aryAward.Count)
+						GameOverFinish(3);
+					else
+						backBonus(2);
 					m_mother.m_Spine.SpineReset();
 					m_mother.m_3DPanel.gameObject.SetActive(false);
 				}else{
