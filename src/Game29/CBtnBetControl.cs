@@ -809,12 +809,13 @@ const int	ONCE_SCORE = 200;
 							GameRoot.instance.m_GameControlMgr.totalBetValue = (level * 100);
 						}
 
+						int singleCap = (level <= 2) ? ONCE_SCORE : level * 100;
 						if(m_iMaxChoose == 0)		//如果是點亮
 						{
 							//判斷該注點下注額和剩餘金額
-							if((level * 100) < GetLeftLabel())		//已下點亮的單注大於有限次
+							if(singleCap < GetLeftLabel())		//已下點亮的單注大於有限次
 							{	
-								textLabel[0].text = (level * 100).ToString();
+								textLabel[0].text = singleCap.ToString();
 								m_iTime[0] = GetLeftLabel() / 100;
 							}
 						}
@@ -822,9 +823,9 @@ const int	ONCE_SCORE = 200;
 						if(m_iMaxChoose == 1)		//如果是黑闇
 						{
 							//判斷該注黑闇下注額和剩餘金額
-							if((level * 100) < GetRightLabel())		//已下黑闇的單注大於有限次
+							if(singleCap < GetRightLabel())		//已下黑闇的單注大於有限次
 							{
-								textLabel[1].text = (level * 100) .ToString();
+								textLabel[1].text = singleCap.ToString();
 								m_iTime[2] = GetRightLabel() / 100;
 							}
 						}						
