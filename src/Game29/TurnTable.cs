@@ -236,6 +236,7 @@ namespace Game29
             m_Status = enuStatus.START;
 
             Init();
+            m_bPlay = true;
         }
 
         public void End()
