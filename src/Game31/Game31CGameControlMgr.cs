@@ -464,7 +464,18 @@ namespace Game31
         //----------------------------------------------------------------------------
         public void setTotalBetEnabled(bool bEnabled)
         {
-            m_txtTotalBetTitle.enabled = bEnabled;
+            if (m_txtTotalBetTitle == null)
+            {
+                GameObject objTitle = GameObject.Find("txtTotalBetTitle");
+                if (objTitle != null)
+                {
+                    m_txtTotalBetTitle = objTitle.GetComponent<UILabel>();
+                }
+            }
+            if (m_txtTotalBetTitle != null)
+            {
+                m_txtTotalBetTitle.enabled = bEnabled;
+            }
             m_txtTotalBet.enabled = bEnabled;
         }
         //----------------------------------------------------------------------------
