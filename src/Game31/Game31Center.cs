@@ -2779,7 +2779,7 @@ namespace Game31
 			// server. If it differs from the local pair bet, the chips are redrawn with the
 			// derived amount.
 			if (temp - m_nTotalPairBet != m_nTotalMoney) {
-				m_nTotalPairBet = m_nTotalMoney - temp;
+				m_nTotalPairBet = temp - m_nTotalMoney;
 				PlayerState [iNowPokerGroup - 1].ShowBetChips_Pair (m_nTotalPairBet, true, 0, false, false, 1, 1);
 			}
 			iPokerGroupBet [iNowPokerGroup - 1, 1] = m_nTotalPairBet;
