@@ -181,7 +181,10 @@ namespace Game31
             MoveChips[NowMoveChip].PlayMoveChip(is_NormalBet, _BetTotalMoney, _ChipState , _TotalGroupNum , _NowGroupNum);
             isMoving = true;
             NowMoveChip++;
-            MovingCount++;
+            if (MovingCount < 20)
+            {
+                MovingCount++;
+            }
             if (NowMoveChip == 20)
             {
                 NowMoveChip = 0;
