@@ -113,12 +113,15 @@ namespace Game31
 		}
 
 		/// <summary>
-		/// Only the data is cleared; the units keep their text until the next refresh writes over
-		/// them.
+		/// Clears the data and returns every unit to its initial empty state.
 		/// </summary>
 		public void removeAll()
 		{
 			m_listDataResult.Clear();
+			for (int n = 0; n < m_listUIResult.Count; n++)
+			{
+				m_listUIResult[n].setUI(n+1,0,-1);
+			}
 		}
 
     }
