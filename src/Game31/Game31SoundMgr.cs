@@ -28,8 +28,9 @@ namespace Game31 {
 
 		public void PlayMusic(int audio_num,int channel)
 		{
-			// Channel must be below 5; an earlier source on the same channel is replaced without
-			// being stopped.
+			// Channel must be below 5; an earlier source on the same channel is stopped and
+			// replaced.
+			StopMusic(channel);
 			m_Music[channel] = SoundPlayer.PlaySound(Sounds[audio_num],true);
 
 		}
