@@ -204,7 +204,7 @@ namespace Game31
                 case "Left_BankerSum":
                     iBankerSum--;
                     // The banker sum wraps within 17 to 22. Nothing here feeds it back into
-                    // ToStopCardGame_ary. Only the State_* loops read iBankerSum.
+                    // ToStopCardGame_ary. Only the State_* loops and Setting_BankerCard read iBankerSum.
                     if (iBankerSum < 17) iBankerSum = 22;
                     uBankerSum.text = "" + iBankerSum;
                     break;
@@ -305,10 +305,12 @@ namespace Game31
                     GetNewOneGame_ary[2] = (byte)(((iGetOneNum - 1) * 4) + 1 + iGetOneStyle);
                     break;
                 case "Setting_BankerCard":
-                    // This allocates a new zero-filled array sized 6 + iBankerCount. It does not
-                    // run the fill used in the State_* methods, so none of the bytes are written
-                    // here.
+                    // This allocates a new array sized 6 + iBankerCount, keeps the first seven
+                    // bytes of the current deal and runs the same banker fill as the State_* methods.
+                    byte[] oldStop = ToStopCardGame_ary;
                     ToStopCardGame_ary = new byte[6 + iBankerCount];
+                    System.Array.Copy(oldStop, ToStopCardGame_ary, 7);
+                    FillBankerCards();
                     break;
                 case "Setting_DoubleGetCard":
                     // Same card encoding as the hit card, written to the same index of the double
@@ -780,6 +782,29 @@ namespace Game31
             ToSeparateGame_ary[6] = 75;
             ToSeparateGame_ary[7] = 42;
             ToSeparateGame_ary[8] = 131;
+        }
+        private void FillBankerCards()
+        {
+            setValue = 1;
+            while (setValue < iBankerCount)
+            {
+                if ((iBankerCount - setValue) == 1 && setValue == 1)
+                {
+                    if (iBankerSum - 10 == 11)
+                        ToStopCardGame_ary[6 + setValue] = 1;
+                    else
+                        ToStopCardGame_ary[6 + setValue] = (byte)(((((iBankerSum - 10) - 1) * 4) + 1));
+                }
+                else if ((iBankerCount - setValue) != 1)
+                {
+                    ToStopCardGame_ary[6 + setValue] = 1;
+                }
+                else
+                {
+                    ToStopCardGame_ary[6 + setValue] = (byte)(((((iBankerSum - 10) - setValue) * 4) + 1));
+                }
+                setValue++;
+            }
         }
         //設定記錄
         void SetRecordInit()
