@@ -187,6 +187,7 @@ namespace Game32
             }
             enabled = true;
             lockTime = Time.realtimeSinceStartup;
+            LRBtnEnable(false);
             ShowBtnState(false, 1);
 
             // bPlayerSelect must be set before the result arrives, because serverRateResult
@@ -213,6 +214,7 @@ namespace Game32
             }
             enabled = true;
             lockTime = Time.realtimeSinceStartup;
+            LRBtnEnable(false);
             ShowBtnState(false, 2);
             bPlayerSelect = false;
             sendData(false);
