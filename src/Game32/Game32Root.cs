@@ -112,7 +112,8 @@ public class Game32Root : GameInstance
             {
                 if (currentPage == 0)
                 {
-                    _MachineNameLbl[currentPage].text = cGameControlMgr.machineNo.ToString();
+                    if (_MachineNameLbl[currentPage] != null)
+                        _MachineNameLbl[currentPage].text = cGameControlMgr.machineNo.ToString();
                     Game32Main.GetInstance.machineName = cGameControlMgr.machineNo.ToString();
                 }
                 else {
