@@ -1146,13 +1146,25 @@ namespace Game33
                             }
                         }
                     }
-                    if (m_nLinkCount == 5)
+                    if (m_nLinkCount == 5 && hasSymbol(j))
                     {
                         return j;
                     }
                 }
             }
             return -1;
+        }
+
+        private bool hasSymbol(int item)
+        {
+            for (int r = 0; r < m_RollArray.Length; r++)
+            {
+                if (System.Array.IndexOf(m_RollArray[r], item) >= 0)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
