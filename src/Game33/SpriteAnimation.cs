@@ -82,8 +82,8 @@ namespace Game33
                             if (m_nNowFrame > m_nEnd)
                             {
                                 m_nNowFrame = m_nStart;
-                                onFinished();
                                 m_bPlay = false;
+                                onFinished();
                             }
                             else
                             {
@@ -107,8 +107,8 @@ namespace Game33
                             if (m_nNowFrame < m_nEnd)
                             {
                                 m_nNowFrame = m_nStart;
-                                onFinished();
                                 m_bPlay = false;
+                                onFinished();
                             }
                             else
                             {
@@ -222,10 +222,11 @@ namespace Game33
             }
             if (m_EndCallBack != null)
             {
-                m_EndCallBack();
-                // Cleared after the call, so a callback that starts a new animation with its own
-                // callback would have it wiped here.
+                EndCallBack callBack = m_EndCallBack;
+                // Cleared before the call, so a callback that starts a new animation with its own
+                // callback keeps it.
                 m_EndCallBack = null;
+                callBack();
             }
         }
 
