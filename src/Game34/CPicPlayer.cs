@@ -63,10 +63,10 @@ namespace Game34
 						m_bReversion = !m_bReversion;
 
 						// Ping-pong mirrors the range, since reversed play reads the list from the
-						// end: with 10 names, start 2 and index 10, the new end is 7 and start and
-						// index become -1.
-						m_iEndIndex = m_listSpriteName.Count - m_iStartIndex - 1;
-						m_iStartIndex = m_listSpriteName.Count - m_iIndex - 1;
+						// end: with 10 names, start 2 and index 10, the new end is 8 and start and
+						// index become 0.
+						m_iEndIndex = m_listSpriteName.Count - m_iStartIndex;
+						m_iStartIndex = m_listSpriteName.Count - m_iIndex;
 						m_iIndex = m_iStartIndex;
 
 						if (m_bReversion) {
