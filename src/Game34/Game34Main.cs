@@ -274,7 +274,7 @@ namespace Game34
                     {
                         if (m_GameData.GetNowGameData().listLineData.Count == 0)
                         {
-                            SetStep(enuStep.CheckBonus);
+                            SetStep((m_GameData.GetNowGameData().bBonus == true) ? enuStep.CheckBonus : enuStep.ShowJP);
                         }
                         else
                         {
