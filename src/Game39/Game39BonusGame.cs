@@ -230,7 +230,7 @@ namespace Game39
 
             changeMiniGamePageAni.FadeInPlay(null);
 
-            while (changeMaryGamePageAni.GetFadeInIsPlay()) yield return new WaitForSeconds(0.01f);
+            while (changeMiniGamePageAni.GetFadeInIsPlay()) yield return new WaitForSeconds(0.01f);
 
             AudioSource audioSourceMiniGame = SoundManager.GetInstance.PlayOnce((Int32)SoundEffect.ClockRun1);
             bool isClockLIdle = clockAniL.Play("compass(R)_in");
