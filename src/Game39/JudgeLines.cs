@@ -82,7 +82,8 @@ namespace Game39
                     // Exactly three are paid when the fourth symbol differs and is not a wild.
                     // Values of 11 or more, other than 24..26 handled below, also stop the run at
                     // three here.
-                    if (results[lines[i][0]] != results[lines[i][3]] && results[lines[i][3]] < 11 &&
+                    if (results[lines[i][0]] != results[lines[i][3]] && results[lines[i][3]] != 24 &&
+                        results[lines[i][3]] != 25 && results[lines[i][3]] != 26 &&
                         results[lines[i][3]] != 9)
                     {
                         winScore += RatingScore(results[lines[i][0]], 3);
