@@ -74,13 +74,14 @@ namespace Game39 {
 
 		public void ReadyEnd() {
 			Vector2 vector2 = this.m_aryPos[3];
-			// Sets world position from a local-space point, unlike the local positions set in
+			// Sets local position from a local-space point, like the local positions set in
 			// Update.
-			this.transform.position = (Vector3)vector2;
-			if (this.OnFinished != null)
-				this.OnFinished();
-			// Cleared after calling so a later finish cannot repeat the callback.
+			this.transform.localPosition = (Vector3)vector2;
+			JumpAni.onFinished callback = this.OnFinished;
+			// Cleared before calling so a later finish cannot repeat the callback.
 			this.OnFinished = (JumpAni.onFinished)null;
+			if (callback != null)
+				callback();
 		}
 
 		public delegate void onFinished();
