@@ -73,6 +73,7 @@ namespace Game39
                     {
                         isAnimationPlay = false;
                         OnFinishedCallBack();
+                        return;
                     }
 
                     alphaTime++;
@@ -100,6 +101,7 @@ namespace Game39
                         isAnimationPlay = false;
                         currentAniState = 0;
                         OnFinishedCallBack();
+                        return;
                     }
 
                     alphaTime++;
@@ -190,10 +192,11 @@ namespace Game39
         /// <summary> 所有動畫播放結束呼叫 </summary>
         private void OnFinishedCallBack()
         {
-            // The callback is cleared after it runs, so it fires only once.
-            if (OnFinished != null)
-                OnFinished();
+            // The callback is cleared before it runs, so it fires only once.
+            ObjAlphaManager.onFinished callBack = OnFinished;
             OnFinished = null;
+            if (callBack != null)
+                callBack();
         }
     }
 }
