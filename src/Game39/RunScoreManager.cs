@@ -574,8 +574,9 @@ namespace Game39{
 
         /// <summary>
         /// Chooses the counting state by the digit count of the string that SetScore stored, so
-        /// SetScore must run before StartShow. A length of 0 or more than 7 leaves the state
-        /// unchanged. With DelayStart still set, this method is then called again every 5 frames. A
+        /// SetScore must run before StartShow. More than 7 digits count in the seven-digit state,
+        /// which draws no number past 9999999. A length of 0 leaves the state unchanged. With
+        /// DelayStart still set, this method is then called again every 5 frames. A
         /// negative score such as -5 gives length 2, picks RunScore_Under100 and ends on the first
         /// counting frame, because GetScore &gt; 0 is false.
         /// </summary>
@@ -583,7 +584,7 @@ namespace Game39{
             Nums.alpha = 1;
             // Every slot the final number will use is made visible. Its sprite name is reset to
             // the bare prefix before counting draws digits into it.
-            for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
+            for(setIndex = 0; setIndex < StrScroe.Length && setIndex < ScoreNums.Length; setIndex++)
             {
                 ScoreNums[setIndex].spriteName = preName + string.Empty;
                 ScoreNums[setIndex].alpha = 1;
@@ -601,7 +602,7 @@ namespace Game39{
                 m_State = STATE.RunScore_Under100000;
             }else if(StrScroe.Length == 6) {
                 m_State = STATE.RunScore_Under1000000;
-            }else if(StrScroe.Length == 7) {
+            }else if(StrScroe.Length >= 7) {
                 m_State = STATE.RunScore_Under10000000;
             }
         }
