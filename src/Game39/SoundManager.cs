@@ -18,6 +18,8 @@ public class SoundManager : MonoBehaviour
     public static SoundManager GetInstance {
         get {
             if (_instance == null)
+                _instance = FindObjectOfType<SoundManager>();
+            if (_instance == null)
                 _instance = new SoundManager();
             return _instance;
         }
@@ -68,6 +70,8 @@ public class SoundManager : MonoBehaviour
     public void PlayLoop(AudioClip audio, int channel)
     {
         // The source is kept per channel so StopLoop can stop it later. A channel must be 0 to 14.
+        if (loopMusic[channel] != null)
+            loopMusic[channel].Stop();
         loopMusic[channel] = SoundPlayer.PlaySound(audio, //재생할 클립
             true, //반복재생
             SoundPlayer.FadeType.None,
@@ -109,7 +113,7 @@ public class SoundManager : MonoBehaviour
             {
                 if(!isTestSound)
                     return _instance.AllSounds[soundIndex];
-                else
+                else if (soundIndex < m_AllMusic.Count)
                     return m_AllMusic[soundIndex];
             }
         }
