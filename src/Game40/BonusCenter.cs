@@ -96,7 +96,7 @@ namespace Game40
 					m_PlatePos[0].x += (Timer * Mathf.Pow(1.05f, Timer)); 
 					m_PlatePos[1].x -= (Timer * Mathf.Pow(1.05f, Timer));
 				}
-				if (Timer == 18)
+				else if (Timer == 18)
 				{
 					m_PlatePos[0].x = -154; 
 					m_PlatePos[1].x = 154;
