@@ -245,11 +245,15 @@ namespace Game40
                         SetWashScore();
                     }
                 }
+                else if (GameRoot.m_Instance.m_GameData.lineScore[m_iCountingIndex] > 0 && GameRoot.m_Instance.m_WinDisplay.m_enuWinDisplayStatus != WinDisplay.enuWinDisplayStatus.NO_ACTION)
+                {
+                    m_iCountingIndex--;
+                }
                 else if (GameRoot.m_Instance.m_GameData.lineScore[m_iCountingIndex] > 0)
                 {
                     // A line with a wild must swap its symbols first, in CHANGE_WILD. If
-                    // WinDisplay is busy the index is not held, so the next frame moves on to
-                    // another line.
+                    // WinDisplay is busy the index is held, so the same line is tried again on
+                    // the next frame.
                     if (GameRoot.m_Instance.m_GameData.hasWild[m_iCountingIndex])
                     {
                         if (GameRoot.m_Instance.m_WinDisplay.m_enuWinDisplayStatus == WinDisplay.enuWinDisplayStatus.NO_ACTION)
