@@ -204,7 +204,7 @@ namespace Game40
             {
                 // Targets are read from the last one back: with five units the first wrap takes
                 // m_aryiTarget[2], then [1], then [0], so each ends up in its own row.
-                m_SlotUnitList[index].setIcon(m_aryiTarget[m_SlotUnitList.Count - 1 - m_iEndCount - 1]);
+                m_SlotUnitList[index].setIcon(m_aryiTarget[m_aryiTarget.Length - 1 - m_iEndCount]);
                 m_iEndCount++;
             }
         }
