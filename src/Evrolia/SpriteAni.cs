@@ -40,6 +40,7 @@ public class SpriteAni : MonoBehaviour {
                 if (!IsOverDisable)
                     return;
                 gameObject.gameObject.SetActive(false);
+                return;
             }
         }
         Timer++;

@@ -38,6 +38,7 @@ namespace Game10{
 					// On a non-looping animation, the last frame hides the object; OnDisable then
 					// resets to frame 0.
 					this.gameObject.gameObject.SetActive(false);
+					return;
 				}
 			} 
 			//当要切换当前帧还没到的时候要重新累加

@@ -122,6 +122,8 @@ namespace Game40
 						return;
 					}
 					base.gameObject.gameObject.SetActive(false);
+					this.Timer = 0;
+					return;
 				}
 				this.mIndex++;
 				bool flag4 = this.mIndex > this.frames.Length - 1;
