@@ -660,9 +660,9 @@ namespace Game41
 						else
 						{
 							// A bonus or wild result value is accepted only after a max-level
-							// round. This reads the previous round, so it is not valid in the
-							// first round.
-							if ((data[this.BonusDataIndex] == MainGameData.BonusIndex || data[this.BonusDataIndex] == MainGameData.WiildIndex) && !this._BonusGameData._RoundDataList[this._BonusGameData._RoundDataList.Count - 1].hasMaxLevel)
+							// round. This uses the previous round's max-level flag, which is
+							// false in the first round.
+							if ((data[this.BonusDataIndex] == MainGameData.BonusIndex || data[this.BonusDataIndex] == MainGameData.WiildIndex) && !this.m_IsMaxLevel)
 							{
 								this.hasNext = false;
 							}
@@ -857,7 +857,7 @@ namespace Game41
 					if (this._Result[this.i] <= MainGameData.BonusResult_NotGet4 && this._Level[this.i] > 0)
 					{
 						// Odd results and result 0 pay nothing; even results 2, 4, 6 and 8 pay.
-						if ((int)((this._Result[this.i] - 1) % 2) != 0)
+						if (this._Result[this.i] > 0 && (int)((this._Result[this.i] - 1) % 2) != 0)
 						{
 							this._Money += this.m_Bet * _rate[(int)((this._Level[this.i] - 1))][(int)((this._Result[this.i] - 1) / 2)];
 						}
