@@ -88,8 +88,12 @@ namespace Game41
 				// the sprite suffix.
 				this.m_NumberList[this.i].SetNumber(this.NumberName, this.m_sNumberName.Substring(this.i, 1));
 			}
+			for (; this.i < this.m_NumberList.Count; this.i++)
+			{
+				this.m_NumberList[this.i].SetHide();
+			}
 			// Setting a number cancels any fade in progress. Unused digit objects from a longer
-			// earlier number are left as they are.
+			// earlier number are hidden.
 			this.m_IsFadeIn = false;
 			this.m_IsFadeOut = false;
 		}
@@ -154,6 +158,10 @@ namespace Game41
 			{
 				this.m_Number.SetActive(false);
 				this.m_Number.GetComponent<UISprite>().alpha = 0f;
+			}
+			public void SetHide()
+			{
+				this.m_Number.SetActive(false);
 			}
 			public void SetFadeIn()
 			{
