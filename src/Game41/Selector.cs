@@ -222,11 +222,11 @@ namespace Game41
                         if (m_ShowScoreMgr.ShowScoreOver() && Timer > 30)
                         {
 
-                            for (i = 0; i < m_SelectRow.Length; i++)
+                            for (int r = 0; r < m_SelectRow.Length; r++)
                             {
-                                if (m_SelectRow[i].m_bAwardFinish == true && m_SelectRow[i].IsGameOver)
+                                if (m_SelectRow[r].m_bAwardFinish == true && m_SelectRow[r].IsGameOver)
                                 {
-                                    m_SelectRow[i].SetGetAward(false);
+                                    m_SelectRow[r].SetGetAward(false);
                                     // A game-over row sends the round straight to OVER. The
                                     // level-up, unlock and max-level phases are skipped for that
                                     // round.
@@ -329,14 +329,15 @@ namespace Game41
                                     m_SelectRow[i].SetGetAward(false);
                                     // New rows are placed right after the playing rows. For
                                     // example, with PlayRowCount 3 the first unlock in this phase
-                                    // (UnLockRowCount 1) gets index 3. This needs m_SelectRow to
-                                    // be long enough for that index.
-                                    UnLockRowIndex = PlayRowCount + UnLockRowCount - 1;
+                                    // gets index 3 and a second one index 4. This needs m_SelectRow
+                                    // to be long enough for that index. In the last round, with no
+                                    // next round to read, the target comes from the rate table.
+                                    UnLockRowIndex = (UnLockRowIndex < 0) ? PlayRowCount : UnLockRowIndex + 1;
                                     //創造新欄 位置:未開放出來的常數+今天開放的欄位號碼
                                     m_SelectRow[UnLockRowIndex].IsNewOpnRow = true;
                                     if (m_RoundIndex + 1 <= m_BonusGame.m_RoundList.Count)
                                     {
-                                        if (m_BonusGame.m_RoundList[m_RoundIndex].m_bHasMaxLevel)
+                                        if (m_BonusGame.m_RoundList[m_RoundIndex].m_bHasMaxLevel || m_RoundIndex + 1 == m_BonusGame.m_RoundList.Count)
                                         {
                                             // The result value carries the unlocked row's level
                                             // above BonusMaxLevel, so subtracting it gives the
