@@ -95,9 +95,10 @@ namespace Game41
                     // never matches again; a one-shot animation holds its last frame until Init
                     // runs.
                     if (IsOverDisable == false) return;
-                    // Execution continues after this, wrapping mIndex to 0 and showing the first
-                    // frame.
+                    // OnDisable resets mIndex to 0 and shows the first frame, so stop here.
                     gameObject.gameObject.SetActive(false);
+                    Timer = 0;
+                    return;
                 }
 
                 mIndex++;
