@@ -775,7 +775,7 @@ namespace Game43{
 			// Picks the next step for the front card: 100 means rotate, any other value means
 			// squeeze. Once the front card is finished, control swaps to the other card. When
 			// neither card has steps left, both are covered. If the other card's next entry is
-			// 100, int1 is left unchanged.
+			// 100, the cards are swapped so the rotate runs with that card in front.
 			if(peepCards[flag==1?0:1].scenarioIndex.Count>0){
 				if(peepCards[flag==1?0:1].scenarioIndex[0]==100){
 					int1=flag==1?110:120;//穿場
@@ -787,9 +787,12 @@ namespace Game43{
 			}else{
 				if(peepCards[flag==1?1:0].scenarioIndex.Count>0){
 					if(peepCards[flag==1?1:0].scenarioIndex[0]==100){
+						GameCenter.instance.playOnceSound("card_e");
+						int1=flag==1?20:30;
+						int2=0;
 					}else{
 						GameCenter.instance.playOnceSound("card_e");
-						int1=flag==1?30:20;
+						int1=flag==1?20:30;
 						int2=0;
 					}
 				}else{
