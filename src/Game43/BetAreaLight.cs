@@ -31,7 +31,7 @@ public class BetAreaLight : MonoBehaviour
         {
             // Alpha overshoots by up to one step before clamping to 1; NGUI keeps alpha within 0
             // to 1.
-            if (this.m_sprBg.alpha <= 1f)
+            if (this.m_sprBg.alpha < 1f)
             {
                 this.m_sprBg.alpha += this.m_nDecAlpha;
             }
