@@ -68,6 +68,7 @@ namespace Game43 {
 			for (int i = 0; i < 6; i++)
 			{
 				this.totalEarn[i] += this.tmpEarn[i];
+				this.tmpEarn[i] = 0;
 				this.prevEarn[i] = 0;
 			}
 		}
@@ -78,20 +79,20 @@ namespace Game43 {
 		/// </summary>
 		public void updateEarn(int bankerEarn, int playerEarn, int tieEarn, int bankerPairEarn, int playerPairEarn)
 		{
-			this.totalEarn[0] = bankerEarn;
-			this.totalEarn[1] = playerEarn;
-			this.totalEarn[2] = tieEarn;
-			this.totalEarn[3] = bankerPairEarn;
-			this.totalEarn[4] = playerPairEarn;
-			this.totalEarn[5] = 0;
+			this.tmpEarn[0] = bankerEarn;
+			this.tmpEarn[1] = playerEarn;
+			this.tmpEarn[2] = tieEarn;
+			this.tmpEarn[3] = bankerPairEarn;
+			this.tmpEarn[4] = playerPairEarn;
+			this.tmpEarn[5] = 0;
 			for (int i = 0; i < 6; i++)
 			{
 				if (i < 5)
 				{
-					this.totalEarn[5] += this.totalEarn[i];
+					this.tmpEarn[5] += this.tmpEarn[i];
 				}
-				this.singleEarn[i] = this.totalEarn[i] - this.prevEarn[i];
-				this.prevEarn[i] = this.totalEarn[i];
+				this.singleEarn[i] = this.tmpEarn[i] - this.prevEarn[i];
+				this.prevEarn[i] = this.tmpEarn[i];
 			}
 		}
 
