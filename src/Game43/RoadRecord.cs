@@ -241,7 +241,7 @@ namespace Game43
 				}
 				else
 				{
-					// A new streak always starts going down, so the turn flag is cleared first.
+					// A new streak starts going down unless the cell below its top is taken (checked below).
 					m_bRightExtend = false ;
 
 					m_listBigRoadData.Add( new List<BigRoadMark>() ) ;
@@ -265,6 +265,16 @@ namespace Game43
 
 					m_listBigRoadPosRecord[m_posCurrentBigRoadPosRecord.column][0] = new BigRoadMark( resultType, pairType, winPoint ) ;
 					m_posCurrentBigRoadPosRecord.row = 0 ;
+
+					// A filled second row below, or no row below, turns the streak right for its next mark.
+					if ( m_posCurrentBigRoadPosRecord.row >= m_nMaxRow - 1 )
+					{
+						m_bRightExtend = true ;
+					}
+					else if ( m_listBigRoadPosRecord[m_posCurrentBigRoadPosRecord.column][m_posCurrentBigRoadPosRecord.row + 1] != null )
+					{
+						m_bRightExtend = true ;
+					}
 
 					// 前已经切大路,在第三位开始推小路
 					if ( m_posCurrentBigRoadData.column > m_BigEyeRoad.ReferTap )

@@ -148,6 +148,16 @@ namespace Game43
 
 				m_listSmallRoadData[m_posCurrent.column][0] = mark ;
 				m_posCurrent.row = 0 ;
+
+				// A filled second row below, or no row below, turns the streak right for its next mark.
+				if ( m_posCurrent.row >= m_nMaxRow - 1 )
+				{
+					m_bRightExtend = true ;
+				}
+				else if ( m_listSmallRoadData[m_posCurrent.column][m_posCurrent.row + 1] != eSmallRoadMark.eNone )
+				{
+					m_bRightExtend = true ;
+				}
 			}
 		}
 
