@@ -79,6 +79,7 @@ namespace Game45
 		public void Reset ()
 		{
 			this.hokaMovie.alpha = 0;
+			this.frame1.alpha = 1;
 			// Only frame1 is randomized here; frame0 keeps its current icon.
 			this.frame1Icon = UnityEngine.Random.Range (0, 6);
 			this.frame0.spriteName = this.frame0Icon + string.Empty;
