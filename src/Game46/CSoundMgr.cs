@@ -8,7 +8,7 @@ namespace Game46 {
 		public static CSoundMgr GetInstance {
 			get {
 				if( _instance == null ) {
-					_instance = new CSoundMgr();
+					_instance = FindObjectOfType<CSoundMgr>();
 				}
 				
 				return _instance;
