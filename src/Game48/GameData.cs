@@ -751,7 +751,7 @@ namespace Game48
         public List<int> GetThisBonusIconData(int _index) { return m_BonusIconList[_index - 1]; }
 
         /// <summary> 獲得該局Bonus圖示的Count值 </summary>
-        public int GetThisBonusIconDataCount(int _index) { return m_BonusIconList.Count; }
+        public int GetThisBonusIconDataCount(int _index) { return m_BonusIconList[_index - 1].Count; }
 
         /// <summary> 取得特殊遊戲狀態 </summary>
         public int GetThisRoundExpectState(int _index) { return m_SlotExpectState[_index - 1]; }
