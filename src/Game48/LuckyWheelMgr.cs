@@ -90,7 +90,7 @@ namespace Game48
 
                     m_LuckyWheel.localEulerAngles = m_setRot;
                 }
-                else if(m_Timer == m_AnimTime + 9)
+                else if(m_Timer >= m_AnimTime + 9)
                 {
                     m_setRot.z = m_TartgetAngle;
 
