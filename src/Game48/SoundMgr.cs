@@ -112,11 +112,12 @@ namespace Game48
 		{
 			if (m_IsOffline) return;
 			m_NowMusicChannel = _channel;
+			if (m_LoopSounds[m_NowMusicChannel] != null) m_LoopSounds[m_NowMusicChannel].Stop();
 
 			if(_isFade)
 			{
-				// Starting again on a channel replaces the stored source without stopping the
-				// previous one.
+				// Starting again on a channel stops the previous source and replaces the stored
+				// one.
 				m_LoopSounds[m_NowMusicChannel] = SoundPlayer.PlaySound(Sounds[audio_num], true);
 				m_LoopSounds[m_NowMusicChannel].volume = 0;
 				m_FadeState = "FadeIn";
@@ -127,6 +128,8 @@ namespace Game48
 			else
 			{
 				m_LoopSounds[m_NowMusicChannel] = SoundPlayer.PlaySound(Sounds[audio_num], true);
+				m_FadeState = "Idle";
+				m_Timer = 0;
 			}
 		}
 
