@@ -926,12 +926,11 @@ namespace Game49
 							}
 							else
 							{
-								bool flag71 = this.m_iTick == 49;
+								bool flag71 = this.m_iTick >= 49;
 								if (flag71)
 								{
-									// If the popup has not finished adding by call 49, the tick
-									// counter keeps rising past every checked value and this
-									// branch does not fire again.
+									// From call 49 on, this checks on every call until the popup
+									// has finished adding.
 									bool flag72 = this.m_Score.IsRunOver_Add();
 									if (flag72)
 									{
