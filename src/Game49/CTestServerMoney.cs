@@ -112,7 +112,7 @@ namespace Game49
                     // Reads from wherever the free parsing left position. Bytes are taken in
                     // groups of 4, and a fifth is added when CheckBonusSame holds. The extra read
                     // also advances position inside the loop.
-                    for (int l = bt.position; l < bt.Count; l++)
+                    for (int l = bt.position; l < bt.Count; l = bt.position)
                     {
                         list5.Add((int)bt.readUnsignedByte());
                         num2++;
