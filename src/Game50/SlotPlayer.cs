@@ -54,7 +54,7 @@ namespace Game50
                         if (Timer == PlayTick)
                     {
                         // Staggered starts use type -2 for free spins and -1 otherwise. The
-                        // immediate-start branch always uses -1.
+                        // immediate-start branch uses the same types.
                         m_BarList[m_iIndex].SetRun(m_bFree ? -2 : -1);
 
                         m_iIndex++;
@@ -65,7 +65,7 @@ namespace Game50
                 else {
                     for (i = 0; i < m_BarList.Length; i++)
                     {
-                        m_BarList[i].SetRun();
+                        m_BarList[i].SetRun(m_bFree ? -2 : -1);
                     }
                     Timer = 0;
                     m_enuStatus = enuStatus.ROLL;
