@@ -34,6 +34,7 @@ namespace Game50
         {
             if (m_Clips[index])
             {
+                StopMusic(channel);
                 if (!FadeIn)
                 {
                     // Music is played with the loop flag set, and its source is kept per channel
