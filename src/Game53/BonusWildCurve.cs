@@ -63,6 +63,7 @@ namespace Game53
             if (p.Count <= 0)
                 return;
 
+            m_Path.Clear();
             l_p[0] = p[0];
             // A phantom point 1 unit left sets the start tangent, and one 1 unit right of the last
             // point sets the end tangent.
