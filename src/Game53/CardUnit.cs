@@ -138,9 +138,9 @@ namespace Game53
 
             for (i = 0; i < m_Waits.Length; i++)
             {
-                // The overlay base uses e_iDepth rather than the unit index, e.g. depth 2 gives
-                // 122 onward, so it shares the band with the card units.
-                m_Waits[i].SetDepth(e_iDepth * 50 + (e_iDepth + 20));
+                // The overlay base starts right after the card units in the same band, e.g.
+                // depth 2 with three units gives 123 onward.
+                m_Waits[i].SetDepth(e_iDepth * 50 + (m_Units.Length + 20));
             }
         }
 
