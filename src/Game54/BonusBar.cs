@@ -418,7 +418,7 @@ namespace Game54
             // m_fCurrentHead is an offset added to BarInitPos.y. Once it passes the exit bound,
             // both layers are hidden and the head is parked at m_iHeight, ready for the next run
             // in.
-            if (m_fCurrentHead <= BarInitPos.y - m_iHeight)
+            if (m_fCurrentHead <= -m_iHeight)
             {
                 m_eBonusBarStep = enuBonusBarStep.Idle;
 
@@ -443,7 +443,7 @@ namespace Game54
             // RunIn starts m_iHeight above rest and falls toward it. Stop then keeps the same
             // speed until the head is at or below rest, which usually hands over to Shock on the
             // next tick.
-            if (m_fCurrentHead <= BarInitPos.y)
+            if (m_fCurrentHead <= 0)
             {
                 m_eBonusBarStep = enuBonusBarStep.Stop;
             }
@@ -452,7 +452,7 @@ namespace Game54
         private void updateStop()
         {
             m_fCurrentHead -= m_fCurrentSpeed;
-            if (m_fCurrentHead <= BarInitPos.y)
+            if (m_fCurrentHead <= 0)
             {
                 m_eBonusBarStep = enuBonusBarStep.Shock;
                 m_fStopDegree = 0;
