@@ -135,6 +135,7 @@ namespace Game54
             else
             {
                 // Without fading, the bubble shows at once and the wait counts from now.
+                m_DelayTime = GetDelayTime( _dialogueState );
                 if( m_isWaitDelay )
                     m_eCharDialogueStep = enuCharDialogueStep.WaitDelay;
                 else
