@@ -91,7 +91,7 @@ namespace Game54
                         {
                             m_Angle -= 360;
                         }
-                        // Only SetVec3.y is ever written, so the bobbing states drive x and z of
+                        // Only SetVec3.y is written while bobbing, so the bobbing states drive x and z of
                         // the local position from SetVec3's other fields, not from the current
                         // position.
                         SetVec3.y = m_Original_Y + m_Radius * Mathf.Sin(m_Angle * Mathf.Deg2Rad);
@@ -152,6 +152,7 @@ namespace Game54
                             // Bobbing resumes around the landing point with the flying speed and
                             // radius set when the flight began.
                             m_Original_Y = m_EndPos.y;
+                            SetVec3 = m_EndPos;
                             m_eCrystalBallMovingStep = enuCrystalBallMovingStep.Looping;
                             if (m_CrystalBallAnimEnd != null)
                             {
@@ -388,6 +389,7 @@ namespace Game54
             m_Radius = m_Radius_Showing;
             m_Angle = 0;
             m_Original_Y = m_StartPos.y;
+            SetVec3 = Vector3.zero;
 
             m_AnimIndex = 1;
             m_CrystalBall_FX.spriteName = "CrystalBall_Show_00" + (m_AnimIndex - 1).ToString("00");
