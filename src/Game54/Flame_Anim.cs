@@ -74,13 +74,13 @@ namespace Game54
                         m_rFlame_Light.material.SetColor("_TintColor", m_Light_Color);
 
                         m_Light_Small_Color = Color.Lerp(m_Light_Small_Color, m_Light_Small_Color_State[0], m_fVelc);
-                        m_rFlame_Light_Small.material.SetColor("_Light_Color", m_Light_Small_Color);
+                        m_rFlame_Light_Small.material.SetColor("_TintColor", m_Light_Small_Color);
 
                         m_Light_Small_1_Color = Color.Lerp(m_Light_Small_1_Color, m_Light_Small_1_Color_State[0], m_fVelc);
-                        m_rFlame_Light_Small_1.material.SetColor("_Color", m_Light_Small_1_Color);
+                        m_rFlame_Light_Small_1.material.SetColor("_TintColor", m_Light_Small_1_Color);
 
                         m_Spark_Color = Color.Lerp(m_Spark_Color, m_Spark_Color_State[0], m_fVelc);
-                        m_rFlame_Spark.material.SetColor("_Color", m_Spark_Color);
+                        m_rFlame_Spark.material.SetColor("_TintColor", m_Spark_Color);
 
                         // Only the main light colour decides when the fade ends; the other three
                         // colours are assumed close by then because they use the same rate.
@@ -100,13 +100,13 @@ namespace Game54
                         m_rFlame_Light.material.SetColor("_TintColor", m_Light_Color);
 
                         m_Light_Small_Color = Color.Lerp(m_Light_Small_Color, m_Light_Small_Color_State[1], m_fVelc);
-                        m_rFlame_Light_Small.material.SetColor("_Light_Color", m_Light_Small_Color);
+                        m_rFlame_Light_Small.material.SetColor("_TintColor", m_Light_Small_Color);
 
                         m_Light_Small_1_Color = Color.Lerp(m_Light_Small_1_Color, m_Light_Small_1_Color_State[1], m_fVelc);
-                        m_rFlame_Light_Small_1.material.SetColor("_Color", m_Light_Small_1_Color);
+                        m_rFlame_Light_Small_1.material.SetColor("_TintColor", m_Light_Small_1_Color);
 
                         m_Spark_Color = Color.Lerp(m_Spark_Color, m_Spark_Color_State[1], m_fVelc);
-                        m_rFlame_Spark.material.SetColor("_Color", m_Spark_Color);
+                        m_rFlame_Spark.material.SetColor("_TintColor", m_Spark_Color);
 
                         if(IsEqual(m_Light_Color, m_Light_Color_State[1]))
                         {
