@@ -87,8 +87,12 @@ namespace Game54
             {
                 Timer = 0;
                 // Type 1 or any unlisted type gives 999, and types 5 to 7 give 3 to 5; with only
-                // three lion sets, any index past the m_IconBonus length fails on the next line.
+                // three lion sets, any index past the m_IconBonus length shows nothing.
                 m_IconIndex = GetBonusIcon_Index(_type);
+                if (m_IconIndex >= m_IconBonus.Length)
+                {
+                    return;
+                }
                 m_IconBonus[m_IconIndex].SetActive(true);
                 m_BonusWord[m_IconIndex].Play(_isPlaySound);
 
