@@ -143,6 +143,7 @@ namespace Game54
 							if (m_isFireFull)
 							{
 								m_isFireFull = false;
+								m_Flame_Anim.SetFlameScale(0, 0, 0);
 								m_eMagicBarStep = enuMagicBarStep.FinishDelay;
 							}
 							else
