@@ -226,6 +226,7 @@ namespace Game54
                 {
                     GameMain.GetInstance.ShowScore(m_RoundSlotScore, true, false);
                     GameMain.GetInstance.m_SoundMgr.PlaySound(8);
+					Timer = 0;
 					m_eSlotEffectStep = enuSlotEffectStep.LineEffectEnd;
                 }
             }
