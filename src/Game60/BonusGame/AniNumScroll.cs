@@ -61,7 +61,7 @@ namespace Game60.BonusGame
             m_uiNum.SetShowValue((int)m_fNowValue);
 
             // The threshold is measured from below, which assumes counting upward.
-            if (m_iTo - m_fNowValue < m_fStopValue)
+            if (m_iTo - m_fNowValue <= m_fStopValue)
             {
                 Stop();
             }
