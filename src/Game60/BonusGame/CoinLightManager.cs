@@ -58,8 +58,8 @@ namespace Game60.BonusGame
 		{
 			m_delayAction = new DelayAction ();
 
-			// Three views are created, so one shot sequence can light at most three views, since
-			// view i plays shot i.
+			// Three views are created; shot i plays on view i modulo the view count, so longer
+			// sequences reuse the views in turn.
 			m_arrLightView = new CoinLightView[3];
 			for ( int i = 0; i < m_arrLightView.Length; i++ )
 				m_arrLightView[i] = CreateObject ();
@@ -112,10 +112,10 @@ namespace Game60.BonusGame
 		{
 			if ( m_iNowCount < m_iNowCountMax )
 			{
-				// Each shot uses the view at the same position. A count of zero lights nothing.
+				// Each shot uses the view at the same position, wrapping past the last view. A count of zero lights nothing.
 				int iIndex = m_iShootIndex[m_iNowCount];
 
-				m_arrLightView[m_iNowCount].Play ( iIndex );
+				m_arrLightView[m_iNowCount % m_arrLightView.Length].Play ( iIndex );
 				m_iNowCount++;
 
 				// Each light schedules the next one after m_fDelayShoot, until every index has
