@@ -38,8 +38,8 @@ public class ResizeCamera : MonoBehaviour {
         float screenRatio = GetRatio(Screen.width, Screen.height);
 
         // Above a 1.8 long-to-short ratio the size is left alone; otherwise it is scaled by
-        // screenRatio / base ratio, e.g. 4:3 gives 1.333 / 1.778 ≈ 0.75.
-        resizeCamera.orthographicSize *= (screenRatio > 1.8f) ? 1f : screenRatio / ratio;
+        // base ratio / screenRatio, e.g. 4:3 gives 1.778 / 1.333 ≈ 1.333.
+        resizeCamera.orthographicSize *= (screenRatio > 1.8f) ? 1f : ratio / screenRatio;
     }
 
     //計算長寬比
