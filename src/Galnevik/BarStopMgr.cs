@@ -271,9 +271,9 @@ namespace Galnevik
         }
 
         /// <summary>
-        /// Gives each reel a timing step: a group stops after the count of reels in the groups
-        /// before it, beyond the first group's own first reel. Example: groups {0}, {1,2}, {3}, {4}
-        /// give steps 0, 1, 1, 3, 4.
+        /// Gives each reel a timing step: a group's step is the place of its last reel in the stop
+        /// order, counting from 0, and the first group's is 0. Example: groups {0}, {1,2}, {3}, {4}
+        /// give steps 0, 2, 2, 3, 4.
         /// </summary>
         private void setStopRollTime()
         {

@@ -10,7 +10,7 @@ namespace Game27
         public UISprite m_sprAni;
         public bool m_bPlay;
         /// <summary>
-        /// 0 means loop without end; otherwise stops after this many full passes.
+        /// Stops after this many full passes; 0 plays one pass.
         /// </summary>
         public int m_nPlayTimes;
         public int m_nDelay = 1;

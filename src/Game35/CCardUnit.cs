@@ -67,8 +67,8 @@ public class CCardUnit : MonoBehaviour {
                 simulateWidth += flipForce;
                 if (simulateWidth >= fixedWidth)
                 {
-                    // changeTimes only counts while m_bWaitSocket is set, so the flip keeps going
-                    // until that flag clears and fixChangeTime full turns have passed.
+                    // changeTimes only counts once m_bWaitSocket is set (the server's reply is parsed), so
+                    // the flip keeps going until then and fixChangeTime full turns have passed.
                     if(CGame35Main.m_bWaitSocket)
                     {
                         changeTimes++;
