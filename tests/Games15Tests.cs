@@ -311,25 +311,19 @@ public class Games15Tests
         // One way of three 1s: bet x 1 x 10 / 10.
         Assert.Equal(100, line.tScore);
         Assert.Equal(Game33.ScoreMachine.eState.eStart, score.m_State);
-    }
 
-    [Fact]
-    public void Game33WildOnEveryReelPaysItsLineAndEndsWithoutARedBonus()
-    {
-        var go = new GameObject();
-        go.SetActive(false);
-        var score = go.AddComponent<Game33.ScoreMachine>();
+        score = go.AddComponent<Game33.ScoreMachine>();
         score.setBet(100);
         // A wild (0) on every reel and no red (10); the 1s on reel 0 link through the wilds.
         score.setData(new[] { 1, 0, 1, 0, 4, 5, 6, 0, 7, 8, 2, 3, 0, 4, 5, 6, 0, 7, 8 });
 
         score.countScore();
 
-        var lines = (List<Game33.ScoreMachine.LineDisplay>)typeof(Game33.ScoreMachine)
+        lines = (List<Game33.ScoreMachine.LineDisplay>)typeof(Game33.ScoreMachine)
             .GetField("m_listLineDisplay", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(score);
         // One five-reel line of 1s, three ways on reel 0: 100 x 3 x 200 / 10. The wilds left
         // over make no red bonus line.
-        var line = Assert.Single(lines);
+        line = Assert.Single(lines);
         Assert.Equal(1, line.tWinIcon);
         Assert.Equal(6000, line.tScore);
         Assert.Equal(Game33.ScoreMachine.LineDisplay.eBonusType.eNone, line.tBonusType);
