@@ -71,13 +71,13 @@ namespace Game60.BonusGame
         }
 
         /// <summary>
-        /// This path never sets m_onPlayEnd, so a callback left by an earlier ShowScore will fire
-        /// again when it ends.
+        /// This path clears m_onPlayEnd, so no end callback is fired when it ends.
         /// </summary>
         public void ShowMultiShow(BonusData.EWheelUnit _eWin, int _iBase, int _iTotal, System.Action _onUpdateWinScore)
         {
             ResetView();
             m_onUpdateWinScore = _onUpdateWinScore;
+            m_onPlayEnd = null;
             // A wheel unit missing from m_multiSpriteTable keeps whatever sprite was shown last.
             ShowMultiText(_eWin);
             m_numMultiIn.gameObject.SetActive(true);
