@@ -329,9 +329,10 @@ namespace Game60
             {
                 m_listShowLine[i].runDestroy();
             }
-            // Only the line list is emptied; the LineDir list and the ball lists are kept, so
+            // The line and LineDir lists are emptied; the ball lists are kept, so
             // calling Init again after this adds to them.
             m_listShowLine.Clear();
+            m_LineDirs.Clear();
 
 
             m_bPlayDirEnd = false;
