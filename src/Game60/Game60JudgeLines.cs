@@ -53,7 +53,10 @@ namespace Game60
             // The two may both record the same line when a wild sits in reel 2 or 3.
             JudgeLine3X5(result3X5);//比對中獎線條
             JudgeWildLine3X5(result3X5);//取得特殊百搭牌
-            JudgeLine3X3(result3X3);//比對中獎畫面
+            if (result3X3 != null)
+            {
+                JudgeLine3X3(result3X3);//比對中獎畫面
+            }
 
             // A food win alone pays its own multiple. When both boards win, the food board's value
             // is not added; it only doubles the reel win once for each food line that wins.
@@ -313,8 +316,8 @@ namespace Game60
             {
                 if (results[m_aryFoodLines[i][0]] >= iItemLength && results[m_aryFoodLines[i][0]] <= 24 && results[m_aryFoodLines[i][0]] == results[m_aryFoodLines[i][1]] && results[m_aryFoodLines[i][1]] == results[m_aryFoodLines[i][2]])
                 {
-                    // For a food-board win, the highlighted cells come from m_aryLines in
-                    // SetLineIconIndex, not from the food line table.
+                    // For a food-board win, the highlighted cells come from the food line table
+                    // in SetLineIconIndex.
                     m_iWinScore3X3 += RatingScore(results[m_aryFoodLines[i][0]], 3, 1);
                     SetLineIconIndex(3, i, 1);
                 }
@@ -554,7 +557,7 @@ namespace Game60
 
             for (int i = 0; i < count; i++)
             {
-                list.Add(m_aryLines[lineNum][i]);
+                list.Add(type == 0 ? m_aryLines[lineNum][i] : m_aryFoodLines[lineNum][i]);
             }
 
             LineData lineData = new LineData();
