@@ -107,11 +107,11 @@ namespace Elmetra {
 			// value.
 			this.SpriteWidth = this.ScoreNums [0].width + this.m_addSpriteWidth;
 			this.Nums = trans.Find ("Nums").transform.GetComponent<UISprite>();
-			// Reset assigns Nums its localPosition from OriginalVec before the line below captures
-			// it. The captured home position is therefore the one Reset has just set.
+			// The home position is captured before Reset assigns Nums its localPosition from
+			// OriginalVec, so Reset puts Nums back where it was authored.
+			this.OriginalVec = this.Nums.transform.localPosition;
 			this.Reset ();
 			this.ScoreNums [0].alpha = 1f;
-			this.OriginalVec = this.Nums.transform.localPosition;
 		}
 
 		private void Update() {

@@ -78,8 +78,8 @@ namespace Evrolia
             SpriteWidth = ScoreNums[0].width;
             // Reset touches ScoreNums and Nums, so it can only run after the loop above has filled
             // the array.
-            Reset();
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
         //======================================================================
         void Update()

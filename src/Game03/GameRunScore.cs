@@ -62,8 +62,8 @@ namespace Game03 {
             }
 
             Nums = m_ObjTran.Find( "Nums" ).transform.GetComponent<UISprite>();
-            Reset();
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
         private void Update() {
             switch ( m_State ) {

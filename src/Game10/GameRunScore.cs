@@ -71,9 +71,9 @@ namespace Game10
 
 			SpriteWidth = ScoreNums[0].width;
 			Nums = tran.Find("Nums").transform.GetComponent<UISprite>();
-			Reset();
-			// This is read after Reset(), which has already written OriginalVec into the position.
+			// This is read before Reset(), so Reset puts Nums back at its authored position.
 			OriginalVec = Nums.transform.localPosition;
+			Reset();
 
 		}
 

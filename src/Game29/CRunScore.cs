@@ -69,10 +69,9 @@ namespace Game29
             // this width.
             SpriteWidth = ScoreNums[0].width;
             Nums = trans.Find("Nums").transform.GetComponent<UISprite>();
-            Reset();
-
-            // Captured after Reset, so later Reset calls put Nums back where the scene placed it.
+            // Captured before Reset, so Reset calls put Nums back where the scene placed it.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         /// <summary>

@@ -51,10 +51,10 @@ namespace Game39{
             SpriteWidth = ScoreNums[0].width;
             Nums = trans.Find("Nums").transform.GetComponent<UISprite>();
             
-            // Reset runs while OriginalVec is still (0,0,0). Nums is therefore moved to the origin
-            // first, and that origin is what OriginalVec captures and later resets return to.
-            Reset();
+            // OriginalVec captures the authored position before Reset runs, and Reset and later
+            // resets return Nums to it.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         // Update is called once per frame

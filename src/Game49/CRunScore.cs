@@ -98,10 +98,10 @@ namespace Game49
 			SpriteWidth = ScoreNums[0].width;
 			Nums = tMyTrans.Find("Nums").transform.GetComponent<UISprite>();
 			//初始化
-			Reset();
-			// Reset has already put the scale at 1, but the position is read only after it runs,
-			// so this keeps the position set in the editor as the home position.
+			// The position is read before Reset runs, so the position set in the editor is the
+			// home position Reset returns to.
 			OriginalVec = Nums.transform.localPosition;	
+			Reset();
 			//tween缩放对象得到，缩放参数设置
 			if (bTweenScale == true)
 			{

@@ -65,10 +65,10 @@ namespace Game50
             // The first sprite's width sets the spacing for every digit, so all the number sprites
             // are assumed to be the same width.
             SpriteWidth = ScoreNums[0].width;
-            // Reset runs before OriginalVec is read. At that point it places Nums at (0,0,0), and
-            // that is the position later Resets return to.
-            Reset();
+            // OriginalVec is read before Reset runs, so Reset and later Resets return Nums to its
+            // authored position.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         private void Update()

@@ -63,10 +63,9 @@ namespace Game60
 		}
 		SpriteWidth = ScoreNums[0].width;
 		Nums = _Transform.Find("Nums").transform.GetComponent<UISprite>();
-		// Reset runs before OriginalVec is read, so it puts Nums back at the zero vector once; the
-		// real start position is captured only after that.
-		Reset();
+		// The start position is captured before Reset, so Reset puts Nums back where it was authored.
 		OriginalVec = Nums.transform.localPosition;
+		Reset();
      }
 
 	void Update()
@@ -257,7 +256,11 @@ namespace Game60
 						RunScore += SaveScore;
 						StrScroe = RunScore.ToString();
 								
-						if(RunScore >= 10 && RunScore < 100)
+						if(RunScore < 10)
+						{
+							ScoreNums[0].spriteName = preName + StrScroe;
+						}
+						else if(RunScore >= 10 && RunScore < 100)
 						{
 							for (setIndex = 0; setIndex < StrScroe.Length; setIndex++) 
 							{
@@ -333,7 +336,11 @@ namespace Game60
 					RunScore += SaveScore;
 					StrScroe = RunScore.ToString();
 							
-					if(RunScore >= 10 && RunScore < 100)
+					if(RunScore < 10)
+					{
+						ScoreNums[0].spriteName = preName + StrScroe;
+					}
+					else if(RunScore >= 10 && RunScore < 100)
 					{
 						for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
 						{
@@ -415,7 +422,11 @@ namespace Game60
 						RunScore += SaveScore;
 						StrScroe = RunScore.ToString();
 								
-						if(RunScore >= 10 && RunScore < 100)
+						if(RunScore < 10)
+						{
+							ScoreNums[0].spriteName = preName + StrScroe;
+						}
+						else if(RunScore >= 10 && RunScore < 100)
 						{
 							for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
 							{
@@ -510,7 +521,11 @@ namespace Game60
 						RunScore += SaveScore;
 						StrScroe = RunScore.ToString();
 								
-						if(RunScore >= 10 && RunScore < 100)
+						if(RunScore < 10)
+						{
+							ScoreNums[0].spriteName = preName + StrScroe;
+						}
+						else if(RunScore >= 10 && RunScore < 100)
 						{
 							for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
 							{
@@ -610,7 +625,11 @@ namespace Game60
 						RunScore += SaveScore;
 						StrScroe = RunScore.ToString();
 
-						if(RunScore >= 10 && RunScore < 100)
+						if(RunScore < 10)
+						{
+							ScoreNums[0].spriteName = preName + StrScroe;
+						}
+						else if(RunScore >= 10 && RunScore < 100)
 						{
 							for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
 							{

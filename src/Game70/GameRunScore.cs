@@ -74,11 +74,10 @@ namespace Game70 {
             // in every layout below.
             SpriteWidth = ScoreNums[0].width;
             Nums = TargetTrans.Find("Nums").transform.GetComponent<UISprite>();
-            // Reset runs before OriginalVec is read, so on this first call it puts Nums back at
-            // the zero vector; the position saved right after is the one Reset restores from then
-            // on.
-            Reset();
+            // The start position is captured before Reset, so Reset puts Nums back where it was
+            // authored.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         void Update() {

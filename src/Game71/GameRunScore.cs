@@ -62,11 +62,10 @@ namespace Game71 {
             // are multiples of it.
             SpriteWidth = ScoreNums[0].width;
             Nums = tmp.Find("Nums").transform.GetComponent<UISprite>();
-            // Reset writes OriginalVec into the position before OriginalVec is read, so the
-            // position is zero at that moment; the capture on the next line is what later Resets
-            // restore.
-            Reset();
+            // The start position is captured before Reset, so Reset puts Nums back where it was
+            // authored.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         void Update() {

@@ -52,11 +52,10 @@ namespace Game72
       // whole or half multiples of this value.
       SpriteWidth = ScoreNums[0].width;
       Nums = TBand.Find("Nums").transform.GetComponent<UISprite>();
-      // Reset runs before OriginalVec is stored, so during Awake it moves Nums to the zero vector
-      // and not to its scene position. The value stored after it is what later Reset calls return
-      // Nums to.
-      Reset();
+      // The start position is captured before Reset, so Reset puts Nums back where it was
+      // authored.
       OriginalVec = Nums.transform.localPosition;
+      Reset();
     }
 
     /// <summary>

@@ -94,10 +94,9 @@ namespace Selmenex
 			// multiple of it.
 			this.SpriteWidth = this.ScoreNums[0].width;
 			this.Nums = transform.Find("Nums").transform.GetComponent<UISprite>();
-			// Runs before OriginalVec is read, so it restores OriginalVec while that field still
-			// holds its zero start value.
-			this.Reset();
+			// OriginalVec is read before Reset runs, so Reset restores the authored position.
 			this.OriginalVec = this.Nums.transform.localPosition;
+			this.Reset();
 		}
 
 		/// <summary>

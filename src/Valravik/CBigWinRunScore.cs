@@ -82,10 +82,10 @@ namespace Valravik
             // expected to share one width.
             SpriteWidth = ScoreNums[0].width;
             Nums = transform.Find("Nums").transform.GetComponent<UISprite>();
-            // Reset runs before OriginalVec is read, so it puts Nums at the still-zero vector
-            // first; the captured position is the one after that reset.
-            Reset();
+            // OriginalVec is read before Reset runs, so Reset puts Nums back at its authored
+            // position.
             OriginalVec = Nums.transform.localPosition;
+            Reset();
         }
 
         public void tick()
