@@ -130,6 +130,8 @@ namespace Game61
                 {
                     // The i-th winner takes the i-th pick, so winners never share a line.
                     m_GodTalkWord[aryWin[i]].setWinOrLose(true, ListWinRandomTalk[i]);
+                    m_GodTalkWord[aryWin[i]].gameObject.SetActive(true);
+                    CSoundMgr.GetInstance.PlaySound(22);
                     yield return new WaitForSeconds(0.1f);
                 }
                 // Losers speak only after the winners' bubbles have had two seconds.
