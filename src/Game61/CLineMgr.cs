@@ -135,6 +135,7 @@ namespace Game61
                 }
                 m_iPlayIndex++;
             }
+            m_iTickTime++;
         }
     }
 }
