@@ -28,7 +28,7 @@ namespace Game61
       "NG_SA_",
       "NG_SB_",
       "NG_SC_",
-      "NG_SD _",
+      "NG_SD_",
       "NG_SE_",
       "NG_S1_",
       "NG_S2_",
