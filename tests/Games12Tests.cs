@@ -65,6 +65,27 @@ public class Games12Tests
         Assert.False(data.m_bReady);
     }
 
+    /// <summary>
+    /// A Game61 frame animation whose prefix the scene already holds plays when asked for that
+    /// same prefix: its frame list is built on first use.
+    /// </summary>
+    [Fact]
+    public void Game61FrameAnimationPlaysThePrefixItsSceneHolds()
+    {
+        var go = new GameObject();
+        var sprite = go.AddComponent<UISprite>();
+        sprite.atlas = new GameObject().AddComponent<UIAtlas>();
+        sprite.atlas.spriteList.Add(new UISpriteData { name = "NG_SA_00" });
+        sprite.atlas.spriteList.Add(new UISpriteData { name = "NG_SA_01" });
+        var player = go.AddComponent<Game61.CSpPlayer>();
+        player.m_sNamePrefix = "NG_SA_";
+
+        player.Play("NG_SA_");
+
+        Assert.Equal("NG_SA_00", sprite.spriteName);
+        Assert.True(player.m_bPlay);
+    }
+
     [Fact]
     public void Game46SpinResultOnAUniformBoardPaysEveryLineFive()
     {

@@ -88,9 +88,9 @@ using UnityEngine;
 		
 		//--------------------------------------------------
 		public void Play( string sPrefix, int iTick = 1, bool bReSize = false, bool bLoop = false, bool bReversion = false ) {
-			// The list is rebuilt only when the prefix changes, so a new atlas set with the same
-			// prefix keeps the old names.
-			if( m_sNamePrefix != sPrefix ) {
+			// The list is rebuilt only when the prefix changes or the list is empty, so a new atlas
+			// set with the same prefix keeps the old names.
+			if( m_sNamePrefix != sPrefix || m_listSpriteName.Count == 0 ) {
 				m_sNamePrefix = sPrefix;
 				RebuildSpriteList();
 			}

@@ -107,11 +107,11 @@ namespace Game61
         }
         public void Play(string sPrefix, int iTick = 1, int iTimes = 1, int iStartIndex = 0, bool bReSize = true, bool bReversion = false)
         {
-            if (m_sNamePrefix != sPrefix)
+            if (m_sNamePrefix != sPrefix || 0 == m_listSpriteName.Count)
             {
                 m_sNamePrefix = sPrefix;
-                // The sprite list is rebuilt only when the prefix changes. After swapping atlases
-                // with the same prefix, the old frame names stay.
+                // The sprite list is rebuilt only when the prefix changes or the list is empty.
+                // After swapping atlases with the same prefix, the old frame names stay.
                 RebuildSpriteList();
             }
 
