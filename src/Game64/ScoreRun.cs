@@ -88,11 +88,11 @@ namespace Game64
                 m_sprNum[i].depth = m_transParent.GetComponent<UIWidget>().depth + 1;
             }
 
-            reset();
-
-            // Captured after reset() runs, so the first reset restores the prefab's own starting
+            // Captured before reset() runs, so the first reset restores the prefab's own starting
             // position.
             OriginalVec = m_Numbers.transform.localPosition;
+
+            reset();
 
         }
 
@@ -286,14 +286,14 @@ namespace Game64
                         // first score is 9100 and the second score goes negative.
                         m_nFirstTick = (int)((m_nTargetScore - m_nCurrentScore) * 0.7f);
 
-                        m_nSecondTick = (int)((m_nTargetScore - m_nCurrentScore) * 0.3f);
+                        m_nSecondTick = Mathf.Max(1, (int)((m_nTargetScore - m_nCurrentScore) * 0.3f));
 
                         m_nFirstScore = (m_nFirstAddScore * m_nFirstTick);
 
                         m_nSecondScore = (m_nTargetScore - m_nCurrentScore) - m_nFirstScore;
 
-                        // A difference of 3 or less makes m_nSecondTick 0, and this division then
-                        // fails.
+                        // m_nSecondTick is at least 1, so a difference of 3 or less still divides
+                        // safely.
                         m_nSecondAddScore = (int)(m_nSecondScore / m_nSecondTick);
                         if (m_nSecondAddScore % 5 == 0)
                             m_nSecondAddScore++;
