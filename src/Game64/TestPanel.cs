@@ -70,6 +70,7 @@ namespace Game64
 
             // 進入遊戲
             m_Stage = Stage.eSend255;
+            m_nTick = 0;
             // Stage 255 appears to mean entering the game here. The first update of eSend255
             // re-sends 255, then moves to the countdown.
             m_GameMain.RecvServerStage(true, 255);
