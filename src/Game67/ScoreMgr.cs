@@ -86,9 +86,9 @@ namespace Game67{
 			}
 
 			m_Tick = 0;
-			m_ScoreAnimFadeType = 0;
-			// Digits start hidden; nothing here sets m_ScoreAnimFadeType to 1, so the fade-in
-			// branch does not run from this call.
+			m_ScoreAnimFadeType = 1;
+			// Digits start hidden; m_ScoreAnimFadeType 1 makes the fade-in branch scale and fade
+			// them in from this call.
 			m_widgetScore.alpha = 0;
 			m_TickAnim = 0;
 		}
@@ -136,6 +136,7 @@ namespace Game67{
 
 			//分數跑
 			m_tempScore = Mathf.SmoothDamp(m_tempScore,m_TotalScore,ref fVelocity,m_RunSpeed);
+			SetScoreNum((int)m_tempScore);
 			if(m_haveRGandLessThan49){
 				// Credit is updated live only in this mode; otherwise it is left alone here.
 				GameMain.GetInstance.m_GameControl.scoreValue = m_RecordSocre + (int)m_tempScore;
@@ -144,6 +145,7 @@ namespace Game67{
 			//金額到區間要停下，因為尾數不停另外跑
 			if((m_TotalScore - (int)m_tempScore) <= GetScoreArea(m_TotalScore)){
 				//讓金額做最後的歸位
+				SetScoreNum(m_TotalScore);
 				if(m_haveRGandLessThan49){
 					GameMain.GetInstance.m_GameControl.scoreValue = m_RecordSocre + m_TotalScore;
 					GameMain.GetInstance.m_SoundMgr.StopMusic(SoundMgr.eMusicNum.BigWin, false);
