@@ -117,6 +117,7 @@ namespace Game67
 				m_UnitIcon_Win_SprMulti[m_AnimNormalIndex].alpha = 0;
 				// Resetting the tick loops the pulse until ShowWinAnim(false) clears m_isPlayWin.
 				m_Tick = 0;
+				Speed = 1f / m_AnimTime[0];
 			}
 		}
 
