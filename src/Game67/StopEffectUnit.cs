@@ -35,6 +35,7 @@ namespace Game67
 
             m_isPlaying = true;
             m_Tick = 0;
+            m_StopEffectUnit.PlayForward();
             m_StopEffectUnit.ResetToBeginning();
             m_StopEffectUnit.enabled = true;
             this.gameObject.SetActive(true);
