@@ -100,7 +100,13 @@ namespace Game70
         private IEnumerator delayToSendAnswer()
         {
             yield return new WaitForSeconds(0.5f);
-            Listener.receiveServerData(testBT);
+            // The scripted answers keep the packed icons in their last two bytes; they are placed
+            // after the three 8-byte values and 2 skipped bytes that receiveServerData reads.
+            byte[] packet = new byte[1 + 8 * 3 + 2 + 2];
+            packet[0] = testBT[0];
+            packet[packet.Length - 2] = testBT[testBT.Length - 2];
+            packet[packet.Length - 1] = testBT[testBT.Length - 1];
+            Listener.receiveServerData(packet);
         }
 
         private void onWinningStatus_0()

@@ -141,13 +141,19 @@ namespace Game71
         IEnumerator delayToSendAnswer()
         {
             yield return new WaitForSeconds(0.5f);
-            this.Listener.receiveServerData(this.testBT);
+            // The scripted answers keep the packed icons in their last two bytes; they are placed
+            // after the three 8-byte values and 2 skipped bytes that receiveServerData reads.
+            byte[] packet = new byte[1 + 8 * 3 + 2 + 2];
+            packet[0] = this.testBT[0];
+            packet[packet.Length - 2] = this.testBT[this.testBT.Length - 2];
+            packet[packet.Length - 1] = this.testBT[this.testBT.Length - 1];
+            this.Listener.receiveServerData(packet);
         }        
 
         private void onWinningStatus_0()
         {
-            // Each array is passed unchanged to receiveServerData as a raw server reply; its
-            // layout must match that parser.
+            // Only each array's first byte and its last two bytes (the packed icons) go into the
+            // reply that delayToSendAnswer builds for receiveServerData.
             this.testBT = new byte[] {20, 0, (byte)152, (byte)133, 80, 0, 0, 0, 0, 35, 5}; //無win
             this.sendPlayMission();
         }

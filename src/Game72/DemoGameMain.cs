@@ -159,14 +159,20 @@ namespace Game72
             yield return new WaitForSeconds(0.5f);
 
             // testBT is read when the wait ends, not when it started, so a later onWinningStatus
-            // call before then replaces the packet that gets sent.
-            Listener.receiveServerData(testBT);
+            // call before then replaces the packet that gets sent. Its packed icons, the last two
+            // bytes, are placed after the three 8-byte values and 2 skipped bytes that
+            // receiveServerData reads.
+            byte[] packet = new byte[1 + 8 * 3 + 2 + 2];
+            packet[0] = testBT[0];
+            packet[packet.Length - 2] = testBT[testBT.Length - 2];
+            packet[packet.Length - 1] = testBT[testBT.Length - 1];
+            Listener.receiveServerData(packet);
 
         }
 
         /// <summary>
-        /// Each onWinningStatus method loads a full result packet in the layout receiveServerData
-        /// parses, then queues it for delivery.
+        /// Each onWinningStatus method loads a scripted answer whose last two bytes are the packed
+        /// icons, then queues it for delivery.
         /// </summary>
         void onWinningStatus_0()
         {
