@@ -186,6 +186,18 @@ namespace Game71
         bool recvBetFail(ref byte[] data)
         {
             UIMsgBox.Show(RentetiaUtility.GetSystemMsg(390), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+            // The bet taken from the local balance by onClickSpin is given back.
+            if (!IsOffline)
+            {
+                if (MachineSelector.isSilverMode)
+                {
+                    Lobby.BasicInfo.Silver += GameControl.totalBetValue;
+                }
+                else
+                {
+                    Lobby.BasicInfo.Money += GameControl.totalBetValue;
+                }
+            }
             GameControl.setBtnPlayEnabled(false);
             GameControl.setBtnBetEnabled(false);
             GameControl.setBtnExitEnabled(true);
