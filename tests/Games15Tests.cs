@@ -360,4 +360,35 @@ public class Games15Tests
         Assert.Equal(1560, main.GetSelfWin(2));
         Assert.Equal(0, main.GetSelfWin(4));
     }
+
+    /// <summary>
+    /// A spin refused by the server (21) in the Game70-72 machines: the bet the spin click took
+    /// from the local balance comes back.
+    /// </summary>
+    [Fact]
+    public void RefusedSpinGivesTheBetBack()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            foreach (System.Type type in new[] { typeof(Game70.GameMain), typeof(Game71.GameMain), typeof(Game72.GameMain) })
+            {
+                var go = new GameObject(type.Namespace);
+                go.SetActive(false);
+                var main = (GameInstance)go.AddComponent(type);
+                Scene.Fill(main);
+                SeatEntryTests.Controls(go);
+                go.SetActive(true);
+                EngineHost.RunFrames(2);
+                var control = (Public.CGameControlMgr)type.GetField("GameControl", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(main);
+                control.totalBetValue = 100;
+                Lobby.BasicInfo.Money = 900;        // 1000 less the spin's bet
+                byte[] packet = { 21 };
+
+                main.NetworkHandle(ref packet);
+
+                Assert.Equal(1000, Lobby.BasicInfo.Money);
+                Object.Destroy(go);
+            }
+        });
+    }
 }

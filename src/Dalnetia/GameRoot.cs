@@ -80,6 +80,8 @@ namespace Dalnetia
                     break;
                 case 21:
                     UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+                    if (!TestMode)
+                        Lobby.BasicInfo.Money += BaseBet * 100;
                     m_GameControl.setBtnPlayEnabled(false);
                     m_GameControl.setBtnBetEnabled(false);
                     m_GameControl.setBtnExitEnabled(true);

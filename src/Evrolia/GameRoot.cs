@@ -76,6 +76,8 @@ namespace Evrolia
                     break;
                 case 21:
                     UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+                    if (!m_bIsDemo)
+                        BasicInfo.Money += m_iBet;
                     m_GameControl.setBtnPlayEnabled(false);
                     m_GameControl.setBtnBetEnabled(false);
                     m_GameControl.setBtnExitEnabled(true);

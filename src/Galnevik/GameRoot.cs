@@ -598,6 +598,9 @@ namespace Galnevik{
         {
             // A failed bet leaves only Exit enabled, in the same way as the lack-of-credit case.
             UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+            // The bet taken off the displayed balance in onClickSpin is given back.
+            if (!offlineMode)
+                Lobby.BasicInfo.Money += m_nTotalBet;
             m_GameControl.setBtnPlayEnabled(false);
             m_GameControl.setBtnBetEnabled(false);
             m_GameControl.setBtnExitEnabled(true);

@@ -801,6 +801,9 @@ namespace Game10
         private bool recvBetFail(ref byte[] data)
         {
             UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+            // The bet taken from the local money when the spin was sent is given back.
+            if (!OfflineMode)
+                BasicInfo.Money += this.m_GameControl.totalBetValue;
             // After a failed bet the player can only leave the machine.
             m_GameControl.setBtnPlayEnabled(false);
             m_GameControl.setBtnBetEnabled(false);

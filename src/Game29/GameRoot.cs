@@ -56,6 +56,8 @@ namespace Game29
                     break;
                 case 21:
                     UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+                    if (!m_MainGame.OfflineMode)
+                        Lobby.BasicInfo.Money += m_MainGame.m_iTotalBet;
                     m_GameControlMgr.setBtnPlayEnabled(false);
                     m_GameControlMgr.setBtnBetEnabled(false);
                     m_GameControlMgr.setBtnExitEnabled(true);

@@ -66,7 +66,7 @@ namespace Game29
         bool m_bRcvData;
         int m_iStopped;
         int m_iTimer;
-        int m_iTotalBet;
+        internal int m_iTotalBet;
         int m_iLightBet;
         int m_iDarkBet;
         int m_iFreeRound;

@@ -60,6 +60,8 @@ namespace Game41
                     break;
                 case 21:
                     UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+                    if (!m_bIsDemo)
+                        BasicInfo.Money += m_iBet;
                     m_GameControl.setBtnPlayEnabled(false);
                     m_GameControl.setBtnBetEnabled(false);
                     m_GameControl.setBtnExitEnabled(true);

@@ -113,6 +113,7 @@ namespace Game50
                     break;
                 case 21:
                     UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+                    BasicInfo.Money += m_iBet;
                     m_GameControl.setBtnPlayEnabled(false);
                     m_GameControl.setBtnBetEnabled(false);
                     m_GameControl.setBtnExitEnabled(true);

@@ -567,6 +567,17 @@ namespace Game70
         private bool recvBetFail(ref byte[] data)
         {
             UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+            if (!IsOffline)
+            {
+                if (MachineSelector.isSilverMode)
+                {
+                    Lobby.BasicInfo.Silver += GameControl.totalBetValue;
+                }
+                else
+                {
+                    Lobby.BasicInfo.Money += GameControl.totalBetValue;
+                }
+            }
             GameControl.setBtnPlayEnabled(false);
             GameControl.setBtnBetEnabled(false);
             GameControl.setBtnExitEnabled(true);

@@ -201,6 +201,18 @@ namespace Game72
         private bool recvBetFail(ref Byte[] data)
         {
             UIMsgBox.Show(RentetiaUtility.GetSystemMsg(390), null, null, MsgBoxType.MsgBoxType_Ok);
+
+            if (!IsOffline)
+            {
+                if (MachineSelector.isSilverMode)
+                {
+                    Lobby.BasicInfo.Silver += GameControl.totalBetValue;
+                }
+                else
+                {
+                    Lobby.BasicInfo.Money += GameControl.totalBetValue;
+                }
+            }
 			
             this.GameControl.setBtnPlayEnabled(false);
             this.GameControl.setBtnBetEnabled(false);

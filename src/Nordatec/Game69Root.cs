@@ -721,6 +721,18 @@ namespace Nordatec
         private bool recvBetFail(ref byte[] data)
         {
             UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(390));
+            // The bet taken off the local balance in OnClickSpin is given back.
+            if (OfflineMode == false)
+            {
+                if (MachineSelector.isSilverMode == false)
+                {
+                    BasicInfo.Money += m_iBet;
+                }
+                else
+                {
+                    BasicInfo.Silver += m_iBet;
+                }
+            }
             m_GameControl.setBtnPlayEnabled(false);
             m_GameControl.setBtnBetEnabled(false);
             m_GameControl.setBtnExitEnabled(true);
