@@ -391,4 +391,40 @@ public class Games15Tests
             }
         });
     }
+
+    /// <summary>
+    /// Game76 (the quiz) sent back to the lobby by its server's command 100 gives its service
+    /// back, so the quiz entered again opens it anew (no "service taken" message and logout).
+    /// </summary>
+    [Fact]
+    public void Game76SentBackToTheLobbyCanBeEnteredAgain()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            System.Func<Game76.Game76> enter = () =>
+            {
+                var go = new GameObject("Game76");
+                go.SetActive(false);
+                var page = go.AddComponent<Game76.Game76>();
+                Scene.Fill(page);
+                Scene.Part(page.m_MainPageObj.transform, "QuizPage", typeof(Game76.CQuizPage));
+                Scene.Part(page.m_MainPageObj.transform, "RecordBetPage", typeof(Game76.CRecordBetPage));
+                Scene.Part(page.m_MainPageObj.transform, "UIRecordBet", typeof(Game76.UIRecordBet));
+                Scene.Part(page.m_BetPageObj.transform, "Info/infoBg", typeof(Game76.QuizLog));
+                Scene.At(page.m_BetPageObj.transform, "Info/closeBtn", typeof(UIButton));
+                go.SetActive(true);
+                EngineHost.RunFrames(5);
+                return page;
+            };
+            UIMsgBox.loadingLobby = false;      // the lobby loaded (GameSelect's end of loading)
+            Game76.Game76 quiz = enter();
+            Assert.True(XMain.instance.IsMultiServiceConnected(A.aj.agb + 76));
+            byte[] back = { 100 };
+
+            quiz.NetworkManager(ref back);
+            enter();
+
+            Assert.False(UIMsgBox.IsShow());
+        });
+    }
 }

@@ -498,6 +498,8 @@ namespace Game76
 						{
 							if (b2 == 100)
 							{
+								XMain.instance.removeService(A.aj.agb + 76);
+								XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 								bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
 							}
 						}
