@@ -274,11 +274,11 @@ namespace Game76 {
 				GameObject go = m_List.m_Container.transform.GetChild(i).gameObject;
 				if (go != null) {
 					CMainItem[] Item = go.GetComponentsInChildren<CMainItem>();
-					// Only the i-th item inside the i-th container child is refreshed, and data
+					// Every item inside the i-th container child is refreshed from data[i], and data
 					// must have at least as many entries as the refreshed children.
-					if(i<Item.Length){
-						if(Item[i]!=null){
-							Item[i].setTime(data[i].m_iType,data[i].m_sRemainimgTime);
+					for(int j=0;j<Item.Length;j++){
+						if(Item[j]!=null){
+							Item[j].setTime(data[i].m_iType,data[i].m_sRemainimgTime);
 						}
 					}
 				}
