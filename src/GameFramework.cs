@@ -78,6 +78,7 @@ public class GameFramework : MonoBehaviour
         isUnlimitBet = false;
         isGoldModeResourceLoading = false;
         CancelInvoke();
+        GameNetworkMgr.OnRcvNetworkData.Remove(new GameNetworkMgr.RcvNetworkData(NetworkHandle));
     }
 
     public void StartGameDemo()

@@ -815,6 +815,7 @@ public	class	MachineSelector : MonoBehaviour {
 		{
 			UIInputMsgBox.ClearEvent(OnClickOk_InputMsgBox);
 			UIInputMsgBox.ClearEvent(OnClickCanel_InputMsgBox);
+			GameNetworkMgr.OnRcvNetworkData.Remove(NetworkHandle);
 
 			if (myScrollBar != null) {
 				if (myScrollBar.foregroundWidget != null) {

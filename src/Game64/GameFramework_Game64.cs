@@ -40,6 +40,7 @@ namespace Game64{
 		
 		void OnDestroy(){
 			isChangedToGame = false;
+			GameNetworkMgr.OnRcvNetworkData.Remove (NetworkHandle);
 		}
 		
 		/// <summary>

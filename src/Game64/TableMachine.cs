@@ -29,9 +29,14 @@ namespace Game64
 
         public void setupCommunication()
         {
-            // Adds the handler without any matching removal here, so calling this twice handles
-            // each packet twice.
+            // Adds the handler, which OnDestroy removes; calling this twice handles each packet
+            // twice.
             GameNetworkMgr.OnRcvNetworkData.Add(NetworkHandle);
+        }
+
+        void OnDestroy()
+        {
+            GameNetworkMgr.OnRcvNetworkData.Remove(NetworkHandle);
         }
 
         /// <summary>
