@@ -452,7 +452,15 @@ namespace GoldPig
           do
           {
             var texture = ReadTextureFromFile(screenShotPath);
-            if (texture == null) break;
+            if (texture == null)
+            {
+              XMain.instance.DestroyLoading();
+              UIMsgBox.Show(RentetiaUtility.GetSystemMsg(50024));
+              // Wait one frame so that StartCoroutine has stored its handle before it is cleared.
+              yield return null;
+              mShareScreenShotTask = null;
+              break;
+            }
             if (mUploadImageSubs != null) break;
             // The image is scaled down to fit within 800 x 450 before it is encoded and uploaded.
             int[] imagSize = TextureScale.getPicWidthAndHeigth(texture.width, texture.height, 800, 450);
