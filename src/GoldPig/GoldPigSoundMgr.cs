@@ -11,7 +11,7 @@ namespace GoldPig
             get
             {
                 if (_instance == null)
-                    _instance = new GoldPigSoundMgr();
+                    _instance = FindObjectOfType<GoldPigSoundMgr>();
 
                 return _instance;
             }
@@ -71,8 +71,8 @@ namespace GoldPig
                     if(m_LoopChannels[iChannel].clip.name == m_arySound[m_speakIndex].name)
                     {
                         m_LoopChannels[iChannel].Stop();
-                        m_speakIndex = -1;
                     }
+                    m_speakIndex = -1;
                 }
                 else
                     m_LoopChannels[iChannel].Stop();
