@@ -34,8 +34,8 @@ public class ImageNumber : MonoBehaviour {
 	}
 	
 	public void setNumberStr(string str) {
-		// int.Parse throws on an empty or non-numeric string, and on values outside the int range.
-		value = int.Parse(str);
+		// long.Parse throws on an empty or non-numeric string, and on values outside the long range.
+		value = long.Parse(str);
 		len = str.Length;
 		show();
 	}
