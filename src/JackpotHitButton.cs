@@ -47,9 +47,8 @@ public class JackpotHitButton : MonoBehaviour, GeneralEventHandler
     {
         if (pressDown && mHitActive)
         {
-            // Caps the pending count at 1, so many presses within one loop still give only one
-            // replay.
-            this.mHitTimes = Math.Min(1, this.mHitTimes + 1);
+            // Each press adds one pending replay.
+            this.mHitTimes = this.mHitTimes + 1;
         }
 
         if (pressDown)
