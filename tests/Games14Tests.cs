@@ -331,6 +331,27 @@ public class Games14Tests
     }
 
     [Fact]
+    public void LanririoBoardWhoseWildLineFollowsAPayingLineCascades()
+    {
+        EngineHost.Reset();
+        var data = new GameObject().AddComponent<Lanririo.GameData>();
+        var p = new List<byte> { 20 };
+        Put(p, 8000, 4); Put(p, 800, 4);
+        // Column 1 holds 1, 1, 1 and a wild (8), columns 2 and 3 a wild on top: icon 1 pays four
+        // ways of 200, then the wild's own line pays nothing.
+        p.AddRange(new byte[] { 0x11, 0x18, 0x82, 0x34, 0x82, 0x34, 0x56, 0x75, 0x67, 0x56, 0x75, 0x67, 0xFF });
+        p.AddRange(new byte[] { 0x00, 0x00, 0x76, 0xFF });  // fill icons for the six cells won
+        p.AddRange(new byte[] { 7, 0xFF });                 // wild position
+
+        data.ReceiveAllGameData(p.ToArray(), 1000);
+
+        Assert.Equal(800, data.GetGameScore_Client());
+        Assert.Equal(2, data.GetRoundComboCount(1));
+        Assert.Equal(800, data.GetRoundComboScore(1, 0));
+        Assert.Equal(new[] { 0, 0, 0, 0, 7, 2, 3, 4, 6, 2, 3, 4 }, data.GetRoundIconData(1, 1)[..12]);
+    }
+
+    [Fact]
     public void Game05RoundPacketIsAcceptedAndGivesTheCannonResult()
     {
         EngineHost.Reset();

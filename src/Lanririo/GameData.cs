@@ -709,7 +709,7 @@ namespace Lanririo
             // Any win or a bonus trigger produces another cascade. Removed cells are marked -1 and
             // refilled from m_FillGrids in cell order, which keeps m_FillIndex in step with the
             // server's fill list.
-            if (m_RoundScore > 0 || isBonus)
+            if (m_CheckScore > 0 || isBonus)
             {
                 for (index_i = 0; index_i < 6; index_i++)
                 {
