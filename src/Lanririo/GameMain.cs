@@ -812,10 +812,14 @@ namespace Lanririo
 
         void NorGame()
         {
-            // Offline and single-player rounds with a bet under 100 do nothing. The buttons stay
-            // disabled and the step stays STANDBY, because the early return skips PlayRoll.
+            // Offline and single-player rounds with a bet under 100 do nothing. The buttons are
+            // enabled again and the step stays STANDBY, because the early return skips PlayRoll.
             if (m_betMoney < 100)
             {
+                m_GameControl.m_HistoricalInfo._bPlaying = false;
+                m_GameControl.setBtnBetEnabled(true);
+                m_GameControl.setBtnExitEnabled(true);
+                m_GameControl.setBtnPlayEnabled(true);
                 return;
             }
             //測試非正式機時，可以測試特定的現象
