@@ -159,6 +159,7 @@ namespace Lanririo
                         m_Talisman.transform.localPosition = m_LanternLight[_Index].transform.localPosition;
                         m_Talisman.SetActive(true);
                         m_AnimState = "FadeIn";
+                        m_iTimer = 0;
                         m_CurrentNum = _Index;
                         m_LanternLight[_Index].alpha = 0;
                     }
@@ -175,6 +176,7 @@ namespace Lanririo
                     if (_isFade)
                     {
                         m_AnimState = "FadeOut_AllLight";
+                        m_iTimer = 0;
                         // Sets lanterns up to the last faded-in index back to full alpha so the
                         // fade-all starts from 1.
                         for (int i = 0; i< m_CurrentNum + 1; i++)
@@ -195,6 +197,7 @@ namespace Lanririo
                     if (_isFade)
                     {
                         m_AnimState = "FadeOut";
+                        m_iTimer = 0;
                         m_CurrentNum = _Index;
                         m_LanternLight[_Index].alpha = 1;
                     }
