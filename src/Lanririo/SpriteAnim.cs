@@ -58,7 +58,7 @@ namespace Lanririo
         public void StartSpriteAnim(int _StartIndex = 0)
         {
             m_isPlay = true;
-            m_SpriteIndex = _StartIndex;
+            m_SpriteIndex = _StartIndex - 1;
             m_iTimer = 0;
         }
         //設定是否要循環撥放動畫
