@@ -208,6 +208,11 @@ namespace Lobby
 				{
 					PlayVoice(message);
 					mCurrentPlaying = message;
+					var playStatus = message.Status.Value;
+					if(playStatus == CustomVoiceMessage.VoiceStatus.Failed || playStatus == CustomVoiceMessage.VoiceStatus.None)
+					{
+						HandleMessageStatusChanged(message, CustomVoiceMessage.VoiceStatus.Failed);
+					}
 				}
 			}
 		}
