@@ -159,7 +159,7 @@ namespace Lobby
 		public void delBackEvent(GameObject hideObj)
 		{
 			if(_onBackObjs.Count > 0)
-				if(_onBackObjs.Peek().Equals(hideObj))
+				if(_onBackObjs.Peek() == hideObj)
 					onClickBack(null);
 		}
 		
