@@ -149,7 +149,11 @@ namespace Lobby
                 else
                 {
                     if (number > 0)
+                    {
                         AddStageCard(index, number);
+                        if (m_bInit)
+                            m_gridStage.Reposition();
+                    }
                 }
 
                 CheckStageItemCount();
@@ -171,7 +175,11 @@ namespace Lobby
                 else
                 {
                     if (number > 0)
+                    {
                         AddGiftCard(index, number);
+                        if (m_bInit)
+                            m_gridGift.Reposition();
+                    }
                 }
 
                 CheckGiftItemCount();
