@@ -19,8 +19,11 @@ namespace Lobby
 
 		private void OnDestroy()
 		{
-			instance = null;
-			m_sPlayerName = null;
+			if (instance == this)
+			{
+				instance = null;
+				m_sPlayerName = null;
+			}
 		}
 
 		public static void Show( string playerName )
