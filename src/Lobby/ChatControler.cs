@@ -246,9 +246,8 @@ namespace Lobby
             {
                 stringLength = PacketReader.ReadShort(Data, offset); offset += 2;
                 Name = Public.TextTool.safeGetUTF16String(Data, offset, stringLength); offset += stringLength;
-                // Together with the advance on the previous line, the offset moves by the string
-                // length twice per entry.
-                m_PlayerListMgr.RemovePlayer(Name); offset += stringLength;
+                // The advance on the previous line already moves the offset past the name.
+                m_PlayerListMgr.RemovePlayer(Name);
             }
         }
 
@@ -408,9 +407,9 @@ namespace Lobby
         private bool RcvWhisperMessage(ref byte[] Data, bool IsFromSelf)
         {
             // The payload after the 2-byte header is "name,message"; a comma inside the message
-            // cuts it at the first comma after the name.
+            // is kept, since only the first comma separates the name.
             string result = Public.TextTool.safeGetUTF16String(Data, 2, Data.Length - 2);
-            string[] info = result.Split(',');
+            string[] info = result.Split(new char[] { ',' }, 2);
             string msg = info[1];
             string srcNickName = SpeakNameCode + info[0] + SpeakNameCode;
             string meString = Utility.RentetiaUtility.GetSystemMsg(30012);
