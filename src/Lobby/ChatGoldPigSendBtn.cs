@@ -125,7 +125,7 @@ namespace Lobby
 
         private void Start()
         {
-            if (!XMain.isDestroy)
+            if (!m_bLevelListening && !XMain.isDestroy)
             {
                 if (XMain.instance.lobby != null)
                 {
