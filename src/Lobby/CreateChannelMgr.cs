@@ -36,8 +36,12 @@ namespace Lobby
 			{
 				return;
 			}
-			// Name and password are joined by a comma, so a comma in either field shifts where the
-			// receiver splits them.
+			// Name and password are joined by a comma, so neither field may contain one.
+			if (m_ChannelName.value.Contains(",") || m_ChannelPsw.value.Contains(","))
+			{
+				UIMsgBox.Show(RentetiaUtility.GetSystemMsg(21104));
+				return;
+			}
 			byte[] data = ByteUtility.Concat(new byte[][]
 			{
 				new byte[] { 0, 19 },
