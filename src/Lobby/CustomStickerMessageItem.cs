@@ -76,13 +76,13 @@ namespace Lobby
                     // still received.
                     if (csm.IsTextureLoaded == false)
                     {
+                        stickerImage.mainTexture = textureForLoading;
+                        stickerImage.Invalidate(false);
+
                         mLoadedListening = csm.OnLoadedTextureEvent.Subscribe(HandleCustomStickerLoaded);
                         csm.LoadTexture();
 
                         ChatRoom.DebugLog(string.Format("Binded [loading]: {0}, Frame : {1}", ((CustomStickerMessage)mContent).StickerFileName, Time.frameCount));
-
-                        stickerImage.mainTexture = textureForLoading;
-                        stickerImage.Invalidate(false);
                     }
                     else
                     {
@@ -143,9 +143,9 @@ namespace Lobby
 
             senderIcon.Reset();
 
-            // Casts mContent without a check, so this expects a CustomStickerMessage to be bound
-            // at unbind time.
-            ChatRoom.DebugLog(string.Format("Unbind : {0}, Frame : {1}", ((CustomStickerMessage)mContent).StickerFileName, Time.frameCount));
+            // Logs only when a CustomStickerMessage is bound at unbind time.
+            if (mContent is CustomStickerMessage)
+                ChatRoom.DebugLog(string.Format("Unbind : {0}, Frame : {1}", ((CustomStickerMessage)mContent).StickerFileName, Time.frameCount));
 
             stickerImage.mainTexture = null;
             mContent = null;

@@ -132,13 +132,13 @@ namespace Lobby
                     // texture is shown at once.
                     if (customMessage.IsTextureLoaded == false)
                     {
-                        // The subscription is made before LoadTexture so a load that finishes
-                        // during the call is still received.
+                        // The loading image is set first and the subscription is made before
+                        // LoadTexture, so a load that finishes during the call is still shown.
+                        this.stickerImage.mainTexture = this.textureForLoading;
+                        this.stickerImage.Invalidate(false);
                         mLoadedListening = customMessage.OnLoadedTextureEvent.Subscribe(HandleCustomStickerLoaded);
                         customMessage.LoadTexture();
                         ChatRoom.DebugLog(string.Format("Binded [loading]: {0}, Frame : {1}", (mContent as CustomStickerMessage).StickerFileName, Time.frameCount));
-                        this.stickerImage.mainTexture = this.textureForLoading;
-                        this.stickerImage.Invalidate(false);
                     }
                     else if (customMessage.Texture == null)
                     {

@@ -63,10 +63,10 @@ namespace Lobby
                 {
                     if (!customStickerMessage.IsTextureLoaded)
                     {
-                        mLoadedListening = customStickerMessage.OnLoadedTextureEvent.Subscribe(HandleCustomStickerLoaded);
-                        customStickerMessage.LoadTexture();
                         stickerImage.mainTexture = textureForLoading;
                         stickerImage.Invalidate(false);
+                        mLoadedListening = customStickerMessage.OnLoadedTextureEvent.Subscribe(HandleCustomStickerLoaded);
+                        customStickerMessage.LoadTexture();
                     }
                     else if (customStickerMessage.Texture == null)
                     {
