@@ -390,7 +390,7 @@ namespace Lobby
         {
             if ((mRefreshTask == null) && (mDeleteTask == null))
             {
-                mRequestRefreshTimes--;
+                mRequestRefreshTimes = 0;
                 mRefreshTask = StartCoroutine(DoRefresh());
             }
             else
