@@ -116,6 +116,25 @@ public class LibrariesTests
         Assert.Contains("CRC32", listener.Failed["changed.bin"]);
         Assert.Equal(published, File.ReadAllBytes(Path.Combine(dir, "good.bin")));
         Assert.False(File.Exists(Path.Combine(dir, "changed.bin")));
+
+        // A mission whose host is no URL (its scheme left out) fails, and the next one still runs.
+        var broken = new MissionRecorder();
+        DownloadScheduler.CreateMission(broken);
+        DownloadScheduler.AddDownloadFileToMission(new[] { "127.0.0.1:" + port + "/" }, "good.bin", dir, crc);
+        DownloadScheduler.PushMission();
+        var next = new MissionRecorder();
+        DownloadScheduler.CreateMission(next);
+        DownloadScheduler.AddDownloadFileToMission(hosts, "good.bin", dir, crc);
+        DownloadScheduler.PushMission();
+        watch.Restart();
+        while (!next.Ended && watch.Elapsed < TimeSpan.FromSeconds(30))
+        {
+            EngineHost.RunFrame();
+            Thread.Sleep(5);
+        }
+
+        Assert.True(broken.Ended);
+        Assert.Equal(new[] { "good.bin" }, next.Finished);
     }
 
     [Fact]

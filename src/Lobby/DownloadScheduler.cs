@@ -440,6 +440,26 @@ namespace Lobby
             }
         }
 
+        void RunMissionGuarded(object _mission)
+        {
+            Mission mission = (Mission)_mission;
+            try
+            {
+                RunMission(mission);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                if (mCurrentMission == mission)
+                {
+                    mCurrentMission = null;
+                }
+                var listener = mission.Listener;
+                int id = mission.ID;
+                enqueueUIChange(() => listener.OnFailed(id));
+            }
+        }
+
         string BuildErrorMsg(List<string> error)
         {
             if (error != null)
@@ -1226,7 +1246,8 @@ namespace Lobby
                         mMissions.RemoveAt(0);
                         if (!mission.Canceled)
                         {
-                            Thread thread = new Thread(new ParameterizedThreadStart(RunMission));
+                            mCurrentMission = mission;
+                            Thread thread = new Thread(new ParameterizedThreadStart(RunMissionGuarded));
                             thread.Start(mission);
                         }
                         else
