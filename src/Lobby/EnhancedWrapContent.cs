@@ -111,7 +111,7 @@ namespace Lobby
                 {
                     Transform t = mChildren[i];
                     Vector3 pos = t.localPosition;
-                    pos.x = (minIndex + i) * itemSize;
+                    pos.x = (maxIndex + i) * itemSize;
                     t.localPosition = pos;
 
                     UpdateItem(t, i);
