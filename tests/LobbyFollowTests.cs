@@ -35,6 +35,12 @@ public class LobbyFollowTests
             // (00 79 02 00), which a manual follow waits for.
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("follow 2 refused") && panel.isFristListenEnd && !panel.isSendRequest, 300));
 
+            // An update about the account itself (00 79 0D room rank, 4 bytes, money, its name, as
+            // its basic info gives it) only sets its room: no unfollow of itself is sent.
+            BasicInfo.playerName = "tester";
+            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 121, 13, 5, 0, 0, 0, 0, 0 }, A.br.aoj(0L), System.Text.Encoding.Unicode.GetBytes("tester")));
+            Assert.Equal(5, BasicInfo.gameNoInServer);
+
             // A player's follow button in the chat room's player list.
             PlayerButton button = Lobby20bTests.Child<PlayerButton>(lobby.gameObject, "BtnFollow");
             Scene.Fill(button);
@@ -46,6 +52,7 @@ public class LobbyFollowTests
             // Bob is not online there: the follow fails (21163).
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("follow 1 of Bob refused") && UIMsgBox.IsShow(), 300));
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21163), XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);
+            Assert.False(RoundsTests.ServerSaid("main 0,121,0"));
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
     }

@@ -530,7 +530,10 @@ namespace Lobby
 				long money3 = A.br.gvn(byteData, updateOffset);
 				updateOffset += 8;
 				name = TextTool.safeGetUTF16String(byteData, updateOffset, length - updateOffset);
-				this.setFollowPlayer(name, money3, a_rank3, gameRoom3, string.Empty);
+				if (!name.Equals(BasicInfo.playerName))
+				{
+					this.setFollowPlayer(name, money3, a_rank3, gameRoom3, string.Empty);
+				}
 				if (name.Equals(BasicInfo.playerName))
 				{
 					BasicInfo.gameNoInServer = gameRoom3;
