@@ -326,13 +326,14 @@ namespace Lobby
             if (money != -1)
             {
                 // While the card is hidden, a queue holding more than two entries drops the oldest
-                // entry and also discards the new value, so the queue stays short.
+                // entry before adding the new value, so the queue stays short.
                 if (!this.gameObject.activeSelf)
                 {
                     //若沒有被前景則清除快取資料
                     if(this.moneyQueue.Count>2)
                     {
                         long temp = moneyQueue.Dequeue();
+                        moneyQueue.Enqueue(money);
                     }
                     else
                     {
