@@ -150,13 +150,13 @@ public class LobbyTests
     }
 
     /// <summary>
-    /// Row: order, id, "False" means open at level 0, level, feature, force-closed, is a game, type,
+    /// Row: order, id, "True" means open at level 0, level, feature, force-closed, is a game, type,
     /// silver mode.
     /// </summary>
     [Fact]
     public void GameEntryLineFormat()
     {
-        var entry = new GameEntry("7\t31\tFalse\t15\t1\tFalse\tTrue\t4\t1");
+        var entry = new GameEntry("7\t31\tTrue\t15\t1\tFalse\tTrue\t4\t1");
         Assert.Equal(7, entry.Order);
         Assert.Equal(31, entry.GameID);
         Assert.True(entry.OpenForLevel0);

@@ -97,10 +97,9 @@ namespace Lobby
 			try {
 				mOrder = int.Parse(items[ 0 ]);
 				mGameID = int.Parse(items[ 1 ]);	// Game GameID
-				// A cell holding the text "False" sets this flag to true, so the stored meaning is
-				// the inverse of the cell's literal value; any other text, including "True",
-				// leaves it false.
-				mOpenForLevel0 = items[ 2 ].Equals( "False" );	// Open for player level 0
+				// A cell holding the text "True" sets this flag to true; any other text leaves it
+				// false.
+				mOpenForLevel0 = items[ 2 ].Equals( "True" );	// Open for player level 0
 				mRequiredLevel = int.Parse(items[ 3 ]);			// Player required level
 				mGameFeature = (Feature)int.Parse(items[ 4 ]);	// 1 = New , 2 = Remake , 3 = Hot , 4 = Coming Soon
 				mForceDisable = items[ 5 ].Equals( "True" );
