@@ -110,13 +110,29 @@ namespace Lobby
                 if (XMain.instance.lobby != null)
                 {
                     var goldPigMgr = XMain.instance.lobby.GoldPigMgr;
-                    // The subscriptions are not kept, so they stay alive as long as the manager's
-                    // streams do.
-                    goldPigMgr.Stamina.Subscribe(OnStaminaChanged);
-                    goldPigMgr.SendRecord.ObserveAdd().Subscribe(OnAddPlayerToRecord);
-                    goldPigMgr.SendRecord.ObserveReset().Subscribe(OnClearRecord);
+                    // The subscriptions are kept and disposed with the message, when it is removed
+                    // from its record.
+                    mSubscriptions = new IDisposable[]
+                    {
+                        goldPigMgr.Stamina.Subscribe(OnStaminaChanged),
+                        goldPigMgr.SendRecord.ObserveAdd().Subscribe(OnAddPlayerToRecord),
+                        goldPigMgr.SendRecord.ObserveReset().Subscribe(OnClearRecord),
+                    };
                 }
             }
+        }
+
+        private IDisposable[] mSubscriptions;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (!mDisposed && disposing && mSubscriptions != null)
+            {
+                foreach (var subscription in mSubscriptions)
+                    subscription.Dispose();
+                mSubscriptions = null;
+            }
+            base.Dispose(disposing);
         }
 
         private static readonly Type UIElementTypeOfOther = typeof(GoldPigMessageItem);
