@@ -41,9 +41,10 @@ namespace Lobby
                 GameObject btnObj = null;
                 if (i == 0)
                 {
-                    // The first button reuses the prefab object and keeps that object's own name.
+                    // The first button reuses the prefab object, renamed to the first tab ID.
                     // onClickTab parses that name as the tab index.
                     btnObj = btnPrefab;
+                    btnObj.name = tabsID[0];
                 }
                 else
                 {
