@@ -588,7 +588,7 @@ namespace Lobby
 			int height = messageData.Height;
 			if (height > 0)
 			{
-				return height;
+				return Mathf.Max(height, mWrapContent.itemSize);
 			}
 
 			Type messageType = message.GetUIElementType();
