@@ -214,7 +214,7 @@ namespace Lobby
 
             // The log reads the content before it is cleared, so it must stay above the line that
             // sets content to null.
-            ChatRoom.DebugLog(string.Format("Unbind : {0}, Frame : {1}", (mContent as CustomStickerMessage).StickerFileName, Time.frameCount));
+            ChatRoom.DebugLog(string.Format("Unbind : {0}, Frame : {1}", mContent is CustomStickerMessage ? (mContent as CustomStickerMessage).StickerFileName : null, Time.frameCount));
             this.stickerImage.mainTexture = null;
             this.mContent = null;
         }
