@@ -71,12 +71,15 @@ namespace Lobby
                 GoldPigMessage goldPigMessage = mContent as GoldPigMessage;
                 if (goldPigMessage != null)
                 {
-                    // At 100 or more hearts the count is hidden. Alpha is never set back to
-                    // visible in this class, so a recycled row stays hidden after showing such a
-                    // count.
+                    // At 100 or more hearts the count is hidden. Smaller counts set alpha back
+                    // to visible, so a recycled row shows the count again.
                     if (goldPigMessage.HeartNumber >= 100)
                     {
                         heartNumber.alpha = 0.0f;
+                    }
+                    else
+                    {
+                        heartNumber.alpha = 1.0f;
                     }
                     // L.ARG 代換文字 顯示數量 總數量
                     this.heartNumber.text = string.Format(RentetiaUtility.GetSystemMsg(30043), goldPigMessage.HeartNumber, 10);
