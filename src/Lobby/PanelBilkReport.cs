@@ -252,12 +252,11 @@ namespace Lobby
 				return;
 			}
 
-			// Accepts 1 to 24, so hour 0 is rejected. An hour of 24 passes here but makes the
-			// DateTime constructor throw in onClickSend.
-			if (hour > 0 && hour <= 24) {
+			// Accepts 0 to 23, the range the DateTime constructor in onClickSend allows.
+			if (hour >= 0 && hour <= 23) {
 				curHour = inputHour.value;
 			} else {
-				UIMsgBox.Show ("1 ~ 24");
+				UIMsgBox.Show ("0 ~ 23");
 
 				inputHour.value = curHour;
 			}
