@@ -45,10 +45,8 @@ namespace Lobby {
 			// pieces means no notices were found.
 			string[] subStrs = www.text.Split(new string[] {str2}, System.StringSplitOptions.None);
 			if (subStrs.Length < 2) {
-				XMain.instance.DestroyLoading();
-				www.Dispose();
-				www = null;
-				yield break;		
+				// No system notices; the event list still loads below.
+				subStrs = new string[0];
 			}
 			
 			int realCount = 0;
