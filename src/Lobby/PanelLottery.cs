@@ -175,6 +175,9 @@ namespace Lobby
         {
             if (!LotteryList.Contains(number)) return;
             LotteryList.Remove(number);
+            currentNumbers.Remove(number);
+            nextNumbers.Remove(number);
+            updateTicketNumbers();
             refreshUI();
         }
 
