@@ -577,7 +577,7 @@ namespace Lobby
             }
             // The open panel is redrawn only for the part the packet changed; a closed panel picks
             // the data up in OnEnable.
-            if (XMain.instance.lobby.panelRank != null)
+            if (XMain.instance.lobby != null && XMain.instance.lobby.panelRank != null)
             {
                 if (XMain.instance.lobby.panelRank.activeSelf)
                 {
