@@ -35,7 +35,7 @@ namespace Lobby
 			{
 				// A Collider is added so the widget can get clicks, and UpdateWidgetCollider sizes
 				// it to the widget.
-				collider = widgetComponent.gameObject.AddComponent<Collider>();
+				collider = widgetComponent.gameObject.AddComponent<BoxCollider>();
 				NGUITools.UpdateWidgetCollider( widgetComponent.gameObject );
 			}
 
