@@ -164,15 +164,7 @@ namespace Lobby
 
 		private bool removeFromQueue(string PlayerName)
 		{
-			for (int i = 0; i < addQueue.Count; i++)
-			{
-				if (addQueue[i].m_PlayerName.Equals(PlayerName))
-				{
-					addQueue.RemoveAt(i);
-					return true;
-				}
-			}
-			return false;
+			return addQueue.RemoveAll((PlayerInfo p) => p.m_PlayerName.Equals(PlayerName)) > 0;
 		}
 
 		public void AddPlayer(string PlayerName, int Gender, int RankLv)
