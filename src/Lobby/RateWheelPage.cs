@@ -142,6 +142,10 @@ namespace Lobby
             EventDelegate.Add(m_btnExchange.onClick,new EventDelegate.Callback(this.OnClickExchangeBtn));
 			m_btnExchange.isEnabled = false;
            
+            m_iFinishedCount = 0;
+            m_iTimer = 0;
+            m_rateCount.Clear();
+            m_listItemValue.Clear();
             // The counts add up to 5+4+3+3+2+2+1 = 20, one value per tile.
             m_rateCount.Add(new Rate(2.0f, 5.0f));
             m_rateCount.Add(new Rate(2.5f, 4.0f));
@@ -248,14 +252,14 @@ namespace Lobby
                     item.transform.localEulerAngles = new Vector3(0, 0, -18 * i);
                     item.name = i + "";
                     m_itemSprite[i] = item.GetComponent<UISprite>();
-                    if ( i  == m_iPrizeIndex)
-                    {
-                        m_itemSprite[i].spriteName = SetUISpriteName(m_fPrizeKind);
-                    }
-                    else
-                    {
-                        m_itemSprite[i].spriteName = SetUISpriteName(m_listItemValue[i]);
-                    }
+                }
+                if ( i  == m_iPrizeIndex)
+                {
+                    m_itemSprite[i].spriteName = SetUISpriteName(m_fPrizeKind);
+                }
+                else
+                {
+                    m_itemSprite[i].spriteName = SetUISpriteName(m_listItemValue[i]);
                 }
 
                 yield return new WaitForSeconds(0.05f);
