@@ -13,12 +13,12 @@ namespace Lobby
 
         /// <summary>
         /// Expects at least 8 tab-separated fields: prefix code, name, resource, group, hint,
-        /// width, height and ratio. Empty fields are dropped, so a blank column shifts the fields
-        /// after it.
+        /// width, height and ratio. Empty fields are kept, so a blank column such as an empty hint
+        /// keeps the fields after it in place.
         /// </summary>
         public EmojiStickerInfo(string data)
         {
-            var split = data.Split(new[] { "\t" }, StringSplitOptions.RemoveEmptyEntries);
+            var split = data.Split(new[] { "\t" }, StringSplitOptions.None);
             mPrefixChar = Convert.ToChar(int.Parse(split[0]));
             mName = split[1];
             mResourceName = split[2];

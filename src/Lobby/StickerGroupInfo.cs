@@ -19,7 +19,7 @@ namespace Lobby
         /// </summary>
         public StickerGroupInfo(string data)
         {
-            var split = data.Split(new string[] { "\t" }, StringSplitOptions.RemoveEmptyEntries);
+            var split = data.Split(new string[] { "\t" }, StringSplitOptions.None);
             mName = split[0];
             mHint = split[1];
             mButtonNormalSp = split[2];
