@@ -48,7 +48,7 @@ namespace Lobby
 			m_WrapContent.SortAlphabetically();
 
 			//Update ScrollView height
-			m_ScrollViewBound.height = (Mathf.Max(m_rChannelInfos.Count / m_WrapContent.RowNum, 1)) * m_WrapContent.itemSize;
+			m_ScrollViewBound.height = (Mathf.Max((m_rChannelInfos.Count + m_WrapContent.RowNum - 1) / m_WrapContent.RowNum, 1)) * m_WrapContent.itemSize;
 			m_ScrollView.verticalScrollBar.Set(0, false);
 			m_ScrollView.UpdatePosition();
 		}
@@ -60,7 +60,7 @@ namespace Lobby
 			m_WrapContent.SortAlphabetically();
 
 			//Update ScrollView height
-			m_ScrollViewBound.height = (Mathf.Max(m_rChannelInfos.Count / m_WrapContent.RowNum, 1)) * m_WrapContent.itemSize;
+			m_ScrollViewBound.height = (Mathf.Max((m_rChannelInfos.Count + m_WrapContent.RowNum - 1) / m_WrapContent.RowNum, 1)) * m_WrapContent.itemSize;
 
 			// Scroll position is kept when content still overflows; otherwise it snaps back to the
 			// top.
