@@ -244,7 +244,8 @@ public class Lobby20aTests
 
     /// <summary>
     /// Packets queue lobby jobs that the lobby runs one at a time: the up-card packet shows its box
-    /// and, once the box is closed, adds the card; the limited-wheel packet then loads its page.
+    /// and, once the box is closed, adds the card; the limited-wheel packet then loads its page. A
+    /// page that fails to load ends its job.
     /// </summary>
     [Fact]
     public void PacketsQueueJobsThatTheLobbyRuns()
@@ -271,6 +272,16 @@ public class Lobby20aTests
         Assert.Equal(3, ItemPanel.getItemNumber(7));
         Assert.True(EngineHost.RunUntil(() => Loading("LimitedWheelPage"), 30));
         Assert.True(EngineHost.RunUntil(() => XMain.instance.GetComponent<Public.BundleLoader>() == null, 300));
+
+        // A page that can't be had ends its job, so the queue goes on: after the wheel's, a box's
+        // that fails too, then one that shows.
+        File.Delete(RentetiaUtility.GetDocFileName("upcardmsgbox"));
+        Dispatch(main, new byte[] { 0, 0x0B, (byte)MissionCmdCode.UpCardData, 0, 7, 0, 0, 3 });
+        Assert.True(EngineHost.RunUntil(() => Loading("UpCardMsgBox"), 30));
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.GetComponent<Public.BundleLoader>() == null, 300));
+        Bundle("upcardmsgbox", "{\"upcardmsgbox\": {\"Lobby.UpCardPage\": {}}}");
+        Dispatch(main, new byte[] { 0, 0x0B, (byte)MissionCmdCode.UpCardData, 0, 7, 0, 0, 3 });
+        Assert.True(EngineHost.RunUntil(() => lobby.functionPanel.GetComponentInChildren<UpCardPage>() != null, 30));
 
         LobbyPreJobBase.clearJobs();
         ItemPanel.Destroy();

@@ -51,13 +51,17 @@ namespace Lobby
 
 		private void onLoaded(GameObject go) {
 			if (go == null)
+			{
+				LobbyPreJobBase.delJob();
 				return;
+			}
 
-			// The lobby may be gone when the load finishes; the popup is then destroyed and obj
-			// stays null.
+			// The lobby may be gone when the load finishes; the popup is then destroyed, obj
+			// stays null and the job is removed.
 			if (XMain.isDestroy || XMain.instance.lobby == null || XMain.instance.lobby.functionPanel == null)
 			{
 				GameObject.Destroy(go);
+				LobbyPreJobBase.delJob();
 				return;
 			}
 

@@ -31,11 +31,11 @@ namespace Lobby
 		/// </summary>
 		public override void finishJob() 
 		{
-			if (upCardMsgBox == null)
-				return;
-
 			// Drops a pending load callback before the box is released.
 			BundleLoader.ClearCallback(new BundleLoader.OnComplete(onUpCardMsgLoaded));
+
+			if (upCardMsgBox == null)
+				return;
 			BundleLoader.Delete(upCardMsgBox);
 			
 			ItemPanel.addItem(kind, number, false);
@@ -47,11 +47,15 @@ namespace Lobby
 		private void onUpCardMsgLoaded(GameObject go) 
 		{
 			if (go == null)
+			{
+				LobbyPreJobBase.delJob();
 				return;
+			}
 			
 			if (XMain.isDestroy == true || XMain.instance.lobby == null || XMain.instance.lobby.functionPanel == null)
 			{
 				GameObject.DestroyImmediate(go);
+				LobbyPreJobBase.delJob();
 				return;
 			}
 			
