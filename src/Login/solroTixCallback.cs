@@ -57,6 +57,7 @@ namespace Login
         /// </summary>
         public void onFirstLoginKey(string sFlk)
         {
+            retryTimes = 0;
             XMain.instance.DestroyLoading(); // 連過 server 後關閉轉轉
             if (XMain.instance.login != null)
             {
