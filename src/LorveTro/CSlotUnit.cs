@@ -59,7 +59,7 @@ namespace LorveTro
 			{
 				// An index past the name table switches to "bonus_props_" plus the index instead
 				// of a table lookup.
-				if(m_iIconIndex>m_arySName.Length)
+				if(m_iIconIndex>=m_arySName.Length)
 				{
 					m_sprite.spriteName = "bonus_props_"+m_iIconIndex;
 				}
