@@ -67,8 +67,8 @@ public class LotteryPokerHistory : MonoBehaviour {
 		}
 		else if (m_iCount > 4)
 		{
-			// When closed, at most 4 cards fade, even though slot 4 also stays shown when closed.
-			m_iShowCount = 4;
+			// When closed, at most 5 cards fade, matching slots 0-4 that stay shown when closed.
+			m_iShowCount = 5;
 		}
 		else
 		{
