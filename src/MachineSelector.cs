@@ -1077,7 +1077,10 @@ public	class	MachineSelector : MonoBehaviour {
 						EnterGameBO=new byte[]{11, (byte)(machineNumber/256), (byte)(machineNumber%256)};
 					}
 				}
-				bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+				if(EnterGameBO != null)
+				{
+					bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+				}
 			}
 		}
 		
