@@ -428,7 +428,7 @@ public class MicroPhoneInput : MonoBehaviour
         float maxData = 0.0f;
         // An odd last byte is ignored, for example 5 bytes give 2 samples.
         float[] decodedFloats = new float[bytes.Length / 2];
-        for (int i = 0; i < bytes.Length; i += 2)
+        for (int i = 0; i + 1 < bytes.Length; i += 2)
         {
             short data = BitConverter.ToInt16(bytes, i);
             float value = data / 32768.0f; // [-1..1]
@@ -436,9 +436,9 @@ public class MicroPhoneInput : MonoBehaviour
             if (maxData < Math.Abs(value))
                 maxData = Math.Abs(value);
         }
-        for (int i = 0; i < decodedFloats.Length; i++)
+        for (int i = 0; maxData > 0 && i < decodedFloats.Length; i++)
         {
-            // If every sample is zero, maxData stays 0 and this divides by zero.
+            // If every sample is zero, maxData stays 0 and the scaling is skipped.
             decodedFloats[i] = decodedFloats[i] * ((1.0f - 68 / 32768.0f) / maxData);
         }
         return decodedFloats;
