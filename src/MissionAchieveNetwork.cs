@@ -131,8 +131,9 @@ public static class MissionAchieveNetwork {
                         }
                     }
                     string s = string.Format(RentetiaUtility.GetSystemMsg(21197), RentetiaUtility.GetGameName(GameNo), str1);
-                    // Unlike the checks above, this uses lobby without a null check.
-                    XMain.instance.lobby.AddSystemMessage(s);
+                    // Like the checks above, this uses lobby only when it exists.
+                    if (XMain.instance != null && XMain.instance.lobby != null)
+                        XMain.instance.lobby.AddSystemMessage(s);
                     UIMsgBox.Show(s, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 }
                 break;
@@ -198,8 +199,9 @@ public static class MissionAchieveNetwork {
         TempList.Add(MissionID);
         if (XMain.instance != null && XMain.instance.lobby != null)
         {
-            // launchBar is not checked for null here, unlike in RcvMissionAchieveData.
-            XMain.instance.lobby.launchBar.UpdateMissionTip();
+            // launchBar is checked for null here, as in RcvMissionAchieveData.
+            if (XMain.instance.lobby.launchBar != null)
+                XMain.instance.lobby.launchBar.UpdateMissionTip();
             if (XMain.instance.lobby.m_UIMission != null)
                 XMain.instance.lobby.m_UIMission.UpdateMissionStatus(ref TempList, Status);
         }

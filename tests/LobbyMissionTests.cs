@@ -18,7 +18,7 @@ public class LobbyMissionTests
 
     /// <summary>
     /// The last mission finished while its panel is closed: the panel stays closed and the launch
-    /// bar's mission tip goes off.
+    /// bar's mission tip goes off. A mission finished before the launch bar is made leaves the list.
     /// </summary>
     [Fact]
     public void LastMissionFinishedKeepsThePanelClosedAndClearsTheTip()
@@ -26,6 +26,11 @@ public class LobbyMissionTests
         Lobby33aTests.LoggedInAtLevel30(lobby =>
         {
             MissionAchieveNetwork.m_AllMission.Clear();
+            MainService main = Lobby33aTests.Service();
+            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)4), Text("Cap4"), Text("Con4"), new byte[] { 30 }));
+            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)4)));
+            Assert.Empty(MissionAchieveNetwork.m_AllMission);
+
             LaunchBar bar = lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
             bar.missionTip = Scene.Child(bar.gameObject, "MissionTip");
             bar.missionTip.SetActive(false);
@@ -42,7 +47,6 @@ public class LobbyMissionTests
             bar.panelMission = panel;
             lobby.m_UIMission = ui;
 
-            MainService main = Lobby33aTests.Service();
             Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)5), Text("Cap5"), Text("Con5"), new byte[] { 30 }));
             Assert.True(bar.missionTip.activeSelf);
             bar.SwitchMission(bar.gameObject);      // the launch bar's mission button
