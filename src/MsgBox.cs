@@ -48,14 +48,14 @@ public class MsgBox : MonoBehaviour
         if (Sender.Equals(m_SureBtn.gameObject))
         {
             // The callback runs before the entry is removed, so a Show called from inside the
-            // callback is added above this entry. RemoveAt then removes that new entry instead.
+            // callback is added above this entry. RemoveAt uses the saved index, so the new entry stays.
             if (m_AllMsg[Index].m_SureClick != null) m_AllMsg[Index].m_SureClick();
         }
         else if (Sender.Equals(m_CancelBtn.gameObject))
         {
             if (m_AllMsg[Index].m_CancelClick != null) m_AllMsg[Index].m_CancelClick();
         }
-        m_AllMsg.RemoveAt(m_AllMsg.Count - 1);
+        m_AllMsg.RemoveAt(Index);
 
         // When messages are still left, the dialog stays open and shows the one below.
         if(m_AllMsg.Count == 0)gameObject.SetActive(false);
