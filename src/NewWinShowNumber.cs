@@ -491,7 +491,7 @@ public class NewWinShowNumber : MonoBehaviour
         // goes through big, super and mega in order. Each loop slot is filled once, when it is
         // still null, and the sounds of the stage below are stopped on the switch. With state 2,
         // scores from 79 to 84 times the bet match the first branch, since it is tested first.
-        if (m_CloseEndState == 0 && m_tempScore <= 99 * m_TotalBet ||
+        if ((m_CloseEndState == 0 || m_CloseEndState == 3) && m_tempScore <= 99 * m_TotalBet ||
             m_CloseEndState == 2 && m_tempScore <= 84 * m_TotalBet)
         {
             m_WinShowState = 1;
