@@ -107,8 +107,8 @@ namespace Nordatec
                         )
                     {
                         count++;
-                        if ((firstIcon == WILD_MAN && temp[i] != WILD_MAN) ||
-                            (firstIcon == WILD_BULL && temp[i] != WILD_BULL)
+                        if ((firstIcon == WILD_MAN || firstIcon == WILD_BULL) &&
+                            temp[i] != WILD_MAN && temp[i] != WILD_BULL
                             )
                         {
                             firstIcon = temp[i];
