@@ -59,8 +59,9 @@ public class SoundMgr : MonoBehaviour {
 	/// <param name="audio"></param>
 	public void PlayMusic(AudioClip audio, int channel = 1)
 	{
-		// Channel must be 0 to 4; a new loop on a busy channel replaces the stored source without
-		// stopping the old one.
+		// Channel must be 0 to 4; a new loop on a busy channel stops the stored source before
+		// replacing it.
+		StopMusic(channel);
 		m_Music[channel] = SoundPlayer.PlaySound(audio, true, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f);
 	}
 	

@@ -22,12 +22,13 @@ namespace Nordatec
 
 		/// <summary>
 		/// Looped clips are kept per channel so StopMusic and SetMusicVolume can reach them later;
-		/// a new clip on a busy channel replaces the stored source without stopping it.
+		/// a new clip on a busy channel stops the stored source before replacing it.
 		/// </summary>
 		public void PlayMusic(int e_iIndex, int e_iChannel, bool e_bFadeIn = false)
 		{
 			if (this.m_Sounds[e_iIndex] != null)
 			{
+				this.StopMusic(e_iChannel);
 				this.m_Music[e_iChannel] = SoundPlayer.PlaySound(this.m_Sounds[e_iIndex], true, (!e_bFadeIn) ? SoundPlayer.FadeType.None : SoundPlayer.FadeType.In, SoundPlayer.SoundType.Sound, 0f, 1f, false);
 			}
 		}
