@@ -34,6 +34,10 @@ namespace Obravo.UtilityLib.Media
             {
                 m_oIOSCameraController.openCamera();
             }
+            else
+            {
+                handleGetPhoto(null);
+            }
         }
 
         public string SendMessageToOtherApp(string type, string tittle, string text, string imagePath)
