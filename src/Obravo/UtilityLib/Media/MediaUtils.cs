@@ -20,7 +20,7 @@ namespace Obravo.UtilityLib.Media
             {
                 if (mIntance == null)
                 {
-#if UNITY_EDITOR || UNITY_ANDROID
+#if UNITY_ANDROID && !UNITY_EDITOR
                     mIntance = new AndroidMediaUtils();
 #elif UNITY_IOS
                     mIntance = new IOSMediaUtils();

@@ -30,7 +30,7 @@ namespace Obravo.UtilityLib.Phone
             {
                 if (mInstance == null)
                 {
-#if UNITY_EDITOR || UNITY_ANDROID
+#if UNITY_ANDROID && !UNITY_EDITOR
                     mInstance = new AndroidPhoneUtils();
 #else
                     mInstance = new NotSupportPhoneUtils();
