@@ -126,28 +126,36 @@ namespace Obravo.UtilityLib
 
             if (count > 0)
             {
-                for (int i = 0; i < count; i++)
-                {
-                    Work work = null;
+                int done = 0;
 
+                try
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        Work work = null;
+
+                        lock (mLock)
+                        {
+                            // Locked for the read because Send may append on another thread while this
+                            // loop runs.
+                            work = mWorkQueue[i];
+                        }
+
+                        // Runs outside the lock so a target method can call Send without deadlock; if
+                        // it throws, that item is dropped and the rest of this batch waits for the
+                        // next frame.
+                        done = i + 1;
+                        work.Process();
+                    }
+                }
+                finally
+                {
                     lock (mLock)
                     {
-                        // Locked for the read because Send may append on another thread while this
-                        // loop runs.
-                        work = mWorkQueue[i];
+                        // Removes exactly the processed prefix, keeping anything appended meanwhile at
+                        // the front in order.
+                        mWorkQueue.RemoveRange(0, done);
                     }
-
-                    // Runs outside the lock so a target method can call Send without deadlock; if
-                    // it throws, the rest of this batch and the RemoveRange are skipped and the
-                    // batch reruns next frame.
-                    work.Process();
-                }
-
-                lock (mLock)
-                {
-                    // Removes exactly the processed prefix, keeping anything appended meanwhile at
-                    // the front in order.
-                    mWorkQueue.RemoveRange(0, count);
                 }
             }
         }
