@@ -61,8 +61,8 @@ namespace PachiSlot
 			}
 
 			public void SetValue (BonusType type, int score) {
-				// Stored scores are capped at MaxValue, but the label shows the raw score, e.g.
-				// MaxValue 999 and score 1500 store 999 and show 1500.
+				// Stored and shown scores are capped at MaxValue, e.g.
+				// MaxValue 999 and score 1500 store 999 and show 999.
 				int adjusted = Math.Min (score, MaxValue);
 				// The label is redrawn only when the type or capped score changes.
 				if (type != mType || adjusted != mScore) {
@@ -79,7 +79,7 @@ namespace PachiSlot
 						// transparent.
 						ScoreLabel.alpha = 0f;
 					}
-					ScoreLabel.text = score.ToString ();
+					ScoreLabel.text = adjusted.ToString ();
 				}
 			}
 			public int GetValue () {
