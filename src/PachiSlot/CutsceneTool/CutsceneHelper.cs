@@ -27,7 +27,7 @@ namespace PachiSlot.CutsceneTool
             mCutscene = cutscene;
             mExtraArgs = extraArgs;
             // Clips are gathered once here; FindClip and GetEndingTime use this snapshot.
-            mClips = cutscene.GetComponentsInChildren<PachiSlotClip>();
+            mClips = cutscene.GetComponentsInChildren<PachiSlotClip>(true);
             mName = mCutscene.name;
 
             // Reset removes this handler; call Reset before Initialize on a reused helper, or the
