@@ -128,4 +128,29 @@ public class GamesAudit40pTests
         }
         finally { PlayButtonTests.Leave(); }
     }
+
+    /// <summary>
+    /// Evdevia's history: the machine's last bonus lies more than ten pages of rounds back; the
+    /// ten pages fill with the newest rounds, and a bonus then opens page 1 with its remainder.
+    /// </summary>
+    [Fact]
+    public void HistoryOfMoreRoundsThanTenPagesHoldKeepsTheNewestPages()
+    {
+        var go = new GameObject("History");
+        go.SetActive(false);
+        var history = go.AddComponent<PachiSlot.History.HistoryDataManager>();
+        history.m_btnClose = go.AddComponent<UIButton>();
+        history.MaxBonusConsumedRound = 7;
+        go.SetActive(true);
+
+        history.PushBonusData(new PachiSlot.History.BonusData { ConsumedRound = 75 }, false);
+        Assert.Equal(5, history.GetBonusData(0).ConsumedRound);
+        Assert.Equal(7, history.GetBonusData(9).ConsumedRound);
+
+        history.PushBonusData(new PachiSlot.History.BonusData { Bonus = BonusType.BIG_BONUS, ConsumedRound = 70 }, false);
+        Assert.Equal(0, history.GetBonusData(0).ConsumedRound);
+        Assert.Equal(BonusType.BIG_BONUS, history.GetBonusData(1).Bonus);
+        Assert.Equal(5, history.GetBonusData(1).ConsumedRound);
+        Assert.Equal(7, history.GetBonusData(9).ConsumedRound);
+    }
 }

@@ -271,7 +271,7 @@ namespace PachiSlot.History
                 // 8 / 7 -> 1，剩餘 1
                 // 7 / 7 -> 1，剩餘 0
                 // 6 / 7 -> 0 ...
-                int validPageCount = (value.ConsumedRound / MaxBonusConsumedRound) + 1;
+                int validPageCount = Math.Min((value.ConsumedRound / MaxBonusConsumedRound) + 1, mBonusData.Length);
 
                 // 第 n 回的資料，
                 //     移至第 N - (#所計算出的頁數 - 1) 回。
@@ -302,7 +302,7 @@ namespace PachiSlot.History
                 // 8 / 7 -> 1，剩餘 1
                 // 7 / 7 -> 1，剩餘 0
                 // 6 / 7 -> 0 ...
-                int validPageCount = (value.ConsumedRound / MaxBonusConsumedRound) + 2;
+                int validPageCount = Math.Min((value.ConsumedRound / MaxBonusConsumedRound) + 2, mBonusData.Length);
 
                 // 第 n 回的資料，
                 //     移至第 N - (#所計算出的頁數 - 1) 回。
