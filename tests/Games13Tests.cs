@@ -156,4 +156,21 @@ public class Games13Tests
         Assert.All(reels, r => Assert.Equal(4, r.Count));
         Assert.Equal(new[] { 8, 9, 10, 11 }, reels[2]);
     }
+
+    [Fact]
+    public void PeldetixBonusSectionGivesARoundForEachSevenByteRecord()
+    {
+        var data = Inactive().AddComponent<Peldetix.GameData>();
+        var p = new List<byte> { 0 };
+        Put(p, 5000, 4); Put(p, 0, 4);
+        p.AddRange(new byte[] { 0x10, 0x00, 0 });                       // wheel: bonus game
+        p.AddRange(new byte[] { 0x01, 0x23, 0x45, 0x67, 0x01, 0x23, 0x45, 0x67, 0x01, 0x23 });   // no win
+        p.AddRange(new byte[] { 255, 0, 255, 255 });                   // no flames, no fill
+        p.AddRange(new byte[] { 1, 1, 2, 3, 4, 5, 6, 12, 1, 11, 2, 3, 4, 5, 255 });
+
+        data.ReceiveAllGameData(p.ToArray(), 1000);
+
+        Assert.Equal(new List<int> { 0, 1, 1, 2, 3, 4, 5, 6 }, data.GetBonusRoundData(1));
+        Assert.Equal(new List<int> { 3, 1, 1, 12, 1, 11, 2, 3, 4, 5 }, data.GetBonusRoundData(2));
+    }
 }

@@ -327,8 +327,8 @@ namespace Peldetix{
                     }
 
                     // Every bonus record is 7 bytes: one bar byte and then six cell bytes. The
-                    // loop moves i on by hand; the extra i++ at the end of the inner loop and the
-                    // loop's own i++ together make up one record's step.
+                    // loop moves i on by hand; the i++ after the bar byte and the six in the inner
+                    // loop make up one record's step, so i steps back once to offset the loop's own i++.
                     for (int i = 0 ; i < temp.Count ; i++){
                         Result = string.Empty;
                         bool isFrog = false;
@@ -381,6 +381,7 @@ namespace Peldetix{
                             Result = Result + temp[i] + ", ";
                             i++;
                         }
+                        i--;
                         m_BGRoundData.Add(temp1);
                         Debug.Log("第 "+(m_BGRoundData.Count - 1) +" 回合，資訊: "+Result);
                     }
