@@ -111,6 +111,8 @@ namespace Peldetix
 
 		//Add FireFromMagicWheel FGRound Effect
 		private bool m_IsFirstAddFGRound = false;
+		//Round total to show once the add effect completes
+		private int m_AddFGRoundNum = 0;
 		/// <summary>
 		/// Counted in frames, not seconds, so every delay here depends on the frame rate. For
 		/// example, 30 frames is half a second at 60 fps.
@@ -228,6 +230,7 @@ namespace Peldetix
 			}
 			else if (_state == "ReadyAddFreeGameRound_AddRound")
 			{
+				m_AddFGRoundNum = _freeGameNum;
 				m_MagicWheelAddFGRound.ShowAddFireFromMagicWheel();
 			}
 		}
@@ -466,8 +469,8 @@ namespace Peldetix
 
 		private void AddFGRoundEffectEnd()
 		{
-			// Always shows round count 5, whatever was added.
-			m_FreeSpinRound.spriteName = GetFreeSpinRound(5);
+			// Shows the round total passed with ReadyAddFreeGameRound_AddRound.
+			m_FreeSpinRound.spriteName = GetFreeSpinRound(m_AddFGRoundNum);
 
 			m_Timer = 0;
 			m_eTransAnim = enumTransAnim.AddFGRound_Delay;
