@@ -172,13 +172,17 @@ namespace Public {
             // instead of reusing a bad cached copy.
             yield return StartCoroutine(delFile(prefabName.ToLower()));
             yield return StartCoroutine(delFile(prefabName.ToLower()+".manifest"));
-			if (prefabName.ToLower() == "swfrmpanel" || prefabName.ToLower() == "zxingrootpanel" || prefabName.ToLower() == "patchrootpanel")
+			string baseName = prefabName.ToLower();
+			string langSuffix = "_" + RentetiaUtility.languageCode;
+			if (RentetiaUtility.languageCode > 0 && baseName.EndsWith(langSuffix))
+				baseName = baseName.Substring(0, baseName.Length - langSuffix.Length);
+			if (baseName == "swfrmpanel" || baseName == "zxingrootpanel" || baseName == "patchrootpanel")
 			{
 				XMain.instance.ReloadVer(false);
 			}
 
 			//DownLoad Error Return To Login Scene
-			if( prefabName.ToLower().Equals("lobbypanel") )
+			if( baseName.Equals("lobbypanel") )
 			{
 				XMain.instance.Logout(new GameObject("#Can't load LobbyPanel"));
 			}
