@@ -236,7 +236,7 @@ public class CBarUnit : MonoBehaviour
 			fixListIndex() ;
 			changeIcon(0, true) ;
 			// Keeps scrolling until every target has been written into the top slot, one per wrap.
-			if (m_iEndCount >= m_aryiTarget.Length) setStep(enuStep.Stop) ;
+			if (m_iEndCount >= (m_aryiTarget == null ? m_iUnitConut : m_aryiTarget.Length)) setStep(enuStep.Stop) ;
 		}
 		
 		fixPositioning() ;
@@ -307,6 +307,13 @@ public class CBarUnit : MonoBehaviour
 			// Targets are written bottom up: the first landing fills the last row, e.g. 4 units
 			// give indices 3, 2, 1, 0.
 			int index = m_iUnitConut - m_iEndCount - 1;
+
+			if (m_aryiTarget == null)
+			{
+				m_listSlotUnit[getIndex(iUnitIndex)].setIcon(getRandomPic()) ;
+				m_iEndCount ++ ;
+				return ;
+			}
 
 			if (index < 0 || index >= m_aryiTarget.Length)
 			{
