@@ -55,8 +55,9 @@ namespace Public
         {
             get
             {
-                // This throws divide-by-zero when the line count is 0, which is the Init default
-                // for total-bet mode.
+                // In total-bet mode (0 lines, the Init default) the whole bet is returned.
+                if (m_iLineCount <= 0)
+                    return this.value;
                 return this.value / m_iLineCount;
             }
             set
