@@ -924,9 +924,9 @@ namespace Public
                     if (MachineSelector.isSilverMode)
                         szInfo = szInfo.Replace("星幣", "銀幣");
                     UIMsgBox.Show(szInfo);
-                    // Unlike SetBetNumber, this decides Play from iTotalBet, the requested amount,
-                    // rather than the value stored on the panel.
-                    if (a < iTotalBet - m_iBetUnit || iTotalBet == m_iBetUnit)
+                    // Like SetBetNumber, this decides Play from the value stored on the panel
+                    // rather than iTotalBet, the requested amount.
+                    if (a < totalBetValue || totalBetValue == 0)
                     {
                         setBtnPlayEnabled(false);
                     }
