@@ -98,10 +98,10 @@ namespace Public
                     // Values whose default string form is 9 or more characters are shown in units
                     // of 100 million. Example: 123456789 / 100000000 = 1.23456789, formatted
                     // "#.00000" as "1.23457"; removing the character at index 6 leaves "1.2345"
-                    // followed by the unit character. The Remove(6, 1) call assumes the formatted
-                    // text is at least 7 characters long.
+                    // followed by the unit character. The Remove(6, 1) call is skipped when the
+                    // formatted text is shorter than 7 characters.
                     string S = (score / 100000000).ToString("#.00000");
-                    t = S.Remove(6, 1) + "億";
+                    t = (S.Length > 6 ? S.Remove(6, 1) : S) + "億";
                     txtScore.text = t;
                 }
                 else
@@ -115,7 +115,7 @@ namespace Public
                 if (bet.ToString().Length >= 9)
                 {
                     string B = (bet / 100000000).ToString("#.00000");
-                    t = B.Remove(6, 1) + "億";
+                    t = (B.Length > 6 ? B.Remove(6, 1) : B) + "億";
                     txtTotalBet.text = t;
                 }
                 else
@@ -566,7 +566,8 @@ namespace Public
             // 總投注額
             for (i = 0; i < m_listHistoricalData.Count; i++)
             {
-                m_listHistoricalData[i].setBet(bt.readInt(4));
+                m_listData[i]._dBet = bt.readInt(4);
+                m_listHistoricalData[i].setBet(m_listData[i]._dBet);
             }
 
             // 總得分
@@ -575,7 +576,8 @@ namespace Public
                 // HistoricalData is a struct, so cur is a copy. It still holds the same UILabel
                 // references, though, so setScore on the copy does update the on-screen label.
                 HistoricalData cur = m_listHistoricalData[i];
-                cur.setScore(bt.readInt(4));
+                m_listData[i]._dScore = bt.readInt(4);
+                cur.setScore(m_listData[i]._dScore);
             }
 
             if (UseNewHistoricalData)
@@ -585,7 +587,7 @@ namespace Public
                     int iBet, iScore;
                     // This reads back the label text that setBet and setScore just wrote. When a
                     // value was shown in the 100-million form the parse fails, and m_listData
-                    // keeps its previous figure.
+                    // keeps the figure stored while reading the packet above.
                     if (int.TryParse(m_listHistoricalData[i].txtTotalBet.text, out iBet))
                     {
                         m_listData[i]._dBet = iBet;
@@ -1002,7 +1004,10 @@ namespace Public
                     m_listHistoricalData[i].txtWinPro.text = "0.00 %";
                 }
 
-                int.TryParse(m_listHistoricalData[i].txtRounds.text, out _iRounds);
+                if (m_listHistoricalData[i].txtRounds != null)
+                {
+                    int.TryParse(m_listHistoricalData[i].txtRounds.text, out _iRounds);
+                }
                 bool x = int.TryParse(m_listHistoricalData[i].txtBonus.text, out _iBonus);
 
                 int _bonusave = 0;
