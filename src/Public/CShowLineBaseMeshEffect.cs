@@ -627,8 +627,9 @@ namespace Public
 		{
 			if (null != this.ThisGameObject)
 			{
-				// Also clears the running flag, so a show can be started again while a coroutine
-				// is still active.
+				// Also stops any running show and clears the running flag, so a show can be
+				// started again.
+				base.StopAllCoroutines();
 				this.m_bLineShowEnd = true;
 				this.ThisGameObject.SetActive(bActive);
 				this.setLineStartAndEndActive(bActive);
