@@ -77,8 +77,8 @@ namespace Public
 		{
 			if( length == 1 ) return data[ offset ];
 			if( length == 2 ) return A.br.aoi( data[ offset ], data[ offset + 1 ] );
-			if( length == 3 ) return A.br.aoi( data[ offset ], data[ offset + 1 ] );
-			if( length == 4 ) return A.br.aoi( data[ offset ], data[ offset + 1 ] );
+			if( length == 3 ) return bitConvert.ToInt32( ref data, offset, length );
+			if( length == 4 ) return bitConvert.ToInt32( ref data, offset, length );
 			return defaultVal;
 		}
 	}
