@@ -220,7 +220,8 @@ namespace Public
 			for (i = 0; i < m_listShowLine.Count; ++i) {
 				m_listShowLine [i].runDestroy();
 			}
-			// m_LineDirs is not cleared here.
+			// m_LineDirs is cleared along with the lines.
+			m_LineDirs.Clear ();
 			m_listShowLine.Clear ();
 
 			m_bPlayDirEnd = false;
