@@ -107,7 +107,7 @@ namespace Public
                 GUI.color = CurrentColor;
                 GUI.Label(ShowRect, m_ShowMessage[i].DrawString, SystemStyle);
                 GUI.color = Color.white;
-                if (i == 0)
+                if (i == 0 && Event.current.type == EventType.Repaint)
                 {
                     m_ShowMessage[i].DurationTime -= Time.deltaTime;
                 }

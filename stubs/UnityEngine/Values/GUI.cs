@@ -1,4 +1,5 @@
-// Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUILayoutOption):
+// Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUILayoutOption,
+// Event):
 // nothing is drawn or clicked; controls hand back the value they were given.
 using System.Collections.Generic;
 
@@ -19,6 +20,15 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static bool Toggle(Rect position, bool value, string text) => value;
         public static string TextField(Rect position, string text) => text;
+    }
+
+    public enum EventType { Repaint = 7 }
+
+    // The event being handled by OnGUI; the stand-in calls no OnGUI, so it is always a repaint.
+    public sealed class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type => EventType.Repaint;
     }
 
     public static class GUILayout
