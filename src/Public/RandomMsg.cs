@@ -25,7 +25,7 @@ namespace Public {
         }
       }
       // LoadMsgResource can leave msgs null when the asset text is empty.
-      if (msgs.Length == 0) {
+      if (msgs == null || msgs.Length == 0) {
         return;
       }
       int iPos = UnityEngine.Random.Range(0, msgs.Length);
