@@ -14,6 +14,18 @@ public static class Messenger
         Add(eventName, handler);
     }
 
+    public static void RemoveListener(string eventName, Action handler)
+    {
+        Delegate current;
+        if (eventName == null || !mEvents.TryGetValue(eventName, out current))
+            return;
+        current = Delegate.Remove(current, handler);
+        if (current == null)
+            mEvents.Remove(eventName);
+        else
+            mEvents[eventName] = current;
+    }
+
     public static void Broadcast(string eventName)
     {
         foreach (Action a in Listeners<Action>(eventName))

@@ -106,6 +106,12 @@ namespace Public {
             Messenger.AddListener(disableEvent, OnDisable);
         }
 
+        void OnDestroy()
+        {
+            Messenger.RemoveListener(enableEvent, OnEnable);
+            Messenger.RemoveListener(disableEvent, OnDisable);
+        }
+
 
         void OnMouseDown()
         {
