@@ -218,6 +218,7 @@ namespace Public
             this.CurrentSpeed = 0f;
             this.StopDegree = 0f;
             this.EndIndex = 0;
+            this.isNeedToAutoStop = false;
         }
 
         public void resetIconPosition(bool IsDislocation = false)
@@ -382,7 +383,7 @@ namespace Public
 
             if (this.Icons.Length == EndIconIndexs.Length)
             {
-                for (int i = 0; i < EndIconIndexs.Length; i++)
+                for (int i = EndIconIndexs.Length - 1; i >= 0; i--)
                 {
                     AddNews.Add(EndIconIndexs[i]);
                 }
