@@ -191,6 +191,12 @@ namespace Public
             if (!XMain.isDestroy && mLoadPicTask != null)
             {
                 XMain.instance.StopCoroutine(mLoadPicTask);
+                mLoadPicTask = null;
+            }
+            if (isInCoroutine)
+            {
+                isInCoroutine = false;
+                exeCount--;
             }
         }
 
@@ -642,7 +648,7 @@ namespace Public
             mLoadPicTask = null;
             isInCoroutine = false;
             exeCount--;
-            if (coroutinePhotos.Contains(this))
+            if (coroutinePhotos.Contains(this) && string.Equals(userName, a_userName, StringComparison.Ordinal))
             {
                 coroutinePhotos.Remove(this);
             }
@@ -701,13 +707,14 @@ namespace Public
                     
                     if (string.IsNullOrEmpty(www.error))
                     {
-                        if (www.texture != null)
+                        Texture2D texturename = www.texture;
+                        if (texturename != null)
                         {
-                            Texture2D texturename = www.texture;
                             // The picture is copied into a new ARGB32 texture without mipmaps, and
                             // that copy is what gets cached.
                             Texture2D photoTexture = new Texture2D(texturename.width, texturename.height, TextureFormat.ARGB32, false);
                             www.LoadImageIntoTexture(photoTexture);
+                            Destroy(texturename);
                             add2PhotoDB(a_userName, photoTexture);
                         }
                     }
