@@ -481,6 +481,8 @@ namespace Public
 			// GET_ACT_DRAW returns null for an index at or past ALL_ACT_DRAW, so the frame must
 			// already exist, for example from CREATE_ACT_DRAW1.
 			ACT_DRAW_STRUCT draw_p = GET_ACT_DRAW(ref act_p , act_draw_code);
+			if (draw_p == null)
+				return -2;
 			// The atlas is looked up only when its name changes, so repeated calls with the same
 			// atlas skip the lookup.
 			if (atlas_name != draw_p.ATLAS_NAME)
@@ -2150,9 +2152,9 @@ namespace Public
 						//移動結束記得執行
 						if ((p.FL & 1) != 0)
 						{
-							// Auto-delete also needs the elapsed action time to reach the move
+							// Auto-delete also needs the elapsed move time to reach the move
 							// duration. Both conditions must hold before bit 4 is set.
-							if (p.NOW_ACT_TIMER_d >= p.ALL_MOVE_TIMER_d)
+							if (p.NOW_MOVE_TIMER_d >= p.ALL_MOVE_TIMER_d)
 							{
 								ANS2 = 1;
 							}
@@ -2214,6 +2216,8 @@ namespace Public
 			//Z_ACT 為 UIWidget的組件
 			if (Camera.current != null)
 				CAMERA_p = Camera.current;
+			else if (CAMERA_p == null)
+				CAMERA_p = NGUITools.FindCameraForLayer(WIDGET_p.gameObject.layer);
 
 			if (CAMERA_p != null)
 			{
