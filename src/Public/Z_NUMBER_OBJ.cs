@@ -166,17 +166,23 @@ namespace Public
             // spacing 4, scale 2: (24*2)*2 = 96.
             float all_spacing = ( NUMBER_W + SPACING ) * S_SC.x * ( all - 1 );
 
-            // Other pivots leave S_POS.x as last set, so only Left, Center and Right are laid out.
+            // Each pivot is laid out by its horizontal side: left, centre or right.
             switch( WIDGET_p.pivot )
             {
+            case UIWidget.Pivot.TopLeft:
+            case UIWidget.Pivot.BottomLeft:
             case UIWidget.Pivot.Left:
                 S_POS.x = ( NUMBER_W * S_SC.x / 2 );
                 S_POS.y = 0.0f;
                 break;
+            case UIWidget.Pivot.Top:
+            case UIWidget.Pivot.Bottom:
             case UIWidget.Pivot.Center:
                 S_POS.x = -( all_spacing / 2 );
                 S_POS.y = 0.0f;
                 break;
+            case UIWidget.Pivot.TopRight:
+            case UIWidget.Pivot.BottomRight:
             case UIWidget.Pivot.Right:
                 S_POS.x = -( NUMBER_W * S_SC.x / 2 ) - all_spacing;
                 S_POS.y = 0.0f;
@@ -252,6 +258,7 @@ namespace Public
         {        
             NUMBER2 = n;
             
+            NUMBER1 = NUMBER;
             NOW_TIME = 0.0f;
             ALL_TIME = 0.2f;
             
@@ -265,6 +272,7 @@ namespace Public
 
             NUMBER2 = n;
 
+            NUMBER1 = NUMBER;
             NOW_TIME = 0.0f;
             ALL_TIME = need_sec;
 
