@@ -427,7 +427,7 @@ namespace Ralmenia
                 // m_aryiTarget is the caller's list, so this zeroes it for the caller too.
                 m_aryiTarget[i] = 0;
             }
-            for (int j = 0; j < m_iUnitConut + 1; j++)
+            for (int j = 0; j < m_iUnitConut; j++)
             {
                 changeIcon(j, true);
             }
