@@ -67,11 +67,10 @@ public class RunScoreManager : MonoBehaviour
         // Digit spacing is the first sprite's width plus m_addSpriteWidth.
         SpriteWidth = ScoreNums[0].width + m_addSpriteWidth;
         Nums = tempTransf.transform.Find("Nums").transform.GetComponent<UISprite>();
+        // Captured before Reset, so every Reset restores the designed position.
+        OriginalVec = Nums.transform.localPosition;
         Reset();
         ScoreNums[0].alpha = 1;
-        // Captured after Reset, so the first Reset restores the position read from the
-        // uninitialised zero vector until this line runs.
-        OriginalVec = Nums.transform.localPosition;
      
 
     }
@@ -721,7 +720,7 @@ public class RunScoreManager : MonoBehaviour
     public void ShowScore()
     {
         Nums.alpha = 1;
-        for (setIndex = 0; setIndex < StrScroe.Length; setIndex++)
+        for (setIndex = 0; setIndex < StrScroe.Length && setIndex < ScoreNums.Length; setIndex++)
         {
             // Clears each used sprite's name to just preName before the count redraws them.
             ScoreNums[setIndex].spriteName = preName + string.Empty;

@@ -663,13 +663,13 @@ namespace Elmetra {
 		}
 
 		/// <summary>
-		/// Makes the first StrScroe.Length sprites visible with a blank digit name (preName alone).
-		/// Then it picks the counting state by digit count.
+		/// Makes the first StrScroe.Length sprites (at most all eight) visible with a blank digit
+		/// name (preName alone). Then it picks the counting state by digit count.
 		/// </summary>
 		public void ShowScore() {
 			this.Nums.alpha = 1f;
 			this.setIndex = 0;
-            while (this.setIndex < this.StrScroe.Length) {
+            while (this.setIndex < this.StrScroe.Length && this.setIndex < this.ScoreNums.Length) {
                 this.ScoreNums [this.setIndex].spriteName = this.preName + string.Empty;
                 this.ScoreNums [this.setIndex].alpha = 1f;
                 this.setIndex++;
@@ -773,7 +773,7 @@ namespace Elmetra {
 			this.GetScore = (int)Score;
 			this.StrScroe = this.GetScore.ToString();
 			this.setIndex = 0;
-            while (this.setIndex < this.StrScroe.Length) {
+            while (this.setIndex < this.StrScroe.Length && this.setIndex < this.ScoreNums.Length) {
                 this.ScoreNums [this.setIndex].spriteName = this.preName + this.StrScroe.Substring(this.StrScroe.Length - this.setIndex - 1, 1);
                 this.V_Position.x = this.SpriteWidth * 3f - this.setIndex * this.SpriteWidth;
                 this.ScoreNums [this.setIndex].transform.localPosition = this.V_Position;

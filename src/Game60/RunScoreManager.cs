@@ -730,7 +730,7 @@ namespace Game60
 		Nums.alpha = 1;
 		// Only the sprites that the final total needs are made visible; the others stay hidden
 		// from Reset.
-		for(setIndex = 0; setIndex < StrScroe.Length; setIndex++)
+		for(setIndex = 0; setIndex < StrScroe.Length && setIndex < ScoreNums.Length; setIndex++)
 		{
 			ScoreNums[setIndex].alpha = 1;
 		}
