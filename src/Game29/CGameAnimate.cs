@@ -36,9 +36,9 @@ namespace Game29
 			m_aryPictures = bitmapDateSet;
 			setStatus (0);
 			m_bLoop = iloop;
+			// Change points are cleared and refilled, so calling this again replaces the earlier list.
+			m_aryChangePoint.Clear ();
 			for (int i = 0; i < m_aryPictures.Length; i++) {
-				// Change points are appended, not replaced, so calling this twice leaves points
-				// from the earlier list in front of the new ones.
 				m_aryChangePoint.Add ((float)(i * ichangePoint));
 			}
 			m_bPlaying = false;

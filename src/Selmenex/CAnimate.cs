@@ -94,9 +94,10 @@ namespace Selmenex
             // ティック数初期化
             m_iTickCount = 0;
 
-            // m_aryChangePoint is appended to and never cleared, so a second call adds its points
-            // after the first set. tick only reads the front of the list. With iTickCount 3 and
+            // m_aryChangePoint is cleared and refilled, so a second call replaces the first set.
+            // tick only reads the front of the list. With iTickCount 3 and
             // iPicCount 4 the points are 0, 3, 6 and 9.
+            m_aryChangePoint.Clear();
             for (int i = 0; i < iPicCount; i++)
             {
                 m_aryChangePoint.Add(i * iTickCount);

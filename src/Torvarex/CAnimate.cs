@@ -50,6 +50,7 @@ namespace Torvarex {
 			this.m_bPlaying				= false;
 			this.m_iTickCount			= 0;
 
+			this.m_aryChangePoint.Clear();
 			for (int i = 0; i < iPicCount; i++)
 			{
 				this.m_aryChangePoint.Add(i * iTickCount);
