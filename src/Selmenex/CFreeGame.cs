@@ -568,12 +568,11 @@ namespace Selmenex
                             }
 
                         }
-                        else if (m_iTick == 75)
+                        else if (m_iTick >= 75)
                         {
 
-                            // The count-up is checked only on the exact tick 75. If it is not
-                            // finished by then, the tick keeps rising past 75 and this sub-step
-                            // never advances.
+                            // The count-up is checked on every tick from 75 on, and this sub-step
+                            // advances once it has finished.
                             if (GameRoot.instance.m_game.m_ComboScore.m_Score.IsRunOver_Add())
                             {
                                 m_iTick = 0;
