@@ -219,9 +219,8 @@ namespace Selmenex
         {
             long lNowMoney = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
 
-            // A mismatch is reported only when both the balance and the win disagree with the
-            // server.
-            if (lNowMoney != lServerMoney && iClientMoney != ServerGameWin)
+            // A mismatch is reported whenever the rebuilt win disagrees with the server's win.
+            if (iClientMoney != ServerGameWin)
             {
 
                 Debug.Log("金額有誤");
