@@ -19,7 +19,7 @@ namespace Selmenex
 
 
         private int iClientMoney; //#client得分
-        private int lServerMoney; //#Server分數
+        private long lServerMoney; //#Server分數
         private int ServerGameWin;//#Server得分
 
         private bool m_bSend;
@@ -55,7 +55,7 @@ namespace Selmenex
             m_MissionList.setGameData(data, bet);
 
 
-            lServerMoney = (int)m_MissionList.m_lPlayerGold;
+            lServerMoney = m_MissionList.m_lPlayerGold;
             ServerGameWin = (int)m_MissionList.m_lGameWinScore;
          
 

@@ -402,7 +402,7 @@ namespace Selmenex
                             else
                                 m_ComboScore.setScore(true);
                         }
-                        else if (m_iTick == 75 && m_ComboScore.m_Score.IsRunOver_Add())
+                        else if (m_iTick >= 75 && m_ComboScore.m_Score.IsRunOver_Add())
                         {
                             
                             m_iTick = 0;
@@ -779,12 +779,12 @@ namespace Selmenex
         {
             m_bt = new List<int>();
             m_MissionList.setGameData(data, GameRoot.instance.m_GameControl.totalBetValue);
-            // The balance is cast to int, so a balance above Int32.MaxValue would not be kept
+            // The balance is kept as a 64-bit value, so a balance above Int32.MaxValue stays
             // intact.
             if (GameRoot.instance.m_coinMode == 1)
-                m_iServerMoney = (int)m_MissionList.m_lPlayerGold;
+                m_iServerMoney = (long)m_MissionList.m_lPlayerGold;
             else
-                m_iServerMoney = (int)m_MissionList.m_lPlayerSilver;
+                m_iServerMoney = (long)m_MissionList.m_lPlayerSilver;
             m_iGameWinMoney = (int)m_MissionList.m_lGameWinScore;
 
             RxStartGame(m_MissionList.norDate, m_MissionList.boomDate);
