@@ -53,6 +53,7 @@ namespace Selnoto
             Public.CGameControlMgr controlMgr = m_game37Main.m_gameControlMgr;
             controlMgr.setBtnBetEnabled(betEnable);
             controlMgr.setBtnExitEnabled(exitEnable);
+            HelpBtn.isEnabled = helpEnable;
 
             if (playEnable)
             {
