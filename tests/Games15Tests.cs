@@ -275,6 +275,19 @@ public class Games15Tests
             analysis.analysisData(1000, 0, new ByteArray(new byte[40]), 20);
             bool acceptedShortPacket = analysis.analysierDone;
 
+            // Four wilds on row 0 of the base set the bonus; its one step pays three 1s on row 0
+            // and ends the packet.
+            var bonus = new byte[56];
+            for (int column = 0; column < 5; column++)
+                for (int row = 0; row < 5; row++)
+                {
+                    if (column < 4) bonus[11 + column * 5 + row] = (byte)(row == 0 ? 5 : column);
+                    bonus[31 + column * 5 + row] = (byte)(row == 0 ? (column < 3 ? 1 : 0) : column);
+                }
+            analysis.startAnalysis();
+            analysis.analysisData(1000, 20, new ByteArray(bonus), 20);
+            bool acceptedBonus = analysis.analysierDone;
+
             analysis.startAnalysis();
             analysis.analysisData(1000, 20, new ByteArray(packet), 20);
 
@@ -285,6 +298,7 @@ public class Games15Tests
             Assert.Equal(1000, main.m_scoreMgr.checkCredit);
             Assert.False(acceptedWrongWin);
             Assert.False(acceptedShortPacket);
+            Assert.True(acceptedBonus);
         }
         finally
         {

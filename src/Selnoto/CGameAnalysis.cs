@@ -435,7 +435,7 @@ namespace Selnoto {
             explodeCount = 0;
             // At least one step is always read. The bonus round ends at the first step whose win
             // is zero or less.
-            while (index < data.Count) {
+            while (index < data.Count - 35) {
                 tempData.isBonus = true;
                 setWinData(true, index, data, explodeCount, bet);
                 index += 25;
