@@ -88,12 +88,12 @@ public class SerializableDictionary<TKey, TValue> : DrawableDictionary, IDiction
     }
 
     /// <summary>
-    /// Non-generic enumeration of an empty instance returns a default enumerator rather than
+    /// Non-generic enumeration of an empty instance returns an empty enumerator rather than
     /// allocating a map.
     /// </summary>
     IEnumerator IEnumerable.GetEnumerator() {
         if (content == null) {
-            return new Dictionary<TKey, TValue>.Enumerator();
+            return Enumerable.Empty<KeyValuePair<TKey, TValue>>().GetEnumerator();
         }
         return content.GetEnumerator();
     }
