@@ -186,8 +186,8 @@ public class SliderPanelH : MonoBehaviour {
 		// Scrolls by one page as a fraction of all items; with no items this divides by zero and
 		// gives infinity.
 		float fScrollRate = m_ItemPerPage / (float)m_ItemPos.Count;
-		// Assumes both buttons are set, since m_UpBtn is dereferenced whatever the sender.
-		if (Sender.Equals(m_UpBtn.gameObject))
+		// Either button may be unset; the up button is only compared when present.
+		if (m_UpBtn != null && Sender.Equals(m_UpBtn.gameObject))
 			m_ScrollView.Scroll(fScrollRate);
 		else if(Sender.Equals(m_DownBtn.gameObject))
 			m_ScrollView.Scroll(-fScrollRate);
