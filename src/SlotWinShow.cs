@@ -320,12 +320,12 @@ public class CWinShowMgr : MonoBehaviour
 
 		m_eType = BigWinType.None;
 
-		// Only an exact alpha of 1 fades out; a widget still fading in is left as it is and funEnd
-		// is not called.
-		if (1 == m_container.alpha)
+		// Any visible widget fades out from its current alpha and scale, including one still
+		// fading in; a hidden widget is left as it is and funEnd is not called.
+		if (0 < m_container.alpha)
 		{
-			CWidgetTween.PlayScale(m_container, 1, 0, iDurationTick);
-			CWidgetTween.PlayAlpha(m_container, 1, 0, iDurationTick, funEnd);
+			CWidgetTween.PlayScale(m_container, m_container.transform.localScale.x, 0, iDurationTick);
+			CWidgetTween.PlayAlpha(m_container, m_container.alpha, 0, iDurationTick, funEnd);
 		}
 	}
 
