@@ -341,19 +341,19 @@ public class SoundPlayer
         for (int j = mMusicList.Count; i < j; i++)
         {
             if (!mMusicList[i].isPlaying)
-                mMusicList[i].Play();
+                mMusicList[i].Source.UnPause();
         }
         int k = 0;
         for (int l = mSoundList.Count; k < l; k++)
         {
             if (!mSoundList[k].isPlaying)
-                mSoundList[k].Play();
+                mSoundList[k].Source.UnPause();
         }
         int m = 0;
         for (int n = mVoiceList.Count; m < n; m++)
         {
             if (!mVoiceList[m].isPlaying)
-                mVoiceList[m].Play();
+                mVoiceList[m].Source.UnPause();
         }
     }
 
@@ -393,7 +393,7 @@ public class SoundPlayer
 
             // Only when no active listener was found; a new one goes on the main camera, any
             // camera, or the XMain object.
-            if (m_Listener == null)
+            if (m_Listener == null || !NGUITools.GetActive(m_Listener))
             {
                 if (XMain.instance == null)
                 {
@@ -535,6 +535,7 @@ public class SoundPlayer
                     audio.loop = loop;
                     audio.volume = volume;
                     audio.playOnAwake = false;
+                    audio.mute = IsMuted(type);
                     // With a lone effect active, every new sound starts silent; a fade-in also
                     // starts at 0 and is raised by UpdateFadeState.
                     if (soundOnlyOne != null)

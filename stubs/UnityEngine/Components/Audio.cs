@@ -114,6 +114,14 @@ namespace UnityEngine
             mPaused = true;
         }
 
+        // Goes on from where Pause left it.
+        public void UnPause()
+        {
+            if (!mPaused) return;
+            mPaused = false;
+            mStartTime = Time.time - mPausedAt;
+        }
+
         public void Stop()
         {
             mStarted = false;
