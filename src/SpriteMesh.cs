@@ -483,8 +483,9 @@ public class SpriteMesh : MonoBehaviour
         if (this.mSpriteData != null)
         {
             // With padding the visible quad shrinks to the sprite's share of the padded size and
-            // shifts by the padding on the side the pivot sits on, so the padding becomes empty
-            // space inside the Width by Height box.
+            // shifts by the padding on the side the pivot sits on, or by half the padding
+            // difference when centered, so the padding becomes empty space inside the Width by
+            // Height box.
             if (this.mSpriteData.hasPadding)
             {
                 float num5 = this.mSpriteData.paddingLeft + this.mSpriteData.width + this.mSpriteData.paddingRight;
@@ -511,6 +512,12 @@ public class SpriteMesh : MonoBehaviour
                         num -= num10;
                         num3 -= num10;
                     }
+                    else
+                    {
+                        float num13 = this.mWidth * (float)(this.mSpriteData.paddingLeft - this.mSpriteData.paddingRight) * 0.5f / num5;
+                        num += num13;
+                        num3 += num13;
+                    }
                 }
                 if (pivotOffset.y == 0f)
                 {
@@ -525,6 +532,12 @@ public class SpriteMesh : MonoBehaviour
                         float num12 = this.mHeight * (float)this.mSpriteData.paddingTop / num6;
                         num2 -= num12;
                         num4 -= num12;
+                    }
+                    else
+                    {
+                        float num14 = this.mHeight * (float)(this.mSpriteData.paddingBottom - this.mSpriteData.paddingTop) * 0.5f / num6;
+                        num2 += num14;
+                        num4 += num14;
                     }
                 }
             }
