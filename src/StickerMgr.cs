@@ -640,8 +640,8 @@ public class StickerMgr
         {
             return;
         }
-        // The search for the closing tag starts at fixed index 6, not after startIndex.
-        int endIndex = messageText.IndexOf("][/url]", 6, StringComparison.Ordinal);
+        // The search for the closing tag starts where the name starts, after startIndex.
+        int endIndex = messageText.IndexOf("][/url]", startIndex + 6, StringComparison.Ordinal);
         if (endIndex < 0)
         {
             return;
@@ -1232,7 +1232,7 @@ public class StickerMgr
         {
             return false;
         }
-        int endIndex = labelText.IndexOf("][/url]", 6, StringComparison.Ordinal);
+        int endIndex = labelText.IndexOf("][/url]", startIndex + 6, StringComparison.Ordinal);
         if (endIndex < 0)
         {
             return false;
@@ -1290,7 +1290,7 @@ public class StickerMgr
         {
             return false;
         }
-        int endIndex = labelText.IndexOf("][/url]", 6, StringComparison.Ordinal);
+        int endIndex = labelText.IndexOf("][/url]", startIndex + 6, StringComparison.Ordinal);
         if (endIndex < 0)
         {
             return false;
