@@ -155,7 +155,7 @@ public class StickerUtils
         // the HTTP request itself succeeded.
         if (www.bytes.Length == 0 ||
             string.IsNullOrEmpty(www.text) ||
-            www.texture == null)
+            !IsDecodableImage(www))
         {
             observer.OnError(new System.Exception("Empty Data"));
             yield break;
@@ -173,6 +173,14 @@ public class StickerUtils
         observer.OnNext(retValue);
 
         observer.OnCompleted();
+    }
+
+    private static bool IsDecodableImage(WWW www)
+    {
+        Texture2D probe = www.texture;
+        if (probe == null) return false;
+        UnityEngine.Object.Destroy(probe);
+        return true;
     }
 
     public static IObservable<UploadImageResult> UploadImage(string playerName, int index, Texture2D texture, byte[] pngBytes)
@@ -738,6 +746,10 @@ public class StickerUtils
                     }
                 }
             }
+        }
+        else
+        {
+            bError = true;
         }
 
         if (!silentMode) XMain.instance.DestroyLoading();
