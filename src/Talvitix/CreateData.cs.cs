@@ -326,7 +326,7 @@ namespace Talvitix
             // Partial Fisher-Yates shuffle over the 3 frames left after removing the two given
             // ones; only 3 results are kept, so if the two given frames are equal, four remain and
             // the fourth is dropped.
-            for (iRand = 0; iRand < iListRandomArray.Count - 1; iRand++)
+            for (iRand = 0; iRand < iRandomArray.Length - 1; iRand++)
             {
                 z = UnityEngine.Random.Range(iRand, iListRandomArray.Count); //亂數產生器
                 tempA = iListRandomArray[iRand];
