@@ -59,6 +59,25 @@ public class Games15Tests
     }
 
     [Fact]
+    public void TalvitixBigWinCountUpEndsItsScoreShow()
+    {
+        EngineHost.Reset();
+        var score = new GameObject().AddComponent<Talvitix.ScoreMgr>();
+        Scene.Fill(score);
+        score.m_RunSpeed = 0.3f;
+        score.CoinTime = new[] { 10, 20, 30 };
+        int shown = 0;
+        score.m_ScoreAnimEnd = s => shown = s;
+
+        // A million counts up for about 120 frames, more than the hold after it can make up for.
+        score.SetRunScore(1000000, Talvitix.ScoreMgr.enumShowType.None, 0, false);
+        EngineHost.RunFrames(400);
+
+        Assert.Equal(1000000, shown);
+        Assert.Equal(Talvitix.ScoreMgr.enumScoreAnim.Idle, score.m_eScoreAnim);
+    }
+
+    [Fact]
     public void Game67WildRespinsUntilARoundScoresNothing()
     {
         var p = Head(120, 5000, 12);

@@ -353,6 +353,8 @@ namespace Talvitix
                 {
                     iReviseRunCoin -= (m_Tick - 10);
                 }
+                // Keeps every later step of RunScoreDelay after RunCoinTime.
+                iReviseRunCoin = Mathf.Max(iReviseRunCoin, 1 - (30 * 2 - 10));
                 
                 m_Tick = 0;
 
