@@ -493,9 +493,9 @@ namespace Talvitix
             {
                 m_aryiTarget[i] = 0;
             }
-            // This loop runs m_iUnitConut + 1 times, so the last unit finds iTotal below 0 and
-            // takes the error path in changeIcon.
-            for (int i = 0; i < (m_iUnitConut + 1); i++)
+            // This loop runs m_iUnitConut times, once for each visible unit, so iTotal stays
+            // within the target range in changeIcon.
+            for (int i = 0; i < m_iUnitConut; i++)
             {
                 changeIcon(i , true);
             }
