@@ -31,11 +31,15 @@ namespace Talvitix
             m_Trans = this.transform;
             m_Trans.parent = _parent;
             m_Trans.localPosition = _pos;
-            // Sets up only the first four units, so m_EffectUnit needs at least four entries, and
-            // SetUnitIconEffect uses indices 4 and 5 as well.
+            // Positions only the first four units, so m_EffectUnit needs at least four entries, and
+            // SetUnitIconEffect uses indices 4 and 5 as well. Every unit gets the end callback.
             for (int i = 0; i < 4; ++i)
             {
                 m_EffectUnit[i].Position = new Vector3(0, -1 * _unitHeight * i,0);
+                m_EffectUnit[i].m_EffectUnitEnd = OnEffectUnitEnd;
+            }
+            for (int i = 4; i < m_EffectUnit.Count; ++i)
+            {
                 m_EffectUnit[i].m_EffectUnitEnd = OnEffectUnitEnd;
             }
         }
