@@ -129,6 +129,7 @@ namespace Talvitix
                 }
                 else if (m_BGMFadeState == enuBGMFadeStep.FadeIn || m_BGMFadeState == enuBGMFadeStep.FadeOut)
                 {
+                    enuBGMFadeStep eStartStep = m_BGMFadeState;
                     for (int index = 0; index < m_arrFadeBGMIdx.Count; ++index)
                     {
                         // Every listed channel gets its end volume before the loop ends. The state
@@ -136,7 +137,7 @@ namespace Talvitix
                         // time.
                         if (fTime >= 1f)
                         {
-                            if (m_BGMFadeState == enuBGMFadeStep.FadeIn)
+                            if (eStartStep == enuBGMFadeStep.FadeIn)
                             {
                                 //結束轉換, 設定正常值
                                 SetMusicVol(m_arrFadeBGMIdx[index], 1f);
