@@ -100,6 +100,7 @@ namespace Torvarex
                     {
                         IsbPlay = false;
                         iAlphaState = 0;
+                        return;
                     }
                     alphaTick++;
                     alphaClamp = Mathf.Clamp01(alphaTick / alphaDuration);

@@ -91,6 +91,7 @@ namespace Torvarex
                     {
                         IsbPlay = false;
                         iAlphaState = 0;
+                        return;
                     }
                     alphaTick++;
                     alphaClamp = Mathf.Clamp01(alphaTick / alphaDuration);
