@@ -19,8 +19,9 @@ namespace Torvarex {
 			m_aniEvent.functionName = "bonusMsgOver";
 			AnimationClip clip = m_AniMsg.runtimeAnimatorController.animationClips [0];
 			// The event is added to the shared clip asset, so every Animator that uses this clip
-			// receives it.
-			clip.AddEvent(m_aniEvent);
+			// receives it; it is added only if the clip does not already have it.
+			if (!System.Array.Exists(clip.events, e => e.functionName == "bonusMsgOver"))
+				clip.AddEvent(m_aniEvent);
 		}
 		
 		private void bonusMsgOver()

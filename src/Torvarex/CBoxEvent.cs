@@ -17,13 +17,18 @@ namespace Torvarex {
 			m_aniEvent.time = 1.85f;
 			m_aniEvent.functionName = "BoxEvent";
 			AnimationClip clip = m_Ani.runtimeAnimatorController.animationClips [0];
-			// The events are added to the shared clip in Start, so they are registered once per
-			// component instance.
-			clip.AddEvent(m_aniEvent);
+			bool hasBox = false, hasBox2 = false;
+			foreach (AnimationEvent e in clip.events) {
+				if (e.functionName == "BoxEvent") hasBox = true;
+				if (e.functionName == "BoxEvent2") hasBox2 = true;
+			}
+			// The events are added to the shared clip in Start, only if the clip does not
+			// already have them.
+			if (!hasBox) clip.AddEvent(m_aniEvent);
 			m_aniEvent2 = new AnimationEvent();
 			m_aniEvent2.time = 2.40f;
 			m_aniEvent2.functionName = "BoxEvent2";
-			clip.AddEvent(m_aniEvent2);
+			if (!hasBox2) clip.AddEvent(m_aniEvent2);
 		}
 
 		private void BoxEvent()

@@ -88,14 +88,16 @@ namespace Torvarex
             }
             
             // Only the first clip of chest 0's controller is edited. Clips are shared assets, so
-            // chests that share that controller also get the event at 0.6 s.
+            // chests that share that controller also get the event at 0.6 s. It is added only if
+            // the clip does not already have it.
             AnimationClip[] clips = boxAnimator[0].runtimeAnimatorController.animationClips;
             AnimationEvent pretimeEvent = new AnimationEvent();
             {   // 0.6초에 애미메이션 이벤트를 넣어준다.
                 pretimeEvent = new AnimationEvent();
                 pretimeEvent.time = 0.6f;
                 pretimeEvent.functionName = "onEventFinish";
-                clips[0].AddEvent(pretimeEvent);
+                if (!System.Array.Exists(clips[0].events, e => e.functionName == "onEventFinish"))
+                    clips[0].AddEvent(pretimeEvent);
             }
         }
 
