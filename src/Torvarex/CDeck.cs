@@ -43,8 +43,8 @@ namespace Torvarex
         public void CreateData( int mode )
 		{
 			// Every list the getters return is rebuilt here, so a list taken from an earlier call
-			// keeps the old round's data. m_aryBonusData and arySmoke are not rebuilt here, so
-			// mode 10 appends to what an earlier call left behind.
+			// keeps the old round's data. m_aryBonusData and arySmoke are not rebuilt here; the
+			// branches that fill them rebuild them first.
 			m_iMode = mode;
             m_LongData = new List<int>();
             m_SpecialData = new List<List<int>>();
@@ -303,8 +303,8 @@ namespace Torvarex
                 }
             
                 
-                // The bonus list is rebuilt only for modes 3..9. Mode 10 appends to whatever list
-                // was left before.
+                // The bonus list is rebuilt here for modes 3..9. Mode 10 rebuilds it in its own
+                // branch.
                 m_aryBonusData = new List<List<int>>();
                 int iLockCount = 0;
                 if (m_iMode == 3)
@@ -880,6 +880,7 @@ namespace Torvarex
                 // When this byte is 0, no bonus or smoke bytes are read, and arySmoke stays empty.
                 int countSummary = ba.readUnsignedByte();//bonus模式是否有出現
 
+                m_aryBonusData = new List<List<int>>();
                 arySmoke = new List<int>();//每一局召喚煙花棒的資料
                 int columnCount=0;
                 if (countSummary > 0)
