@@ -92,4 +92,20 @@ public class GamesAudit40dTests
         }
         finally { Sweep1Tests.Leave(); }
     }
+
+    /// <summary>
+    /// Torvarex: when the bonus is entered, the normal scene's first widget goes back to its
+    /// starting place and the scene is hidden.
+    /// </summary>
+    [Fact]
+    public void TorvarexBonusEntryHidesTheNormalScene()
+    {
+        var effects = new GameObject("MainEffect").AddComponent<Torvarex.CNormalAni>();
+        effects.m_NorSceneAni = Scene.Child(effects.gameObject, "NorScene");
+        UISprite first = Scene.Child(effects.m_NorSceneAni, "Bg").AddComponent<UISprite>();
+        effects.GoBonusGame();
+        Assert.False(effects.m_NorSceneAni.activeSelf);
+        Assert.Equal(new Vector3(3, -2, 0), first.transform.localPosition);
+        UnityEngine.Object.DestroyImmediate(effects.gameObject);
+    }
 }

@@ -48,32 +48,31 @@ namespace Torvarex
             AnimationClip clip = null;
             clip = animationclip_BG[0];
             // The clip asset is shared and keeps events added at runtime, so events already
-            // present mean setup was done before. This return also skips all the free-shake,
-            // window and mask setup below.
-            if (clip.events.Length > 0)
-                return;
+            // present mean setup was done before and the clip events are not added again.
+            bool bEventsAdded = clip.events.Length > 0;
             AnimationEvent _anievent = new AnimationEvent();
             // "onAniEvent" is the method name the listener must expose; the string parameter is
             // routed to OnAniEvent.
             _anievent.time = 1f;
             _anievent.functionName = "onAniEvent";
             _anievent.stringParameter = "norShakeEnd";
-            clip.AddEvent(_anievent);
+            if (!bEventsAdded)
+                clip.AddEvent(_anievent);
 
             CAniEventListener _FreeBGListen = m_FreeScenAni.gameObject.AddComponent<CAniEventListener>();
             m_FreeScenAni.GetComponent<CAniEventListener>().m_funAniEvent += OnAniEvent;
             AnimationClip[] freeBg = m_FreeScenAni.runtimeAnimatorController.animationClips;
             AnimationClip freeclip = null;
             freeclip = freeBg[0];
-            // Like the check above, a return here leaves the window events and the mask tween
-            // unset.
-            if (freeclip.events.Length > 0)
-                return;
+            // Like the check above, existing events here mean the clip and window events are
+            // already present.
+            bool bFreeEventsAdded = bEventsAdded || freeclip.events.Length > 0;
             _anievent = new AnimationEvent();
             _anievent.time = 2f;
             _anievent.functionName = "onAniEvent";
             _anievent.stringParameter = "FreeShakeEnd";
-            freeclip.AddEvent(_anievent);
+            if (!bFreeEventsAdded)
+                freeclip.AddEvent(_anievent);
 
 
 
@@ -86,7 +85,8 @@ namespace Torvarex
             _anievent.stringParameter = "ui_red";
             // Clip indices 2, 3 and 4 depend on the order of clips in the controller; reordering
             // it breaks these events.
-            aniClip[2].AddEvent(_anievent);
+            if (!bFreeEventsAdded)
+                aniClip[2].AddEvent(_anievent);
 
             // Both OnFreeAniEvent and onOpenFinish receive every string event and filter on it.
             _FreeAni.m_FUNFinishStr += onOpenFinish;
@@ -94,12 +94,14 @@ namespace Torvarex
             _anievent1.time = 1.333f;
             _anievent1.stringParameter = "openEnd";
             _anievent1.functionName = "onEventFinishStr";
-            aniClip[3].AddEvent(_anievent1);
+            if (!bFreeEventsAdded)
+                aniClip[3].AddEvent(_anievent1);
             _anievent1 = new AnimationEvent();
             _anievent1.time = 0.001f;
             _anievent1.functionName = "onEventFinishStr";
             _anievent1.stringParameter = "openStart";
-            aniClip[3].AddEvent(_anievent1);
+            if (!bFreeEventsAdded)
+                aniClip[3].AddEvent(_anievent1);
 
             _FreeAni.m_FUNFinish += onCloseFinish;
             AnimationEvent _anievent2 = new AnimationEvent();
@@ -107,7 +109,8 @@ namespace Torvarex
             // raises m_FUNFinish.
             _anievent2.time = 0.7333f;
             _anievent2.functionName = "onEventFinish";
-            aniClip[4].AddEvent(_anievent2);
+            if (!bFreeEventsAdded)
+                aniClip[4].AddEvent(_anievent2);
 
             MaskTweenAlpha.from = 0;
             MaskTweenAlpha.to = 0.7f;
@@ -126,10 +129,10 @@ namespace Torvarex
         }
         public void LeaveGame()
         {
-            m_NorSceneAni.gameObject.SetActive(false);
             // Restores the scene's first widget to a fixed local offset so the next entry starts
             // from the same position.
             m_NorSceneAni.GetComponentInChildren<UIWidget>().gameObject.transform.localPosition = new Vector3(3,-2,0);
+            m_NorSceneAni.gameObject.SetActive(false);
         }
         /// <summary>
         /// Only 1, 2 and 3 are handled; any other value does nothing.
