@@ -428,7 +428,7 @@ namespace Torvarex
       }
 
       // 檢查兩個中獎的數值是不是一樣
-      if (iMoney != lServerMoney && iClientMoney != iGameMoney)
+      if (iClientMoney != iGameMoney)
       {
         Debug.Log("金額有誤");
         Debug.LogError("金額錯誤了唷!! Client: " + iClientMoney + " Server Money: " + iGameMoney
