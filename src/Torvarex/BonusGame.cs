@@ -772,8 +772,8 @@ namespace Torvarex
 				m_iTick++;
 
 				// Score runs three sub-steps: counting up, waiting 10 ticks then moving the
-				// particles, and banking once the move finishes. If the count-up has not ended at
-				// tick 75, the tick keeps climbing and never matches 75 again, so the step stalls.
+				// particles, and banking once the move finishes. From tick 75 on, the end of the
+				// count-up is checked every tick until it has ended.
 				if (m_iScoreStep == 0) {
 					if (m_iTick == 15) {
 						m_BonusIconAni.setIconList (m_MissionList.getBonusGrid ());
@@ -787,7 +787,7 @@ namespace Torvarex
 					} else if (m_iTick == 74) {
 						closeSlotAni ();
 						m_BonusMachine.setIconGray (m_MissionList.getBonusWinAni ());
-					} else if (m_iTick == 75) {
+					} else if (m_iTick >= 75) {
 						if (m_Score.IsRunOver_Add ()) {
 							m_Score.SetScoreMove ();
 							m_iTick = 0;
@@ -864,7 +864,7 @@ namespace Torvarex
 						m_iRoundWin = m_MissionList.m_iBonusBoxWinMoney [0];
 						showScore ((int)m_iRoundWin);
 
-					} else if (m_iTick == 61) {
+					} else if (m_iTick >= 61) {
 						if (m_Score.IsRunOver_Add ()) {
 							m_Score.SetScoreMove ();
 							m_iTick = 0;

@@ -1226,10 +1226,10 @@ namespace Torvarex
                                 }
                             }
                         }
-                        else if (m_iTick == 95)
+                        else if (m_iTick >= 95)
                         {
-                            // This is checked only at tick 95. If the count-up has not finished by
-                            // then, m_iTick keeps rising and this step never advances.
+                            // This is checked every tick from tick 95 on, until the count-up has
+                            // finished.
                             if (m_Score.IsRunOver_Add())
                             {
                                 m_Score.SetScoreMove();
@@ -1406,6 +1406,10 @@ namespace Torvarex
 
                 //送封包
                 bool bOK = GameNetworkMgr.Current.SendRequest(btBet);
+                if (!bOK)
+                {
+                    return;
+                }
 
                 //把錢扣掉
                 if(MachineSelector.isSilverMode)
