@@ -109,13 +109,14 @@ public class UIAlignItem : MonoBehaviour
             float firstItemPos = firstWidgetItem != null ? firstWidgetItem.localPosition.y : 0;
             float ch = mItemRoot.cellHeight;
 
-            float leftCenterPos = firstItemPos + viewSize.y * 0.5f;
-            float rightCenterPos = firstItemPos + list.Count * ch - viewSize.y * 0.5f;
+            float leftCenterPos = firstItemPos - viewSize.y * 0.5f;
+            float rightCenterPos = firstItemPos - list.Count * ch + viewSize.y * 0.5f;
 
-            leftCenterPos -= (pivot.y * ch);
-            rightCenterPos -= (pivot.y * ch);
+            // Rows go downward, so the pivot's offset from the row's top edge is (1 - pivot.y).
+            leftCenterPos += ((1 - pivot.y) * ch);
+            rightCenterPos += ((1 - pivot.y) * ch);
 
-            if (leftCenterPos > rightCenterPos)
+            if (leftCenterPos < rightCenterPos)
             {
                 mItemRoot.enabled = false;
             }
@@ -126,7 +127,7 @@ public class UIAlignItem : MonoBehaviour
 
             //生成centerPoint
             int index = 0;
-            for (var pos = leftCenterPos; pos <= rightCenterPos; pos += mItemRoot.cellHeight, ++index)
+            for (var pos = leftCenterPos; pos >= rightCenterPos; pos -= mItemRoot.cellHeight, ++index)
             {
                 if (index >= mCenterPoint.Count)
                 {
