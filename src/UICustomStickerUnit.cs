@@ -54,6 +54,7 @@ public class UICustomStickerUnit : MonoBehaviour
         {
             m_Texture.mainTexture = null;
             m_Sprite.atlas = m_Atlas;
+            m_Sprite.enabled = true;
             m_Sprite.spriteName = m_sSpriteNormal;
             m_Sprite.width = CustomStickerMgr.Instance.picWidth;
             m_Sprite.height = CustomStickerMgr.Instance.picHeight;
@@ -62,6 +63,7 @@ public class UICustomStickerUnit : MonoBehaviour
         else
         {
             m_Sprite.spriteName = string.Empty;
+            m_Sprite.enabled = false;
             m_Texture.mainTexture = tex;
             m_Texture.width = CustomStickerMgr.Instance.picWidth;
             m_Texture.height = CustomStickerMgr.Instance.picHeight;
