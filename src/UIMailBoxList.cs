@@ -88,6 +88,8 @@ public class UIMailBoxList : MonoBehaviour
                     reInitItem = currItem;
                     if (!m_CurrentUsedItem.Contains(reInitItem))
                         m_CurrentUsedItem.Add(reInitItem);
+                    reInitItem.SetSelected(info == m_rSelectedInfo, false);
+                    reInitItem.SetSelectable(info != m_rSelectedInfo);
                 }
                 else
                 {
