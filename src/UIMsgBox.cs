@@ -167,6 +167,9 @@ public class UIMsgBox
 
                 m_AllMsgInfo.RemoveAt(Index);
                 RefreshMsgBox();
+
+                if (!IsInvoking("UpdateCountdownMsg") && m_AllMsgInfo.FindIndex(HasDuration) != -1)
+                    Invoke("UpdateCountdownMsg", 1.0f);
             }
             else
             {
@@ -456,7 +459,7 @@ public class UIMsgBox
             {
                 // The countdown only runs when the text contains the "%s" placeholder; otherwise
                 // the duration is never decremented.
-                if (MessageInfo.m_Message.Contains("%s"))
+                if (MessageInfo.m_Message.Contains("%s") && !Current.IsInvoking("UpdateCountdownMsg"))
                     Current.UpdateCountdownMsg();
             }
         }
@@ -518,7 +521,7 @@ public class UIMsgBox
 
             if (MessageInfo.m_Duration > 0.0f)
             {
-                if (MessageInfo.m_Message.Contains("%s"))
+                if (MessageInfo.m_Message.Contains("%s") && !Current.IsInvoking("UpdateCountdownMsg"))
                     Current.UpdateCountdownMsg();
             }
         }

@@ -195,6 +195,25 @@ public class Games15Tests
         Assert.Equal(new System.DateTime(2026, 1, 2), updated.m_TradeTime);
     }
 
+    /// <summary>
+    /// Game02: two trade requests come in; their boxes count down one second a tick, one after
+    /// the other: the first expires after its 10 seconds, the second 10 seconds later.
+    /// </summary>
+    [Fact]
+    public void Game02TwoTradeRequestsCountDownOneSecondATick()
+    {
+        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        {
+            EngineHost.paced = false;
+            float start = Time.time, mia = 0, bob = 0;
+            UIMsgBox.Show("Mia 請求與您交易\n剩餘%s秒", null, go => mia = Time.time, MsgBoxType.MsgBoxType_DurationOkCancel, 10);
+            UIMsgBox.Show("Bob 請求與您交易\n剩餘%s秒", null, go => bob = Time.time, MsgBoxType.MsgBoxType_DurationOkCancel, 10);
+            Assert.True(EngineHost.RunUntil(() => bob > 0, 60 * 30));
+            Assert.InRange(mia - start, 8.5f, 9.5f);       // the first tick comes at once
+            Assert.InRange(bob - mia, 9.5f, 10.5f);
+        });
+    }
+
     [Fact]
     public void Game76QuizListPutsOpenQuestionsFirstNewestFirstWithTheirTimeLeft()
     {
