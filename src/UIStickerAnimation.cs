@@ -9,6 +9,8 @@ public class UIStickerAnimation : UISpriteAnimation
 	public int useCount;
 	// script 是否已初始化
 	bool isStarted;
+	// 此實例是否已計入資源使用次數
+	bool hasResource;
 	public int resourceCount;
 
 
@@ -43,7 +45,7 @@ public class UIStickerAnimation : UISpriteAnimation
 		// name was ever set.
 		StickerMgr.Instance.RemoveSpriteAnimation(this);
 
-		if (string.IsNullOrEmpty(stickerName)) return;
+		if (string.IsNullOrEmpty(stickerName) || hasResource == false) return;
 		//減少使用次數，如果使用次數=0，則刪除資源
 		delResouceFromDict(stickerName);
 	}
@@ -59,6 +61,8 @@ public class UIStickerAnimation : UISpriteAnimation
 	{
 		foreach (KeyValuePair<UISpriteAnimation, int> kvp in resourceDict)
 		{
+			if (kvp.Key == null)
+				continue;
 			if (kvp.Key.name.Equals(a_strickerName))
 			{
 				return kvp.Key.gameObject;
@@ -165,6 +169,7 @@ public class UIStickerAnimation : UISpriteAnimation
 			resourceDict.Add(ani, 1);
 		else
 			resourceDict[ani]++;
+		hasResource = true;
 
 		return ani;
 
