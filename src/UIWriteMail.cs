@@ -177,7 +177,7 @@ public class UIWriteMail : MonoBehaviour
         string sMoney = m_inputItemCount.value;
         lMoney = 0;
         Fee = 0;
-        if (long.TryParse(sMoney, out lMoney) && lMoney > 0)
+        if (long.TryParse(sMoney, out lMoney) && lMoney != 0)
         {
             // Only one leading zero is removed here; long.TryParse already accepts leading zeros,
             // so lMoney stays the same.

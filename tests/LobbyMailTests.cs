@@ -60,7 +60,8 @@ public class LobbyMailTests
     /// <summary>
     /// The lobby's mailbox asks for its mail once the server has connected the mail service
     /// (60903): the mail panel, opened from the lobby's mail button, lists the stand-in's welcome
-    /// mail; picking it reads it, and its delete, confirmed, removes it.
+    /// mail; picking it reads it, and its delete, confirmed, removes it. A mail written with a coin
+    /// amount below zero is refused with the least amount's message, and nothing is sent.
     /// </summary>
     [Fact]
     public void TheMailPanelReadsAndDeletesTheWelcomeMail()
@@ -110,6 +111,15 @@ public class LobbyMailTests
             UICamera.Notify(XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_OkBtn.gameObject, "OnClick", null);
             Assert.True(EngineHost.RunUntil(() => mail.m_AllMails.Count == 0, 300));
             Assert.True(RoundsTests.ServerSaid("mail 3, 1 sent back, 0 in the mailbox"));
+
+            UIWriteMail write = panel.m_WriteMail;
+            write.Init("Bob");
+            foreach (var (field, text) in new[] { ("m_inputContent", "Coins"), ("m_inputItemCount", "-5000") })
+                ((UIInput)typeof(UIWriteMail).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(write)).value = text;
+            write.OnBtnSendMailClick();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(170009), XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);
+            Assert.False(XMain.instance.isLoadingShowing());
+            UIMsgBox.ClearMsgBox();
             UnityEngine.Object.DestroyImmediate(street);
         });
     }
