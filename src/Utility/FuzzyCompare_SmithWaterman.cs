@@ -160,7 +160,7 @@ namespace Utility
             for (int r = 1; r < rows; r++)
             {
                 float V = 0f;
-                for (int i = Mathf.Max(1, r - mWindowSize); i <= r; i++)
+                for (int i = 1; i <= Mathf.Min(r, mWindowSize); i++)
                 {
                     V = Mathf.Max(V, mMatric[r - i, 0] + mGap.value(r - i, r));
                 }
@@ -173,7 +173,7 @@ namespace Utility
             for (int c = 1; c < cols; c++)
             {
                 float V = 0f;
-                for (int i = Mathf.Max(1, c - mWindowSize); i <= c; i++)
+                for (int i = 1; i <= Mathf.Min(c, mWindowSize); i++)
                 {
                     V = Mathf.Max(V, mMatric[0, c - i] + mGap.value(c - i, c));
                 }
@@ -186,12 +186,12 @@ namespace Utility
                 for (int c = 1; c < cols; c++)
                 {
                     float V = 0f;
-                    for (int i = Mathf.Max(1, r - mWindowSize); i <= r; i++)
+                    for (int i = 1; i <= Mathf.Min(r, mWindowSize); i++)
                     {
                         V = Mathf.Max(V, mMatric[r - i, c] + mGap.value(r - i, r));
                     }
 
-                    for (int j = Mathf.Max(1, c - mWindowSize); j <= c; j++)
+                    for (int j = 1; j <= Mathf.Min(c, mWindowSize); j++)
                     {
                         V = Mathf.Max(V, mMatric[r, c - j] + mGap.value(c - j, c));
                     }
