@@ -213,40 +213,41 @@ namespace Utility
         }
 
         /// <summary>
-        /// Runs only untimed handlers. Once-handlers are removed after the loop, last index first,
-        /// so earlier removals don't shift the indices still pending.
+        /// Runs only untimed handlers, over a copy of the list so callbacks may change it.
+        /// Once-handlers are removed by reference after the loop.
         /// </summary>
         private void TriggerCallback(List<Handler> handlers)
         {
-            List<int> removeIndices = new List<int>();
-            for (int i = 0, imax = handlers.Count; i < imax; i++)
+            List<Handler> removeHandlers = new List<Handler>();
+            Handler[] snapshot = handlers.ToArray();
+            for (int i = 0, imax = snapshot.Length; i < imax; i++)
             {
-                var handler = handlers[i];
+                var handler = snapshot[i];
                 if (handler.triggerTime == -1)
                 {
                     handler.triggerAction();
                     if (handler.triggerOnce)
-                        removeIndices.Add(i);
+                        removeHandlers.Add(handler);
                 }
             }
-            for (int i = removeIndices.Count - 1; i >= 0; i--)
+            for (int i = removeHandlers.Count - 1; i >= 0; i--)
             {
-                int index = removeIndices[i];
-                handlers.RemoveAt(index);
+                handlers.Remove(removeHandlers[i]);
             }
         }
 
         /// <summary>
         /// Runs timed handlers whose time falls in [previousTime, currentTime). If previousTime
         /// &gt; currentTime the state has looped, so the window wraps: previous 0.9 and current 0.1
-        /// fire 0.95 and 0.05 but not 0.5.
+        /// fire 0.95 and 0.05 but not 0.5. Runs over a copy of the list like the untimed overload.
         /// </summary>
         private void TriggerCallback(List<Handler> handlers, float previousTime, float currentTime)
         {
-            List<int> removeIndices = new List<int>();
-            for (int i = 0, imax = handlers.Count; i < imax; i++)
+            List<Handler> removeHandlers = new List<Handler>();
+            Handler[] snapshot = handlers.ToArray();
+            for (int i = 0, imax = snapshot.Length; i < imax; i++)
             {
-                var handler = handlers[i];
+                var handler = snapshot[i];
                 float triggerTime = handler.triggerTime;
                 bool condition = false;
 
@@ -263,13 +264,12 @@ namespace Utility
                 {
                     handler.triggerAction();
                     if (handler.triggerOnce)
-                        removeIndices.Add(i);
+                        removeHandlers.Add(handler);
                 }
             }
-            for (int i = removeIndices.Count - 1; i >= 0; i--)
+            for (int i = removeHandlers.Count - 1; i >= 0; i--)
             {
-                int index = removeIndices[i];
-                handlers.RemoveAt(index);
+                handlers.Remove(removeHandlers[i]);
             }
         }
 
