@@ -214,6 +214,7 @@ namespace Valravik
             fCurrentSizeX = vecTasteSize.x;
             fCurrentSizeY = vecTasteSize.y;
             m_Taste.alpha = 1.0F;
+            SetUISprite((TasteState)index);
             iStateCurrent = 1;
             bUpdate = true;
 
