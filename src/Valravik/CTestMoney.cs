@@ -171,7 +171,7 @@ namespace Valravik
                                 m_TestGameData.m_bClean = true;
                                 // The first clear reads index 1, which gives 5 - 1 = 4 candy types
                                 // for the next bonus panel.
-                                iNowTypeCount = m_aryClear[m_iClear] - 1;
+                                iNowTypeCount = m_aryClear[Mathf.Min(m_iClear, m_aryClear.Count - 1)] - 1;
                             }
 
                             m_TestGameData.produceBonusNewSlotPanel(GameRoot.instance.m_GameControlMgr.totalBetValue);
