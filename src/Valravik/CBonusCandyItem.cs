@@ -431,11 +431,11 @@ namespace Valravik
 		}
 		
 		/// <summary>
-		/// Sets the same color as unDarkenColor; only m_iColor tells the two states apart.
+		/// Dims the tile to gray; unDarkenColor restores white, and m_iColor tells the two apart.
 		/// </summary>
 		public void darkenColor()
 		{
-			this.m_IconUISprite.color = HSBColor.ToColor(0, 0, 1.0f , 1);
+			this.m_IconUISprite.color = Color.gray;
 			this.m_iColor = 1;
 		}
 

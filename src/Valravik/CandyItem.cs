@@ -472,7 +472,7 @@ namespace Valravik
 
         public void darkenColor()
         {
-            IconUISprite.color = HSBColor.ToColor(0f, 0f, 1f);
+            IconUISprite.color = Color.gray;
             // m_iColor is the value getColor reports: 1 means dimmed, 0 means normal.
             m_iColor = 1;
         }
