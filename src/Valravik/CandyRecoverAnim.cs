@@ -150,7 +150,7 @@ namespace Valravik
             xReal = x1;
             yReal = y1;
             x = xReal + x4;
-            y = yReal + y4;
+            y = -yReal - y4;
             x2 = (x3 + x1) / 2;
             // The apex lifts by Height less the midpoint distance from zero, so arcs centred far
             // from x = 0 flatten; with Height 400 and x2 = 100 the lift is 300.
