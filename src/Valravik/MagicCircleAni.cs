@@ -60,6 +60,9 @@ namespace Valravik {
             // Activates the object first so Update runs; the alpha starts at 0 so the fade-in
             // branch is taken.
             this.gameObject.SetActive(true);
+            if (objSprite == null) {
+                objSprite = gameObject.transform.GetComponent<UISprite>();
+            }
             time = 0;
             objSprite.alpha = 0;
             updataClamp = 0;
