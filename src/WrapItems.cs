@@ -183,8 +183,8 @@ public class WrapItems : MonoBehaviour
 		m_ItemCount++;
 		WrapItems wrapItems = this;
 		bool flag;
-		// While data is fewer than pooled children, every child is refreshed since none will wrap.
-		if (m_ItemCount < m_Children.Count)
+		// While data is no more than pooled children, every child is refreshed since none will wrap.
+		if (m_ItemCount <= m_Children.Count)
 		{
 			flag = true;
 		}
