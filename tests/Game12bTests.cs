@@ -26,7 +26,7 @@ public class Game12bTests
     internal static (Queue<byte[]>, List<string>) Enter()
     {
         var sent = PlayButtonTests.Enter(12, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         var errors = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>
         {
@@ -119,6 +119,6 @@ public class Game12bTests
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 12, new byte[] { 21 }) }, sent);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

@@ -64,14 +64,14 @@ public class GamesAudit40dTests
     [Fact]
     public void ValravikBonusStartsOnceTheDoorHasOpened()
     {
-        var (_, errors) = Sweep3Tests.Enter(42);
+        var (_, errors) = Game41AndValravikRoundsTests.Enter(42);
         try
         {
-            var (scene, root, control, main) = Sweep3Tests.ValravikScene();
+            var (scene, root, control, main) = Game41AndValravikRoundsTests.ValravikScene();
             main.transform.Find("MainGame").gameObject.AddComponent<UIWidget>();     // the board's fade
             main.m_Bonus.m_GameData = main.m_GameData;                          // the scene's one GameData
             main.m_Bonus.m_Round.gameObject.AddComponent<UIWidget>();
-            Sweep3Tests.Seat(scene, root, control);
+            Game41AndValravikRoundsTests.Seat(scene, root, control);
 
             main.OnButtonClick(new GameObject("BtnPlay"));
             // No group; three bonus candies (7); one bonus round.
@@ -90,7 +90,7 @@ public class GamesAudit40dTests
             Assert.True(EngineHost.RunUntil(() => !main.m_Bonus.m_bFirstInGame, 600));
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 
     /// <summary>

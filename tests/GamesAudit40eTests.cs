@@ -19,10 +19,10 @@ public class GamesAudit40eTests
     [Fact]
     public void Game41BonusGamePlaysToItsEndAndSettlesTheRound()
     {
-        var (sent, errors) = Sweep3Tests.Enter(41);
+        var (sent, errors) = Game41AndValravikRoundsTests.Enter(41);
         try
         {
-            var (scene, control, center, main, show, bonus) = Sweep3Tests.Game41Scene();
+            var (scene, control, center, main, show, bonus) = Game41AndValravikRoundsTests.Game41Scene();
             // The bonus game: its selector of three rows, their balls, the round banner, the timer.
             main.m_BonusGame.m_GameCenter = center;
             var selector = main.m_BonusGame.m_Selector = PlayButtonTests.Kid(bonus, "Selector").AddComponent<Game41.Selector>();
@@ -54,7 +54,7 @@ public class GamesAudit40eTests
             selector.m_BonusAutoTimer.m_TimeGo = PlayButtonTests.Kid(timer, "Go").AddComponent<UISprite>();
             selector.m_BonusAutoTimer.m_TimeText = PlayButtonTests.Kid(timer, "Text").AddComponent<UISprite>();
             timer.SetActive(true);
-            Sweep3Tests.Seat(scene, center, control);
+            Game41AndValravikRoundsTests.Seat(scene, center, control);
 
             control.onBtnPlayClick();
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 41, new byte[] { 20, 10 }) }, sent);
@@ -92,7 +92,7 @@ public class GamesAudit40eTests
             Assert.False(bonus.activeSelf);
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 
     /// <summary>

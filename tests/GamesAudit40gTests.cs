@@ -21,14 +21,14 @@ public class GamesAudit40gTests
             root.SetActive(false);
             var main = RoundsTests.Game45Root(root);
             var control = main.m_GameControl;
-            var plate = Sweep1Tests.Plate(root, main);
+            var plate = Game03Game45Game46AndWellevelRoundsTests.Plate(root, main);
             plate.mother = plate.grandmom = main;
             var tile = new GameObject("Tile").AddComponent<Game45.SingleFrame>();     // the ring's tile prefab
             plate.outerPin.outerFrame.singleObject = tile.gameObject;
             tile.slight = RoundsTests.Child<UISprite>(tile.gameObject, "Light");
             tile.icon = RoundsTests.Child<UISprite>(tile.gameObject, "Icon");
             tile.icon.spriteName = "bonus0";
-            var errors = Sweep1Tests.Seat(root, main, control, 1000);
+            var errors = Game03Game45Game46AndWellevelRoundsTests.Seat(root, main, control, 1000);
 
             Rounds26aTests.Press(control);
             Assert.Equal(9000, Lobby.BasicInfo.Money);
@@ -44,6 +44,6 @@ public class GamesAudit40gTests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11000, 1500));
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

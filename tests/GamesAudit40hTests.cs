@@ -20,7 +20,7 @@ public class GamesAudit40hTests
         var sent = PlayButtonTests.Enter(46, 10000L);
         try
         {
-            var (go, control, main) = Sweep1Tests.Game46Scene();
+            var (go, control, main) = Game03Game45Game46AndWellevelRoundsTests.Game46Scene();
             var score = main.m_ScoreMgr;
             var free = main.m_FreeMgr;
             free.m_Clock = RoundsTests.Child<Game46.CClock>(free.gameObject, "Clock");
@@ -31,7 +31,7 @@ public class GamesAudit40hTests
             free.m_NormalFrame = RoundsTests.Child<UIWidget>(free.gameObject, "Normal");
             free.m_FreeFrame = RoundsTests.Child<UIWidget>(free.gameObject, "Frame");
             free.m_FreeLogo = RoundsTests.Child<UIWidget>(free.gameObject, "Logo");
-            var errors = Sweep1Tests.Seat(go, main, control, 1);
+            var errors = Game03Game45Game46AndWellevelRoundsTests.Seat(go, main, control, 1);
             int shown = 0;
             score.OnFinish += () => shown++;
 
@@ -58,6 +58,6 @@ public class GamesAudit40hTests
             Assert.Equal(2, shown);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

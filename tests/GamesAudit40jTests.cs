@@ -15,16 +15,16 @@ public class GamesAudit40jTests
     public void Game09RoundLeftToStopByItselfGivesPlayBack()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(9, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         try
         {
-            var (main, control) = Sweep6Tests.Game09Scene();
+            var (main, control) = Game05AndGame09RoundsTests.Game09Scene();
             EventDelegate.Execute(control.onBtnBetEvent);
             var play = control.transform.Find("Play").GetComponent<UIButton>();
             play.SendMessage("OnClick");
             Assert.Single(sent);
             var p = new List<byte> { 20, 0, 1 };
-            Sweep6Tests.Put(p, 500000, 4); Sweep6Tests.Put(p, 1000, 3); Sweep6Tests.Put(p, 2000, 3); Sweep6Tests.Put(p, 0, 4); Sweep6Tests.Put(p, 9600, 4);
+            Game05AndGame09RoundsTests.Put(p, 500000, 4); Game05AndGame09RoundsTests.Put(p, 1000, 3); Game05AndGame09RoundsTests.Put(p, 2000, 3); Game05AndGame09RoundsTests.Put(p, 0, 4); Game05AndGame09RoundsTests.Put(p, 9600, 4);
             p.AddRange(System.Text.Encoding.Unicode.GetBytes("123T"));
             byte[] data = p.ToArray();
             main.NetworkHandle(ref data);
@@ -44,7 +44,7 @@ public class GamesAudit40jTests
     public void Game48ThreeLuckyIconsBringTheLuckyWheel()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(48, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         var errors = new List<string>();
         Application.LogCallback log = (text, stack, type) =>
         {
@@ -110,7 +110,7 @@ public class GamesAudit40jTests
     public void Game15ShotBallReachesTheBoardAndTheNextIsAskedFor()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(15, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         try
         {
             var go = new GameObject("Game15");

@@ -41,6 +41,6 @@ public class GamesAudit40lTests
             Assert.Equal("110", main.credit.text);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

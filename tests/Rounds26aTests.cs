@@ -39,7 +39,7 @@ public class Rounds26aTests
         var machine = control.transform.Find("MachineNo").GetComponent<UILabel>();
         go.SetActive(false);
         var root = PlayButtonTests.Root(game, go, control);
-        var errors = Sweep1Tests.Seat(go, root, control, 300);
+        var errors = Game03Game45Game46AndWellevelRoundsTests.Seat(go, root, control, 300);
         return (root, control, sent, machine, errors);
     }
 

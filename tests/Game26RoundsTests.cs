@@ -11,13 +11,13 @@ using Xunit;
 /// and lands in a hole, the result runs the win into the score and the money, and Play sends the
 /// next bet.
 /// </summary>
-public class Sweep7Tests
+public class Game26RoundsTests
 {
     [Fact]
     public void Game26BallsReachTheBoardAndTheRoundEndsInTheMoney()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(26, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         var errors = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>
         {
@@ -73,7 +73,7 @@ public class Sweep7Tests
                 sent.Clear();
                 // Started: bet 5 hundreds, the board's map, the jackpot, the player's gold.
                 var start = new List<byte> { 20, 1 };
-                Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(start, 5, 2), 2 | 8, 3), 777, 4), money - 500, 4);
+                Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(start, 5, 2), 2 | 8, 3), 777, 4), money - 500, 4);
                 byte[] data = start.ToArray();
                 mgr.NetworkHandle(ref data);
                 for (int shots = 0; mgr.currentGameStatus != 3; shots++)
@@ -91,7 +91,7 @@ public class Sweep7Tests
                 Assert.Equal(5, sent.Count(p => p[6] == 22));
                 sent.Clear();
                 var result = new List<byte> { 22, 1 };
-                Sweep6Tests.Put(Sweep6Tests.Put(Sweep6Tests.Put(result, 1500, 4), 800, 4), money - 500 + 1500, 4);
+                Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(result, 1500, 4), 800, 4), money - 500 + 1500, 4);
                 data = result.ToArray();
                 mgr.NetworkHandle(ref data);
                 long score = 0;

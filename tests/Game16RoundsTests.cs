@@ -12,7 +12,7 @@ using Xunit;
 /// for and handed in: the control's score run ends the round, the server's money stands, and the
 /// bet button is given back for the next round.
 /// </summary>
-public class Sweep8Tests
+public class Game16RoundsTests
 {
     [Fact]
     public void Game16RoundEndsInTheMoneyAndTheNextRoundPlays()

@@ -12,13 +12,13 @@ using Xunit;
 /// from its BtnPlay and handed the result 20: the reels stop, the lines' win shows in the score and
 /// runs into the money, the round's end takes the server's balance, sends 23 and gives Play back.
 /// </summary>
-public class Sweep9Tests
+public class DalnetroAndGame11RoundsTests
 {
     [Fact]
     public void DalnetroRoundEndsInTheMoneyAndPlaysAgain()
     {
         Queue<byte[]> sent = PlayButtonTests.Enter(59, 10000L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         try
         {
             var go = Scene.Child(new GameObject("Dalnetro"), "Game59");
@@ -87,8 +87,8 @@ public class Sweep9Tests
                 // pays: 72000 at a bet of 100, as the client's line judge counts it), no free
                 // spins, no bonus rounds.
                 var result = new List<byte> { 20 };
-                Sweep6Tests.Put(result, money - 100 + 72000, 4);
-                Sweep6Tests.Put(result, 72000, 4);
+                Game05AndGame09RoundsTests.Put(result, money - 100 + 72000, 4);
+                Game05AndGame09RoundsTests.Put(result, 72000, 4);
                 result.AddRange(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
                 byte[] data = result.ToArray();
                 root.NetworkHandle(ref data);
@@ -106,8 +106,8 @@ public class Sweep9Tests
             main.OnButtonClick(play);
             sent.Clear();
             var big = new List<byte> { 20 };
-            Sweep6Tests.Put(big, before - 20000 + 14400000, 4);
-            Sweep6Tests.Put(big, 14400000, 4);
+            Game05AndGame09RoundsTests.Put(big, before - 20000 + 14400000, 4);
+            Game05AndGame09RoundsTests.Put(big, 14400000, 4);
             big.AddRange(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
             byte[] bigData = big.ToArray();
             root.NetworkHandle(ref bigData);
@@ -130,7 +130,7 @@ public class Sweep9Tests
     public void Game11SpinShowsItsLineWinAndSpinsAgain()
     {
         PlayButtonTests.Enter(11, 0L);
-        Sweep6Tests.InfoBar();
+        Game05AndGame09RoundsTests.InfoBar();
         // XMain's controller, whose link (not run) the game's own service is added to.
         var controller = (MyMainController)RuntimeHelpers.GetUninitializedObject(typeof(MyMainController));
         A.bp link = controller.serviceManager = new A.bp(null);
@@ -159,7 +159,7 @@ public class Sweep9Tests
                 seat.Add((byte)i);
             seat.AddRange(new byte[11]);
             seat.Add(1);        // level 0
-            Sweep6Tests.Put(seat, 10000, 4);
+            Game05AndGame09RoundsTests.Put(seat, 10000, 4);
             g.Receive(seat.ToArray());
             Assert.True(g.m_goGame.activeSelf);
             g._BetMgr = 700;
@@ -170,7 +170,7 @@ public class Sweep9Tests
                 g.OnClickSpin();
                 Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 11, new byte[] { 20, 7 }) }, sent);
                 // Money and bounty, then each ball's launch and its landing in hole b + 1.
-                var p = Sweep6Tests.Put(Sweep6Tests.Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
+                var p = Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
                 for (int b = 0; b < 5; b++)
                 {
                     p.AddRange(new byte[] { (byte)(b * 30), 0, 1, 0, 0, 100, 100, 0, 0, 0x4E, 0x20 });

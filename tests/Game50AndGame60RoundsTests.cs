@@ -10,7 +10,7 @@ using Xunit;
 /// them (tests/SeatEntryTests.cs fills the scene's references), seated while the game waits
 /// behind the machine selector, the results handed in as the game service hands them.
 /// </summary>
-public class Sweep2Tests
+public class Game50AndGame60RoundsTests
 {
     static List<string> Errors()
     {

@@ -6,7 +6,7 @@ using Xunit;
 /// stand-in: a chip placed on an area from the bet area offers the Bet button, which sends the
 /// bets; the hand is dealt, the win shows, the money comes in and the next bet can be made.
 /// </summary>
-public class Sweep10Tests
+public class Game43RoundsTests
 {
     static void Receive(Game43.GameCenter g, params byte[] packet)
     {

@@ -8,7 +8,7 @@ using Xunit;
 /// Rounds of the sweep's games whose fault was mended, played from their buttons with the result
 /// handed in as the server sends it.
 /// </summary>
-public class Sweep5Tests
+public class DalnetiaRoundsTests
 {
     static GameObject Child(GameObject parent, string name, params Type[] types)
     {

@@ -9,7 +9,7 @@ using Xunit;
 /// hold them, seated by the 11 answer and fed the result packet: the win reaches the score and the
 /// money, and the next Play sends again, with no exception logged.
 /// </summary>
-public class Sweep3Tests
+public class Game41AndValravikRoundsTests
 {
     /// <summary>
     /// The game entered with 100000 (PlayButtonTests.Enter), the lobby's back button given, and
@@ -231,7 +231,7 @@ public class Sweep3Tests
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 
     /// <summary>
@@ -272,6 +272,6 @@ public class Sweep3Tests
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

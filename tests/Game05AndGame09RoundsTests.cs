@@ -13,7 +13,7 @@ using Xunit;
 /// Game09: a round whose result lands on the car place pays the car run; the next round, a plain
 /// line, pays its own win and no more.
 /// </summary>
-public class Sweep6Tests
+public class Game05AndGame09RoundsTests
 {
     internal static List<byte> Put(List<byte> p, long v, int n)
     {

@@ -8,7 +8,7 @@ using Xunit;
 /// game seated by its 111 answer and its result handed in as the game service hands it: the win
 /// shows in the score, the round closes on the server's money, and the next round plays.
 /// </summary>
-public class Sweep4Tests
+public class NordatecAndGalrimexRoundsTests
 {
     /// <summary>
     /// The game entered with 10000, its root as the scene holds it (SeatEntryTests' Scene, the
@@ -33,8 +33,8 @@ public class Sweep4Tests
         EngineHost.RunFrame();
         root.setupCommunication();
         var seat = new List<byte> { 111, 0 };
-        Sweep6Tests.Put(seat, 7, machineBytes);
-        Sweep6Tests.Put(seat, cells, 2);
+        Game05AndGame09RoundsTests.Put(seat, 7, machineBytes);
+        Game05AndGame09RoundsTests.Put(seat, cells, 2);
         seat.AddRange(new byte[cells]);
         root.NewGameInitialData(seat.ToArray());
         Application.logMessageReceived += (text, stack, type) =>
@@ -79,7 +79,7 @@ public class Sweep4Tests
             Assert.Equal(9000, Lobby.BasicInfo.Money);
 
             var p = new List<byte> { 0x78 };
-            Sweep6Tests.Put(p, 19500, 8); Sweep6Tests.Put(p, 0, 8); Sweep6Tests.Put(p, 6000, 8); Sweep6Tests.Put(p, 4, 2);
+            Game05AndGame09RoundsTests.Put(p, 19500, 8); Game05AndGame09RoundsTests.Put(p, 0, 8); Game05AndGame09RoundsTests.Put(p, 6000, 8); Game05AndGame09RoundsTests.Put(p, 4, 2);
             p.AddRange(new byte[] { 0x01, 0x33, 0x33, 0x33 });
             GameNetworkMgr.Current.receive(p.ToArray());
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 6000, 600));
@@ -92,7 +92,7 @@ public class Sweep4Tests
             Assert.Single(sent);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class Sweep4Tests
 
             // Cells column * 3 + row, two a byte, low nibble first: the middle row all 7.
             var p = new List<byte> { 0x14 };
-            Sweep6Tests.Put(p, 19500, 4); Sweep6Tests.Put(p, 1200, 4);
+            Game05AndGame09RoundsTests.Put(p, 19500, 4); Game05AndGame09RoundsTests.Put(p, 1200, 4);
             p.AddRange(new byte[] { 0x71, 0x22, 0x37, 0x73, 0x44, 0x57, 0x75, 0x06, 0 });
             GameNetworkMgr.Current.receive(p.ToArray());
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 1200, 600));
@@ -145,6 +145,6 @@ public class Sweep4Tests
             Assert.Single(sent);
             Assert.Empty(errors);
         }
-        finally { Sweep1Tests.Leave(); }
+        finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
     }
 }

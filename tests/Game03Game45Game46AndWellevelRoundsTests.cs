@@ -9,7 +9,7 @@ using Xunit;
 /// their scenes hold them, seated by the 11 answer and fed their results as the game service
 /// hands them: each round ends with its win in the money, and Play starts the next one.
 /// </summary>
-public class Sweep1Tests
+public class Game03Game45Game46AndWellevelRoundsTests
 {
     /// <summary>
     /// The loaded root (go, inactive, its parts given) seated on machine 7, a bet chosen: the seat
