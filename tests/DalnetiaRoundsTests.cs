@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rounds of the sweep's games whose fault was mended, played from their buttons with the result
-/// handed in as the server sends it.
+/// Rounds of Dalnetia, played from its buttons with the result handed in as the server sends it.
 /// </summary>
 public class DalnetiaRoundsTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rounds of the sweep's games that needed a mend, played as their scenes hold them. Dalnetro
+/// Rounds of Dalnetro and Game11, played as their scenes hold them. Dalnetro
 /// (Game59Root over Game59Main, the scene's 20 pay lines and its reels), entered by 111, started
 /// from its BtnPlay and handed the result 20: the reels stop, the lines' win shows in the score and
 /// runs into the money, the round's end takes the server's balance, sends 23 and gives Play back.

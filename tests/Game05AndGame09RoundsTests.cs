@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rounds of the sweep's games that needed a mend, played as their scenes hold them. Game05 (as
+/// Rounds of Game05 and Game09, played as their scenes hold them. Game05 (as
 /// Game05/GameRoot holds it with OutsidePanel, BG and the bonus info), seated by the 11 answer,
 /// started from its Start button and handed the result 20: the reels stop on it, the line's win
 /// reaches the score and the money, the server's credit is taken and Play sends the next bet; the
