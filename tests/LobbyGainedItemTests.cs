@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The lobby's item panel, shop and lottery used as a user would.
 /// </summary>
-public class Sweep13Tests
+public class LobbyGainedItemTests
 {
     /// <summary>
     /// A gift gained shows the panel of the new item with its picture: the panel clears its
