@@ -124,7 +124,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             }
             var errors = Seat(go, center, control, 300);
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 3, new byte[] { 20 }) }, sent);
             sent.Clear();
             var result = Head(9700, 1340, 8);
@@ -133,7 +133,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11040, 1500));
             Assert.All(machine.m_FruitUnits.Skip(1), unit => Assert.Equal("fr0", unit.transform.Find("CurrentIcon").GetComponent<UISprite>().spriteName));
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -158,7 +158,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             Plate(root, main);
             var errors = Seat(root, main, control, 1000);
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 45, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9000, Lobby.BasicInfo.Money);
@@ -168,7 +168,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             GameNetworkMgr.Current.receive(result.ToArray());
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 9040, 600));
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -188,7 +188,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             var (go, control, main) = Game46Scene();
             var errors = Seat(go, main, control, 1);
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 46, new byte[] { 20 }) }, sent);
             sent.Clear();
             long win = main.m_DataMgr.m_LineDataMap.Length * 1000L;
@@ -197,7 +197,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             GameNetworkMgr.Current.receive(result.ToArray());
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 9999 + win, 300));
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
         }
@@ -250,7 +250,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             System.Func<bool> musicPlays = () => Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == music && s.isPlaying);
             Assert.True(musicPlays());
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 99, new byte[] { 20 }) }, sent);
             sent.Clear();
             // Games12Tests' result: line 0 of icon 3 through a lightning x2 pays 2000.
@@ -264,7 +264,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             events.LineAnimEnd_01();        // line 0's clip's end
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 11000, 400));
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Single(sent);
             Assert.Empty(errors);
             main.backToSelector();

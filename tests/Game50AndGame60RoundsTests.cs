@@ -108,7 +108,7 @@ public class Game50AndGame60RoundsTests
             for (int round = 0; round < 2; round++)
             {
                 sent.Clear();
-                Rounds26aTests.Press(root.m_GameControl);
+                Game14AndGame18RoundsTests.Press(root.m_GameControl);
                 Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 3 }) }, sent);
                 Assert.Equal(9700 - 30 * round, Lobby.BasicInfo.Money);
                 byte[] result = Result(9970 - 30 * round, 270, 4, 0x32, 0x54, 0x62, 0x27, 0x43, 0x65, 0x37, 0x54, 0x06, 0xFF);
@@ -211,7 +211,7 @@ public class Game50AndGame60RoundsTests
             for (int round = 0; round < 2; round++)
             {
                 sent.Clear();
-                Rounds26aTests.Press(control);
+                Game14AndGame18RoundsTests.Press(control);
                 Assert.Equal(A.bh.Frame(A.aj.agb + 60, new byte[] { 20, 10 }), sent.Dequeue());
                 long win = 900 - 900 * round;
                 byte[] result = Result(9000 - 100 * round + win, win, 8, reels[round].Concat(board).ToArray());

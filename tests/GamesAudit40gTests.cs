@@ -30,7 +30,7 @@ public class GamesAudit40gTests
             tile.icon.spriteName = "bonus0";
             var errors = Game03Game45Game46AndWellevelRoundsTests.Seat(root, main, control, 1000);
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(9000, Lobby.BasicInfo.Money);
             var p = new System.Collections.Generic.List<byte> { 20 };
             p.AddRange(A.br.aoj(11000L).Skip(4));

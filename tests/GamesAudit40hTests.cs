@@ -35,7 +35,7 @@ public class GamesAudit40hTests
             int shown = 0;
             score.OnFinish += () => shown++;
 
-            Rounds26aTests.Press(control);
+            Game14AndGame18RoundsTests.Press(control);
             // The base board: icon 2 everywhere but the free icon (11) atop the left grid's
             // columns 0, 2 and 4; then three free spins: icon 2 everywhere, and twice a board
             // without a line.

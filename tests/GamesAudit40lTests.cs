@@ -16,17 +16,17 @@ public class GamesAudit40lTests
     [Fact]
     public void Game12SeaBottomDrawPaysItsPayout()
     {
-        var (sent, errors) = Game12bTests.Enter();
+        var (sent, errors) = Game12RoundsTests.Enter();
         try
         {
-            var root = Game12bTests.Seated(12);
+            var root = Game12RoundsTests.Seated(12);
             var main = root.m_game;
             var table = main.playGame;
             main.OnDownBet();
             main.OnDownStart();
 
             // The deal, no tile changed.
-            Game12bTests.Deal(table, 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 15, 15);
+            Game12RoundsTests.Deal(table, 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 15, 15);
             EngineHost.RunFrames(200);
             // The wall ends: 49 holds 17 bytes, the ten last tiles (three of them), the payout.
             var ocean = new List<byte> { 49 };

@@ -19,7 +19,7 @@ public class GamesAudit40mTests
         XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
         try
         {
-            var g = Rounds30aTests.Game31Scene();
+            var g = Game31RoundsTests.Game31Scene();
             var seated = new byte[102];
             seated[0] = 11;
             g.gameInitialData(seated);

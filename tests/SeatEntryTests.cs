@@ -120,7 +120,7 @@ public class SeatEntryTests
                     // The table as its scripts find it: Game31/GameRoot/GamePanel with the chips
                     // mover, the banker's row and the four seats Player01-04.
                     r.gameObject.name = "GameRoot";
-                    Rounds30aTests.Table((Game31.Game31Center)r);
+                    Game31RoundsTests.Table((Game31.Game31Center)r);
                 }));
 
                 // A single machine of a game that takes its entry from 111: its service opening

@@ -8,7 +8,7 @@ using Xunit;
 /// Game12's round fed as its service hands the server's messages to the root (Game12.NetworkHandle),
 /// the player answering with the table's own buttons.
 /// </summary>
-public class Game12bTests
+public class Game12RoundsTests
 {
     /// <summary>Objects of the scene the root's arrays hold (Scene.Fill leaves given arrays as they are).</summary>
     static T[] Parts<T>(GameObject under, string name, int n) where T : Component

@@ -8,7 +8,7 @@ using Xunit;
 /// cards handed back as the game service hands them: every card is dealt, the win goes into the
 /// score and the money, the record row is written and the next bet can be placed.
 /// </summary>
-public class Rounds30aTests
+public class Game31RoundsTests
 {
     /// <summary>A button of the scene pressed: its onClick calls the root's handler with it.</summary>
     static void Press(Game31.Game31Center root, string handler, Component button)

@@ -10,7 +10,7 @@ using Xunit;
 /// the scenes tests/PlayButtonTests.cs builds: the seat's machine is shown, each round ends with its
 /// win in the score and then in the money, and the next round plays.
 /// </summary>
-public class Rounds26bTests
+public class Game22Game28AndGame53RoundsTests
 {
     static object Get(object o, string field)
     {

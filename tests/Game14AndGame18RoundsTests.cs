@@ -10,7 +10,7 @@ using Xunit;
 /// builds them, seated by the 11 answer and fed their results as packets: the win reaches the
 /// score and the money, and the next round starts; Game18's second press draws.
 /// </summary>
-public class Rounds26aTests
+public class Game14AndGame18RoundsTests
 {
     internal static void Press(Public.CGameControlMgr control)
     {
