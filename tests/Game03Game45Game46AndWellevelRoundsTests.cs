@@ -162,7 +162,8 @@ public class Game03Game45Game46AndWellevelRoundsTests
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 45, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9000, Lobby.BasicInfo.Money);
-            // Games12Tests' result: cells 0-2 icon 0 under multiplier 2 pay 40.
+            // Game03Game18Game45Game46Game61AndWellevelTests' result: cells 0-2 icon 0 under
+            // multiplier 2 pay 40.
             var result = Head(9000, 40, 4);
             result.AddRange(new byte[] { 0x00, 0x08, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x80, 2, 1, 1, 1, 1, 1, 1, 1, 255 });
             GameNetworkMgr.Current.receive(result.ToArray());
@@ -253,7 +254,8 @@ public class Game03Game45Game46AndWellevelRoundsTests
             Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 99, new byte[] { 20 }) }, sent);
             sent.Clear();
-            // Games12Tests' result: line 0 of icon 3 through a lightning x2 pays 2000.
+            // Game03Game18Game45Game46Game61AndWellevelTests' result: line 0 of icon 3 through a
+            // lightning x2 pays 2000.
             var result = Head(9000, 0, 8);
             result.AddRange(A.br.aoj(2000L));
             result.AddRange(new byte[] { 0, 5, 0x3E, 0xEE, 0xE7, 0x3E, 0x0E });

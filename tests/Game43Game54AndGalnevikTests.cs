@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Games13bTests
+public class Game43Game54AndGalnevikTests
 {
     static void Put(List<byte> p, long v, int n)
     {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Games12Tests
+public class Game03Game18Game45Game46Game61AndWellevelTests
 {
     static void Put(List<byte> p, long v, int n)
     {

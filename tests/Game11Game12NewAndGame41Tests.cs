@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Games11bTests
+public class Game11Game12NewAndGame41Tests
 {
     static void Put(List<byte> p, long v, int n)
     {

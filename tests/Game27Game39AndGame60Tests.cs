@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Games11aTests
+public class Game27Game39AndGame60Tests
 {
 	static GameObject Go()
 	{

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Games10aTests
+public class Game40Game49SelmenexTorvarexAndValravikTests
 {
     static void Put(List<byte> p, long v, int n)
     {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Games10bTests
+public class Game29Game50DalnetiaAndEvroliaTests
 {
     /// <summary>
     /// Game50's spin result: nine bytes of 4-bit icons for the 4,3,3,3,4 reels, then 0xFF. Icon
