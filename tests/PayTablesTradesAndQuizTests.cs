@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Games15Tests
+public class PayTablesTradesAndQuizTests
 {
     static void Put(List<byte> p, long v, int n)
     {

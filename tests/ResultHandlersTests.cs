@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Handlers12Tests
+public class ResultHandlersTests
 {
     // Command 20, then the 8-byte balance and the 8-byte win, big-endian.
     static List<byte> Head(long money, long win)

@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class Games13Tests
+public class ResultPacketAndBallTests
 {
     static void Put(List<byte> p, long v, int n)
     {
