@@ -3,10 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game10, Game31, Game13, Game06, Game04, Game05, Game67, Galrimex and Nordatec as a
-/// new user plays them: the jobs found broken.
+/// Game31 as a new user plays it: the banker's total on the deal.
 /// </summary>
-public class GamesAudit40mTests
+public class Game31BankerTotalTests
 {
     /// <summary>
     /// Game31: the deal (the player's 10 and 9, the banker's 7) shows the banker's total as the

@@ -3,9 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game48, Game15, Game24, Game09 and Game16 as a new user plays them: the jobs found broken.
+/// Game09, Game48 and Game15 as a new user plays them: reels left to stop, the lucky wheel, a
+/// shot ball.
 /// </summary>
-public class GamesAudit40jTests
+public class Game09Game15AndGame48RoundsTests
 {
     /// <summary>
     /// Game09: a spin whose reels are left to stop by themselves. The round is paid once they

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game53, Game18, Game14 and Game45 as a new user plays them: the jobs found broken.
+/// Game45 as a new user plays it: the bonus plate.
 /// </summary>
-public class GamesAudit40gTests
+public class Game45BonusPlateTests
 {
     /// <summary>
     /// Game45: a spin whose three scatters (icon 7 in columns 1-3) trigger the bonus plate; the

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Elmetra, Elveria, Selmenex and Game35 as a new user plays them: the jobs found broken.
+/// Selmenex as a new user plays it: its lucky wheel leads into the free game.
 /// </summary>
-public class GamesAudit40bTests
+public class SelmenexFreeGameTests
 {
     /// <summary>
     /// Selmenex: a spin whose three sharks land the lucky wheel on the free game. Once the wheel

@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game12, Game64, Talvitix and Game01 as a new user plays them: the jobs found broken.
+/// Game12 as a new user plays it: a round to the last draw from the sea bottom.
 /// </summary>
-public class GamesAudit40lTests
+public class Game12SeaBottomDrawTests
 {
     /// <summary>
     /// Game12: a round played to the last draw from the sea bottom (the player's 49, answered by

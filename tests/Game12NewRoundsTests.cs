@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game12New, Game61, Wellevel and Game22 as a new user plays them: the jobs found broken.
+/// Game12New as a new user plays it: a round's end hands back to the bet panel.
 /// </summary>
-public class GamesAudit40fTests
+public class Game12NewRoundsTests
 {
     /// <summary>
     /// Game12New: a stake of one credit dealt, the round ends drawn; once its result has shown,

@@ -6,9 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game60, Game11, Game41 and Game21 as a new user plays them: the jobs found broken.
+/// Game41's bonus game, Game11's bet button and Game21's centre bonus as a new user plays them.
 /// </summary>
-public class GamesAudit40eTests
+public class Game11Game21AndGame41RoundsTests
 {
     /// <summary>
     /// Game41: a bet whose answer carries a bonus (one row at level 1, whose ball ends the game)

@@ -9,10 +9,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Evdevia (the pachislot game), its PachiSlot framework and the CinemaDirector cutscene
-/// parts as a new user plays them: the jobs found broken.
+/// Evdevia (the pachislot game), its PachiSlot framework and the CinemaDirector cutscene parts as
+/// a new user plays them.
 /// </summary>
-public class GamesAudit40pTests
+public class EvdeviaCutsceneAndHistoryTests
 {
     static void Set(object target, string field, object value)
     {

@@ -4,10 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Game03, Game46, Game28, Game30 and Game27 as a new user plays them: the jobs found
-/// broken.
+/// Game46 as a new user plays it: the free game after a shown win.
 /// </summary>
-public class GamesAudit40hTests
+public class Game46FreeGameTests
 {
     /// <summary>
     /// Game46: a spin whose board pays and holds three free icons in three columns. Its win is

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Valravik, Torvarex, Game49 and Game50 as a new user plays them: the jobs found broken.
+/// The bonuses of Game49, Valravik and Torvarex as a new user plays them.
 /// </summary>
-public class GamesAudit40dTests
+public class Game49ValravikAndTorvarexBonusTests
 {
     /// <summary>
     /// Game49: a spin whose board holds three bonus icons starts the stone bonus with the

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of Evrolia, Game29, Game40 and Dalnetia as a new user plays them: the jobs found broken.
+/// Game40 as a new user plays it: a round from its Play button.
 /// </summary>
-public class GamesAudit40cTests
+public class Game40RoundsTests
 {
     /// <summary>
     /// Game40 as its scene holds it (the LED panel's lights, the reels' cells, the win display's
