@@ -15,12 +15,12 @@ public class GoldPigLogin40Tests
     [Fact]
     public void AnothersPigOpenedFirstCanBeHelped()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
-            PlayerInfoMgr info = Lobby33aTests.PlayerInfo(lobby);
+            PlayerInfoMgr info = GoldPigPageTests.PlayerInfo(lobby);
             GoldPig.UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("Player 3", 0, Public.TriggerSource.Unknow);
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), Lobby20aTests.Str("Player 3")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("Player 3")));
             UICamera.Notify(info.TabOthers.buttons[5], "OnClick", null);
             Assert.True(EngineHost.RunUntil(() => page.m_txtName.text == "Player 3", 300));
             Assert.Equal("5", page.m_txtNumber.text);

@@ -40,15 +40,15 @@ public class LobbyAdTests
     {
         Lobby.Lobby lobby;
         MyMainController controller;
-        MainService main = Lobby20aTests.Setup(out lobby, out controller);
+        MainService main = LobbyJoinedPartsTests.Setup(out lobby, out controller);
         GameSelect.Dispose();       // a new login's first entry
         // The boot scene's photo picker and UI camera (Program.Boot), where the root has none.
         if (XMain.instance.imagePicker == null)
             XMain.instance.imagePicker = Child(XMain.instance.gameObject, "ImagePicker", false).AddComponent<Public.ImagePicker>();
         if (XMain.instance.GetComponentInChildren<UICamera>(true) == null)
             Child(XMain.instance.gameObject, "UICamera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
-        Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 3, 1 }, A.br.aol(0), new byte[] { 0 }, A.br.aoj(0L), A.br.aoj(0L),
-            new byte[] { 0 }, Lobby20aTests.Str("tester\tTester\tphoto"), A.br.aoj(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
+        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 3, 1 }, A.br.aol(0), new byte[] { 0 }, A.br.aoj(0L), A.br.aoj(0L),
+            new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\tTester\tphoto"), A.br.aoj(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
         lobby.backgroundPanel = Child(lobby.gameObject, "Background");
         lobby.launchBar = Child(lobby.gameObject, "LaunchBar").AddComponent<LaunchBar>();
         lobby.followPanel = Child(lobby.gameObject, "FollowPanel", false).AddComponent<FollowPanel>();
@@ -103,7 +103,7 @@ public class LobbyAdTests
             UnityEngine.Object.DestroyImmediate(street);
             UnityEngine.Object.DestroyImmediate(news.gameObject);
             UnityEngine.Object.DestroyImmediate(prefab);
-            Lobby20aTests.Cleanup(lobby);
+            LobbyJoinedPartsTests.Cleanup(lobby);
         }
     }
 }

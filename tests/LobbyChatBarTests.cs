@@ -7,13 +7,13 @@ using Xunit;
 /// <summary>
 /// The chat room's top bar and channel player list follow the player relations the friend packets
 /// give, and the room's channel timer ends with it: through start/'s host code against the server
-/// stand-in, the room built as Lobby20bTests builds its prefab.
+/// stand-in, the room built as LobbyPanelsTests builds its prefab.
 /// </summary>
 public class LobbyChatBarTests
 {
-    static object Lobby20b(string method, params object[] args)
+    static object LobbyPanels(string method, params object[] args)
     {
-        return typeof(Lobby20bTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        return typeof(LobbyPanelsTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
     }
 
     static void Click(GameObject button)
@@ -24,10 +24,10 @@ public class LobbyChatBarTests
     /// <summary>A player button as the prefabs hold one: its button and icon, of a type.</summary>
     static PlayerButton Button(GameObject parent, PlayerButton.PlayerBtnType type)
     {
-        PlayerButton button = Lobby20bTests.Child<PlayerButton>(parent, type.ToString());
-        Lobby20b("Set", button, "m_btn", button.gameObject.AddComponent<UIButton>());
-        Lobby20b("Set", button, "m_spIcon", Lobby20bTests.Child<UISprite>(button.gameObject, "Icon"));
-        Lobby20b("Set", button, "m_BtnType", type);
+        PlayerButton button = LobbyPanelsTests.Child<PlayerButton>(parent, type.ToString());
+        LobbyPanels("Set", button, "m_btn", button.gameObject.AddComponent<UIButton>());
+        LobbyPanels("Set", button, "m_spIcon", LobbyPanelsTests.Child<UISprite>(button.gameObject, "Icon"));
+        LobbyPanels("Set", button, "m_BtnType", type);
         return button;
     }
 
@@ -47,11 +47,11 @@ public class LobbyChatBarTests
             // The chat room's prefab, its top bar with its Friend button and its player list
             // with its row. The main service hands on a packet a tick, so the room made now still
             // takes the channel list and the account's channel that follow the basic info.
-            GameObject prefab = (GameObject)Lobby20b("ChatRoomPrefab");
+            GameObject prefab = (GameObject)LobbyPanels("ChatRoomPrefab");
             UIChatTopBar prefabBar = prefab.GetComponentInChildren<UIChatTopBar>(true);
             var barButtons = new List<PlayerButton> { Button(prefabBar.gameObject, PlayerButton.PlayerBtnType.Friend) };
-            Lobby20b("Set", prefabBar, "m_PlayerBtns", barButtons);
-            var row = (GameObject)typeof(Lobby20bTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
+            LobbyPanels("Set", prefabBar, "m_PlayerBtns", barButtons);
+            var row = (GameObject)typeof(LobbyPanelsTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
                 .MakeGenericMethod(typeof(UIChannelPlayerItem))
                 .Invoke(null, new object[] { new[] { "m_txtPlayerName", "m_spRank", "m_spRelationship", "m_HeadShot" } });
             row.GetComponent<UIChannelPlayerItem>().m_PlayerBtns = new List<PlayerButton>();
@@ -60,14 +60,14 @@ public class LobbyChatBarTests
             lobby.ChatRoom.gameObject.SetActive(true);
             Program.LobbyLoaded();
             UIMsgBox box = XMain.instance.GetComponentInChildren<UIMsgBox>(true);
-            MainService main = (MainService)Lobby20b("Main");
+            MainService main = (MainService)LobbyPanels("Main");
 
             // The room open, Dan joins the account's channel: his row in the top bar's player list shows
             // no relation.
             ChatRoom room = lobby.ChatRoom;
             UIChatTopBar topBar = room.GetComponentInChildren<UIChatTopBar>();
             Assert.True(EngineHost.RunUntil(() => topBar.transform.Find("Title").GetComponent<UILabel>().text == "Channel 1", 300));
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x12, 1, 1, 3 }, Lobby20aTests.Str("Dan"), Lobby20aTests.Str(string.Empty)));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x12, 1, 1, 3 }, LobbyJoinedPartsTests.Str("Dan"), LobbyJoinedPartsTests.Str(string.Empty)));
             topBar.OpenPlayerList();
             UIChannelPlayerItem dan = null;
             foreach (UIChannelPlayerItem item in topBar.GetComponentsInChildren<UIChannelPlayerItem>())
@@ -80,7 +80,7 @@ public class LobbyChatBarTests
             // friend request.
             lobby.RequestOpenPlayerChat("Dan");
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (10 bytes) taken"), 300));
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.br.aoj(0L), Lobby20aTests.Str("Dan")));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("Dan")));
             Assert.Equal("Dan", topBar.transform.Find("Title").GetComponent<UILabel>().text);
             PlayerButton friend = topBar.GetComponentInChildren<PlayerButton>();
             UISprite friendIcon = friend.transform.Find("Icon").GetComponent<UISprite>();
@@ -93,7 +93,7 @@ public class LobbyChatBarTests
 
             // The answer (update: Dan, not in the lobby, a friend) marks him on the button and
             // on his row.
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x30, 2, 1, 0, 0, 1, 1 }, Lobby20aTests.Str("Dan")));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x30, 2, 1, 0, 0, 1, 1 }, LobbyJoinedPartsTests.Str("Dan")));
             Assert.Equal("新增【Dan】至好友列表成功", box.m_Message.text);
             UIMsgBox.ClearMsgBox();
             Assert.Equal("Icon_Friend2", friendIcon.spriteName);

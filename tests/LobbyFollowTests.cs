@@ -16,7 +16,7 @@ public class LobbyFollowTests
         {
             Lobby.Lobby lobby = XMain.instance.lobby;
             Program.LobbyLoaded();
-            lobby.ChatRoom = Lobby20bTests.Child<ChatRoom>(lobby.gameObject, "ChatRoom");
+            lobby.ChatRoom = LobbyPanelsTests.Child<ChatRoom>(lobby.gameObject, "ChatRoom");
 
             // The follow panel as the lobby prefab holds it: its widget, the slots' parent and
             // the slot prefab.
@@ -38,11 +38,11 @@ public class LobbyFollowTests
             // An update about the account itself (00 79 0D room rank, 4 bytes, money, its name, as
             // its basic info gives it) only sets its room: no unfollow of itself is sent.
             BasicInfo.playerName = "tester";
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 121, 13, 5, 0, 0, 0, 0, 0 }, A.br.aoj(0L), System.Text.Encoding.Unicode.GetBytes("tester")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 121, 13, 5, 0, 0, 0, 0, 0 }, A.br.aoj(0L), System.Text.Encoding.Unicode.GetBytes("tester")));
             Assert.Equal(5, BasicInfo.gameNoInServer);
 
             // A player's follow button in the chat room's player list.
-            PlayerButton button = Lobby20bTests.Child<PlayerButton>(lobby.gameObject, "BtnFollow");
+            PlayerButton button = LobbyPanelsTests.Child<PlayerButton>(lobby.gameObject, "BtnFollow");
             Scene.Fill(button);
             typeof(PlayerButton).GetField("m_BtnType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(button, PlayerButton.PlayerBtnType.Follow);
             button.SetPlayer("Bob", PlayerRelationship.None);

@@ -11,44 +11,44 @@ public class LobbyFriendsTests
     /// <summary>A player in the lobby as the friend list sends one: gender 1, rank 0, no figure.</summary>
     static byte[] Record(string name)
     {
-        return A.br.aoi(new byte[] { 1, 0 }, Lobby20aTests.Str(name), Lobby20aTests.Str(string.Empty));
+        return A.br.aoi(new byte[] { 1, 0 }, LobbyJoinedPartsTests.Str(name), LobbyJoinedPartsTests.Str(string.Empty));
     }
 
     /// <summary>00 30 01: Ann a friend in the lobby, Bob a friend away, Cat blocked and away.</summary>
     static readonly byte[] FriendList = A.br.aoi(new byte[] { 0, 0x30, 1 }, A.br.aol(3),
         new byte[] { 1 }, A.br.aol(1), new byte[] { 1 }, Record("Ann"),
-        new byte[] { 0 }, A.br.aol(1), new byte[] { 1 }, Lobby20aTests.Str("Bob"),
-        new byte[] { 0 }, A.br.aol(1), new byte[] { 0 }, Lobby20aTests.Str("Cat"));
+        new byte[] { 0 }, A.br.aol(1), new byte[] { 1 }, LobbyJoinedPartsTests.Str("Bob"),
+        new byte[] { 0 }, A.br.aol(1), new byte[] { 0 }, LobbyJoinedPartsTests.Str("Cat"));
 
     static ChatRoom Room(Lobby.Lobby lobby)
     {
         lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
-        lobby.ChatRoom = Lobby20bTests.Child<ChatRoom>(lobby.functionPanel, "ChatRoom");
+        lobby.ChatRoom = LobbyPanelsTests.Child<ChatRoom>(lobby.functionPanel, "ChatRoom");
         return lobby.ChatRoom;
     }
 
     /// <summary>A list of the friends panel: its slider list of FriendUnit rows.</summary>
     static FriendsListMgr List(GameObject panel, string name)
     {
-        FriendsListMgr list = Lobby20bTests.Child<FriendsListMgr>(panel, name);
-        list.m_List = Lobby20bTests.Child<SliderPanel>(list.gameObject, "List");
+        FriendsListMgr list = LobbyPanelsTests.Child<FriendsListMgr>(panel, name);
+        list.m_List = LobbyPanelsTests.Child<SliderPanel>(list.gameObject, "List");
         Scene.Fill(list.m_List);
         Object.DestroyImmediate(list.m_List.m_ScrollView.gameObject);
         list.m_List.m_ScrollView = null;
         list.m_List.m_ItemPrefab.SetActive(false);
         Scene.Fill(list.m_List.m_ItemPrefab.AddComponent<FriendUnit>());
-        list.m_List.m_SliderBar.backgroundWidget = Lobby20bTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject);
-        list.m_List.m_SliderBar.thumb = Lobby20bTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject).transform;
+        list.m_List.m_SliderBar.backgroundWidget = LobbyPanelsTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject);
+        list.m_List.m_SliderBar.thumb = LobbyPanelsTests.Child<UISprite>(list.m_List.m_SliderBar.gameObject).transform;
         return list;
     }
 
     [Fact]
     public void TheFriendsButtonShowsTheFriendList()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             ChatRoom room = Room(lobby);
-            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
+            lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject);
             // The friends panel as Creator adds it (it hides itself) and initializes it.
             GameObject panel = Scene.Child(lobby.functionPanel, "FriendsMgr");
             panel.SetActive(false);
@@ -59,7 +59,7 @@ public class LobbyFriendsTests
             friends.Initialize(room.PlayerDataCenter);
             lobby.m_FriendsMgr = friends;
             Assert.False(panel.activeSelf);
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), FriendList);
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), FriendList);
 
             lobby.launchBar.SwitchFriends();
             EngineHost.RunFrames(3);
@@ -74,15 +74,15 @@ public class LobbyFriendsTests
     [Fact]
     public void AWhisperRecordOpenedBeforeTheFriendListTakesItsFriend()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             ChatRoom room = Room(lobby);
             // Ann's whisper (00 11 03: her name, ":", the words) comes before the friend list.
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 3, 1, 255, 255, 255 }, Lobby20aTests.Str("Ann"),
-                new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str(":"), new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str("hi"), new byte[] { 0 }));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 3, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Ann"),
+                new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(":"), new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str("hi"), new byte[] { 0 }));
             PlayerChatRecord record = room.GetPlayerChatRecord("Ann");
             Assert.Equal(1, record.FilteredMessages.Count);
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), FriendList);
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), FriendList);
             Assert.Same(room.PlayerDataCenter.GetPlayer("Ann"), record.ChatTarget);
             Assert.True(record.TargetRelationship.IsFriend());
             Assert.Equal(PlayerStatus.Online, record.TargetStatus);

@@ -16,11 +16,11 @@ public class LobbyGainedItemTests
     {
         Lobby.Lobby lobby;
         MyMainController controller;
-        MainService main = Lobby20aTests.Setup(out lobby, out controller);
-        string[] mirrors = Lobby20aTests.RefuseDownloads();
+        MainService main = LobbyJoinedPartsTests.Setup(out lobby, out controller);
+        string[] mirrors = LobbyJoinedPartsTests.RefuseDownloads();
         UIMsgBox.loadingLobby = true;       // the box its closing shows is held
         ItemPanel.Destroy();
-        Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), Lobby20aTests.Str("Rose")));
+        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
 
         ItemPanel.addItem(60001, 1);
         Public.BundleLoader loader = XMain.instance.GetComponent<Public.BundleLoader>();
@@ -29,10 +29,10 @@ public class LobbyGainedItemTests
         var go = new GameObject("PanelAddItem");
         go.SetActive(false);
         var panel = go.AddComponent<AddItemPanel>();
-        panel.card = Lobby20bTests.Child<UISprite>(go, "card");
+        panel.card = LobbyPanelsTests.Child<UISprite>(go, "card");
         panel.card.spriteName = "card";
-        panel.msg = Lobby20bTests.Child<UILabel>(go, "msg");
-        panel.tweenerNode = Lobby20bTests.Child<Transform>(go, "tween").gameObject;
+        panel.msg = LobbyPanelsTests.Child<UILabel>(go, "msg");
+        panel.tweenerNode = LobbyPanelsTests.Child<Transform>(go, "tween").gameObject;
         panel.tweenerAlpha = panel.tweenerNode.AddComponent<TweenAlpha>();
         go.SetActive(true);
         loader.onComplete(go);
@@ -45,6 +45,6 @@ public class LobbyGainedItemTests
         panel.onClose();
         ItemPanel.Destroy();
         Utility.RentetiaUtility.baseUrl = mirrors;
-        Lobby20aTests.Cleanup(lobby);
+        LobbyJoinedPartsTests.Cleanup(lobby);
     }
 }

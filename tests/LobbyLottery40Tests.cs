@@ -19,19 +19,19 @@ public class LobbyLottery40Tests
         RoundsTests.LoggedIn(() =>
         {
             Lobby.Lobby lobby = XMain.instance.lobby;
-            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
-            lobby.launchBar.lotteryTicketLabel = Lobby20bTests.Child<UILabel>(lobby.gameObject);
-            PanelLottery tickets = Lobby20bTests.Child<PanelLottery>(lobby.gameObject, "PanelLottery");
+            lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject);
+            lobby.launchBar.lotteryTicketLabel = LobbyPanelsTests.Child<UILabel>(lobby.gameObject);
+            PanelLottery tickets = LobbyPanelsTests.Child<PanelLottery>(lobby.gameObject, "PanelLottery");
             Scene.Fill(tickets);
             lobby.panelLottery = tickets.gameObject;
             PanelLottery.clear();
-            MainService main = Lobby33aTests.Service();
+            MainService main = GoldPigPageTests.Service();
             DateTime draw = new DateTime(2024, 5, 9, 20, 0, 0);
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.ToFileTime()), A.br.aoj(5000)));
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(3), A.br.aoj(91512345), A.br.aoj(92100001), A.br.aoj(101000002)));
-            Lobby20aTests.Dispatch(main, new byte[] { 0, 173, 3 });
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.ToFileTime()), A.br.aoj(5000)));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(3), A.br.aoj(91512345), A.br.aoj(92100001), A.br.aoj(101000002)));
+            LobbyJoinedPartsTests.Dispatch(main, new byte[] { 0, 173, 3 });
             Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.AddDays(1).ToFileTime()), A.br.aoj(5000)));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.AddDays(1).ToFileTime()), A.br.aoj(5000)));
             Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
             Assert.Equal("[fff33f]本期:0002張" + Environment.NewLine + "下期:0000張[-]", tickets.lblTicketNumber.text);
             EngineHost.RunFrames(5);

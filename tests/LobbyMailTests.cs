@@ -16,20 +16,20 @@ public class LobbyMailTests
     [Fact]
     public void AGiftSentFromTheBagEndsItsLoadingOnTheAnswer()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), Lobby20aTests.Str("Rose")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
             ItemPanel.addItem(60001, 1, true);
 
             GameObject bag = Scene.Child(lobby.gameObject, "PanelItems");
             bag.SetActive(false);
             var items = bag.AddComponent<ItemPanel>();
             items.panelEnd = Scene.Child(bag, "End");
-            items.showCard = Lobby20bTests.Child<PanelShowCard>(bag, "ShowCard");
+            items.showCard = LobbyPanelsTests.Child<PanelShowCard>(bag, "ShowCard");
             Scene.Fill(items.showCard);
             items.showCard.btnUse.AddComponent<UIButton>();
-            Lobby20bTests.Child<Public.SystemLabel>(items.showCard.btnUse, "Caption");
+            LobbyPanelsTests.Child<Public.SystemLabel>(items.showCard.btnUse, "Caption");
             bag.SetActive(true);
             items.showCard.show("Rose\nA gift", "DefaultGift2", true, 60001);     // the bag's card clicked
             items.onClickUse();
@@ -48,7 +48,7 @@ public class LobbyMailTests
             box.onClickSend();
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,21,1 ("), 300));
             Assert.True(XMain.instance.isLoadingShowing());
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 21, 1, 1 }, Encoding.Unicode.GetBytes("Sent")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 21, 1, 1 }, Encoding.Unicode.GetBytes("Sent")));
             Assert.False(XMain.instance.isLoadingShowing());
             Assert.Null(lobby.preGiftSend);
             Assert.Equal("Sent", XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);
@@ -66,12 +66,12 @@ public class LobbyMailTests
     [Fact]
     public void TheMailPanelReadsAndDeletesTheWelcomeMail()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             MailBoxMgr mail = lobby.MailBoxMgr;
             Assert.True(EngineHost.RunUntil(() => mail.m_AllMails.Count == 1, 300));
             Assert.Equal(1, mail.UnReadCount.Value);
-            lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
+            lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
             lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
             var street = new GameObject("GameSelect");
             street.SetActive(false);
@@ -82,12 +82,12 @@ public class LobbyMailTests
             var go = new GameObject("PanelMailBox");
             go.SetActive(false);
             var panel = go.AddComponent<MailBoxMain>();
-            var list = Lobby20bTests.Child<UIMailBoxList>(go, "List");
+            var list = LobbyPanelsTests.Child<UIMailBoxList>(go, "List");
             var row = new GameObject("Row");
             row.SetActive(false);
             Scene.Fill(row.AddComponent<UIMailBoxListItem>());
             object[] args = { go, null, null, null, new[] { row } };
-            list.m_WrapContent = (EnhancedWrapContent)typeof(Lobby20bTests).GetMethod("ScrollList", BindingFlags.NonPublic | BindingFlags.Static)
+            list.m_WrapContent = (EnhancedWrapContent)typeof(LobbyPanelsTests).GetMethod("ScrollList", BindingFlags.NonPublic | BindingFlags.Static)
                 .MakeGenericMethod(typeof(EnhancedWrapContent)).Invoke(null, args);
             list.m_ScrollView = (UIScrollView)args[1];
             list.m_ScrollViewBound = (UIWidget)args[2];

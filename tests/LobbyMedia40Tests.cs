@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// The photo host (setting PhotoURL) and the media host (MediaURL) served by the server stand-in,
-/// through start/'s host code, the chat room built as Lobby20bTests builds its prefab: another
+/// through start/'s host code, the chat room built as LobbyPanelsTests builds its prefab: another
 /// player's chat line shows the photo kept for that name, a gold pig reward shared to the chat is
 /// uploaded and its line shows the picture kept, a voice line played asks the stand-in for it.
 /// </summary>
@@ -17,14 +17,14 @@ public class LobbyMedia40Tests
 {
     const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 
-    static object Lobby20b(string method, params object[] args)
+    static object LobbyPanels(string method, params object[] args)
     {
-        return typeof(Lobby20bTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        return typeof(LobbyPanelsTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
     }
 
     static GameObject Item<T>(params string[] widgets)
     {
-        return (GameObject)typeof(Lobby20bTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
+        return (GameObject)typeof(LobbyPanelsTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
             .MakeGenericMethod(typeof(T)).Invoke(null, new object[] { widgets });
     }
 
@@ -39,11 +39,11 @@ public class LobbyMedia40Tests
         Lobby.Lobby lobby = XMain.instance.lobby;
         lobby.functionPanel = new GameObject("FunctionPanel");
         lobby.functionPanel.transform.parent = lobby.transform;
-        GameObject prefab = (GameObject)Lobby20b("ChatRoomPrefab");
+        GameObject prefab = (GameObject)LobbyPanels("ChatRoomPrefab");
         Utility.PrefabInstancePool pool = prefab.transform.Find("Messages/Pool").GetComponent<Utility.PrefabInstancePool>();
         pool.prefabs = pool.prefabs.Concat(rows).ToArray();
         foreach (GameObject row in pool.prefabs)
-            Lobby20bTests.Child<UITexture>(row.transform.Find("senderIcon").gameObject);
+            LobbyPanelsTests.Child<UITexture>(row.transform.Find("senderIcon").gameObject);
         foreach (Type part in parts)
             new GameObject(part.Name).AddComponent(part).transform.parent = prefab.transform;
         lobby.ChatRoom = NGUITools.AddChild(lobby.functionPanel, prefab).GetComponent<ChatRoom>();
@@ -75,8 +75,8 @@ public class LobbyMedia40Tests
             ChatRoom room = Room(new[] { Item<TextMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "textContent") });
             // A line of Player 5 in the channel, as the server sends it: the photo's gender is asked,
             // then the photo; the stand-in answers with the url of the blank photo it keeps.
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 2, 1, 255, 255, 255 }, Lobby20aTests.Str("Player 5"),
-                new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str(":"), new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str("hi"), new byte[] { 0 }));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 2, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Player 5"),
+                new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(":"), new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str("hi"), new byte[] { 0 }));
             UITexture photo = Photo(Row<TextMessageItem>(room));
             Assert.True(EngineHost.RunUntil(() => photo.mainTexture != null, 300));
             Assert.True(RoundsTests.ServerSaid("photo of " + UITextureWithUserPhoto.getMD5("Player 5") + ": 2\thttp://127.0.0.1:"));
@@ -90,15 +90,15 @@ public class LobbyMedia40Tests
     [Fact]
     public void AGoldPigRewardSharedToTheChatIsUploadedAndItsLineShowsIt()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             ChatRoom room = Room(new[] { Item<SelfCustomStickerMessageItem>("container", "contentBg", "timeLabel", "senderIcon",
                 "senderNameLabel", "stickerImage") }, typeof(CustomStickerMessageSender), typeof(CustomStickerManager));
-            // The account's gold pig cashed in from its info (as Lobby33aTests), its reward shown.
-            PlayerInfoMgr info = Lobby33aTests.PlayerInfo(lobby);
+            // The account's gold pig cashed in from its info (as GoldPigPageTests), its reward shown.
+            PlayerInfoMgr info = GoldPigPageTests.PlayerInfo(lobby);
             UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("tester", 0, TriggerSource.Unknow);
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), Lobby20aTests.Str("tester")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("tester")));
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (16 bytes) taken"), 300));
             Click(info.TabSelf.buttons[5]);
             Assert.True(EngineHost.RunUntil(() => page.m_txtName.text == "tester", 300));
@@ -130,10 +130,10 @@ public class LobbyMedia40Tests
     [Fact]
     public void AVoiceLinePlayedAsksTheStandInForTheVoice()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             ChatRoom room = Room(new GameObject[0]);
-            // The account's voice line (as Lobby20bTests sends it; the account's name from its basic
+            // The account's voice line (as LobbyPanelsTests sends it; the account's name from its basic
             // info), touched: the stand-in holds no such voice (none can be recorded on this
             // device), so the line shows the failure.
             ChatRoom.GetMessageSender<CustomVoiceMessageSender>().SendCustomSticker("Voice1");

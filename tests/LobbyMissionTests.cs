@@ -23,15 +23,15 @@ public class LobbyMissionTests
     [Fact]
     public void LastMissionFinishedKeepsThePanelClosedAndClearsTheTip()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             MissionAchieveNetwork.m_AllMission.Clear();
-            MainService main = Lobby33aTests.Service();
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)4), Text("Cap4"), Text("Con4"), new byte[] { 30 }));
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)4)));
+            MainService main = GoldPigPageTests.Service();
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)4), Text("Cap4"), Text("Con4"), new byte[] { 30 }));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)4)));
             Assert.Empty(MissionAchieveNetwork.m_AllMission);
 
-            LaunchBar bar = lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
+            LaunchBar bar = lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
             bar.missionTip = Scene.Child(bar.gameObject, "MissionTip");
             bar.missionTip.SetActive(false);
             // The mission panel as the lobby holds it (closed): the list's rows in a scroll view.
@@ -47,7 +47,7 @@ public class LobbyMissionTests
             bar.panelMission = panel;
             lobby.m_UIMission = ui;
 
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)5), Text("Cap5"), Text("Con5"), new byte[] { 30 }));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)5), Text("Cap5"), Text("Con5"), new byte[] { 30 }));
             Assert.True(bar.missionTip.activeSelf);
             bar.SwitchMission(bar.gameObject);      // the launch bar's mission button
             EngineHost.RunFrame();
@@ -56,7 +56,7 @@ public class LobbyMissionTests
             ui.OnCloseBtnClick();
             Assert.False(panel.activeSelf);
 
-            Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)5)));
+            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)5)));
             Assert.Empty(MissionAchieveNetwork.m_AllMission);
             Assert.False(panel.activeSelf);
             Assert.False(bar.missionTip.activeSelf);

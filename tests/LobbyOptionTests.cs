@@ -16,7 +16,7 @@ public class LobbyOptionTests
     static LaunchBar Bar(Lobby.Lobby lobby)
     {
         lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
-        return lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
+        return lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
     }
 
     static GameObject Hidden(Lobby.Lobby lobby, string name)
@@ -29,14 +29,14 @@ public class LobbyOptionTests
     [Fact]
     public void TheOptionButtonOpensTheSoundPanelAndItsBackSavesTheSwitches()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             LaunchBar bar = Bar(lobby);
             // The sound panel as Creator makes it from its prefab under the function panel.
             GameObject prefab = new GameObject("PanelSound");
             prefab.SetActive(false);
             Scene.Fill(prefab.AddComponent<SoundPanel>());
-            Lobby20bTests.Child<UILabel>(prefab.GetComponent<SoundPanel>().musicList.gameObject);
+            LobbyPanelsTests.Child<UILabel>(prefab.GetComponent<SoundPanel>().musicList.gameObject);
             GameObject sound = Object.Instantiate(prefab);
             sound.transform.parent = lobby.functionPanel.transform;
             lobby.panelSound = sound.GetComponent<SoundPanel>();
@@ -63,7 +63,7 @@ public class LobbyOptionTests
             GameObject e = Scene.Child(row, entry);
             e.AddComponent<UISprite>();
             for (int i = 0; i < 3; i++)
-                Lobby20bTests.Child<UILabel>(e);
+                LobbyPanelsTests.Child<UILabel>(e);
         }
         return row;
     }
@@ -71,21 +71,21 @@ public class LobbyOptionTests
     /// <summary>30, 1: the event (dates, three games, one award) and its ranking: name first.</summary>
     static byte[] Ranking(string name)
     {
-        return A.br.aoi(new byte[] { 0, 0x1E, 1 }, Lobby20aTests.Str("12:00"), Lobby20aTests.Str("2024/1/1"), Lobby20aTests.Str("2024/1/3"),
-            new byte[] { 30, 30, 30, 1, 0, 0, 100, 1 }, Lobby20aTests.Str(name), new byte[] { 0, 0, 0, 5 });
+        return A.br.aoi(new byte[] { 0, 0x1E, 1 }, LobbyJoinedPartsTests.Str("12:00"), LobbyJoinedPartsTests.Str("2024/1/1"), LobbyJoinedPartsTests.Str("2024/1/3"),
+            new byte[] { 30, 30, 30, 1, 0, 0, 100, 1 }, LobbyJoinedPartsTests.Str(name), new byte[] { 0, 0, 0, 5 });
     }
 
     [Fact]
     public void TheRankPanelShownAgainShowsTheRankingThatCameWhileHidden()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             LaunchBar bar = Bar(lobby);
             // The rank panel as the lobby holds it (hidden): each grid three levels under its tab page.
             GameObject panel = lobby.panelRank = Hidden(lobby, "PanelRank");
             PanelRank rank = panel.AddComponent<PanelRank>();
             foreach (string grid in new[] { "grid", "gridAwards", "gridOLD" })
-                typeof(PanelRank).GetField(grid, Own).SetValue(rank, Lobby20bTests.Child<UIBetterGrid>(
+                typeof(PanelRank).GetField(grid, Own).SetValue(rank, LobbyPanelsTests.Child<UIBetterGrid>(
                     Scene.Child(Scene.Child(Scene.Child(panel, grid + "Page"), "Panel"), "View")));
             typeof(PanelRank).GetField("prefabRank", Own).SetValue(rank, RankRow());
             typeof(PanelRank).GetField("prefabAward", Own).SetValue(rank, RankRow());
@@ -93,17 +93,17 @@ public class LobbyOptionTests
             Scene.Fill(rank);
             Scene.Counts.Clear();
             foreach (string tab in new[] { "btnRank", "btnAward", "btnOldRank" })
-                Lobby20bTests.Child<UILabel>((GameObject)typeof(PanelRank).GetField(tab, Own).GetValue(rank));
+                LobbyPanelsTests.Child<UILabel>((GameObject)typeof(PanelRank).GetField(tab, Own).GetValue(rank));
             Transform rows = ((UIBetterGrid)typeof(PanelRank).GetField("grid", Own).GetValue(rank)).transform;
-            MainService main = Lobby33aTests.Service();
+            MainService main = GoldPigPageTests.Service();
 
-            Lobby20aTests.Dispatch(main, Ranking("Ann"));
+            LobbyJoinedPartsTests.Dispatch(main, Ranking("Ann"));
             bar.switchPanelRank(bar.gameObject);
             EngineHost.RunFrame();
             Assert.Equal("Ann", rows.GetChild(0).Find("Rank1").GetChild(1).GetComponent<UILabel>().text);
             rank.onClickBack();
             Assert.False(panel.activeSelf);
-            Lobby20aTests.Dispatch(main, Ranking("Bob"));
+            LobbyJoinedPartsTests.Dispatch(main, Ranking("Bob"));
             bar.switchPanelRank(bar.gameObject);
             EngineHost.RunFrame();
             Assert.Equal("Bob", rows.GetChild(rows.childCount - 1).Find("Rank1").GetChild(1).GetComponent<UILabel>().text);
@@ -118,22 +118,22 @@ public class LobbyOptionTests
     [Fact]
     public void CustomerServiceLinesKeptWhileHiddenShowWhenShownAgain()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             LaunchBar bar = Bar(lobby);
-            bar.customerServiceNumberLabel = Lobby20bTests.Child<UILabel>(bar.gameObject);
+            bar.customerServiceNumberLabel = LobbyPanelsTests.Child<UILabel>(bar.gameObject);
             GameObject panel = lobby.panelCustomerService = Hidden(lobby, "PanelCustomerService");
             PanelCustomerService service = panel.AddComponent<PanelCustomerService>();
-            typeof(PanelCustomerService).GetField("prefabTextService", Own).SetValue(service, Lobby20bTests.Child<UILabel>(null, "Line").gameObject);
+            typeof(PanelCustomerService).GetField("prefabTextService", Own).SetValue(service, LobbyPanelsTests.Child<UILabel>(null, "Line").gameObject);
             Scene.Fill(service);
             Transform lines = ((UITable)typeof(PanelCustomerService).GetField("table", Own).GetValue(service)).transform;
-            MainService main = Lobby33aTests.Service();
+            MainService main = GoldPigPageTests.Service();
 
             bar.switchCustomerService(bar.gameObject);
             EngineHost.RunFrame();
             int shown = lines.childCount;
             service.onClickBack();
-            Lobby20aTests.Dispatch(main, ServiceLine("How may I help?"));
+            LobbyJoinedPartsTests.Dispatch(main, ServiceLine("How may I help?"));
             Assert.Equal("1", bar.customerServiceNumberLabel.text);
             bar.switchCustomerService(bar.gameObject);
             EngineHost.RunFrame();

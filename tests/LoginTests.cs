@@ -37,8 +37,8 @@ public class LoginTests
     static UILabel TicketCount()
     {
         Lobby.Lobby lobby = XMain.instance.lobby;
-        lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
-        return lobby.launchBar.lotteryTicketLabel = Lobby20bTests.Child<UILabel>(lobby.gameObject);
+        lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject);
+        return lobby.launchBar.lotteryTicketLabel = LobbyPanelsTests.Child<UILabel>(lobby.gameObject);
     }
 
     // The lottery service's ticket numbers (README, "Main service packets": 173, kind 0).
@@ -54,7 +54,7 @@ public class LoginTests
         {
             Program.LobbyLoaded();
             UILabel tickets = TicketCount();
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), Ticket(91512345));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), Ticket(91512345));
             Assert.Equal("1", tickets.text);
 
             XMain.instance.onClickLogout(null);      // the lobby's logout, and OK on its question
@@ -74,7 +74,7 @@ public class LoginTests
             Public.BundleLoader.Create("LobbyPanel", null);
             Assert.True(EngineHost.RunUntil(() => XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo, 600));
             tickets = TicketCount();
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), Ticket(92100001));      // this session's one ticket
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), Ticket(92100001));      // this session's one ticket
             Assert.Equal("1", tickets.text);
             EngineHost.RunFrames(10);
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));

@@ -202,7 +202,7 @@ public class PayTablesTradesAndQuizTests
     [Fact]
     public void Game02TwoTradeRequestsCountDownOneSecondATick()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             EngineHost.paced = false;
             float start = Time.time, mia = 0, bob = 0;

@@ -16,7 +16,7 @@ using Xunit;
 /// The lobby's parts joined up: chat senders aimed by the chat room, the whisper error, the lobby
 /// kept through a game scene, the queue of lobby jobs fed by packets, item prices and gifts.
 /// </summary>
-public class Lobby20aTests
+public class LobbyJoinedPartsTests
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 

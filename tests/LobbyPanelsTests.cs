@@ -17,7 +17,7 @@ using Xunit;
 /// lottery service's answers through the main service's dispatch. Panels are built as their
 /// prefabs hold them.
 /// </summary>
-public class Lobby20bTests
+public class LobbyPanelsTests
 {
     static string Src([CallerFilePath] string testFile = "")
     {
@@ -227,7 +227,7 @@ public class Lobby20bTests
     public void LobbyPartsRunFromTheirEntriesAgainstTheServerStandIn()
     {
         string oldPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        string dataPath = Path.Combine(Path.GetTempPath(), "Lobby20bTests-" + Guid.NewGuid().ToString("N"));
+        string dataPath = Path.Combine(Path.GetTempPath(), "LobbyPanelsTests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
         EngineHost.Reset();
         FieldInfo systemTextLoaded = typeof(XMain).GetField("downloadSystemTxt", BindingFlags.NonPublic | BindingFlags.Static);

@@ -10,7 +10,7 @@ using Xunit;
 /// the panel made anew from the lobby's prefab after each close, and a photo's gender request
 /// answered without opening it.
 /// </summary>
-public class Lobby37Tests
+public class PlayerInfoTests
 {
     static PlayerInfoMgr Opened(Lobby.Lobby lobby, string name)
     {
@@ -24,12 +24,12 @@ public class Lobby37Tests
     [Fact]
     public void InfoReopensFromThePrefabAndAGenderAnswerOnlyRecordsTheGender()
     {
-        Lobby33aTests.LoggedInAtLevel30(lobby =>
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             // The panel as the lobby holds it: a prefab, none open.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
-            PlayerInfoMgr prefab = Lobby33aTests.PlayerInfo(lobby);
+            PlayerInfoMgr prefab = GoldPigPageTests.PlayerInfo(lobby);
             prefab.transform.parent = prefabs.transform;
             lobby.p_pfbPlayerInfo = prefab.gameObject;
 
@@ -48,7 +48,7 @@ public class Lobby37Tests
             Assert.True(info.m_WhisperBtn.isEnabled);       // not in the lists: not known to be offline
 
             // A refusal of that pig, as the server sends it, closes the info.
-            Lobby20aTests.Dispatch(Lobby33aTests.Service(), A.br.aoi(new byte[] { 0, 0x60, 4, 0 }, Lobby20aTests.Str("No such player")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x60, 4, 0 }, LobbyJoinedPartsTests.Str("No such player")));
             Assert.True(EngineHost.RunUntil(() => info == null, 300));
             Assert.Null(lobby.m_UIPlayerInfo);
             UIMsgBox.ClearMsgBox();

@@ -8,18 +8,18 @@ using Xunit;
 /// <summary>
 /// The chat window's channel record lists the system lines, and the chat room settings' display
 /// switches hide and show their kind of message: through start/'s host code against the server
-/// stand-in, the room built as Lobby20bTests builds its prefab, with its settings panel.
+/// stand-in, the room built as LobbyPanelsTests builds its prefab, with its settings panel.
 /// </summary>
-public class Lobby40Tests
+public class LobbyChatRecordTests
 {
-    static object Lobby20b(string method, params object[] args)
+    static object LobbyPanels(string method, params object[] args)
     {
-        return typeof(Lobby20bTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        return typeof(LobbyPanelsTests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
     }
 
     static GameObject Item<T>(params string[] widgets)
     {
-        return (GameObject)typeof(Lobby20bTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
+        return (GameObject)typeof(LobbyPanelsTests).GetMethod("Item", BindingFlags.NonPublic | BindingFlags.Static)
             .MakeGenericMethod(typeof(T)).Invoke(null, new object[] { widgets });
     }
 
@@ -28,7 +28,7 @@ public class Lobby40Tests
     {
         var group = new SettingGroup();
         foreach (string toggle in new[] { "stickerToggle", "customStickerToggle", "customVoiceToggle", "autoPlayVoiceToggle", "playNotificationSound" })
-            Lobby20b("Set", group, toggle, Lobby20bTests.Child<UIToggle>(panel, name + "." + toggle));
+            LobbyPanels("Set", group, toggle, LobbyPanelsTests.Child<UIToggle>(panel, name + "." + toggle));
         return group;
     }
 
@@ -39,18 +39,18 @@ public class Lobby40Tests
 
     static byte[] Words(string text)
     {
-        return A.br.aoi(new byte[] { 3, 255, 255, 255 }, Lobby20aTests.Str(text));
+        return A.br.aoi(new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(text));
     }
 
     static byte[] Sticker(string sender, int sticker)
     {
-        return A.br.aoi(new byte[] { 1, 255, 255, 255 }, Lobby20aTests.Str(sender), Words(":"), new byte[] { 4 }, A.br.aok(sticker));
+        return A.br.aoi(new byte[] { 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str(sender), Words(":"), new byte[] { 4 }, A.br.aok(sticker));
     }
 
     /// <summary>The system lines the room's message list shows.</summary>
     static List<string> Shown(ChatRoom room)
     {
-        return (List<string>)typeof(Lobby20bTests).GetMethods(BindingFlags.NonPublic | BindingFlags.Static)
+        return (List<string>)typeof(LobbyPanelsTests).GetMethods(BindingFlags.NonPublic | BindingFlags.Static)
             .First(method => method.Name == "Lines" && method.IsGenericMethod)
             .MakeGenericMethod(typeof(SystemMessageItem)).Invoke(null, new object[] { room, "textContent" });
     }
@@ -73,22 +73,22 @@ public class Lobby40Tests
             lobby.functionPanel = new GameObject("FunctionPanel");
             lobby.functionPanel.transform.parent = lobby.transform;
             // The chat room's prefab with its system line rows and its settings panel.
-            GameObject prefab = (GameObject)Lobby20b("ChatRoomPrefab");
+            GameObject prefab = (GameObject)LobbyPanels("ChatRoomPrefab");
             Utility.PrefabInstancePool pool = prefab.transform.Find("Messages/Pool").GetComponent<Utility.PrefabInstancePool>();
             pool.prefabs = pool.prefabs.Concat(new[] { Item<SystemMessageItem>("container", "contentBg", "timeLabel", "textContent"),
                 Item<StickerMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "stickerAnim") }).ToArray();
-            ChatRoomSettings panel = Lobby20bTests.Child<ChatRoomSettings>(prefab, "Settings");
+            ChatRoomSettings panel = LobbyPanelsTests.Child<ChatRoomSettings>(prefab, "Settings");
             GameObject go = panel.gameObject;
             foreach (string field in new[] { "toggleButton", "versionButton", "versionLabel", "tweener", "transparentSlider", "chatRoomBackground", "clearButton" })
             {
                 FieldInfo info = typeof(ChatRoomSettings).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
-                info.SetValue(panel, Lobby20bTests.Child<Transform>(go, field).gameObject.AddComponent(info.FieldType));
+                info.SetValue(panel, LobbyPanelsTests.Child<Transform>(go, field).gameObject.AddComponent(info.FieldType));
             }
-            Lobby20b("Set", panel, "chatRoom", prefab.GetComponent<ChatRoom>());
-            Lobby20b("Set", panel, "allChannelGroup", Group(go, "AllChannel"));
-            Lobby20b("Set", panel, "channelGroup", Group(go, "Channel"));
-            Lobby20b("Set", panel, "playerGroup", Group(go, "Player"));
-            Lobby20b("Set", prefab.GetComponent<ChatRoom>(), "settings", panel);
+            LobbyPanels("Set", panel, "chatRoom", prefab.GetComponent<ChatRoom>());
+            LobbyPanels("Set", panel, "allChannelGroup", Group(go, "AllChannel"));
+            LobbyPanels("Set", panel, "channelGroup", Group(go, "Channel"));
+            LobbyPanels("Set", panel, "playerGroup", Group(go, "Player"));
+            LobbyPanels("Set", prefab.GetComponent<ChatRoom>(), "settings", panel);
             lobby.ChatRoom = NGUITools.AddChild(lobby.functionPanel, prefab).GetComponent<ChatRoom>();
             lobby.ChatRoom.gameObject.SetActive(true);
             Program.LobbyLoaded();
@@ -103,9 +103,9 @@ public class Lobby40Tests
 
             // The server's notice, an item use and the lobby's own notice are listed by the shown
             // channel record and shown in its message list.
-            MainService main = (MainService)Lobby20b("Main");
-            Lobby20aTests.Dispatch(main, Line(MessageType.System, Words("Server restarts at 5")));
-            Lobby20aTests.Dispatch(main, Line(MessageType.UseItem, Words("Ann used a rose")));
+            MainService main = (MainService)LobbyPanels("Main");
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.System, Words("Server restarts at 5")));
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.UseItem, Words("Ann used a rose")));
             lobby.AddSystemMessage("Mission done");
             Assert.Equal(3, Count<SystemMessage>(room.ChannelRecord));
             Assert.True(EngineHost.RunUntil(() => Shown(room).Count == 3, 60));
@@ -113,19 +113,19 @@ public class Lobby40Tests
 
             // Stickers in the channel and the world; the channel group's sticker switch turned off
             // hides the channel's, the one there and a new one, while the world's still shows.
-            Lobby20aTests.Dispatch(main, Line(MessageType.Channel, Sticker("Ann", 7)));
-            Lobby20aTests.Dispatch(main, Line(MessageType.World, Sticker("Bob", 8)));
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.Channel, Sticker("Ann", 7)));
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.World, Sticker("Bob", 8)));
             UIToggle channelSticker = settings.transform.Find("Channel.stickerToggle").GetComponent<UIToggle>();
-            Lobby20b("Click", channelSticker.gameObject);
+            LobbyPanels("Click", channelSticker.gameObject);
             Assert.False(settings.Channel.ShouldDisplaySticker.Value);
-            Lobby20aTests.Dispatch(main, Line(MessageType.Channel, Sticker("Cat", 9)));
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.Channel, Sticker("Cat", 9)));
             Assert.Equal(0, Count<StickerMessage>(room.ChannelRecord));
             Assert.Equal(1, Count<StickerMessage>(room.WorldRecord));
             EngineHost.RunFrames(2);
             Assert.Equal(3, Shown(room).Count);     // the shown list, rebuilt, holds each line once
 
             // Turned on again, both show.
-            Lobby20b("Click", channelSticker.gameObject);
+            LobbyPanels("Click", channelSticker.gameObject);
             Assert.Equal(2, Count<StickerMessage>(room.ChannelRecord));
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });

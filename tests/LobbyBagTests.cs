@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The lobby's bag opened from the launch bar.
 /// </summary>
-public class Lobby33bTests
+public class LobbyBagTests
 {
     /// <summary>
     /// The bag as the lobby holds it (panelItems): the card detail, the end panel, the bag with
@@ -18,39 +18,39 @@ public class Lobby33bTests
         go.SetActive(false);
         go.transform.parent = lobby.functionPanel.transform;
         var bag = go.AddComponent<ItemPanel>();
-        bag.showCard = Lobby20bTests.Child<PanelShowCard>(go, "ShowCard");
+        bag.showCard = LobbyPanelsTests.Child<PanelShowCard>(go, "ShowCard");
         PanelShowCard card = bag.showCard;
-        card.card = Lobby20bTests.Child<UISprite>(card.gameObject, "Card");
-        card.title = Lobby20bTests.Child<UILabel>(card.gameObject, "Title");
-        card.number = Lobby20bTests.Child<UILabel>(card.gameObject, "Number");
-        card.descList = Lobby20bTests.Child<UITextList>(card.gameObject, "Desc");
-        card.descList.textLabel = Lobby20bTests.Child<UILabel>(card.descList.gameObject);
+        card.card = LobbyPanelsTests.Child<UISprite>(card.gameObject, "Card");
+        card.title = LobbyPanelsTests.Child<UILabel>(card.gameObject, "Title");
+        card.number = LobbyPanelsTests.Child<UILabel>(card.gameObject, "Number");
+        card.descList = LobbyPanelsTests.Child<UITextList>(card.gameObject, "Desc");
+        card.descList.textLabel = LobbyPanelsTests.Child<UILabel>(card.descList.gameObject);
         card.cardNode = card.card.gameObject;
         card.inputNode = new GameObject("Input");
         card.inputNode.transform.parent = card.transform;
-        card.btnUse = Lobby20bTests.Child<UIButton>(card.gameObject, "Use").gameObject;
-        Lobby20bTests.Child<UILabel>(card.btnUse).gameObject.AddComponent<Public.SystemLabel>();
+        card.btnUse = LobbyPanelsTests.Child<UIButton>(card.gameObject, "Use").gameObject;
+        LobbyPanelsTests.Child<UILabel>(card.btnUse).gameObject.AddComponent<Public.SystemLabel>();
         card.gameObject.SetActive(false);
         bag.panelEnd = new GameObject("End");
         bag.panelEnd.transform.parent = go.transform;
         bag.m_goBag = new GameObject("Bag");
         bag.m_goBag.transform.parent = go.transform;
-        bag.itemGrid = Lobby20bTests.Child<UIGrid>(bag.m_goBag, "Grid");
+        bag.itemGrid = LobbyPanelsTests.Child<UIGrid>(bag.m_goBag, "Grid");
         bag.m_goCardList = new GameObject("CardList");
         bag.m_goCardList.transform.parent = go.transform;
-        bag.m_txtBtnSwitchCaption = Lobby20bTests.Child<UILabel>(go, "Caption");
-        bag.tabObj = Lobby20bTests.Child<ItemPanelTab>(go, "Tabs");
+        bag.m_txtBtnSwitchCaption = LobbyPanelsTests.Child<UILabel>(go, "Caption");
+        bag.tabObj = LobbyPanelsTests.Child<ItemPanelTab>(go, "Tabs");
         bag.tabObj.itemPanel = bag;
         bag.tabObj.txtTabs = new TextAsset("ID\tOn\tTitle\n0\t1\tItems");
-        bag.tabObj.grid = Lobby20bTests.Child<UIGrid>(bag.tabObj.gameObject, "Grid");
-        bag.tabObj.btnPrefab = Lobby20bTests.Child<UISprite>(bag.tabObj.grid.gameObject, "0").gameObject;
-        Lobby20bTests.Child<UILabel>(bag.tabObj.btnPrefab);
+        bag.tabObj.grid = LobbyPanelsTests.Child<UIGrid>(bag.tabObj.gameObject, "Grid");
+        bag.tabObj.btnPrefab = LobbyPanelsTests.Child<UISprite>(bag.tabObj.grid.gameObject, "0").gameObject;
+        LobbyPanelsTests.Child<UILabel>(bag.tabObj.btnPrefab);
         // The row prefab: a cell with its empty card and the card's count.
         var row = new GameObject("Item");
         row.transform.parent = lobby.transform;
-        UISprite empty = Lobby20bTests.Child<UISprite>(row, "card");
+        UISprite empty = LobbyPanelsTests.Child<UISprite>(row, "card");
         empty.spriteName = "card";
-        Lobby20bTests.Child<UILabel>(empty.gameObject, "count");
+        LobbyPanelsTests.Child<UILabel>(empty.gameObject, "count");
         bag.prefabItem = row;
         lobby.panelItems = go;
         return bag;
@@ -72,7 +72,7 @@ public class Lobby33bTests
         Lobby.Lobby lobby;
         MyMainController controller;
         EngineHost.Reset();     // no object an earlier test left logs into this test's listener
-        MainService main = Lobby20aTests.Setup(out lobby, out controller);
+        MainService main = LobbyJoinedPartsTests.Setup(out lobby, out controller);
         var errors = new List<string>();
         Application.LogCallback log = (text, stack, type) =>
         {
@@ -81,9 +81,9 @@ public class Lobby33bTests
         };
         Application.logMessageReceived += log;
         ItemPanel.Destroy();
-        lobby.launchBar = Lobby20bTests.Child<LaunchBar>(lobby.gameObject);
+        lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject);
         ItemPanel bag = Bag(lobby);
-        Lobby20aTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), Lobby20aTests.Str("Rose")));
+        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
         ItemPanel.addItem(60001, 2, true);
 
         lobby.launchBar.switchItem(null);
@@ -108,6 +108,6 @@ public class Lobby33bTests
 
         Application.logMessageReceived -= log;
         ItemPanel.Destroy();
-        Lobby20aTests.Cleanup(lobby);
+        LobbyJoinedPartsTests.Cleanup(lobby);
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 /// the pig asked for and bound (own and another's), the own gold pig cashed in, another's helped,
 /// a refusal shown.
 /// </summary>
-public class Lobby33aTests
+public class GoldPigPageTests
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
@@ -60,8 +60,8 @@ public class Lobby33aTests
                 var go = Scene.Child(reward.gameObject, "Reward" + i);      // shown with the result
                 go.SetActive(false);
                 reward.m_Rewards[i] = new GoldPigReward { go = go, animator = go.AddComponent<Animator>(),
-                    btnClose = Lobby20bTests.Child<UIButton>(go), btnShare = Lobby20bTests.Child<UIButton>(go),
-                    btnChat = Lobby20bTests.Child<UIButton>(go), txtReward = Lobby20bTests.Child<UILabel>(go) };
+                    btnClose = LobbyPanelsTests.Child<UIButton>(go), btnShare = LobbyPanelsTests.Child<UIButton>(go),
+                    btnChat = LobbyPanelsTests.Child<UIButton>(go), txtReward = LobbyPanelsTests.Child<UILabel>(go) };
             }
             Scene.Fill(reward);
             Scene.Prefab<GoldPigEnvelope>(reward, "p_pfbEnvelope");
@@ -83,7 +83,7 @@ public class Lobby33aTests
     /// <summary>A player's info as the server sends it (0x31): platform 1, level 30, no money.</summary>
     static byte[] InfoOf(string name)
     {
-        return A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), Lobby20aTests.Str(name));
+        return A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str(name));
     }
 
     internal static void LoggedInAtLevel30(Action<Lobby.Lobby> body)
@@ -91,8 +91,8 @@ public class Lobby33aTests
         RoundsTests.LoggedIn(() =>
         {
             Lobby.Lobby lobby = XMain.instance.lobby;
-            lobby.basicInfo.PlayerLevel = Lobby20bTests.Child<UILabel>(lobby.basicInfo.gameObject, "Level");
-            lobby.basicInfo.rank = Lobby20bTests.Child<UISprite>(lobby.basicInfo.gameObject, "Rank");
+            lobby.basicInfo.PlayerLevel = LobbyPanelsTests.Child<UILabel>(lobby.basicInfo.gameObject, "Level");
+            lobby.basicInfo.rank = LobbyPanelsTests.Child<UISprite>(lobby.basicInfo.gameObject, "Rank");
             // The follow panel, whose players the info's buttons look up.
             var follow = new GameObject("FollowPanel");
             follow.SetActive(false);
@@ -103,8 +103,8 @@ public class Lobby33aTests
             follow.SetActive(true);
             Program.LobbyLoaded();
             // The account at level 30 (the pig's level), as basic info tells it.
-            Lobby20aTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
-                new byte[] { 0 }, Lobby20aTests.Str("tester\ttester\t"), A.br.aoj(0L)));
+            LobbyJoinedPartsTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
+                new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\ttester\t"), A.br.aoj(0L)));
             Assert.Equal(30, BasicInfo.Level);
             body(lobby);
             EngineHost.RunFrames(10);
@@ -122,7 +122,7 @@ public class Lobby33aTests
             PlayerInfoMgr info = PlayerInfo(lobby);
             UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("tester", 0, Public.TriggerSource.Unknow);
-            Lobby20aTests.Dispatch(Service(), InfoOf("tester"));      // before the stand-in's answer
+            LobbyJoinedPartsTests.Dispatch(Service(), InfoOf("tester"));      // before the stand-in's answer
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (16 bytes) taken"), 300));
             Assert.False(XMain.instance.isLoadingShowing());
             Click(info.TabSelf.buttons[5]);
@@ -155,7 +155,7 @@ public class Lobby33aTests
             info = PlayerInfo(lobby);
             page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("Player 3", 0, Public.TriggerSource.Unknow);
-            Lobby20aTests.Dispatch(Service(), InfoOf("Player 3"));      // before the stand-in's answer
+            LobbyJoinedPartsTests.Dispatch(Service(), InfoOf("Player 3"));      // before the stand-in's answer
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (20 bytes) taken"), 300));
             Click(info.TabOthers.buttons[5]);
             Assert.True(XMain.instance.isLoadingShowing());
@@ -183,7 +183,7 @@ public class Lobby33aTests
             PlayerInfoMgr info = PlayerInfo(lobby);
             lobby.OpenPlayerInfo("Nobody", 0, Public.TriggerSource.Unknow);
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (16 bytes) taken"), 300));
-            Lobby20aTests.Dispatch(Service(), InfoOf("Nobody"));
+            LobbyJoinedPartsTests.Dispatch(Service(), InfoOf("Nobody"));
             Assert.True(EngineHost.RunUntil(() => info == null, 300));
             Assert.True(RoundsTests.ServerSaid("gold pig 4 of Nobody refused: No such player"));
             Assert.Null(lobby.m_UIPlayerInfo);
