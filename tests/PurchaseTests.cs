@@ -13,7 +13,7 @@ using Xunit;
 /// buy through it, and the billing stand-in answers that the buyer cancelled, so nothing is paid
 /// and the user is told so.
 /// </summary>
-public class Purchase40Tests
+public class PurchaseTests
 {
     // The lobby scene's game street (a slot game and the bank) and the lobby's parts its end of
     // loading uses, as the scene and LobbyPanel hold them; the info bar shows the name and level

@@ -13,7 +13,7 @@ using Xunit;
 /// player's chat line shows the photo kept for that name, a gold pig reward shared to the chat is
 /// uploaded and its line shows the picture kept, a voice line played asks the stand-in for it.
 /// </summary>
-public class LobbyMedia40Tests
+public class LobbyMediaTests
 {
     const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 

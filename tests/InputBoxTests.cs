@@ -6,7 +6,7 @@ using Xunit;
 /// The text-input prompt of the boot scene (Program.Boot, under the loading object): a job asks
 /// for a number, the user types it and presses OK, and the job sends it to the server stand-in.
 /// </summary>
-public class InputBox40Tests
+public class InputBoxTests
 {
     // Types into the shown input box and presses its OK, as a user's touch would.
     static void Type(string text)

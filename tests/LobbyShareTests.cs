@@ -6,7 +6,7 @@ using Xunit;
 /// The big win's screenshot box (UIImageBox, as its bundle hands it to the info bar): its share
 /// button hands the picture to the device's share sheet and closes the box.
 /// </summary>
-public class LobbyShare40Tests
+public class LobbyShareTests
 {
     [Fact]
     public void TheScreenshotBoxSharesAndCloses()

@@ -7,7 +7,7 @@ using Xunit;
 /// The ticket lottery, logged in to the server stand-in: the launch bar's ticket count across a
 /// draw and the next draw's date.
 /// </summary>
-public class LobbyLottery40Tests
+public class LobbyLotteryTests
 {
     /// <summary>
     /// Three tickets of the draw on the 9th at 20:00, two of them for the next draw; the draw over,

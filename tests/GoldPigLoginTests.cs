@@ -6,7 +6,7 @@ using Xunit;
 /// The gold pig jobs as a new user meets them, logged in to the server stand-in (README, "Main
 /// service packets", 0x60).
 /// </summary>
-public class GoldPigLogin40Tests
+public class GoldPigLoginTests
 {
     /// <summary>
     /// Another player's info opened before one's own in a session: the own pig asked at the lobby's
