@@ -2,10 +2,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Audit of the shared classes written at the root of src/ as their callers use them: the jobs
-/// found broken.
+/// The shared classes written at the root of src/ as their callers use them.
 /// </summary>
-public class SharedParts40Tests
+public class SharedPartsTests
 {
     /// <summary>
     /// The lobby music picked in the sound panel is muted by every round Game13 restarts (its
