@@ -9,7 +9,7 @@ using Xunit;
 /// boss; attacks handed in lower the bar to the boss's death; back at the rooms the full room and
 /// the dead boss's room cannot be joined.
 /// </summary>
-public class Dralano34Tests
+public class DralanoBossFightTests
 {
     static Dralano.RoomContent[] Rows(Dralano.Game52Room room)
     {
