@@ -201,11 +201,11 @@ public class CustomStickerMgr
         return Uri.EscapeDataString(Convert.ToBase64String(hashBytes));
     }
 
-    public static string getAESCode(string str, string aes_key, string aes_iv)
+    public static string getDESCode(string str, string des_key, string des_iv)
     {
         System.Security.Cryptography.DESCryptoServiceProvider des = new System.Security.Cryptography.DESCryptoServiceProvider();
-        byte[] key = System.Text.Encoding.ASCII.GetBytes(aes_key);
-        byte[] iv = System.Text.Encoding.ASCII.GetBytes(aes_iv);
+        byte[] key = System.Text.Encoding.ASCII.GetBytes(des_key);
+        byte[] iv = System.Text.Encoding.ASCII.GetBytes(des_iv);
         byte[] data = System.Text.Encoding.UTF8.GetBytes(str);
         des.Key = key;
         des.IV = iv;

@@ -808,7 +808,7 @@ public class StickerUtils
 
         DateTime nowTime = DateTime.Now;
         uploadSendData data = new uploadSendData();
-        data.aes = CustomStickerMgr.getAESCode(Lobby.BasicInfo.playerName, "YOUR_AES_KEY", nowTime.ToString("HHmmssdd"));
+        data.aes = CustomStickerMgr.getDESCode(Lobby.BasicInfo.playerName, "YOUR_AES_KEY", nowTime.ToString("HHmmssdd"));
         data.nick = Lobby.BasicInfo.playerName;
         data.crc = Utility.RentetiaUtility.GetCRC32(a_photo);
         data.order = index;

@@ -459,13 +459,13 @@ namespace Utility
 
         /// <summary>
         /// The request token the upload and analytics servers check: the same DES over the UTF-8
-        /// text as CustomStickerMgr.getAESCode, with the key fitted to DES's 8 bytes and the
+        /// text as CustomStickerMgr.getDESCode, with the key fitted to DES's 8 bytes and the
         /// 8-character "HHmmssdd" time as IV.
         /// </summary>
         public static string CalculateAES(string text, string key, string iv)
         {
             string desKey = (key ?? string.Empty).PadRight(8, '0').Substring(0, 8);
-            return CustomStickerMgr.getAESCode(text ?? string.Empty, desKey, iv);
+            return CustomStickerMgr.getDESCode(text ?? string.Empty, desKey, iv);
         }
 
         /// <summary>
