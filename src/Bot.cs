@@ -277,7 +277,7 @@ public class Bot : MonoBehaviour
 
         uploadData ud = new uploadData();
         ud.type = "UpLoadHeadIMG";
-        ud.aes = Public.UITextureWithUserPhoto.getAESCode(md5, "AES_KEY_PLACEHOLDER", dt.ToString("HHmmssdd"));
+        ud.aes = Public.UITextureWithUserPhoto.getDESCode(md5, "AES_KEY_PLACEHOLDER", dt.ToString("HHmmssdd"));
         ud.nickMD5 = md5;
         // The CRC is read from the file on disk, so the file must already exist.
         ud.crc = Utility.RentetiaUtility.GetCRC32(getPhotoFile(a_fileName));

@@ -309,7 +309,7 @@ namespace Public
             uploadData uploadData = new uploadData();
             uploadData.type = "UpLoadHeadIMG";
             // Code built from the MD5 of the player name and the time formatted HHmmssdd.
-            uploadData.aes = UITextureWithUserPhoto.getAESCode(md5Name, "AES_KEY_PLACEHOLDER", now2.ToString("HHmmssdd"));
+            uploadData.aes = UITextureWithUserPhoto.getDESCode(md5Name, "AES_KEY_PLACEHOLDER", now2.ToString("HHmmssdd"));
             uploadData.nickMD5 = md5Name;
             if (imageBytes != null)
             {

@@ -987,11 +987,11 @@ namespace Public
             return System.Uri.EscapeDataString(System.Convert.ToBase64String(bytes));
         }
 
-        public static string getAESCode(string str, string aes_key, string aes_iv)
+        public static string getDESCode(string str, string des_key, string des_iv)
         {
             DESCryptoServiceProvider cryptoServiceProvider = new DESCryptoServiceProvider();
-            byte[] bytes1 = System.Text.Encoding.ASCII.GetBytes(aes_key);
-            byte[] bytes2 = System.Text.Encoding.ASCII.GetBytes(aes_iv);
+            byte[] bytes1 = System.Text.Encoding.ASCII.GetBytes(des_key);
+            byte[] bytes2 = System.Text.Encoding.ASCII.GetBytes(des_iv);
             byte[] bytes3 = System.Text.Encoding.UTF8.GetBytes(str);
             cryptoServiceProvider.Key = bytes1;
             cryptoServiceProvider.IV = bytes2;
