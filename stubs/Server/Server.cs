@@ -21,7 +21,7 @@ namespace Server
     public sealed class StandInServer : IDisposable
     {
         public const int MainService = 60000;
-        public const string LoginTitleId = "19";
+        public const int LoginTitleId = 19;
 
         readonly string account;
         readonly string password;
@@ -736,7 +736,7 @@ namespace Server
             {
                 string why = type != 100 ? "This server takes account logins only." : "Wrong account or password for '" + acc + "'.";
                 Log("login refused: " + why);
-                Send(link, MainService, new byte[] { 0, 2 }, U16(int.Parse(LoginTitleId)), Encoding.Unicode.GetBytes(why));
+                Send(link, MainService, new byte[] { 0, 2 }, U16(LoginTitleId), Encoding.Unicode.GetBytes(why));
                 return;
             }
             long session;
