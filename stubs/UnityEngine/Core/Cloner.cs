@@ -48,10 +48,8 @@ namespace UnityEngine
                 parent.m_Children.Add(t);
                 if (worldSpace)
                 {
-                    Vector3 pos = source.m_Transform.position;
-                    Quaternion rot = source.m_Transform.rotation;
-                    t.position = pos;
-                    t.rotation = rot;
+                    t.position = source.m_Transform.position;
+                    t.rotation = source.m_Transform.rotation;
                 }
             }
             if (clone.activeInHierarchy) EngineLoop.Activate(clone);
