@@ -119,9 +119,9 @@ namespace UnityEngine
             float maxChange = maxSpeed * smoothTime;
             change = Clamp(change, -maxChange, maxChange);
             target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
+            float linearTerm = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * linearTerm) * exp;
+            float output = target + (change + linearTerm) * exp;
             if (originalTo - current > 0f == output > originalTo)
             {
                 output = originalTo;

@@ -86,9 +86,9 @@ namespace UnityEngine
             float maxChange = maxSpeed * smoothTime;
             change = ClampMagnitude(change, maxChange);
             target = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            Vector3 output = target + (change + temp) * exp;
+            Vector3 linearTerm = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * linearTerm) * exp;
+            Vector3 output = target + (change + linearTerm) * exp;
             if (Dot(originalTo - current, output - originalTo) > 0f)
             {
                 output = originalTo;
