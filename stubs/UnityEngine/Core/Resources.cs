@@ -145,7 +145,7 @@ namespace UnityEngine
                     FieldInfo f = type.GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     string text = field.Value.GetString();
-                    f.SetValue(c, f.FieldType == typeof(TextAsset) ? new TextAsset(text) { name = field.Name } : (object)text);
+                    f.SetValue(c, f.FieldType == typeof(TextAsset) ? new TextAsset(text) { name = field.Name } : text);
                 }
             }
             return prefab;
