@@ -16,7 +16,7 @@ public static class Program
     static string account;
     static string password;
     static bool loginMade;
-    static bool lobbyInfo;
+    static bool lobbyHadInfo;
     static string shownBox;
     static readonly ConcurrentQueue<string> answers = new ConcurrentQueue<string>();
 
@@ -69,12 +69,12 @@ public static class Program
             }
             EngineHost.RunFrame();
             bool hasInfo = !XMain.isDestroy && XMain.instance.lobby != null && XMain.instance.lobby.isRecvBasicInfo;
-            if (hasInfo && !lobbyInfo)
+            if (hasInfo && !lobbyHadInfo)
             {
                 Debug.Log("Host: the lobby has the basic info of " + Lobby.BasicInfo.playerName);
                 LobbyLoaded();
             }
-            lobbyInfo = hasInfo;
+            lobbyHadInfo = hasInfo;
             if (!XMain.isDestroy)
                 MessageBox(XMain.instance.GetComponentInChildren<UIMsgBox>(true));
         }
