@@ -17,7 +17,7 @@ public static class Program
     static string password;
     static bool loginMade;
     static bool lobbyHadInfo;
-    static string shownBox;
+    static string shownBoxText;
     static readonly ConcurrentQueue<string> answers = new ConcurrentQueue<string>();
 
     static int Main(string[] args)
@@ -210,9 +210,9 @@ public static class Program
     {
         bool shown = box != null && box.gameObject.activeInHierarchy;
         string text = shown ? box.m_Title.text + ": " + box.m_Message.text : null;
-        if (shown && text != shownBox)
+        if (shown && text != shownBoxText)
             Debug.Log("Host: message box \"" + text + "\" (" + (box.m_CancelBtn.gameObject.activeSelf ? "ok or cancel" : "ok") + ")");
-        shownBox = text;
+        shownBoxText = text;
         string answer;
         if (!answers.TryDequeue(out answer) || !shown)
             return;
