@@ -46,59 +46,59 @@ namespace Game01
 			bytes.position = 2;
 			this.cardAmount = bytes.readInt(2);
 			this.PrizeKind = bytes.readInt(2);
-			string str = string.Empty;
+			string prizeCode = string.Empty;
 			if(Lobby.ItemInfo.getItemInfo(this.PrizeKind) != null)
             {
-				str = Lobby.ItemInfo.getItemInfo(this.PrizeKind).code;
+				prizeCode = Lobby.ItemInfo.getItemInfo(this.PrizeKind).code;
 			}
 			else
             {
-				str = string.Empty;
+				prizeCode = string.Empty;
             }
 
 			map = Lobby.ItemInfo.GetGameCards();
 			
 			List<string> mapRandom = new List<string>(map);
 			
-			string str1;
+			string card;
 			// Holds indexes into map, not card codes; finalPrizes is a slot of this array, 0 to
 			// 19.
 			int[] ServerData = new int[20];
 			
-			int Ind = 0;
+			int missCount = 0;
 			// Draws 20 distinct cards without replacement; map needs at least 20 entries, or
 			// indexing the emptied pool throws.
 			for(int i = 0; i < ServerData.Length; i++)
             {
-				str1 = mapRandom[RandomInt(mapRandom.Count)];
-				mapRandom.Remove(str1);
+				card = mapRandom[RandomInt(mapRandom.Count)];
+				mapRandom.Remove(card);
 
-				if(str1.Equals(str))
+				if(card.Equals(prizeCode))
                 {
 					finalPrizes = i;
                 }
 				else
                 {
-					Ind += 1;
+					missCount += 1;
                 }
 				
-				ServerData[i] = map.IndexOf(str1);
+				ServerData[i] = map.IndexOf(card);
 				
 			}
 
 			// All 20 draws missed the prize, so it overwrites a random slot; it is added to map
 			// first so IndexOf finds it.
-			if(Ind == 20)
+			if(missCount == 20)
             {
 				int Lucky = RandomInt(20);
 				finalPrizes = Lucky;
 
-				if(!map.Contains(str))
+				if(!map.Contains(prizeCode))
                 {
-					map.Add(str);
+					map.Add(prizeCode);
                 }
 					
-				ServerData[Lucky] = map.IndexOf(str); 
+				ServerData[Lucky] = map.IndexOf(prizeCode); 
 			}
 			trumpTicketPage.InitPackage(finalPrizes, ServerData);
 			return true;
