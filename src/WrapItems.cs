@@ -91,9 +91,9 @@ public class WrapItems : MonoBehaviour
 	{
 		if (m_Horizontal)
 		{
-			return Mathf.RoundToInt(Pos.x / (float)m_ItemSize);
+			return Mathf.RoundToInt(Pos.x / m_ItemSize);
 		}
-		return Mathf.RoundToInt(Pos.y / (float)m_ItemSize);
+		return Mathf.RoundToInt(Pos.y / m_ItemSize);
 	}
 
 	private void WrapItem()
@@ -107,67 +107,67 @@ public class WrapItems : MonoBehaviour
 		{
 			worldCorners[i] = m_Trans.InverseTransformPoint(worldCorners[i]);
 		}
-		int num = -1;
-		bool flag = true;
+		int dataIndex = -1;
+		bool noWrapBlocked = true;
 		// Total span of all pooled children; a child beyond half of it from the view centre is
 		// moved to the other end.
-		float num2 = m_Children.Count * m_ItemSize;
-		float num3 = num2 * 0.5f;
-		Vector3 localPosition = Vector3.zero;
-		Vector3 point = Vector3.Lerp(worldCorners[0], worldCorners[2], 0.5f);
+		float poolSpan = m_Children.Count * m_ItemSize;
+		float halfSpan = poolSpan * 0.5f;
+		Vector3 spanOffset = Vector3.zero;
+		Vector3 viewCenter = Vector3.Lerp(worldCorners[0], worldCorners[2], 0.5f);
 		if (m_Horizontal)
 		{
-			localPosition.x = num2;
-			point.y = 0f;
+			spanOffset.x = poolSpan;
+			viewCenter.y = 0f;
 		}
 		else
 		{
-			localPosition.y = num2;
-			point.x = 0f;
+			spanOffset.y = poolSpan;
+			viewCenter.x = 0f;
 		}
 		for (int j = 0; j < m_Children.Count; j++)
 		{
-			Transform transform = m_Children[j];
-			Vector3 localPosition2 = transform.localPosition;
-			float num4 = GetDistance(transform.localPosition, point);
+			Transform child = m_Children[j];
+			Vector3 childPos = child.localPosition;
+			float distance = GetDistance(child.localPosition, viewCenter);
 			// Data index is the negated slot index, since rows go downward: y = -60 with size 30
 			// gives index 2.
-			num = -GetDataIndex(localPosition2);
+			dataIndex = -GetDataIndex(childPos);
 			if (m_bUpdateAllItems)
 			{
-				UpdateItemData(transform, num);
+				UpdateItemData(child, dataIndex);
 			}
-			else if (num4 < 0f - num3 || num4 > num3)
+			else if (distance < 0f - halfSpan || distance > halfSpan)
 			{
 				// Jumps a child by the whole pool span, moving one that left above to below and
 				// the reverse.
-				localPosition2 = ((!(num4 > num3)) ? (localPosition2 + localPosition) : (localPosition2 - localPosition));
-				num4 = GetDistance(localPosition2, point);
-				num = -GetDataIndex(localPosition2);
+				childPos = ((!(distance > halfSpan)) ? (childPos + spanOffset) : (childPos - spanOffset));
+				distance = GetDistance(childPos, viewCenter);
+				dataIndex = -GetDataIndex(childPos);
 				// A child that would wrap past either end of the data is left in place and later
 				// hidden.
-				if (num >= m_ItemCount || num < 0)
+				if (dataIndex >= m_ItemCount || dataIndex < 0)
 				{
-					flag = false;
+					noWrapBlocked = false;
 				}
 				else
 				{
-					transform.localPosition = localPosition2;
-					UpdateItemData(transform, num);
+					child.localPosition = childPos;
+					UpdateItemData(child, dataIndex);
 				}
 			}
-			num4 += GetDistance(m_Panel.clipOffset, m_Trans.localPosition);
-			if (!UICamera.IsPressed(transform.gameObject))
+			distance += GetDistance(m_Panel.clipOffset, m_Trans.localPosition);
+			if (!UICamera.IsPressed(child.gameObject))
 			{
 				// Rows outside the data range are hidden by alpha, but never while the finger
 				// holds them.
-				m_ChildrenWidget[j].alpha = ((num >= 0 && num < m_ItemCount) ? 1 : 0);
+				m_ChildrenWidget[j].alpha = ((dataIndex >= 0 && dataIndex < m_ItemCount) ? 1 : 0);
 			}
 		}
 		m_bUpdateAllItems = false;
 		// Panel restriction is enabled only when a wrap was blocked at a data end, which stops
 		// dragging past the list edges.
-		m_ScrollView.restrictWithinPanel = !flag;
+		m_ScrollView.restrictWithinPanel = !noWrapBlocked;
 	}
 
 	private void UpdateItemData(Transform Item, int DataIndex)
@@ -181,18 +181,17 @@ public class WrapItems : MonoBehaviour
 	public void AddItem(bool bWrapItem = true)
 	{
 		m_ItemCount++;
-		WrapItems wrapItems = this;
-		bool flag;
+		bool updateAll;
 		// While data is no more than pooled children, every child is refreshed since none will wrap.
 		if (m_ItemCount <= m_Children.Count)
 		{
-			flag = true;
+			updateAll = true;
 		}
 		else
 		{
-			flag = false;
+			updateAll = false;
 		}
-		wrapItems.m_bUpdateAllItems = flag;
+		m_bUpdateAllItems = updateAll;
 		if (bWrapItem)
 		{
 			WrapItem();
