@@ -33,12 +33,12 @@ namespace Game11
             cm.notify開球 = onNotify開球;
 
             balls = new Ball[5];
-            Ball drawBase;
+            Ball ball;
 			for (int i = 0; i < 5; i++)
 			{
-                drawBase = Game.m_Res.createDraw<Ball>("ball" + (i + 1), null, string.Empty, 0, 0, m_bgBall.gameObject, depth + 5);
-                drawBase.init();
-                balls[i] = drawBase;
+                ball = Game.m_Res.createDraw<Ball>("ball" + (i + 1), null, string.Empty, 0, 0, m_bgBall.gameObject, depth + 5);
+                ball.init();
+                balls[i] = ball;
 			}
             m_BM = Game.m_Res.createWidget<CBallEffectManager>("BM", 0, 0, gameObject, 1);
             m_BM.init();
@@ -184,67 +184,67 @@ namespace Game11
         //note 響應給分
         public void parsePathStruct(ByteArray bt)
 		{
-			int num = 0;
-			int[] array = new int[11];
+			int byteIndex = 0;
+			int[] record = new int[11];
 
 			// Each record is 11 bytes; leftover bytes under 11 are left unread.
 			while (bt.available >= 11)
 			{
-				num = 0;
-				while (num < 11)
+				byteIndex = 0;
+				while (byteIndex < 11)
 				{
-					array[num] = bt.readUnsignedByte();
-					num++;
+					record[byteIndex] = bt.readUnsignedByte();
+					byteIndex++;
 				}
-				CBallPacket cBallPacket = new CBallPacket();
+				CBallPacket packet = new CBallPacket();
 				// First byte packs ball index times 30 plus hole number, e.g. 67 is ball 2, hole
 				// 7.
-				cBallPacket.第幾球 =  array[0] / 30;
-				cBallPacket.進洞號碼 = array[0] % 30;
-				cBallPacket.影格 = array[1] * 256 + array[2];
+				packet.第幾球 =  record[0] / 30;
+				packet.進洞號碼 = record[0] % 30;
+				packet.影格 = record[1] * 256 + record[2];
 				// A fraction byte of 100 or more marks a negative coordinate, e.g. 12 and 135 give
 				// -12.35.
-				if (array[4] >= 100)
+				if (record[4] >= 100)
 				{
-					cBallPacket.x = - (array[3] + (float)(array[4] - 100) / 100f);
+					packet.x = - (record[3] + (record[4] - 100) / 100f);
 				}
 				else
 				{
-					cBallPacket.x = array[3] + (float)array[4] / 100f;
+					packet.x = record[3] + record[4] / 100f;
 				}
-				if (array[6] >= 100)
+				if (record[6] >= 100)
 				{
-					cBallPacket.y = - (array[5] + (float)(array[6] - 100) / 100f);
+					packet.y = - (record[5] + (record[6] - 100) / 100f);
 				}
 				else
 				{
-					cBallPacket.y = array[5] + (float)array[6] / 100f;
+					packet.y = record[5] + record[6] / 100f;
 				}
-				int num2 = array[7] * 256 + array[8];
+				int rawValue = record[7] * 256 + record[8];
 				// Angle and drive are 16-bit big-endian over 10000, e.g. 1 and 0 give 0.0256.
-				cBallPacket.徑度 = (float)num2 / 10000f;
-				num2 = array[9] * 256 + array[10];
-				cBallPacket.衝力 = (float)num2 / 10000f;
-				this.cm.球[cBallPacket.第幾球].路線col.Add(cBallPacket);
+				packet.徑度 = rawValue / 10000f;
+				rawValue = record[9] * 256 + record[10];
+				packet.衝力 = rawValue / 10000f;
+				this.cm.球[packet.第幾球].路線col.Add(packet);
 				// Every record resets the ball's frame count, so replay starts at frame 1.
-				this.cm.球[cBallPacket.第幾球].m目前影格 = 0;
-				this.balls[cBallPacket.第幾球].reset();
+				this.cm.球[packet.第幾球].m目前影格 = 0;
+				this.balls[packet.第幾球].reset();
 
-                this.resultList[cBallPacket.第幾球] = cBallPacket.進洞號碼;
+                this.resultList[packet.第幾球] = packet.進洞號碼;
 			}
 		}
 
         public void setBallsToUniverous()
         {
             //note 在送路徑點時 將5個球座標設在原點之外
-            for (int num = 0; num < 5; num++)
+            for (int i = 0; i < 5; i++)
             {
                 // Parks the balls away from the centre, but clearAllBall right after puts them
                 // back at the origin.
-                this.cm.球[num].X = 1024f;
-                this.cm.球[num].Y = 1024f;
-                this.balls[num].removeTail();
-                this.resultList[num] = 0;
+                this.cm.球[i].X = 1024f;
+                this.cm.球[i].Y = 1024f;
+                this.balls[i].removeTail();
+                this.resultList[i] = 0;
             }
             this.clearAllBall();
 
