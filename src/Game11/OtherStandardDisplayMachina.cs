@@ -135,46 +135,46 @@ namespace Game11 {
         private int countScore(int index, DisplayUnit t0, DisplayUnit t1, DisplayUnit t2, DisplayUnit t3, DisplayUnit t4, bool present = false, int iTypeStarLight = 0)
         {
             int i = 0;
-            int num2 = 0;
-            bool[] flagArray = new bool[5];
-            flagArray[0] = t0.isBonus || t0.inHole;
-            flagArray[1] = t1.isBonus || t1.inHole;
-            flagArray[2] = t2.isBonus || t2.inHole;
-            flagArray[3] = t3.isBonus || t3.inHole;
-            flagArray[4] = t4.isBonus || t4.inHole;
-            int num3 = 1;
-            int num4 = 0;
-            int num5 = 0;
-            bool flag = false;
+            int next = 0;
+            bool[] marked = new bool[5];
+            marked[0] = t0.isBonus || t0.inHole;
+            marked[1] = t1.isBonus || t1.inHole;
+            marked[2] = t2.isBonus || t2.inHole;
+            marked[3] = t3.isBonus || t3.inHole;
+            marked[4] = t4.isBonus || t4.inHole;
+            int runLength = 1;
+            int runStart = 0;
+            int runEnd = 0;
+            bool bonusLight = false;
             this.lineStart[index] = -1;
             this.lineEnd[index] = -1;
             // Finds the first run of 3 or more marked cells, stopping there. If there is none,
-            // num3 keeps the length of the last run it scanned, which is under 3.
+            // runLength keeps the length of the last run it scanned, which is under 3.
             i = 0;
             while (i < 5)
             {
-                if (flagArray[i])
+                if (marked[i])
                 {
-                    num3 = 1;
-                    num4 = i;
-                    num2 = i + 1;
-                    while (num2 < 5)
+                    runLength = 1;
+                    runStart = i;
+                    next = i + 1;
+                    while (next < 5)
                     {
-                        if (flagArray[num2])
+                        if (marked[next])
                         {
-                            num3++;
-                            num5 = num2;
+                            runLength++;
+                            runEnd = next;
                         }
                         else
                         {
-                            num2 = 5;
+                            next = 5;
                         }
-                        num2++;
+                        next++;
                     }
-                    if (num3 >= 3)
+                    if (runLength >= 3)
                     {
-                        // A run of 3 or more ends the outer scan, so num3, num4 and num5 describe
-                        // that run.
+                        // A run of 3 or more ends the outer scan, so runLength, runStart and runEnd
+                        // describe that run.
                         i = 5;
                     }
                 }
@@ -182,48 +182,49 @@ namespace Game11 {
             }
             // With the star light on, the first run of at least two adjacent marked cells is
             // stretched by one cell and counted one longer, to at most 5. Example: for 0,1,1,0,0
-            // the run at index 1 has length 2, num4 becomes 0, num5 becomes 2 and num3 becomes 3.
+            // the run at index 1 has length 2, runStart becomes 0, runEnd becomes 2 and runLength
+            // becomes 3.
             if (present)
             {
                 // A line that is still short of five when the star light applies is flagged, and
-                // the flag picks the lower five-cell line bonus.
-                if (num3 <= 4)
+                // the bonusLight flag picks the lower five-cell line bonus.
+                if (runLength <= 4)
                 {
-                    flag = true;
+                    bonusLight = true;
                 }
                 i = 0;
                 while (i < 4)
                 {
-                    if (flagArray[i] && flagArray[i + 1])
+                    if (marked[i] && marked[i + 1])
                     {
-                        num3 = 2;
-                        num2 = i + 2;
-                        while (num2 < 5)
+                        runLength = 2;
+                        next = i + 2;
+                        while (next < 5)
                         {
-                            if (flagArray[num2])
+                            if (marked[next])
                             {
-                                num3++;
+                                runLength++;
                             }
                             else
                             {
-                                num2 = 5;
+                                next = 5;
                             }
-                            num2++;
+                            next++;
                         }
                         // When the run does not start at the edge, the widened span starts one
                         // cell to its left. At the left edge the span instead grows one cell to
                         // the right, and it is clamped to index 4.
                         if (i > 0)
                         {
-                            num4 = i - 1;
-                            num5 = ((i + num3) - 1) > 4 ? 4 : (i + num3) - 1;
+                            runStart = i - 1;
+                            runEnd = ((i + runLength) - 1) > 4 ? 4 : (i + runLength) - 1;
                         }
                         else
                         {
-                            num4 = 0;
-                            num5 = (i + num3) > 4 ? 4 : i + num3;
+                            runStart = 0;
+                            runEnd = (i + runLength) > 4 ? 4 : i + runLength;
                         }
-                        num3 = (num3 + 1) > 5 ? 5 : num3 + 1;
+                        runLength = (runLength + 1) > 5 ? 5 : runLength + 1;
                         i = 5;
                     }
                     i++;
@@ -231,29 +232,29 @@ namespace Game11 {
             }
             // Fewer than 3 leaves lineStart/lineEnd at -1, and nothing is sent to the score
             // displayer.
-            if (num3 < 3)
+            if (runLength < 3)
             {
                 return 0;
             }
 
-            List<DisplayUnit> list = new List<DisplayUnit>();
-            list.Add(t0);
-            list.Add(t1);
-            list.Add(t2);
-            list.Add(t3);
-            list.Add(t4);
-            // A bonus cell with no ball in the span also sets the flag, so only a line of real
-            // balls gets the full line bonus.
-            for (i = num4; i < (num5 + 1); i++)
+            List<DisplayUnit> units = new List<DisplayUnit>();
+            units.Add(t0);
+            units.Add(t1);
+            units.Add(t2);
+            units.Add(t3);
+            units.Add(t4);
+            // A bonus cell with no ball in the span also sets the bonusLight flag, so only a line
+            // of real balls gets the full line bonus.
+            for (i = runStart; i < (runEnd + 1); i++)
             {
-                if (list[i].isBonus && !list[i].inHole)
+                if (units[i].isBonus && !units[i].inHole)
                 {
-                    flag = true;
+                    bonusLight = true;
                 }
             }
 
-            this.lineStart[index] = num4;
-            this.lineEnd[index] = num5;
+            this.lineStart[index] = runStart;
+            this.lineEnd[index] = runEnd;
             if (present)
             {
                 if (iTypeStarLight == 1)
@@ -267,33 +268,33 @@ namespace Game11 {
             }
             // Example of the multiplier: with mad set, a diagonal (index 10 or 11) is multiplied
             // by 4, so a 3-run at level 0 gives 8*4 = 32 before the line bonus.
-            int num6 = 0;
-            int num7 = 1;
+            int score = 0;
+            int multiplier = 1;
             if (this.mad)
             {
-                num7 *= 2;
+                multiplier *= 2;
             }
             if ((index == 10) || (index == 11))
             {
-                num7 *= 2;
+                multiplier *= 2;
             }
-            num6 = (this.getLevelBounty(num3) * num7) + this.getBingoLineBonus(index, num3, flag);
-            if (num6 > 0)
+            score = (this.getLevelBounty(runLength) * multiplier) + this.getBingoLineBonus(index, runLength, bonusLight);
+            if (score > 0)
             {
                 // Only marked cells inside the scored span are passed on, so the star-added cell
                 // is left out when it is empty.
                 List<DisplayUnit> lineUnits = new List<DisplayUnit>(new DisplayUnit[] { t0, t1, t2, t3, t4 });
-                List<DisplayUnit> list2 = new List<DisplayUnit>();
-                for (i = num4; i < (num5 + 1); i++)
+                List<DisplayUnit> scoredUnits = new List<DisplayUnit>();
+                for (i = runStart; i < (runEnd + 1); i++)
                 {
                     if (lineUnits[i].isBonus || lineUnits[i].inHole)
                     {
-                        list2.Add(lineUnits[i]);
+                        scoredUnits.Add(lineUnits[i]);
                     }
                 }
-                this.m_bingoLineScoreDisplayer.addBingoLineScore(num6, list2, index);
+                this.m_bingoLineScoreDisplayer.addBingoLineScore(score, scoredUnits, index);
             }
-            return num6;
+            return score;
         }
 
         public void darkenAllLevel()
@@ -310,22 +311,22 @@ namespace Game11 {
         /// </summary>
         private int fourBigBonus(DisplayUnit t0, DisplayUnit t1, DisplayUnit t2, DisplayUnit t3)
         {
-            int num = 0;
+            int bonus = 0;
             if (!this.m_bOtherPlayer && (this.m_game._BetMgr >= 700L))
             {
                 if ((t0.isBonus || t0.inHole) && (t1.isBonus || t1.inHole))
                 {
                     if ((t2.isBonus || t2.inHole) && (t3.isBonus || t3.inHole))
                     {
-                        num = 0x7d0;
+                        bonus = 0x7d0;
                         if (this.iBetFinalLevel < 6)
                         {
-                            num /= 2;
+                            bonus /= 2;
                         }
                     }
                 }
             }
-            return num;
+            return bonus;
         }
 
         /// <summary>
@@ -348,31 +349,31 @@ namespace Game11 {
             {
                 return 0;
             }
-            int num = 0;
+            int bonus = 0;
             if ((iLineType == 2) || (iLineType == 7))
             {
                 if (bBonusLight)
                 {
-                    num = 0x2710;
+                    bonus = 0x2710;
                 }
                 else
                 {
-                    num = 0x9c40;
+                    bonus = 0x9c40;
                 }
             }
             else if (bBonusLight)
             {
-                num = 0x1388;
+                bonus = 0x1388;
             }
             else
             {
-                num = 0x4e20;
+                bonus = 0x4e20;
             }
             if (this.iBetFinalLevel < 6)
             {
-                num /= 2;
+                bonus /= 2;
             }
-            return num;
+            return bonus;
         }
 
         /// <summary>
@@ -522,19 +523,19 @@ namespace Game11 {
             this.levelLights = new DrawBase[10];
             for (int i = 0; i < 10; i++)
             {
-                DrawBase base2 = Game.m_Res.createDraw<DrawBase>("Floor" + (i + 1), Game.m_Res.m_atlas_01, "light_" + (i + 1), 0f, 0f, this.m_levelBG.gameObject, this.depth + 1);
-                base2.MakePixelPerfect();
-                this.levelLights[i] = base2;
-                base2.visible = false;
+                DrawBase levelLight = Game.m_Res.createDraw<DrawBase>("Floor" + (i + 1), Game.m_Res.m_atlas_01, "light_" + (i + 1), 0f, 0f, this.m_levelBG.gameObject, this.depth + 1);
+                levelLight.MakePixelPerfect();
+                this.levelLights[i] = levelLight;
+                levelLight.visible = false;
             }
             this.digits = new DisplayUnit[0x19];
             // Only the flagged positions (2,7,10-14,17,22), the middle row and the middle column,
             // are created one depth layer lower than the rest.
-            int[] numArray = new int[] { -1, -1, 2, -1, -1, -1, -1, 7, -1, -1, 10, 11, 12, 13, 14, -1, -1, 0x11, -1, -1, -1, -1, 0x16, -1, -1 };
+            int[] lowerLayerCells = new int[] { -1, -1, 2, -1, -1, -1, -1, 7, -1, -1, 10, 11, 12, 13, 14, -1, -1, 0x11, -1, -1, -1, -1, 0x16, -1, -1 };
             for (int j = 0; j < 0x19; j++)
             {
                 DisplayUnit unit;
-                if (numArray[j] != -1)
+                if (lowerLayerCells[j] != -1)
                 {
                     unit = Game.m_Res.createDraw<DisplayUnit>("NumUnit" + (j + 1), Game.m_Res.m_atlas_01, "n1_" + (j + 1), 0f, 0f, base.gameObject, this.depth + 1);
                 }
@@ -546,28 +547,28 @@ namespace Game11 {
                 this.digits[j] = unit;
             }
             this.restDigitsPos();
-            DrawBase base3 = Game.m_Res.createDraw<DrawBase>("iconBg1", Game.m_Res.m_atlas_01, "icon1_0", 31f, 128f, base.gameObject, this.depth + 1);
-            DrawBase base4 = Game.m_Res.createDraw<DrawBase>("iconBg2", Game.m_Res.m_atlas_01, "icon2_0", 113f, 128f, base.gameObject, this.depth + 1);
-            DrawBase base5 = Game.m_Res.createDraw<DrawBase>("iconBg3", Game.m_Res.m_atlas_01, "icon3_0", 195f, 128f, base.gameObject, this.depth + 1);
-            DrawBase base6 = Game.m_Res.createDraw<DrawBase>("iconBg4", Game.m_Res.m_atlas_01, "icon4_0", 277f, 128f, base.gameObject, this.depth + 1);
+            Game.m_Res.createDraw<DrawBase>("iconBg1", Game.m_Res.m_atlas_01, "icon1_0", 31f, 128f, base.gameObject, this.depth + 1);
+            Game.m_Res.createDraw<DrawBase>("iconBg2", Game.m_Res.m_atlas_01, "icon2_0", 113f, 128f, base.gameObject, this.depth + 1);
+            Game.m_Res.createDraw<DrawBase>("iconBg3", Game.m_Res.m_atlas_01, "icon3_0", 195f, 128f, base.gameObject, this.depth + 1);
+            Game.m_Res.createDraw<DrawBase>("iconBg4", Game.m_Res.m_atlas_01, "icon4_0", 277f, 128f, base.gameObject, this.depth + 1);
             this.starLightOne = Game.m_Res.createDraw<DrawBase>("LStar_1", Game.m_Res.m_atlas_01, "icon1_1", 31f, 128f, base.gameObject, this.depth + 2);
             this.starLightTwo = Game.m_Res.createDraw<DrawBase>("LStar_2", Game.m_Res.m_atlas_01, "icon1_2", 31f, 128f, base.gameObject, this.depth + 2);
-            CLightShine shine = this.starLightOne.gameObject.AddComponent<CLightShine>();
-            CLightShine shine2 = this.starLightTwo.gameObject.AddComponent<CLightShine>();
+            this.starLightOne.gameObject.AddComponent<CLightShine>();
+            this.starLightTwo.gameObject.AddComponent<CLightShine>();
             this.bigFourLightOne = Game.m_Res.createDraw<DrawBase>("LBig_1", Game.m_Res.m_atlas_01, "icon2_1", 113f, 128f, base.gameObject, this.depth + 2);
             this.bigFourLightTwo = Game.m_Res.createDraw<DrawBase>("LBig_2", Game.m_Res.m_atlas_01, "icon2_2", 113f, 128f, base.gameObject, this.depth + 2);
-            CLightShine shine3 = this.bigFourLightOne.gameObject.AddComponent<CLightShine>();
-            CLightShine shine4 = this.bigFourLightTwo.gameObject.AddComponent<CLightShine>();
+            this.bigFourLightOne.gameObject.AddComponent<CLightShine>();
+            this.bigFourLightTwo.gameObject.AddComponent<CLightShine>();
             this.redLightOne = Game.m_Res.createDraw<DrawBase>("LR_1", Game.m_Res.m_atlas_01, "icon3_1", 195f, 128f, base.gameObject, this.depth + 2);
             this.redLightTwo = Game.m_Res.createDraw<DrawBase>("LR_2", Game.m_Res.m_atlas_01, "icon3_2", 195f, 128f, base.gameObject, this.depth + 2);
-            CLightShine shine5 = this.redLightOne.gameObject.AddComponent<CLightShine>();
-            CLightShine shine6 = this.redLightTwo.gameObject.AddComponent<CLightShine>();
+            this.redLightOne.gameObject.AddComponent<CLightShine>();
+            this.redLightTwo.gameObject.AddComponent<CLightShine>();
             this.yellowLightOne = Game.m_Res.createDraw<DrawBase>("LY_1up", Game.m_Res.m_atlas_01, "icon4_1", 277f, 128f, base.gameObject, this.depth + 2);
             this.yellowLightTwo = Game.m_Res.createDraw<DrawBase>("LY_2up", Game.m_Res.m_atlas_01, "icon4_2", 277f, 128f, base.gameObject, this.depth + 2);
             this.yellowLightDouble = Game.m_Res.createDraw<DrawBase>("LY_Du", Game.m_Res.m_atlas_01, "icon4_3", 277f, 128f, base.gameObject, this.depth + 3);
-            CLightShine shine7 = this.yellowLightOne.gameObject.AddComponent<CLightShine>();
-            CLightShine shine8 = this.yellowLightTwo.gameObject.AddComponent<CLightShine>();
-            CLightShine shine9 = this.yellowLightDouble.gameObject.AddComponent<CLightShine>();
+            this.yellowLightOne.gameObject.AddComponent<CLightShine>();
+            this.yellowLightTwo.gameObject.AddComponent<CLightShine>();
+            this.yellowLightDouble.gameObject.AddComponent<CLightShine>();
             this.gold = Game.m_Res.createDraw<DrawBase>("Gold", Game.m_Res.m_atlas_01, "word_oddx2_s", 247f, 170f, base.gameObject, this.depth + 6);
             this.gold.visible = false;
             this.m_bingoLineScoreDisplayer = new CBingoLineScoreDisplayer(this.m_bOtherPlayer);
@@ -577,17 +578,17 @@ namespace Game11 {
             }
             if (bOtherPlayer)
             {
-                GameObject obj2 = UnityEngine.Object.Instantiate<GameObject>(Game.m_Res.m_bingoSmall);
-                obj2.name = "BingoSmall";
-                obj2.transform.parent = base.gameObject.transform;
-                obj2.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                GameObject bingoSmall = UnityEngine.Object.Instantiate<GameObject>(Game.m_Res.m_bingoSmall);
+                bingoSmall.name = "BingoSmall";
+                bingoSmall.transform.parent = base.gameObject.transform;
+                bingoSmall.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
                 // The small bingo animation exists only on the other player's board, so
                 // m_aniBingoSmall stays null on the local one, and reset checks for that.
-                obj2.transform.localPosition = new Vector3(170f, -440f, 0f);
-                this.m_aniBingoSmall = obj2.transform.Find("BingoSmall").GetComponent<Animator>();
-                DrawBase base7 = NGUITools.AddChild<DrawBase>(this.m_aniBingoSmall.gameObject);
+                bingoSmall.transform.localPosition = new Vector3(170f, -440f, 0f);
+                this.m_aniBingoSmall = bingoSmall.transform.Find("BingoSmall").GetComponent<Animator>();
+                NGUITools.AddChild<DrawBase>(this.m_aniBingoSmall.gameObject);
                 this.m_aniBingoSmall.gameObject.GetComponent<CAniEvent>().m_onStayEnd = new Action(this.onStayEndBingo);
-                CSpriteShine shine10 = this.m_aniBingoSmall.gameObject.AddComponent<CSpriteShine>();
+                this.m_aniBingoSmall.gameObject.AddComponent<CSpriteShine>();
                 if (this.m_aniBingoSmall != null)
                 {
                     this.m_aniBingoSmall.gameObject.SetActive(false);
@@ -615,44 +616,44 @@ namespace Game11 {
         {
             if (bStarLight)
             {
-                int index = -1;
+                int runStart = -1;
                 int count = 0;
-                int num3 = 0;
-                List<HoleRec> list = new List<HoleRec>();
+                int runLength = 0;
+                List<HoleRec> runs = new List<HoleRec>();
                 // Splits the five flags into runs of consecutive marked cells, each recorded as
                 // its start index and length.
                 for (int i = 0; i < original.Count; i++)
                 {
                     if (original[i])
                     {
-                        num3++;
-                        if (index == -1)
+                        runLength++;
+                        if (runStart == -1)
                         {
-                            index = i;
+                            runStart = i;
                         }
                     }
-                    else if (num3 > 0)
+                    else if (runLength > 0)
                     {
                         HoleRec rec = new HoleRec();
-                        rec.m_Index = index;
-                        rec.m_Count = num3;
-                        list.Add(rec);
-                        num3 = 0;
-                        index = -1;
+                        rec.m_Index = runStart;
+                        rec.m_Count = runLength;
+                        runs.Add(rec);
+                        runLength = 0;
+                        runStart = -1;
                     }
                 }
-                if (num3 > 0)
+                if (runLength > 0)
                 {
                     HoleRec rec2 = new HoleRec();
-                    rec2.m_Index = index;
-                    rec2.m_Count = num3;
-                    list.Add(rec2);
-                    num3 = 0;
+                    rec2.m_Index = runStart;
+                    rec2.m_Count = runLength;
+                    runs.Add(rec2);
+                    runLength = 0;
                 }
-                if (list.Count > 0)
+                if (runs.Count > 0)
                 {
-                    list.Sort(new Comparison<HoleRec>(this.CompareOrder));
-                    int m_Count = list[0].m_Count;
+                    runs.Sort(new Comparison<HoleRec>(this.CompareOrder));
+                    int longest = runs[0].m_Count;
                     // Special pattern 0,1,1,0,1: lights cells 0 and 2. The pattern 1,0,1,1,0
                     // lights cells 1 and 4. Both are in addition to the general rules below.
                     if ((!original[0] && original[1]) && ((original[2] && !original[3]) && original[4]))
@@ -668,9 +669,9 @@ namespace Game11 {
                     // When every run is a single cell and there is more than one, the neighbours
                     // of every marked cell are lit. A lone single cell goes on to the general rule
                     // below.
-                    if (m_Count == 1)
+                    if (longest == 1)
                     {
-                        if (list.Count > 1)
+                        if (runs.Count > 1)
                         {
                             for (int n = 0; n < 5; n++)
                             {
@@ -689,9 +690,9 @@ namespace Game11 {
                             return;
                         }
                     }
-                    else if ((m_Count == 2) && ((list.Count == 2) && (list[1].m_Count == 1)))
+                    else if ((longest == 2) && ((runs.Count == 2) && (runs[1].m_Count == 1)))
                     {
-                        switch (list[0].m_Index)
+                        switch (runs[0].m_Index)
                         {
                             case 0:
                                 destination[2] = true;
@@ -713,21 +714,21 @@ namespace Game11 {
                     }
                     // General case: both ends of every longest run are lit, within the grid
                     // bounds.
-                    int num5 = 0;
-                    while (num5 < list.Count)
+                    int run = 0;
+                    while (run < runs.Count)
                     {
-                        if (list[num5].m_Count == m_Count)
+                        if (runs[run].m_Count == longest)
                         {
-                            if ((list[num5].m_Index - 1) >= 0)
+                            if ((runs[run].m_Index - 1) >= 0)
                             {
-                                destination[list[num5].m_Index - 1] = true;
+                                destination[runs[run].m_Index - 1] = true;
                             }
-                            if ((list[num5].m_Index + m_Count) < destination.Count)
+                            if ((runs[run].m_Index + longest) < destination.Count)
                             {
-                                destination[list[num5].m_Index + m_Count] = true;
+                                destination[runs[run].m_Index + longest] = true;
                             }
                         }
-                        num5++;
+                        run++;
                     }
                 }
             }
@@ -735,24 +736,24 @@ namespace Game11 {
             {
                 // Without the star light, any 3-cell window with exactly two marked cells has its
                 // gap lit.
-                int num6;
-                for (int num7 = 0; num7 < 3; num7++)
+                int markedCount;
+                for (int windowStart = 0; windowStart < 3; windowStart++)
                 {
-                    num6 = 0;
-                    for (int num8 = 0; num8 < 3; num8++)
+                    markedCount = 0;
+                    for (int offset = 0; offset < 3; offset++)
                     {
-                        if (original[num7 + num8])
+                        if (original[windowStart + offset])
                         {
-                            num6++;
+                            markedCount++;
                         }
                     }
-                    if (num6 == 2)
+                    if (markedCount == 2)
                     {
-                        for (int num9 = 0; num9 < 3; num9++)
+                        for (int offset = 0; offset < 3; offset++)
                         {
-                            if (!original[num7 + num9])
+                            if (!original[windowStart + offset])
                             {
-                                destination[num7 + num9] = true;
+                                destination[windowStart + offset] = true;
                             }
                         }
                     }
@@ -827,15 +828,15 @@ namespace Game11 {
         {
             for (int i = 0; i < 3; i++)
             {
-                int num2 = 0;
+                int markedCount = 0;
                 for (int j = 0; j < 3; j++)
                 {
                     if (original[i + j])
                     {
-                        num2++;
+                        markedCount++;
                     }
                 }
-                if (num2 == 2)
+                if (markedCount == 2)
                 {
                     for (int k = 0; k < 3; k++)
                     {
@@ -857,9 +858,9 @@ namespace Game11 {
             if (this.missionList.Count > 0)
             {
                 this.fDegree = 0f;
-                int num = this.missionList[0];
+                int button = this.missionList[0];
                 this.missionList.RemoveAt(0);
-                switch (num)
+                switch (button)
                 {
                     case 0:
                         this.sqwizA();
@@ -1104,12 +1105,12 @@ namespace Game11 {
                 {
                     this.digits[0x11].isBonus = true;
                 }
-                int num2 = bt.readUnsignedByte();
-                if (num2 == 1)
+                int bigFourKind = bt.readUnsignedByte();
+                if (bigFourKind == 1)
                 {
                     this.bigFourLightOne.visible = true;
                 }
-                else if (num2 == 2)
+                else if (bigFourKind == 2)
                 {
                     this.bigFourLightTwo.visible = true;
                 }
@@ -1123,16 +1124,16 @@ namespace Game11 {
                 }
                 // The yellow coding here differs from setBonusLights: 3 means the double light, 1
                 // one-up and 2 two-up.
-                int num3 = bt.readUnsignedByte();
-                if (num3 == 3)
+                int yellowKind = bt.readUnsignedByte();
+                if (yellowKind == 3)
                 {
                     this.yellowLightDouble.visible = true;
                 }
-                else if (num3 == 1)
+                else if (yellowKind == 1)
                 {
                     this.yellowLightOne.visible = true;
                 }
-                else if (num3 == 2)
+                else if (yellowKind == 2)
                 {
                     this.yellowLightTwo.visible = true;
                 }
@@ -1181,12 +1182,12 @@ namespace Game11 {
             {
                 this.digits[0x11].isBonus = true;
             }
-            int num = bt.readUnsignedByte();
-            if (num == 1)
+            int bigFourKind = bt.readUnsignedByte();
+            if (bigFourKind == 1)
             {
                 this.bigFourLightOne.visible = true;
             }
-            else if (num == 2)
+            else if (bigFourKind == 2)
             {
                 this.bigFourLightTwo.visible = true;
             }
@@ -1198,16 +1199,16 @@ namespace Game11 {
             {
                 this.redLightTwo.visible = true;
             }
-            int num2 = bt.readUnsignedByte();
-            if (num2 == 3)
+            int yellowKind = bt.readUnsignedByte();
+            if (yellowKind == 3)
             {
                 this.yellowLightDouble.visible = true;
             }
-            else if (num2 == 1)
+            else if (yellowKind == 1)
             {
                 this.yellowLightOne.visible = true;
             }
-            else if (num2 == 2)
+            else if (yellowKind == 2)
             {
                 this.yellowLightTwo.visible = true;
             }
@@ -1216,12 +1217,12 @@ namespace Game11 {
             {
                 this.digits[i].updateStatus();
             }
-            int num4 = 0;
+            int byteSum = 0;
             for (int j = 3; j < 14; j++)
             {
-                num4 += bt[j];
+                byteSum += bt[j];
             }
-            this.lightAli = num4;
+            this.lightAli = byteSum;
             this.updateBallInHole();
         }
 
@@ -1527,69 +1528,68 @@ namespace Game11 {
             this.scores[12] = this.scores[12] + this.fourBigBonus(this.truleLightLocation[0], this.truleLightLocation[4], this.truleLightLocation[20], this.truleLightLocation[24]);
             if (this.scores[12] > 0)
             {
-                List<DisplayUnit> list2 = new List<DisplayUnit>(new DisplayUnit[] { this.truleLightLocation[0], this.truleLightLocation[4], this.truleLightLocation[20], this.truleLightLocation[24] });
-                this.m_bingoLineScoreDisplayer.addBingoLineScore(this.scores[12], list2, 12);
+                List<DisplayUnit> cornerUnits = new List<DisplayUnit>(new DisplayUnit[] { this.truleLightLocation[0], this.truleLightLocation[4], this.truleLightLocation[20], this.truleLightLocation[24] });
+                this.m_bingoLineScoreDisplayer.addBingoLineScore(this.scores[12], cornerUnits, 12);
             }
-            long num4 = 0L;
+            long total = 0L;
             for (int m = 0; m < 13; m++)
             {
-                num4 += this.scores[m];
+                total += this.scores[m];
             }
             if (!this.m_bOtherPlayer)
             {
                 // When the local sum differs from finalBounty, a text dump of the grid, scores,
                 // lights and spin data is built. Nothing is done with it here.
-                if (finalBounty != num4)
+                if (finalBounty != total)
                 {
-                    string str = ": number:";
-                    string str2 = string.Empty;
+                    string report = ": number:";
+                    string cellState = string.Empty;
                     for (int n = 0; n < this.truleLightLocation.Count; n++)
                     {
                         if (this.truleLightLocation[n].inHole)
                         {
-                            str2 = "1";
+                            cellState = "1";
                         }
                         else if (this.truleLightLocation[n].isBonus)
                         {
-                            str2 = "2";
+                            cellState = "2";
                         }
                         else
                         {
-                            str2 = "0";
+                            cellState = "0";
                         }
-                        str = str + string.Format("N{0}:{1}-{2} ,", (n + 1).ToString("00"), this.truleLightLocation[n].currentNumber.ToString("00"), str2);
+                        report = report + string.Format("N{0}:{1}-{2} ,", (n + 1).ToString("00"), this.truleLightLocation[n].currentNumber.ToString("00"), cellState);
                     }
-                    str = str + ": getScore:";
-                    for (int num6 = 0; num6 < this.scores.Count; num6++)
+                    report = report + ": getScore:";
+                    for (int line = 0; line < this.scores.Count; line++)
                     {
-                        if (this.scores[num6] > 0)
+                        if (this.scores[line] > 0)
                         {
-                            str = str + string.Format("score[{0}]:{1}", num6, this.scores[num6]) + ",";
+                            report = report + string.Format("score[{0}]:{1}", line, this.scores[line]) + ",";
                         }
                     }
-                    str = str + ": lightStatus:";
-                    str = str + string.Format("x2:{0},1up:{1},2up:{2},rBallYHole:{3},rBallRHole:{4},fourLightS:{5},fourLightBig:{6},starLightHorizontal:{7},starLightVertical:{8} getGold:{9}", new object[] { this.yellowLightDouble.visible, this.yellowLightOne.visible, this.yellowLightTwo.visible, this.redLightOne.visible, this.redLightTwo.visible, this.bigFourLightOne.visible, this.bigFourLightTwo.visible, this.starLightOne.visible, this.starLightTwo.visible, this.mad });
-                    str = str + ": SpinInfo:";
-                    for (int num7 = 0; num7 < this.m_game.m_aryByteArrary.Length; num7++)
+                    report = report + ": lightStatus:";
+                    report = report + string.Format("x2:{0},1up:{1},2up:{2},rBallYHole:{3},rBallRHole:{4},fourLightS:{5},fourLightBig:{6},starLightHorizontal:{7},starLightVertical:{8} getGold:{9}", new object[] { this.yellowLightDouble.visible, this.yellowLightOne.visible, this.yellowLightTwo.visible, this.redLightOne.visible, this.redLightTwo.visible, this.bigFourLightOne.visible, this.bigFourLightTwo.visible, this.starLightOne.visible, this.starLightTwo.visible, this.mad });
+                    report = report + ": SpinInfo:";
+                    for (int spin = 0; spin < this.m_game.m_aryByteArrary.Length; spin++)
                     {
-                        if ((this.m_game.m_aryByteArrary[num7] != null) && (this.m_game.m_aryByteArrary[num7].Count >= 8))
+                        if ((this.m_game.m_aryByteArrary[spin] != null) && (this.m_game.m_aryByteArrary[spin].Count >= 8))
                         {
-                            byte[] bytes = this.m_game.m_aryByteArrary[num7].ToArray();
-                            str = str + this.m_game.m_root.readBytesToString(ref bytes) + ";";
+                            byte[] bytes = this.m_game.m_aryByteArrary[spin].ToArray();
+                            report = report + this.m_game.m_root.readBytesToString(ref bytes) + ";";
                         }
                     }
-                    string str3 = string.Empty;
-                    for (int num8 = 0; num8 < this.m_game.m_aryInitNumber.Length; num8++)
+                    string initNumbers = string.Empty;
+                    for (int cell = 0; cell < this.m_game.m_aryInitNumber.Length; cell++)
                     {
-                        string str4 = str3;
-                        str3 = str4 + "N" + (num8 + 1).ToString("00") + ":" + this.m_game.m_aryInitNumber[num8].ToString("00") + ",";
+                        initNumbers = initNumbers + "N" + (cell + 1).ToString("00") + ":" + this.m_game.m_aryInitNumber[cell].ToString("00") + ",";
                     }
-                    str = str + str3;
+                    report = report + initNumbers;
                 }
                 this.m_game.checkSpinBtnNumber();
             }
             // Only the other player's board plays the small bingo animation when anything scored.
-            if ((num4 > 0) && this.m_bOtherPlayer)
+            if ((total > 0) && this.m_bOtherPlayer)
             {
                 this.m_game.setAnimatorStep(this.m_aniBingoSmall, 1);
             }
@@ -1695,16 +1695,16 @@ namespace Game11 {
             }
             if (this.fixLevel < 10)
             {
-                int num3;
+                int digit;
                 bool[] original = new bool[0x19];
                 for (int k = 0; k < 0x19; k++)
                 {
                     original[k] = false;
-                    for (num3 = 0; num3 < 0x19; num3++)
+                    for (digit = 0; digit < 0x19; digit++)
                     {
-                        if (this.digits[num3].relateIndex == k)
+                        if (this.digits[digit].relateIndex == k)
                         {
-                            original[k] = this.digits[num3].isBonus || this.digits[num3].inHole;
+                            original[k] = this.digits[digit].isBonus || this.digits[digit].inHole;
                             break;
                         }
                     }
@@ -1714,90 +1714,90 @@ namespace Game11 {
                 {
                     destination[m] = false;
                 }
-                List<bool> list = new List<bool>();
-                List<bool> list2 = new List<bool>();
+                List<bool> originalLine = new List<bool>();
+                List<bool> destinationLine = new List<bool>();
                 for (int n = 0; n < 5; n++)
                 {
-                    list = new List<bool>();
-                    list2 = new List<bool>();
-                    list.Add(original[n * 5]);
-                    list.Add(original[(n * 5) + 1]);
-                    list.Add(original[(n * 5) + 2]);
-                    list.Add(original[(n * 5) + 3]);
-                    list.Add(original[(n * 5) + 4]);
-                    list2.Add(destination[n * 5]);
-                    list2.Add(destination[(n * 5) + 1]);
-                    list2.Add(destination[(n * 5) + 2]);
-                    list2.Add(destination[(n * 5) + 3]);
-                    list2.Add(destination[(n * 5) + 4]);
-                    this.NewParseShouldFlashOneLine(list, list2, this.starLightOne.visible);
-                    destination[n * 5] = list2[0];
-                    destination[(n * 5) + 1] = list2[1];
-                    destination[(n * 5) + 2] = list2[2];
-                    destination[(n * 5) + 3] = list2[3];
-                    destination[(n * 5) + 4] = list2[4];
-                    list = new List<bool>();
-                    list2 = new List<bool>();
-                    list.Add(original[n]);
-                    list.Add(original[5 + n]);
-                    list.Add(original[10 + n]);
-                    list.Add(original[15 + n]);
-                    list.Add(original[20 + n]);
-                    list2.Add(destination[n]);
-                    list2.Add(destination[5 + n]);
-                    list2.Add(destination[10 + n]);
-                    list2.Add(destination[15 + n]);
-                    list2.Add(destination[20 + n]);
-                    this.NewParseShouldFlashOneLine(list, list2, this.starLightTwo.visible);
-                    destination[n] = list2[0];
-                    destination[5 + n] = list2[1];
-                    destination[10 + n] = list2[2];
-                    destination[15 + n] = list2[3];
-                    destination[20 + n] = list2[4];
+                    originalLine = new List<bool>();
+                    destinationLine = new List<bool>();
+                    originalLine.Add(original[n * 5]);
+                    originalLine.Add(original[(n * 5) + 1]);
+                    originalLine.Add(original[(n * 5) + 2]);
+                    originalLine.Add(original[(n * 5) + 3]);
+                    originalLine.Add(original[(n * 5) + 4]);
+                    destinationLine.Add(destination[n * 5]);
+                    destinationLine.Add(destination[(n * 5) + 1]);
+                    destinationLine.Add(destination[(n * 5) + 2]);
+                    destinationLine.Add(destination[(n * 5) + 3]);
+                    destinationLine.Add(destination[(n * 5) + 4]);
+                    this.NewParseShouldFlashOneLine(originalLine, destinationLine, this.starLightOne.visible);
+                    destination[n * 5] = destinationLine[0];
+                    destination[(n * 5) + 1] = destinationLine[1];
+                    destination[(n * 5) + 2] = destinationLine[2];
+                    destination[(n * 5) + 3] = destinationLine[3];
+                    destination[(n * 5) + 4] = destinationLine[4];
+                    originalLine = new List<bool>();
+                    destinationLine = new List<bool>();
+                    originalLine.Add(original[n]);
+                    originalLine.Add(original[5 + n]);
+                    originalLine.Add(original[10 + n]);
+                    originalLine.Add(original[15 + n]);
+                    originalLine.Add(original[20 + n]);
+                    destinationLine.Add(destination[n]);
+                    destinationLine.Add(destination[5 + n]);
+                    destinationLine.Add(destination[10 + n]);
+                    destinationLine.Add(destination[15 + n]);
+                    destinationLine.Add(destination[20 + n]);
+                    this.NewParseShouldFlashOneLine(originalLine, destinationLine, this.starLightTwo.visible);
+                    destination[n] = destinationLine[0];
+                    destination[5 + n] = destinationLine[1];
+                    destination[10 + n] = destinationLine[2];
+                    destination[15 + n] = destinationLine[3];
+                    destination[20 + n] = destinationLine[4];
                 }
-                list = new List<bool>();
-                list2 = new List<bool>();
-                list.Add(original[0]);
-                list.Add(original[6]);
-                list.Add(original[12]);
-                list.Add(original[0x12]);
-                list.Add(original[0x18]);
-                list2.Add(destination[0]);
-                list2.Add(destination[6]);
-                list2.Add(destination[12]);
-                list2.Add(destination[0x12]);
-                list2.Add(destination[0x18]);
-                this.parseShouldFlashOneLine(list, list2);
-                destination[0] = list2[0];
-                destination[6] = list2[1];
-                destination[12] = list2[2];
-                destination[0x12] = list2[3];
-                destination[0x18] = list2[4];
-                list = new List<bool>();
-                list2 = new List<bool>();
-                list.Add(original[4]);
-                list.Add(original[8]);
-                list.Add(original[12]);
-                list.Add(original[0x10]);
-                list.Add(original[20]);
-                list2.Add(destination[4]);
-                list2.Add(destination[8]);
-                list2.Add(destination[12]);
-                list2.Add(destination[0x10]);
-                list2.Add(destination[20]);
-                this.parseShouldFlashOneLine(list, list2);
-                destination[4] = list2[0];
-                destination[8] = list2[1];
-                destination[12] = list2[2];
-                destination[0x10] = list2[3];
-                destination[20] = list2[4];
-                for (int num5 = 0; num5 < 0x19; num5++)
+                originalLine = new List<bool>();
+                destinationLine = new List<bool>();
+                originalLine.Add(original[0]);
+                originalLine.Add(original[6]);
+                originalLine.Add(original[12]);
+                originalLine.Add(original[0x12]);
+                originalLine.Add(original[0x18]);
+                destinationLine.Add(destination[0]);
+                destinationLine.Add(destination[6]);
+                destinationLine.Add(destination[12]);
+                destinationLine.Add(destination[0x12]);
+                destinationLine.Add(destination[0x18]);
+                this.parseShouldFlashOneLine(originalLine, destinationLine);
+                destination[0] = destinationLine[0];
+                destination[6] = destinationLine[1];
+                destination[12] = destinationLine[2];
+                destination[0x12] = destinationLine[3];
+                destination[0x18] = destinationLine[4];
+                originalLine = new List<bool>();
+                destinationLine = new List<bool>();
+                originalLine.Add(original[4]);
+                originalLine.Add(original[8]);
+                originalLine.Add(original[12]);
+                originalLine.Add(original[0x10]);
+                originalLine.Add(original[20]);
+                destinationLine.Add(destination[4]);
+                destinationLine.Add(destination[8]);
+                destinationLine.Add(destination[12]);
+                destinationLine.Add(destination[0x10]);
+                destinationLine.Add(destination[20]);
+                this.parseShouldFlashOneLine(originalLine, destinationLine);
+                destination[4] = destinationLine[0];
+                destination[8] = destinationLine[1];
+                destination[12] = destinationLine[2];
+                destination[0x10] = destinationLine[3];
+                destination[20] = destinationLine[4];
+                for (int cell = 0; cell < 0x19; cell++)
                 {
-                    for (num3 = 0; num3 < 0x19; num3++)
+                    for (digit = 0; digit < 0x19; digit++)
                     {
-                        if (num5 == this.digits[num3].relateIndex)
+                        if (cell == this.digits[digit].relateIndex)
                         {
-                            this.digits[num3].setTipLight(destination[num5]);
+                            this.digits[digit].setTipLight(destination[cell]);
                         }
                     }
                 }
