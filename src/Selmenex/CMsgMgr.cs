@@ -72,14 +72,14 @@ namespace Selmenex
             }
 
             m_ManAni = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_man/man_d").GetComponent<CAnimate>();
-            UISprite obj = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_man/man_d").GetComponent<UISprite>();
-            m_ManAni.setInitAnimate(obj, true, 0, 2.0f, 30);
+            UISprite manSprite = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_man/man_d").GetComponent<UISprite>();
+            m_ManAni.setInitAnimate(manSprite, true, 0, 2.0f, 30);
             m_ManAni.setPicStr(sPicStrMan, true, false, true);
             m_ManAni.stop();
 
             m_WomanAni = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_woman/woman_e").GetComponent<CAnimate>();
-            UISprite obj2 = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_woman/woman_e").GetComponent<UISprite>();
-            m_WomanAni.setInitAnimate(obj2, true, 0, 2.0f, 30);
+            UISprite womanSprite = m_LuckyWheelMsg.transform.Find("msg_luckywheel/lwword_woman/woman_e").GetComponent<UISprite>();
+            m_WomanAni.setInitAnimate(womanSprite, true, 0, 2.0f, 30);
             m_WomanAni.setPicStr(sPicStrWoman, true, false, true);
             m_WomanAni.stop();
 
@@ -95,19 +95,19 @@ namespace Selmenex
 
             for (int i = 0; i < 2; i++)
             {
-                UISprite obj3 = null;
+                UISprite sharkSprite = null;
                 if (i == 0)
                 {
                     m_FreeMsgShark[i] = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_up").GetComponent<CAnimate>();
-                    obj3 = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_up").GetComponent<UISprite>();
+                    sharkSprite = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_up").GetComponent<UISprite>();
                 }
                 else
                 {
                     m_FreeMsgShark[i] = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_down").GetComponent<CAnimate>();
-                    obj3 = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_down").GetComponent<UISprite>();
+                    sharkSprite = m_MsgFreeGame.transform.Find("lw_shark_swim/shark_down").GetComponent<UISprite>();
                 }
 
-                m_FreeMsgShark[i].setInitAnimate(obj3, true, 0, 2.0f, 30);
+                m_FreeMsgShark[i].setInitAnimate(sharkSprite, true, 0, 2.0f, 30);
                 m_FreeMsgShark[i].setPicStr(sPicStrFishMan, true, false, true);
                 m_FreeMsgShark[i].stop();
             }
@@ -124,7 +124,7 @@ namespace Selmenex
             m_freeSpinNum.gameObject.SetActive(true);
             m_freeSpin.gameObject.SetActive(false);
 
-            CAnimationEvent ani = m_freeSpinAni.gameObject.AddComponent<CAnimationEvent>();
+            m_freeSpinAni.gameObject.AddComponent<CAnimationEvent>();
             m_freeSpinAni.GetComponent<CAnimationEvent>().m_funEvent += new CAnimationEvent.FUNDEF_AniEvent(OnAniEvent);
 
             AnimationClip[] animationClip = m_freeSpinAni.runtimeAnimatorController.animationClips;
@@ -217,7 +217,7 @@ namespace Selmenex
             m_ani.Update(0f);
             m_Skeleton.Initialize(true);
             m_Skeleton.gameObject.SetActive(true);
-            Spine.TrackEntry trackEntry = m_Skeleton.state.SetAnimation(0, "animation", false);
+            m_Skeleton.state.SetAnimation(0, "animation", false);
 
 
             CSoundManager.GetInstance.PlayVoice(1);
