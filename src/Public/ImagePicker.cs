@@ -126,7 +126,7 @@ namespace Public
         {
             if (result.Error == PickImageResult.ResultError.None && !XMain.isDestroy)
             {
-                Coroutine refEmailText = XMain.instance.StartCoroutine(LoadTexture(result.ImagePath));
+                XMain.instance.StartCoroutine(LoadTexture(result.ImagePath));
             }
             else
             {
@@ -204,7 +204,7 @@ namespace Public
                 string savePath = RentetiaUtility.GetDocFileName(string.Empty) + "/../Photo";
                 if (!Directory.Exists(savePath))
                 {
-                    DirectoryInfo directoryInfo = Directory.CreateDirectory(savePath);
+                    Directory.CreateDirectory(savePath);
                 }
                 DirectoryInfo dir = new DirectoryInfo(savePath);
 
@@ -254,7 +254,7 @@ namespace Public
                 string savePath = RentetiaUtility.GetDocFileName(string.Empty) + "/../Photo";
                 if (!Directory.Exists(savePath))
                 {
-                    DirectoryInfo directoryInfo = Directory.CreateDirectory(savePath);
+                    Directory.CreateDirectory(savePath);
                 }
                 DirectoryInfo dir = new DirectoryInfo(savePath);
                 return Path.Combine(dir.FullName, name);
@@ -304,72 +304,72 @@ namespace Public
             string url = "https://images.photoservice.example/getimgV2.ashx";
             // One timestamp feeds both the aes code and the data field, so both describe the same
             // moment.
-            DateTime now2 = DateTime.Now;
+            DateTime now = DateTime.Now;
             string md5Name = UITextureWithUserPhoto.getMD5(Lobby.BasicInfo.playerName);
-            uploadData uploadData = new uploadData();
-            uploadData.type = "UpLoadHeadIMG";
+            uploadData payload = new uploadData();
+            payload.type = "UpLoadHeadIMG";
             // Code built from the MD5 of the player name and the time formatted HHmmssdd.
-            uploadData.aes = UITextureWithUserPhoto.getDESCode(md5Name, "AES_KEY_PLACEHOLDER", now2.ToString("HHmmssdd"));
-            uploadData.nickMD5 = md5Name;
+            payload.aes = UITextureWithUserPhoto.getDESCode(md5Name, "AES_KEY_PLACEHOLDER", now.ToString("HHmmssdd"));
+            payload.nickMD5 = md5Name;
             if (imageBytes != null)
             {
-                uploadData.crc = RentetiaUtility.GetCRC32(imageBytes);
+                payload.crc = RentetiaUtility.GetCRC32(imageBytes);
             }
             else
             {
                 // Deletion requests send an empty crc.
-                uploadData.crc = "";
+                payload.crc = "";
             }
-            uploadData.GameName = "TW";
-            uploadData.data = now2.ToString("yyyy-MM-dd HH:mm:ss");
-            WWWForm wWWForm = new WWWForm();
-            wWWForm.AddField("json", JsonConvert.SerializeObject(uploadData));
+            payload.GameName = "TW";
+            payload.data = now.ToString("yyyy-MM-dd HH:mm:ss");
+            WWWForm form = new WWWForm();
+            form.AddField("json", JsonConvert.SerializeObject(payload));
 
             // An empty array sends no file part but is still treated as an upload when messages
             // are chosen.
             if (imageBytes != null && imageBytes.Length > 0)
             {
-                wWWForm.AddBinaryData("fileUpload", imageBytes, Lobby.BasicInfo.playerName + ".png", "image/png");
+                form.AddBinaryData("fileUpload", imageBytes, Lobby.BasicInfo.playerName + ".png", "image/png");
             }
-            WWW ww_obj = new WWW(url, wWWForm);
+            WWW request = new WWW(url, form);
             // Polls once per frame until the request finishes or reports an error.
-            while (!ww_obj.isDone && string.IsNullOrEmpty(ww_obj.error))
+            while (!request.isDone && string.IsNullOrEmpty(request.error))
             {
                 yield return null;
             }
-            if (ww_obj == null)
+            if (request == null)
             {
                 if(!silentMode)
                 {
-                    string str = (imageBytes == null) ? Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21245) : Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21244);
-                    UIMsgBox.Show(str, null, null, MsgBoxType.MsgBoxType_Ok);
+                    string message = (imageBytes == null) ? Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21245) : Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21244);
+                    UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok);
                 }
                 
                 deletePhoto();
             }
-            else if (!string.IsNullOrEmpty(ww_obj.error) || ww_obj.bytes.Length == 0 || string.IsNullOrEmpty(ww_obj.text) || !ww_obj.text.Equals("1"))
+            else if (!string.IsNullOrEmpty(request.error) || request.bytes.Length == 0 || string.IsNullOrEmpty(request.text) || !request.text.Equals("1"))
             {
                 // Any reply other than exactly "1" counts as failure. The transport error takes
                 // priority over the body text in the message.
-                string str2 = string.Empty;
-                if (!string.IsNullOrEmpty(ww_obj.error))
+                string message = string.Empty;
+                if (!string.IsNullOrEmpty(request.error))
                 {
-                    str2 = Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21209) + ww_obj.error;
+                    message = Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21209) + request.error;
                 }
-                else if (!string.IsNullOrEmpty(ww_obj.text))
+                else if (!string.IsNullOrEmpty(request.text))
                 {
-                    str2 = Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21209) + ww_obj.text;
+                    message = Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21209) + request.text;
                 }
 
                 if (!silentMode)
                 {
-                    str2 = ((imageBytes != null) ? (Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21208) + str2) : (Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21207) + str2));
-                    UIMsgBox.Show(str2, null, null, MsgBoxType.MsgBoxType_Ok);
+                    message = ((imageBytes != null) ? (Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21208) + message) : (Utility.RentetiaUtility.GetSystemMsg(SystemMessageDefine.S21207) + message));
+                    UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok);
                 }
                 
                 deletePhoto();
             }
-            else if (ww_obj.text.Equals("1"))
+            else if (request.text.Equals("1"))
             {
                 if (imageBytes == null)
                 {
@@ -423,16 +423,16 @@ namespace Public
             try
             {
                 AndroidJNI.AttachCurrentThread();
-                using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 {
-                    using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+                    using (AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
                     {
-                        using (AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.obravo.unitysmsmanager.UnityImagePicker"))
+                        using (AndroidJavaClass imagePickerClass = new AndroidJavaClass("com.obravo.unitysmsmanager.UnityImagePicker"))
                         {
-                            AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("GetImagePickerInst", new object[0]);
+                            AndroidJavaObject imagePicker = imagePickerClass.CallStatic<AndroidJavaObject>("GetImagePickerInst", new object[0]);
 
-                            androidJavaObject2.CallStatic("Init", androidJavaObject);
-                            return androidJavaObject2.Call<string>("getChannel", new object[0]).Replace("/", string.Empty).Trim();
+                            imagePicker.CallStatic("Init", activity);
+                            return imagePicker.Call<string>("getChannel", new object[0]).Replace("/", string.Empty).Trim();
                         }
                     }
                 }
@@ -455,7 +455,7 @@ namespace Public
             {
                 if (!XMain.isDestroy)
                 {
-                    Coroutine refEmailText = XMain.instance.StartCoroutine(doUploadDefaultPhoto(defaultPhoto.EncodeToPNG(), silentMode));
+                    XMain.instance.StartCoroutine(doUploadDefaultPhoto(defaultPhoto.EncodeToPNG(), silentMode));
                     defaultPhoto = null;
                 }
             }
