@@ -70,8 +70,7 @@ namespace Game22
 				UISprite tab = this.tabs[i];
 				// "tab01" marks the selected tab and "tab00" an unselected one; page 0 starts
 				// selected.
-				string spriteName = (i == 0) ? "tab01" : "tab00";
-				tab.spriteName = spriteName;
+				tab.spriteName = (i == 0) ? "tab01" : "tab00";
 				UIEventListener.Get(this.tabs[i].gameObject).onClick = new UIEventListener.VoidDelegate(this.clickTab);
 			}
 			this.grid.transform.parent.localPosition = new Vector3(0f, -30f);
@@ -106,10 +105,10 @@ namespace Game22
 				{
 					break;
 				}
-				Public.GameHelpItem component = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
-				if (!(component == null))
+				Public.GameHelpItem helpItem = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
+				if (!(helpItem == null))
 				{
-					component.Clear();
+					helpItem.Clear();
 				}
 			}
 			// Unregisters the load callback so a bundle that finishes after this object is gone
@@ -131,35 +130,34 @@ namespace Game22
 			{
 				return;
 			}
-			int num;
+			int page;
 			// A page whose name is not a number is ignored, leaving tabs and title as they were.
-			if (!int.TryParse(go.name, out num))
+			if (!int.TryParse(go.name, out page))
 			{
 				return;
 			}
 			for (int i = 0; i < this.tabs.Length; i++)
 			{
 				UISprite tab = this.tabs[i];
-				string spriteName = (i == num) ? "tab01" : "tab00";
-				tab.spriteName = spriteName;
+				tab.spriteName = (i == page) ? "tab01" : "tab00";
 				if (i < this.grid.transform.childCount)
 				{
-					Public.GameHelpItem component = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
-					if (!(component == null))
+					Public.GameHelpItem helpItem = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
+					if (!(helpItem == null))
 					{
-						if (i == num)
+						if (i == page)
 						{
-							component.StartLoading();
+							helpItem.StartLoading();
 							// Title key is this object's name plus the page number, with the
 							// "(Clone)" suffix of an instantiated prefab dropped, e.g.
 							// "Game22Help(Clone)" on page "2" gives "Game22Help2".
-							string text = base.name + go.name;
-							text = text.Replace("(Clone)", string.Empty);
-							Public.GameHelpTitle.setTitle(text, this.title);
+							string titleKey = base.name + go.name;
+							titleKey = titleKey.Replace("(Clone)", string.Empty);
+							Public.GameHelpTitle.setTitle(titleKey, this.title);
 						}
 						else
 						{
-							component.Clear();
+							helpItem.Clear();
 						}
 					}
 				}
@@ -212,33 +210,33 @@ namespace Game22
 			{
 				return;
 			}
-			int num;
-			if (!int.TryParse(centeredObject.name, out num))
+			int page;
+			if (!int.TryParse(centeredObject.name, out page))
 			{
 				return;
 			}
-			int num2 = num - 1;
-			if (num2 < 0)
+			int targetPage = page - 1;
+			if (targetPage < 0)
 			{
-				num2 = this.tabs.Length - 1;
+				targetPage = this.tabs.Length - 1;
 			}
 			// Still fails when tabs is empty, since the wrap then yields -1.
-			if (num2 >= this.tabs.Length || num2 < 0)
+			if (targetPage >= this.tabs.Length || targetPage < 0)
 			{
 				return;
 			}
 			// A tab beyond the existing pages does nothing instead of reaching GetChild out of
 			// range.
-			if (num2 >= this.grid.transform.childCount || num2 < 0)
+			if (targetPage >= this.grid.transform.childCount || targetPage < 0)
 			{
 				return;
 			}
-			this.center.CenterOn(this.grid.transform.GetChild(num2));
+			this.center.CenterOn(this.grid.transform.GetChild(targetPage));
 			if (this.onClickLeft != null)
 			{
 				this.onClickLeft(go);
 			}
-			AudioSource audioSource = SoundPlayer.PlaySound(Game22Center.GetInstance.m_GameControl.m_soundBtnOpenInfo, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
+			SoundPlayer.PlaySound(Game22Center.GetInstance.m_GameControl.m_soundBtnOpenInfo, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
 		}
 
 		/// <summary>
@@ -259,25 +257,25 @@ namespace Game22
 			{
 				return;
 			}
-			int num;
-			if (!int.TryParse(centeredObject.name, out num))
+			int page;
+			if (!int.TryParse(centeredObject.name, out page))
 			{
 				return;
 			}
-			int num2 = num + 1;
-			if (num2 >= this.tabs.Length)
+			int targetPage = page + 1;
+			if (targetPage >= this.tabs.Length)
 			{
-				num2 = 0;
+				targetPage = 0;
 			}
-			if (num2 >= this.tabs.Length || num2 < 0)
-			{
-				return;
-			}
-			if (num2 >= this.grid.transform.childCount || num2 < 0)
+			if (targetPage >= this.tabs.Length || targetPage < 0)
 			{
 				return;
 			}
-			this.center.CenterOn(this.grid.transform.GetChild(num2));
+			if (targetPage >= this.grid.transform.childCount || targetPage < 0)
+			{
+				return;
+			}
+			this.center.CenterOn(this.grid.transform.GetChild(targetPage));
 			if (this.onClickRight != null)
 			{
 				this.onClickRight(go);
@@ -329,96 +327,96 @@ namespace Game22
 					// Anchors the close button to the full-screen mask, offsets given as left,
 					// bottom, right, top.
 					this.btnClose.GetComponent<UIRect>().SetAnchor(this.mask.gameObject, 1067, 543, -141, -111);
-					UIPanel component = this.btnClose.transform.parent.GetComponent<UIPanel>();
-					if (component != null)
+					UIPanel closePanel = this.btnClose.transform.parent.GetComponent<UIPanel>();
+					if (closePanel != null)
 					{
 						// Clipping is switched off on the close button's panel so the moved button
 						// is not cut off.
-						component.clipping = UIDrawCall.Clipping.None;
+						closePanel.clipping = UIDrawCall.Clipping.None;
 					}
 					for (int i = 0; i < this.tabs.Length; i++)
 					{
 						this.tabs[i].atlas = this.resourceBundle.bundle;
-						Vector3 localPosition = this.tabs[i].transform.localPosition;
-						this.tabs[i].transform.localPosition = new Vector3(localPosition.x, -254f);
+						Vector3 tabPos = this.tabs[i].transform.localPosition;
+						this.tabs[i].transform.localPosition = new Vector3(tabPos.x, -254f);
 					}
-					Transform transform = null;
-					UITexture uITexture = null;
+					Transform child = null;
+					UITexture background = null;
 					int j = 0;
 					// Walks direct children by name: background objects get a UITexture for the
 					// bundle background, and the game's own frame and decoration sprites are
 					// hidden.
 					while (j < base.transform.childCount)
 					{
-						transform = base.transform.GetChild(j);
-						if (transform.name.Equals("Background") || transform.name.Equals("BG") || transform.name.Equals("bg"))
+						child = base.transform.GetChild(j);
+						if (child.name.Equals("Background") || child.name.Equals("BG") || child.name.Equals("bg"))
 						{
-							UI2DSprite component2 = transform.GetComponent<UI2DSprite>();
-							if (component2 != null)
+							UI2DSprite sprite2D = child.GetComponent<UI2DSprite>();
+							if (sprite2D != null)
 							{
-								GameObject gameObject = component2.gameObject;
+								GameObject owner = sprite2D.gameObject;
 								// DestroyImmediate rather than Destroy because a GameObject cannot
 								// hold two widgets at once, and Destroy would still leave the old
 								// one in place when UITexture is added on the next line.
-								UnityEngine.Object.DestroyImmediate(component2);
-								gameObject.AddComponent<UITexture>();
+								UnityEngine.Object.DestroyImmediate(sprite2D);
+								owner.AddComponent<UITexture>();
 							}
-							UISprite component3 = transform.GetComponent<UISprite>();
-							if (component3 != null)
+							UISprite sprite = child.GetComponent<UISprite>();
+							if (sprite != null)
 							{
-								GameObject gameObject2 = component3.gameObject;
-								UnityEngine.Object.DestroyImmediate(component3);
-								UITexture bg = gameObject2.AddComponent<UITexture>();
+								GameObject owner = sprite.gameObject;
+								UnityEngine.Object.DestroyImmediate(sprite);
+								owner.AddComponent<UITexture>();
 							}
-							uITexture = transform.GetComponent<UITexture>();
+							background = child.GetComponent<UITexture>();
 						}
-						else if (transform.name.Equals("BtnLeftBG") || transform.name.Equals("BtnRightBG") || transform.name.Equals("TableBG"))
+						else if (child.name.Equals("BtnLeftBG") || child.name.Equals("BtnRightBG") || child.name.Equals("TableBG"))
 						{
-							transform.gameObject.SetActive(false);
+							child.gameObject.SetActive(false);
 						}
-						else if (transform.name.Equals("LeftBG") || transform.name.Equals("RightBG") || transform.name.Equals("TabBG"))
+						else if (child.name.Equals("LeftBG") || child.name.Equals("RightBG") || child.name.Equals("TabBG"))
 						{
-							transform.gameObject.SetActive(false);
+							child.gameObject.SetActive(false);
 						}
-						else if (transform.name.Equals("PicTabBG"))
+						else if (child.name.Equals("PicTabBG"))
 						{
-							transform.gameObject.SetActive(false);
+							child.gameObject.SetActive(false);
 						}
-						else if (transform.name.Equals("Sprite") || transform.name.Equals("Sprite (1)") || transform.name.Equals("Sprite (2)"))
+						else if (child.name.Equals("Sprite") || child.name.Equals("Sprite (1)") || child.name.Equals("Sprite (2)"))
 						{
-							transform.gameObject.SetActive(false);
+							child.gameObject.SetActive(false);
 						}
-						else if (transform.name.Equals("TopPanel"))
+						else if (child.name.Equals("TopPanel"))
 						{
-							for (int k = 0; k < transform.childCount; k++)
+							for (int k = 0; k < child.childCount; k++)
 							{
-								if (transform.GetChild(k).name.Equals("CloseBG"))
+								if (child.GetChild(k).name.Equals("CloseBG"))
 								{
-									transform.GetChild(k).gameObject.SetActive(false);
+									child.GetChild(k).gameObject.SetActive(false);
 								}
-								else if (transform.GetChild(k).name.Equals("BtnCloseBG"))
+								else if (child.GetChild(k).name.Equals("BtnCloseBG"))
 								{
-									transform.GetChild(k).GetComponent<UISprite>().enabled = false;
+									child.GetChild(k).GetComponent<UISprite>().enabled = false;
 								}
 							}
 						}
-						else if (transform.name.Equals("Panel"))
+						else if (child.name.Equals("Panel"))
 						{
-							for (int l = 0; l < transform.childCount; l++)
+							for (int l = 0; l < child.childCount; l++)
 							{
-								if (transform.GetChild(l).name.Equals("Sprite"))
+								if (child.GetChild(l).name.Equals("Sprite"))
 								{
-									transform.GetChild(l).gameObject.SetActive(false);
+									child.GetChild(l).gameObject.SetActive(false);
 								}
 							}
 						}
 						j++;
 					}
-					if (uITexture != null)
+					if (background != null)
 					{
-						uITexture.transform.localPosition = new Vector3(0f, 0f);
-						uITexture.mainTexture = this.resourceBundle.bgTexture;
-						uITexture.MakePixelPerfect();
+						background.transform.localPosition = new Vector3(0f, 0f);
+						background.mainTexture = this.resourceBundle.bgTexture;
+						background.MakePixelPerfect();
 					}
 					// The loaded bundle object itself must carry a UILabel; a missing one throws,
 					// and the catch then destroys the bundle object.
@@ -444,40 +442,40 @@ namespace Game22
 			{
 				return;
 			}
-			UISprite component = btn.GetComponent<UISprite>();
-			if (component == null)
+			UISprite sprite = btn.GetComponent<UISprite>();
+			if (sprite == null)
 			{
 				return;
 			}
-			UIButton component2 = btn.GetComponent<UIButton>();
-			if (component2 == null)
+			UIButton button = btn.GetComponent<UIButton>();
+			if (button == null)
 			{
 				return;
 			}
-			UIRect component3 = btn.GetComponent<UIRect>();
-			if (component3 == null)
+			UIRect rect = btn.GetComponent<UIRect>();
+			if (rect == null)
 			{
 				return;
 			}
-			UIWidget component4 = btn.GetComponent<UIWidget>();
-			if (component4 == null)
+			UIWidget widget = btn.GetComponent<UIWidget>();
+			if (widget == null)
 			{
 				return;
 			}
 			NGUITools.DestroyChildren(btn.transform);
-			component4.pivot = UIWidget.Pivot.Center;
+			widget.pivot = UIWidget.Pivot.Center;
 			Transform target = null;
 			// Clears the anchor so the fixed position set below is not overridden.
-			component3.SetAnchor(target);
-			component.flip = (isHorizontally ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing);
-			component.atlas = this.resourceBundle.bundle;
-			component.spriteName = normal;
-			component2.normalSprite = normal;
-			component2.hoverSprite = pressed;
-			component2.pressedSprite = pressed;
-			component.MakePixelPerfect();
-			component.transform.localRotation = Quaternion.identity;
-			component.transform.localPosition = new Vector3(x, y);
+			rect.SetAnchor(target);
+			sprite.flip = (isHorizontally ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing);
+			sprite.atlas = this.resourceBundle.bundle;
+			sprite.spriteName = normal;
+			button.normalSprite = normal;
+			button.hoverSprite = pressed;
+			button.pressedSprite = pressed;
+			sprite.MakePixelPerfect();
+			sprite.transform.localRotation = Quaternion.identity;
+			sprite.transform.localPosition = new Vector3(x, y);
 			// Collider is resized to the new pixel-perfect sprite size so clicks match what is
 			// drawn.
 			NGUITools.UpdateWidgetCollider(btn, true);
