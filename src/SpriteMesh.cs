@@ -54,26 +54,26 @@ public class SpriteMesh : MonoBehaviour
             {
                 // The bottom-left world corner is read before and after the pivot change, and the
                 // transform moves by the difference so the quad stays where it was on screen.
-                Vector3 vector = this.WorldCorners[0];
+                Vector3 oldCorner = this.WorldCorners[0];
                 this.mPivot = value;
                 this.mChanged = true;
-                Vector3 vector2 = this.WorldCorners[0];
-                Vector3 vector3 = base.transform.position;
-                vector3.x += vector.x - vector2.x;
-                vector3.y += vector.y - vector2.y;
-                base.transform.position = vector3;
-                vector3 = base.transform.localPosition;
+                Vector3 newCorner = this.WorldCorners[0];
+                Vector3 position = base.transform.position;
+                position.x += oldCorner.x - newCorner.x;
+                position.y += oldCorner.y - newCorner.y;
+                base.transform.position = position;
+                position = base.transform.localPosition;
                 // Snaps near-zero local coordinates left by the float round trip back to exactly
                 // zero.
-                if (Mathf.Approximately(vector3.x, 0f))
+                if (Mathf.Approximately(position.x, 0f))
                 {
-                    vector3.x = 0f;
+                    position.x = 0f;
                 }
-                if (Mathf.Approximately(vector3.y, 0f))
+                if (Mathf.Approximately(position.y, 0f))
                 {
-                    vector3.y = 0f;
+                    position.y = 0f;
                 }
-                base.transform.localPosition = vector3;
+                base.transform.localPosition = position;
             }
         }
     }
@@ -102,15 +102,15 @@ public class SpriteMesh : MonoBehaviour
             Vector2 pivotOffset = this.PivotOffset;
             // With pivot offset (0.5, 0.5) and a 2 by 1 size, the quad spans x from -1 to 1 and y
             // from -0.5 to 0.5.
-            float num = -pivotOffset.x * this.mWidth;
-            float num2 = -pivotOffset.y * this.mHeight;
-            float num3 = num + this.mWidth;
-            float num4 = num2 + this.mHeight;
+            float left = -pivotOffset.x * this.mWidth;
+            float bottom = -pivotOffset.y * this.mHeight;
+            float right = left + this.mWidth;
+            float top = bottom + this.mHeight;
             Transform transform = base.transform;
-            this.mCorners[0] = transform.TransformPoint(num, num2, 0f);
-            this.mCorners[1] = transform.TransformPoint(num, num4, 0f);
-            this.mCorners[2] = transform.TransformPoint(num3, num4, 0f);
-            this.mCorners[3] = transform.TransformPoint(num3, num2, 0f);
+            this.mCorners[0] = transform.TransformPoint(left, bottom, 0f);
+            this.mCorners[1] = transform.TransformPoint(left, top, 0f);
+            this.mCorners[2] = transform.TransformPoint(right, top, 0f);
+            this.mCorners[3] = transform.TransformPoint(right, bottom, 0f);
             return this.mCorners;
         }
     }
@@ -258,9 +258,9 @@ public class SpriteMesh : MonoBehaviour
                 {
                     // The name is cleared first so the SpriteName setter sees a change and drops
                     // the cached sprite data from the old atlas.
-                    string text = this.mSpriteName;
+                    string spriteName = this.mSpriteName;
                     this.mSpriteName = string.Empty;
-                    this.SpriteName = text;
+                    this.SpriteName = spriteName;
                     this.MarkAsChanged();
                 }
             }
@@ -362,12 +362,12 @@ public class SpriteMesh : MonoBehaviour
             }
             if (this.mSpriteData == null && this.mAtlas.spriteList.Count > 0)
             {
-                UISpriteData uISpriteData = this.mAtlas.spriteList[0];
-                if (uISpriteData == null)
+                UISpriteData firstSprite = this.mAtlas.spriteList[0];
+                if (firstSprite == null)
                 {
                     return null;
                 }
-                this.SetAtlasSprite(uISpriteData);
+                this.SetAtlasSprite(firstSprite);
                 if (this.mSpriteData == null)
                 {
                     return null;
@@ -466,20 +466,20 @@ public class SpriteMesh : MonoBehaviour
         }
 
         Vector2 pivotOffset = this.PivotOffset;
-        float num = -pivotOffset.x * this.mWidth;
-        float num2 = -pivotOffset.y * this.mHeight;
-        float num3 = num + this.mWidth;
-        float num4 = num2 + this.mHeight;
+        float left = -pivotOffset.x * this.mWidth;
+        float bottom = -pivotOffset.y * this.mHeight;
+        float right = left + this.mWidth;
+        float top = bottom + this.mHeight;
 
         if (this.mSpriteData == null && this.mAtlas != null)
         {
             this.mSpriteData = this.mAtlas.GetSprite (this.mSpriteName);
         }
 
-        float a = 0f;
-        float a2 = 0f;
-        float a3 = 1f;
-        float a4 = 1f;
+        float uMin = 0f;
+        float vMin = 0f;
+        float uMax = 1f;
+        float vMax = 1f;
         if (this.mSpriteData != null)
         {
             // With padding the visible quad shrinks to the sprite's share of the padded size and
@@ -488,81 +488,81 @@ public class SpriteMesh : MonoBehaviour
             // Height box.
             if (this.mSpriteData.hasPadding)
             {
-                float num5 = this.mSpriteData.paddingLeft + this.mSpriteData.width + this.mSpriteData.paddingRight;
-                float num6 = this.mSpriteData.paddingBottom + this.mSpriteData.height + this.mSpriteData.paddingTop;
+                float paddedWidth = this.mSpriteData.paddingLeft + this.mSpriteData.width + this.mSpriteData.paddingRight;
+                float paddedHeight = this.mSpriteData.paddingBottom + this.mSpriteData.height + this.mSpriteData.paddingTop;
                 // E.g. Width 2 with a 10-pixel sprite and 5 padding on each side gives a quad 1
                 // wide, moved 0.5 inward when the pivot is on the left.
-                float num7 = this.mWidth * this.mSpriteData.width / num5;
-                float num8 = this.mHeight * this.mSpriteData.height / num6;
-                num = -pivotOffset.x * num7;
-                num2 = -pivotOffset.y * num8;
-                num3 = num + num7;
-                num4 = num2 + num8;
+                float quadWidth = this.mWidth * this.mSpriteData.width / paddedWidth;
+                float quadHeight = this.mHeight * this.mSpriteData.height / paddedHeight;
+                left = -pivotOffset.x * quadWidth;
+                bottom = -pivotOffset.y * quadHeight;
+                right = left + quadWidth;
+                top = bottom + quadHeight;
                 if (pivotOffset.x == 0f)
                 {
-                    float num9 = this.mWidth * (float)this.mSpriteData.paddingLeft / num5;
-                    num += num9;
-                    num3 += num9;
+                    float shiftX = this.mWidth * this.mSpriteData.paddingLeft / paddedWidth;
+                    left += shiftX;
+                    right += shiftX;
                 }
                 else
                 {
                     if (pivotOffset.x == 1f)
                     {
-                        float num10 = this.mWidth * (float)this.mSpriteData.paddingRight / num5;
-                        num -= num10;
-                        num3 -= num10;
+                        float shiftX = this.mWidth * this.mSpriteData.paddingRight / paddedWidth;
+                        left -= shiftX;
+                        right -= shiftX;
                     }
                     else
                     {
-                        float num13 = this.mWidth * (float)(this.mSpriteData.paddingLeft - this.mSpriteData.paddingRight) * 0.5f / num5;
-                        num += num13;
-                        num3 += num13;
+                        float shiftX = this.mWidth * (this.mSpriteData.paddingLeft - this.mSpriteData.paddingRight) * 0.5f / paddedWidth;
+                        left += shiftX;
+                        right += shiftX;
                     }
                 }
                 if (pivotOffset.y == 0f)
                 {
-                    float num11 = this.mHeight * (float)this.mSpriteData.paddingBottom / num6;
-                    num2 += num11;
-                    num4 += num11;
+                    float shiftY = this.mHeight * this.mSpriteData.paddingBottom / paddedHeight;
+                    bottom += shiftY;
+                    top += shiftY;
                 }
                 else
                 {
                     if (pivotOffset.y == 1f)
                     {
-                        float num12 = this.mHeight * (float)this.mSpriteData.paddingTop / num6;
-                        num2 -= num12;
-                        num4 -= num12;
+                        float shiftY = this.mHeight * this.mSpriteData.paddingTop / paddedHeight;
+                        bottom -= shiftY;
+                        top -= shiftY;
                     }
                     else
                     {
-                        float num14 = this.mHeight * (float)(this.mSpriteData.paddingBottom - this.mSpriteData.paddingTop) * 0.5f / num6;
-                        num2 += num14;
-                        num4 += num14;
+                        float shiftY = this.mHeight * (this.mSpriteData.paddingBottom - this.mSpriteData.paddingTop) * 0.5f / paddedHeight;
+                        bottom += shiftY;
+                        top += shiftY;
                     }
                 }
             }
             // Pixel rect to 0..1 texture coordinates of the atlas; with no sprite the whole
             // texture, 0 to 1, is used.
             Texture texture = this.mAtlas.texture;
-            Rect rect = new Rect((float)this.mSpriteData.x, (float)this.mSpriteData.y, (float)this.mSpriteData.width, (float)this.mSpriteData.height);
+            Rect rect = new Rect(this.mSpriteData.x, this.mSpriteData.y, this.mSpriteData.width, this.mSpriteData.height);
             rect = NGUIMath.ConvertToTexCoords(rect, texture.width, texture.height);
-            a = rect.x;
-            a2 = rect.y;
-            a3 = a + rect.width;
-            a4 = a2 + rect.height;
+            uMin = rect.x;
+            vMin = rect.y;
+            uMax = uMin + rect.width;
+            vMax = vMin + rect.height;
         }
 
         Vector3[] vertices = mGeometryBuffer.vertices;
-        vertices[0] = new Vector3(num, num2, 0);
-        vertices[1] = new Vector3 (num, num4, 0);
-        vertices[2] = new Vector3 (num3, num4, 0);
-        vertices[3] = new Vector3 (num3, num2, 0);
+        vertices[0] = new Vector3(left, bottom, 0);
+        vertices[1] = new Vector3 (left, top, 0);
+        vertices[2] = new Vector3 (right, top, 0);
+        vertices[3] = new Vector3 (right, bottom, 0);
 
         Vector2[] uv = mGeometryBuffer.uv;
-        uv[0] = new Vector2(a, a2);
-        uv[1] = new Vector2(a, a4);
-        uv[2] = new Vector2(a3, a4);
-        uv[3] = new Vector2(a3, a2);
+        uv[0] = new Vector2(uMin, vMin);
+        uv[1] = new Vector2(uMin, vMax);
+        uv[2] = new Vector2(uMax, vMax);
+        uv[3] = new Vector2(uMax, vMin);
 
         // Two triangles 0-1-2 and 0-2-3 cover the quad using the corner order above.
         int[] triangles = mGeometryBuffer.triangles;
