@@ -102,13 +102,13 @@ namespace Game33
 				777,
 				8888
 				};
-				int[] array = new int[19]
+				int[] scrollIconData = new int[19]
 				{
 				2, 2, 2, 3, 3, 3, 3, 3, 4, 4,
 				4, 4, 5, 5, 5, 5, 6, 6, 6
 				};
-				initial(1234, historyBonusData, array);
-				m_PoseidonMachine.setInitScrollIcon(array);
+				initial(1234, historyBonusData, scrollIconData);
+				m_PoseidonMachine.setInitScrollIcon(scrollIconData);
 			}
 		}
 
@@ -342,7 +342,7 @@ namespace Game33
 		public void setNextDayHistoryData(byte[] historyData)
 		{
 			ByteArray revData = new ByteArray(historyData);
-			bool flag = m_GameControl.m_HistoricalInfo.recvHistoricalData(revData, 0);
+			m_GameControl.m_HistoricalInfo.recvHistoricalData(revData, 0);
 		}
 
 		private void startRun()
@@ -365,29 +365,29 @@ namespace Game33
 		private void parseMission(ByteArray bt)
 		{
 			Mission item = new Mission();
-			int num = 0;
-			int num2 = 0;
+			int readCount = 0;
+			int cursor = 0;
 			// Skips the 9 header bytes already read, leaving only mission bytes.
-			int num3 = bt.Count - 9;
-			byte[] array = new byte[num3];
-			while (num < num3)
+			int missionByteCount = bt.Count - 9;
+			byte[] missionBytes = new byte[missionByteCount];
+			while (readCount < missionByteCount)
 			{
-				array[num] = bt.readUnsignedByte();
-				num++;
+				missionBytes[readCount] = bt.readUnsignedByte();
+				readCount++;
 				// Every 10 bytes make one mission: 9 bytes hold two icons each in their high and
 				// low nibbles, and the tenth byte's low nibble is icon 18. Each nibble is stored
 				// one higher than the icon index; for example 0x35 gives icons 2 and 4.
-				if (num % 10 == 0 && num != 0)
+				if (readCount % 10 == 0 && readCount != 0)
 				{
-					int num4 = 0;
+					int packed = 0;
 					for (i = 0; i < 9; i++)
 					{
-						num4 = array[num2];
-						item.m_nScrollIconResult[i * 2] = num4 / 16 - 1;
-						item.m_nScrollIconResult[i * 2 + 1] = num4 % 16 - 1;
-						num2++;
+						packed = missionBytes[cursor];
+						item.m_nScrollIconResult[i * 2] = packed / 16 - 1;
+						item.m_nScrollIconResult[i * 2 + 1] = packed % 16 - 1;
+						cursor++;
 					}
-					item.m_nScrollIconResult[18] = array[num2] % 16 - 1;
+					item.m_nScrollIconResult[18] = missionBytes[cursor] % 16 - 1;
 					// The first mission is the normal spin; later ones are bonus rounds, red if
 					// icon 1 is 10, gold if icon 8 is 11.
 					if (m_listMission.Count > 0)
@@ -406,12 +406,12 @@ namespace Game33
 						item.m_RunType = Mission.eRunType.eCommon;
 					}
 					m_listMission.Add(item);
-					if (num < num3)
+					if (readCount < missionByteCount)
 					{
 						item = new Mission();
 					}
-					// Skips the tenth byte so num2 lines up with the next block.
-					num2++;
+					// Skips the tenth byte so cursor lines up with the next block.
+					cursor++;
 				}
 			}
 		}
@@ -483,10 +483,10 @@ namespace Game33
                 }
 				else
 				{
-					long num = 0L;
-					num = Lobby.BasicInfo.Money;
+					long money = 0L;
+					money = Lobby.BasicInfo.Money;
 					Lobby.BasicInfo.BackEnabled = false;
-					if (num - m_nTotalBet >= 0 && m_nTotalBet > 0)
+					if (money - m_nTotalBet >= 0 && m_nTotalBet > 0)
 					{
 						m_bIsRecvResult = false;
 						m_GameControl.setBtnPlayEnabled(false);
@@ -537,14 +537,14 @@ namespace Game33
 			{
 				if (m_nServerWinMoney != m_nTotalWin)
 				{
-					string text = string.Empty;
-					long num = m_nServerFinalMoney - Lobby.BasicInfo.Money + m_nServerWinMoney;
+					string log = string.Empty;
+					long clientScore = m_nServerFinalMoney - Lobby.BasicInfo.Money + m_nServerWinMoney;
 					// Starts at 9 to skip the command byte and the two money fields.
 					for (int k = 9; k < GameLog.Length; k++)
 					{
-						text = text + GameLog[k] + ",";
+						log = log + GameLog[k] + ",";
 					}
-					ErrorReport.SendDebugLog("Error Money", "Game33:Game33Main", "Server Score : " + m_nServerWinMoney + " , Client Score : " + num + " , bet : " + m_nTotalBet + " , Log :" + text, null);
+					ErrorReport.SendDebugLog("Error Money", "Game33:Game33Main", "Server Score : " + m_nServerWinMoney + " , Client Score : " + clientScore + " , bet : " + m_nTotalBet + " , Log :" + log, null);
 				}
 				Lobby.BasicInfo.Money = m_nServerFinalMoney;
 			}
@@ -652,20 +652,18 @@ namespace Game33
 		{
 			ByteArray byteArray = new ByteArray(data);
 			byteArray.position = 1;
-			int num = ByteArray.readInt(byteArray, 2);
-			int[] array = new int[10];
+			int machineNumber = ByteArray.readInt(byteArray, 2);
+			int[] historyBonusData = new int[10];
 			for (int i = 0; i < 10; i++)
 			{
-				int num2 = ByteArray.readInt(byteArray, 2);
-				array[i] = num2;
+				historyBonusData[i] = ByteArray.readInt(byteArray, 2);
 			}
-			int[] array2 = new int[19];
+			int[] scrollIconData = new int[19];
 			for (int j = 0; j < 19; j++)
 			{
-				int num3 = ByteArray.readInt(byteArray, 1);
-				array2[j] = num3;
+				scrollIconData[j] = ByteArray.readInt(byteArray, 1);
 			}
-			initial(num, array, array2);
+			initial(machineNumber, historyBonusData, scrollIconData);
 		}
 
 		public override void backToSelector()
@@ -709,12 +707,12 @@ namespace Game33
 		{
 			ByteArray byteArray = new ByteArray(data);
 			byteArray.position = 1;
-			int[] array = new int[10];
+			int[] historyBonusData = new int[10];
 			for (int i = 0; i < 10; i++)
 			{
-				array[i] = ByteArray.readInt(byteArray, 2);
+				historyBonusData[i] = ByteArray.readInt(byteArray, 2);
 			}
-			setHistoryBonus(array);
+			setHistoryBonus(historyBonusData);
 		}
 
 		private void handleOnInitHistoryData(ref byte[] data)
@@ -724,30 +722,30 @@ namespace Game33
 
 		private void handleOnUpdateHistoryData(ref byte[] data)
 		{
-			bool flag = m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
+			m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
 		}
 
 		private void parseMissionTest(byte[] bt)
 		{
 			Mission item = new Mission();
-			int num = 0;
-			int num2 = 0;
-			byte[] array = new byte[bt.Length];
-			while (num < bt.Length)
+			int readCount = 0;
+			int cursor = 0;
+			byte[] missionBytes = new byte[bt.Length];
+			while (readCount < bt.Length)
 			{
-				array[num] = bt[num];
-				num++;
-				if (num % 10 == 0 && num != 0)
+				missionBytes[readCount] = bt[readCount];
+				readCount++;
+				if (readCount % 10 == 0 && readCount != 0)
 				{
-					int num3 = 0;
+					int packed = 0;
 					for (i = 0; i < 9; i++)
 					{
-						num3 = array[num2];
-						item.m_nScrollIconResult[i * 2] = num3 / 16 - 1;
-						item.m_nScrollIconResult[i * 2 + 1] = num3 % 16 - 1;
-						num2++;
+						packed = missionBytes[cursor];
+						item.m_nScrollIconResult[i * 2] = packed / 16 - 1;
+						item.m_nScrollIconResult[i * 2 + 1] = packed % 16 - 1;
+						cursor++;
 					}
-					item.m_nScrollIconResult[18] = array[num2] % 16 - 1;
+					item.m_nScrollIconResult[18] = missionBytes[cursor] % 16 - 1;
 					if (m_listMission.Count > 0)
 					{
 						if (item.m_nScrollIconResult[1] == 10)
@@ -764,11 +762,11 @@ namespace Game33
 						item.m_RunType = Mission.eRunType.eCommon;
 					}
 					m_listMission.Add(item);
-					if (num < bt.Length)
+					if (readCount < bt.Length)
 					{
 						item = new Mission();
 					}
-					num2++;
+					cursor++;
 				}
 			}
 			if (m_listMission.Count > 0)
