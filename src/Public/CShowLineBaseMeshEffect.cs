@@ -223,13 +223,13 @@ namespace Public
 						// UVs are rebuilt whole: n points get n evenly spaced U values from the
 						// lower X up to, but not including, the upper X. For example, U 0..1 with
 						// 4 points gives 0, 0.25, 0.5, 0.75.
-						float num = (this.m_fUvUpperX - this.m_fUvLowerX) / (float)count;
-						float num2 = this.m_fUvLowerX;
+						float uStep = (this.m_fUvUpperX - this.m_fUvLowerX) / count;
+						float u = this.m_fUvLowerX;
 						for (int j = 0; j < count; j++)
 						{
-							this.m_v3ListUv.Add(new Vector2(num2, this.m_fUvUpperY));
-							this.m_v3ListUv.Add(new Vector2(num2, this.m_fUvLowerY));
-							num2 += num;
+							this.m_v3ListUv.Add(new Vector2(u, this.m_fUvUpperY));
+							this.m_v3ListUv.Add(new Vector2(u, this.m_fUvLowerY));
+							u += uStep;
 						}
 					}
 				}
@@ -327,8 +327,8 @@ namespace Public
 				if (null == this.m_LineEndGameObject)
 				{
 					this.LineEndGameObject = new GameObject();
-					GameObject gameObject = UnityEngine.Object.Instantiate(_GameObject);
-					gameObject.transform.parent = this.LineEndGameObject.transform;
+					GameObject endMarker = UnityEngine.Object.Instantiate(_GameObject);
+					endMarker.transform.parent = this.LineEndGameObject.transform;
 					this.LineEndTransform.SetParent(_LineEndTransform);
 					this.LineEndTransform.localScale = new Vector3(1f, 1f, 1f);
 					this.LineEndGameObject.SetActive(false);
@@ -354,16 +354,16 @@ namespace Public
 		/// </summary>
 		public void setMoveCount(float _fMoveCount)
 		{
-			float num = 0f;
+			float totalDistance = 0f;
 			this.DistanceCount = new int[this.m_v3Destination.Length - 1];
 			for (int i = 1; i < this.m_v3Destination.Length; i++)
 			{
 				this.DistanceCount[i - 1] = Mathf.RoundToInt(Vector2.Distance(this.m_v3Destination[i - 1], this.m_v3Destination[i]));
-				num += (float)this.DistanceCount[i - 1];
+				totalDistance += this.DistanceCount[i - 1];
 			}
 			for (int j = 1; j < this.m_v3Destination.Length; j++)
 			{
-				this.DistanceCount[j - 1] = Mathf.RoundToInt((float)this.DistanceCount[j - 1] / num * _fMoveCount);
+				this.DistanceCount[j - 1] = Mathf.RoundToInt(this.DistanceCount[j - 1] / totalDistance * _fMoveCount);
 			}
 		}
 
@@ -526,7 +526,7 @@ namespace Public
 			{
 				this.initRunLine();
 				this.setActive(true);
-				Coroutine coroutine = base.StartCoroutine(this.runShowLine(_bAnimation));
+				base.StartCoroutine(this.runShowLine(_bAnimation));
 			}
 		}
 
@@ -559,8 +559,8 @@ namespace Public
 				{
 					// Each step moves a segment one DistanceCount slice. A zero count, from a very
 					// short segment or a small move count, divides by zero.
-					fStepX = (this.m_v3Destination[i].x - v3Position.x) / (float)this.DistanceCount[i - 1];
-					fStepY = (this.m_v3Destination[i].y - v3Position.y) / (float)this.DistanceCount[i - 1];
+					fStepX = (this.m_v3Destination[i].x - v3Position.x) / this.DistanceCount[i - 1];
+					fStepY = (this.m_v3Destination[i].y - v3Position.y) / this.DistanceCount[i - 1];
 					dDegree = this.getDegree(v3Position, this.m_v3Destination[i]);
 					// The sin/cos names are swapped on purpose, so the offset is perpendicular to
 					// the segment direction; fOffsetX = width*sin, fOffsetY = width*cos.
@@ -654,10 +654,10 @@ namespace Public
 		private bool isVector3Same(float _fx1, float _fy1, float _fx2, float _fy2)
 		{
 			bool result = false;
-			int num = 100;
+			int scale = 100;
 			// Truncates the difference times 100 toward zero, so the points count as equal when
 			// each axis differs by less than 0.01.
-			if ((int)((_fx1 - _fx2) * (float)num) == 0 && (int)((_fy1 - _fy2) * (float)num) == 0)
+			if ((int)((_fx1 - _fx2) * scale) == 0 && (int)((_fy1 - _fy2) * scale) == 0)
 			{
 				result = true;
 			}
@@ -670,26 +670,26 @@ namespace Public
 		/// </summary>
 		private double getDegree(Vector3 _v3Strat, Vector3 _v3End)
 		{
-			float num = _v3End.x - _v3Strat.x;
-			float num2 = _v3End.y - _v3Strat.y;
-			double num3 = Math.Atan2((double)num, (double)num2);
-			num3 = this.toDegree(num3);
-			num3 = -num3 + 90.0;
-			if (num3 > 180.0)
+			float dx = _v3End.x - _v3Strat.x;
+			float dy = _v3End.y - _v3Strat.y;
+			double degree = Math.Atan2(dx, dy);
+			degree = this.toDegree(degree);
+			degree = -degree + 90.0;
+			if (degree > 180.0)
 			{
-				num3 -= 360.0;
+				degree -= 360.0;
 			}
-			return num3;
+			return degree;
 		}
 
 		private double toDegree(double _dRadian)
 		{
-			return _dRadian * 57.295780181884766;
+			return _dRadian * Mathf.Rad2Deg;
 		}
 
 		private double toRadian(double _dDegree)
 		{
-			return _dDegree * 0.01745329238474369;
+			return _dDegree * Mathf.Deg2Rad;
 		}
 
 		private float getDegreeMoveX(float _fR, double _dDegree)
@@ -704,12 +704,12 @@ namespace Public
 
 		private float getRadianMoveX(float _fR, double _dRadian)
 		{
-			return (float)(Math.Cos(_dRadian) * (double)_fR);
+			return (float)(Math.Cos(_dRadian) * _fR);
 		}
 
 		private float getRadianMoveY(float _fR, double _dRadian)
 		{
-			return (float)(Math.Sin(_dRadian) * (double)_fR);
+			return (float)(Math.Sin(_dRadian) * _fR);
 		}
 
 		private sealed class CLineData
