@@ -119,7 +119,7 @@ namespace Game16
             {
                 if (!this.controlPanel.offlineMode)
                 {
-                    AudioSource source = SoundPlayer.PlaySoundFadeOut(this.bgMusic, 1f);
+                    SoundPlayer.PlaySoundFadeOut(this.bgMusic, 1f);
                 }
             }
             else
@@ -146,7 +146,7 @@ namespace Game16
 
         public void BtnBetControlActive()
         {
-            AudioSource es = SoundPlayer.PlaySound(this.controlPanel.m_soundBtnOpenInfo, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
+            SoundPlayer.PlaySound(this.controlPanel.m_soundBtnOpenInfo, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
             this.betControl.SetBetControlActive();
             if (this.controlPanel.m_AutoBet.panelAutoBet.activeSelf)
             {
@@ -156,26 +156,26 @@ namespace Game16
 
         public void buyBall(string btnBetName)
         {
-            // If btnBetName is null, strArray[1] stays null, none of the bet types match, and
+            // If btnBetName is null, nameParts[1] stays null, none of the bet types match, and
             // currentBallAmount keeps its old value.
-            string[] strArray = new string[2];
+            string[] nameParts = new string[2];
             if (btnBetName != null)
             {
-                strArray = btnBetName.Split(new char[] { '_' });
+                nameParts = btnBetName.Split(new char[] { '_' });
                 this.currentRentetiaMoney = this.betControl.GetBetRatioValue();
                 // The button name must look like "prefix_amount"; a name without '_' throws here.
-                this.currentBallAmount = int.Parse(strArray[1]);
+                this.currentBallAmount = int.Parse(nameParts[1]);
             }
-            string str = strArray[1];
-            if (str == "10")
+            string amountText = nameParts[1];
+            if (amountText == "10")
             {
                 this.currentBetType = BetType.GeneralBet10;
             }
-            else if (str == "50")
+            else if (amountText == "50")
             {
                 this.currentBetType = BetType.GeneralBet50;
             }
-            else if (str == "100")
+            else if (amountText == "100")
             {
                 this.currentBetType = BetType.GeneralBet100;
             }
@@ -316,19 +316,19 @@ namespace Game16
         public void CheckBallAmount()
         {
             int currentReservedBalls = this.samurai.ballControlCenter.currentReservedBalls;
-            int num2 = currentReservedBalls + this.samurai.ballControlCenter.GetActiveBalls();
+            int totalBalls = currentReservedBalls + this.samurai.ballControlCenter.GetActiveBalls();
             // Sends only when the total changes, and resets the 150-frame timer so the next check
             // waits again.
-            if ((this.beforeBallAmount != num2) && (num2 >= 0))
+            if ((this.beforeBallAmount != totalBalls) && (totalBalls >= 0))
             {
                 if (!this.controlPanel.offlineMode)
                 {
                     // Ball count packet: opcode 0x18, then the count big-endian in two bytes, so
                     // counts above 65535 wrap.
-                    byte[] data = new byte[] { 0x18, (byte) (num2 / 0x100), (byte) (num2 % 0x100) };
-                    bool flag = GameNetworkMgr.Current.SendData(data);
+                    byte[] data = new byte[] { 0x18, (byte) (totalBalls / 0x100), (byte) (totalBalls % 0x100) };
+                    GameNetworkMgr.Current.SendData(data);
                 }
-                this.beforeBallAmount = num2;
+                this.beforeBallAmount = totalBalls;
                 this.CheckTimeReset();
             }
         }
@@ -360,10 +360,9 @@ namespace Game16
             this.firstBallNum = 0;
             this.isGamePlay = false;
             this.controlPanel.reset();
-            ByteArray array = new ByteArray(data);
-            array.position = 1;
-            int num = ByteArray.readInt(array, 2);
-            this.controlPanel.machineNo = num;
+            ByteArray reader = new ByteArray(data);
+            reader.position = 1;
+            this.controlPanel.machineNo = ByteArray.readInt(reader, 2);
             this.controlPanel.setBtnExitEnabled(true);
             this.SetbtnBetEnabled(true);
             this.controlPanel.setBtnPlayEnabled(false);
@@ -376,10 +375,10 @@ namespace Game16
             this.samurai.Init();
             for (int i = 0; i < 9; i++)
             {
-                this.samurai.barMachina.bars[i].directSetFrame(ByteArray.readInt(array, 1));
+                this.samurai.barMachina.bars[i].directSetFrame(ByteArray.readInt(reader, 1));
             }
-            int ratio = ByteArray.readInt(array, 2);
-            int ballAmount = ByteArray.readInt(array, 2);
+            int ratio = ByteArray.readInt(reader, 2);
+            int ballAmount = ByteArray.readInt(reader, 2);
             this.samurai.ballControlCenter.setupCurrentFromServer(ballAmount);
             // A machine with balls still on it resumes as a round in progress, with exit and bet
             // changes locked.
@@ -418,17 +417,17 @@ namespace Game16
 
         private void Rcv23GameResult(ref byte[] data)
         {
-            ByteArray array = new ByteArray(data);
-            array.position = 1;
-            byte[] buffer = new byte[3];
-            buffer[0] = 0x18;
+            ByteArray reader = new ByteArray(data);
+            reader.position = 1;
+            byte[] ack = new byte[3];
+            ack[0] = 0x18;
             // Acknowledges with opcode 0x18 and a count of zero, the same format as
             // CheckBallAmount.
-            bool flag = GameNetworkMgr.Current.SendData(buffer);
+            GameNetworkMgr.Current.SendData(ack);
             this.samurai.barMachina.bonusMachina.washBonus();
             // Kept as the authoritative balance and applied in WaitTimeRunScoreEnd if local money
             // does not match it.
-            this.finalRentetiaMoney = ByteArray.readInt(array, 4);
+            this.finalRentetiaMoney = ByteArray.readInt(reader, 4);
             if (this.controlPanel.scoreValue > 0L)
             {
                 SoundManager.GetInstance.PlayOnce(15);
@@ -464,17 +463,17 @@ namespace Game16
         /// Symbols 10 and 11 are shown as single letters so that each symbol takes one character in
         /// the result string.
         /// </summary>
-        private string GetTranslate(int num)
+        private string GetTranslate(int symbol)
         {
-            if (num == 10)
+            if (symbol == 10)
             {
                 return "A";
             }
-            if (num == 11)
+            if (symbol == 11)
             {
                 return "B";
             }
-            return num.ToString();
+            return symbol.ToString();
         }
 
         public void lastBallHit()
@@ -488,17 +487,17 @@ namespace Game16
             {
                 case 20:
                 {
-                    ByteArray array = new ByteArray(Data);
-                    array.position = 1;
-                    int num = ByteArray.readInt(array, 1);
+                    ByteArray reader = new ByteArray(Data);
+                    reader.position = 1;
+                    int result = ByteArray.readInt(reader, 1);
                     // Result 1 accepts the bet; result 0 carries a message and undoes the round
                     // locally; any other value is ignored.
-                    if (num != 1)
+                    if (result != 1)
                     {
-                        if (num == 0)
+                        if (result == 0)
                         {
-                            string text1 = ByteArray.readString(array);
-                            UIMsgBox.Show(text1, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+                            string message = ByteArray.readString(reader);
+                            UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                             this.samurai.ballControlCenter.resetAllBall();
                             this.isGamePlay = false;
                             this.autoForceStart = false;
@@ -578,16 +577,16 @@ namespace Game16
             this.currentWin = 0;
             this.isUpdate184 = false;
             this.isBetFinish = false;
-            int num = 0;
+            int requiredMoney = 0;
             // Auto play needs at least 50 balls' worth of money at the current ratio: ratio 10
             // needs 1000.
-            num = this.currentRentetiaMoney * 50;
+            requiredMoney = this.currentRentetiaMoney * 50;
             this.totalBonusTimes = 0;
             this.samurai.ballControlCenter.resetAllBall();
             if (!this.controlPanel.offlineMode)
             {
                 // A failed bet stops auto play even when there is enough money.
-                if (!this.isBetFail && (Lobby.BasicInfo.Money >= num))
+                if (!this.isBetFail && (Lobby.BasicInfo.Money >= requiredMoney))
                 {
                     if (this.controlPanel.IsAutoBet(true))
                     {
@@ -607,7 +606,7 @@ namespace Game16
                 {
                     if ((this.controlPanel.m_AutoBet.GetBetValue() > 0) && !this.isBetFail)
                     {
-                        if (Lobby.BasicInfo.Money < num)
+                        if (Lobby.BasicInfo.Money < requiredMoney)
                         {
                             UIMsgBox.Show(RentetiaUtility.GetSystemMsg(0x20), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                         }
@@ -669,7 +668,7 @@ namespace Game16
 
         public void RunScoreEnd()
         {
-            Coroutine coroutine = CoroutineMgr.GetInstance.StartCoroutine(this.WaitTimeRunScoreEnd());
+            CoroutineMgr.GetInstance.StartCoroutine(this.WaitTimeRunScoreEnd());
         }
 
         private IEnumerator WaitTimeRunScoreEnd()
@@ -867,60 +866,61 @@ namespace Game16
             // Bet packet: opcode 20, then ratio and ball count, each as two big-endian bytes;
             // values above 65535 wrap.
             byte[] data = new byte[] { 20, (byte) (ballType / 0x100), (byte) (ballType % 0x100), (byte) (currentBallAmount / 0x100), (byte) (currentBallAmount % 0x100) };
-            bool flag = GameNetworkMgr.Current.SendData(data);
+            GameNetworkMgr.Current.SendData(data);
             this.controlPanel.m_HistoricalInfo._bPlaying = true;
         }
 
         private void RcvSlotResult(ref byte[] data)
         {
-            int num;
-            string[] strArray;
-            int[] numArray;
+            int symbolCount;
+            string[] symbolTexts;
+            int[] symbols;
             // Slot result packet: after the opcode, a 4-byte payoff, a 1-byte count of 9-symbol
             // rows, then the symbols packed two per byte, high nibble first.
-            ByteArray array = new ByteArray(data);
-            array.position = 1;
+            ByteArray reader = new ByteArray(data);
+            reader.position = 1;
             this.serverData = string.Empty;
             // Starts at zero, so the opcode byte is included in the comma-separated dump passed on
             // with the result.
-            for (int i = 0; i < array.Count; i++)
+            for (int i = 0; i < reader.Count; i++)
             {
-                this.serverData = this.serverData + array[i] + ",";
+                this.serverData = this.serverData + reader[i] + ",";
             }
-            int payoff = ByteArray.readInt(array, 4);
+            int payoff = ByteArray.readInt(reader, 4);
             this.totalWin += payoff;
-            int num3 = ByteArray.readInt(array, 1);
-            int num4 = 0;
+            int rowCount = ByteArray.readInt(reader, 1);
+            int packedCount = 0;
             string resultTranslate = string.Empty;
             // An even row count fills whole bytes: 2 rows give 18 symbols in 9 packed bytes.
-            if ((num3 % 2) == 0)
+            if ((rowCount % 2) == 0)
             {
-                // Example: num3 = 4 gives num4 = 18 bytes unpacked into num = 36 symbols.
-                num4 = (num3 * 9) / 2;
-                num = num3 * 9;
-                numArray = new int[num];
-                int[] numArray2 = new int[num4];
-                strArray = new string[num];
-                for (int j = 0; j < num4; j++)
+                // Example: rowCount = 4 gives packedCount = 18 bytes unpacked into symbolCount = 36
+                // symbols.
+                packedCount = (rowCount * 9) / 2;
+                symbolCount = rowCount * 9;
+                symbols = new int[symbolCount];
+                int[] packed = new int[packedCount];
+                symbolTexts = new string[symbolCount];
+                for (int j = 0; j < packedCount; j++)
                 {
-                    numArray2[j] = array.readUnsignedByte();
+                    packed[j] = reader.readUnsignedByte();
                 }
-                for (int k = 0; k < num4; k++)
+                for (int k = 0; k < packedCount; k++)
                 {
                     // Each byte holds two symbols of 0..15; 10 and 11 are shown as "A" and "B" by
                     // GetTranslate.
-                    numArray[2 * k] = numArray2[k] >> 4;
-                    numArray[(2 * k) + 1] = numArray2[k] & 15;
-                    strArray[2 * k] = this.GetTranslate(numArray[2 * k]);
-                    strArray[(2 * k) + 1] = this.GetTranslate(numArray[(2 * k) + 1]);
+                    symbols[2 * k] = packed[k] >> 4;
+                    symbols[(2 * k) + 1] = packed[k] & 15;
+                    symbolTexts[2 * k] = this.GetTranslate(symbols[2 * k]);
+                    symbolTexts[(2 * k) + 1] = this.GetTranslate(symbols[(2 * k) + 1]);
                 }
-                for (int m = 0; m < strArray.Length; m++)
+                for (int m = 0; m < symbolTexts.Length; m++)
                 {
-                    resultTranslate = resultTranslate + strArray[m];
+                    resultTranslate = resultTranslate + symbolTexts[m];
                     // A "-" separates each group of 9 symbols, but none follows the last group.
                     if (((m + 1) % 9) == 0)
                     {
-                        if (m != (strArray.Length - 1))
+                        if (m != (symbolTexts.Length - 1))
                         {
                             resultTranslate = resultTranslate + "-";
                         }
@@ -928,11 +928,11 @@ namespace Game16
                         // marker, with 8 rows a "W-" marker.
                         if (m == 8)
                         {
-                            if (num3 == 2)
+                            if (rowCount == 2)
                             {
                                 resultTranslate = resultTranslate + "X-";
                             }
-                            else if (num3 == 8)
+                            else if (rowCount == 8)
                             {
                                 resultTranslate = resultTranslate + "W-";
                             }
@@ -942,46 +942,46 @@ namespace Game16
             }
             else
             {
-                // An odd row count leaves one symbol over: num3 = 3 gives 13 packed bytes (26
+                // An odd row count leaves one symbol over: rowCount = 3 gives 13 packed bytes (26
                 // symbols) plus one final symbol read as a whole byte.
-                num4 = (num3 * 9) / 2;
-                num = num3 * 9;
-                numArray = new int[num];
-                strArray = new string[num];
-                int[] numArray4 = new int[num4];
-                for (int n = 0; n < num4; n++)
+                packedCount = (rowCount * 9) / 2;
+                symbolCount = rowCount * 9;
+                symbols = new int[symbolCount];
+                symbolTexts = new string[symbolCount];
+                int[] packed = new int[packedCount];
+                for (int n = 0; n < packedCount; n++)
                 {
-                    numArray4[n] = array.readUnsignedByte();
+                    packed[n] = reader.readUnsignedByte();
                 }
-                for (int num8 = 0; num8 < num4; num8++)
+                for (int k = 0; k < packedCount; k++)
                 {
-                    numArray[2 * num8] = numArray4[num8] >> 4;
-                    numArray[(2 * num8) + 1] = numArray4[num8] & 15;
-                    strArray[2 * num8] = this.GetTranslate(numArray[2 * num8]);
-                    strArray[(2 * num8) + 1] = this.GetTranslate(numArray[(2 * num8) + 1]);
+                    symbols[2 * k] = packed[k] >> 4;
+                    symbols[(2 * k) + 1] = packed[k] & 15;
+                    symbolTexts[2 * k] = this.GetTranslate(symbols[2 * k]);
+                    symbolTexts[(2 * k) + 1] = this.GetTranslate(symbols[(2 * k) + 1]);
                 }
                 // The last symbol is read as its own byte because it does not fit the nibble
                 // pairs.
-                numArray[numArray.Length - 1] = ByteArray.readInt(array, 1);
-                strArray[numArray.Length - 1] = this.GetTranslate(numArray[numArray.Length - 1]);
-                for (int num9 = 0; num9 < numArray.Length; num9++)
+                symbols[symbols.Length - 1] = ByteArray.readInt(reader, 1);
+                symbolTexts[symbols.Length - 1] = this.GetTranslate(symbols[symbols.Length - 1]);
+                for (int m = 0; m < symbols.Length; m++)
                 {
-                    resultTranslate = resultTranslate + strArray[num9];
-                    if (((num9 + 1) % 9) == 0)
+                    resultTranslate = resultTranslate + symbolTexts[m];
+                    if (((m + 1) % 9) == 0)
                     {
-                        if (num9 != (numArray.Length - 1))
+                        if (m != (symbols.Length - 1))
                         {
                             resultTranslate = resultTranslate + "-";
                         }
                         // With 9 rows, "W-" follows the first row and "X-" follows index 71, the
                         // end of the eighth row.
-                        if (num3 == 9)
+                        if (rowCount == 9)
                         {
-                            if (num9 == 8)
+                            if (m == 8)
                             {
                                 resultTranslate = resultTranslate + "W-";
                             }
-                            else if (num9 == 0x47)
+                            else if (m == 0x47)
                             {
                                 resultTranslate = resultTranslate + "X-";
                             }
@@ -990,14 +990,14 @@ namespace Game16
                 }
                 // Only checked for odd row counts; if symbols 0, 2, 4, 6 and 8 of the first row
                 // are all "B", "-L" is appended.
-                if ((((strArray[0] == "B") && (strArray[2] == "B")) && (strArray[4] == "B")) && ((strArray[6] == "B") && (strArray[8] == "B")))
+                if ((((symbolTexts[0] == "B") && (symbolTexts[2] == "B")) && (symbolTexts[4] == "B")) && ((symbolTexts[6] == "B") && (symbolTexts[8] == "B")))
                 {
                     resultTranslate = resultTranslate + "-L";
                 }
             }
             // finalRentetiaMoney comes from the last game-result packet (0x17), so it may be from
             // an earlier round here.
-            this.samurai.ReceiveFromServerBet(this.finalRentetiaMoney, payoff, num3, resultTranslate, this.serverData);
+            this.samurai.ReceiveFromServerBet(this.finalRentetiaMoney, payoff, rowCount, resultTranslate, this.serverData);
             // isRunSlot stays set until processAutoNext clears it, and it holds back the
             // all-balls-asleep check in Update.
             if (!this.isRunSlot)
@@ -1055,7 +1055,7 @@ namespace Game16
                             // Asks the server for the game result (0x17); the reply goes through
                             // Rcv23GameResult.
                             byte[] data = ByteUtility.Concat(new byte[][] { new byte[] { 0x17 } });
-                            bool flag = GameNetworkMgr.Current.SendData(data);
+                            GameNetworkMgr.Current.SendData(data);
                             this.lockAll = false;
                         }
                         else
@@ -1063,7 +1063,7 @@ namespace Game16
                             this.samurai.barMachina.bonusMachina.washBonus();
                             if (this.controlPanel.scoreValue > 0L)
                             {
-                                AudioSource source2 = SoundManager.GetInstance.PlayOnce(15);
+                                SoundManager.GetInstance.PlayOnce(15);
                                 this.winShow.FadeIn(5, this.controlPanel.scoreValue, BigWinType.None, null);
                             }
                             this.controlPanel.RunScoreAfterFlash(false);
