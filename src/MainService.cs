@@ -186,7 +186,7 @@ public class MainService : NetService
         /// </summary>
         public byte[] ConvertToBytes()
         {
-            byte[] header = new byte[] { (byte)0x00, (byte)0xf0, (byte)0x01, (byte)platform };
+            byte[] header = new byte[] { 0x00, 0xf0, 0x01, (byte)platform };
             byte[] verstionLength = ByteTool.intToBytes(Encoding.Unicode.GetByteCount(verstion));
             byte[] machineIdLength = ByteTool.intToBytes(Encoding.Unicode.GetByteCount(machineId));
             byte[] appNameLength = ByteTool.intToBytes(Encoding.Unicode.GetByteCount(appName));
@@ -272,16 +272,16 @@ public class MainService : NetService
         int rId = random.Next(0, 10000000);
         // D4 pads to at least four digits, and the first four digits are then kept. So 42 gives
         // "0042" and 1234567 gives "1234". Only 10000 distinct guest names can result.
-        string idx = string.Format("{0:D4}", rId).Substring(0, 4);
-        string accountStr = "New-" + idx;
-        string passwordStr = "[Mobi" + idx;
+        string guestNumber = string.Format("{0:D4}", rId).Substring(0, 4);
+        string accountStr = "New-" + guestNumber;
+        string passwordStr = "[Mobi" + guestNumber;
 
         MainService.LoginInfo info = new MainService.LoginInfo();
         info.type = AccountType.Old;
         info.account = accountStr;
         info.password = passwordStr;
 
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginByOldAccount()
@@ -291,7 +291,7 @@ public class MainService : NetService
         info.account = account;
         info.password = password;
 
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginBySolroTixApp()
@@ -314,7 +314,7 @@ public class MainService : NetService
         info.solrotixAppId = idparams[0];
         info.solrotixAppKey = idparams[1];
 
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginBySolroTixWeb()
@@ -325,7 +325,7 @@ public class MainService : NetService
         // for the app login.
         info.solrotixWebKey = solroTixLoginCode;
 
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginByGoogleAccount()
@@ -333,7 +333,7 @@ public class MainService : NetService
         MainService.LoginInfo info = new MainService.LoginInfo();
         info.type = AccountType.Google;
         info.thirdPartyId = GoogleLoginMgr.IDToken;
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginByFacebookAccount()
@@ -351,7 +351,7 @@ public class MainService : NetService
         // The stored account string is sent as the third-party id, and the account and password
         // fields are left empty.
         info.thirdPartyId = account;
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     void LoginByInstantPlayAccount()
@@ -360,7 +360,7 @@ public class MainService : NetService
         // Only the device-derived instantPlayId set by the LoginInfo constructor identifies this
         // login.
         info.type = AccountType.InstantPlay;
-        var result = this.SendMessage(info.ConvertToBytes());
+        this.SendMessage(info.ConvertToBytes());
     }
 
     /// <summary>
@@ -564,7 +564,7 @@ public class MainService : NetService
             waitingPacket packet = delayPackets[0];
             var data = packet.data;
             delayPackets.RemoveAt(0);
-            bool result = processPacket(ref data);
+            processPacket(ref data);
         }
     }
 
