@@ -91,7 +91,7 @@ public	class	MachineSelector : MonoBehaviour {
 				if(Data[0] == 0x01)
 				{
 					List<int> seat=new List<int> ();
-					List<int> recerve=new List<int> ();
+					List<int> reserved=new List<int> ();
 					List<int> times=new List<int> ();
 
 					int index =1;
@@ -111,7 +111,7 @@ public	class	MachineSelector : MonoBehaviour {
 						}
 						else if(code == 2)
 						{
-							recerve.Add (s);
+							reserved.Add (s);
 							// This packed format carries no countdown, so reserved seats get
 							// int.MaxValue in place of a number of seconds.
 							times.Add (int.MaxValue);
@@ -130,7 +130,7 @@ public	class	MachineSelector : MonoBehaviour {
 						}
 						else if(code == 2)
 						{
-							recerve.Add (s);
+							reserved.Add (s);
 							times.Add (int.MaxValue);
 						}
 						
@@ -145,7 +145,7 @@ public	class	MachineSelector : MonoBehaviour {
 						}
 						else if(code == 2)
 						{
-							recerve.Add (s);
+							reserved.Add (s);
 							times.Add (int.MaxValue);
 						}
 						
@@ -160,7 +160,7 @@ public	class	MachineSelector : MonoBehaviour {
 						}
 						else if(code == 2)
 						{
-							recerve.Add (s);
+							reserved.Add (s);
 							times.Add (int.MaxValue);
 						}
 						
@@ -177,7 +177,7 @@ public	class	MachineSelector : MonoBehaviour {
 						}
 						else if(code == 2)
 						{
-							recerve.Add (s);
+							reserved.Add (s);
 							times.Add (int.MaxValue);
 						}
 						
@@ -189,7 +189,7 @@ public	class	MachineSelector : MonoBehaviour {
 					}
 					
 					parseSeatData(seat.ToArray ());
-					parseReserveData (recerve.ToArray (),times.ToArray ());
+					parseReserveData (reserved.ToArray (),times.ToArray ());
 				return;
 				}
 				
@@ -358,7 +358,7 @@ public	class	MachineSelector : MonoBehaviour {
 				displayer = new GameObject[visibleW*visibleH+2*visibleH];//space room for drag.
 				for(int dx=0;dx<displayer.Length;++dx) 
 				{
-					GameObject     board                   = (GameObject)UnityEngine.Object.Instantiate(subUnitPrefab);
+					GameObject     board                   = UnityEngine.Object.Instantiate(subUnitPrefab);
 
 					if (iuniqueSeatpic != null) {
 						board.GetComponent<MachineUnit>().basicSetup(iuniqueSeatpic, this);
@@ -477,12 +477,12 @@ public	class	MachineSelector : MonoBehaviour {
 		/// </summary>
 		public void AutoKeepMachine(string msgPacket)
 		{
-			string[] str=msgPacket.Split('-');
-			if(str.Length<2)
+			string[] parts=msgPacket.Split('-');
+			if(parts.Length<2)
 			{
 				return;
 			}
-			if(!int.TryParse(str[0].Replace("NO:",string.Empty),out keepMachineNumber))
+			if(!int.TryParse(parts[0].Replace("NO:",string.Empty),out keepMachineNumber))
 			{
 				return;
 			}
@@ -490,18 +490,18 @@ public	class	MachineSelector : MonoBehaviour {
 			{
 				return;
 			}
-			string[] str2=str[1].Split(':');
-			if(str2.Length<2)
+			string[] labelParts=parts[1].Split(':');
+			if(labelParts.Length<2)
 			{
 				return;
 			}
-			int mTimer;
-			if(!int.TryParse(str2[1],out mTimer))
+			int minutes;
+			if(!int.TryParse(labelParts[1],out minutes))
 			{
 				return;
 			}
-			string nMsgPacket=RentetiaUtility.GetSystemMsg(327)+str[0]+Environment.NewLine+
-							  RentetiaUtility.GetSystemMsg(12229)+str2[0]+":"+mTimer.ToString("D2")+Environment.NewLine+
+			string message=RentetiaUtility.GetSystemMsg(327)+parts[0]+Environment.NewLine+
+							  RentetiaUtility.GetSystemMsg(12229)+labelParts[0]+":"+minutes.ToString("D2")+Environment.NewLine+
 							  RentetiaUtility.GetSystemMsg(12012);
 			if(m_OldMachine.gameObject.activeSelf)
 			{
@@ -509,7 +509,7 @@ public	class	MachineSelector : MonoBehaviour {
 			}
 			else
 			{
-				UIMsgBox.Show(nMsgPacket,onAutoSelectMachine,null,MsgBoxType.MsgBoxType_DurationOkCancel,10f);
+				UIMsgBox.Show(message,onAutoSelectMachine,null,MsgBoxType.MsgBoxType_DurationOkCancel,10f);
 			}
 		}
 		
@@ -731,7 +731,7 @@ public	class	MachineSelector : MonoBehaviour {
 				{
 					EnterGameBO=new byte[]{11, (byte)(machineNumber/256), (byte)(machineNumber%256)};
 				}
-				bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+				GameNetworkMgr.Current.Write(EnterGameBO);
 			}
 		}
 		
@@ -806,7 +806,7 @@ public	class	MachineSelector : MonoBehaviour {
 					}else{
 						if(GameNetworkMgr.Current == null)return;
 						byte[] EnterGameBO=new byte[]{3, (byte)(pressSeat/256), (byte)(pressSeat%256)};
-						bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+						GameNetworkMgr.Current.Write(EnterGameBO);
 					}
 				}
 			}
@@ -917,7 +917,7 @@ public	class	MachineSelector : MonoBehaviour {
 			itemPosition.x	=	fixedWidth*(sequence / visibleH);
 			itemPosition.y	=	-fixedHeight*(sequence % visibleH)+middleDelta;
 			
-			int dataIndex = objectLocations.Add(itemPosition);
+			objectLocations.Add(itemPosition);
 		}
 
 		public  void     resize()
@@ -1079,7 +1079,7 @@ public	class	MachineSelector : MonoBehaviour {
 				}
 				if(EnterGameBO != null)
 				{
-					bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+					GameNetworkMgr.Current.Write(EnterGameBO);
 				}
 			}
 		}
@@ -1120,13 +1120,13 @@ public	class	MachineSelector : MonoBehaviour {
 					else
 					{
 						EnterGameBO=new byte[]{11, (byte)(GameFramework.IsMixGame(gameID)?1:0)};
-						bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+						GameNetworkMgr.Current.Write(EnterGameBO);
 					}
 				}
 				else if(m_MachineType == enuMachineType.SingleMachine)
 				{
 					EnterGameBO=new byte[]{11,  (byte)(GameFramework.IsMixGame(gameID)?1:0)};
-					bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+					GameNetworkMgr.Current.Write(EnterGameBO);
 				}
 				else if(m_MachineType == enuMachineType.MultiRatioMachine)
 				{
@@ -1135,7 +1135,7 @@ public	class	MachineSelector : MonoBehaviour {
 								 (byte)(m_MultiRatioMachine.GetSelectedRatio() >> 8 &0xFF), 
 								 (byte)(m_MultiRatioMachine.GetSelectedRatio()&0xFF)};
 
-					bool result = GameNetworkMgr.Current.Write(EnterGameBO);
+					GameNetworkMgr.Current.Write(EnterGameBO);
 					m_MultiRatioMachine.OnClickEnterMulti();
 				}
 			}
