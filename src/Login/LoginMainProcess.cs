@@ -88,7 +88,7 @@ namespace Login
 
         private void delPacketProcessor()
         {
-            bool flag = XMain.instance.delPacketProcessor(240);
+            XMain.instance.delPacketProcessor(240);
         }
 
         public void HideAll()
@@ -185,7 +185,7 @@ namespace Login
         {
             this.solrotixUrl = string.Format(RentetiaUtility.GetSystemMsg(0x52fa), "1");
             XMain.gameServiceCode = 0;
-            bool flag = XMain.instance.loginCreated(this);
+            XMain.instance.loginCreated(this);
             MainService.loginType = MainService.LoginType.LoginTypeCount;
             RentetiaUtility.EscapeURLSetString("10ActivityCode", string.Empty);
             UIEventListener.Get(this.forgetPwd).onClick = new UIEventListener.VoidDelegate(this.onClickForgetPwd);
@@ -212,10 +212,10 @@ namespace Login
                 string installSourceString = Public.ImagePicker.getInstallSourceString();
                 if (!string.IsNullOrEmpty(installSourceString) && installSourceString.StartsWith("1_"))
                 {
-                    string[] strArray = installSourceString.Split(new char[] { '_' });
-                    if (strArray.Length >= 3)
+                    string[] sourceParts = installSourceString.Split(new char[] { '_' });
+                    if (sourceParts.Length >= 3)
                     {
-                        PlayerPrefs.SetString("FirstInstallSourceRedCode", strArray[2]);
+                        PlayerPrefs.SetString("FirstInstallSourceRedCode", sourceParts[2]);
                         PlayerPrefs.Save();
                     }
                 }
@@ -349,18 +349,18 @@ namespace Login
                     {
                         XMain.instance.DestroyLoading();
                         this.InitUI(true);
-                        string str2 = GashApiBehavior.GashAccessToken.Replace("LoginError", string.Empty);
-                        if (str2.Equals("User No Login"))
+                        string errorText = GashApiBehavior.GashAccessToken.Replace("LoginError", string.Empty);
+                        if (errorText.Equals("User No Login"))
                         {
                             UIMsgBox.Show("請開啟 beanfun! APP 並登入會員帳號", null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                         }
-                        else if (str2.Equals("GASH APP NOT FOUND"))
+                        else if (errorText.Equals("GASH APP NOT FOUND"))
                         {
                             UIMsgBox.Show("請下載 beanfun! APP 並登入會員帳號", null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                         }
                         else
                         {
-                            UIMsgBox.Show("登入失敗: " + str2, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+                            UIMsgBox.Show("登入失敗: " + errorText, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                         }
                     }
                 }
@@ -435,11 +435,11 @@ namespace Login
             this.HideAll();
             this.loginPanel.SetActive(true);
             this.normalLoginPanel.SetActive(true);
-            string[] strArray = XMain.instance.localSetting.userName.Split(new char[] { ',' });
-            if (strArray.Length >= 2)
+            string[] savedLogin = XMain.instance.localSetting.userName.Split(new char[] { ',' });
+            if (savedLogin.Length >= 2)
             {
-                this.inputAccount.value = strArray[0];
-                this.inputPassword.value = strArray[1];
+                this.inputAccount.value = savedLogin[0];
+                this.inputPassword.value = savedLogin[1];
             }
             MainService.loginType = MainService.LoginType.LoginByOldAccount;
         }
@@ -483,9 +483,8 @@ namespace Login
         {
             long spaceFree = Caching.defaultCache.spaceFree;
             Caching.defaultCache.ClearCache();
-            object[] objArray1 = new object[] { "Free Cache\nBefore: ", spaceFree, " bytes\nAfter: ", Caching.defaultCache.maximumAvailableStorageSpace, " bytes" };
-            string str = string.Concat(objArray1);
-            UIMsgBox.Show(str, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+            string message = string.Concat(new object[] { "Free Cache\nBefore: ", spaceFree, " bytes\nAfter: ", Caching.defaultCache.maximumAvailableStorageSpace, " bytes" });
+            UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
         }
 
         public void onClickInstantPlay()
@@ -747,13 +746,13 @@ namespace Login
                         {
                             if (child.GetChild(j).name.Equals("04ContentDate"))
                             {
-                                int num3 = (int) (this.timePassword % 60L);
-                                int num4 = (int) (this.timePassword / 60L);
-                                int num5 = num4 % 60;
-                                int num6 = num4 / 60;
-                                int num7 = num6 % 0x18;
-                                int num8 = num6 / 0x18;
-                                child.GetChild(j).GetComponent<UILabel>().text = string.Format(RentetiaUtility.GetSystemMsg(0x5214), new object[] { num8, num7, num5, num3 });
+                                int seconds = (int) (this.timePassword % 60L);
+                                int totalMinutes = (int) (this.timePassword / 60L);
+                                int minutes = totalMinutes % 60;
+                                int totalHours = totalMinutes / 60;
+                                int hours = totalHours % 0x18;
+                                int days = totalHours / 0x18;
+                                child.GetChild(j).GetComponent<UILabel>().text = string.Format(RentetiaUtility.GetSystemMsg(0x5214), new object[] { days, hours, minutes, seconds });
                             }
                         }
                     }
@@ -814,10 +813,10 @@ namespace Login
                     Transform child = t.GetChild(i);
                     if (child.name.Equals("02inputOld"))
                     {
-                        SystemLabel component = child.GetChild(1).GetComponent<SystemLabel>();
-                        component.systemCode = !this.isForgetPassword ? 0x5222 : 0x52de;
-                        component.refreshText();
-                        component.GetComponent<UILabel>().color = !this.isForgetPassword ? Color.white : Color.gray;
+                        SystemLabel oldLabel = child.GetChild(1).GetComponent<SystemLabel>();
+                        oldLabel.systemCode = !this.isForgetPassword ? 0x5222 : 0x52de;
+                        oldLabel.refreshText();
+                        oldLabel.GetComponent<UILabel>().color = !this.isForgetPassword ? Color.white : Color.gray;
                         child.GetComponent<UISprite>().color = !this.isForgetPassword ? Color.white : Color.gray;
                         child.GetComponent<UIInput>().enabled = !this.isForgetPassword;
                         child.GetComponent<BoxCollider>().enabled = !this.isForgetPassword;
@@ -828,8 +827,7 @@ namespace Login
                         SystemLabel subTitleLabel = child.GetComponent<SystemLabel>();
                         subTitleLabel.systemCode = !this.isForgetPassword ? 0x5276 : 0x52dd;
                         subTitleLabel.refreshText();
-                        UILabel label2 = subTitleLabel.GetComponent<UILabel>();
-                        label2.alignment = NGUIText.Alignment.Left;
+                        subTitleLabel.GetComponent<UILabel>().alignment = NGUIText.Alignment.Left;
                     }
                     else if (child.name.Equals("00Title"))
                     {
@@ -951,9 +949,9 @@ namespace Login
 
         private bool RcvFBLoginResutl(ref byte[] Data)
         {
-            string[] strArray = TextTool.safeGetUTF16String(Data, 3, Data.Length - 3).Split(new char[] { '\t' });
+            string[] fields = TextTool.safeGetUTF16String(Data, 3, Data.Length - 3).Split(new char[] { '\t' });
             XMain.instance.DestroyLoading();
-            if (string.IsNullOrEmpty(strArray[0]))
+            if (string.IsNullOrEmpty(fields[0]))
             {
                 UIMsgBox.Show(RentetiaUtility.GetSystemMsg(0x52af), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 return true;
@@ -962,8 +960,8 @@ namespace Login
             {
                 return true;
             }
-            XMain.instance.m_FacebookID = strArray[0];
-            XMain.instance.m_FacebookName = this.GetFBPlayerName(strArray[1]);
+            XMain.instance.m_FacebookID = fields[0];
+            XMain.instance.m_FacebookName = this.GetFBPlayerName(fields[1]);
             if (this.m_FBLoginMgr != null)
             {
                 this.m_FBLoginMgr.OpenFBCreatePage();
@@ -1002,9 +1000,9 @@ namespace Login
                 {
                     int index = data[3];
                     bool femaleJobChange = data[4] > 0;
-                    int num2 = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
+                    int level = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
                     string name = TextTool.safeGetUTF16String(data, 8, data.Length - 8);
-                    this.selectCharPanel.AddChar(index, femaleJobChange, num2, name);
+                    this.selectCharPanel.AddChar(index, femaleJobChange, level, name);
                     break;
                 }
             }
@@ -1014,10 +1012,10 @@ namespace Login
         private bool recvSolrotixID(ref byte[] data)
         {
             XMain.instance.DestroyLoading();
-            int num = data[2] & 0xff;
-            if (num != 0)
+            int result = data[2] & 0xff;
+            if (result != 0)
             {
-                if (num == 1)
+                if (result == 1)
                 {
                     this.ShowSolrotixSelectCharacterPanel();
                 }
@@ -1032,10 +1030,10 @@ namespace Login
 
         private bool recvNewsSendResult(ref byte[] data)
         {
-            int num = data[2] & 0xff;
-            if (num != 0)
+            int result = data[2] & 0xff;
+            if (result != 0)
             {
-                if (num == 1)
+                if (result == 1)
                 {
                     this.createCharRedPanel.recvCheckSuccess();
                 }
@@ -1068,13 +1066,13 @@ namespace Login
                 {
                     int index = data[3];
                     bool femaleJobChange = data[4] > 0;
-                    int num2 = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
+                    int level = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
                     string name = TextTool.safeGetUTF16String(data, 8, data.Length - 8);
                     this.ShowSolrotixSelectCharacterPanel();
-                    this.selectCharPanel.AddChar(index, femaleJobChange, num2, name);
+                    this.selectCharPanel.AddChar(index, femaleJobChange, level, name);
                     Lobby.BasicInfo.playerName = name;
                     XMain.instance.imagePicker.uploadDefaultPhoto(true);
-                    if (this.has300point && (num2 == 1))
+                    if (this.has300point && (level == 1))
                     {
                         XMain.instance.DestroyLoading();
                         this.has300point = false;
@@ -1083,13 +1081,13 @@ namespace Login
                         TeachMgr.TeachOn(name);
                         if (!PlayerPrefs.HasKey("FirstCreateSource"))
                         {
-                            string str2 = XMain.instance.GetFirstInstallSource();
-                            if (!string.IsNullOrEmpty(str2))
+                            string installSource = XMain.instance.GetFirstInstallSource();
+                            if (!string.IsNullOrEmpty(installSource))
                             {
-                                byte[] buffer = new byte[] { 0, 3, 4 };
-                                byte[] src = Encoding.Unicode.GetBytes(str2);
-                                byte[] buffer3 = ByteConverter.GetLengthBytes(src.Length);
-                                bool flag = XMain.instance.send(ByteConverter.Concat(new byte[][] { buffer, buffer3, src }));
+                                byte[] header = new byte[] { 0, 3, 4 };
+                                byte[] sourceBytes = Encoding.Unicode.GetBytes(installSource);
+                                byte[] lengthBytes = ByteConverter.GetLengthBytes(sourceBytes.Length);
+                                XMain.instance.send(ByteConverter.Concat(new byte[][] { header, lengthBytes, sourceBytes }));
                                 PlayerPrefs.SetInt("FirstCreateSource", 1);
                                 PlayerPrefs.Save();
                             }
@@ -1129,16 +1127,16 @@ namespace Login
 
         private bool recvSolrotixConnectAccount(ref byte[] data)
         {
-            int num = data[2] & 0xff;
-            if (num != 0)
+            int result = data[2] & 0xff;
+            if (result != 0)
             {
-                if (num == 1)
+                if (result == 1)
                 {
                     int index = data[3];
                     bool femaleJobChange = data[4] > 0;
-                    int num3 = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
+                    int level = ByteConverter.ReadInt32(new byte[] { 0, data[5], data[6], data[7] }, 0);
                     string name = TextTool.safeGetUTF16String(data, 8, data.Length - 8);
-                    this.selectCharPanel.AddChar(index, femaleJobChange, num3, name);
+                    this.selectCharPanel.AddChar(index, femaleJobChange, level, name);
                     UIMsgBox.Show(RentetiaUtility.GetSystemMsg(0x2fa7), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 }
             }
@@ -1183,42 +1181,42 @@ namespace Login
             }
             else if (data[2] == 0x15)
             {
-                List<byte> list = new List<byte>(data);
-                byte[] buffer = list.GetRange(1, list.Count - 1).ToArray();
-                bool flag = this.RcvFBCreateFail(ref buffer);
+                List<byte> bytes = new List<byte>(data);
+                byte[] payload = bytes.GetRange(1, bytes.Count - 1).ToArray();
+                this.RcvFBCreateFail(ref payload);
             }
             else if (data[2] == 0x16)
             {
-                List<byte> list2 = new List<byte>(data);
-                byte[] buffer2 = list2.GetRange(1, list2.Count - 1).ToArray();
-                this.recvSolrotixCreateChar(ref buffer2);
+                List<byte> bytes = new List<byte>(data);
+                byte[] payload = bytes.GetRange(1, bytes.Count - 1).ToArray();
+                this.recvSolrotixCreateChar(ref payload);
             }
             else if (data[2] == 30)
             {
-                int num = ByteConverter.ReadShort(data, 3);
-                if ((5 + num) > data.Length)
+                int length = ByteConverter.ReadShort(data, 3);
+                if ((5 + length) > data.Length)
                 {
                     return true;
                 }
-                referral = TextTool.safeGetUTF16String(data, 5, num);
+                referral = TextTool.safeGetUTF16String(data, 5, length);
             }
             else if (data[2] == 40)
             {
-                List<byte> list3 = new List<byte>(data);
-                byte[] buffer3 = list3.GetRange(1, list3.Count - 1).ToArray();
-                this.recvSolrotixPwdResult(ref buffer3);
+                List<byte> bytes = new List<byte>(data);
+                byte[] payload = bytes.GetRange(1, bytes.Count - 1).ToArray();
+                this.recvSolrotixPwdResult(ref payload);
             }
             else if (data[2] == 0x29)
             {
-                List<byte> list4 = new List<byte>(data);
-                byte[] buffer4 = list4.GetRange(1, list4.Count - 1).ToArray();
-                this.recvTreasurePwdResult(ref buffer4);
+                List<byte> bytes = new List<byte>(data);
+                byte[] payload = bytes.GetRange(1, bytes.Count - 1).ToArray();
+                this.recvTreasurePwdResult(ref payload);
             }
             else if (data[2] == 50)
             {
-                List<byte> list5 = new List<byte>(data);
-                byte[] buffer5 = list5.GetRange(1, list5.Count - 1).ToArray();
-                this.RcvFBLoginResutl(ref buffer5);
+                List<byte> bytes = new List<byte>(data);
+                byte[] payload = bytes.GetRange(1, bytes.Count - 1).ToArray();
+                this.RcvFBLoginResutl(ref payload);
             }
             return true;
         }
@@ -1254,12 +1252,12 @@ namespace Login
                     {
                         string connectText = TextTool.safeGetUTF16String(data, 4, data.Length - 4);
                         string didConnect = RentetiaUtility.EncryptDES(connectText);
-                        string text = RentetiaUtility.GetDeviceIdFromFile(didConnect, "didServer.txt");
+                        RentetiaUtility.GetDeviceIdFromFile(didConnect, "didServer.txt");
                     }
-                    LoginSelectLogin component = XMain.instance.login.selectLoginPanel.GetComponent<LoginSelectLogin>();
-                    if (component != null)
+                    LoginSelectLogin selectLogin = XMain.instance.login.selectLoginPanel.GetComponent<LoginSelectLogin>();
+                    if (selectLogin != null)
                     {
-                        component.ShowMobilePage(data[3] == 1);
+                        selectLogin.ShowMobilePage(data[3] == 1);
                     }
                 }
             }
@@ -1290,12 +1288,12 @@ namespace Login
                 }
                 else
                 {
-                    byte[] buffer = new byte[] { 0, 240, 12 };
-                    byte[] src = Encoding.Unicode.GetBytes(InputValue);
-                    byte[] buffer3 = ByteConverter.GetLengthBytes(src.Length);
-                    byte[] buffer4 = Encoding.Unicode.GetBytes(deviceID);
-                    byte[] buffer5 = ByteConverter.GetLengthBytes(buffer4.Length);
-                    bool flag = XMain.instance.send(ByteConverter.Concat(new byte[][] { buffer, buffer3, src, buffer5, buffer4 }));
+                    byte[] header = new byte[] { 0, 240, 12 };
+                    byte[] codeBytes = Encoding.Unicode.GetBytes(InputValue);
+                    byte[] codeLength = ByteConverter.GetLengthBytes(codeBytes.Length);
+                    byte[] deviceIdBytes = Encoding.Unicode.GetBytes(deviceID);
+                    byte[] deviceIdLength = ByteConverter.GetLengthBytes(deviceIdBytes.Length);
+                    XMain.instance.send(ByteConverter.Concat(new byte[][] { header, codeLength, codeBytes, deviceIdLength, deviceIdBytes }));
                 }
             }
         }
@@ -1307,25 +1305,25 @@ namespace Login
             this.timePassword = ByteConverter.ReadInt64(data, 4);
             this.ShowSolrotixNotificationPanel();
             int startIndex = 12;
-            int num2 = ByteConverter.ReadShort(data, startIndex);
+            int length = ByteConverter.ReadShort(data, startIndex);
             startIndex += 2;
-            if ((startIndex + num2) <= data.Length)
+            if ((startIndex + length) <= data.Length)
             {
-                referral = TextTool.safeGetUTF16String(data, startIndex, num2);
-                startIndex += num2;
+                referral = TextTool.safeGetUTF16String(data, startIndex, length);
+                startIndex += length;
             }
             this.has300point = data[startIndex] != 0;
             startIndex++;
             string message = string.Empty;
-            bool flag = false;
-            num2 = ByteConverter.ReadShort(data, startIndex);
+            bool mobileVerified = false;
+            length = ByteConverter.ReadShort(data, startIndex);
             startIndex += 2;
-            if ((startIndex + num2) <= data.Length)
+            if ((startIndex + length) <= data.Length)
             {
-                message = TextTool.safeGetUTF16String(data, startIndex, num2);
-                startIndex += num2;
+                message = TextTool.safeGetUTF16String(data, startIndex, length);
+                startIndex += length;
             }
-            flag = data[startIndex] != 0;
+            mobileVerified = data[startIndex] != 0;
             startIndex++;
             byte count = data[startIndex];
             startIndex++;
@@ -1343,17 +1341,17 @@ namespace Login
                 startIndex++;
                 bool femaleJobChange = data[startIndex] > 0;
                 startIndex++;
-                int num5 = ByteConverter.ReadInt32(new byte[] { 0, data[startIndex], data[startIndex + 1], data[startIndex + 2] }, 0);
+                int level = ByteConverter.ReadInt32(new byte[] { 0, data[startIndex], data[startIndex + 1], data[startIndex + 2] }, 0);
                 startIndex += 3;
                 string name = string.Empty;
-                num2 = ByteConverter.ReadShort(data, startIndex);
+                length = ByteConverter.ReadShort(data, startIndex);
                 startIndex += 2;
-                if ((startIndex + num2) <= data.Length)
+                if ((startIndex + length) <= data.Length)
                 {
-                    name = TextTool.safeGetUTF16String(data, startIndex, num2);
-                    startIndex += num2;
+                    name = TextTool.safeGetUTF16String(data, startIndex, length);
+                    startIndex += length;
                 }
-                this.selectCharPanel.AddChar(index, femaleJobChange, num5, name);
+                this.selectCharPanel.AddChar(index, femaleJobChange, level, name);
             }
             if (this.m_FBLoginMgr != null)
             {
@@ -1363,7 +1361,7 @@ namespace Login
             {
                 UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
             }
-            if (flag)
+            if (mobileVerified)
             {
                 if (this.m_FBLoginMgr != null)
                 {
