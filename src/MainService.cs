@@ -70,13 +70,13 @@ public class MainService : NetService
     //外部需要得知登入狀況
     public delegate void FUNDEF_VoidEvent();
     public event FUNDEF_VoidEvent onLoginSuccess; // function()
-    public delegate void FUNDEF_VoidEvent2Str(string str1, string str2);
+    public delegate void FUNDEF_VoidEvent2Str(string title, string message);
     public event FUNDEF_VoidEvent2Str onLoginFailed; // function(strTitle, strMsg)
-    public delegate void FUNDEF_VoidEvent1Str(string str1);
+    public delegate void FUNDEF_VoidEvent1Str(string message);
     public event FUNDEF_VoidEvent1Str onRcvAMGMsg; // function(strMsg)
     public delegate bool FUNDEF_BoolEvent();
     public event FUNDEF_BoolEvent isLobbyExist;// function()
-    public delegate void FUNDEF_VoidEventBool(bool flag);
+    public delegate void FUNDEF_VoidEventBool(bool reconnecting);
     public event FUNDEF_VoidEventBool onReconnectFlagChanged;// function(bool)
     public event FUNDEF_VoidEvent1Str onDisconnect; // function(strMsg)
 
