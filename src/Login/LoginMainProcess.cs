@@ -1377,6 +1377,6 @@ namespace Login
             }
         }
 
-        public delegate void FUNDEF_VoidEvent1Str(string str1);
+        public delegate void FUNDEF_VoidEvent1Str(string message);
     }
 }
