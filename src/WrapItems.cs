@@ -72,7 +72,7 @@ public class WrapItems : MonoBehaviour
 			}
 			else
 			{
-				localPosition.y = (float)(-i) * (float)m_ItemSize;
+				localPosition.y = (float)(-i) * m_ItemSize;
 			}
 			m_Children[i].localPosition = localPosition;
 		}
