@@ -123,7 +123,7 @@ public class Bot : MonoBehaviour
         }
 
         // When packing returns null, nothing is sent this round.
-        byte[] packData = A.br.aoi(new byte[][] { new byte[] { 0x0, 0x11 }, contentData });
+        byte[] packData = A.NetUtil.Concat(new byte[][] { new byte[] { 0x0, 0x11 }, contentData });
         if (packData != null)
         {
             bool bRet = controller.main.aox(packData);
@@ -198,7 +198,7 @@ public class Bot : MonoBehaviour
         int n0 = 23;
         if (data.Length > 25)
         {
-            int l0 = A.br.gvp(data, n0);
+            int l0 = A.NetUtil.ReadLength(data, n0);
             n0 += 2;
             if ((n0 + l0) <= data.Length)
             {

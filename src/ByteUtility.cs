@@ -1,41 +1,41 @@
 /// <summary>
-/// Byte helpers of the chat senders and the table games, on the rules of A.br: big-endian
+/// Byte helpers of the chat senders and the table games, on the rules of A.NetUtil: big-endian
 /// numbers, a length as two bytes.
 /// </summary>
 public static class ByteUtility
 {
 	public static byte[] Combine(params byte[][] parts)
 	{
-		return A.br.aoi(parts);
+		return A.NetUtil.Concat(parts);
 	}
 
 	public static byte[] Concat(params byte[][] parts)
 	{
-		return A.br.aoi(parts);
+		return A.NetUtil.Concat(parts);
 	}
 
 	public static byte[] GetLengthBytes(int length)
 	{
-		return A.br.aol(length);
+		return A.NetUtil.ToShortBytes(length);
 	}
 
 	public static byte[] GetIntBytes(int value)
 	{
-		return A.br.aoj(value);
+		return A.NetUtil.ToBytes(value);
 	}
 
 	public static byte[] ToBytes(int value)
 	{
-		return A.br.aoj(value);
+		return A.NetUtil.ToBytes(value);
 	}
 
 	public static int ToInt24(byte b0, byte b1, byte b2)
 	{
-		return A.br.b3_to_int32(b0, b1, b2);
+		return A.NetUtil.b3_to_int32(b0, b1, b2);
 	}
 
 	public static int ToInt32(byte b0, byte b1, byte b2, byte b3)
 	{
-		return A.br.aoj(b0, b1, b2, b3);
+		return A.NetUtil.ToInt(b0, b1, b2, b3);
 	}
 }

@@ -202,21 +202,21 @@ public class CreateDATA : MonoBehaviour
         // of ServerData, then each entry as one byte.
         m_FakeDataTemp.Add(0x78);
 
-        byte[] tmp = A.br.aoi(iTotalMoney);
+        byte[] tmp = A.NetUtil.GetBytes(iTotalMoney);
 
         for (int i = 0; i < tmp.Length; i++)
         {
             m_FakeDataTemp.Add(tmp[i]);
         }
 
-        byte[] tmp2 = A.br.aoi(iTotalMoney);
+        byte[] tmp2 = A.NetUtil.GetBytes(iTotalMoney);
 
         for (int i = 0; i < tmp2.Length; i++)
         {
             m_FakeDataTemp.Add(tmp2[i]);
         }
 
-        byte[] tmp3 = A.br.aoi(iTotalMoney);
+        byte[] tmp3 = A.NetUtil.GetBytes(iTotalMoney);
 
         for (int i = 0; i < tmp3.Length; i++)
         {

@@ -11,7 +11,7 @@ public class LotteryPokerMgr : MonoBehaviour {
 
 	#region Function
 	/// <summary>
-	/// Data[2] picks the message kind; the payload starts at offset 3, and A.br.aok reads a 4-byte
+	/// Data[2] picks the message kind; the payload starts at offset 3, and A.NetUtil.ReadInt reads a 4-byte
 	/// int, hence the pos += 4 steps.
 	/// </summary>
 	public bool RcvLotteryPoker(ref byte[] Data)
@@ -28,9 +28,9 @@ public class LotteryPokerMgr : MonoBehaviour {
 		else if (Data[2] == 1)
 		{
 			int pos = 3;
-			m_iTotalMoney = A.br.aok(Data, pos);
+			m_iTotalMoney = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
-			int TimeOutSec = A.br.aok(Data, pos);
+			int TimeOutSec = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
 			// The card count is one byte, followed by one byte per card, so the list holds at most
 			// 255 entries.
@@ -47,7 +47,7 @@ public class LotteryPokerMgr : MonoBehaviour {
 		{
 			int pos = 3;
 			int m_iTarget = Data[pos++];
-			int m_iTime = A.br.aok(Data, pos);
+			int m_iTime = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
 			// A target of 9 starts no game; the flag byte after the time is read only when it
 			// does.
@@ -63,7 +63,7 @@ public class LotteryPokerMgr : MonoBehaviour {
 		else if (Data[2] == 4)
 		{
 			int pos = 3;
-			m_iTotalMoney = A.br.aok(Data, pos);
+			m_iTotalMoney = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
 			int Count = Data[pos++];
 			int i = 0;
@@ -84,15 +84,15 @@ public class LotteryPokerMgr : MonoBehaviour {
 		else if (Data[2] == 6)
 		{
 			int pos = 3;
-			int winUid = A.br.aok(Data, pos);
+			int winUid = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
-			int winMoney = A.br.aok(Data, pos);
+			int winMoney = A.NetUtil.ReadInt(Data, pos);
 			m_UILotteryPoker.GameEnd(winUid, winMoney);
 		}
 		else if (Data[2] == 7)
 		{
 			int pos = 3;
-			int m_iMoney = A.br.aok(Data, pos);
+			int m_iMoney = A.NetUtil.ReadInt(Data, pos);
 			m_UILotteryPoker.WinMoney(m_iMoney);
 		}
 		else if (Data[2] == 8)
@@ -103,7 +103,7 @@ public class LotteryPokerMgr : MonoBehaviour {
 		{
 			int pos = 3;
 			int m_iTarget = Data[pos++];
-			int m_iBet = A.br.aok(Data, pos);
+			int m_iBet = A.NetUtil.ReadInt(Data, pos);
 			pos += 4;
 			// Target 9 here means the bet came back with an amount; any other value goes to
 			// BetReturn with only the target.

@@ -352,7 +352,7 @@ public class MailBoxMgr : MonoBehaviour
     {
         List<byte> bytes = new List<byte>();
         bytes.AddRange(new byte[] { 0, 170, 2 });
-        bytes.AddRange(A.br.long_to_bytes(stid));
+        bytes.AddRange(A.NetUtil.long_to_bytes(stid));
         bool ret = XMain.instance.send(bytes.ToArray());
     }
 
@@ -360,7 +360,7 @@ public class MailBoxMgr : MonoBehaviour
     {
         List<byte> bytes = new List<byte>();
         bytes.AddRange(new byte[] { 0, 170, 3 });
-        bytes.AddRange(A.br.long_to_bytes(stid));
+        bytes.AddRange(A.NetUtil.long_to_bytes(stid));
         bool ret = XMain.instance.send(bytes.ToArray());
     }
 
@@ -370,18 +370,18 @@ public class MailBoxMgr : MonoBehaviour
         bytes.AddRange(new byte[] { 0, 170, 4 });
         // Each string is written as its byte length followed by its bytes, in the order sender,
         // title, content.
-        byte[] senderBts = A.br.string_to_bytes(sender);
-        bytes.AddRange(A.br.int_to_bytes(senderBts.Length));
+        byte[] senderBts = A.NetUtil.string_to_bytes(sender);
+        bytes.AddRange(A.NetUtil.int_to_bytes(senderBts.Length));
         bytes.AddRange(senderBts);
-        byte[] titleBts = A.br.string_to_bytes(title);
-        bytes.AddRange(A.br.int_to_bytes(titleBts.Length));
+        byte[] titleBts = A.NetUtil.string_to_bytes(title);
+        bytes.AddRange(A.NetUtil.int_to_bytes(titleBts.Length));
         bytes.AddRange(titleBts);
-        byte[] contentBts = A.br.string_to_bytes(content);
-        bytes.AddRange(A.br.int_to_bytes(contentBts.Length));
+        byte[] contentBts = A.NetUtil.string_to_bytes(content);
+        bytes.AddRange(A.NetUtil.int_to_bytes(contentBts.Length));
         bytes.AddRange(contentBts);
-        bytes.AddRange(A.br.int_to_bytes(itemType));
+        bytes.AddRange(A.NetUtil.int_to_bytes(itemType));
         // The item count is sent as a double, while the mail reply reads it as a 4-byte int.
-        bytes.AddRange(A.br.double_to_bytes(number));
+        bytes.AddRange(A.NetUtil.double_to_bytes(number));
         bool ret = XMain.instance.send(bytes.ToArray());
     }
 
@@ -396,8 +396,8 @@ public class MailBoxMgr : MonoBehaviour
     {
         List<byte> bytes = new List<byte>();
         bytes.AddRange(new byte[] { 0, 170, 100 });
-        byte[] Psw = A.br.string_to_bytes(sPsw);
-        bytes.AddRange(A.br.int_to_bytes(Psw.Length));
+        byte[] Psw = A.NetUtil.string_to_bytes(sPsw);
+        bytes.AddRange(A.NetUtil.int_to_bytes(Psw.Length));
         bytes.AddRange(Psw);
         bool ret = XMain.instance.send(bytes.ToArray());
     }

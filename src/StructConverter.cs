@@ -5,6 +5,6 @@ public static class StructConverter
 {
 	public static byte[] ByteArrayConnector(byte[][] parts)
 	{
-		return A.br.aoi(parts);
+		return A.NetUtil.Concat(parts);
 	}
 }

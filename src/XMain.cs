@@ -1948,10 +1948,10 @@ public partial class XMain : MonoBehaviour
 		string imeiSerialNo = RentetiaUtility.IMEI_or_Serial;
 		byte[] sendType = new byte[]{0, 3, 6};
 		byte[] sysBytes = string.IsNullOrEmpty(systemInfo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (systemInfo);
-		byte[] sysLen = A.br.aol(sysBytes.Length);
+		byte[] sysLen = A.NetUtil.ToShortBytes(sysBytes.Length);
 		byte[] imeiSerialNoBytes = string.IsNullOrEmpty(imeiSerialNo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (imeiSerialNo);
-		byte[] imeiSerialNoLen = A.br.aol(imeiSerialNoBytes.Length);
-		byte[] oSpacket = A.br.aoi(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
+		byte[] imeiSerialNoLen = A.NetUtil.ToShortBytes(imeiSerialNoBytes.Length);
+		byte[] oSpacket = A.NetUtil.Concat(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
 		send(oSpacket);
 		
 	}
@@ -1965,8 +1965,8 @@ public partial class XMain : MonoBehaviour
 			return;
 		byte[] sendType = new byte[]{0, 3, 3};
 		byte[] sourceBytes = System.Text.Encoding.Unicode.GetBytes(firstInstallSource);
-		byte[] sourceLen = A.br.aol(sourceBytes.Length);
-		bool result = send(A.br.aoi(sendType, sourceLen, sourceBytes));
+		byte[] sourceLen = A.NetUtil.ToShortBytes(sourceBytes.Length);
+		bool result = send(A.NetUtil.Concat(sendType, sourceLen, sourceBytes));
 		PlayerPrefs.SetInt("FirstInstallSource", 1);
 		PlayerPrefs.Save();
 	}
@@ -1982,15 +1982,15 @@ public partial class XMain : MonoBehaviour
 		byte[] sendType = new byte[]{0, 3, 2};
 		string installApk = "game.rentetia.hd.ios";
 		byte[] installApkBytes = System.Text.Encoding.Unicode.GetBytes(installApk);
-		byte[] installApkLen = A.br.aol(installApkBytes.Length);
+		byte[] installApkLen = A.NetUtil.ToShortBytes(installApkBytes.Length);
 		string token = string.IsNullOrEmpty(pushToken) ? string.Empty : pushToken;
 		byte[] pushTokenBytes = System.Text.Encoding.Unicode.GetBytes(token);
-		byte[] pushTokenLen = A.br.aol(pushTokenBytes.Length);
+		byte[] pushTokenLen = A.NetUtil.ToShortBytes(pushTokenBytes.Length);
 
         string uid = string.IsNullOrEmpty(userId) ? string.Empty : userId;
 		byte[] userIdBytes = System.Text.Encoding.Unicode.GetBytes(uid);
-        byte[] userIdLen = A.br.aol(userIdBytes.Length);
-        bool result = send(A.br.aoi(sendType, userIdLen, userIdBytes,
+        byte[] userIdLen = A.NetUtil.ToShortBytes(userIdBytes.Length);
+        bool result = send(A.NetUtil.Concat(sendType, userIdLen, userIdBytes,
 			installApkLen, installApkBytes, 
 			pushTokenLen, pushTokenBytes));
     }
@@ -2267,7 +2267,7 @@ public partial class XMain : MonoBehaviour
 		string sn = Lobby.BasicInfo.playerName;
 		if(string.IsNullOrEmpty(sn)) return;
 		byte[] sendType = new byte[]{0, 15, 14};
-		byte[] data = A.br.aoi(sendType, System.Text.Encoding.Unicode.GetBytes (sn));
+		byte[] data = A.NetUtil.Concat(sendType, System.Text.Encoding.Unicode.GetBytes (sn));
 		send(data);
 	}
 	List<ByteArray> delayPackets = new List<ByteArray>();

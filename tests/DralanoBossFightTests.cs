@@ -79,8 +79,8 @@ public class DralanoBossFightTests
                 // Attacks (20) as the game service hands them: the bar goes down, then the boss dies.
                 foreach (int hp in new[] { 1500000, 0 })
                 {
-                    byte[] name = A.br.aoi(Dralano.Game52Root.m_sPlayerName);
-                    GameNetworkMgr.Current.receive(A.br.aoi(new byte[] { 20 }, A.br.aol(name.Length), name, A.br.aoj(500000), A.br.aoj(hp)));
+                    byte[] name = A.NetUtil.GetBytes(Dralano.Game52Root.m_sPlayerName);
+                    GameNetworkMgr.Current.receive(A.NetUtil.Concat(new byte[] { 20 }, A.NetUtil.ToShortBytes(name.Length), name, A.NetUtil.ToBytes(500000), A.NetUtil.ToBytes(hp)));
                     Assert.True(EngineHost.RunUntil(() => icon.m_HpTip.m_txtCurrentHp.text == hp.ToString(), 150));
                     Assert.Equal(hp / 2000000f, icon.m_HpTip.m_sprite.fillAmount);
                 }

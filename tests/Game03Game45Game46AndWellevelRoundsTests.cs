@@ -88,8 +88,8 @@ public class Game03Game45Game46AndWellevelRoundsTests
     static List<byte> Head(long money, long win, int n)
     {
         var p = new List<byte> { 20 };
-        p.AddRange(A.br.aoj(money).Skip(8 - n));
-        p.AddRange(A.br.aoj(win).Skip(8 - n));
+        p.AddRange(A.NetUtil.ToBytes(money).Skip(8 - n));
+        p.AddRange(A.NetUtil.ToBytes(win).Skip(8 - n));
         return p;
     }
 
@@ -257,7 +257,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             // Game03Game18Game45Game46Game61AndWellevelTests' result: line 0 of icon 3 through a
             // lightning x2 pays 2000.
             var result = Head(9000, 0, 8);
-            result.AddRange(A.br.aoj(2000L));
+            result.AddRange(A.NetUtil.ToBytes(2000L));
             result.AddRange(new byte[] { 0, 5, 0x3E, 0xEE, 0xE7, 0x3E, 0x0E });
             GameNetworkMgr.Current.receive(result.ToArray());
             events.SlotIcon_Expect();       // the roll-out clip

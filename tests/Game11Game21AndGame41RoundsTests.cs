@@ -145,8 +145,8 @@ public class Game11Game21AndGame41RoundsTests
             control.onBtnPlayClick();
             sent.Clear();
             var result = new List<byte> { 20 };
-            result.AddRange(A.br.aoj(9700L));
-            result.AddRange(A.br.aoj(50L));
+            result.AddRange(A.NetUtil.ToBytes(9700L));
+            result.AddRange(A.NetUtil.ToBytes(50L));
             result.AddRange(new byte[] { 3, 1, 2, 4, 11, 5, 6, 7, 3, 1 << 3 });
             byte[] data = result.ToArray();
             center.NetworkHandle(ref data);

@@ -20,8 +20,8 @@ public class Game14AndGame18RoundsTests
     static byte[] Head(int command, long money, long win)
     {
         var p = new List<byte> { (byte)command };
-        p.AddRange(A.br.aoj(money));
-        p.AddRange(A.br.aoj(win));
+        p.AddRange(A.NetUtil.ToBytes(money));
+        p.AddRange(A.NetUtil.ToBytes(win));
         return p.ToArray();
     }
 

@@ -67,8 +67,8 @@ public class Game22Game28AndGame53RoundsTests
     static List<byte> Head(long money, long win)
     {
         var p = new List<byte> { 20 };
-        p.AddRange(A.br.aoj(money));
-        p.AddRange(A.br.aoj(win));
+        p.AddRange(A.NetUtil.ToBytes(money));
+        p.AddRange(A.NetUtil.ToBytes(win));
         return p;
     }
 

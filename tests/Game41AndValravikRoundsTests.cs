@@ -255,8 +255,8 @@ public class Game41AndValravikRoundsTests
             Assert.Equal(99000, Lobby.BasicInfo.Money);
             // Column 0's top four cells (0) are a group of four paying 240; refills 5 4 3 1.
             var result = new List<byte> { 20 };
-            result.AddRange(A.br.aoj(100004L));
-            result.AddRange(A.br.aoj(240L));
+            result.AddRange(A.NetUtil.ToBytes(100004L));
+            result.AddRange(A.NetUtil.ToBytes(240L));
             for (int c = 0; c < 5; c++)
                 for (int r = 0; r < 5; r++)
                     result.Add((byte)(c == 0 && r < 4 ? 0 : (c + 2 * r) % 6));

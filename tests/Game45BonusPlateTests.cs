@@ -33,8 +33,8 @@ public class Game45BonusPlateTests
             Game14AndGame18RoundsTests.Press(control);
             Assert.Equal(9000, Lobby.BasicInfo.Money);
             var p = new System.Collections.Generic.List<byte> { 20 };
-            p.AddRange(A.br.aoj(11000L).Skip(4));
-            p.AddRange(A.br.aoj(2000L).Skip(4));
+            p.AddRange(A.NetUtil.ToBytes(11000L).Skip(4));
+            p.AddRange(A.NetUtil.ToBytes(2000L).Skip(4));
             // Cells 1-3 (columns 1-3) scatters, the rest icon 8; multipliers 1; then the bonus
             // step outside 0, inside 2: 1 x 2 x the bet.
             p.AddRange(new byte[] { 0x87, 0x77, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x88, 0x80, 1, 1, 1, 1, 1, 1, 1, 1, 255, 0, 2 });

@@ -47,7 +47,7 @@ public class Game46FreeGameTests
             data.InitGame(check, 1);
             long win = data.m_GameData.m_iWinMoney;
             var result = new List<byte> { 20, 0, 0, 0x27, 0x0F };
-            result.AddRange(A.br.aoj(win).Skip(4));
+            result.AddRange(A.NetUtil.ToBytes(win).Skip(4));
             result.AddRange(spins);
             GameNetworkMgr.Current.receive(result.ToArray());
 

@@ -76,8 +76,8 @@ public class Game49ValravikAndTorvarexBonusTests
             main.OnButtonClick(new GameObject("BtnPlay"));
             // No group; three bonus candies (7); one bonus round.
             var result = new List<byte> { 20 };
-            result.AddRange(A.br.aoj(99000L));
-            result.AddRange(A.br.aoj(0L));
+            result.AddRange(A.NetUtil.ToBytes(99000L));
+            result.AddRange(A.NetUtil.ToBytes(0L));
             for (int c = 0; c < 5; c++)
                 for (int r = 0; r < 5; r++)
                     result.Add((byte)(c == r && c % 2 == 0 ? 7 : (c + 2 * r) % 6));

@@ -36,7 +36,7 @@ public class LobbyJoinedPartsTests
     internal static byte[] Str(string s)
     {
         byte[] b = Encoding.Unicode.GetBytes(s);
-        return A.br.aoi(A.br.aol(b.Length), b);
+        return A.NetUtil.Concat(A.NetUtil.ToShortBytes(b.Length), b);
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -101,7 +101,7 @@ public class LobbyJoinedPartsTests
         {
             foreach (byte[] frame in queue)
                 if ((frame[4] << 8 | frame[5]) == A.aj.agb)
-                    sent.Add(A.br.aok(frame, 6, frame.Length - 6));
+                    sent.Add(A.NetUtil.Slice(frame, 6, frame.Length - 6));
             queue.Clear();
         }
         return sent;
@@ -184,25 +184,25 @@ public class LobbyJoinedPartsTests
         Child(lobby.ChatRoom.gameObject, "Stickers").AddComponent<CustomStickerMessageSender>();
         Sent(controller);
 
-        Dispatch(main, A.br.aoi(new byte[] { 0, 0x12, 2 }, Str("Hall 1")));
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x12, 2 }, Str("Hall 1")));
         field.value = "hi";
         EventDelegate.Execute(button.onClick);
         Assert.Empty(Shown());
         Assert.Equal(string.Empty, field.value);
-        Assert.Equal(A.br.aoi(new byte[] { 0, 0x11, 2, 3 }, Str("hi")), Assert.Single(Sent(controller)));
+        Assert.Equal(A.NetUtil.Concat(new byte[] { 0, 0x11, 2, 3 }, Str("hi")), Assert.Single(Sent(controller)));
 
         // A player's record, as WinRecordPage and the egg and gold pig pages send a picture to it.
         lobby.ChatRoom.OpenPlayerChatRecord("Bob");
         var pictures = ChatRoom.GetMessageSender<CustomStickerMessageSender>();
         Assert.True(pictures.IsTargetAvailable());
         pictures.SendCustomSticker("shot.png");
-        Assert.Equal(A.br.aoi(new byte[] { 0, 0x11, 3 }, Str("Bob"), new byte[] { 6 }, Str("shot.png"), new byte[] { 0, 0 }), Assert.Single(Sent(controller)));
+        Assert.Equal(A.NetUtil.Concat(new byte[] { 0, 0x11, 3 }, Str("Bob"), new byte[] { 6 }, Str("shot.png"), new byte[] { 0, 0 }), Assert.Single(Sent(controller)));
 
         EngineHost.RunFrame();
         lobby.ChatRoom.SetCurrentRecord(lobby.ChatRoom.WorldRecord);
         field.value = "all";
         EventDelegate.Execute(button.onClick);
-        Assert.Equal(A.br.aoi(new byte[] { 0, 0x11, 4, 3 }, Str("all")), Assert.Single(Sent(controller)));
+        Assert.Equal(A.NetUtil.Concat(new byte[] { 0, 0x11, 4, 3 }, Str("all")), Assert.Single(Sent(controller)));
         Cleanup(lobby);
     }
 
@@ -262,7 +262,7 @@ public class LobbyJoinedPartsTests
         var wheel = new List<byte> { 0, Lobby.Lobby.OP_LIMITED_WHEEL, 0, 0, 5 };
         for (int i = 0; i < 20; i++)
             wheel.AddRange(new byte[] { 0, (byte)(i + 1) });
-        wheel.AddRange(A.br.aoi(new byte[] { 0, 2 }, Str("Day 5")));
+        wheel.AddRange(A.NetUtil.Concat(new byte[] { 0, 2 }, Str("Day 5")));
         Dispatch(main, wheel.ToArray());
         Assert.True(EngineHost.RunUntil(() => lobby.functionPanel.GetComponentInChildren<UpCardPage>() != null, 30));
         Assert.False(Loading("LimitedWheelPage"));
@@ -307,7 +307,7 @@ public class LobbyJoinedPartsTests
 
         ItemPanel.RequestItemPrice(60001);
         Assert.Equal(new byte[] { 0, 21, 99, 0xEA, 0x61 }, Assert.Single(Sent(controller)));
-        Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), Str("Rose")));
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 21, 99 }, A.NetUtil.ToShortBytes(60001), A.NetUtil.ToBytes(200000), Str("Rose")));
         Assert.Equal(200000, ItemInfo.getItemPrice(60001));
         ItemInfo rose = ItemInfo.getItemInfo(60001);
         Assert.Equal("Rose", rose.itemName);
@@ -317,9 +317,9 @@ public class LobbyJoinedPartsTests
         ItemPanel.addItem(60002, 1, true);
         ItemPanel.addItem(60003, 2, true);
         ItemPanel.RequestItemsPrice();
-        Assert.Equal(A.br.aoi(new byte[] { 0, 21, 100 }, A.br.aol(2), A.br.aol(60002), A.br.aol(60003)), Assert.Single(Sent(controller)));
-        Dispatch(main, A.br.aoi(new byte[] { 0, 21, 100 }, A.br.aol(2), A.br.aol(60002), A.br.aoj(100000), Str("Tulip"),
-            A.br.aol(60003), A.br.aoj(400000), Str("Crown")));
+        Assert.Equal(A.NetUtil.Concat(new byte[] { 0, 21, 100 }, A.NetUtil.ToShortBytes(2), A.NetUtil.ToShortBytes(60002), A.NetUtil.ToShortBytes(60003)), Assert.Single(Sent(controller)));
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 21, 100 }, A.NetUtil.ToShortBytes(2), A.NetUtil.ToShortBytes(60002), A.NetUtil.ToBytes(100000), Str("Tulip"),
+            A.NetUtil.ToShortBytes(60003), A.NetUtil.ToBytes(400000), Str("Crown")));
         Assert.Equal(100000, ItemInfo.getItemPrice(60002));
         Assert.Equal(400000, ItemInfo.getItemPrice(60003));
         Assert.Equal("Crown", ItemInfo.getItemInfo(60003).itemName);

@@ -27,7 +27,7 @@ public class LobbyPanelsTests
     static byte[] Str(string s)
     {
         byte[] b = Encoding.Unicode.GetBytes(s);
-        return A.br.aoi(A.br.aol(b.Length), b);
+        return A.NetUtil.Concat(A.NetUtil.ToShortBytes(b.Length), b);
     }
 
     internal static T Child<T>(GameObject parent, string name = null) where T : Component
@@ -313,7 +313,7 @@ public class LobbyPanelsTests
                 Assert.False(bulletin.gameObject.activeSelf);
                 Assert.False(codeButton.enabled);
                 Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,31 (2 bytes) taken"), 300));
-                Dispatch(Main(), A.br.aoi(new byte[] { 0, 0x1F }, Encoding.Unicode.GetBytes("Code,PX-1234")));
+                Dispatch(Main(), A.NetUtil.Concat(new byte[] { 0, 0x1F }, Encoding.Unicode.GetBytes("Code,PX-1234")));
                 Assert.Equal("Code", field.label.text);
                 Assert.Equal("PX-1234", field.content.text);
                 Assert.True(codeButton.enabled);
@@ -322,13 +322,13 @@ public class LobbyPanelsTests
 
                 // Gift shop: opened it asks for its goods and lists them; a unit's button opens the
                 // buy box, whose buy goes out, and the server's answer is shown.
-                Dispatch(Main(), A.br.aoi(new byte[] { 0, 0x21 }, A.br.aoj(1000L), A.br.aoj(0L)));
+                Dispatch(Main(), A.NetUtil.Concat(new byte[] { 0, 0x21 }, A.NetUtil.ToBytes(1000L), A.NetUtil.ToBytes(0L)));
                 PanelGiftShop shop = GiftShop();
                 shop.transform.parent = lobby.functionPanel.transform;     // as GameSelect.OnPanelGiftShopLoaded
                 Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,21,2 (3 bytes) taken"), 300));
-                Dispatch(Main(), A.br.aoi(new byte[] { 0, 21, 2, 2 },
-                    A.br.aol(501), A.br.aoj(200), A.br.aol(5), A.br.aoj(20), Str("Rose"), Str("DefaultGift1"), Str("A red rose"),
-                    A.br.aol(502), A.br.aoj(400000), A.br.aol(1), A.br.aoj(0), Str("Crown"), Str("DefaultGift3"), Str(string.Empty)));
+                Dispatch(Main(), A.NetUtil.Concat(new byte[] { 0, 21, 2, 2 },
+                    A.NetUtil.ToShortBytes(501), A.NetUtil.ToBytes(200), A.NetUtil.ToShortBytes(5), A.NetUtil.ToBytes(20), Str("Rose"), Str("DefaultGift1"), Str("A red rose"),
+                    A.NetUtil.ToShortBytes(502), A.NetUtil.ToBytes(400000), A.NetUtil.ToShortBytes(1), A.NetUtil.ToBytes(0), Str("Crown"), Str("DefaultGift3"), Str(string.Empty)));
                 Assert.Equal(2, shop.m_Grid.transform.childCount);
                 GiftItemUnit rose = shop.m_Grid.transform.GetChild(0).GetComponent<GiftItemUnit>();
                 GiftItemUnit crown = shop.m_Grid.transform.GetChild(1).GetComponent<GiftItemUnit>();
@@ -352,7 +352,7 @@ public class LobbyPanelsTests
                 Click(buyBox.m_BuyBtn.gameObject);
                 Assert.False(buyBox.gameObject.activeSelf);
                 Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,21,3 (9 bytes) taken"), 300));
-                Dispatch(Main(), A.br.aoi(new byte[] { 0, 21, 3 }, Encoding.Unicode.GetBytes("Bought 5 Rose")));
+                Dispatch(Main(), A.NetUtil.Concat(new byte[] { 0, 21, 3 }, Encoding.Unicode.GetBytes("Bought 5 Rose")));
                 Assert.True(UIMsgBox.IsShow());
                 Assert.Equal("Bought 5 Rose", box.m_Message.text);
                 UIMsgBox.ClearMsgBox();
@@ -427,7 +427,7 @@ public class LobbyPanelsTests
                 // as a gold pig line with their count.
                 lobby.RequestOpenPlayerChat("Dan");
                 Assert.True(EngineHost.RunUntil(() => Logged(log, "Server: main 0,49,0 (10 bytes) taken"), 300));
-                Dispatch(Main(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.br.aoj(0L), Str("Dan")));
+                Dispatch(Main(), A.NetUtil.Concat(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.NetUtil.ToBytes(0L), Str("Dan")));
                 Assert.Same(room.GetPlayerChatRecord("Dan"), room.CurrentRecord.Value);
                 Assert.True(RecordItemOf(room.CurrentRecord.Value).value);
                 Assert.False(RecordItemOf(room.WorldRecord).value);
@@ -525,8 +525,8 @@ public class LobbyPanelsTests
             // Draw on the 9th at 20:00; a ticket number is day, hour and five digits: one of the 9th
             // before 20:00 is in this draw, later ones and the next days' in the next.
             DateTime draw = new DateTime(2024, 5, 9, 20, 0, 0);
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.ToFileTime()), A.br.aoj(5000)));
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(3), A.br.aoj(91512345), A.br.aoj(92100001), A.br.aoj(101000002)));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 1 }, A.NetUtil.ToBytes(draw.ToFileTime()), A.NetUtil.ToBytes(5000)));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 0 }, A.NetUtil.ToShortBytes(3), A.NetUtil.ToBytes(91512345), A.NetUtil.ToBytes(92100001), A.NetUtil.ToBytes(101000002)));
             Assert.Equal("5000", tickets.lblAward.text);
             Assert.EndsWith(":05/09 20:00", tickets.lblDate.text);
             Assert.Equal("0091512345", tickets.listLottery.textLabel.text);
@@ -534,7 +534,7 @@ public class LobbyPanelsTests
             Assert.Contains("0002", tickets.lblTicketNumber.text);
             Assert.Equal("3", lobby.launchBar.lotteryTicketLabel.text);
 
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 2 }, Encoding.Unicode.GetBytes("No. 0091512345 wins")));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 2 }, Encoding.Unicode.GetBytes("No. 0091512345 wins")));
             Assert.Equal("No. 0091512345 wins", tickets.listLog.textLabel.text);
 
             // The draw is over: this draw's tickets go, the next draw's stay.
@@ -542,8 +542,8 @@ public class LobbyPanelsTests
             Assert.Equal(string.Empty, tickets.listLottery.textLabel.text);
             Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
 
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 4 }, A.br.aoj(1001), new byte[] { 5, 3, 7, 12, 25, 31 }));
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 5 }, Str("Issue 1001"), Str("Draw at 21:00\nGood luck")));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 4 }, A.NetUtil.ToBytes(1001), new byte[] { 5, 3, 7, 12, 25, 31 }));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 5 }, Str("Issue 1001"), Str("Draw at 21:00\nGood luck")));
             Assert.Equal(1, star.grid.transform.childCount);
             DorleNexLotteryUnit ticket = star.grid.transform.GetChild(0).GetComponent<DorleNexLotteryUnit>();
             Assert.Equal("1001", ticket.issue.text);
@@ -551,10 +551,10 @@ public class LobbyPanelsTests
             Assert.Equal("Issue 1001", star.lblDate.text);
             Assert.EndsWith("Draw at 21:00\nGood luck", star.listLog.textLabel.text);
 
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 6 }, A.br.aoj(1001), new byte[] { 7 }));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 6 }, A.NetUtil.ToBytes(1001), new byte[] { 7 }));
             Assert.True(ticket.redPoints[1].enabled);
             Assert.False(ticket.redPoints[0].enabled);
-            Dispatch(controller.main, A.br.aoi(new byte[] { 0, 173, 6 }, A.br.aoj(1001), new byte[] { 0 }));
+            Dispatch(controller.main, A.NetUtil.Concat(new byte[] { 0, 173, 6 }, A.NetUtil.ToBytes(1001), new byte[] { 0 }));
             Assert.False(ticket.redPoints[1].enabled);
         }
         finally

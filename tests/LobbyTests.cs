@@ -18,7 +18,7 @@ public class LobbyTests
     static byte[] Str(string s)
     {
         byte[] b = Encoding.Unicode.GetBytes(s);
-        return A.br.aoi(A.br.aol(b.Length), b);
+        return A.NetUtil.Concat(A.NetUtil.ToShortBytes(b.Length), b);
     }
 
     static UILabel Label(GameObject parent)
@@ -79,8 +79,8 @@ public class LobbyTests
         Lobby.Lobby lobby;
         MainService main = Setup(out lobby);
 
-        Dispatch(main, A.br.aoi(new byte[] { 0, 3, 1 }, A.br.aol(12), new byte[] { 2 }, A.br.aoj(123456789L), A.br.aoj(77L),
-            new byte[] { 0 }, Str("acc\tTester\tphoto"), A.br.aoj(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 3, 1 }, A.NetUtil.ToShortBytes(12), new byte[] { 2 }, A.NetUtil.ToBytes(123456789L), A.NetUtil.ToBytes(77L),
+            new byte[] { 0 }, Str("acc\tTester\tphoto"), A.NetUtil.ToBytes(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
         Assert.True(lobby.isRecvBasicInfo);
         Assert.Equal("Tester", BasicInfo.playerName);
         Assert.Equal(123456789L, BasicInfo.Money);
@@ -92,14 +92,14 @@ public class LobbyTests
         Assert.False(GameSelect.GetGameEntry(3).Enabled);
         Assert.True(GameSelect.GetGameEntry(4).Enabled);
 
-        Dispatch(main, A.br.aoi(new byte[] { 0, 0x11, (byte)MessageType.Channel, 1, 255, 255, 0 }, Str("Amy"),
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x11, (byte)MessageType.Channel, 1, 255, 255, 0 }, Str("Amy"),
             new byte[] { 3, 255, 255, 255 }, Str(":"), new byte[] { 3, 255, 0, 0 }, Str("hello")));
         var lines = lobby.ChatRoom.ChannelRecord.FilteredMessages;
         Assert.Equal(1, lines.Count);
         Assert.Equal("Amy", lines[0].SenderName);
         Assert.Equal("hello", ((TextMessage)lines[0]).Content);
 
-        Dispatch(main, A.br.aoi(new byte[] { 0, 170, 1 }, BitConverter.GetBytes(42L), Str("GM"), BitConverter.GetBytes(DateTime.Now.AddDays(7).ToFileTime()),
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 170, 1 }, BitConverter.GetBytes(42L), Str("GM"), BitConverter.GetBytes(DateTime.Now.AddDays(7).ToFileTime()),
             Str("Welcome"), Str("Hi"), Str(string.Empty), new byte[] { 0, 0, 0, 0, 0, 0 }, new byte[] { (byte)MailStatus.UnRead }));
         Assert.Equal(1, lobby.MailBoxMgr.m_AllMails.Count);
         Assert.Equal("Welcome", lobby.MailBoxMgr.m_AllMails[0].m_sTitle);
@@ -116,9 +116,9 @@ public class LobbyTests
     {
         Lobby.Lobby lobby;
         MainService main = Setup(out lobby);
-        Dispatch(main, A.br.aoi(new byte[] { 0, (byte)eChatCmd._FriendOp, (byte)eChatCmd._FriendInit }, A.br.aol(2),
-            new byte[] { 0 }, A.br.aol(2), new byte[] { 1, 3 }, Str("Bob"),
-            new byte[] { 0 }, A.br.aol(1), new byte[] { 0 }, Str("Eve")));
+        Dispatch(main, A.NetUtil.Concat(new byte[] { 0, (byte)eChatCmd._FriendOp, (byte)eChatCmd._FriendInit }, A.NetUtil.ToShortBytes(2),
+            new byte[] { 0 }, A.NetUtil.ToShortBytes(2), new byte[] { 1, 3 }, Str("Bob"),
+            new byte[] { 0 }, A.NetUtil.ToShortBytes(1), new byte[] { 0 }, Str("Eve")));
         Player bob = lobby.ChatRoom.PlayerDataCenter.GetPlayer("bob");
         Assert.True(bob.Relationship.Value.IsFriend());
         Assert.True(bob.Relationship.Value.IsReferrer());

@@ -44,7 +44,7 @@ public class LoginTests
     // The lottery service's ticket numbers (README, "Main service packets": 173, kind 0).
     static byte[] Ticket(int number)
     {
-        return A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(1), A.br.aoj(number));
+        return A.NetUtil.Concat(new byte[] { 0, 173, 0 }, A.NetUtil.ToShortBytes(1), A.NetUtil.ToBytes(number));
     }
 
     [Fact]

@@ -434,8 +434,8 @@ public class PlayButtonTests
     static byte[] Spin(long money, long win, int[] symbols, int lines)
     {
         var p = new List<byte> { 20 };
-        p.AddRange(A.br.aoj(money));
-        p.AddRange(A.br.aoj(win));
+        p.AddRange(A.NetUtil.ToBytes(money));
+        p.AddRange(A.NetUtil.ToBytes(win));
         foreach (int symbol in symbols)
             p.Add((byte)symbol);
         p.Add((byte)lines);

@@ -82,7 +82,7 @@ public class PurchaseTests
     static void Server(byte kind, byte command, string text = "", params byte[] head)
     {
         MyMainController controller = (MyMainController)typeof(XMain).GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
-        controller.main.receive(A.br.aoi(new byte[] { kind, command }, head, Encoding.Unicode.GetBytes(text)));
+        controller.main.receive(A.NetUtil.Concat(new byte[] { kind, command }, head, Encoding.Unicode.GetBytes(text)));
     }
 
     // A button a script holds, pressed as a user's touch does.

@@ -117,7 +117,7 @@ public class TransportTests
 
     static byte[] Concat(params byte[][] parts)
     {
-        return br.aoi(parts);
+        return NetUtil.Concat(parts);
     }
 
     /// <summary>
@@ -207,15 +207,15 @@ public class TransportTests
     [Fact]
     public void ByteHelpersWriteBigEndianAndUtf16()
     {
-        Assert.Equal(new byte[] { 1, 2 }, br.aol(258));
+        Assert.Equal(new byte[] { 1, 2 }, NetUtil.ToShortBytes(258));
         Assert.Equal(new byte[] { 0, 6 }, ByteTool.intToBytes(Encoding.Unicode.GetByteCount("521")));
-        Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFE }, br.aoj(-2));
-        Assert.Equal(-2, br.aok(new byte[] { 9, 0xFF, 0xFF, 0xFF, 0xFE }, 1));
-        Assert.Equal(0x0102030405060708L, br.gvn(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 0));
-        Assert.Equal(0xFFFE, br.gvp(new byte[] { 0xFF, 0xFE }, 0));
+        Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFE }, NetUtil.ToBytes(-2));
+        Assert.Equal(-2, NetUtil.ReadInt(new byte[] { 9, 0xFF, 0xFF, 0xFF, 0xFE }, 1));
+        Assert.Equal(0x0102030405060708L, NetUtil.ReadLong(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 0));
+        Assert.Equal(0xFFFE, NetUtil.ReadLength(new byte[] { 0xFF, 0xFE }, 0));
         Assert.Equal(0x010203, ByteTool.ToInt24(1, 2, 3));
-        Assert.Equal(new byte[] { 0x41, 0, 0x2C, 0x54 }, br.string_to_bytes("A\u542C"));
-        Assert.Equal("A\u542C", br.gvm(new byte[] { 0x41, 0, 0x2C, 0x54 }));
-        Assert.Equal(BitConverter.GetBytes(7L), br.long_to_bytes(7L));
+        Assert.Equal(new byte[] { 0x41, 0, 0x2C, 0x54 }, NetUtil.string_to_bytes("A\u542C"));
+        Assert.Equal("A\u542C", NetUtil.GetString(new byte[] { 0x41, 0, 0x2C, 0x54 }));
+        Assert.Equal(BitConverter.GetBytes(7L), NetUtil.long_to_bytes(7L));
     }
 }

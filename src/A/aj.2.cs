@@ -141,7 +141,7 @@ namespace A
          lock (this.aga)
             online = this.agi == ak.aip;
          if (online)
-            this.agk.Send(bh.Frame(0, br.aoi(new byte[] { HubDisconnected }, br.aol(agb), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
+            this.agk.Send(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(agb), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          this.Stop();
       }
 
@@ -158,7 +158,7 @@ namespace A
             this.agl[service] = new bf(service);
          }
          if (service != agb)
-            this.Queue(bh.Frame(0, br.aoi(new byte[] { HubOpen }, br.aol(service))));
+            this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubOpen }, NetUtil.ToShortBytes(service))));
          return true;
       }
 
@@ -175,7 +175,7 @@ namespace A
             this.agl.Remove(service);
          }
          if (service != agb)
-            this.Queue(bh.Frame(0, br.aoi(new byte[] { HubDisconnected }, br.aol(service), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
+            this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(service), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          if (!this.HasGameService())
             this.aie();
       }
@@ -306,7 +306,7 @@ namespace A
       {
          if (data.Length == 0)
             return;
-         int service = data.Length >= 3 ? br.aoi(data[1], data[2]) : 0;
+         int service = data.Length >= 3 ? NetUtil.ToInt(data[1], data[2]) : 0;
          switch (data[0])
          {
             case HubHello:
@@ -340,7 +340,7 @@ namespace A
                break;
             case HubGroup:
                if (data.Length >= 7)
-                  this.ahg?.Invoke(service, br.aok(data, 3), new ByteArray(br.aok(data, 7, data.Length - 7)));
+                  this.ahg?.Invoke(service, NetUtil.ReadInt(data, 3), new ByteArray(NetUtil.Slice(data, 7, data.Length - 7)));
                break;
          }
       }

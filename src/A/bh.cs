@@ -44,7 +44,7 @@ namespace A
       /// </summary>
       public static byte[] Frame(int service, byte[] payload)
       {
-         return br.aoi(br.aoj(payload.Length + 2), br.aol(service), payload);
+         return NetUtil.Concat(NetUtil.ToBytes(payload.Length + 2), NetUtil.ToShortBytes(service), payload);
       }
 
       public bool IsConnected
@@ -178,14 +178,14 @@ namespace A
                {
                   if (available < 4)
                      break;
-                  this.ali = br.aok(this.buffer, this.bufferOffset);
+                  this.ali = NetUtil.ReadInt(this.buffer, this.bufferOffset);
                   if (this.ali < 2)
                      return false;
                }
                if (available < 4 + this.ali)
                   break;
-               int service = br.aoi(this.buffer[this.bufferOffset + 4], this.buffer[this.bufferOffset + 5]);
-               byte[] payload = br.aok(this.buffer, this.bufferOffset + 6, this.ali - 2);
+               int service = NetUtil.ToInt(this.buffer[this.bufferOffset + 4], this.buffer[this.bufferOffset + 5]);
+               byte[] payload = NetUtil.Slice(this.buffer, this.bufferOffset + 6, this.ali - 2);
                this.pending.Add(new be(service, new ByteArray(payload)));
                this.bufferOffset += 4 + this.ali;
                this.ali = -1;

@@ -31,12 +31,12 @@ namespace A
 
       /// <summary>
       /// Links both ways: the channel's aow points back to this object. amk comes from the id
-      /// through br.aol, so it must be set after amj.
+      /// through NetUtil.ToShortBytes, so it must be set after amj.
       /// </summary>
       public bn(bp owner, bu channel, int id)
       {
          this.amj = id;
-         this.amk = br.aol(this.amj);
+         this.amk = NetUtil.ToShortBytes(this.amj);
          this.amq = channel;
          this.amq.aow = this;
          this.amr = owner;

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-// The readable names in this file are those of the classes callers know as bp, bq, bs and br.
+// The readable names in this file are those of the classes callers know as bp, bq and bs.
 using GroupInfo = A.bq;
 using PlayerInfo = A.bs;
-using NetUtil = A.br;
 
 namespace A {
     public sealed partial class bp {
@@ -38,7 +37,7 @@ namespace A {
 			dispatcher.aia(new Action<int>(ant));
 			dispatcher.aic(new Action<int>(anu));
 			// Computed after every handler is registered, before owner is set.
-			localId = NetUtil.aol(aj.agb);
+			localId = NetUtil.ToShortBytes(aj.agb);
 			this.owner = owner;
 		}
 	}
@@ -57,18 +56,18 @@ namespace A {
 		public bq(byte[] data) {
 			if (data == null || data.Length < 7)
 				throw new ArgumentException("Group packet is too short.", "data");
-			int count = NetUtil.aoi(data[1], data[2]);
+			int count = NetUtil.ToInt(data[1], data[2]);
 			// The cast to long keeps count * 16 from overflowing. With count 2 the packet needs at
 			// least 39 bytes: records at 3-34, id at 35-38, name from 39.
 			if (count < 0 || (long)count * 16 + 7 > data.Length)
 				throw new ArgumentException("Group packet player count does not match its length.", "data");
-			idBytes = NetUtil.aok(data, count * 16 + 3, 4);
-			id = NetUtil.aoj(idBytes[0], idBytes[1], idBytes[2], idBytes[3]);
+			idBytes = NetUtil.Slice(data, count * 16 + 3, 4);
+			id = NetUtil.ToInt(idBytes[0], idBytes[1], idBytes[2], idBytes[3]);
 			idText = id.ToString();
 			// The name may be empty when the packet ends right after the id.
-			name = NetUtil.gvm(NetUtil.aok(data, count * 16 + 7, data.Length - (count * 16 + 7)));
+			name = NetUtil.GetString(NetUtil.Slice(data, count * 16 + 7, data.Length - (count * 16 + 7)));
 			for (int i = 0; i < count; i++) {
-				PlayerInfo player = new PlayerInfo(NetUtil.aok(data, i * 16 + 3, 16));
+				PlayerInfo player = new PlayerInfo(NetUtil.Slice(data, i * 16 + 3, 16));
 				// Add throws on a duplicate player id, so a packet listing one player twice is
 				// rejected.
 				players.Add(player.idText, player);
@@ -76,7 +75,7 @@ namespace A {
 		}
 	}
 
-	public sealed partial class br {
+	public sealed partial class NetUtil {
 		private static System.Random random = new System.Random();
 	}
 
@@ -99,10 +98,10 @@ namespace A {
 		public bs(byte[] data) {
 			if (data == null || data.Length < 16)
 				throw new ArgumentException("Player record is too short.", "data");
-			idBytes = NetUtil.aok(data, 0, 4);
-			infoBytes = NetUtil.aok(data, 4, 6);
-			extraBytes = NetUtil.aok(data, 10, 6);
-			id = NetUtil.aoj(idBytes[0], idBytes[1], idBytes[2], idBytes[3]);
+			idBytes = NetUtil.Slice(data, 0, 4);
+			infoBytes = NetUtil.Slice(data, 4, 6);
+			extraBytes = NetUtil.Slice(data, 10, 6);
+			id = NetUtil.ToInt(idBytes[0], idBytes[1], idBytes[2], idBytes[3]);
 			idText = id.ToString();
 			// Only the first four extra bytes decide hasExtra; bytes 14-15 are ignored.
 			if (extraBytes[0] > 0 || extraBytes[1] != 0 || extraBytes[2] != 0 || extraBytes[3] != 0)

@@ -1,7 +1,7 @@
 namespace Activity
 {
 	/// <summary>
-	/// Byte helpers of the purchase-bonus requests, on the rules of A.br: big-endian numbers, a
+	/// Byte helpers of the purchase-bonus requests, on the rules of A.NetUtil: big-endian numbers, a
 	/// length as two bytes.
 	/// </summary>
 	public static class BitReverter
@@ -11,22 +11,22 @@ namespace Activity
 		/// </summary>
 		public static byte[] ToBytes(int length)
 		{
-			return A.br.aol(length);
+			return A.NetUtil.ToShortBytes(length);
 		}
 
 		public static byte[] GetBytes(int value)
 		{
-			return A.br.aoj(value);
+			return A.NetUtil.ToBytes(value);
 		}
 
 		public static int ToInt16(byte[] data, int offset)
 		{
-			return A.br.gvp(data, offset);
+			return A.NetUtil.ReadLength(data, offset);
 		}
 
 		public static byte[] Concat(byte[][] parts)
 		{
-			return A.br.aoi(parts);
+			return A.NetUtil.Concat(parts);
 		}
 	}
 }

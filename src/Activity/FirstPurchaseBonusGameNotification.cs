@@ -86,8 +86,8 @@ namespace Activity
 				}
 				// The ratio comes in tenths: a byte of 15 gives 1.5.
 				int num = (int)data[1];
-				int num2 = A.br.aoj((int)data[2], (int)data[3], (int)data[4], (int)data[5]);
-				int num3 = A.br.aoj((int)data[6], (int)data[7], (int)data[8], (int)data[9]);
+				int num2 = A.NetUtil.ToInt((int)data[2], (int)data[3], (int)data[4], (int)data[5]);
+				int num3 = A.NetUtil.ToInt((int)data[6], (int)data[7], (int)data[8], (int)data[9]);
 				this.mBonusRatio = (float)num / 10f;
 				this.mGameWinScore = num2;
 				this.mTotalScore = num3;

@@ -101,9 +101,9 @@ namespace Dalnetia
         public void RecvBetReturn(byte[] data)
         {
             int index = 1;
-            m_iServerPlayerMoney = A.br.aok(data, index);
+            m_iServerPlayerMoney = A.NetUtil.ReadInt(data, index);
             index += 4;
-            m_iServerReturnGetMoney = A.br.aok(data, index);
+            m_iServerReturnGetMoney = A.NetUtil.ReadInt(data, index);
             index += 4;
             int iIconCount = data[index++];
 
@@ -114,7 +114,7 @@ namespace Dalnetia
                 round.IconsData = new int[iIconCount];
                 for (int i = 0; i < iIconCount; i++)
                     round.IconsData[i] = data[index++];
-                round.GameMoney = A.br.aok(data, index);
+                round.GameMoney = A.NetUtil.ReadInt(data, index);
                 index += 4;
                 round.FreeGameNum = data[index++];
                 round.IsFreeGame = m_MainGameDataList.Count > 0;

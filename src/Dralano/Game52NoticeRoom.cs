@@ -60,14 +60,14 @@ namespace Dralano
 			// number of entries than rows shown.
 			while(index < length)
 			{
-				iBossNameByteCount = A.br.gvo (data, index);		index+=2;
+				iBossNameByteCount = A.NetUtil.ReadUShort (data, index);		index+=2;
 				sBossName = Public.TextTool.safeGetUTF16String (data, index, iBossNameByteCount);	index+=iBossNameByteCount;
 				
-				iOpenTimeByteCount = A.br.gvo (data, index);		index+=2;
+				iOpenTimeByteCount = A.NetUtil.ReadUShort (data, index);		index+=2;
 				sOpenTime = Public.TextTool.safeGetUTF16String (data, index, iOpenTimeByteCount);	index+=iOpenTimeByteCount;
 				
-				iBossMaxHP = A.br.aoi (data, index);				index+=4;
-				iPeopleMaxNumber = A.br.gvo (data, index);			index+=2;
+				iBossMaxHP = A.NetUtil.ToInt(data, index);				index+=4;
+				iPeopleMaxNumber = A.NetUtil.ReadUShort (data, index);			index+=2;
 				
 				NoticeRoomData tmpData = new NoticeRoomData ();
 				tmpData.m_nBossNameByteCount = iBossNameByteCount;

@@ -99,7 +99,7 @@ namespace Dralano
 				int index = 1;
 				// Here the room count is two bytes. Per room: name length (2), name UTF-16, game
 				// ID (1), max HP (4), current HP (4), max players (2), current players (2).
-				m_iRoomCount = A.br.gvo(data, index);	index+=2;
+				m_iRoomCount = A.NetUtil.ReadUShort(data, index);	index+=2;
 				
 				// 讀取房間資訊
 				int iRoomNameByteCount = 0; string sRoomName = string.Empty;
@@ -117,13 +117,13 @@ namespace Dralano
 					// IDs count from 1 in arrival order; repaintAsk shows the position in the list
 					// instead.
 					id++;
-					iRoomNameByteCount = A.br.gvo (data, index);		index+=2;
+					iRoomNameByteCount = A.NetUtil.ReadUShort (data, index);		index+=2;
 					sRoomName = Public.TextTool.safeGetUTF16String (data, index, iRoomNameByteCount);	index+=iRoomNameByteCount;
 					iGameID = data[index];							index+=1;
-					iBossMaxHP = A.br.aoi (data, index);						index+=4;
-					iBossCurrentHP = A.br.aoi (data, index);					index+=4;
-					iPeopleMaxNumber = A.br.gvo (data, index);			index+=2;
-					iPeopleCurrentNumber = A.br.gvo (data, index);		index+=2;
+					iBossMaxHP = A.NetUtil.ToInt(data, index);						index+=4;
+					iBossCurrentHP = A.NetUtil.ToInt(data, index);					index+=4;
+					iPeopleMaxNumber = A.NetUtil.ReadUShort (data, index);			index+=2;
+					iPeopleCurrentNumber = A.NetUtil.ReadUShort (data, index);		index+=2;
 
 					addRoomData (id, iRoomNameByteCount, sRoomName, iGameID, iBossMaxHP, iBossCurrentHP, iPeopleMaxNumber, iPeopleCurrentNumber);
 				}

@@ -51,7 +51,7 @@ namespace Dralano
             m_nRoomGameID = gameID;
             m_bBossIsDead = false;
             m_GameState = enumGAMESTATE.ENTER_ROOM;
-            GameNetworkMgr.Current.Send(A.br.aoi(new byte[] { 42 }, A.br.aol(roomNameByteCount), A.br.aoi(roomName)));
+            GameNetworkMgr.Current.Send(A.NetUtil.Concat(new byte[] { 42 }, A.NetUtil.ToShortBytes(roomNameByteCount), A.NetUtil.GetBytes(roomName)));
         }
 
         public void SetBossIsDead(bool dead)
@@ -92,9 +92,9 @@ namespace Dralano
                 return;
             }
             int index = 2;
-            int nameByteCount = A.br.gvo(data, index); index += 2;
+            int nameByteCount = A.NetUtil.ReadUShort(data, index); index += 2;
             string bossName = Public.TextTool.safeGetUTF16String(data, index, nameByteCount); index += nameByteCount;
-            m_RPGMain.initGame(bossName, A.br.aoi(data, index), A.br.aoi(data, index + 4));
+            m_RPGMain.initGame(bossName, A.NetUtil.ToInt(data, index), A.NetUtil.ToInt(data, index + 4));
             m_RPGMain.m_Window.SetBoss(m_nRoomGameID);
             m_RPGMain.m_Window.m_BossIconMgr.setBossName(bossName);
         }
@@ -102,10 +102,10 @@ namespace Dralano
         public void RecvAttack(byte[] data)
         {
             int index = 1;
-            int nameByteCount = A.br.gvo(data, index); index += 2;
+            int nameByteCount = A.NetUtil.ReadUShort(data, index); index += 2;
             m_sAttackPlayer = Public.TextTool.safeGetUTF16String(data, index, nameByteCount); index += nameByteCount;
-            m_nAttack = A.br.aoi(data, index); index += 4;
-            m_nBossCurrentHP = A.br.aoi(data, index);
+            m_nAttack = A.NetUtil.ToInt(data, index); index += 4;
+            m_nBossCurrentHP = A.NetUtil.ToInt(data, index);
             SetBossIsDead(m_nBossCurrentHP <= 0);
         }
 

@@ -425,7 +425,7 @@ namespace Elmetra{
 		/// </summary>
 		public void NetworkManager(ref byte[] Package)
         {
-            byte[] data = A.br.aoi(new byte[1], Package);
+            byte[] data = A.NetUtil.Concat(new byte[1], Package);
             byte type = data[1];
 
             ByteArray cardet;

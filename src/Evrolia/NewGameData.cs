@@ -31,9 +31,9 @@ namespace Evrolia
         public NewGameData(byte[] data)
         {
             int index = 1;
-            m_iPlayerMoney_Server = A.br.aok(data, index);
+            m_iPlayerMoney_Server = A.NetUtil.ReadInt(data, index);
             index += 4;
-            m_iTotalGameScore_Server = A.br.aok(data, index);
+            m_iTotalGameScore_Server = A.NetUtil.ReadInt(data, index);
             index += 4;
 
             List<int> icons = new List<int>();
@@ -69,7 +69,7 @@ namespace Evrolia
                 for (int s = 0; s < steps; s++)
                 {
                     RoundData step = new RoundData();
-                    step.m_iScore = A.br.aok(data, index);
+                    step.m_iScore = A.NetUtil.ReadInt(data, index);
                     index += 4;
                     ReadNibbles(data, index, step.m_Icons, 0);
                     index += 8;
@@ -102,7 +102,7 @@ namespace Evrolia
         /// </summary>
         static void ReadCells(byte[] data, int index, bool[] cells)
         {
-            int bits = A.br.gvp(data, index);
+            int bits = A.NetUtil.ReadLength(data, index);
             for (int i = 0; i < cells.Length; i++)
                 cells[i] = (bits & (1 << i)) != 0;
         }

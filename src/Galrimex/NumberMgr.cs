@@ -55,13 +55,13 @@ namespace Galrimex
     }
 
     /// <summary>
-    /// Big-endian readers of Game58Data's packet, as A.br reads them.
+    /// Big-endian readers of Game58Data's packet, as A.NetUtil reads them.
     /// </summary>
     public static class ByteUtil
     {
         public static int ReadInt32(byte[] data, int index)
         {
-            return A.br.aok(data, index);
+            return A.NetUtil.ReadInt(data, index);
         }
     }
 

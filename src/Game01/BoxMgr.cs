@@ -22,8 +22,8 @@ namespace Game01
         public bool RcvBoxData(ref byte[] Data)
         {
             PrizeKind = Data[2];
-            BoxNumber = A.br.b3_to_int32(Data[3], Data[4], Data[5]);
-            PrizeNumber = A.br.b4_to_int32(Data[6], Data[7], Data[8], Data[9]);
+            BoxNumber = A.NetUtil.b3_to_int32(Data[3], Data[4], Data[5]);
+            PrizeNumber = A.NetUtil.b4_to_int32(Data[6], Data[7], Data[8], Data[9]);
             if (m_BoxPage != null)
                 m_BoxPage.SetBoxExchangeBtnInit();
             return true;

@@ -41,9 +41,9 @@ namespace Game01
         {
             // Reads the 3-byte bag count from Data[3..5] and the 4-byte prize number from
             // Data[6..9], so Data must hold at least 10 bytes or indexing throws.
-            FuDaiNumber = br.b3_to_int32(Data[3], Data[4], Data[5]);
+            FuDaiNumber = NetUtil.b3_to_int32(Data[3], Data[4], Data[5]);
             PrizeKind = Data[2];
-            PrizeNumber = br.b4_to_int32(Data[6], Data[7], Data[8], Data[9]);
+            PrizeNumber = NetUtil.b4_to_int32(Data[6], Data[7], Data[8], Data[9]);
             
             Lobby.ItemPanel.addItem(50005, FuDaiNumber, false);
             // Assumes the page is already open; if OnClickFuDaiBtn has not run yet, m_FuDaiPage is

@@ -1,7 +1,7 @@
 namespace Game02
 {
     /// <summary>
-    /// Byte helpers of the bank's trade packets, on the rules of A.br: big-endian numbers, texts
+    /// Byte helpers of the bank's trade packets, on the rules of A.NetUtil: big-endian numbers, texts
     /// as a 2-byte byte count and UTF-16LE.
     /// </summary>
     public static class ByteHelper
@@ -10,22 +10,22 @@ namespace Game02
         {
             public static int ToInt16(byte[] data, int offset)
             {
-                return A.br.gvp(data, offset);
+                return A.NetUtil.ReadLength(data, offset);
             }
 
             public static int ToUInt16(byte[] data, int offset)
             {
-                return A.br.gvp(data, offset);
+                return A.NetUtil.ReadLength(data, offset);
             }
 
             public static int ToInt32(byte[] data, int offset)
             {
-                return A.br.aok(data, offset);
+                return A.NetUtil.ReadInt(data, offset);
             }
 
             public static byte[] SubArray(byte[] data, int offset, int length)
             {
-                return A.br.aok(data, offset, length);
+                return A.NetUtil.Slice(data, offset, length);
             }
 
             /// <summary>
@@ -33,33 +33,33 @@ namespace Game02
             /// </summary>
             public static void ReadPlayerInfo(ref byte[] data, ref int offset, ref int gender, ref int rank, ref string name, ref string head)
             {
-                A.br.aoi(ref data, ref offset, ref gender, ref rank, ref name, ref head);
+                A.NetUtil.ReadPlayer(ref data, ref offset, ref gender, ref rank, ref name, ref head);
             }
         }
 
         public static byte[] Int32ToBytes(int value)
         {
-            return A.br.aoj(value);
+            return A.NetUtil.ToBytes(value);
         }
 
         public static byte[] Int16ToBytes(int value)
         {
-            return A.br.aol(value);
+            return A.NetUtil.ToShortBytes(value);
         }
 
         public static byte[] Concat(byte[][] parts)
         {
-            return A.br.aoi(parts);
+            return A.NetUtil.Concat(parts);
         }
 
         public static int BytesToInt32(byte[] data, int offset)
         {
-            return A.br.aok(data, offset);
+            return A.NetUtil.ReadInt(data, offset);
         }
 
         public static int BytesToInt16(byte[] data, int offset)
         {
-            return A.br.gvp(data, offset);
+            return A.NetUtil.ReadLength(data, offset);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Game02
             if (m_ExchangeType == enumExchangeType.eGoldToSilver)
             {
                 byte[] m1 = { 0x02, 0x6c };
-                byte[] m2 = A.br.aoi(m1, A.br.aoj(exchangeMoney));
+                byte[] m2 = A.NetUtil.Concat(m1, A.NetUtil.ToBytes(exchangeMoney));
                 // The result and balance listeners are added only once send reports success, so a
                 // failed send leaves no handler waiting.
                 if (XMain.instance.send(m2))
@@ -137,7 +137,7 @@ namespace Game02
 
                 XMain.instance.ShowLoading(null, 10, true);
                 byte[] m1 = { 0x02, 0x6d };
-                byte[] m2 = A.br.aoi(m1, A.br.aoj(exchangeMoney));
+                byte[] m2 = A.NetUtil.Concat(m1, A.NetUtil.ToBytes(exchangeMoney));
                 if (XMain.instance.send(m2))
                 {
                     XMain.instance.onRcvAMGMsg += OnRcvAMGMsg;

@@ -122,7 +122,7 @@ namespace Game02
         /// </summary>
         public bool RcvWithdrawResult(ref byte[] Data)
         {
-            int num = A.br.aok(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
+            int num = A.NetUtil.ReadInt(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
             this.m_SecurityBoxMoney = Mathf.Clamp(this.m_SecurityBoxMoney - num, 0, this.m_SecurityBoxMoney);
             if (this.m_SecurityBoxPage != null)
             {
@@ -144,7 +144,7 @@ namespace Game02
                 return true;
             }
 
-            this.m_SecurityBoxMoney = A.br.aok(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
+            this.m_SecurityBoxMoney = A.NetUtil.ReadInt(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
             // A 6-byte packet has no wallet field after the box total, so the wallet becomes 0.
             // Otherwise the wallet is read from offset 6.
             if (Data.Length == 6)
@@ -153,7 +153,7 @@ namespace Game02
             }
             else
             {
-                Lobby.BasicInfo.Money = A.br.gvn(Data, 6);
+                Lobby.BasicInfo.Money = A.NetUtil.ReadLong(Data, 6);
             }
 
             if (this.m_SecurityBoxPage != null)

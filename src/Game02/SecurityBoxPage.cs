@@ -73,7 +73,7 @@ namespace Game02
                 {
                     // The payload is the amount followed by a fixed Unicode string. Deposit uses
                     // packet id 31 and withdrawal uses 30.
-                    byte[] data = A.br.aoi(new byte[][] { A.br.aoj(num), Encoding.Unicode.GetBytes("㍿") });
+                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes(num), Encoding.Unicode.GetBytes("㍿") });
                     bool sendFlag = this.m_SecurityBoxMgr.m_Root.SendPacket(31, data, 2);
                 }
             }
@@ -92,7 +92,7 @@ namespace Game02
                 int num = Convert.ToInt32(this.m_WithdrawInput.value);
                 if (num > 0)
                 {
-                    byte[] data = A.br.aoi(new byte[][] { A.br.aoj((long)num), Encoding.Unicode.GetBytes("㍿") });
+                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes((long)num), Encoding.Unicode.GetBytes("㍿") });
                     this.m_SecurityBoxMgr.m_Root.SendPacket(30, data, 2);
                 }
             }

@@ -171,11 +171,11 @@ namespace Game02
 
 				byte[] data = System.Text.Encoding.Unicode.GetBytes(userAccount);
 
-				byte[] sizePlayerData = br.aol(data.Length);
+				byte[] sizePlayerData = NetUtil.ToShortBytes(data.Length);
 
 				byte[][] bytes = { headerA, headerB, data, sizePlayerData };
 
-				var packetData = br.aoi(bytes); 
+				var packetData = NetUtil.Concat(bytes); 
 				
 				XMain.instance.send(packetData);
 			}
@@ -307,7 +307,7 @@ namespace Game02
 			if(m_Root == null)
 				return;
 			
-			var packetCheckResult = m_Root.SendPacket(40, br.aok(m_ExchangePoint), 2);
+			var packetCheckResult = m_Root.SendPacket(40, NetUtil.GetBytes(m_ExchangePoint), 2);
 		}
 
 		void OnClickStoreSuccess(GameObject Sender)
@@ -422,14 +422,14 @@ namespace Game02
 						{
 							// Bytes 6 to 8 are a 24-bit point total, padded with a leading zero
 							// byte before the conversion. This needs Length >= 9.
-							m_Root.m_ExchangePointMgr.UpdatePlayerPoint(br.aok(new byte[] { 0, Data[6], Data[7], Data[8]}, 0), false);
+							m_Root.m_ExchangePointMgr.UpdatePlayerPoint(NetUtil.ReadInt(new byte[] { 0, Data[6], Data[7], Data[8]}, 0), false);
 						}
 
 						UIMsgBox.Show(RentetiaUtility.GetSystemMsg(102111), OnClickStoreSuccess);					
 
 						// Bytes 3 to 5 are the 24-bit credited amount, used for the exchange
 						// prompt and the analytics price.
-						m_ExchangePoint =  br.aok(new byte[] { 0, Data[3], Data[4], Data[5]}, 0);
+						m_ExchangePoint =  NetUtil.ReadInt(new byte[] { 0, Data[3], Data[4], Data[5]}, 0);
 						m_ExchangeType = 0; //first = 0; success = 1; reload = 2
 						if(RentetiaUtility.m_UseStorePoint == false)
 						{
@@ -453,14 +453,14 @@ namespace Game02
 						{
 							if(m_Root.m_ExchangePointMgr != null)
 							{
-								m_Root.m_ExchangePointMgr.UpdatePlayerPoint(br.aok(new byte[] { 0, Data[6], Data[7], Data[8]}, 0), false);
+								m_Root.m_ExchangePointMgr.UpdatePlayerPoint(NetUtil.ReadInt(new byte[] { 0, Data[6], Data[7], Data[8]}, 0), false);
 							}
 						}
 
 						// Setting the rank to 1 makes the lobby announce a level up.
 						Lobby.BasicInfo.Rank = (short)1; //让客房通知说升级
 
-						m_ExchangePoint =  br.aok(new byte[] { 0, Data[3], Data[4], Data[5]}, 0);
+						m_ExchangePoint =  NetUtil.ReadInt(new byte[] { 0, Data[3], Data[4], Data[5]}, 0);
 						m_ExchangeType = 1; //first = 0; success = 1; reload = 2
 
 						if(RentetiaUtility.m_UseStorePoint && (m_StroeType == StoreValueType.RentetiaGameCard || m_StroeType == StoreValueType.YoeCard))
@@ -505,7 +505,7 @@ namespace Game02
 
 					// A 2-byte length from bytes 3 and 4 is passed as the UTF-16 read length for
 					// the member id that starts at byte 5.
-					var idCount = br.aoi(data[3], data[4]);
+					var idCount = NetUtil.ToInt(data[3], data[4]);
 
 					var memberId = Public.TextTool.safeGetUTF16String(data, 5, idCount);
 

@@ -206,7 +206,7 @@ namespace Game02 {
 		
 		void SureClick(GameObject Sender)
 		{
-			XMain.instance.send(A.br.add_cmd(new byte[][]{new byte[]{2,127},BitConverter.GetBytes(m_RecNo)}));
+			XMain.instance.send(A.NetUtil.add_cmd(new byte[][]{new byte[]{2,127},BitConverter.GetBytes(m_RecNo)}));
 		}
 		
 		public void OnSureBtnClick()
@@ -219,7 +219,7 @@ namespace Game02 {
 			}
 			else if(m_Root.RemoveRec(m_RecNo))
 			{
-				XMain.instance.send(A.br.add_cmd(new byte[][]{new byte[]{2,129},System.BitConverter.GetBytes(m_RecNo)}));
+				XMain.instance.send(A.NetUtil.add_cmd(new byte[][]{new byte[]{2,129},System.BitConverter.GetBytes(m_RecNo)}));
 				// Reset so a stale number is not reused after the page is hidden.
 				m_RecNo = 0;
 				OnHidePage();
@@ -228,7 +228,7 @@ namespace Game02 {
 		
 		void AbortClick(GameObject Sender)
 		{
-			XMain.instance.send(A.br.add_cmd(new byte[][]{new byte[]{2,128},BitConverter.GetBytes(m_RecNo)}));
+			XMain.instance.send(A.NetUtil.add_cmd(new byte[][]{new byte[]{2,128},BitConverter.GetBytes(m_RecNo)}));
 		}
 		
 		public void OnAbortBtnClick()

@@ -33,9 +33,9 @@ namespace Game10
 
             // Byte 0 is skipped.
             int iBegin = 1;
-            PlayerMoney_Server = A.br.aok(data, iBegin);
+            PlayerMoney_Server = A.NetUtil.ReadInt(data, iBegin);
             iBegin += 4;
-            GameScore_Server = A.br.aok(data, iBegin);
+            GameScore_Server = A.NetUtil.ReadInt(data, iBegin);
             iBegin += 4;
             m_RcvData = string.Empty;
             for (int i = 0; i < data.Length; i++)

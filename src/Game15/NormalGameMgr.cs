@@ -76,9 +76,9 @@ namespace Game15 {
             Lobby.BasicInfo.Money -= this.controler.totalBetValue;
             this.controler.setReBet();
             //ready to go
-            byte[] byteArray = A.br.aol((int)this.controler.totalBetValue);
+            byte[] byteArray = A.NetUtil.ToShortBytes((int)this.controler.totalBetValue);
 
-            bool a = GameNetworkMgr.Current.aox(A.br.aoi(new byte[][] { new byte[] { 0x14 }, byteArray }));
+            bool a = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x14 }, byteArray }));
             this.mainMachine.resetToInitial();
             this.mainMachine.lightMachina.startRandom();
             playSound(14, false);
@@ -197,7 +197,7 @@ namespace Game15 {
             } // if
             if (m_iServerScore > 0) {
                 // Sent only after a winning round.
-                bool a = GameNetworkMgr.Current.aox(A.br.aoi(new byte[][] { new byte[] { 0x2D } }));
+                bool a = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x2D } }));
             } // if
             nextStatus();
             // Logs are cleared after nextStatus, so an auto-bet started inside it begins with a
@@ -223,10 +223,10 @@ namespace Game15 {
             this.resetGame();
             this.controler.reset();
             this.controler.setTxtWays("Prizes", "9");//暫時秀出9種可能
-            int temp = A.br.aoi(data[1], data[2]);
+            int temp = A.NetUtil.ToInt(data[1], data[2]);
             this.controler.machineNo = temp;
             // A non-zero bet here means a round was in progress and is resumed.
-            int tempMoney = A.br.aoi(data[3], data[4]);
+            int tempMoney = A.NetUtil.ToInt(data[3], data[4]);
             if (tempMoney > 0) {
                 this.controler.totalBetValue = tempMoney;
                 List<int> boleList = new List<int>();
@@ -352,8 +352,8 @@ namespace Game15 {
                 mainMachine.setupBallDesitination(Data[1] - 1, Data[6] - 1);
                 // Score is three bytes at 23-25 and money four bytes at 26-29; per-hole counts
                 // follow the same encoding as gameInitialData, at offset 7.
-                m_iServerScore = A.br.aoi(Data[23], Data[24], Data[25]);
-                m_iServerMoney = A.br.aoj(Data[26], Data[27], Data[28], Data[29]);
+                m_iServerScore = A.NetUtil.ToInt(Data[23], Data[24], Data[25]);
+                m_iServerMoney = A.NetUtil.ToInt(Data[26], Data[27], Data[28], Data[29]);
                 List<int> boleList = new List<int>();
                 int reservedAward = 999;
 

@@ -143,9 +143,9 @@ namespace Game29
         public void RecvResult(byte[] data)
         {
             int index = 1;
-            m_iServerMoney = A.br.aok(data, index);
+            m_iServerMoney = A.NetUtil.ReadInt(data, index);
             index += 4;
-            m_iServerWin = A.br.aok(data, index);
+            m_iServerWin = A.NetUtil.ReadInt(data, index);
             index += 4;
             for (int i = 0; i < m_aryIcons.Length && index < data.Length; i++, index++)
                 m_aryIcons[i] = data[index];
@@ -171,7 +171,7 @@ namespace Game29
                     for (int j = 0; j < 15; j++)
                         icons[j] = data[index++];
                     m_listFreeIcons.Add(icons);
-                    m_listFreeWin.Add(A.br.aok(data, index));
+                    m_listFreeWin.Add(A.NetUtil.ReadInt(data, index));
                     index += 4;
                 }
             }

@@ -86,9 +86,9 @@ namespace Game45
             int indes = 1;
 
 
-            PlayerMoney_Server = A.br.aok(Data, indes);
+            PlayerMoney_Server = A.NetUtil.ReadInt(Data, indes);
             indes += 4;
-            GameScore_Server = A.br.aok(Data, indes);
+            GameScore_Server = A.NetUtil.ReadInt(Data, indes);
             indes += 4;
 
             TotalScore = 0;

@@ -73,7 +73,7 @@ namespace Game48
 		/// </summary>
 		public void setNoBonusRounds(ref byte[] data, int iDataLength, int iStartIndex)
 		{
-			byte[] data2 = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+			byte[] data2 = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
 			ByteArray bt = new ByteArray(data2);
 			setNoBonusRounds(ref bt, iDataLength);
 		}
@@ -89,7 +89,7 @@ namespace Game48
 
 		public void setHistoricalData(ref byte[] data, int iStartIndex)
 		{
-			byte[] data2 = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+			byte[] data2 = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
 			ByteArray bt = new ByteArray(data2);
 			setHistoricalData(bt);
 		}

@@ -58,9 +58,9 @@ namespace Game50
 				m_sRcvData += data[i] + ",";
 
 			m_iTotalGameScore = 0;
-			m_iPlayerMoney_Server = A.br.aok(data, Index);
+			m_iPlayerMoney_Server = A.NetUtil.ReadInt(data, Index);
 			Index += 4;
-			m_iTotalGameScore_Server = A.br.aok(data, Index);
+			m_iTotalGameScore_Server = A.NetUtil.ReadInt(data, Index);
 			Index += 4;
 
 			l_iLength = data.Length;

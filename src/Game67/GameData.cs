@@ -66,13 +66,13 @@ namespace Game67
             // the silver balance, 17-24 the server win, 25-26 the icon count, and the icon bytes
             // start at 27.
             DataIndex = 1;// 伺服器送過來的資料會連Protocol一起，但是解析並不需要，因此剃掉第一位
-            PlayerMoney_Server_Normal = A.br.gvn(_AllData, DataIndex);// 玩家一般場金額
+            PlayerMoney_Server_Normal = A.NetUtil.ReadLong(_AllData, DataIndex);// 玩家一般場金額
             DataIndex += 8;
-            PlayerMoney_Server_Silver = A.br.gvn(_AllData, DataIndex);// 玩家銀產室金額
+            PlayerMoney_Server_Silver = A.NetUtil.ReadLong(_AllData, DataIndex);// 玩家銀產室金額
             DataIndex += 8;
-            GameScore_Server = A.br.gvn(_AllData, DataIndex);// 伺服器端給的這次的遊戲Score
+            GameScore_Server = A.NetUtil.ReadLong(_AllData, DataIndex);// 伺服器端給的這次的遊戲Score
             DataIndex += 8;
-            GameDataLength = A.br.gvo(_AllData, DataIndex);// 遊戲數量
+            GameDataLength = A.NetUtil.ReadUShort(_AllData, DataIndex);// 遊戲數量
             DataIndex += 2;
             IconData.Clear();
             for (index_i = 0; index_i < GameDataLength; index_i++)
@@ -89,7 +89,7 @@ namespace Game67
                 m_isNextDay = true;
                 // The return value is discarded, so this read has no effect on DataIndex or on the
                 // stored data.
-                A.br.gvo(_AllData, DataIndex);
+                A.NetUtil.ReadUShort(_AllData, DataIndex);
                 m_NextDayData = new ByteArray(_AllData);
                 m_NextDayData.position = DataIndex;
             }

@@ -423,8 +423,8 @@ namespace Game67
 				if (!m_IsOfflineMode)
 				{
                     // 送出押注
-                    byte[] _betBytes = A.br.aoj((int)m_betMoney);
-                    // The packet is the protocol byte followed by the four bytes A.br.aoj returns
+                    byte[] _betBytes = A.NetUtil.ToBytes((int)m_betMoney);
+                    // The packet is the protocol byte followed by the four bytes A.NetUtil.ToBytes returns
                     // for the bet.
                     byte[] _data = new byte[] { PROTOCOL_BET, _betBytes[0], _betBytes[1], _betBytes[2], _betBytes[3] };
                     Lobby.ItemPanel.UseDockCard(ref _data);

@@ -542,11 +542,11 @@ namespace Game70
         public void receiveServerData(byte[] bytes)
         {
             int offset = 1;
-            long GameScore_Server = A.br.gvn(bytes, offset);
+            long GameScore_Server = A.NetUtil.ReadLong(bytes, offset);
             offset += 8;
-            long GameScore_Client = A.br.gvn(bytes, offset);
+            long GameScore_Client = A.NetUtil.ReadLong(bytes, offset);
             offset += 8;
-            long PlayerMoney = A.br.gvn(bytes, offset);
+            long PlayerMoney = A.NetUtil.ReadLong(bytes, offset);
             offset += 8;
 
             offset += 2;
@@ -773,9 +773,9 @@ namespace Game70
         private void sendStart(long money)
         {
             // The request is type byte 0x14 followed by the bet as an int.
-            byte[] _Str = A.br.aoi(new byte[][] {
+            byte[] _Str = A.NetUtil.Concat(new byte[][] {
                                             new byte[] { 0x14 },
-                                            A.br.aoj((int)money) }
+                                            A.NetUtil.ToBytes((int)money) }
                                         );
             Lobby.ItemPanel.UseDockCard(ref _Str);
 
@@ -842,7 +842,7 @@ namespace Game70
         /// </summary>
         private void flashGameControlScoreAniFinish()
         {
-            bool isSent = GameNetworkMgr.Current.aox(A.br.aoi(new byte[][] { new byte[] { 0x17 } }));
+            bool isSent = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x17 } }));
             if (AniFormat.IsWinning)
                 ScoreMgr.showWinScore(AniFormat.lScore, GameControl.m_eBigWinType);
             else

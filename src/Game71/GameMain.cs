@@ -159,11 +159,11 @@ namespace Game71
         {
             int indexOfByte = 1;
 
-            long lMoney_Server = A.br.gvn(bytes, indexOfByte); indexOfByte += 8;
+            long lMoney_Server = A.NetUtil.ReadLong(bytes, indexOfByte); indexOfByte += 8;
 
-            long lSilver_Server = A.br.gvn(bytes, indexOfByte); indexOfByte += 8;
+            long lSilver_Server = A.NetUtil.ReadLong(bytes, indexOfByte); indexOfByte += 8;
 
-            long GameScore_Server = A.br.gvn(bytes, indexOfByte); indexOfByte += 8;
+            long GameScore_Server = A.NetUtil.ReadLong(bytes, indexOfByte); indexOfByte += 8;
             // Two bytes between the score fields and the reel result are skipped.
             indexOfByte += 2;
 
@@ -367,9 +367,9 @@ namespace Game71
 
         void sendStart(long money)
         {
-            byte[] bytesFromServer = A.br.aoi(new byte[][] {
+            byte[] bytesFromServer = A.NetUtil.Concat(new byte[][] {
                 new byte[] { 0x14 },
-                A.br.aoj((int)money)
+                A.NetUtil.ToBytes((int)money)
             });
 
             Lobby.ItemPanel.UseDockCard(ref bytesFromServer);
@@ -443,7 +443,7 @@ namespace Game71
         void flashGameControlScoreAniFinish()
         {
             // Sends opcode 0x17 after every spin's flash, whether the spin won or lost.
-            GameNetworkMgr.Current.aox(A.br.aoi(new byte[][] {
+            GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] {
                 new byte[] { 0x17 },
             }));
 

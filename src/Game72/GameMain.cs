@@ -161,13 +161,13 @@ namespace Game72
 
             int[] icons;
 
-            long ServerScore = br.gvn(bytes, Position);
+            long ServerScore = NetUtil.ReadLong(bytes, Position);
             Position += sizeof(long);
 
-            long CsScore = br.gvn(bytes, Position);
+            long CsScore = NetUtil.ReadLong(bytes, Position);
             Position += sizeof(long);
 
-            long GameScore_Server = br.gvn(bytes, Position);
+            long GameScore_Server = NetUtil.ReadLong(bytes, Position);
             Position += sizeof(long);
 
             Position += 2;
@@ -443,10 +443,10 @@ namespace Game72
         void sendStart(long money)
         {
             //把錢丟回去server	
-            Byte[] moneyBytes = br.aoi(
+            Byte[] moneyBytes = NetUtil.Concat(
                 new byte[][]{
                     new byte[] { (byte)GameProperty.HeadCmd.CMD_START_PLAY },
-                    br.aoj((int)money)
+                    NetUtil.ToBytes((int)money)
                 }
             );
 
@@ -527,7 +527,7 @@ namespace Game72
         /// </summary>
         private void flashGameControlScoreAniFinish()
         {
-            GameNetworkMgr.Current.aox(br.aoi(
+            GameNetworkMgr.Current.aox(NetUtil.Concat(
                 new byte[][]{
                     new byte[] { (byte)GameProperty.HeadCmd.CMD_END_PLAY }
                 }

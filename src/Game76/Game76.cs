@@ -482,7 +482,7 @@ namespace Game76
 		{
 			// A zero byte is put in front of the packet, so the command sits at b[1] and a
 			// sub-command at b[2]; every reader below starts at position 2 or 3 for this reason.
-			byte[] b = A.br.aoi(new byte[][]
+			byte[] b = A.NetUtil.Concat(new byte[][]
 			{
 				new byte[1],
 				Package
@@ -545,7 +545,7 @@ namespace Game76
 
 		/// <summary>
 		/// Full question list on entering; it replaces listMainItem entirely. Fields must be read
-		/// in this exact order, and 8-byte values are read through A.br.gvn, so the reader position
+		/// in this exact order, and 8-byte values are read through A.NetUtil.ReadLong, so the reader position
 		/// is moved by hand afterward.
 		/// </summary>
 		private void rxInGame(byte[] data)
@@ -567,19 +567,19 @@ namespace Game76
 			{
 				Game76.ItemData itemData = new Game76.ItemData();
 				itemData.m_iType = this.bt.readUnsignedByte();
-				itemData.m_iID = A.br.gvn(data, this.bt.position);
+				itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int len = this.bt.readInt(2);
 				itemData.m_sQuestion = this.bt.readString(len);
 				int len2 = this.bt.readInt(2);
 				itemData.m_sMessage = this.bt.readString(len2);
 				// Start and deadline times are Windows file times, turned into local time.
-				itemData.m_StartTime = System.DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				itemData.m_StartTime = System.DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
-				itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				itemData.m_iAward = this.bt.readUnsignedByte();
-				itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
+				itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int num2 = this.bt.readUnsignedByte();
 				string[] array = new string[num2];
@@ -620,7 +620,7 @@ namespace Game76
 			for (int i = 0; i < num; i++)
 			{
 				Game76.RecordItemData temp = new Game76.RecordItemData();
-				temp.m_iID = A.br.gvn(data, this.bt.position);
+				temp.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == temp.m_iID);
 				temp.m_sQuestion = this.listMainItem[index].m_sQuestion;
@@ -630,7 +630,7 @@ namespace Game76
 				temp.m_sAns = this.listMainItem[index].m_aryAns[temp.m_iNo - 1];
 				temp.m_iType = this.listMainItem[index].m_iType;
 				temp.m_iBetMoney = this.bt.readInt(4);
-				temp.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				temp.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				this.listRecordItem.Add(temp);
 			}
@@ -647,17 +647,17 @@ namespace Game76
 			this.bt.position = 3;
 			Game76.ItemData itemData = new Game76.ItemData();
 			itemData.m_iType = this.bt.readUnsignedByte();
-			itemData.m_iID = A.br.gvn(data, this.bt.position);
+			itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int len = this.bt.readInt(2);
 			itemData.m_sQuestion = this.bt.readString(len);
 			int len2 = this.bt.readInt(2);
 			itemData.m_sMessage = this.bt.readString(len2);
-			itemData.m_StartTime = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+			itemData.m_StartTime = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+			itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
+			itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int num = this.bt.readUnsignedByte();
 			string[] array = new string[num];
@@ -683,7 +683,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int num = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
 			if (num != -1)
@@ -718,7 +718,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int num = this.bt.readUnsignedByte();
 			int num2 = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
@@ -754,7 +754,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int num = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
 			if (num != -1)
@@ -785,9 +785,9 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
-			long num = A.br.gvn(data, this.bt.position);
+			long num = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int num2 = this.bt.readUnsignedByte();
 			int[] array = new int[num2];
@@ -821,7 +821,7 @@ namespace Game76
 			if (num == 1)
 			{
 				Game76.RecordItemData temp = new Game76.RecordItemData();
-				temp.m_iID = A.br.gvn(data, this.bt.position);
+				temp.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == temp.m_iID);
 				temp.m_sQuestion = this.listMainItem[index].m_sQuestion;
@@ -832,7 +832,7 @@ namespace Game76
 				temp.m_iType = this.listMainItem[index].m_iType;
 				temp.m_iOdds = this.bt.readInt(4);
 				temp.m_iBetMoney = this.bt.readInt(4);
-				temp.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				temp.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				this.listRecordItem.Add(temp);
 				this.listRecordItem.Sort(0, this.listRecordItem.Count, new Game76.RecordDateComparer());

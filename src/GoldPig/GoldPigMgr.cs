@@ -131,8 +131,8 @@ namespace GoldPig
             List<byte> TxData = new List<byte>();
             TxData.AddRange(new byte[] { 0, 0x60, (int)GoldPigMgr.TX_CMD.INFO_OTHER });
 
-            byte[] DataBuff = A.br.aoi(p_BaseInfo.PlayerName);
-            TxData.AddRange(A.br.aol(DataBuff.Length));
+            byte[] DataBuff = A.NetUtil.GetBytes(p_BaseInfo.PlayerName);
+            TxData.AddRange(A.NetUtil.ToShortBytes(DataBuff.Length));
             TxData.AddRange(DataBuff);
             bool b = XMain.instance.send(TxData.ToArray());
             // Placeholder holding only the name, so a later PLAY_OTHER result can match
@@ -156,8 +156,8 @@ namespace GoldPig
             List<byte> TxData = new List<byte>();
             TxData.AddRange(new byte[] { 0, 0x60, (int)GoldPigMgr.TX_CMD.PLAY_OTHER });
 
-            byte[] DataBuff = A.br.aoi(sPlayerName);
-            TxData.AddRange(A.br.aol(DataBuff.Length));
+            byte[] DataBuff = A.NetUtil.GetBytes(sPlayerName);
+            TxData.AddRange(A.NetUtil.ToShortBytes(DataBuff.Length));
             TxData.AddRange(DataBuff);
 
             bool b = XMain.instance.send(TxData.ToArray());

@@ -94,15 +94,15 @@ namespace Lanririo
             m_RainBowWild.Clear();
 
             m_GameCount = 0;
-            // Byte 0 is skipped, and the two 4-byte values after it are read through A.br.aok.
+            // Byte 0 is skipped, and the two 4-byte values after it are read through A.NetUtil.ReadInt.
             DataIndex = 1;
             // Line pay values in getLineMoney are multiples of this hundredth of the total bet.
             betMoney = _TotalBetMobey / 100;
 
-            PlayerMoney_Server = A.br.aok(_AllData, DataIndex);
+            PlayerMoney_Server = A.NetUtil.ReadInt(_AllData, DataIndex);
             DataIndex += 4;
             
-            GameScore_Server = A.br.aok(_AllData, DataIndex);
+            GameScore_Server = A.NetUtil.ReadInt(_AllData, DataIndex);
             DataIndex += 4;
 
             // Counts the 12-byte board blocks up to the 0xff end marker. The loop below rereads

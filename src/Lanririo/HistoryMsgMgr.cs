@@ -49,7 +49,7 @@ namespace Lanririo
         /// </summary>
         public void setNoBonusRounds(ref byte[] data, int iDataLength, int iStartIndex)
         {
-            byte[] sArray = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] sArray = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray bt = new ByteArray(sArray);
             setNoBonusRounds(ref bt, iDataLength);
         }
@@ -69,7 +69,7 @@ namespace Lanririo
         /// </summary>
         public void setHistoricalData(ref byte[] data, int iStartIndex)
         {
-            byte[] sArray = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] sArray = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray bt = new ByteArray(sArray);
             setHistoricalData(bt);
         }

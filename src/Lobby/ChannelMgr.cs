@@ -93,7 +93,7 @@ namespace Lobby
 			string sParam = string.Concat(sChannelName, ",", Psw);
 
 			// The request is the bytes 0, 18 followed by the encoded parameter string.
-			XMain.instance.send(br.aoi(new byte[][]{ new byte[]{ 0, 18}, br.aoi(sParam) }));
+			XMain.instance.send(NetUtil.Concat(new byte[][]{ new byte[]{ 0, 18}, NetUtil.GetBytes(sParam) }));
 
 		}
 
@@ -137,7 +137,7 @@ namespace Lobby
 			// in the list are skipped.
 			while (Length < Data.Length)
 			{
-				size = br.gvo(Data, Length);
+				size = NetUtil.ReadUShort(Data, Length);
 				Length += 2;
 
 				name =  TextTool.safeGetUTF16String(Data, Length, size);
@@ -168,7 +168,7 @@ namespace Lobby
 
 				// This reads one record and advances Length by ref, which is what lets the loop
 				// end.
-				br.aoi(ref Data, ref Length, ref Gender, ref nRank, ref name, ref sHead);
+				NetUtil.ReadPlayer(ref Data, ref Length, ref Gender, ref nRank, ref name, ref sHead);
 
 				ChannelPlayerInfo Info = new ChannelPlayerInfo(name);
 				Info.m_Gender = (byte)Gender;
@@ -184,7 +184,7 @@ namespace Lobby
 		void SetCurChannelInfo(ref byte[] Data)
 		{
 			int nOffset = 3;
-			int size = br.gvo(Data, 3);
+			int size = NetUtil.ReadUShort(Data, 3);
 			nOffset += 2;
 
 			string name = Public.TextTool.safeGetUTF16String(Data, nOffset, size);
@@ -210,7 +210,7 @@ namespace Lobby
 				nRank = 0;
 				Gender = 0;
 
-				br.aoi(ref Data, ref nOffset, ref Gender, ref nRank, ref Alice, ref head);
+				NetUtil.ReadPlayer(ref Data, ref nOffset, ref Gender, ref nRank, ref Alice, ref head);
 
 				ChannelPlayerInfo Info = new ChannelPlayerInfo(Alice);
 				Info.m_Gender = (byte)Gender;
@@ -235,13 +235,13 @@ namespace Lobby
 
 			while (Length < Data.Length)
 			{
-				nameSize = br.gvo(Data, Length);
+				nameSize = NetUtil.ReadUShort(Data, Length);
 				Length += 2;
 
 				sChannelName = TextTool.safeGetUTF16String(Data, Length, nameSize);
 				Length += nameSize;
 
-				nQuantity = br.gvo(Data, Length);
+				nQuantity = NetUtil.ReadUShort(Data, Length);
 				Length += 2;
 
 				ChannelInfo pInfo = new ChannelInfo();
@@ -266,13 +266,13 @@ namespace Lobby
 
 			while (Length < Data.Length)
 			{
-				nameSize = br.gvo(Data, Length);
+				nameSize = NetUtil.ReadUShort(Data, Length);
 				Length += 2;
 
 				name =  TextTool.safeGetUTF16String(Data, Length, nameSize);
 				Length += nameSize;
 
-				nQuantity = br.gvo(Data, Length);
+				nQuantity = NetUtil.ReadUShort(Data, Length);
 				Length += 2;
 
 				nIndex = GetChannelIndex(name);
@@ -314,7 +314,7 @@ namespace Lobby
 			string name = string.Empty;
 
 			// This packet carries exactly one channel name.
-			nameSize = br.gvo(Data, Length);
+			nameSize = NetUtil.ReadUShort(Data, Length);
 			Length += 2;
 
 			name =  TextTool.safeGetUTF16String(Data, Length, nameSize);

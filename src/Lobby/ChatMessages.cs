@@ -128,7 +128,7 @@ namespace Lobby
             CheckTarget();
             CheckInterval();
             byte[] name = Encoding.Unicode.GetBytes(fileName);
-            SendUnit(A.br.aoi(new byte[] { (byte)ChatConentType.CustomSticker }, A.br.aol(name.Length), name, A.br.aol(0)));
+            SendUnit(A.NetUtil.Concat(new byte[] { (byte)ChatConentType.CustomSticker }, A.NetUtil.ToShortBytes(name.Length), name, A.NetUtil.ToShortBytes(0)));
         }
 
         /// <summary>
@@ -139,13 +139,13 @@ namespace Lobby
         {
             byte[] packet = null;
             if (mTargetType == MessageType.World)
-                packet = A.br.aoi(new byte[] { 0, 0x11, 4 }, unit);
+                packet = A.NetUtil.Concat(new byte[] { 0, 0x11, 4 }, unit);
             else if (mTargetType == MessageType.Channel)
-                packet = A.br.aoi(new byte[] { 0, 0x11, 2 }, unit);
+                packet = A.NetUtil.Concat(new byte[] { 0, 0x11, 2 }, unit);
             else if (mTargetType == MessageType.Whisper)
             {
                 byte[] target = Encoding.Unicode.GetBytes(mTargetName.Trim());
-                packet = A.br.aoi(new byte[] { 0, 0x11, 3 }, A.br.aol(target.Length), target, unit);
+                packet = A.NetUtil.Concat(new byte[] { 0, 0x11, 3 }, A.NetUtil.ToShortBytes(target.Length), target, unit);
             }
             if (packet != null)
                 XMain.instance.send(packet);
@@ -161,7 +161,7 @@ namespace Lobby
         {
             CheckTarget();
             CheckInterval();
-            SendUnit(A.br.aoi(new byte[] { (byte)ChatConentType.GoldPig }, A.br.aoj(heartNumber)));
+            SendUnit(A.NetUtil.Concat(new byte[] { (byte)ChatConentType.GoldPig }, A.NetUtil.ToBytes(heartNumber)));
         }
     }
 }

@@ -128,13 +128,13 @@ namespace Lobby
                             break;
                         }
                     case ChatConentType.Sticker:
-                        ChatUnits.Add(new ChatUnitSticker(A.br.aok(data, offset)));
+                        ChatUnits.Add(new ChatUnitSticker(A.NetUtil.ReadInt(data, offset)));
                         offset += 4;
                         break;
                     case ChatConentType.Card:
                         {
                             byte r = data[offset], g = data[offset + 1], b = data[offset + 2];
-                            ChatUnits.Add(new ChatUnitCard(r, g, b, A.br.aok(data, offset + 3)));
+                            ChatUnits.Add(new ChatUnitCard(r, g, b, A.NetUtil.ReadInt(data, offset + 3)));
                             offset += 7;
                             break;
                         }
@@ -148,7 +148,7 @@ namespace Lobby
                             break;
                         }
                     case ChatConentType.GoldPig:
-                        ChatUnits.Add(new ChatUnitGoldPig(A.br.aok(data, offset)));
+                        ChatUnits.Add(new ChatUnitGoldPig(A.NetUtil.ReadInt(data, offset)));
                         offset += 4;
                         break;
                     default:
@@ -160,7 +160,7 @@ namespace Lobby
 
         private static string ReadString(byte[] data, ref int offset)
         {
-            int length = A.br.gvp(data, offset);
+            int length = A.NetUtil.ReadLength(data, offset);
             offset += 2;
             string text = Encoding.Unicode.GetString(data, offset, length);
             offset += length;

@@ -633,15 +633,15 @@ namespace Lobby
             // reset to 0 whether or not the send succeeds.
             if (stickerNumber > 0)
             {
-                byte[] stickerBuf = A.br.aoj(stickerNumber);
+                byte[] stickerBuf = A.NetUtil.ToBytes(stickerNumber);
                 // World and channel packets differ only in the third header byte.
                 if(m_ChatType == ChatType.World)
                 {
-                    packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 4, 4 }, stickerBuf });
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 4, 4 }, stickerBuf });
                 } 
                 else
                 {
-                    packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 2, 4 }, stickerBuf });
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 2, 4 }, stickerBuf });
                 }
                 if (packet != null)
                 {
@@ -656,7 +656,7 @@ namespace Lobby
             if (!string.IsNullOrEmpty(stickerFileName))
             {
                 byte[] b1 = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
-                byte[] b2 = A.br.aol(b1.Length);
+                byte[] b2 = A.NetUtil.ToShortBytes(b1.Length);
 
                 byte m_CustomStickerType = 6;
                 if (!string.IsNullOrEmpty(stickerURL))
@@ -667,15 +667,15 @@ namespace Lobby
                     }
                 }
                 byte[] b1_2 = System.Text.Encoding.Unicode.GetBytes(stickerURL);
-                byte[] b2_2 = A.br.aol(b1_2.Length);
+                byte[] b2_2 = A.NetUtil.ToShortBytes(b1_2.Length);
 
                 if (m_ChatType == ChatType.World)
                 {
-                    packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 4, m_CustomStickerType}, b2, b1, b2_2, b1_2});
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 4, m_CustomStickerType}, b2, b1, b2_2, b1_2});
                 } 
                 else
                 {
-                    packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 2, m_CustomStickerType}, b2, b1, b2_2, b1_2});
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 2, m_CustomStickerType}, b2, b1, b2_2, b1_2});
                 }
                 if (packet != null)
                 {
@@ -725,10 +725,10 @@ namespace Lobby
 
             //依照頻道模式發送
             byte[] data = System.Text.Encoding.Unicode.GetBytes(sStripValue);
-            byte[] Head = A.br.aol(data.Length);
+            byte[] Head = A.NetUtil.ToShortBytes(data.Length);
             if (m_ChatType == ChatType.World)
             {
-                packet = A.br.aoi(new byte[][] { 
+                packet = A.NetUtil.Concat(new byte[][] { 
                     new byte[]{0, 0x11, 4, 3}, 
                     Head, 
                     data
@@ -736,7 +736,7 @@ namespace Lobby
             } 
             else
             {
-                packet = A.br.aoi(new byte[][] { 
+                packet = A.NetUtil.Concat(new byte[][] { 
                     new byte[]{0, 0x11, 2, 3}, 
                     Head, 
                     data}
@@ -787,13 +787,13 @@ namespace Lobby
                 return false;
             }
             byte[] data4PlayerName = System.Text.Encoding.Unicode.GetBytes(m_NameInput.value.Trim());
-            byte[] Head4PlayerName = A.br.aol(data4PlayerName.Length);
+            byte[] Head4PlayerName = A.NetUtil.ToShortBytes(data4PlayerName.Length);
 
             byte[] packet = null;
             if (stickerNumber > 0)
             {
-                byte[] b1 = A.br.aoj(stickerNumber);
-                packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { 4 }, b1 });
+                byte[] b1 = A.NetUtil.ToBytes(stickerNumber);
+                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { 4 }, b1 });
                 if (packet != null)
                 {
                     bSendSuccess = XMain.instance.send(packet); //發送訊息封包
@@ -804,7 +804,7 @@ namespace Lobby
             else if (!string.IsNullOrEmpty(stickerFileName))
             {
                 byte[] b1 = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
-                byte[] b2 = A.br.aol(b1.Length);
+                byte[] b2 = A.NetUtil.ToShortBytes(b1.Length);
 
                 byte m_CustomStickerType = 6;
                 if (!string.IsNullOrEmpty(stickerURL))
@@ -818,9 +818,9 @@ namespace Lobby
                     }
                 }
                 byte[] b1_2 = System.Text.Encoding.Unicode.GetBytes(stickerURL);
-                byte[] b2_2 = A.br.aol(b1_2.Length);
+                byte[] b2_2 = A.NetUtil.ToShortBytes(b1_2.Length);
 
-                packet = A.br.aoi(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { m_CustomStickerType }, b2, b1, b2_2, b1_2 });
+                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { m_CustomStickerType }, b2, b1, b2_2, b1_2 });
                 if (packet != null)
                 {
                     bSendSuccess = XMain.instance.send(packet); //發送訊息封包
@@ -847,8 +847,8 @@ namespace Lobby
             }
             byte[] data = System.Text.Encoding.Unicode.GetBytes(sStripValue);
 
-            byte[] Head = A.br.aol(data.Length);
-            packet = A.br.aoi(new byte[][] {
+            byte[] Head = A.NetUtil.ToShortBytes(data.Length);
+            packet = A.NetUtil.Concat(new byte[][] {
                 new byte[]{0, 0x11, 3}, 
                 Head4PlayerName, 
                 data4PlayerName, 

@@ -51,8 +51,8 @@ namespace Lobby
             // UTF-16 little-endian, two bytes per char, so a 10-char name gives 20 bytes and the
             // length prefix counts bytes.
             byte[] file = Encoding.Unicode.GetBytes(fileName);
-            byte[] fileLength = A.br.aol(file.Length);
-            byte[] all = A.br.aoi(new byte[][] { type, customSound, fileLength, file });
+            byte[] fileLength = A.NetUtil.ToShortBytes(file.Length);
+            byte[] all = A.NetUtil.Concat(new byte[][] { type, customSound, fileLength, file });
             return all;
         }
 
@@ -66,8 +66,8 @@ namespace Lobby
 	        };
             byte[] customSound = new byte[1] { 7 };
             byte[] file = Encoding.Unicode.GetBytes(fileName);
-            byte[] fileLength = A.br.aol(file.Length);
-            byte[] all = A.br.aoi(new byte[][] { type, customSound, fileLength, file });
+            byte[] fileLength = A.NetUtil.ToShortBytes(file.Length);
+            byte[] all = A.NetUtil.Concat(new byte[][] { type, customSound, fileLength, file });
             return all;
         }
 
@@ -82,11 +82,11 @@ namespace Lobby
             // Whisper packets carry the trimmed target name with its length prefix between the
             // header and the content kind.
             byte[] name = Encoding.Unicode.GetBytes(targetPlayer.Trim());
-            byte[] nameLength = A.br.aol(name.Length);
+            byte[] nameLength = A.NetUtil.ToShortBytes(name.Length);
             byte[] customSound = new byte[1] { 7 };
             byte[] file = Encoding.Unicode.GetBytes(fileName);
-            byte[] fileLength = A.br.aol(file.Length);
-            byte[] all = A.br.aoi(new byte[][] { type, nameLength, name, customSound, fileLength, file });
+            byte[] fileLength = A.NetUtil.ToShortBytes(file.Length);
+            byte[] all = A.NetUtil.Concat(new byte[][] { type, nameLength, name, customSound, fileLength, file });
             return all;
         }
     }

@@ -310,7 +310,7 @@ namespace Lobby
 			// clears isSendRequest and shows a message when playerActionAdd is set.
 			this.isSendRequest = true;
 			this.playerActionAdd = true;
-			return XMain.instance.send(A.br.aoi(new byte[][]
+			return XMain.instance.send(A.NetUtil.Concat(new byte[][]
 			{
 				new byte[]
 				{
@@ -318,13 +318,13 @@ namespace Lobby
 					121,
 					1
 				},
-				A.br.aoi(playerName)
+				A.NetUtil.GetBytes(playerName)
 			}));
 		}
 
 		public void deleteFollowPlayer(int ID, string playerName)
 		{
-			bool sent = XMain.instance.send(A.br.aoi(new byte[][]
+			bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
 			{
 				new byte[]
 				{
@@ -332,7 +332,7 @@ namespace Lobby
 					121,
 					0
 				},
-				A.br.aoi(playerName)
+				A.NetUtil.GetBytes(playerName)
 			}));
 			// The slot is queued as free again without waiting for the server to confirm the
 			// unfollow.
@@ -347,7 +347,7 @@ namespace Lobby
 		{
 			if (playerName.Equals(BasicInfo.playerName))
 			{
-				XMain.instance.send(A.br.aoi(new byte[][]
+				XMain.instance.send(A.NetUtil.Concat(new byte[][]
 				{
 					new byte[]
 					{
@@ -355,7 +355,7 @@ namespace Lobby
 						121,
 						0
 					},
-					A.br.aoi(playerName)
+					A.NetUtil.GetBytes(playerName)
 				}));
 				this.isSendRequest = false;
 				if (this.excludeSelfCount < 5)
@@ -438,12 +438,12 @@ namespace Lobby
 					offset++;
 					// Skips four bytes that are not read here before the 8-byte money field.
 					offset += 4;
-					long money = A.br.gvn(byteData, offset);
+					long money = A.NetUtil.ReadLong(byteData, offset);
 					offset += 8;
 					int gender = -1;
 					int a_rank = 0;
 					string extraText = string.Empty;
-					A.br.aoi(ref byteData, ref offset, ref gender, ref a_rank, ref name, ref extraText);
+					A.NetUtil.ReadPlayer(ref byteData, ref offset, ref gender, ref a_rank, ref name, ref extraText);
 					this.setFollowPlayer(name, money, a_rank, gameRoom, gender.ToString());
 				}
 				else if (byteData[3] == 0)
@@ -472,12 +472,12 @@ namespace Lobby
 					int gameRoom2 = (int)byteData[offset2];
 					offset2++;
 					offset2 += 4;
-					long money2 = A.br.gvn(byteData, offset2);
+					long money2 = A.NetUtil.ReadLong(byteData, offset2);
 					offset2 += 8;
 					int gender2 = -1;
 					int a_rank2 = 0;
 					string extraText2 = string.Empty;
-					A.br.aoi(ref byteData, ref offset2, ref gender2, ref a_rank2, ref name, ref extraText2);
+					A.NetUtil.ReadPlayer(ref byteData, ref offset2, ref gender2, ref a_rank2, ref name, ref extraText2);
 					if (this.isFollowPlayerExist(name) != null)
 					{
 						return true;
@@ -490,7 +490,7 @@ namespace Lobby
 					// A random pick that is blocked is unfollowed right away and never shown.
 					if (XMain.instance.lobby.IsBlockPlayer(name))
 					{
-						bool sent = XMain.instance.send(A.br.aoi(new byte[][]
+						bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
 						{
 							new byte[]
 							{
@@ -498,7 +498,7 @@ namespace Lobby
 								121,
 								0
 							},
-							A.br.aoi(name)
+							A.NetUtil.GetBytes(name)
 						}));
 						return true;
 					}
@@ -527,7 +527,7 @@ namespace Lobby
 				int a_rank3 = (int)byteData[updateOffset];
 				updateOffset++;
 				updateOffset += 4;
-				long money3 = A.br.gvn(byteData, updateOffset);
+				long money3 = A.NetUtil.ReadLong(byteData, updateOffset);
 				updateOffset += 8;
 				name = TextTool.safeGetUTF16String(byteData, updateOffset, length - updateOffset);
 				if (!name.Equals(BasicInfo.playerName))
@@ -562,7 +562,7 @@ namespace Lobby
 			if (mSex < 2)
 			{
 				offset++;
-				level = A.br.aoi(byteData[offset], byteData[offset + 1], byteData[offset + 2]);
+				level = A.NetUtil.ToInt(byteData[offset], byteData[offset + 1], byteData[offset + 2]);
 				mPlayerName = TextTool.safeGetUTF16String(byteData, 19, byteData.Length - 19);
 			}
 			else
@@ -570,7 +570,7 @@ namespace Lobby
 				if (mSex > 1)
 				{
 					offset += 2;
-					level = A.br.aoi(byteData[offset], byteData[offset + 1], byteData[offset + 2]);
+					level = A.NetUtil.ToInt(byteData[offset], byteData[offset + 1], byteData[offset + 2]);
 					string[] parts = TextTool.safeGetUTF16String(byteData, 8, byteData.Length - 8).Split(new char[]
 					{
 						'\t'
@@ -643,7 +643,7 @@ namespace Lobby
 							break;
 						}
 					}
-					bool sent = XMain.instance.send(A.br.aoi(new byte[][]
+					bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
 					{
 						new byte[]
 						{
@@ -651,7 +651,7 @@ namespace Lobby
 							121,
 							1
 						},
-						A.br.aoi(dataName)
+						A.NetUtil.GetBytes(dataName)
 					}));
 				}
 			}
@@ -804,7 +804,7 @@ namespace Lobby
 					}
 					else
 					{
-						XMain.instance.send(A.br.aoi(new byte[][]
+						XMain.instance.send(A.NetUtil.Concat(new byte[][]
 						{
 							new byte[]
 							{
@@ -812,7 +812,7 @@ namespace Lobby
 								121,
 								1
 							},
-							A.br.aoi(this.onlineFriendList[index])
+							A.NetUtil.GetBytes(this.onlineFriendList[index])
 						}));
 						return;
 					}

@@ -49,16 +49,16 @@ namespace Lobby
                 return;
 
 			byte[] cmd = new byte[]{0, 21, 1};
-			byte[] card = A.br.aol(m_cardIndex);
+			byte[] card = A.NetUtil.ToShortBytes(m_cardIndex);
 			byte[] nickName = System.Text.Encoding.Unicode.GetBytes(inputTarget.value);
-			byte[] nickNameLength = A.br.aol(nickName.Length);
+			byte[] nickNameLength = A.NetUtil.ToShortBytes(nickName.Length);
 			
 			byte[] msg = System.Text.Encoding.Unicode.GetBytes(inputWords.value);
-			byte[] msgLength = A.br.aol(msg.Length);
+			byte[] msgLength = A.NetUtil.ToShortBytes(msg.Length);
 			
 			// Packet order is command, card, nickname length, nickname, message length, message;
 			// both strings are UTF-16 and their lengths are byte counts.
-			byte[] serial = A.br.aoi(new byte[][]{cmd, card, nickNameLength, nickName, msgLength, msg});
+			byte[] serial = A.NetUtil.Concat(new byte[][]{cmd, card, nickNameLength, nickName, msgLength, msg});
 
             if(XMain.instance.send(serial))
             {

@@ -20,11 +20,11 @@ namespace Lobby
 		{
 			// Fixed layout: day in bytes 2-4, twenty two-byte values from byte 5, prize kind at
 			// 45, text length at 47, UTF-16 text from 49.
-			day = A.br.aoi(Data[2], Data[3], Data[4]);
+			day = A.NetUtil.ToInt(Data[2], Data[3], Data[4]);
 			for ( int i = 0 ; i < 20 ; i++ )
-				indexName.Add(A.br.aoi(Data[5 + i * 2], Data[6 + i * 2]));
-			prizeKind = A.br.aoi(Data[45], Data[46]);
-			strLength = A.br.aoi(Data[47], Data[48]);
+				indexName.Add(A.NetUtil.ToInt(Data[5 + i * 2], Data[6 + i * 2]));
+			prizeKind = A.NetUtil.ToInt(Data[45], Data[46]);
+			strLength = A.NetUtil.ToInt(Data[47], Data[48]);
 
 			// strLength is a byte count; UTF-16 uses two bytes per character, so an odd count
 			// drops the trailing byte.

@@ -197,16 +197,16 @@ namespace Lobby
         {
             int offset = 2;
             int sex = data[offset++];
-            int level = A.br.gvp(data, offset); offset += 2;
+            int level = A.NetUtil.ReadLength(data, offset); offset += 2;
             int rank = data[offset++];
-            long money = A.br.gvn(data, offset); offset += 8;
-            long silver = A.br.gvn(data, offset); offset += 8;
+            long money = A.NetUtil.ReadLong(data, offset); offset += 8;
+            long silver = A.NetUtil.ReadLong(data, offset); offset += 8;
             BasicInfo.gameNoInServer = data[offset++];
-            int length = A.br.gvp(data, offset); offset += 2;
+            int length = A.NetUtil.ReadLength(data, offset); offset += 2;
             string[] fields = TextTool.safeGetUTF16String(data, offset, length).Split('\t');
             offset += length;
             if (offset + 8 <= data.Length)
-                SetServerTime(DateTimeOffset.FromUnixTimeSeconds(A.br.gvn(data, offset)).LocalDateTime);
+                SetServerTime(DateTimeOffset.FromUnixTimeSeconds(A.NetUtil.ReadLong(data, offset)).LocalDateTime);
 
             if (fields.Length > 1)
                 BasicInfo.playerName = fields[1];
@@ -231,10 +231,10 @@ namespace Lobby
         /// </summary>
         public bool RcvEnableGames(ref byte[] data)
         {
-            int count = A.br.gvp(data, 2);
+            int count = A.NetUtil.ReadLength(data, 2);
             var games = new List<int>(count);
             for (int i = 0; i < count && 4 + i * 2 + 1 < data.Length; i++)
-                games.Add(A.br.gvp(data, 4 + i * 2));
+                games.Add(A.NetUtil.ReadLength(data, 4 + i * 2));
             GameSelect.EnableGames(games);
             return true;
         }
@@ -244,7 +244,7 @@ namespace Lobby
         /// </summary>
         public bool RcvMoneyAndSilver(ref byte[] data)
         {
-            UpdateMoneyAndSilver(A.br.gvn(data, 2), A.br.gvn(data, 10));
+            UpdateMoneyAndSilver(A.NetUtil.ReadLong(data, 2), A.NetUtil.ReadLong(data, 10));
             return true;
         }
 
@@ -303,11 +303,11 @@ namespace Lobby
             else if (data[2] == 99 || data[2] == 100)
             {
                 int offset = data[2] == 99 ? 3 : 5;
-                for (int i = data[2] == 99 ? 1 : A.br.gvp(data, 3); i > 0; i--)
+                for (int i = data[2] == 99 ? 1 : A.NetUtil.ReadLength(data, 3); i > 0; i--)
                 {
-                    int index = A.br.gvp(data, offset);
-                    int price = A.br.aok(data, offset + 2);
-                    int length = A.br.gvp(data, offset + 6);
+                    int index = A.NetUtil.ReadLength(data, offset);
+                    int price = A.NetUtil.ReadInt(data, offset + 2);
+                    int length = A.NetUtil.ReadLength(data, offset + 6);
                     string name = TextTool.safeGetUTF16String(data, offset + 8, length);
                     offset += 8 + length;
                     ItemInfo.setItemPrice(index, price);
@@ -335,20 +335,20 @@ namespace Lobby
             var info = new PlayerBaseInfo();
             int offset = 2;
             info.Platform = data[offset++];
-            info.Lv = A.br.gvp(data, offset); offset += 2;
+            info.Lv = A.NetUtil.ReadLength(data, offset); offset += 2;
             info.Rank = data[offset++];
             info.Gender = data[offset++];
-            info.Money = A.br.gvn(data, offset); offset += 8;
-            int length = A.br.gvp(data, offset); offset += 2;
+            info.Money = A.NetUtil.ReadLong(data, offset); offset += 8;
+            int length = A.NetUtil.ReadLength(data, offset); offset += 2;
             info.PlayerName = TextTool.safeGetUTF16String(data, offset, length); offset += length;
             var ratio = new List<int>();
             var achievement = new List<int>();
             if (offset < data.Length)
                 for (int i = data[offset++]; i > 0 && offset + 1 < data.Length; i--, offset += 2)
-                    ratio.Add(A.br.gvp(data, offset));
+                    ratio.Add(A.NetUtil.ReadLength(data, offset));
             if (offset < data.Length)
                 for (int i = data[offset++]; i > 0 && offset + 1 < data.Length; i--, offset += 2)
-                    achievement.Add(A.br.gvp(data, offset));
+                    achievement.Add(A.NetUtil.ReadLength(data, offset));
 
             UITextureWithUserPhoto.UpdateGender(info.PlayerName, info.Gender);
             if (m_UIPlayerInfo == null)
@@ -412,7 +412,7 @@ namespace Lobby
         private static void SendNameRequest(int opcode, string playerName)
         {
             byte[] name = Encoding.Unicode.GetBytes(playerName);
-            XMain.instance.send(A.br.aoi(new byte[] { 0, (byte)opcode }, A.br.aol(name.Length), name));
+            XMain.instance.send(A.NetUtil.Concat(new byte[] { 0, (byte)opcode }, A.NetUtil.ToShortBytes(name.Length), name));
         }
 
         public bool IsFriendPlayer(string playerName)
@@ -446,7 +446,7 @@ namespace Lobby
         public void AddSystemMessage(string msg)
         {
             byte[] text = Encoding.Unicode.GetBytes(msg);
-            byte[] packet = A.br.aoi(new byte[] { 0, OP_CHAT, (byte)MessageType.System, (byte)ChatConentType.Words, 255, 255, 0 }, A.br.aol(text.Length), text);
+            byte[] packet = A.NetUtil.Concat(new byte[] { 0, OP_CHAT, (byte)MessageType.System, (byte)ChatConentType.Words, 255, 255, 0 }, A.NetUtil.ToShortBytes(text.Length), text);
             if (ChatRoom != null)
                 ChatRoom.AddMessage(new ChatPacket(packet));
             if (m_ChatController != null && m_ChatController.m_ChatTextMgr != null)

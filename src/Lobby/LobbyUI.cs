@@ -338,7 +338,7 @@ namespace Lobby
 
         void Buy(BuyData data)
         {
-            XMain.instance.send(A.br.aoi(new byte[] { 0, Lobby.OP_GIFT, SUB_BUY }, A.br.aol(data.m_GiftData.m_nIndex), A.br.aoj(data.m_nAmount)));
+            XMain.instance.send(A.NetUtil.Concat(new byte[] { 0, Lobby.OP_GIFT, SUB_BUY }, A.NetUtil.ToShortBytes(data.m_GiftData.m_nIndex), A.NetUtil.ToBytes(data.m_nAmount)));
         }
     }
 

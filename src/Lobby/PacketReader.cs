@@ -1,14 +1,14 @@
 namespace Lobby
 {
 	/// <summary>
-	/// Readers of the chat packets, on the rules of A.br: big-endian numbers, texts as a 2-byte
+	/// Readers of the chat packets, on the rules of A.NetUtil: big-endian numbers, texts as a 2-byte
 	/// byte count and UTF-16LE.
 	/// </summary>
 	public static class PacketReader
 	{
 		public static int ReadShort(byte[] data, int offset)
 		{
-			return A.br.gvp(data, offset);
+			return A.NetUtil.ReadLength(data, offset);
 		}
 
 		/// <summary>
@@ -16,7 +16,7 @@ namespace Lobby
 		/// </summary>
 		public static void ReadPlayerInfo(ref byte[] data, ref int offset, ref int location, ref int level, ref string name, ref string photo)
 		{
-			A.br.aoi(ref data, ref offset, ref location, ref level, ref name, ref photo);
+			A.NetUtil.ReadPlayer(ref data, ref offset, ref location, ref level, ref name, ref photo);
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace Lobby
             }
 
             //////////////////////////////////////////// 发送请求聊天消息 连接客服后才这样发
-            if (XMain.instance.send(A.br.aoi(new byte[][] { new byte[] { 0x00, 0x1D },
+            if (XMain.instance.send(A.NetUtil.Concat(new byte[][] { new byte[] { 0x00, 0x1D },
                     System.Text.Encoding.Unicode.GetBytes(input.value) })))
             {
                 input.value = string.Empty;

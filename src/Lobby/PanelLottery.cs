@@ -97,14 +97,14 @@ namespace Lobby
             switch (data[2])
             {
                 case 0:
-                    int count = A.br.gvp(data, offset);
+                    int count = A.NetUtil.ReadLength(data, offset);
                     for (int i = 0; i < count; i++)
-                        add(A.br.aok(data, offset + 2 + i * 4), false);
+                        add(A.NetUtil.ReadInt(data, offset + 2 + i * 4), false);
                     refreshUI();
                     break;
                 case 1:
-                    award = A.br.aok(data, offset + 8);
-                    setDate(A.br.gvn(data, offset));
+                    award = A.NetUtil.ReadInt(data, offset + 8);
+                    setDate(A.NetUtil.ReadLong(data, offset));
                     break;
                 case 2:
                     addLog(Public.TextTool.safeGetUTF16String(data, offset, data.Length - offset));
@@ -114,7 +114,7 @@ namespace Lobby
                     break;
                 case 4:
                     PanelLotteryDorleNex.LotteryData ticket = new PanelLotteryDorleNex.LotteryData();
-                    ticket.issue = A.br.aok(data, offset);
+                    ticket.issue = A.NetUtil.ReadInt(data, offset);
                     ticket.numbers = new int[data[offset + 4]];
                     for (int i = 0; i < ticket.numbers.Length; i++)
                         ticket.numbers[i] = data[offset + 5 + i];
@@ -126,7 +126,7 @@ namespace Lobby
                     PanelLotteryDorleNex.setTitleAndContent(text.readStringIncludeLength(2), text.readStringIncludeLength(2));
                     break;
                 case 6:
-                    PanelLotteryDorleNex.currentIssue = A.br.aok(data, offset);
+                    PanelLotteryDorleNex.currentIssue = A.NetUtil.ReadInt(data, offset);
                     PanelLotteryDorleNex.addOpenNumber(data[offset + 4]);
                     PanelLotteryDorleNex.refreshOpenNumbers();
                     break;

@@ -481,7 +481,7 @@ namespace Lobby
             {
                 if (sizeSeperator + 2 > Data.Length) return true;
                 // Two-byte length followed by that many string bytes.
-                size = A.br.gvp(Data, sizeSeperator);
+                size = A.NetUtil.ReadLength(Data, sizeSeperator);
                 sizeSeperator += 2;
                 if (sizeSeperator + size > Data.Length) return true;
                 strUpdateTime = Public.TextTool.safeGetUTF16String(Data, sizeSeperator, size);
@@ -489,7 +489,7 @@ namespace Lobby
 
                 //start
                 if (sizeSeperator + 2 > Data.Length) return true;
-                size = A.br.gvp(Data, sizeSeperator);
+                size = A.NetUtil.ReadLength(Data, sizeSeperator);
                 sizeSeperator += 2;
                 if (sizeSeperator + size > Data.Length) return true;
                 strStartDay = Public.TextTool.safeGetUTF16String(Data, sizeSeperator, size);
@@ -497,7 +497,7 @@ namespace Lobby
 
                 //end
                 if (sizeSeperator + 2 > Data.Length) return true;
-                size = A.br.gvp(Data, sizeSeperator);
+                size = A.NetUtil.ReadLength(Data, sizeSeperator);
                 sizeSeperator += 2;
                 if (sizeSeperator + size > Data.Length) return true;
                 strEndDay = Public.TextTool.safeGetUTF16String(Data, sizeSeperator, size);
@@ -520,7 +520,7 @@ namespace Lobby
                     if (sizeSeperator + 3 > Data.Length) return true;
                     // Each award is 3 bytes, padded with a leading zero byte into a 4-byte value.
                     byte[] galoot = new byte[4] { 0, Data[sizeSeperator], Data[sizeSeperator + 1], Data[sizeSeperator + 2] };
-                    int galoot2 = A.br.aok(galoot, 0);
+                    int galoot2 = A.NetUtil.ReadInt(galoot, 0);
                     sizeSeperator += 3;
                     awards.Add(galoot2);
                 }
@@ -533,7 +533,7 @@ namespace Lobby
                 for (int i = 0; i < nameCount; i++)
                 {
                     if (sizeSeperator + 2 > Data.Length) return true;
-                    size = A.br.gvp(Data, sizeSeperator);
+                    size = A.NetUtil.ReadLength(Data, sizeSeperator);
                     sizeSeperator += 2;
                     if (sizeSeperator + size > Data.Length) return true;
                     names.Add(Public.TextTool.safeGetUTF16String(Data, sizeSeperator, size));
@@ -542,7 +542,7 @@ namespace Lobby
                     if (sizeSeperator + 4 > Data.Length) return true;
                     // Scores are 4 bytes each; at most 255 entries because the count is one byte.
                     byte[] baba3 = new byte[4] { Data[sizeSeperator], Data[sizeSeperator + 1], Data[sizeSeperator + 2], Data[sizeSeperator + 3] };
-                    scores.Add(A.br.aok(baba3, 0));
+                    scores.Add(A.NetUtil.ReadInt(baba3, 0));
                     sizeSeperator += 4;
                 }
             }
@@ -550,7 +550,7 @@ namespace Lobby
             {
                 if (sizeSeperator + 4 > Data.Length) return true;
                 byte[] baba3 = new byte[4] { Data[sizeSeperator], Data[sizeSeperator + 1], Data[sizeSeperator + 2], Data[sizeSeperator + 3] };
-                curScore = A.br.aok(baba3, 0);
+                curScore = A.NetUtil.ReadInt(baba3, 0);
                 sizeSeperator += 4;
             }
             else if (Data[2] == 3)
@@ -563,7 +563,7 @@ namespace Lobby
                 for (int i = 0; i < oldCount; i++)
                 {
                     if (sizeSeperator + 2 > Data.Length) return true;
-                    size = A.br.gvp(Data, sizeSeperator);
+                    size = A.NetUtil.ReadLength(Data, sizeSeperator);
                     sizeSeperator += 2;
                     if (sizeSeperator + size > Data.Length) return true;
                     namesOLD.Add(Public.TextTool.safeGetUTF16String(Data, sizeSeperator, size));
@@ -571,7 +571,7 @@ namespace Lobby
 
                     if (sizeSeperator + 4 > Data.Length) return true;
                     byte[] baba3 = new byte[4] { Data[sizeSeperator], Data[sizeSeperator + 1], Data[sizeSeperator + 2], Data[sizeSeperator + 3] };
-                    scoresOLD.Add(A.br.aok(baba3, 0));
+                    scoresOLD.Add(A.NetUtil.ReadInt(baba3, 0));
                     sizeSeperator += 4;
                 }
             }

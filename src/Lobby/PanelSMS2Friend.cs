@@ -39,15 +39,15 @@ namespace Lobby
             // Drops the leading 0 and adds +886: 0912345678 becomes +886912345678.
             string strMobile = "+886" + mPhoneNumber.Substring(1);
             byte[] bytestrMobile = Encoding.Unicode.GetBytes(strMobile);
-            byte[] bytestrMobileCount = A.br.aol(bytestrMobile.Length);
+            byte[] bytestrMobileCount = A.NetUtil.ToShortBytes(bytestrMobile.Length);
 
             string msg = inputConent.value.Trim();
             msg = contentPre.text + " " + msg + " " + contentPost.text;
             byte[] str = Encoding.Unicode.GetBytes(msg);
-            byte[] strLen = A.br.aol(str.Length);
+            byte[] strLen = A.NetUtil.ToShortBytes(str.Length);
             // The packet is the 3-byte command header, then length-prefixed UTF-16 mobile number
             // and message.
-            byte[] cmd = A.br.aoi(new byte[][] { new byte[] { 0, 245, 11 }, bytestrMobileCount, bytestrMobile, strLen, str });
+            byte[] cmd = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 245, 11 }, bytestrMobileCount, bytestrMobile, strLen, str });
 
             if (XMain.instance.send(cmd))
             {

@@ -117,7 +117,7 @@ namespace Lobby
                 // anyone else is sent with a length-prefixed name only, so gender and rank stay 0.
                 if (bIsLoadingLobby)
                 {
-                    A.br.aoi(data, out gender, out rank, out playerName, out selectFigure);
+                    A.NetUtil.ReadPlayer(data, out gender, out rank, out playerName, out selectFigure);
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace Lobby
 
                 if (bIsLoadingLobby)
                 {
-                    A.br.aoi(data, out gender, out rank, out playerName, out selectFigure);
+                    A.NetUtil.ReadPlayer(data, out gender, out rank, out playerName, out selectFigure);
                 }
                 else
                 {
@@ -322,7 +322,7 @@ namespace Lobby
             int gender = 0;
             int rank = 0;
 
-            A.br.aoi(data, out gender, out rank, out playerName, out selectFigure);
+            A.NetUtil.ReadPlayer(data, out gender, out rank, out playerName, out selectFigure);
 
             Player playerOf = GetPlayer(playerName);
             if (playerOf != null)
@@ -452,7 +452,7 @@ namespace Lobby
             byte[] nameBytes = System.Text.Encoding.Unicode.GetBytes(playerName);
             List<byte> postData = new List<byte>();
             postData.AddRange(new byte[] { 0, (byte)eChatCmd._FriendOp, 1 });
-            postData.AddRange(A.br.aol(nameBytes.Length));
+            postData.AddRange(A.NetUtil.ToShortBytes(nameBytes.Length));
             postData.AddRange(nameBytes);
             postData.Add(1);
             XMain.instance.send(postData.ToArray());
@@ -472,7 +472,7 @@ namespace Lobby
             byte[] nameBytes = System.Text.Encoding.Unicode.GetBytes(playerName);
             List<byte> postData = new List<byte>();
             postData.AddRange(new byte[] { 0, (byte)eChatCmd._FriendOp, 1 });
-            postData.AddRange(A.br.aol(nameBytes.Length));
+            postData.AddRange(A.NetUtil.ToShortBytes(nameBytes.Length));
             postData.AddRange(nameBytes);
             postData.Add(0);
             bool isSend = XMain.instance.send(postData.ToArray());
@@ -501,7 +501,7 @@ namespace Lobby
             byte[] nameBytes = System.Text.Encoding.Unicode.GetBytes(playerName);
             List<byte> postData = new List<byte>();
             postData.AddRange(new byte[] { 0, (byte)eChatCmd._FriendOp, 0 });
-            postData.AddRange(A.br.aol(nameBytes.Length));
+            postData.AddRange(A.NetUtil.ToShortBytes(nameBytes.Length));
             postData.AddRange(nameBytes);
             postData.Add(operand);
             XMain.instance.send(postData.ToArray());

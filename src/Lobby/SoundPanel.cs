@@ -428,7 +428,7 @@ namespace Lobby
             string strDeviceID = Utility.RentetiaUtility.GetDeviceID();
             // The payload is the device ID and the entered ID joined by a tab and encoded as
             // UTF-16, after a two-byte header. The result of send is not checked.
-            byte[] data = A.br.aoi(
+            byte[] data = A.NetUtil.Concat(
                 new byte[2][]{
                     new byte[]{ 0x00, 0xeb },
                     System.Text.Encoding.Unicode.GetBytes(strDeviceID + "\t"+ strID),

@@ -1,7 +1,7 @@
 namespace Login
 {
 	/// <summary>
-	/// Byte helpers of the login senders, on the rules of A.br: big-endian numbers.
+	/// Byte helpers of the login senders, on the rules of A.NetUtil: big-endian numbers.
 	/// </summary>
 	public static class ByteHelper
 	{
@@ -9,17 +9,17 @@ namespace Login
 		{
 			public static byte[] IntToBytes(int value)
 			{
-				return A.br.aoj(value);
+				return A.NetUtil.ToBytes(value);
 			}
 
 			public static byte[] LongToBytes(long value)
 			{
-				return A.br.aoj(value);
+				return A.NetUtil.ToBytes(value);
 			}
 
 			public static byte[] Concat(byte[][] parts)
 			{
-				return A.br.aoi(parts);
+				return A.NetUtil.Concat(parts);
 			}
 		}
 	}

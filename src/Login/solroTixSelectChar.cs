@@ -147,9 +147,9 @@ namespace Login {
 			
 			if( !string.IsNullOrEmpty( solroTixName) ) {
 				byte[] utf8s = Encoding.Unicode.GetBytes( solroTixName );
-				byte[] utf8lens = A.br.aol(utf8s.Length);
+				byte[] utf8lens = A.NetUtil.ToShortBytes(utf8s.Length);
 
-				if (XMain.instance.send(A.br.aoi (new byte[]{0x00, 0xF0, 0x17},
+				if (XMain.instance.send(A.NetUtil.Concat (new byte[]{0x00, 0xF0, 0x17},
 				                                utf8lens,
 				                                utf8s))) {
 					//탭을 막자
@@ -199,7 +199,7 @@ namespace Login {
 				byte[] category = new byte[]{0x00, 0xFE};
 				byte[] ver1 = System.Text.Encoding.Unicode.GetBytes( ver2 );
 				
-				if (XMain.instance.send(A.br.aoi (category,
+				if (XMain.instance.send(A.NetUtil.Concat (category,
 				                                ver1))) {
 					//탭을 막자
 					XMain.instance.ShowLoading(null, 30, true);

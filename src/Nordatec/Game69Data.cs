@@ -168,13 +168,13 @@ namespace Nordatec
             }
             int tempIndex = i = 1; //第一位是狀態，直接跳過
             int tempCount = 0;
-            m_lPlayerGold = A.br.gvn(e_Data, tempIndex);
+            m_lPlayerGold = A.NetUtil.ReadLong(e_Data, tempIndex);
             tempIndex += 8;
-            m_lPlayerSilver = A.br.gvn(e_Data, tempIndex);
+            m_lPlayerSilver = A.NetUtil.ReadLong(e_Data, tempIndex);
             tempIndex += 8;
-            m_lGameMoney = A.br.gvn(e_Data, tempIndex);
+            m_lGameMoney = A.NetUtil.ReadLong(e_Data, tempIndex);
             tempIndex += 8;
-            tempCount = A.br.gvo(e_Data, tempIndex);
+            tempCount = A.NetUtil.ReadUShort(e_Data, tempIndex);
             tempIndex += 2;
             // High nibble is the bonus icon count, low nibble the wild multiplier for the main
             // spin.

@@ -1,7 +1,7 @@
 namespace Nordatec
 {
     /// <summary>
-    /// Builds the game's outgoing packets on the rules of A.br: big-endian numbers.
+    /// Builds the game's outgoing packets on the rules of A.NetUtil: big-endian numbers.
     /// </summary>
     public static class PacketHelper
     {
@@ -9,12 +9,12 @@ namespace Nordatec
         {
             public static byte[] Combine(byte[][] parts)
             {
-                return A.br.aoi(parts);
+                return A.NetUtil.Concat(parts);
             }
 
             public static byte[] FromInt(int value)
             {
-                return A.br.aoj(value);
+                return A.NetUtil.ToBytes(value);
             }
         }
     }

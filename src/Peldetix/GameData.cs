@@ -158,13 +158,13 @@ namespace Peldetix{
             #region 玩家錢的資料解析
             // Reading starts at index 1, so the packet's first byte is skipped. The 4-byte read
             // moves DataIndex on by 4.
-            PlayerMoney_Server = A.br.aok(_AllData, DataIndex);
+            PlayerMoney_Server = A.NetUtil.ReadInt(_AllData, DataIndex);
             Debug.Log("玩家的錢: "+PlayerMoney_Server);
             DataIndex+=4;
             #endregion
 
             #region 本局贏的分數
-            GameScore_Server = A.br.aok(_AllData, DataIndex);
+            GameScore_Server = A.NetUtil.ReadInt(_AllData, DataIndex);
             Debug.Log("本局贏得: "+GameScore_Server);
             DataIndex+=4;
             #endregion

@@ -252,7 +252,7 @@ namespace Public
                 return;
             }
 
-            byte[] _tempData = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] _tempData = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray _ba = new ByteArray(_tempData);
 
             setNoBonusRounds(ref _ba, iDataLength);
@@ -539,7 +539,7 @@ namespace Public
 
         public void setHistoricalData(ref byte[] data, int iStartIndex)
         {
-            byte[] _tempData = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] _tempData = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray _ba = new ByteArray(_tempData);
 
             setHistoricalData(_ba);
@@ -1259,7 +1259,7 @@ namespace Public
                 return;
             }
 
-            byte[] _tempData = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] _tempData = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray _ba = new ByteArray(_tempData);
 
             SetNoBonusRounds_New(_ba);
@@ -1294,7 +1294,7 @@ namespace Public
 
         public void SetHistoricalData_New(ref byte[] data, int iStartIndex)
         {
-            byte[] _tempData = A.br.aok(data, iStartIndex, data.Length - iStartIndex);
+            byte[] _tempData = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
             ByteArray _ba = new ByteArray(_tempData);
 
             SetHistoricalData_New(_ba);

@@ -76,7 +76,7 @@ namespace Public
 		int Byte2Int( byte[] data, int offset, int length, int defaultVal )
 		{
 			if( length == 1 ) return data[ offset ];
-			if( length == 2 ) return A.br.aoi( data[ offset ], data[ offset + 1 ] );
+			if( length == 2 ) return A.NetUtil.ToInt( data[ offset ], data[ offset + 1 ] );
 			if( length == 3 ) return bitConvert.ToInt32( ref data, offset, length );
 			if( length == 4 ) return bitConvert.ToInt32( ref data, offset, length );
 			return defaultVal;

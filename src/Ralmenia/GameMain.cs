@@ -564,7 +564,7 @@ namespace Ralmenia
                 {
 
                     // 送封包
-                    byte[] packet = A.br.aoi(new byte[][] { new byte[] { 0x14 }, A.br.aoj((int)m_betMoney) });
+                    byte[] packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0x14 }, A.NetUtil.ToBytes((int)m_betMoney) });
                     Lobby.ItemPanel.UseDockCard(ref packet);
                     GameNetworkMgr.Current.aox(packet);
 

@@ -279,10 +279,10 @@ namespace Selmenex
             {
 
                 m_bSend = true;
-                byte[] aryS = A.br.Add(new byte[][]
+                byte[] aryS = A.NetUtil.Add(new byte[][]
                     {
             new byte[] {20},
-            A.br.I2B((int)GameRoot.instance.m_GameControl.totalBetValue)
+            A.NetUtil.I2B((int)GameRoot.instance.m_GameControl.totalBetValue)
                     });
 
 

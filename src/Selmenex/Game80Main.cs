@@ -653,7 +653,7 @@ namespace Selmenex
 
                 // The packet is one command byte followed by the bet as a 32-bit integer, so a bet
                 // larger than Int32 would be cut short.
-                byte[] byteArray = A.br.Add(new[] { new byte[] { 0x14 }, A.br.I2B((Int32)GameRoot.instance.m_GameControl.totalBetValue) });
+                byte[] byteArray = A.NetUtil.Add(new[] { new byte[] { 0x14 }, A.NetUtil.I2B((Int32)GameRoot.instance.m_GameControl.totalBetValue) });
                 Lobby.ItemPanel.UseDockCard(ref byteArray);
                 bool result = GameNetworkMgr.Current.SendPacket(byteArray);
 

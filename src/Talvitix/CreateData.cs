@@ -346,7 +346,7 @@ namespace Talvitix
         {
             Debug.Log("總金額: " + m_iTotalMoney);
             //金額32bit
-            byte[] toByteArrayResult = A.br.aoi((long)m_iTotalMoney);
+            byte[] toByteArrayResult = A.NetUtil.GetBytes((long)m_iTotalMoney);
             for(index_i = 0; index_i < toByteArrayResult.Length; index_i++)
             {
                 m_listFakeData.Add(toByteArrayResult[index_i]);

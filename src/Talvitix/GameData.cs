@@ -130,16 +130,16 @@ namespace Talvitix
             m_iDataIndex = 1;
             #endregion
             #region "取得玩家、贏分相關資料"
-            m_lPlayerGold = A.br.gvn(_AllData, m_iDataIndex);
+            m_lPlayerGold = A.NetUtil.ReadLong(_AllData, m_iDataIndex);
             Debug.Log("玩家星幣: " + m_lPlayerGold);
             m_iDataIndex += 8;
-            m_lPlayerSilver = A.br.gvn(_AllData, m_iDataIndex);
+            m_lPlayerSilver = A.NetUtil.ReadLong(_AllData, m_iDataIndex);
             Debug.Log("玩家銀幣: " + m_lPlayerSilver);
             m_iDataIndex += 8;
-            m_lGameScore = A.br.gvn(_AllData, m_iDataIndex);
+            m_lGameScore = A.NetUtil.ReadLong(_AllData, m_iDataIndex);
             Debug.Log("本局贏得: " + m_lGameScore);
             m_iDataIndex += 8;
-            m_iGameDataLength = A.br.gvo(_AllData, m_iDataIndex);
+            m_iGameDataLength = A.NetUtil.ReadUShort(_AllData, m_iDataIndex);
             Debug.Log("資料長度: " + m_iGameDataLength);
             m_iDataIndex += 2;
             m_iGameDataStartIdx = m_iDataIndex;

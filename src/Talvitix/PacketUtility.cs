@@ -1,18 +1,18 @@
 namespace Talvitix
 {
     /// <summary>
-    /// Builds the game's outgoing packets on the rules of A.br: big-endian numbers.
+    /// Builds the game's outgoing packets on the rules of A.NetUtil: big-endian numbers.
     /// </summary>
     public static class PacketUtility
     {
         public static byte[] CombineBytes(byte[][] parts)
         {
-            return A.br.aoi(parts);
+            return A.NetUtil.Concat(parts);
         }
 
         public static byte[] IntToBytes(int value)
         {
-            return A.br.aoj(value);
+            return A.NetUtil.ToBytes(value);
         }
     }
 }

@@ -230,15 +230,15 @@ namespace Wellevel
             DataIndex = 1;
 
             //玩家的星幣 / 銀幣
-            PlayerMoney_Gold_Server = A.br.gvn(_AllData, DataIndex);
+            PlayerMoney_Gold_Server = A.NetUtil.ReadLong(_AllData, DataIndex);
             Debug.Log("Server 玩家的星幣: " + PlayerMoney_Gold_Server);
             DataIndex += 8;
-            PlayerMoney_Silver_Server = A.br.gvn(_AllData, DataIndex);
+            PlayerMoney_Silver_Server = A.NetUtil.ReadLong(_AllData, DataIndex);
             Debug.Log("Server 玩家的銀幣: " + PlayerMoney_Silver_Server);
             DataIndex += 8;
 
             //這次遊戲得分
-            GameScore_Server = A.br.gvn(_AllData, DataIndex);
+            GameScore_Server = A.NetUtil.ReadLong(_AllData, DataIndex);
             Debug.Log("Server 這次獲得分數: " + GameScore_Server);
             DataIndex += 8;
 
@@ -253,7 +253,7 @@ namespace Wellevel
             m_GameData.AllRound = new List<OneGame.Round>();
 
             //游戲資訊長度
-            int GameInfoLen = A.br.gvo(_AllData, DataIndex);
+            int GameInfoLen = A.NetUtil.ReadUShort(_AllData, DataIndex);
             DataIndex += 2;
                         
             Debug.Log("遊戲資訊長度: " + GameInfoLen);

@@ -7,7 +7,7 @@ namespace XNetwork
 		/// </summary>
 		public static byte[] Build(params byte[][] parts)
 		{
-			return A.br.aoi(parts);
+			return A.NetUtil.Concat(parts);
 		}
 	}
 }

@@ -4,17 +4,17 @@ using System.Text;
 namespace A
 {
    /// <summary>
-   /// Byte helpers of the transport and its callers (bp.cs names the class NetUtil). Numbers are
+   /// Byte helpers of the transport and its callers (bp.cs holds the rest of the class). Numbers are
    /// big-endian, first byte most significant, except the x_to_bytes family, which writes the
    /// platform order of BitConverter as ByteArray.readLong/readInt without a count read it. Strings
    /// are UTF-16LE; a length in front of one is its byte count.
    /// </summary>
-   public sealed partial class br
+   public sealed partial class NetUtil
    {
       /// <summary>
       /// Joins the parts in order; a null part adds nothing.
       /// </summary>
-      public static byte[] aoi(params byte[][] parts)
+      public static byte[] Concat(params byte[][] parts)
       {
          int length = 0;
          foreach (byte[] part in parts)
@@ -35,30 +35,30 @@ namespace A
       /// <summary>
       /// Two bytes, high first, as one number: 0x01,0x02 gives 258.
       /// </summary>
-      public static int aoi(int high, int low)
+      public static int ToInt(int high, int low)
       {
          return (high & 0xFF) << 8 | (low & 0xFF);
       }
 
-      public static int aoi(int b0, int b1, int b2)
+      public static int ToInt(int b0, int b1, int b2)
       {
-         return aoj(0, b0, b1, b2);
+         return ToInt(0, b0, b1, b2);
       }
 
       /// <summary>
       /// Reads the four bytes at offset as a signed int.
       /// </summary>
-      public static int aoi(byte[] data, int offset)
+      public static int ToInt(byte[] data, int offset)
       {
-         return aok(data, offset);
+         return ReadInt(data, offset);
       }
 
-      public static byte[] aoi(long value)
+      public static byte[] GetBytes(long value)
       {
-         return aoj(value);
+         return ToBytes(value);
       }
 
-      public static byte[] aoi(string text)
+      public static byte[] GetBytes(string text)
       {
          return Encoding.Unicode.GetBytes(text);
       }
@@ -67,7 +67,7 @@ namespace A
       /// Reads one player record at offset and moves offset past it: gender (1 byte), rank
       /// (1 byte), the name and then the head text, each as a 2-byte byte count and UTF-16LE.
       /// </summary>
-      public static void aoi(ref byte[] data, ref int offset, ref int gender, ref int rank, ref string name, ref string head)
+      public static void ReadPlayer(ref byte[] data, ref int offset, ref int gender, ref int rank, ref string name, ref string head)
       {
          gender = data[offset];
          rank = data[offset + 1];
@@ -79,7 +79,7 @@ namespace A
       /// <summary>
       /// The same player record, read from the array's position on.
       /// </summary>
-      public static void aoi(ByteArray data, out int gender, out int rank, out string name, out string figure)
+      public static void ReadPlayer(ByteArray data, out int gender, out int rank, out string name, out string figure)
       {
          gender = data.readUnsignedByte();
          rank = data.readUnsignedByte();
@@ -89,7 +89,7 @@ namespace A
 
       private static string ReadText(byte[] data, ref int offset)
       {
-         int length = gvp(data, offset);
+         int length = ReadLength(data, offset);
          string text = Encoding.Unicode.GetString(data, offset + 2, length);
          offset += 2 + length;
          return text;
@@ -98,7 +98,7 @@ namespace A
       /// <summary>
       /// A length or service code as two bytes, high first; only the low 16 bits are kept.
       /// </summary>
-      public static byte[] aol(int value)
+      public static byte[] ToShortBytes(int value)
       {
          return new byte[] { (byte)(value >> 8), (byte)value };
       }
@@ -106,32 +106,32 @@ namespace A
       /// <summary>
       /// Reads the four bytes at offset as a signed int.
       /// </summary>
-      public static int aok(byte[] data, int offset)
+      public static int ReadInt(byte[] data, int offset)
       {
-         return aoj(data[offset], data[offset + 1], data[offset + 2], data[offset + 3]);
+         return ToInt(data[offset], data[offset + 1], data[offset + 2], data[offset + 3]);
       }
 
       /// <summary>
       /// Copies length bytes from offset; throws when the data holds fewer.
       /// </summary>
-      public static byte[] aok(byte[] data, int offset, int length)
+      public static byte[] Slice(byte[] data, int offset, int length)
       {
          byte[] result = new byte[length];
          Buffer.BlockCopy(data, offset, result, 0, length);
          return result;
       }
 
-      public static byte[] aok(int value)
+      public static byte[] GetBytes(int value)
       {
-         return aoj(value);
+         return ToBytes(value);
       }
 
-      public static byte[] aoj(int value)
+      public static byte[] ToBytes(int value)
       {
          return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
       }
 
-      public static byte[] aoj(long value)
+      public static byte[] ToBytes(long value)
       {
          byte[] result = new byte[8];
          for (int i = 7; i >= 0; i--, value >>= 8)
@@ -139,7 +139,7 @@ namespace A
          return result;
       }
 
-      public static int aoj(int b0, int b1, int b2, int b3)
+      public static int ToInt(int b0, int b1, int b2, int b3)
       {
          return (b0 & 0xFF) << 24 | (b1 & 0xFF) << 16 | (b2 & 0xFF) << 8 | (b3 & 0xFF);
       }
@@ -147,7 +147,7 @@ namespace A
       /// <summary>
       /// Reads the eight bytes at offset as a signed long.
       /// </summary>
-      public static long gvn(byte[] data, int offset)
+      public static long ReadLong(byte[] data, int offset)
       {
          long value = 0;
          for (int i = 0; i < 8; i++)
@@ -155,47 +155,47 @@ namespace A
          return value;
       }
 
-      public static int gvo(byte[] data, int offset)
+      public static int ReadUShort(byte[] data, int offset)
       {
-         return gvp(data, offset);
+         return ReadLength(data, offset);
       }
 
       /// <summary>
       /// Reads the two bytes at offset as an unsigned length.
       /// </summary>
-      public static int gvp(byte[] data, int offset)
+      public static int ReadLength(byte[] data, int offset)
       {
-         return aoi(data[offset], data[offset + 1]);
+         return ToInt(data[offset], data[offset + 1]);
       }
 
-      public static string gvm(byte[] data)
+      public static string GetString(byte[] data)
       {
          return Encoding.Unicode.GetString(data);
       }
 
       public static int b3_to_int32(byte b0, byte b1, byte b2)
       {
-         return aoj(0, b0, b1, b2);
+         return ToInt(0, b0, b1, b2);
       }
 
       public static int b4_to_int32(byte b0, byte b1, byte b2, byte b3)
       {
-         return aoj(b0, b1, b2, b3);
+         return ToInt(b0, b1, b2, b3);
       }
 
       public static byte[] I2B(int value)
       {
-         return aoj(value);
+         return ToBytes(value);
       }
 
       public static byte[] Add(params byte[][] parts)
       {
-         return aoi(parts);
+         return Concat(parts);
       }
 
       public static byte[] add_cmd(params byte[][] parts)
       {
-         return aoi(parts);
+         return Concat(parts);
       }
 
       public static byte[] int_to_bytes(int value)
