@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The service of the game in play, registered at A.aj.agb + the game's (or mixed group's) id.
+/// The service of the game in play, registered at A.Link.MainServiceCode + the game's (or mixed group's) id.
 /// Every packet it receives goes, on the main thread, to each handler in OnRcvNetworkData; the
 /// games send through Current under the names they each use.
 /// </summary>
@@ -54,7 +54,7 @@ public class GameNetworkMgr : A.bu
 		if (Current != null && Current.aow != null)
 			XMain.instance.removeService(Current.serviceCode);
 		GameNetworkMgr service = new GameNetworkMgr();
-		service.serviceCode = A.aj.agb + id;
+		service.serviceCode = A.Link.MainServiceCode + id;
 		Current = service;
 		XMain.instance.addService(service, service.serviceCode);
 	}

@@ -1,5 +1,5 @@
 /// <summary>
-/// Services a link holds open beside the main one (A.aj.agb, 60000), by service code. The
+/// Services a link holds open beside the main one (A.Link.MainServiceCode, 60000), by service code. The
 /// lottery's is the one XMain.addService opens without the ten-second timeout report: main + 19.
 /// </summary>
 public enum MultiServer

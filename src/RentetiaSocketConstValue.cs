@@ -3,6 +3,6 @@ public static class RentetiaSocketConstValue
 {
     public static int GAME_NET_SERVICE
     {
-        get { return A.aj.agb; }
+        get { return A.Link.MainServiceCode; }
     }
 }

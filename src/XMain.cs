@@ -519,7 +519,7 @@ public partial class XMain : MonoBehaviour
 		{
 			if(int.TryParse(tokens[1], out code))
 			{
-				if(code == A.aj.agb)
+				if(code == A.Link.MainServiceCode)
 					msg = RentetiaUtility.GetSystemMsg(12048) + System.Environment.NewLine + RentetiaUtility.GetSystemMsg(12049);
 			}
 			else
@@ -1290,7 +1290,7 @@ public partial class XMain : MonoBehaviour
 
         if (systemTextLoader.Success == true)
         {
-			A.aj.ahx();
+			A.Link.OnSystemTextsLoaded();
 			result.Set(true, CoroutineError.None);
 		}
         else
@@ -1689,7 +1689,7 @@ public partial class XMain : MonoBehaviour
 		{
 			UIMsgBox.Show(RentetiaUtility.GetSystemMsg(21219) + serviceCode, Logout, null, MsgBoxType.MsgBoxType_Ok);
 		}
-		else if(serviceCode != A.aj.agb && serviceCode != (A.aj.agb + 19))
+		else if(serviceCode != A.Link.MainServiceCode && serviceCode != (A.Link.MainServiceCode + 19))
 		{
 			curAddServiceCode = serviceCode;
 			
@@ -1726,11 +1726,11 @@ public partial class XMain : MonoBehaviour
 			return false;
 		}
 		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.aie();
+		controller.serviceManager.amw.ReleaseHeldPackets();
 		return true;
 	}
 
-	public bool CheckQueueDataCallback(A.aj.av callback)
+	public bool CheckQueueDataCallback(A.Link.HeldPacketFilter callback)
 	{
 		if(callback == null)
 			return false;
@@ -1743,7 +1743,7 @@ public partial class XMain : MonoBehaviour
 			return false;
 		}
 		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.ahs = callback;
+		controller.serviceManager.amw.heldPacketFilter = callback;
 		return true;
 	}
 	
@@ -2238,7 +2238,7 @@ public partial class XMain : MonoBehaviour
 			return System.DateTime.MinValue;
 		}
 		if(controller.serviceManager.amw == null) return System.DateTime.MinValue;
-		return controller.serviceManager.amw.ago;
+		return controller.serviceManager.amw.lastAliveSent;
 	}
 	public bool send(byte[] data)
 	{
@@ -2299,7 +2299,7 @@ public partial class XMain : MonoBehaviour
 			return false;
 		}
 		if(controller.serviceManager.amw == null) return false;
-		return controller.serviceManager.amw.ahw(serviceCode, new ByteArray(data));
+		return controller.serviceManager.amw.Send(serviceCode, new ByteArray(data));
 	}
 	
 	public string[] GetGooglePlayTradeLocalData()

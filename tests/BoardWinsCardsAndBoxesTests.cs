@@ -67,8 +67,8 @@ public class BoardWinsCardsAndBoxesTests
         EngineHost.Reset();
         var game = new GameObject().AddComponent<Game16.GameM>();
         MethodInfo keep = typeof(Game16.GameM).GetMethod("SetQueueDataInfo", Any);
-        var achievement = new A.aj.au { aja = new ByteArray(new byte[] { 0, 11, 12, 0x10, 5 }) };
-        var other = new A.aj.au { aja = new ByteArray(new byte[] { 0, 11, 12, 0x11, 5 }) };
+        var achievement = new A.Link.HeldPacket { payload = new ByteArray(new byte[] { 0, 11, 12, 0x10, 5 }) };
+        var other = new A.Link.HeldPacket { payload = new ByteArray(new byte[] { 0, 11, 12, 0x11, 5 }) };
 
         Assert.True((bool)keep.Invoke(game, new object[] { achievement }));
         Assert.False((bool)keep.Invoke(game, new object[] { other }));

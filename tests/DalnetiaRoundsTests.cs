@@ -101,7 +101,7 @@ public class DalnetiaRoundsTests
         Child(scene, "Sound", typeof(Dalnetia.CSoundPlayer)).GetComponent<Dalnetia.CSoundPlayer>().m_aryClip = new AudioClip[40];
         var buttons = Child(scene, "Buttons").AddComponent<Dalnetia.GameRootButton>();
         buttons.m_GameRoot = root;
-        int service = A.aj.agb + 36;
+        int service = A.Link.MainServiceCode + 36;
         try
         {
             scene.SetActive(true);

@@ -49,7 +49,7 @@ public class DralanoBossFightTests
                     view.gameObject.AddComponent<UIPanel>();
                 // GameFramework starts first (the engine gives no order): the game waits unstarted.
                 scene.SetActive(true);
-                Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 52), 150));
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + 52), 150));
                 EngineHost.RunFrames(5);
 
                 // The seat: the stand-in's rooms, the scheduled bosses' first, and its boss list.

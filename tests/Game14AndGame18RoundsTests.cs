@@ -59,7 +59,7 @@ public class Game14AndGame18RoundsTests
     {
         var (root, control, sent, machine, errors) = Seat(14);
         var main = (Game14.Game14Main)root;
-        int service = A.aj.agb + 14;
+        int service = A.Link.MainServiceCode + 14;
         try
         {
             Assert.Equal("7", machine.text);
@@ -121,7 +121,7 @@ public class Game14AndGame18RoundsTests
     {
         var (root, control, sent, machine, errors) = Seat(18);
         var main = (Game18.Game18Main)root;
-        int service = A.aj.agb + 18;
+        int service = A.Link.MainServiceCode + 18;
         try
         {
             Assert.Equal("7", machine.text);

@@ -116,7 +116,7 @@ public class Game31RoundsTests
             Press(g, "OnBetClick", g.PlayerState[0].transform.Find("PlayBg"));
             Assert.True(EngineHost.RunUntil(() => startGame.GetComponent<UIButton>().isEnabled, 300));
             Press(g, "OnButtonClick", startGame);
-            int service = A.aj.agb + 31;
+            int service = A.Link.MainServiceCode + 31;
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 300));
             Assert.Equal(A.bh.Frame(service, new byte[] { 20, 1, 0 }), sent.Dequeue());
 

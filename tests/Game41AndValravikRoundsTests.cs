@@ -202,7 +202,7 @@ public class Game41AndValravikRoundsTests
         {
             var (scene, control, center, _, show, _) = Game41Scene();
             Seat(scene, center, control);
-            int service = A.aj.agb + 41;
+            int service = A.Link.MainServiceCode + 41;
 
             EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
@@ -247,7 +247,7 @@ public class Game41AndValravikRoundsTests
         {
             var (scene, root, control, main) = ValravikScene();
             Seat(scene, root, control);
-            int service = A.aj.agb + 42;
+            int service = A.Link.MainServiceCode + 42;
 
             main.OnButtonClick(new GameObject("BtnPlay"));      // the scene's Play button message
             Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);

@@ -67,7 +67,7 @@ public class InputBoxTests
 
             framework.machineSelector.EnterSingleMachine(card.m_btnSilverCoin.gameObject);
             Type("5");
-            string service = "game service " + (A.aj.agb + GameFramework.FindMixGameServiceID(71)) + ": ";
+            string service = "game service " + (A.Link.MainServiceCode + GameFramework.FindMixGameServiceID(71)) + ": ";
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid(service + "game 71, machine 1 entered"), 150));
             Assert.True(RoundsTests.ServerSaid(service + "exchange of 5 star coins done"));
             // The answer 00 21: 5 star coins less, 500 silver more (100 a coin), and "兌換成功" shown.

@@ -95,12 +95,12 @@ public class LobbyJoinedPartsTests
     /// <summary>The main-service packets the client has queued to send since the last call.</summary>
     static List<byte[]> Sent(MyMainController controller)
     {
-        var queue = (Queue<byte[]>)typeof(A.aj).GetField("outgoing", Any).GetValue(controller.serviceManager.amw);
+        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", Any).GetValue(controller.serviceManager.amw);
         var sent = new List<byte[]>();
         lock (queue)
         {
             foreach (byte[] frame in queue)
-                if ((frame[4] << 8 | frame[5]) == A.aj.agb)
+                if ((frame[4] << 8 | frame[5]) == A.Link.MainServiceCode)
                     sent.Add(A.NetUtil.Slice(frame, 6, frame.Length - 6));
             queue.Clear();
         }

@@ -67,7 +67,7 @@ public class NordatecAndGalrimexRoundsTests
             r.m_BullAni.m_BullAni.AddComponent<Nordatec.SpriteAni>().m_iCount = 15;
             r.m_BullAni.m_Fighter.gameObject.AddComponent<Nordatec.SpriteAni>().m_iCount = 15;
         }, 4, 0, out var sent, errors);
-        int service = A.aj.agb + 69;
+        int service = A.Link.MainServiceCode + 69;
         try
         {
             var control = root.m_GameControl;
@@ -117,7 +117,7 @@ public class NordatecAndGalrimexRoundsTests
             Scene.At(r.m_Score.m_ParticleShowObj, "Coins/CoinParticles", typeof(ParticleSystem));
             Scene.At(r.m_Score.m_ParticleShowObj, "Plane", typeof(Transform));
         }, 3, 15, out var sent, errors);
-        int service = A.aj.agb + 58;
+        int service = A.Link.MainServiceCode + 58;
         try
         {
             var control = root.m_GameControl;

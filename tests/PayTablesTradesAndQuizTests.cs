@@ -470,7 +470,7 @@ public class PayTablesTradesAndQuizTests
             };
             UIMsgBox.loadingLobby = false;      // the lobby loaded (GameSelect's end of loading)
             Game76.Game76 quiz = enter();
-            Assert.True(XMain.instance.IsMultiServiceConnected(A.aj.agb + 76));
+            Assert.True(XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + 76));
             byte[] back = { 100 };
 
             quiz.NetworkManager(ref back);

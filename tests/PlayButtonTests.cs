@@ -39,10 +39,10 @@ public class PlayButtonTests
 
         var link = new A.bp(null);
         link.hubCloseExit();
-        var service = new GameNetworkMgr { serviceCode = A.aj.agb + game };
+        var service = new GameNetworkMgr { serviceCode = A.Link.MainServiceCode + game };
         Assert.True(link.anq(service, service.serviceCode));
         GameNetworkMgr.Current = service;
-        var queue = (Queue<byte[]>)typeof(A.aj).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.amw);
+        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.amw);
         queue.Clear();      // the service's opening
         return queue;
     }
@@ -367,7 +367,7 @@ public class PlayButtonTests
         control.onBtnPlayClick();
         try
         {
-            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + game, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + game, new byte[] { 20 }) }, sent);
             Assert.Equal(9700, Lobby.BasicInfo.Money);
         }
         finally { Leave(); }
@@ -455,7 +455,7 @@ public class PlayButtonTests
         var center = Board(control);
         EngineHost.RunFrame();      // Start joins the Play button and builds the frames
         var frames = center.m_FrameMgr;
-        int service = A.aj.agb + 21;
+        int service = A.Link.MainServiceCode + 21;
         try
         {
             control.onBtnPlayClick();

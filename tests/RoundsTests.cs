@@ -117,7 +117,7 @@ public class RoundsTests
                     main.gameInitialData(data);        // GameFramework's seat answer
             });
             GameNetworkMgr.InitData(30);
-            Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 30), 150));
+            Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + 30), 150));
             Assert.True(GameNetworkMgr.Current.Write(new byte[] { 11, 0, 3 }));     // the machine selector's seat entry
             Assert.True(EngineHost.RunUntil(() => main.m_GameControl.transform.Find("MachineNo").GetComponent<UILabel>().text == "3", 150));
             root.SetActive(true);                        // GameFramework.changeToGame
@@ -127,7 +127,7 @@ public class RoundsTests
             Lobby.BasicInfo.Money = 100000;
             long money = Lobby.BasicInfo.Money;
             EventDelegate.Execute(main.m_GameControl.transform.Find("Play").GetComponent<UIButton>().onClick);
-            Assert.True(EngineHost.RunUntil(() => ServerSaid("game service " + (A.aj.agb + 30) + ": command 20 taken"), 150));
+            Assert.True(EngineHost.RunUntil(() => ServerSaid("game service " + (A.Link.MainServiceCode + 30) + ": command 20 taken"), 150));
             Assert.Equal(money - 1000, Lobby.BasicInfo.Money);
             EngineHost.paced = false;                   // the rest runs on the game's frames alone
 

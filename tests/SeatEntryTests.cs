@@ -67,7 +67,7 @@ public class SeatEntryTests
                 {
                     EngineHost.RunFrame();      // the root's Start, now that the game shows
                     r.GetComponentInChildren<Public.CGameControlMgr>(true).onBtnPlayClick();
-                    string sent = "game service " + (A.aj.agb + r.GetComponentInParent<GameFramework>().gameID) + ": command 20 taken";
+                    string sent = "game service " + (A.Link.MainServiceCode + r.GetComponentInParent<GameFramework>().gameID) + ": command 20 taken";
                     Assert.True(EngineHost.RunUntil(() => { lock (Console.Out) return log.ToString().Contains(sent); }, 150));
                 };
                 Assert.Equal("7", Enter(28, typeof(Game28.Game28Main), seat, 7, r =>
@@ -330,7 +330,7 @@ public class SeatEntryTests
         scene.SetActive(true);
         EngineHost.RunFrames(2);
         framework.enabled = true;
-        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + (mixed ? GameFramework.FindMixGameServiceID(id) : id)), 150));
         MachineSelector selector = framework.machineSelector;
         UISingleMachine card = type == GameFramework.enuMachineType.MultiRatioMachine ? selector.m_MultiRatioMachine : selector.m_SingleMachine;
         if (type != GameFramework.enuMachineType.OldMachine)
@@ -384,7 +384,7 @@ public class SeatEntryTests
         if (arrange != null)
             arrange(root);
         scene.SetActive(true);
-        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + id), 150));
+        Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + id), 150));
         EngineHost.RunFrames(5);
         enter(root);
         Assert.True(EngineHost.RunUntil(() => entered(root), 150));

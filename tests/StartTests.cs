@@ -64,7 +64,7 @@ public class StartTests
                 byte[] answer = null;
                 GameNetworkMgr.OnRcvNetworkData.Add((ref byte[] data) => answer = data);
                 GameNetworkMgr.InitData(7);
-                Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.aj.agb + 7), 150));
+                Assert.True(EngineHost.RunUntil(() => XMain.instance.IsMultiServiceConnected(A.Link.MainServiceCode + 7), 150));
                 Assert.True(GameNetworkMgr.Current.Write(new byte[] { 11, 0, 3 }));
                 Assert.True(EngineHost.RunUntil(() => answer != null, 150));
                 byte[] seated = new byte[102];      // 11, the seat, zeros (README, "Seat entry")

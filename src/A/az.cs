@@ -21,7 +21,7 @@ namespace A
       private aw ajo;
 
       /// <summary>
-      /// Fills the built-in server table with 27 hosts, all on port 13200. The aj constructor may
+      /// Fills the built-in server table with 27 hosts, all on port 13200. The Link constructor may
       /// replace this table with the stored list.
       /// </summary>
       public az()

@@ -5,18 +5,18 @@ namespace A
 {
    /// <summary>
    /// The service manager (MyMainController's serviceManager): it carries the services over the
-   /// link of its aj. update runs the link on the worker thread; what the link reports is queued
+   /// Link it owns. update runs the link on the worker thread; what the link reports is queued
    /// and handed to the owner, the listeners and the services in graphicThreadTick, on the main
    /// thread.
    /// </summary>
    public sealed partial class bp
    {
-      public aj amw
+      public Link amw
       {
          get { return this.dispatcher; }
       }
 
-      public aj manager
+      public Link manager
       {
          get { return this.dispatcher; }
       }
@@ -105,7 +105,7 @@ namespace A
       public void Disconnect(Quantum.ServiceId id, string reason)
       {
          this.anq((int)id, reason);
-         if ((int)id == aj.agb)
+         if ((int)id == Link.MainServiceCode)
          {
             this.isRunning = false;
             this.Forget();

@@ -12,7 +12,7 @@ namespace A {
 
 		private List<int> blockedIds = new List<int>();
 
-		public aj dispatcher;
+		public Link dispatcher;
 
 		public bm owner;
 
@@ -25,19 +25,19 @@ namespace A {
 		private Queue<Action> pendingActions = new Queue<Action>();
 		
 		public bp(bm owner) {
-			dispatcher = new aj();
-			dispatcher.aia(new aj.al(anu));
-			dispatcher.ahy(new aj.am(anr));
-			dispatcher.ahy(new aj.an(anq));
-			dispatcher.ahy(new aj.ao(anq));
-			dispatcher.ahy(new aj.aq(any));
-			dispatcher.ahy(new aj.at(anq));
-			dispatcher.aic(new aj.al(ant));
-			dispatcher.ahy(new Action<int>(anr));
-			dispatcher.aia(new Action<int>(ant));
-			dispatcher.aic(new Action<int>(anu));
+			dispatcher = new Link();
+			dispatcher.AddStatusHandler(new Link.MessageHandler(anu));
+			dispatcher.AddServiceClosedHandler(new Link.ServiceMessageHandler(anr));
+			dispatcher.AddPacketHandler(new Link.PacketHandler(anq));
+			dispatcher.AddGroupPacketHandler(new Link.GroupPacketHandler(anq));
+			dispatcher.AddOnlineHandler(new Link.OnlineHandler(any));
+			dispatcher.AddReconnectHandler(new Link.ReconnectHandler(anq));
+			dispatcher.AddGiveUpHandler(new Link.MessageHandler(ant));
+			dispatcher.AddServiceConnectedHandler(new Action<int>(anr));
+			dispatcher.AddServiceDisconnectingHandler(new Action<int>(ant));
+			dispatcher.AddServiceDisconnectedHandler(new Action<int>(anu));
 			// Computed after every handler is registered, before owner is set.
-			localId = NetUtil.ToShortBytes(aj.agb);
+			localId = NetUtil.ToShortBytes(Link.MainServiceCode);
 			this.owner = owner;
 		}
 	}

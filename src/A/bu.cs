@@ -26,7 +26,7 @@ namespace A
          bn link = this.component;
          if (link == null || link.amr == null || data == null)
             return false;
-         return link.amr.amw.ahw(link.amj, new ByteArray(data));
+         return link.amr.amw.Send(link.amj, new ByteArray(data));
       }
 
       public bool SendMessage(byte[] data)

@@ -216,7 +216,7 @@ namespace Elmetra{
             m_Network.m_Elmetra = this;
             // The service id is this game's number added to a shared base. SetLeaveGame removes
             // the same id, so the two must stay in step.
-            if (false == XMain.instance.addService(m_Network, A.aj.agb + 79))
+            if (false == XMain.instance.addService(m_Network, A.Link.MainServiceCode + 79))
             {
                 XMain.instance.LoadSceneWithLoading("Lobby");
                 return;
@@ -503,7 +503,7 @@ namespace Elmetra{
         // 離開遊戲
         private void SetLeaveGame(GameObject obj){
             if (XMain.instance != null) {
-                XMain.instance.removeService(A.aj.agb + 79);
+                XMain.instance.removeService(A.Link.MainServiceCode + 79);
             }
         }
 		

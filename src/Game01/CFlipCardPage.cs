@@ -608,13 +608,13 @@ namespace Game01
             // Set before sending so clicks in the meantime are ignored until RxResult.
             m_bWaitServer = true;
 
-            bool b = XMain.instance.send(new byte[] { (byte)A.aj.agd, 12 });
+            bool b = XMain.instance.send(new byte[] { (byte)A.Link.Game01Id, 12 });
 
         }
 
         private void TxGameEnd()
         {
-            bool b = XMain.instance.send(new byte[] { (byte)A.aj.agd, 13 });
+            bool b = XMain.instance.send(new byte[] { (byte)A.Link.Game01Id, 13 });
         }
     }
 }

@@ -120,7 +120,7 @@ namespace Game01
 				Lobby.BasicInfo.BackEnabled = false;
 				if (!Game01.Game01Test)
 				{
-					XMain.instance.send(new byte[] { (byte)A.aj.agd, 20 });
+					XMain.instance.send(new byte[] { (byte)A.Link.Game01Id, 20 });
 				}
 			}
 		}

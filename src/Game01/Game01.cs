@@ -33,9 +33,9 @@ namespace Game01
 			if (!Game01Test && !XMain.isDestroy)
 			{
 				// 送遊戲啟動
-				if (A.aj.agc) {
+				if (A.Link.NewLogin) {
 					// New Login
-					XMain.instance.send(new byte[] { (byte)A.aj.agd });
+					XMain.instance.send(new byte[] { (byte)A.Link.Game01Id });
 				} else {
 					// Native Login
 					XMain.instance.send(new byte[] { 0, 101, 25 });
@@ -70,9 +70,9 @@ namespace Game01
 		void OnDestroy()
 		{
 			if (XMain.isDestroy) { return; }
-			if (A.aj.agc)
+			if (A.Link.NewLogin)
 			{
-				XMain.instance.removeService(A.aj.agb + A.aj.agd);
+				XMain.instance.removeService(A.Link.MainServiceCode + A.Link.Game01Id);
 			}
 		}
 

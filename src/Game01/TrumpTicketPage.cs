@@ -200,7 +200,7 @@ namespace Game01
 			
 			if (!Game01.Game01Test)
 			{
-				var req = new byte[] {(byte)A.aj.agd, 21};
+				var req = new byte[] {(byte)A.Link.Game01Id, 21};
 				XMain.instance.send(req);
 			}
 		}

@@ -1,6 +1,6 @@
 namespace Game01
 {
-    /// <summary>Service ids of the lobby-feature scenes, the first byte of their packets (A.aj.agd for Game01).</summary>
+    /// <summary>Service ids of the lobby-feature scenes, the first byte of their packets (A.Link.Game01Id for Game01).</summary>
     public enum eTea : byte
     {
         Game01 = 1

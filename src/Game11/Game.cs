@@ -82,7 +82,7 @@ namespace Game11
             if (XMain.instance != null)
             {
                 m_service = new Service(this);
-                XMain.instance.addService(m_service, A.aj.agb + GAME_ID);
+                XMain.instance.addService(m_service, A.Link.MainServiceCode + GAME_ID);
                 m_selector.setupCommunication(m_service);
             }
         }
@@ -91,7 +91,7 @@ namespace Game11
         {
             if (m_service != null && XMain.instance != null && !XMain.isDestroy)
             {
-                XMain.instance.removeService(A.aj.agb + GAME_ID);
+                XMain.instance.removeService(A.Link.MainServiceCode + GAME_ID);
             }
             if (instance == this)
             {
@@ -309,7 +309,7 @@ namespace Game11
             return sb.ToString();
         }
 
-        /// <summary>The game's own A service (A.aj.agb + 11).</summary>
+        /// <summary>The game's own A service (A.Link.MainServiceCode + 11).</summary>
         public class Service : A.bu
         {
             private Game m_game;

@@ -5,7 +5,7 @@ namespace Game13
 		/// <summary>Base of the A-net service ids of the cast games; a game adds its number.</summary>
 		public static int CastGameService
 		{
-			get { return A.aj.agb; }
+			get { return A.Link.MainServiceCode; }
 		}
 	}
 }

@@ -6,8 +6,8 @@ namespace Game16
     using System.Collections.Generic;
     using UnityEngine;
     using Utility;
-    using QueueData = A.aj.au;
-    using CheckQueueData = A.aj.av;
+    using QueueData = A.Link.HeldPacket;
+    using CheckQueueData = A.Link.HeldPacketFilter;
 
     public class GameM : GameInstance
     {

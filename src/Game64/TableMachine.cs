@@ -45,7 +45,7 @@ namespace Game64
         public void exit()
         {
             // 把該遊戲服務關掉
-            XMain.instance.removeService(A.aj.agb + m_mGameID);
+            XMain.instance.removeService(A.Link.MainServiceCode + m_mGameID);
 
             // 回到主畫面
             XMain.instance.LoadSceneWithLoading("Lobby");

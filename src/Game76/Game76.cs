@@ -385,7 +385,7 @@ namespace Game76
 			this.m_Network.m_Game76 = this;
 			// If the service cannot be registered the scene goes straight back to the lobby and no
 			// back or time handlers are attached.
-			if (!XMain.instance.addService(this.m_Network, A.aj.agb + 76))
+			if (!XMain.instance.addService(this.m_Network, A.Link.MainServiceCode + 76))
 			{
 				XMain.instance.LoadSceneWithLoading("Lobby");
 				return;
@@ -451,7 +451,7 @@ namespace Game76
 
 		public void onClickBack()
 		{
-			XMain.instance.removeService(A.aj.agb + 76);
+			XMain.instance.removeService(A.Link.MainServiceCode + 76);
 			bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
 			XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 			JSNewsShowFast.instance.SetDisplayPosition(JSNewsShowFast.DisplayPosition.Default);
@@ -498,7 +498,7 @@ namespace Game76
 						{
 							if (b2 == 100)
 							{
-								XMain.instance.removeService(A.aj.agb + 76);
+								XMain.instance.removeService(A.Link.MainServiceCode + 76);
 								XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 								bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
 							}

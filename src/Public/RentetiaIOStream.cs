@@ -14,7 +14,7 @@ public class RentetiaIOStream : MonoBehaviour
 	/// </summary>
 	private Queue<byte[]> _recvMsgs = new Queue<byte[]>();
 	private Queue<byte[]> _sendMsgs = new Queue<byte[]>();
-	public int serviceCode = A.aj.agb;
+	public int serviceCode = A.Link.MainServiceCode;
 	public int firstByte;
 	private static List<RentetiaIOStream> _streams = new List<RentetiaIOStream>();
 	private static System.Object m_handle = new System.Object();
@@ -50,7 +50,7 @@ public class RentetiaIOStream : MonoBehaviour
 				byte[] a_packets = new byte[0];
 				if(current.getPackets(ref a_packets))
 				{
-                    a_services.amw.ahw(current.serviceCode, new ByteArray(a_packets));
+                    a_services.amw.Send(current.serviceCode, new ByteArray(a_packets));
 				}
 			}
 		}
@@ -60,7 +60,7 @@ public class RentetiaIOStream : MonoBehaviour
 	{
 		// Keeps only the last three digits of the configured code and offsets them from the base;
 		// for example a base of 5000 and 12345 give 5345.
-		serviceCode = A.aj.agb + serviceCode % 1000;
+		serviceCode = A.Link.MainServiceCode + serviceCode % 1000;
 
 		lock(m_handle)
 		{

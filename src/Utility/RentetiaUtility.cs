@@ -712,7 +712,7 @@ namespace Utility
         }
     }
 
-    /// <summary>The name Lobby.GameSelect and A.aj use for RentetiaUtility; it adds nothing.</summary>
+    /// <summary>The name Lobby.GameSelect and A.Link use for RentetiaUtility; it adds nothing.</summary>
     public sealed class DalleTia : RentetiaUtility
     {
     }

@@ -5,13 +5,13 @@ using System.Text;
 namespace A
 {
    /// <summary>
-   /// The link itself: one TCP connection to a server of agj, framed by bh, carrying the hub
+   /// The link itself: one TCP connection to a server of the table, framed by bh, carrying the hub
    /// (service 0) and every service by its code. Tick runs on the worker thread; the calls the
-   /// main thread makes (Start, Stop, End, OpenService, CloseService, ahw, aie) only queue work or
-   /// close the socket. States: aiw idle, ain connecting, aio hello sent, aip online, aiq waiting
-   /// before a reconnect. The wire format is the README's "Wire format" section.
+   /// main thread makes (Start, Stop, End, OpenService, CloseService, Send, ReleaseHeldPackets)
+   /// only queue work or close the socket. States: Idle, Connecting, HelloSent, Online, and
+   /// WaitingToReconnect before a reconnect. The wire format is the README's "Wire format" section.
    /// </summary>
-   public sealed partial class aj
+   public sealed partial class Link
    {
       private const int ConnectTimeout = 5000;
       private const int HelloTimeout = 10000;
@@ -33,13 +33,13 @@ namespace A
       /// </summary>
       public byte[] fingerPrint
       {
-         get { return this.agp; }
-         set { this.agp = value; }
+         get { return this.hello; }
+         set { this.hello = value; }
       }
 
-      private void ahw(ak state)
+      private void SetState(State state)
       {
-         this.agi = state;
+         this.state = state;
       }
 
       /// <summary>
@@ -47,7 +47,7 @@ namespace A
       /// left out), separated by commas, semicolons or white space. A list without one usable
       /// entry keeps the table as it is.
       /// </summary>
-      private void ahw(ByteArray serverList)
+      private void SetServerList(ByteArray serverList)
       {
          string[] entries = Encoding.ASCII.GetString(serverList.ToArray()).Split(new char[] { ',', ';', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
          List<aw> servers = new List<aw>();
@@ -63,20 +63,20 @@ namespace A
          }
          if (servers.Count == 0)
             return;
-         this.agj.Clear();
+         this.servers.Clear();
          foreach (aw server in servers)
-            this.agj.ajp(server.ajh(), server.GetPort());
+            this.servers.ajp(server.ajh(), server.GetPort());
       }
 
       /// <summary>
       /// Queues one packet for the service code. False when no link is wanted (before Start,
       /// after Stop or after giving up); while the link is down the packet waits for it.
       /// </summary>
-      public bool ahw(int service, ByteArray data)
+      public bool Send(int service, ByteArray data)
       {
-         lock (this.aga)
+         lock (this.stateLock)
          {
-            if (this.agi == ak.aiw)
+            if (this.state == State.Idle)
                return false;
          }
          this.Queue(bh.Frame(service, data.ToArray()));
@@ -87,7 +87,7 @@ namespace A
       /// Called once the system texts are loaded. The constructor reads what the transport needs
       /// from them (message 12189), so there is nothing left to do here.
       /// </summary>
-      public static void ahx()
+      public static void OnSystemTextsLoaded()
       {
       }
 
@@ -95,16 +95,16 @@ namespace A
       /// Releases the main-service event packets (00 0B ..) held back while a game service is
       /// open: each goes to the main service on the next graphic tick.
       /// </summary>
-      public void aie()
+      public void ReleaseHeldPackets()
       {
-         List<au> held = new List<au>();
-         lock (this.aht)
+         List<HeldPacket> held = new List<HeldPacket>();
+         lock (this.heldPackets)
          {
-            while (this.aht.Count > 0)
-               held.Add(this.aht.Dequeue());
+            while (this.heldPackets.Count > 0)
+               held.Add(this.heldPackets.Dequeue());
          }
-         foreach (au packet in held)
-            this.ahf?.Invoke(packet.aiz, packet.aja);
+         foreach (HeldPacket packet in held)
+            this.packetHandler?.Invoke(packet.service, packet.payload);
       }
 
       /// <summary>
@@ -112,11 +112,11 @@ namespace A
       /// </summary>
       public void Start()
       {
-         lock (this.aga)
+         lock (this.stateLock)
          {
             this.Reset();
-            this.aha = 0;
-            this.ahw(ak.ain);
+            this.failedAttempts = 0;
+            this.SetState(State.Connecting);
          }
       }
 
@@ -125,10 +125,10 @@ namespace A
       /// </summary>
       public void Stop()
       {
-         lock (this.aga)
+         lock (this.stateLock)
          {
             this.Reset();
-            this.ahw(ak.aiw);
+            this.SetState(State.Idle);
          }
       }
 
@@ -138,10 +138,10 @@ namespace A
       public void End(string reason)
       {
          bool online;
-         lock (this.aga)
-            online = this.agi == ak.aip;
+         lock (this.stateLock)
+            online = this.state == State.Online;
          if (online)
-            this.agk.Send(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(agb), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
+            this.socket.Send(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(MainServiceCode), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          this.Stop();
       }
 
@@ -151,13 +151,13 @@ namespace A
       /// </summary>
       public bool OpenService(int service)
       {
-         lock (this.agm)
+         lock (this.servicesLock)
          {
-            if (this.agl.ContainsKey(service))
+            if (this.services.ContainsKey(service))
                return false;
-            this.agl[service] = new bf(service);
+            this.services[service] = new bf(service);
          }
-         if (service != agb)
+         if (service != MainServiceCode)
             this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubOpen }, NetUtil.ToShortBytes(service))));
          return true;
       }
@@ -168,16 +168,16 @@ namespace A
       /// </summary>
       public void CloseService(int service, string reason)
       {
-         lock (this.agm)
+         lock (this.servicesLock)
          {
-            if (!this.agl.ContainsKey(service))
+            if (!this.services.ContainsKey(service))
                return;
-            this.agl.Remove(service);
+            this.services.Remove(service);
          }
-         if (service != agb)
+         if (service != MainServiceCode)
             this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(service), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          if (!this.HasGameService())
-            this.aie();
+            this.ReleaseHeldPackets();
       }
 
       /// <summary>
@@ -185,21 +185,21 @@ namespace A
       /// </summary>
       public bool Tick()
       {
-         ak state;
-         lock (this.aga)
-            state = this.agi;
+         State state;
+         lock (this.stateLock)
+            state = this.state;
          switch (state)
          {
-            case ak.aiw:
+            case State.Idle:
                return false;
-            case ak.aiq:
-               lock (this.aga)
+            case State.WaitingToReconnect:
+               lock (this.stateLock)
                {
-                  if (this.agi == ak.aiq && DateTime.Now >= this.agn)
-                     this.ahw(ak.ain);
+                  if (this.state == State.WaitingToReconnect && DateTime.Now >= this.reconnectAt)
+                     this.SetState(State.Connecting);
                }
                return true;
-            case ak.ain:
+            case State.Connecting:
                this.Connect();
                return true;
             default:
@@ -212,62 +212,62 @@ namespace A
       {
          int generation;
          aw server;
-         lock (this.aga)
+         lock (this.stateLock)
          {
-            generation = this.ags;
-            server = this.aha == 0 ? this.agj.Current() : this.agj.Next();
+            generation = this.generation;
+            server = this.failedAttempts == 0 ? this.servers.Current() : this.servers.Next();
             if (server == null)
             {
                this.GiveUp("ConnectionError");
                return;
             }
          }
-         this.ahd?.Invoke("connecting to " + server.ajf());
-         bool connected = this.agk.Connect(server, ConnectTimeout);
-         lock (this.aga)
+         this.statusHandler?.Invoke("connecting to " + server.ajf());
+         bool connected = this.socket.Connect(server, ConnectTimeout);
+         lock (this.stateLock)
          {
-            if (generation != this.ags)
+            if (generation != this.generation)
             {
                if (connected)
-                  this.agk.Close();
+                  this.socket.Close();
                return;
             }
             if (!connected)
             {
-               this.ahd?.Invoke("no link to " + server.ajf());
+               this.statusHandler?.Invoke("no link to " + server.ajf());
                this.FailedAttempt();
                return;
             }
-            this.agw = DateTime.Now;
-            this.ahw(ak.aio);
-            this.agk.Send(bh.Frame(0, this.agp));
+            this.helloSentAt = DateTime.Now;
+            this.SetState(State.HelloSent);
+            this.socket.Send(bh.Frame(0, this.hello));
          }
       }
 
-      private void Pump(ak state)
+      private void Pump(State state)
       {
-         bool open = this.agk.Receive();
+         bool open = this.socket.Receive();
          be frame;
-         while ((frame = this.agk.Take()) != null)
+         while ((frame = this.socket.Take()) != null)
          {
             if (frame.ako == 0)
                this.Hub(frame.akp.ToArray());
-            else if (this.agi == ak.aip)
+            else if (this.state == State.Online)
                this.Deliver(frame.ako, frame.akp);
          }
-         lock (this.aga)
+         lock (this.stateLock)
          {
-            if (this.agi != state)
+            if (this.state != state)
                return;
             DateTime now = DateTime.Now;
-            if (open && state == ak.aio && (now - this.agw).TotalMilliseconds > HelloTimeout)
+            if (open && state == State.HelloSent && (now - this.helloSentAt).TotalMilliseconds > HelloTimeout)
             {
-               this.agk.Close();
+               this.socket.Close();
                open = false;
             }
-            if (open && state == ak.aip && (now - this.agk.alh).TotalMilliseconds > this.agr)
+            if (open && state == State.Online && (now - this.socket.alh).TotalMilliseconds > this.receiveTimeout)
             {
-               this.agk.Close();
+               this.socket.Close();
                open = false;
             }
             if (!open)
@@ -276,11 +276,11 @@ namespace A
                return;
             }
          }
-         if (state != ak.aip)
+         if (state != State.Online)
             return;
-         if ((DateTime.Now - this.ago).TotalMilliseconds >= AliveInterval)
+         if ((DateTime.Now - this.lastAliveSent).TotalMilliseconds >= AliveInterval)
          {
-            this.ago = DateTime.Now;
+            this.lastAliveSent = DateTime.Now;
             this.Queue(bh.Frame(0, new byte[] { HubAlive }));
          }
          while (true)
@@ -292,7 +292,7 @@ namespace A
                   break;
                next = this.outgoing.Peek();
             }
-            if (!this.agk.Send(next))
+            if (!this.socket.Send(next))
                break;
             lock (this.outgoing)
             {
@@ -315,78 +315,79 @@ namespace A
                break;
             case HubConnected:
                if (data.Length >= 3)
-                  this.ahk?.Invoke(service);
+                  this.serviceConnectedHandler?.Invoke(service);
                break;
             case HubDisconnecting:
                if (data.Length >= 3)
-                  this.ahl?.Invoke(service);
+                  this.serviceDisconnectingHandler?.Invoke(service);
                break;
             case HubDisconnected:
                if (data.Length >= 3)
                {
                   string reason = Encoding.Unicode.GetString(data, 3, (data.Length - 3) & ~1);
                   bool registered;
-                  lock (this.agm)
+                  lock (this.servicesLock)
                   {
-                     registered = this.agl.ContainsKey(service);
-                     this.agl.Remove(service);
+                     registered = this.services.ContainsKey(service);
+                     this.services.Remove(service);
                   }
-                  this.ahm?.Invoke(service);
+                  this.serviceDisconnectedHandler?.Invoke(service);
                   if (registered)
-                     this.ahe?.Invoke(service, reason + ":" + service);
-                  if (service == agb)
+                     this.serviceClosedHandler?.Invoke(service, reason + ":" + service);
+                  if (service == MainServiceCode)
                      this.Stop();
                }
                break;
             case HubGroup:
                if (data.Length >= 7)
-                  this.ahg?.Invoke(service, NetUtil.ReadInt(data, 3), new ByteArray(NetUtil.Slice(data, 7, data.Length - 7)));
+                  this.groupPacketHandler?.Invoke(service, NetUtil.ReadInt(data, 3), new ByteArray(NetUtil.Slice(data, 7, data.Length - 7)));
                break;
          }
       }
 
       /// <summary>
       /// Main-service event packets (00 0B ..) that come while a game service is open are offered
-      /// to ahs, which may keep them; the rest wait in aht for aie.
+      /// to heldPacketFilter, which may keep them; the rest wait in heldPackets for
+      /// ReleaseHeldPackets.
       /// </summary>
       private void Deliver(int service, ByteArray data)
       {
-         if (service == agb && data.Count >= 2 && data[0] == 0 && data[1] == 11 && this.HasGameService())
+         if (service == MainServiceCode && data.Count >= 2 && data[0] == 0 && data[1] == 11 && this.HasGameService())
          {
-            au packet = new au();
-            packet.aiz = service;
-            packet.aja = data;
-            aj.av keep = this.ahs;
+            HeldPacket packet = new HeldPacket();
+            packet.service = service;
+            packet.payload = data;
+            Link.HeldPacketFilter keep = this.heldPacketFilter;
             if (keep != null && keep(packet))
                return;
-            lock (this.aht)
-               this.aht.Enqueue(packet);
+            lock (this.heldPackets)
+               this.heldPackets.Enqueue(packet);
             return;
          }
-         this.ahf?.Invoke(service, data);
+         this.packetHandler?.Invoke(service, data);
       }
 
       private void Welcome(bool resumed)
       {
          bool reconnecting;
-         lock (this.aga)
+         lock (this.stateLock)
          {
-            if (this.agi != ak.aio)
+            if (this.state != State.HelloSent)
                return;
-            reconnecting = this.ahn;
-            this.ahn = false;
-            this.aha = 0;
-            this.ago = DateTime.Now;
-            this.ahw(ak.aip);
+            reconnecting = this.reconnecting;
+            this.reconnecting = false;
+            this.failedAttempts = 0;
+            this.lastAliveSent = DateTime.Now;
+            this.SetState(State.Online);
          }
-         this.ahd?.Invoke("online, session " + (resumed ? "resumed" : "new"));
+         this.statusHandler?.Invoke("online, session " + (resumed ? "resumed" : "new"));
          if (reconnecting)
          {
-            this.ahi?.Invoke((byte)2, "reconnected");
+            this.reconnectHandler?.Invoke((byte)2, "reconnected");
             if (!resumed)
                this.SessionLost();
          }
-         this.ahh?.Invoke();
+         this.onlineHandler?.Invoke();
       }
 
       /// <summary>
@@ -395,36 +396,36 @@ namespace A
       private void SessionLost()
       {
          List<int> services = new List<int>();
-         lock (this.agm)
+         lock (this.servicesLock)
          {
-            foreach (int service in this.agl.Keys)
+            foreach (int service in this.services.Keys)
                services.Add(service);
-            this.agl.Clear();
+            this.services.Clear();
          }
          lock (this.outgoing)
             this.outgoing.Clear();
-         this.agp = new byte[10] { 0, 99, 0, 0, 0, 0, 0, 0, 0, 0 };
+         this.hello = new byte[10] { 0, 99, 0, 0, 0, 0, 0, 0, 0, 0 };
          foreach (int service in services)
-            this.ahe?.Invoke(service, "Disconnected:" + service);
+            this.serviceClosedHandler?.Invoke(service, "Disconnected:" + service);
       }
 
       /// <summary>
-      /// An open link dropped: after ahp ms the servers are tried again from the one in use, and
-      /// the hello carries the session so the server can resume it.
+      /// An open link dropped: after reconnectDelay ms the servers are tried again from the one in
+      /// use, and the hello carries the session so the server can resume it.
       /// </summary>
-      private void LinkLost(ak state)
+      private void LinkLost(State state)
       {
-         if (state == ak.aio)
+         if (state == State.HelloSent)
          {
             this.FailedAttempt();
             return;
          }
-         this.ahn = true;
-         this.aha = 0;
-         this.agn = DateTime.Now.AddMilliseconds(this.ahp);
-         this.ahw(ak.aiq);
-         this.ahd?.Invoke("link lost, reconnecting");
-         this.ahi?.Invoke((byte)1, "reconnecting");
+         this.reconnecting = true;
+         this.failedAttempts = 0;
+         this.reconnectAt = DateTime.Now.AddMilliseconds(this.reconnectDelay);
+         this.SetState(State.WaitingToReconnect);
+         this.statusHandler?.Invoke("link lost, reconnecting");
+         this.reconnectHandler?.Invoke((byte)1, "reconnecting");
       }
 
       /// <summary>
@@ -432,41 +433,41 @@ namespace A
       /// </summary>
       private void FailedAttempt()
       {
-         this.aha++;
-         if (this.aha >= this.agj.Count)
+         this.failedAttempts++;
+         if (this.failedAttempts >= this.servers.Count)
             this.GiveUp("ConnectionError");
          else
-            this.ahw(ak.ain);
+            this.SetState(State.Connecting);
       }
 
       private void GiveUp(string reason)
       {
          this.Reset();
-         this.ahw(ak.aiw);
-         this.ahd?.Invoke("gave up: " + reason);
-         this.ahj?.Invoke(reason);
+         this.SetState(State.Idle);
+         this.statusHandler?.Invoke("gave up: " + reason);
+         this.giveUpHandler?.Invoke(reason);
       }
 
       private void Reset()
       {
-         this.ags++;
-         this.agk.Close();
-         this.ahn = false;
-         lock (this.agm)
-            this.agl.Clear();
+         this.generation++;
+         this.socket.Close();
+         this.reconnecting = false;
+         lock (this.servicesLock)
+            this.services.Clear();
          lock (this.outgoing)
             this.outgoing.Clear();
-         lock (this.aht)
-            this.aht.Clear();
-         this.agp = new byte[10] { 0, 99, 0, 0, 0, 0, 0, 0, 0, 0 };
+         lock (this.heldPackets)
+            this.heldPackets.Clear();
+         this.hello = new byte[10] { 0, 99, 0, 0, 0, 0, 0, 0, 0, 0 };
       }
 
       private bool HasGameService()
       {
-         lock (this.agm)
+         lock (this.servicesLock)
          {
-            foreach (int service in this.agl.Keys)
-               if (service != agb)
+            foreach (int service in this.services.Keys)
+               if (service != MainServiceCode)
                   return true;
             return false;
          }
