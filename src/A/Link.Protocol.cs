@@ -65,7 +65,7 @@ namespace A
             return;
          this.servers.Clear();
          foreach (aw server in servers)
-            this.servers.ajp(server.ajh(), server.GetPort());
+            this.servers.Add(server.ajh(), server.GetPort());
       }
 
       /// <summary>

@@ -29,7 +29,7 @@ namespace A
 
       private object servicesLock = new object();
 
-      private az servers;
+      private ServerTable servers;
       private bh socket;
       private Hashtable services;
 
@@ -76,7 +76,7 @@ namespace A
          this.agu = new byte[4];
          this.socket = new bh();
          this.services = new Hashtable();
-         this.servers = new az();
+         this.servers = new ServerTable();
          // The stored list is used only when the "TheServerList" key exists and system message
          // 12189 reads exactly "ENABLE_SERVER_LIST". Any other text keeps the built-in list, even
          // when a stored value is present.
