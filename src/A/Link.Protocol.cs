@@ -50,7 +50,7 @@ namespace A
       private void SetServerList(ByteArray serverList)
       {
          string[] entries = Encoding.ASCII.GetString(serverList.ToArray()).Split(new char[] { ',', ';', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-         List<aw> servers = new List<aw>();
+         List<ServerAddress> servers = new List<ServerAddress>();
          foreach (string entry in entries)
          {
             int colon = entry.LastIndexOf(':');
@@ -59,13 +59,13 @@ namespace A
                continue;
             string host = colon >= 0 ? entry.Substring(0, colon) : entry;
             if (host.Length > 0)
-               servers.Add(new aw(host, port));
+               servers.Add(new ServerAddress(host, port));
          }
          if (servers.Count == 0)
             return;
          this.servers.Clear();
-         foreach (aw server in servers)
-            this.servers.Add(server.ajh(), server.GetPort());
+         foreach (ServerAddress server in servers)
+            this.servers.Add(server.GetHost(), server.GetPort());
       }
 
       /// <summary>
@@ -211,7 +211,7 @@ namespace A
       private void Connect()
       {
          int generation;
-         aw server;
+         ServerAddress server;
          lock (this.stateLock)
          {
             generation = this.generation;
@@ -222,7 +222,7 @@ namespace A
                return;
             }
          }
-         this.statusHandler?.Invoke("connecting to " + server.ajf());
+         this.statusHandler?.Invoke("connecting to " + server.GetAddress());
          bool connected = this.socket.Connect(server, ConnectTimeout);
          lock (this.stateLock)
          {
@@ -234,7 +234,7 @@ namespace A
             }
             if (!connected)
             {
-               this.statusHandler?.Invoke("no link to " + server.ajf());
+               this.statusHandler?.Invoke("no link to " + server.GetAddress());
                this.FailedAttempt();
                return;
             }

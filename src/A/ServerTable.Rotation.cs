@@ -3,15 +3,15 @@ using System;
 namespace A
 {
    /// <summary>
-   /// The server table: servers maps the position 0..n-1 to the aw record; currentIndex is the
-   /// position of the server in use and currentServer its record.
+   /// The server table: servers maps the position 0..n-1 to the ServerAddress record;
+   /// currentIndex is the position of the server in use and currentServer its record.
    /// </summary>
    public sealed partial class ServerTable
    {
       public void Add(string hostName, int portNumber)
       {
          lock (this.servers)
-            this.servers[this.servers.Count] = new aw(hostName, portNumber);
+            this.servers[this.servers.Count] = new ServerAddress(hostName, portNumber);
       }
 
       public void Clear()
@@ -32,7 +32,7 @@ namespace A
       /// <summary>
       /// The server in use, or the first one before any was picked.
       /// </summary>
-      public aw Current()
+      public ServerAddress Current()
       {
          lock (this.servers)
          {
@@ -40,7 +40,7 @@ namespace A
                return null;
             if (this.currentIndex < 0)
                this.currentIndex = 0;
-            this.currentServer = (aw)this.servers[this.currentIndex];
+            this.currentServer = (ServerAddress)this.servers[this.currentIndex];
             return this.currentServer;
          }
       }
@@ -48,14 +48,14 @@ namespace A
       /// <summary>
       /// Moves to the next server, back to the first after the last.
       /// </summary>
-      public aw Next()
+      public ServerAddress Next()
       {
          lock (this.servers)
          {
             if (this.servers.Count == 0)
                return null;
             this.currentIndex = (this.currentIndex + 1) % this.servers.Count;
-            this.currentServer = (aw)this.servers[this.currentIndex];
+            this.currentServer = (ServerAddress)this.servers[this.currentIndex];
             return this.currentServer;
          }
       }

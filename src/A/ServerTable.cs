@@ -18,7 +18,7 @@ namespace A
       /// -1 before any server is picked.
       /// </summary>
       private int currentIndex = -1;
-      private aw currentServer;
+      private ServerAddress currentServer;
 
       /// <summary>
       /// Fills the built-in server table with 27 hosts, all on port 13200. The Link constructor may

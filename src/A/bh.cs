@@ -24,7 +24,7 @@ namespace A
 
       private bool connected;
 
-      private aw server;
+      private ServerAddress server;
 
       /// <summary>
       /// Together, receivedLength, buffer and bufferOffset track partial reads from a TCP-style
@@ -55,14 +55,14 @@ namespace A
       /// <summary>
       /// Opens a TCP link to the server; false when it is refused or not open within timeout ms.
       /// </summary>
-      public bool Connect(aw target, int timeout)
+      public bool Connect(ServerAddress target, int timeout)
       {
          this.Close();
          this.server = target;
          Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
          try
          {
-            IAsyncResult result = s.BeginConnect(target.ajh(), target.GetPort(), null, null);
+            IAsyncResult result = s.BeginConnect(target.GetHost(), target.GetPort(), null, null);
             if (!result.AsyncWaitHandle.WaitOne(timeout))
             {
                s.Close();

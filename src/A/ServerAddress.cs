@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace A
 {
-   public sealed class aw
+   public sealed class ServerAddress
    {
       private string address = string.Empty;
       private string host = string.Empty;
@@ -14,47 +14,47 @@ namespace A
       /// Host is set first, then port. Both setters rebuild address, so after the second call it
       /// holds "host:port".
       /// </summary>
-      public aw(string hostName, int portNumber)
+      public ServerAddress(string hostName, int portNumber)
       {
-         ajg(hostName);
-         aje(portNumber);
+         SetHost(hostName);
+         SetPort(portNumber);
       }
-      public aw(ByteArray data)
+      public ServerAddress(ByteArray data)
       {
          byte first = data.readUnsignedByte();
          byte second = data.readUnsignedByte();
          byte third = data.readUnsignedByte();
          byte fourth = data.readUnsignedByte();
-         this.ajg(first.ToString() + "." + second.ToString() + "." + third.ToString() + "." + fourth.ToString());
-         this.aje(ByteArray.readInt(data, 2));
+         this.SetHost(first.ToString() + "." + second.ToString() + "." + third.ToString() + "." + fourth.ToString());
+         this.SetPort(ByteArray.readInt(data, 2));
       }
 
       /// <summary>
       /// Overwrites address directly and leaves host and port as they are, so the three can stop
       /// matching.
       /// </summary>
-      public void aje(string value)
+      public void SetAddress(string value)
       {
          this.address = value;
       }
 
-      public string ajf()
+      public string GetAddress()
       {
          return this.address;
       }
 
-      public void ajg(string value)
+      public void SetHost(string value)
       {
          this.host = value;
          this.address = this.host + ":" + this.port.ToString();
       }
 
-      public string ajh()
+      public string GetHost()
       {
          return this.host;
       }
 
-      public void aje(int value)
+      public void SetPort(int value)
       {
          this.port = value;
          this.address = this.host + ":" + this.port.ToString();
