@@ -117,7 +117,7 @@ public class DalnetiaRoundsTests
 
             Assert.True(buttons.OnClickBet());
             buttons.OnClickStart();
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 1 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 1 }) }, sent);
             sent.Clear();
             Assert.Equal(9900, Lobby.BasicInfo.Money);
             // Icon 3 on row 0 of the first three left reels: line 0, three cells, pays 500.
@@ -128,7 +128,7 @@ public class DalnetiaRoundsTests
 
             Assert.True(buttons.OnClickBet());
             buttons.OnClickStart();
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 1 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 1 }) }, sent);
             GameNetworkMgr.Current.receive(Result(10300, 0, Enumerable.Range(0, 80).Select(i => i % 7 + 4).ToArray()));
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 10300 && root.m_bDone, 600));
             Assert.Empty(errors);

@@ -80,7 +80,7 @@ public class DalnetroAndGame11RoundsTests
             {
                 long money = Lobby.BasicInfo.Money;
                 main.OnButtonClick(play);
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 59, new byte[] { 20, 1 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 59, new byte[] { 20, 1 }) }, sent);
                 sent.Clear();
                 Assert.Equal(money - 100, Lobby.BasicInfo.Money);
                 // The result: balance, win, an empty board (icon 0 on every cell, which every line
@@ -96,7 +96,7 @@ public class DalnetroAndGame11RoundsTests
                 Assert.True(EngineHost.RunUntil(() => sent.Count == 1, 1500));
                 Assert.True(control.transform.Find("Play").GetComponent<UIButton>().isEnabled);
                 Assert.Equal(money - 100 + 72000, Lobby.BasicInfo.Money);
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 59, new byte[] { 23 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 59, new byte[] { 23 }) }, sent);
                 sent.Clear();
             }
             // A win of eight digits (14400000 at a bet of 20000) counts up in the score's seven
@@ -168,7 +168,7 @@ public class DalnetroAndGame11RoundsTests
                 sent.Clear();
                 long money = Lobby.BasicInfo.Money;
                 g.OnClickSpin();
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 11, new byte[] { 20, 7 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 11, new byte[] { 20, 7 }) }, sent);
                 // Money and bounty, then each ball's launch and its landing in hole b + 1.
                 var p = Game05AndGame09RoundsTests.Put(Game05AndGame09RoundsTests.Put(new List<byte> { 20 }, money - 700 + 20000, 4), 20000, 4);
                 for (int b = 0; b < 5; b++)

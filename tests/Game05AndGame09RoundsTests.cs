@@ -134,7 +134,7 @@ public class Game05AndGame09RoundsTests
             {
                 long money = Lobby.BasicInfo.Money;
                 main.OnButtonClick(start);
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 5, new byte[] { 20, 100 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 5, new byte[] { 20, 100 }) }, sent);
                 sent.Clear();
                 Assert.Equal(money - 900, Lobby.BasicInfo.Money);
                 // Row 1 (cells 0-4) holds 0, 0, 0: line 1 pays; no scatter, no special stage.
@@ -181,7 +181,7 @@ public class Game05AndGame09RoundsTests
                 EventDelegate.Execute(control.onBtnBetEvent);        // the bet panel's add
                 Assert.Equal(400, control.totalBetValue);
                 control.transform.Find("Play").SendMessage("OnClick");
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 9, new byte[] { 20, 0, 100 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 9, new byte[] { 20, 0, 100 }) }, sent);
                 sent.Clear();
                 var p = new List<byte> { 20, 0, 1 };
                 Put(p, 500000, 4); Put(p, 1000, 3); Put(p, 2000, 3); Put(p, win, 4); Put(p, money - 400 + win, 4);

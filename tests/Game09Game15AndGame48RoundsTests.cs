@@ -83,7 +83,7 @@ public class Game09Game15AndGame48RoundsTests
             root.m_GameControl.totalBetValue = 100;
             control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
             control.transform.Find("Play").SendMessage("OnClick");
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 48, new byte[] { 20, 1 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 48, new byte[] { 20, 1 }) }, sent);
             var p = new List<byte> { 20 };
             p.AddRange(System.BitConverter.GetBytes(10400)); p.AddRange(System.BitConverter.GetBytes(500));
             p.AddRange(System.BitConverter.GetBytes((short)1));
@@ -143,7 +143,7 @@ public class Game09Game15AndGame48RoundsTests
             EngineHost.RunFrames(30);
             mgr.hitler.release();           // as letting go of the mouse does
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 300));
-            Assert.Equal(A.bh.Frame(A.Link.MainServiceCode + 15, new byte[] { 0x15, 2, 6 }), sent.Peek());
+            Assert.Equal(A.TcpSocket.Frame(A.Link.MainServiceCode + 15, new byte[] { 0x15, 2, 6 }), sent.Peek());
         }
         finally { PlayButtonTests.Leave(); }
     }

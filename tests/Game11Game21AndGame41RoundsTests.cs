@@ -57,7 +57,7 @@ public class Game11Game21AndGame41RoundsTests
             Game41AndValravikRoundsTests.Seat(scene, center, control);
 
             control.onBtnPlayClick();
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 41, new byte[] { 20, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 41, new byte[] { 20, 10 }) }, sent);
             // A board with no group and one bonus tile; the bonus: one row open at level 1, its
             // result 18 (game over). The server's money after the round: 99500.
             var cells = Enumerable.Range(0, 26).Select(i => (byte)(i == 12 ? 7 : 1 + i % 6)).ToList();

@@ -65,7 +65,7 @@ public class Game12NewRoundsTests
             var bet = main.m_BetPanel;
             bet.OnBtnBetClick();
             bet.OnBtnPlayClick();
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 12, new byte[] { 20, 1, 0 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 12, new byte[] { 20, 1, 0 }) }, sent);
             Assert.False(Lobby.BasicInfo.BackEnabled);
             sent.Clear();
 
@@ -83,7 +83,7 @@ public class Game12NewRoundsTests
             data = drawn.ToArray();
             main.NetworkHandle(ref data);
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 200));
-            Assert.Equal(A.bh.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }), sent.Peek());
+            Assert.Equal(A.TcpSocket.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }), sent.Peek());
             Assert.True(Lobby.BasicInfo.BackEnabled);
             Assert.True(bet.m_btnBet.isEnabled);
             Assert.True(errors.Count == 0, string.Join("\n", errors));

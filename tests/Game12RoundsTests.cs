@@ -104,7 +104,7 @@ public class Game12RoundsTests
 
             Deal(table, 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 15);
             // The new hand shown, the first draw is asked for (26) and comes: 15.
-            Assert.True(EngineHost.RunUntil(() => sent.Any(f => f.SequenceEqual(A.bh.Frame(A.Link.MainServiceCode + 12, new byte[] { 26 }))), 300));
+            Assert.True(EngineHost.RunUntil(() => sent.Any(f => f.SequenceEqual(A.TcpSocket.Frame(A.Link.MainServiceCode + 12, new byte[] { 26 }))), 300));
             GameNetworkMgr.Current.receive(new byte[] { 23, 15 });
             Assert.True(EngineHost.RunUntil(() => table.goalButton.isEnabled, 300));
             table.OnDownGoal();
@@ -116,7 +116,7 @@ public class Game12RoundsTests
             GameNetworkMgr.Current.receive(win.ToArray());
 
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 30000, 1000));
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }) }, sent);
             Assert.Empty(errors);
         }
         finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }

@@ -36,7 +36,7 @@ public class Game12SeaBottomDrawTests
             GameNetworkMgr.Current.receive(ocean.ToArray());
 
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 600));
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 12, new byte[] { 21 }) }, sent);
             Assert.Equal(11000, Lobby.BasicInfo.Money);
             Assert.Equal("110", main.credit.text);
             Assert.Empty(errors);

@@ -67,7 +67,7 @@ public class Game14AndGame18RoundsTests
             var runs = main.m_SlotMgr.GetComponentsInChildren<Game14.CRunSlotUnit>(true);
 
             Press(control);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9700, Lobby.BasicInfo.Money);
             EngineHost.RunFrames(10);
@@ -90,7 +90,7 @@ public class Game14AndGame18RoundsTests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 10200, 300));
 
             Press(control);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20 }) }, sent);
             Assert.Equal(9900, Lobby.BasicInfo.Money);
             EngineHost.RunFrame();
             Assert.All(runs, run => Assert.True(run.gameObject.activeSelf));
@@ -128,7 +128,7 @@ public class Game14AndGame18RoundsTests
             Func<int[]> shown = () => Enumerable.Range(0, 5).Select(i => main.m_NormalMachina.getCardDisplayer(i).m_iStandardCode).ToArray();
 
             Press(control);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9700, Lobby.BasicInfo.Money);
             var deal = Head(20, 9700, 0).ToList();
@@ -140,7 +140,7 @@ public class Game14AndGame18RoundsTests
             foreach (int i in new[] { 0, 1 })       // the pair is kept: its keep buttons are clicked
                 ((Game18.CSelectCard)main.m_NormalMachina.m_arySelectCard[i]).transform.GetChild(0).gameObject.SendMessage("OnClick");
             Press(control);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 21, 1, 1, 0, 0, 0 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 21, 1, 1, 0, 0, 0 }) }, sent);
             sent.Clear();
             Assert.Equal(9700, Lobby.BasicInfo.Money);
             Assert.Equal(new[] { 5, 6, 0, 0, 0 }, shown());
@@ -154,7 +154,7 @@ public class Game14AndGame18RoundsTests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 10100, 300));
 
             Press(control);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20 }) }, sent);
             Assert.Equal(9800, Lobby.BasicInfo.Money);
             Assert.Equal(new[] { 0, 0, 0, 0, 0 }, shown());
             Assert.Empty(errors);

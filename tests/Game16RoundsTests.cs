@@ -65,7 +65,7 @@ public class Game16RoundsTests
                 sent.Clear();
                 main.betControl.onBtnBetGeneral_10Click();
                 main.startOrPause();
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 16, new byte[] { 20, 0, 10, 0, 10 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 16, new byte[] { 20, 0, 10, 0, 10 }) }, sent);
                 Assert.Equal(money - 100, Lobby.BasicInfo.Money);
                 byte[] taken = { 20, 1 };
                 main.NetworkHandle(ref taken);

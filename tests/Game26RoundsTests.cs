@@ -69,7 +69,7 @@ public class Game26RoundsTests
             {
                 long money = Lobby.BasicInfo.Money;
                 mgr.buttonAct();
-                Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 26, new byte[] { 20, 0, 5 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 26, new byte[] { 20, 0, 5 }) }, sent);
                 sent.Clear();
                 // Started: bet 5 hundreds, the board's map, the jackpot, the player's gold.
                 var start = new List<byte> { 20, 1 };

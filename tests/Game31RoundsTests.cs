@@ -118,7 +118,7 @@ public class Game31RoundsTests
             Press(g, "OnButtonClick", startGame);
             int service = A.Link.MainServiceCode + 31;
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 300));
-            Assert.Equal(A.bh.Frame(service, new byte[] { 20, 1, 0 }), sent.Dequeue());
+            Assert.Equal(A.TcpSocket.Frame(service, new byte[] { 20, 1, 0 }), sent.Dequeue());
 
             // The deal: the player's 10 and 9, the banker's 7; money 99000 after the bet.
             byte[] deal = { 31, 37, 33, 25, 1, 0, 0, 1, 0x82, 0xB8 };
@@ -126,7 +126,7 @@ public class Game31RoundsTests
             Component stop = g.NextStepBtn.transform.Find("Stop");
             Assert.True(EngineHost.RunUntil(() => g.NextStepBtn.activeSelf && stop.GetComponent<UIButton>().isEnabled, 600));
             Press(g, "OnButtonClick", stop);
-            Assert.Equal(A.bh.Frame(service, new byte[] { 22, 1 }), sent.Dequeue());
+            Assert.Equal(A.TcpSocket.Frame(service, new byte[] { 22, 1 }), sent.Dequeue());
 
             // The banker draws a 10 (17): the player's 19 wins 2000, money 101000, record "player, 17".
             byte[] banker = { 39, 0x11, 0, 1, 0x8A, 0x88, 0, 37 };

@@ -58,7 +58,7 @@ public class Game40RoundsTests
             control.totalBetValue = 300;
 
             control.onBtnPlayClick();
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + 40, new byte[] { 21, 3 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 40, new byte[] { 21, 3 }) }, sent);
             Assert.Equal(9700, Lobby.BasicInfo.Money);
             var p = new List<byte> { 21, 0x12, 0x34, 0x56, 0x78, 0x9A, 0x01, 0x23, 0x40, 0 };
             p.AddRange(new byte[11 * 8 + 4]);

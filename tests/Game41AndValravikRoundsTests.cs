@@ -205,7 +205,7 @@ public class Game41AndValravikRoundsTests
             int service = A.Link.MainServiceCode + 41;
 
             EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 10 }) }, sent);
             sent.Clear();
             Assert.Equal(99000, Lobby.BasicInfo.Money);
             // Cells 0-3 colour 0 (a group of four), the rest mixed; five refills.
@@ -228,7 +228,7 @@ public class Game41AndValravikRoundsTests
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 100004, 1000));
 
             EventDelegate.Execute(control.transform.Find("Play").GetComponent<UIButton>().onClick);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
         finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }
@@ -250,7 +250,7 @@ public class Game41AndValravikRoundsTests
             int service = A.Link.MainServiceCode + 42;
 
             main.OnButtonClick(new GameObject("BtnPlay"));      // the scene's Play button message
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 10 }) }, sent);
             sent.Clear();
             Assert.Equal(99000, Lobby.BasicInfo.Money);
             // Column 0's top four cells (0) are a group of four paying 240; refills 5 4 3 1.
@@ -265,11 +265,11 @@ public class Game41AndValravikRoundsTests
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 240, 1000));
             Assert.True(EngineHost.RunUntil(() => Lobby.BasicInfo.Money == 100004, 2000));
             Assert.True(EngineHost.RunUntil(() => sent.Count == 1, 300));
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 23 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 23 }) }, sent);
             sent.Clear();
 
             main.OnButtonClick(new GameObject("BtnPlay"));
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 10 }) }, sent);
             Assert.Empty(errors);
         }
         finally { Game03Game45Game46AndWellevelRoundsTests.Leave(); }

@@ -74,7 +74,7 @@ public class NordatecAndGalrimexRoundsTests
             Assert.Equal(7, control.machineNo);
             control.totalBetValue = 1000;
             UICamera.Notify(root.m_SlotPull.gameObject, "OnClick", null);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 0, 0, 3, 0xE8 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 0, 0, 3, 0xE8 }) }, sent);
             sent.Clear();
             Assert.Equal(9000, Lobby.BasicInfo.Money);
 
@@ -85,7 +85,7 @@ public class NordatecAndGalrimexRoundsTests
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 6000, 600));
             Assert.True(EngineHost.RunUntil(() => root.m_enuGameStatus == Nordatec.Game69Root.enuGameStatus.NoAction, 600));
             Assert.Equal(19500, Lobby.BasicInfo.Money);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 23 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 23 }) }, sent);
             sent.Clear();
 
             UICamera.Notify(root.m_SlotPull.gameObject, "OnClick", null);
@@ -125,7 +125,7 @@ public class NordatecAndGalrimexRoundsTests
             control.totalBetValue = 1000;
             control.onBtnPlayEvent.Add(new EventDelegate(root.OnClickSpin));
             control.onBtnPlayClick();
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 0x14, 10 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 0x14, 10 }) }, sent);
             sent.Clear();
 
             // Cells column * 3 + row, two a byte, low nibble first: the middle row all 7.
@@ -136,7 +136,7 @@ public class NordatecAndGalrimexRoundsTests
             Assert.True(EngineHost.RunUntil(() => control.scoreValue == 1200, 600));
             Assert.True(EngineHost.RunUntil(() => root.m_enuGameStatus == Galrimex.GameRoot.enuGameStatus.RcvRoundEnd, 600));
             Assert.Equal(19500, Lobby.BasicInfo.Money);
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 0x17 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 0x17 }) }, sent);
             sent.Clear();
 
             GameNetworkMgr.Current.receive(new byte[] { 0x1D });

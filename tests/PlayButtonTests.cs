@@ -367,7 +367,7 @@ public class PlayButtonTests
         control.onBtnPlayClick();
         try
         {
-            Assert.Equal(new[] { A.bh.Frame(A.Link.MainServiceCode + game, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + game, new byte[] { 20 }) }, sent);
             Assert.Equal(9700, Lobby.BasicInfo.Money);
         }
         finally { Leave(); }
@@ -459,7 +459,7 @@ public class PlayButtonTests
         try
         {
             control.onBtnPlayClick();
-            Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20 }) }, sent);
             sent.Clear();
             int[] symbols = { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
             byte[] result = Spin(9700, 50, symbols, 1 << 3);      // line 3: frames 0, 4, 8
@@ -479,7 +479,7 @@ public class PlayButtonTests
             center.NetworkHandle(ref result);
 
             Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 3000));
-            Assert.Equal(A.bh.Frame(service, new byte[] { 24 }), sent.Dequeue());
+            Assert.Equal(A.TcpSocket.Frame(service, new byte[] { 24 }), sent.Dequeue());
             Assert.Equal(11, frames.singleFields[4].lastIndex);
             Assert.Equal(9450, Lobby.BasicInfo.Money);       // 9750 less the bet of 300
         }

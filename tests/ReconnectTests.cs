@@ -22,7 +22,7 @@ public class ReconnectTests
             // The link drops under the transport (its socket closes, as a lost network does).
             MyMainController controller = (MyMainController)typeof(XMain)
                 .GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
-            ((A.bh)typeof(A.Link).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance)
+            ((A.TcpSocket)typeof(A.Link).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(controller.serviceManager.amw)).Close();
 
             Assert.True(EngineHost.RunUntil(() => XMain.instance.isLoadingShowing(), 120));

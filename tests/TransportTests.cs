@@ -185,23 +185,23 @@ public class TransportTests
     [Fact]
     public void FramesAreCutOutOfTheStreamWhateverTheReads()
     {
-        byte[] first = bh.Frame(60076, new byte[] { 11, 0, 3 });
-        byte[] second = bh.Frame(0, new byte[] { 5 });
+        byte[] first = TcpSocket.Frame(60076, new byte[] { 11, 0, 3 });
+        byte[] second = TcpSocket.Frame(0, new byte[] { 5 });
         Assert.Equal(new byte[] { 0, 0, 0, 5, 0xEA, 0xAC, 11, 0, 3 }, first);
 
-        bh link = new bh();
+        TcpSocket link = new TcpSocket();
         byte[] both = Concat(first, second);
         Assert.True(link.Append(both, 0, 7));
         Assert.Null(link.Take());
         Assert.True(link.Append(both, 7, both.Length - 7));
-        be a = link.Take(), b = link.Take();
-        Assert.Equal(60076, a.ako);
-        Assert.Equal(new byte[] { 11, 0, 3 }, a.akp.ToArray());
-        Assert.Equal(0, b.ako);
-        Assert.Equal(new byte[] { 5 }, b.akp.ToArray());
+        ReceivedFrame a = link.Take(), b = link.Take();
+        Assert.Equal(60076, a.service);
+        Assert.Equal(new byte[] { 11, 0, 3 }, a.payload.ToArray());
+        Assert.Equal(0, b.service);
+        Assert.Equal(new byte[] { 5 }, b.payload.ToArray());
         Assert.Null(link.Take());
 
-        Assert.False(new bh().Append(new byte[] { 0, 0, 0, 1, 0 }, 0, 5));
+        Assert.False(new TcpSocket().Append(new byte[] { 0, 0, 0, 1, 0 }, 0, 5));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using System.Text;
 namespace A
 {
    /// <summary>
-   /// The link itself: one TCP connection to a server of the table, framed by bh, carrying the hub
+   /// The link itself: one TCP connection to a server of the table, framed by TcpSocket, carrying the hub
    /// (service 0) and every service by its code. Tick runs on the worker thread; the calls the
    /// main thread makes (Start, Stop, End, OpenService, CloseService, Send, ReleaseHeldPackets)
    /// only queue work or close the socket. States: Idle, Connecting, HelloSent, Online, and
@@ -79,7 +79,7 @@ namespace A
             if (this.state == State.Idle)
                return false;
          }
-         this.Queue(bh.Frame(service, data.ToArray()));
+         this.Queue(TcpSocket.Frame(service, data.ToArray()));
          return true;
       }
 
@@ -141,7 +141,7 @@ namespace A
          lock (this.stateLock)
             online = this.state == State.Online;
          if (online)
-            this.socket.Send(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(MainServiceCode), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
+            this.socket.Send(TcpSocket.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(MainServiceCode), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          this.Stop();
       }
 
@@ -158,7 +158,7 @@ namespace A
             this.services[service] = new bf(service);
          }
          if (service != MainServiceCode)
-            this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubOpen }, NetUtil.ToShortBytes(service))));
+            this.Queue(TcpSocket.Frame(0, NetUtil.Concat(new byte[] { HubOpen }, NetUtil.ToShortBytes(service))));
          return true;
       }
 
@@ -175,7 +175,7 @@ namespace A
             this.services.Remove(service);
          }
          if (service != MainServiceCode)
-            this.Queue(bh.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(service), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
+            this.Queue(TcpSocket.Frame(0, NetUtil.Concat(new byte[] { HubDisconnected }, NetUtil.ToShortBytes(service), Encoding.Unicode.GetBytes(reason ?? string.Empty))));
          if (!this.HasGameService())
             this.ReleaseHeldPackets();
       }
@@ -240,20 +240,20 @@ namespace A
             }
             this.helloSentAt = DateTime.Now;
             this.SetState(State.HelloSent);
-            this.socket.Send(bh.Frame(0, this.hello));
+            this.socket.Send(TcpSocket.Frame(0, this.hello));
          }
       }
 
       private void Pump(State state)
       {
          bool open = this.socket.Receive();
-         be frame;
+         ReceivedFrame frame;
          while ((frame = this.socket.Take()) != null)
          {
-            if (frame.ako == 0)
-               this.Hub(frame.akp.ToArray());
+            if (frame.service == 0)
+               this.Hub(frame.payload.ToArray());
             else if (this.state == State.Online)
-               this.Deliver(frame.ako, frame.akp);
+               this.Deliver(frame.service, frame.payload);
          }
          lock (this.stateLock)
          {
@@ -265,7 +265,7 @@ namespace A
                this.socket.Close();
                open = false;
             }
-            if (open && state == State.Online && (now - this.socket.alh).TotalMilliseconds > this.receiveTimeout)
+            if (open && state == State.Online && (now - this.socket.lastReceived).TotalMilliseconds > this.receiveTimeout)
             {
                this.socket.Close();
                open = false;
@@ -281,7 +281,7 @@ namespace A
          if ((DateTime.Now - this.lastAliveSent).TotalMilliseconds >= AliveInterval)
          {
             this.lastAliveSent = DateTime.Now;
-            this.Queue(bh.Frame(0, new byte[] { HubAlive }));
+            this.Queue(TcpSocket.Frame(0, new byte[] { HubAlive }));
          }
          while (true)
          {

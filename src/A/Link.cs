@@ -30,7 +30,7 @@ namespace A
       private object servicesLock = new object();
 
       private ServerTable servers;
-      private bh socket;
+      private TcpSocket socket;
       private Hashtable services;
 
       public DateTime lastAliveSent = DateTime.MinValue;
@@ -74,7 +74,7 @@ namespace A
          this.SetState(State.Idle);
          this.agt = new byte[4];
          this.agu = new byte[4];
-         this.socket = new bh();
+         this.socket = new TcpSocket();
          this.services = new Hashtable();
          this.servers = new ServerTable();
          // The stored list is used only when the "TheServerList" key exists and system message

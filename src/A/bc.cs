@@ -27,7 +27,7 @@ namespace A
 
       public byte[] akc;
 
-      public bh akf;
+      public TcpSocket akf;
 
       public bool akg;
 

@@ -7,18 +7,18 @@ using System.Runtime.CompilerServices;
 
 namespace A
 {
-   public sealed class bh
+   public sealed class TcpSocket
    {
       private object sendLock = new object();
       private ArrayList pending = new ArrayList();
       private object pendingLock = new object();
 
-      public DateTime alh;
+      public DateTime lastReceived;
 
       /// <summary>
       /// -1 means no value has been set yet.
       /// </summary>
-      public int ali = -1;
+      public int frameLength = -1;
 
       private Socket socket;
 
@@ -81,11 +81,11 @@ namespace A
             this.pending.Clear();
             this.receivedLength = 0;
             this.bufferOffset = 0;
-            this.ali = -1;
+            this.frameLength = -1;
          }
          this.socket = s;
          this.connected = true;
-         this.alh = DateTime.Now;
+         this.lastReceived = DateTime.Now;
          return true;
       }
 
@@ -139,7 +139,7 @@ namespace A
                   this.Close();
                   return false;
                }
-               this.alh = DateTime.Now;
+               this.lastReceived = DateTime.Now;
             }
             return true;
          }
@@ -174,21 +174,21 @@ namespace A
             while (true)
             {
                int available = this.receivedLength - this.bufferOffset;
-               if (this.ali < 0)
+               if (this.frameLength < 0)
                {
                   if (available < 4)
                      break;
-                  this.ali = NetUtil.ReadInt(this.buffer, this.bufferOffset);
-                  if (this.ali < 2)
+                  this.frameLength = NetUtil.ReadInt(this.buffer, this.bufferOffset);
+                  if (this.frameLength < 2)
                      return false;
                }
-               if (available < 4 + this.ali)
+               if (available < 4 + this.frameLength)
                   break;
                int service = NetUtil.ToInt(this.buffer[this.bufferOffset + 4], this.buffer[this.bufferOffset + 5]);
-               byte[] payload = NetUtil.Slice(this.buffer, this.bufferOffset + 6, this.ali - 2);
-               this.pending.Add(new be(service, new ByteArray(payload)));
-               this.bufferOffset += 4 + this.ali;
-               this.ali = -1;
+               byte[] payload = NetUtil.Slice(this.buffer, this.bufferOffset + 6, this.frameLength - 2);
+               this.pending.Add(new ReceivedFrame(service, new ByteArray(payload)));
+               this.bufferOffset += 4 + this.frameLength;
+               this.frameLength = -1;
             }
             if (this.bufferOffset == this.receivedLength)
             {
@@ -202,13 +202,13 @@ namespace A
       /// <summary>
       /// The oldest complete frame not yet taken, or null.
       /// </summary>
-      public be Take()
+      public ReceivedFrame Take()
       {
          lock (this.pendingLock)
          {
             if (this.pending.Count == 0)
                return null;
-            be frame = (be)this.pending[0];
+            ReceivedFrame frame = (ReceivedFrame)this.pending[0];
             this.pending.RemoveAt(0);
             return frame;
          }
