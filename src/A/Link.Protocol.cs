@@ -155,7 +155,7 @@ namespace A
          {
             if (this.services.ContainsKey(service))
                return false;
-            this.services[service] = new bf(service);
+            this.services[service] = new ServiceEntry(service);
          }
          if (service != MainServiceCode)
             this.Queue(TcpSocket.Frame(0, NetUtil.Concat(new byte[] { HubOpen }, NetUtil.ToShortBytes(service))));

@@ -4,11 +4,11 @@ using System.Collections;
 
 namespace A
 {
-   public sealed class bf
+   public sealed class ServiceEntry
    {
-      public int akr;
+      public int code;
 
-      public ByteArray aks;
+      public ByteArray codeBytes;
 
       private int counter;
 
@@ -21,13 +21,13 @@ namespace A
       public object ala = new object();
 
       /// <summary>
-      /// aks holds the id already written as 2 bytes. An id outside the 16-bit range cannot survive
-      /// that, so it should stay within it.
+      /// codeBytes holds the id already written as 2 bytes. An id outside the 16-bit range cannot
+      /// survive that, so it should stay within it.
       /// </summary>
-      public bf(int id)
+      public ServiceEntry(int id)
       {
-         this.akr = id;
-         this.aks = ByteArray.writeInt(this.akr, 2);
+         this.code = id;
+         this.codeBytes = ByteArray.writeInt(this.code, 2);
          this.items = new ArrayList();
          this.counter = 0;
          // Both counters start at 1, while counter starts at 0.
