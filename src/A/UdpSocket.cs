@@ -6,7 +6,7 @@ using System.Net.Sockets;
 
 namespace A
 {
-   public sealed class bk
+   public sealed class UdpSocket
    {
       private Socket socket;
       private ArrayList received = new ArrayList();
@@ -16,7 +16,7 @@ namespace A
       private int readIndex;
       private int writeIndex;
 
-      public bk()
+      public UdpSocket()
       {
          // IPv4 UDP socket with a 64 KB receive buffer, the same size as buffer below.
          this.socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
