@@ -1,6 +1,6 @@
 using System;
 
-public class MyMainController : A.bm, IDisposable
+public class MyMainController : A.DeterministClient, IDisposable
 {
 	public delegate void FUNDEF_VoidEvent();
 

@@ -14,7 +14,7 @@ namespace A {
 
 		public Link dispatcher;
 
-		public bm owner;
+		public DeterministClient owner;
 
 		public byte[] localId;
 		public event Action<int> Notified;
@@ -24,7 +24,7 @@ namespace A {
 		private string statusText;
 		private Queue<Action> pendingActions = new Queue<Action>();
 		
-		public bp(bm owner) {
+		public bp(DeterministClient owner) {
 			dispatcher = new Link();
 			dispatcher.AddStatusHandler(new Link.MessageHandler(anu));
 			dispatcher.AddServiceClosedHandler(new Link.ServiceMessageHandler(anr));

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace A
 {
-   public abstract class bm
+   public abstract class DeterministClient
    {
       public int ami;
 
