@@ -121,7 +121,7 @@ namespace A
          if (service == null || !this.dispatcher.OpenService(code))
             return false;
          lock (this.components)
-            this.components[code.ToString()] = new bn(this, service, code);
+            this.components[code.ToString()] = new ServiceConnection(this, service, code);
          return true;
       }
 
@@ -132,11 +132,11 @@ namespace A
       {
          lock (this.components)
          {
-            bn link;
+            ServiceConnection link;
             if (this.components.TryGetValue(code.ToString(), out link))
             {
                this.components.Remove(code.ToString());
-               link.amq.aow = null;
+               link.service.aow = null;
             }
          }
          this.dispatcher.CloseService(code, reason);
@@ -145,24 +145,24 @@ namespace A
       private bu[] Services()
       {
          List<bu> services = new List<bu>();
-         foreach (bn link in this.components.Values)
-            services.Add(link.amq);
+         foreach (ServiceConnection link in this.components.Values)
+            services.Add(link.service);
          return services.ToArray();
       }
 
       private bu Find(int code)
       {
-         bn link;
+         ServiceConnection link;
          lock (this.components)
-            return this.components.TryGetValue(code.ToString(), out link) ? link.amq : null;
+            return this.components.TryGetValue(code.ToString(), out link) ? link.service : null;
       }
 
       private void Forget()
       {
          lock (this.components)
          {
-            foreach (bn link in this.components.Values)
-               link.amq.aow = null;
+            foreach (ServiceConnection link in this.components.Values)
+               link.service.aow = null;
             this.components.Clear();
          }
          lock (this.pendingActions)
@@ -225,7 +225,7 @@ namespace A
                return;
             bq group = null;
             bs player = null;
-            foreach (bq candidate in service.aow.ams.Values)
+            foreach (bq candidate in service.aow.groups.Values)
             {
                if (candidate.players.TryGetValue(playerId.ToString(), out player))
                {
@@ -278,8 +278,8 @@ namespace A
          {
             lock (this.components)
             {
-               foreach (bn link in this.components.Values)
-                  link.amq.aow = null;
+               foreach (ServiceConnection link in this.components.Values)
+                  link.service.aow = null;
                this.components.Clear();
             }
             this.owner.terminatedAck(reason);

@@ -6,7 +6,7 @@ using PlayerInfo = A.bs;
 
 namespace A {
     public sealed partial class bp {
-        public Dictionary<string, bn> components = new Dictionary<string, bn>();
+        public Dictionary<string, ServiceConnection> components = new Dictionary<string, ServiceConnection>();
 
 		private Queue<string> pendingMessages = new Queue<string>();
 
@@ -112,7 +112,7 @@ namespace A {
 	}
 
 	public abstract partial class bu {
-		public bn component;
+		public ServiceConnection component;
 		public abstract void receive(byte[] data);
 		public abstract void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player);
 		public abstract void tick();

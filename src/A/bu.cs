@@ -6,13 +6,13 @@ namespace A
    /// </summary>
    public abstract partial class bu
    {
-      public bn aow
+      public ServiceConnection aow
       {
          get { return this.component; }
          set { this.component = value; }
       }
 
-      public bn connection
+      public ServiceConnection connection
       {
          get { return this.component; }
       }
@@ -23,10 +23,10 @@ namespace A
       /// </summary>
       public bool aox(byte[] data)
       {
-         bn link = this.component;
-         if (link == null || link.amr == null || data == null)
+         ServiceConnection link = this.component;
+         if (link == null || link.client == null || data == null)
             return false;
-         return link.amr.amw.Send(link.amj, new ByteArray(data));
+         return link.client.amw.Send(link.code, new ByteArray(data));
       }
 
       public bool SendMessage(byte[] data)
