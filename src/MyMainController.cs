@@ -8,7 +8,7 @@ public class MyMainController : A.DeterministClient, IDisposable
 
 	public MainService main;
 
-	public A.bp serviceManager;
+	public A.NetworkClient serviceManager;
 
 	private bool firstLogin;
 
@@ -26,7 +26,7 @@ public class MyMainController : A.DeterministClient, IDisposable
 	{
 		// Listeners are registered once here. The On* handlers below only forward to subscribed
 		// game handlers, and do nothing when there are none.
-		this.serviceManager = new A.bp(this);
+		this.serviceManager = new A.NetworkClient(this);
 		this.serviceManager.addServiceConnectedListener(new Action<int>(this.OnMultiServiceConnected));
 		this.serviceManager.addServiceDisconnectingListener(new Action<int>(this.OnMultiServiceDisconnecting));
 		this.serviceManager.addServiceDisconnectedListener(new Action<int>(this.OnMultiServiceDisconnected));

@@ -1682,7 +1682,7 @@ public partial class XMain : MonoBehaviour
 		bool result = false;
 		if(controller != null && controller.serviceManager != null)
 		{
-			result = controller.serviceManager.anq(user, serviceCode);
+			result = controller.serviceManager.AddService(user, serviceCode);
 			XMain.gameServiceCode = serviceCode; 
 		}
 		if(!result)
@@ -1711,7 +1711,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.serviceManager.anq(serviceCode, (string)null);
+		controller.serviceManager.RemoveService(serviceCode, (string)null);
 		XMain.gameServiceCode = 0; 
 	}
 	
@@ -1725,8 +1725,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.ReleaseHeldPackets();
+		if(controller.serviceManager.link == null) return false;
+		controller.serviceManager.link.ReleaseHeldPackets();
 		return true;
 	}
 
@@ -1742,8 +1742,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.heldPacketFilter = callback;
+		if(controller.serviceManager.link == null) return false;
+		controller.serviceManager.link.heldPacketFilter = callback;
 		return true;
 	}
 	
@@ -2237,8 +2237,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return System.DateTime.MinValue;
 		}
-		if(controller.serviceManager.amw == null) return System.DateTime.MinValue;
-		return controller.serviceManager.amw.lastAliveSent;
+		if(controller.serviceManager.link == null) return System.DateTime.MinValue;
+		return controller.serviceManager.link.lastAliveSent;
 	}
 	public bool send(byte[] data)
 	{
@@ -2298,8 +2298,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		return controller.serviceManager.amw.Send(serviceCode, new ByteArray(data));
+		if(controller.serviceManager.link == null) return false;
+		return controller.serviceManager.link.Send(serviceCode, new ByteArray(data));
 	}
 	
 	public string[] GetGooglePlayTradeLocalData()

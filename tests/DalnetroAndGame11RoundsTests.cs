@@ -133,10 +133,10 @@ public class DalnetroAndGame11RoundsTests
         Game05AndGame09RoundsTests.InfoBar();
         // XMain's controller, whose link (not run) the game's own service is added to.
         var controller = (MyMainController)RuntimeHelpers.GetUninitializedObject(typeof(MyMainController));
-        A.bp link = controller.serviceManager = new A.bp(null);
+        A.NetworkClient link = controller.serviceManager = new A.NetworkClient(null);
         link.hubCloseExit();
         typeof(XMain).GetField("controller", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(XMain.instance, controller);
-        var sent = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.amw);
+        var sent = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.link);
         var errors = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>
         {

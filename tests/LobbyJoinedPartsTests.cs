@@ -95,7 +95,7 @@ public class LobbyJoinedPartsTests
     /// <summary>The main-service packets the client has queued to send since the last call.</summary>
     static List<byte[]> Sent(MyMainController controller)
     {
-        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", Any).GetValue(controller.serviceManager.amw);
+        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", Any).GetValue(controller.serviceManager.link);
         var sent = new List<byte[]>();
         lock (queue)
         {

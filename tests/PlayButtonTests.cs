@@ -37,12 +37,12 @@ public class PlayButtonTests
         XMain.instance.lobby.basicInfo.PlayerMoney = bar.AddComponent<UILabel>();
         Lobby.BasicInfo.Money = money;
 
-        var link = new A.bp(null);
+        var link = new A.NetworkClient(null);
         link.hubCloseExit();
         var service = new GameNetworkMgr { serviceCode = A.Link.MainServiceCode + game };
-        Assert.True(link.anq(service, service.serviceCode));
+        Assert.True(link.AddService(service, service.serviceCode));
         GameNetworkMgr.Current = service;
-        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.amw);
+        var queue = (Queue<byte[]>)typeof(A.Link).GetField("outgoing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(link.link);
         queue.Clear();      // the service's opening
         return queue;
     }

@@ -23,7 +23,7 @@ public class ReconnectTests
             MyMainController controller = (MyMainController)typeof(XMain)
                 .GetField("controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(XMain.instance);
             ((A.TcpSocket)typeof(A.Link).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(controller.serviceManager.amw)).Close();
+                .GetValue(controller.serviceManager.link)).Close();
 
             Assert.True(EngineHost.RunUntil(() => XMain.instance.isLoadingShowing(), 120));
             Assert.Equal(RentetiaUtility.GetSystemMsg(12010), message.text);

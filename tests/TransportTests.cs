@@ -162,7 +162,7 @@ public class TransportTests
             Assert.Equal("secret", peer.password);
             Assert.Equal("521", peer.version);
             Assert.Equal((int)MainService.AccountType.Old, peer.accountType);
-            Assert.Equal(new byte[] { 0, 99, 1, 2, 3, 4, 5, 6, 7, 8 }, controller.serviceManager.amw.fingerPrint);
+            Assert.Equal(new byte[] { 0, 99, 1, 2, 3, 4, 5, 6, 7, 8 }, controller.serviceManager.link.fingerPrint);
             controller.Dispose();
         }
     }

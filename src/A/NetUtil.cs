@@ -4,7 +4,7 @@ using System.Text;
 namespace A
 {
    /// <summary>
-   /// Byte helpers of the transport and its callers (bp.cs holds the rest of the class). Numbers are
+   /// Byte helpers of the transport and its callers (NetworkClient.cs holds the rest of the class). Numbers are
    /// big-endian, first byte most significant, except the x_to_bytes family, which writes the
    /// platform order of BitConverter as ByteArray.readLong/readInt without a count read it. Strings
    /// are UTF-16LE; a length in front of one is its byte count.

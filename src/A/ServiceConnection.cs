@@ -20,20 +20,20 @@ namespace A
 
       public bu service;
 
-      public bp client;
+      public NetworkClient client;
 
       /// <summary>
       /// The readable names callers use: the service code and the manager that carries it.
       /// </summary>
       public int myIOStream { get { return this.code; } }
 
-      public bp socket { get { return this.client; } }
+      public NetworkClient socket { get { return this.client; } }
 
       /// <summary>
       /// Links both ways: the channel's aow points back to this object. codeBytes comes from the id
       /// through NetUtil.ToShortBytes, so it must be set after code.
       /// </summary>
-      public ServiceConnection(bp owner, bu channel, int id)
+      public ServiceConnection(NetworkClient owner, bu channel, int id)
       {
          this.code = id;
          this.codeBytes = NetUtil.ToShortBytes(this.code);

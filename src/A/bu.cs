@@ -26,7 +26,7 @@ namespace A
          ServiceConnection link = this.component;
          if (link == null || link.client == null || data == null)
             return false;
-         return link.client.amw.Send(link.code, new ByteArray(data));
+         return link.client.link.Send(link.code, new ByteArray(data));
       }
 
       public bool SendMessage(byte[] data)

@@ -35,11 +35,11 @@ public class RentetiaIOStream : MonoBehaviour
 		}
 	}
     // 以往的所有发送消息在这里检测
-	public static void sendDispatcher(ref A.bp a_services)
+	public static void sendDispatcher(ref A.NetworkClient a_services)
 	{
-		// Outgoing packets are sent through a_services; without it or its amw member nothing is
+		// Outgoing packets are sent through a_services; without it or its link member nothing is
 		// drained.
-		if(a_services == null || a_services.amw == null)
+		if(a_services == null || a_services.link == null)
 		{
 			return;
 		}
@@ -50,7 +50,7 @@ public class RentetiaIOStream : MonoBehaviour
 				byte[] a_packets = new byte[0];
 				if(current.getPackets(ref a_packets))
 				{
-                    a_services.amw.Send(current.serviceCode, new ByteArray(a_packets));
+                    a_services.link.Send(current.serviceCode, new ByteArray(a_packets));
 				}
 			}
 		}

@@ -9,9 +9,9 @@ namespace A
    /// and handed to the owner, the listeners and the services in graphicThreadTick, on the main
    /// thread.
    /// </summary>
-   public sealed partial class bp
+   public sealed partial class NetworkClient
    {
-      public Link amw
+      public Link link
       {
          get { return this.dispatcher; }
       }
@@ -95,7 +95,7 @@ namespace A
 
       public bool pushService(bu service, Quantum.ServiceId id)
       {
-         return this.anq(service, (int)id);
+         return this.AddService(service, (int)id);
       }
 
       /// <summary>
@@ -104,7 +104,7 @@ namespace A
       /// </summary>
       public void Disconnect(Quantum.ServiceId id, string reason)
       {
-         this.anq((int)id, reason);
+         this.RemoveService((int)id, reason);
          if ((int)id == Link.MainServiceCode)
          {
             this.isRunning = false;
@@ -116,7 +116,7 @@ namespace A
       /// <summary>
       /// Registers a service under its code. False when either is missing or the code is taken.
       /// </summary>
-      public bool anq(bu service, int code)
+      public bool AddService(bu service, int code)
       {
          if (service == null || !this.dispatcher.OpenService(code))
             return false;
@@ -128,7 +128,7 @@ namespace A
       /// <summary>
       /// Removes the service of the code; it is not told (the remover knows).
       /// </summary>
-      public void anq(int code, string reason)
+      public void RemoveService(int code, string reason)
       {
          lock (this.components)
          {
@@ -180,7 +180,7 @@ namespace A
       /// <summary>
       /// A step of the link, for the console.
       /// </summary>
-      private void anu(string status)
+      private void OnStatus(string status)
       {
          this.statusText = status;
          UnityEngine.Debug.Log("Transport: " + status);
@@ -189,7 +189,7 @@ namespace A
       /// <summary>
       /// The server closed a registered service (or the session it was on is lost).
       /// </summary>
-      private void anr(int code, string reason)
+      private void OnServiceClosed(int code, string reason)
       {
          this.Post(delegate
          {
@@ -203,7 +203,7 @@ namespace A
          });
       }
 
-      private void anq(int code, ByteArray data)
+      private void OnPacket(int code, ByteArray data)
       {
          this.Post(delegate
          {
@@ -216,7 +216,7 @@ namespace A
       /// <summary>
       /// A packet of a group member: the group is the one of the service that lists the player.
       /// </summary>
-      private void anq(int code, int playerId, ByteArray data)
+      private void OnGroupPacket(int code, int playerId, ByteArray data)
       {
          this.Post(delegate
          {
@@ -240,7 +240,7 @@ namespace A
       /// <summary>
       /// The hello was answered: the owner may register its services.
       /// </summary>
-      private void any()
+      private void OnOnline()
       {
          this.Post(delegate
          {
@@ -251,7 +251,7 @@ namespace A
       /// <summary>
       /// kind 1: the link dropped and is being re-made; kind 2: it is back.
       /// </summary>
-      private void anq(byte kind, string message)
+      private void OnReconnect(byte kind, string message)
       {
          this.Post(delegate
          {
@@ -271,7 +271,7 @@ namespace A
       /// <summary>
       /// The link gave up: every service is gone and the owner is told why.
       /// </summary>
-      private void ant(string reason)
+      private void OnGaveUp(string reason)
       {
          this.isRunning = false;
          this.Post(delegate
@@ -286,7 +286,7 @@ namespace A
          });
       }
 
-      private void anr(int code)
+      private void OnServiceConnected(int code)
       {
          this.Post(delegate
          {
@@ -294,7 +294,7 @@ namespace A
          });
       }
 
-      private void ant(int code)
+      private void OnServiceDisconnecting(int code)
       {
          this.Post(delegate
          {
@@ -302,7 +302,7 @@ namespace A
          });
       }
 
-      private void anu(int code)
+      private void OnServiceDisconnected(int code)
       {
          this.Post(delegate
          {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-// The readable names in this file are those of the classes callers know as bp, bq and bs.
+// The readable names in this file are those of the classes callers know as bq and bs.
 using GroupInfo = A.bq;
 using PlayerInfo = A.bs;
 
 namespace A {
-    public sealed partial class bp {
+    public sealed partial class NetworkClient {
         public Dictionary<string, ServiceConnection> components = new Dictionary<string, ServiceConnection>();
 
 		private Queue<string> pendingMessages = new Queue<string>();
@@ -24,18 +24,18 @@ namespace A {
 		private string statusText;
 		private Queue<Action> pendingActions = new Queue<Action>();
 		
-		public bp(DeterministClient owner) {
+		public NetworkClient(DeterministClient owner) {
 			dispatcher = new Link();
-			dispatcher.AddStatusHandler(new Link.MessageHandler(anu));
-			dispatcher.AddServiceClosedHandler(new Link.ServiceMessageHandler(anr));
-			dispatcher.AddPacketHandler(new Link.PacketHandler(anq));
-			dispatcher.AddGroupPacketHandler(new Link.GroupPacketHandler(anq));
-			dispatcher.AddOnlineHandler(new Link.OnlineHandler(any));
-			dispatcher.AddReconnectHandler(new Link.ReconnectHandler(anq));
-			dispatcher.AddGiveUpHandler(new Link.MessageHandler(ant));
-			dispatcher.AddServiceConnectedHandler(new Action<int>(anr));
-			dispatcher.AddServiceDisconnectingHandler(new Action<int>(ant));
-			dispatcher.AddServiceDisconnectedHandler(new Action<int>(anu));
+			dispatcher.AddStatusHandler(new Link.MessageHandler(OnStatus));
+			dispatcher.AddServiceClosedHandler(new Link.ServiceMessageHandler(OnServiceClosed));
+			dispatcher.AddPacketHandler(new Link.PacketHandler(OnPacket));
+			dispatcher.AddGroupPacketHandler(new Link.GroupPacketHandler(OnGroupPacket));
+			dispatcher.AddOnlineHandler(new Link.OnlineHandler(OnOnline));
+			dispatcher.AddReconnectHandler(new Link.ReconnectHandler(OnReconnect));
+			dispatcher.AddGiveUpHandler(new Link.MessageHandler(OnGaveUp));
+			dispatcher.AddServiceConnectedHandler(new Action<int>(OnServiceConnected));
+			dispatcher.AddServiceDisconnectingHandler(new Action<int>(OnServiceDisconnecting));
+			dispatcher.AddServiceDisconnectedHandler(new Action<int>(OnServiceDisconnected));
 			// Computed after every handler is registered, before owner is set.
 			localId = NetUtil.ToShortBytes(Link.MainServiceCode);
 			this.owner = owner;
