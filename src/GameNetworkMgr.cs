@@ -88,7 +88,7 @@ public class GameNetworkMgr : A.bu
 		}
 	}
 
-	public override void receiveGroup(byte[] data, A.bq group, A.bs player)
+	public override void receiveGroup(byte[] data, A.GroupInfo group, A.PlayerInfo player)
 	{
 	}
 

@@ -9,8 +9,8 @@ using Login;
 using A;
 // NetService, NetGroup and NetPlayer are the readable names of the transport's bu, bq and bs.
 using NetService = A.bu;
-using NetGroup = A.bq;
-using NetPlayer = A.bs;
+using NetGroup = A.GroupInfo;
+using NetPlayer = A.PlayerInfo;
 
 public class MainService : NetService
 {

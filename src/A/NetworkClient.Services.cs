@@ -223,9 +223,9 @@ namespace A
             bu service = this.Find(code);
             if (service == null)
                return;
-            bq group = null;
-            bs player = null;
-            foreach (bq candidate in service.aow.groups.Values)
+            GroupInfo group = null;
+            PlayerInfo player = null;
+            foreach (GroupInfo candidate in service.aow.groups.Values)
             {
                if (candidate.players.TryGetValue(playerId.ToString(), out player))
                {
@@ -233,7 +233,7 @@ namespace A
                   break;
                }
             }
-            service.receiveGroup(data.ToArray(), group, player ?? new bs(playerId));
+            service.receiveGroup(data.ToArray(), group, player ?? new PlayerInfo(playerId));
          });
       }
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-// The readable names in this file are those of the classes callers know as bq and bs.
-using GroupInfo = A.bq;
-using PlayerInfo = A.bs;
 
 namespace A {
     public sealed partial class NetworkClient {
@@ -42,7 +39,7 @@ namespace A {
 		}
 	}
 
-	public sealed class bq {
+	public sealed class GroupInfo {
 		public byte[] idBytes;
 		public int id;
 		public string idText;
@@ -53,7 +50,7 @@ namespace A {
 		/// Layout: byte 0 unread, bytes 1-2 player count, then count 16-byte player records from
 		/// offset 3, a 4-byte id, and the name in the remaining bytes.
 		/// </summary>
-		public bq(byte[] data) {
+		public GroupInfo(byte[] data) {
 			if (data == null || data.Length < 7)
 				throw new ArgumentException("Group packet is too short.", "data");
 			int count = NetUtil.ToInt(data[1], data[2]);
@@ -79,7 +76,7 @@ namespace A {
 		private static System.Random random = new System.Random();
 	}
 
-	public sealed class bs {
+	public sealed class PlayerInfo {
 		public byte[] idBytes;
 		public byte[] infoBytes;
 		public byte[] extraBytes;
@@ -89,13 +86,13 @@ namespace A {
 		public bool isLocal;
 		public bool hasExtra;
 		public long lastUpdate;
-		public bs(int id) {
+		public PlayerInfo(int id) {
 			this.id = id;
 		}
 		/// <summary>
 		/// A record is 16 bytes: id at 0-3, info at 4-9, extra at 10-15.
 		/// </summary>
-		public bs(byte[] data) {
+		public PlayerInfo(byte[] data) {
 			if (data == null || data.Length < 16)
 				throw new ArgumentException("Player record is too short.", "data");
 			idBytes = NetUtil.Slice(data, 0, 4);

@@ -8,7 +8,7 @@ namespace A
    {
       public int aml = 1;
       public int amn = 1;
-      public Dictionary<string, bq> groups = new Dictionary<string, bq>();
+      public Dictionary<string, GroupInfo> groups = new Dictionary<string, GroupInfo>();
 
       public int code;
 

@@ -49,7 +49,7 @@ namespace Elmetra{
         }
 
         //not use
-        public override void receiveGroup(byte[] data, A.bq group, A.bs player) {
+        public override void receiveGroup(byte[] data, A.GroupInfo group, A.PlayerInfo player) {
         }
     }
 }

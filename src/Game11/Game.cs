@@ -327,7 +327,7 @@ namespace Game11
                 }
             }
 
-            public override void receiveGroup(byte[] data, A.bq group, A.bs player)
+            public override void receiveGroup(byte[] data, A.GroupInfo group, A.PlayerInfo player)
             {
             }
 

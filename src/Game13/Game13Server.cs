@@ -50,7 +50,7 @@ namespace Game13
             }
         }
 
-        public override void receiveGroup(byte[] data, A.bq group, A.bs player) 
+        public override void receiveGroup(byte[] data, A.GroupInfo group, A.PlayerInfo player) 
         {
         }
 

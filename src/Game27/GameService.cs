@@ -35,7 +35,7 @@ namespace Game27
 			}
 		}
 
-		public override void receiveGroup(byte[] data, bq group, bs player)
+		public override void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player)
 		{
 		}
 

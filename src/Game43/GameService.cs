@@ -43,7 +43,7 @@ namespace Game43
 		}
 
 
-		public override void receiveGroup(byte[] data, bq group, bs player)
+		public override void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player)
 		{
 		}
 

@@ -38,7 +38,7 @@ namespace Game76
 		{
 		}
 
-		public override void receiveGroup(byte[] data, A.bq group, A.bs player)
+		public override void receiveGroup(byte[] data, A.GroupInfo group, A.PlayerInfo player)
 		{
 		}
 	}
