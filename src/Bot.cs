@@ -126,7 +126,7 @@ public class Bot : MonoBehaviour
         byte[] packData = A.NetUtil.Concat(new byte[][] { new byte[] { 0x0, 0x11 }, contentData });
         if (packData != null)
         {
-            bool bRet = controller.main.aox(packData);
+            bool bRet = controller.main.Transmit(packData);
         }
     }
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Every packet it receives goes, on the main thread, to each handler in OnRcvNetworkData; the
 /// games send through Current under the names they each use.
 /// </summary>
-public class GameNetworkMgr : A.bu
+public class GameNetworkMgr : A.NetworkHandler
 {
 	public delegate void RcvNetworkData(ref byte[] data);
 
@@ -51,7 +51,7 @@ public class GameNetworkMgr : A.bu
 	/// </summary>
 	public static void InitData(int id)
 	{
-		if (Current != null && Current.aow != null)
+		if (Current != null && Current.serviceConnection != null)
 			XMain.instance.removeService(Current.serviceCode);
 		GameNetworkMgr service = new GameNetworkMgr();
 		service.serviceCode = A.Link.MainServiceCode + id;
@@ -67,7 +67,7 @@ public class GameNetworkMgr : A.bu
 		GameNetworkMgr service = Current;
 		Current = null;
 		OnRcvNetworkData.Clear();
-		if (service != null && service.aow != null && !XMain.isDestroy)
+		if (service != null && service.serviceConnection != null && !XMain.isDestroy)
 			XMain.instance.removeService(service.serviceCode);
 	}
 
@@ -113,39 +113,39 @@ public class GameNetworkMgr : A.bu
 	{
 	}
 
-	public bool Send(byte[] data) { return aox(data); }
+	public bool Send(byte[] data) { return Transmit(data); }
 
-	public bool send(byte[] data) { return aox(data); }
+	public bool send(byte[] data) { return Transmit(data); }
 
-	public bool Write(byte[] data) { return aox(data); }
+	public bool Write(byte[] data) { return Transmit(data); }
 
-	public bool SendPacket(byte[] data) { return aox(data); }
+	public bool SendPacket(byte[] data) { return Transmit(data); }
 
-	public bool sendPacket(byte[] data) { return aox(data); }
+	public bool sendPacket(byte[] data) { return Transmit(data); }
 
-	public bool SendPkg(byte[] data) { return aox(data); }
+	public bool SendPkg(byte[] data) { return Transmit(data); }
 
-	public bool SendCmd(byte[] data) { return aox(data); }
+	public bool SendCmd(byte[] data) { return Transmit(data); }
 
-	public bool SendData(byte[] data) { return aox(data); }
+	public bool SendData(byte[] data) { return Transmit(data); }
 
-	public bool SendbyteArray(byte[] data) { return aox(data); }
+	public bool SendbyteArray(byte[] data) { return Transmit(data); }
 
-	public bool SendRequest(byte[] data) { return aox(data); }
+	public bool SendRequest(byte[] data) { return Transmit(data); }
 
-	public bool SendToGameServer(byte[] data) { return aox(data); }
+	public bool SendToGameServer(byte[] data) { return Transmit(data); }
 
-	public bool SendToCommunicationServer(byte[] data) { return aox(data); }
+	public bool SendToCommunicationServer(byte[] data) { return Transmit(data); }
 
-	public bool SendGameTunnelMessageSocketFoward(byte[] data) { return aox(data); }
+	public bool SendGameTunnelMessageSocketFoward(byte[] data) { return Transmit(data); }
 
-	public bool SendCmd_ReqGamePlaying(byte[] data) { return aox(data); }
+	public bool SendCmd_ReqGamePlaying(byte[] data) { return Transmit(data); }
 
-	public bool Internal_EnterGameNoCommand(byte[] data) { return aox(data); }
+	public bool Internal_EnterGameNoCommand(byte[] data) { return Transmit(data); }
 
-	public bool DiscardReserved(byte[] data) { return aox(data); }
+	public bool DiscardReserved(byte[] data) { return Transmit(data); }
 
-	public bool reqTrans(byte[] data) { return aox(data); }
+	public bool reqTrans(byte[] data) { return Transmit(data); }
 
-	public bool wto(params byte[] data) { return aox(data); }
+	public bool wto(params byte[] data) { return Transmit(data); }
 }

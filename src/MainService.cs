@@ -7,8 +7,8 @@ using Utility;
 using Public;
 using Login;
 using A;
-// NetService, NetGroup and NetPlayer are the readable names of the transport's bu, bq and bs.
-using NetService = A.bu;
+// NetService, NetGroup, NetPlayer: the transport's NetworkHandler, GroupInfo and PlayerInfo.
+using NetService = A.NetworkHandler;
 using NetGroup = A.GroupInfo;
 using NetPlayer = A.PlayerInfo;
 

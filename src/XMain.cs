@@ -1677,7 +1677,7 @@ public partial class XMain : MonoBehaviour
 	
 	public static int gameServiceCode = 0; 
 	int curAddServiceCode;
-	public bool addService(A.bu user, int serviceCode)
+	public bool addService(A.NetworkHandler user, int serviceCode)
 	{
 		bool result = false;
 		if(controller != null && controller.serviceManager != null)
@@ -2257,7 +2257,7 @@ public partial class XMain : MonoBehaviour
 			delayPackets.Add (new ByteArray(data));
 			return true;
 		}
-		return controller.main.aox(data);
+		return controller.main.Transmit(data);
 	}
 	
 	public void checkPlayerMoney()
@@ -2284,7 +2284,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.main.aox(data);
+		controller.main.Transmit(data);
 	}
 
 	

@@ -45,10 +45,10 @@ namespace A
          if (!this.isRunning)
             return false;
          bool linked = this.dispatcher.Tick();
-         bu[] services;
+         NetworkHandler[] services;
          lock (this.components)
             services = this.Services();
-         foreach (bu service in services)
+         foreach (NetworkHandler service in services)
             service.tick();
          return linked;
       }
@@ -69,10 +69,10 @@ namespace A
             }
             next();
          }
-         bu[] services;
+         NetworkHandler[] services;
          lock (this.components)
             services = this.Services();
-         foreach (bu service in services)
+         foreach (NetworkHandler service in services)
             service.graphicThreadTick();
       }
 
@@ -93,7 +93,7 @@ namespace A
          this.dispatcher.Stop();
       }
 
-      public bool pushService(bu service, Quantum.ServiceId id)
+      public bool pushService(NetworkHandler service, Quantum.ServiceId id)
       {
          return this.AddService(service, (int)id);
       }
@@ -116,7 +116,7 @@ namespace A
       /// <summary>
       /// Registers a service under its code. False when either is missing or the code is taken.
       /// </summary>
-      public bool AddService(bu service, int code)
+      public bool AddService(NetworkHandler service, int code)
       {
          if (service == null || !this.dispatcher.OpenService(code))
             return false;
@@ -136,21 +136,21 @@ namespace A
             if (this.components.TryGetValue(code.ToString(), out link))
             {
                this.components.Remove(code.ToString());
-               link.service.aow = null;
+               link.service.serviceConnection = null;
             }
          }
          this.dispatcher.CloseService(code, reason);
       }
 
-      private bu[] Services()
+      private NetworkHandler[] Services()
       {
-         List<bu> services = new List<bu>();
+         List<NetworkHandler> services = new List<NetworkHandler>();
          foreach (ServiceConnection link in this.components.Values)
             services.Add(link.service);
          return services.ToArray();
       }
 
-      private bu Find(int code)
+      private NetworkHandler Find(int code)
       {
          ServiceConnection link;
          lock (this.components)
@@ -162,7 +162,7 @@ namespace A
          lock (this.components)
          {
             foreach (ServiceConnection link in this.components.Values)
-               link.service.aow = null;
+               link.service.serviceConnection = null;
             this.components.Clear();
          }
          lock (this.pendingActions)
@@ -193,12 +193,12 @@ namespace A
       {
          this.Post(delegate
          {
-            bu service = this.Find(code);
+            NetworkHandler service = this.Find(code);
             if (service == null)
                return;
             lock (this.components)
                this.components.Remove(code.ToString());
-            service.aow = null;
+            service.serviceConnection = null;
             service.distroiedACK(reason);
          });
       }
@@ -207,7 +207,7 @@ namespace A
       {
          this.Post(delegate
          {
-            bu service = this.Find(code);
+            NetworkHandler service = this.Find(code);
             if (service != null)
                service.receive(data.ToArray());
          });
@@ -220,12 +220,12 @@ namespace A
       {
          this.Post(delegate
          {
-            bu service = this.Find(code);
+            NetworkHandler service = this.Find(code);
             if (service == null)
                return;
             GroupInfo group = null;
             PlayerInfo player = null;
-            foreach (GroupInfo candidate in service.aow.groups.Values)
+            foreach (GroupInfo candidate in service.serviceConnection.groups.Values)
             {
                if (candidate.players.TryGetValue(playerId.ToString(), out player))
                {
@@ -255,10 +255,10 @@ namespace A
       {
          this.Post(delegate
          {
-            bu[] services;
+            NetworkHandler[] services;
             lock (this.components)
                services = this.Services();
-            foreach (bu service in services)
+            foreach (NetworkHandler service in services)
             {
                if (kind == 1)
                   service.startReconnect();
@@ -279,7 +279,7 @@ namespace A
             lock (this.components)
             {
                foreach (ServiceConnection link in this.components.Values)
-                  link.service.aow = null;
+                  link.service.serviceConnection = null;
                this.components.Clear();
             }
             this.owner.terminatedAck(reason);

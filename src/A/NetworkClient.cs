@@ -108,7 +108,7 @@ namespace A {
 		}
 	}
 
-	public abstract partial class bu {
+	public abstract partial class NetworkHandler {
 		public ServiceConnection component;
 		public abstract void receive(byte[] data);
 		public abstract void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player);

@@ -18,7 +18,7 @@ namespace A
 
       public bool amo;
 
-      public bu service;
+      public NetworkHandler service;
 
       public NetworkClient client;
 
@@ -30,15 +30,15 @@ namespace A
       public NetworkClient socket { get { return this.client; } }
 
       /// <summary>
-      /// Links both ways: the channel's aow points back to this object. codeBytes comes from the id
-      /// through NetUtil.ToShortBytes, so it must be set after code.
+      /// Links both ways: the channel's serviceConnection points back to this object. codeBytes
+      /// comes from the id through NetUtil.ToShortBytes, so it must be set after code.
       /// </summary>
-      public ServiceConnection(NetworkClient owner, bu channel, int id)
+      public ServiceConnection(NetworkClient owner, NetworkHandler channel, int id)
       {
          this.code = id;
          this.codeBytes = NetUtil.ToShortBytes(this.code);
          this.service = channel;
-         this.service.aow = this;
+         this.service.serviceConnection = this;
          this.client = owner;
          // New sessions start with amo set to true.
          this.amo = true;

@@ -5,7 +5,7 @@ namespace Elmetra{
     /// Connects the network service callbacks to the game scene. Only receive and the destroy
     /// callback do anything.
     /// </summary>
-    public class GameNetwork : A.bu {
+    public class GameNetwork : A.NetworkHandler {
 
         [HideInInspector]
         public Game79Main m_Elmetra;
@@ -45,7 +45,7 @@ namespace Elmetra{
         /// ended) on this service.
         /// </summary>
         public bool getCard79(byte[] data) {
-            return aox(data);
+            return Transmit(data);
         }
 
         //not use

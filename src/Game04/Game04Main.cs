@@ -568,7 +568,7 @@ namespace Game04
 
             byte[] data = btData.ToArray();
             Lobby.ItemPanel.UseDockCard(ref data);
-            GameNetworkMgr.Current.aox(data);
+            GameNetworkMgr.Current.Transmit(data);
             m_GameControler.m_HistoricalInfo._bPlaying = true;
         }
 
@@ -576,7 +576,7 @@ namespace Game04
         {
             ByteArray btData = new ByteArray();
             btData.writeByte(45);
-            GameNetworkMgr.Current.aox(btData.ToArray());
+            GameNetworkMgr.Current.Transmit(btData.ToArray());
         }
 
         void OnDestroy()

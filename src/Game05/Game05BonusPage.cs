@@ -392,7 +392,7 @@ namespace Game05
 						yield return new WaitForSeconds (0.1f);
 					}
 					var s1 = new byte[1]{30};
-					var ok = GameNetworkMgr.Current.aox( s1 );
+					var ok = GameNetworkMgr.Current.Transmit( s1 );
 				}
 				else if (battleResult[partIndex - 1] == 22 )
 				{
@@ -404,7 +404,7 @@ namespace Game05
 						yield return new WaitForSeconds (0.1f);
 					}
 					var s1 = new byte[1]{30};
-					GameNetworkMgr.Current.aox( s1 );
+					GameNetworkMgr.Current.Transmit( s1 );
 				}
 				
 				while (youWinText.isAnimationPlay)

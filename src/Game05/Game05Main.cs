@@ -739,7 +739,7 @@ namespace Game05
                 // May rewrite betData, which is why it is passed by ref before sending.
                 Lobby.ItemPanel.UseDockCard(ref betData);
 
-                bool bSend = GameNetworkMgr.Current.aox(betData);
+                bool bSend = GameNetworkMgr.Current.Transmit(betData);
 
                 cGameControlMgr.m_HistoricalInfo._bPlaying = true;
             }
@@ -1820,7 +1820,7 @@ namespace Game05
                     {
                         byte[] data = new byte[1] { 45 };
 
-                        bool bSend = GameNetworkMgr.Current.aox(data);
+                        bool bSend = GameNetworkMgr.Current.Transmit(data);
                     }
                 }
             }

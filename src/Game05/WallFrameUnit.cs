@@ -340,7 +340,7 @@ namespace Game05
 					// Raises the card above the mask while the effect plays; depth 3 puts it back
 					// down.
 					card.depth = 11;
-					GameNetworkMgr.Current.aox (new byte[] { 30 });
+					GameNetworkMgr.Current.Transmit (new byte[] { 30 });
 				}
 			}
 			else

@@ -941,7 +941,7 @@ namespace Game08
             //直接在押注協議里，使用卡片
             Lobby.ItemPanel.UseDockCard(ref btArray);
 
-            GameNetworkMgr.Current.aox(btArray);
+            GameNetworkMgr.Current.Transmit(btArray);
         }
 
         /// <summary>
@@ -953,7 +953,7 @@ namespace Game08
 
             bt.writeByte(45);
 
-            GameNetworkMgr.Current.aox(bt.ToArray());
+            GameNetworkMgr.Current.Transmit(bt.ToArray());
         }
 
         #endregion 接Server

@@ -27,7 +27,7 @@ namespace Game11{
         void OnEnable () {
         }
 
-        private A.bu m_Service = null;
+        private A.NetworkHandler m_Service = null;
 
         /// <summary>
         /// Builds 72 table views of 8 machines each, one SeatData per machine, and the shared light
@@ -124,7 +124,7 @@ namespace Game11{
             }
         }
 
-        public void setupCommunication(A.bu iservice)
+        public void setupCommunication(A.NetworkHandler iservice)
         {
             m_Service = iservice;
         }
@@ -216,7 +216,7 @@ namespace Game11{
             {
                 return;
             }
-            m_Service.aox(send);
+            m_Service.Transmit(send);
         }
 
         private float lastClick;
@@ -280,7 +280,7 @@ namespace Game11{
                     send[0] = (byte)3;
                     send[1] = seatGroup;
                     send[2] = seatNumber;
-                    m_Service.aox(send);
+                    m_Service.Transmit(send);
                 }
             }
 	    }

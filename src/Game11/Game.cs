@@ -201,7 +201,7 @@ namespace Game11
             m_scoreWin.reset();
             m_scoreMgr.scoreValue = 0;
             m_display.betOnceLevel();
-            m_service.aox(new byte[] { 20, (byte)(_BetMgr / 100) });
+            m_service.Transmit(new byte[] { 20, (byte)(_BetMgr / 100) });
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace Game11
         }
 
         /// <summary>The game's own A service (A.Link.MainServiceCode + 11).</summary>
-        public class Service : A.bu
+        public class Service : A.NetworkHandler
         {
             private Game m_game;
 

@@ -99,7 +99,7 @@ namespace Game13
         {
             // Messages sent with no live instance are dropped silently.
             if(m_Instance == null) return;
-             m_Instance.m_Server.aox(tByte);
+             m_Instance.m_Server.Transmit(tByte);
         }
 
         //--------------------

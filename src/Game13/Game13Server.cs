@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Game13
 {
-    public class Game13Server : A.bu
+    public class Game13Server : A.NetworkHandler
     {
         public delegate bool receiveDelegate(MemoryStream netinput);
         Dictionary<int, receiveDelegate> recvHandlers = new Dictionary<int, receiveDelegate>();

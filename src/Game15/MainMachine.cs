@@ -241,7 +241,7 @@ namespace Game15 {
             if (sequence < 15) {
                 // The server's sequence number is one ahead of fireSequenceToServer, which is then
                 // advanced so each request carries a new number.
-                bool sent = GameNetworkMgr.Current.aox(new byte[] { 0x15, (byte)(fireSequenceToServer + 1), selectArea() });
+                bool sent = GameNetworkMgr.Current.Transmit(new byte[] { 0x15, (byte)(fireSequenceToServer + 1), selectArea() });
                 fireSequenceToServer += 1;
                 resetToHitAt(sequence + 1);
                 this.mother.readyToHit();

@@ -78,7 +78,7 @@ namespace Game15 {
             //ready to go
             byte[] byteArray = A.NetUtil.ToShortBytes((int)this.controler.totalBetValue);
 
-            bool a = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x14 }, byteArray }));
+            bool a = GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(new byte[][] { new byte[] { 0x14 }, byteArray }));
             this.mainMachine.resetToInitial();
             this.mainMachine.lightMachina.startRandom();
             playSound(14, false);
@@ -197,7 +197,7 @@ namespace Game15 {
             } // if
             if (m_iServerScore > 0) {
                 // Sent only after a winning round.
-                bool a = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x2D } }));
+                bool a = GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(new byte[][] { new byte[] { 0x2D } }));
             } // if
             nextStatus();
             // Logs are cleared after nextStatus, so an auto-bet started inside it begins with a
@@ -275,7 +275,7 @@ namespace Game15 {
 
                 mainMachine.fireSequenceToServer = boleList.Count;
                 //篩選球洞位置
-                bool a = GameNetworkMgr.Current.aox(new byte[] { 0x15, (byte)(mainMachine.fireSequenceToServer + 1), mainMachine.selectArea() });
+                bool a = GameNetworkMgr.Current.Transmit(new byte[] { 0x15, (byte)(mainMachine.fireSequenceToServer + 1), mainMachine.selectArea() });
                 mainMachine.fireSequenceToServer += 1;
                 this.controler.setBtnExitEnabled(false);
                 this.controler.setBtnBetEnabled(false);
@@ -320,7 +320,7 @@ namespace Game15 {
         private void RcvGameStart(ref byte[] Data) {
             m_sGameLog += "gameStart:" + getBytesToString(ref Data) + ";";
             // The first ball is requested with the default area 6 before any suggestion exists.
-            bool a = GameNetworkMgr.Current.aox(new byte[] { 0x15, (byte)(mainMachine.fireSequenceToServer + 1), 6 });
+            bool a = GameNetworkMgr.Current.Transmit(new byte[] { 0x15, (byte)(mainMachine.fireSequenceToServer + 1), 6 });
             mainMachine.fireSequenceToServer += 1;
             // Byte 3 is a 1-based award hole, with 0 meaning none; bytes 9 and 8 are 1-based and
             // passed as 0-based.

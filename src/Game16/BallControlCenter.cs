@@ -258,7 +258,7 @@ namespace Game16
 
                 byte[] send = new byte[3] { 0x15, (byte)(n / 0x100), (byte)(n % 0x100) };
 
-                bool sendFlag = GameNetworkMgr.Current.aox(send);
+                bool sendFlag = GameNetworkMgr.Current.Transmit(send);
 
                 mother.barMachina.prerolatate();
             }

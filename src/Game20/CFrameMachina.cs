@@ -427,7 +427,7 @@ namespace Game20
                 if (!Game20Main.m_bTestMod)
                 {
                     // Protocol byte 22 requests the prize claim.
-                    GameNetworkMgr.Current.aox(new byte[] { 22 });	//!< 發送領獎協定
+                    GameNetworkMgr.Current.Transmit(new byte[] { 22 });	//!< 發送領獎協定
                     this.m_mother.updateHistoricalData();
                 }
 

@@ -184,7 +184,7 @@ namespace Game20
                 Lobby.ItemPanel.UseDockCard(ref bt);
 
                 m_FrameMachina.animationStart();
-                GameNetworkMgr.Current.aox(bt.ToArray());
+                GameNetworkMgr.Current.Transmit(bt.ToArray());
                 m_GameControler.m_HistoricalInfo._bPlaying = true;
             }
         }

@@ -530,7 +530,7 @@ namespace Game26{
         {
             byte[] sendBuf = { 20 };
             byte[] betMoney = A.NetUtil.ToShortBytes((int)(money / 100));
-            bool Success = GameNetworkMgr.Current.aox(A.NetUtil.Concat(sendBuf, betMoney));
+            bool Success = GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(sendBuf, betMoney));
             BasicInfo.BackEnabled = false;
         }
 
@@ -539,13 +539,13 @@ namespace Game26{
             // The ball index and force go out as single bytes, so the values must stay within
             // 0-255.
             byte[] sendBuf = { 21, (byte)ball, (byte)force };
-            bool Success = GameNetworkMgr.Current.aox(sendBuf);
+            bool Success = GameNetworkMgr.Current.Transmit(sendBuf);
         }
 
         private void sendBallInHole(int ball, int hole)
         {
             byte[] sendBuf = { 22, (byte)ball, (byte)(hole + 1) };
-            bool Success = GameNetworkMgr.Current.aox(sendBuf);
+            bool Success = GameNetworkMgr.Current.Transmit(sendBuf);
         }
         #endregion NetworkHandle
 

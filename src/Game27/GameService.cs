@@ -7,7 +7,7 @@ namespace Game27
 	/// The game's own service on the A transport: registers itself under XConst.GAME_SERVICE_KEY plus the game
 	/// number and hands every packet to the handler its first byte names.
 	/// </summary>
-	public class GameService : bu
+	public class GameService : NetworkHandler
 	{
 		public delegate bool receiveDelegate(ref byte[] data);
 		public Dictionary<int, receiveDelegate> recvHandlers = new Dictionary<int, receiveDelegate>();
@@ -22,7 +22,7 @@ namespace Game27
 
 		public bool send(byte[] data)
 		{
-			return aox(data);
+			return Transmit(data);
 		}
 
 		public override void receive(byte[] data)

@@ -68,7 +68,7 @@ namespace Game27
         {
             if (this.m_root.m_Service == null)
                 return;
-            this.m_root.m_Service.aox(new byte[2]
+            this.m_root.m_Service.Transmit(new byte[2]
             {
                 11,
                 (byte) tableNo

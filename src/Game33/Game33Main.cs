@@ -216,7 +216,7 @@ namespace Game33
 								if (!m_bTestMode && !m_bTestBetMode)
 								{
 									byte[] data = new byte[1] { 22 };
-									GameNetworkMgr.Current.aox(data);
+									GameNetworkMgr.Current.Transmit(data);
 									showAward();
 								}
 							}
@@ -306,7 +306,7 @@ namespace Game33
 					(byte)(m_nTotalBet / 50)
 				};
 				Lobby.ItemPanel.UseDockCard(ref buffer);
-				GameNetworkMgr.Current.aox(buffer);
+				GameNetworkMgr.Current.Transmit(buffer);
 				// Money is taken off locally before the server replies; the server's final money
 				// overwrites it when the spin completes.
 				m_nTotalMoney -= m_nTotalBet;
@@ -555,7 +555,7 @@ namespace Game33
 			if (m_ScoreMachine.m_bIsBonus)
 			{
 				byte[] data = new byte[1] { 45 };
-				GameNetworkMgr.Current.aox(data);
+				GameNetworkMgr.Current.Transmit(data);
 			}
 		}
 

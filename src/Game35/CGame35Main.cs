@@ -632,13 +632,13 @@ namespace Game35{
             byte[] m_message = { (byte)NetworkCommand.NWC_BET, BetRank };
             // The message may be changed by reference before it is sent.
             Lobby.ItemPanel.UseDockCard(ref m_message);
-            GameNetworkMgr.Current.aox(m_message);
+            GameNetworkMgr.Current.Transmit(m_message);
         }
 
         private void SendGetBonus()
         {
             byte[] m_message = { (byte)NetworkCommand.NWC_BONUS_DOWN };
-            GameNetworkMgr.Current.aox(m_message);
+            GameNetworkMgr.Current.Transmit(m_message);
         }
 
         //收到進入遊戲伺服端傳來的訊息

@@ -269,7 +269,7 @@ namespace Game39
 			slotMachine.startSpin();
 			byte[] betData = new byte[2] { 20, (byte)(gameControlMgr.totalBetValue / 100) };
 			Lobby.ItemPanel.UseDockCard(ref betData);
-			GameNetworkMgr.Current.aox(betData);
+			GameNetworkMgr.Current.Transmit(betData);
 		}
 
 		/// <summary>Reads the spin result and lets the reels stop on it.</summary>
@@ -605,7 +605,7 @@ namespace Game39
 			else
 				Lobby.BasicInfo.Money = currentResultsData.finalPlayerMoney;
 			historicalInfo.updateHistoricalData(currentMaryGameData.isBonusGame, gameControlMgr.totalBetValue, currentResultsData.finalWinMoney, 1);
-			GameNetworkMgr.Current.aox(new byte[1] { 23 });
+			GameNetworkMgr.Current.Transmit(new byte[1] { 23 });
 			currentGameType = GameType.MAIN;
 			currentFreeGameType = FreeGameType.MAIN;
 			gameStep = GameStep.Idle;

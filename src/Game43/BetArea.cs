@@ -647,7 +647,7 @@ namespace Game43
 			GameCenter.instance.gamePanel.m_CheckFlow += ", betArea Send curBets :  Banker: " +curBets[0]+ ", Player: " +curBets[1]+ ", Tie: " +curBets[2]+ ", BankerPair: " +curBets[3]+ ", PlayerPair: " +curBets[4];
 
 			// 發送封包
-			bool bSended = GameCenter.instance.service.aox ( message );
+			bool bSended = GameCenter.instance.service.Transmit ( message );
 			
 			// The order matters: the panel is disabled (which also clears chip selection) before
 			// m_bCanBet is turned off, and all three bet buttons are locked until the server

@@ -272,7 +272,7 @@ namespace Game43
 				GameCenter.instance.gamePanel.wordShuffling.SetActive(false);
 				// Reports the current step back to the server with command 150 once the shuffle
 				// banner has been shown for 120 frames.
-				GameCenter.instance.service.aox(new byte[] { 150, (byte)GameCenter.instance.gamePanel.stepFlag });
+				GameCenter.instance.service.Transmit(new byte[] { 150, (byte)GameCenter.instance.gamePanel.stepFlag });
 				Stop();
 			}
 		}

@@ -207,7 +207,7 @@ namespace Game43
 		public void onClickLeaveGame(GameObject go)
 		{
 			if (service == null) return;
-			service.aox(new byte[] { 12, playerCode });
+			service.Transmit(new byte[] { 12, playerCode });
 		}
 
 		void onClickCancelLeave(GameObject go)

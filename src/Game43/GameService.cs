@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Game43
 {
-	public class GameService : bu
+	public class GameService : NetworkHandler
 	{
 		public delegate bool receiveDelegate(ref byte[] data);
 		public bool stopReceive;

@@ -26,7 +26,7 @@ namespace Game43
 			// locked until a table list or a failure reply arrives.
 			byte[] data = new byte[]{11, (byte)tableNumber
 			};
-			GameCenter.instance.service.aox(data);
+			GameCenter.instance.service.Transmit(data);
 			SetAllTablesIsSendEnterTable(true);
 		}
 

@@ -403,7 +403,7 @@ namespace Game54
 							// Passed by ref so the item panel can replace the packet before it is
 							// sent.
 							Lobby.ItemPanel.UseDockCard(ref c_data1);
-                            bool variable = GameNetworkMgr.Current.aox(c_data1);
+                            bool variable = GameNetworkMgr.Current.Transmit(c_data1);
                         }
 
                         // The reels start spinning right away. Result data arrives later through
@@ -696,7 +696,7 @@ namespace Game54
                     ByteArray ba = new ByteArray();
                     // Sends a one-byte packet with value 23 to the server after each play ends.
                     ba.writeByte(23);
-                    bool variable = GameNetworkMgr.Current.aox(ba.ToArray());
+                    bool variable = GameNetworkMgr.Current.Transmit(ba.ToArray());
                     // The server's balance replaces the local value deducted in onClickPlayGame.
                     if (MachineSelector.isSilverMode)
                         Lobby.BasicInfo.Silver = m_GameData.GetPlayerMoney_Server();

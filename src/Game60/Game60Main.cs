@@ -233,7 +233,7 @@ namespace Game60
 			SetGameStep(eGameStep.Play);
 			byte[] betData = new byte[2] { 20, (byte)(m_gameControlMgr.totalBetValue / 100) };
 			Lobby.ItemPanel.UseDockCard(ref betData);
-			GameNetworkMgr.Current.aox(betData);
+			GameNetworkMgr.Current.Transmit(betData);
 		}
 
 		/// <summary>
@@ -483,7 +483,7 @@ namespace Game60
 				Lobby.BasicInfo.Money = m_currentGameData.m_ifinalPlayerGold;
 			if (m_historicalInfo != null)
 				m_historicalInfo.updateHistoricalData(m_currentGameData.m_bBG, m_gameControlMgr.totalBetValue, m_currentGameData.m_ifinalWinMoney, 1);
-			GameNetworkMgr.Current.aox(new byte[1] { 23 });
+			GameNetworkMgr.Current.Transmit(new byte[1] { 23 });
 			m_lCurrentWinMoneyTotal = 0;
 			m_eGameType = eGameType.MainGame;
 			SetGameStep(eGameStep.Idle);

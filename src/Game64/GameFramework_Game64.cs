@@ -77,7 +77,7 @@ namespace Game64{
 			if(GameNetworkMgr.Current == null) return;
 			XMain.instance.ShowLoading(null,30,true);
 			byte[] Data = {(byte)GameNetworkMgr.ENUM.CommandType.CommandType_LogoutGame};
-			bool result = GameNetworkMgr.Current.aox (Data);
+			bool result = GameNetworkMgr.Current.Transmit (Data);
 		}
 		/// <summary>
 		/// Cancelling the box re-registers the back handler so the next back press is handled

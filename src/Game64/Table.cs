@@ -93,7 +93,7 @@ namespace Game64
             // truncated to a byte, so 256 is sent as 0.
             byte[] data = { 0x0B, (byte)tableNumber };
 
-            bool send = GameNetworkMgr.Current.aox(data);
+            bool send = GameNetworkMgr.Current.Transmit(data);
             GameRoot.instance.m_nTableNum = tableNumber;
         }
 

@@ -779,7 +779,7 @@ namespace Game70
                                         );
             Lobby.ItemPanel.UseDockCard(ref _Str);
 
-            bool isSent = GameNetworkMgr.Current.aox(_Str);
+            bool isSent = GameNetworkMgr.Current.Transmit(_Str);
             GameControl.m_HistoricalInfo._bPlaying = true;
         }
 
@@ -842,7 +842,7 @@ namespace Game70
         /// </summary>
         private void flashGameControlScoreAniFinish()
         {
-            bool isSent = GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] { new byte[] { 0x17 } }));
+            bool isSent = GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(new byte[][] { new byte[] { 0x17 } }));
             if (AniFormat.IsWinning)
                 ScoreMgr.showWinScore(AniFormat.lScore, GameControl.m_eBigWinType);
             else

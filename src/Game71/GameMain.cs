@@ -374,7 +374,7 @@ namespace Game71
 
             Lobby.ItemPanel.UseDockCard(ref bytesFromServer);
 
-            bool result = GameNetworkMgr.Current.aox(bytesFromServer); // 送 Play
+            bool result = GameNetworkMgr.Current.Transmit(bytesFromServer); // 送 Play
 
             GameControl.m_HistoricalInfo._bPlaying = true;
         }
@@ -443,7 +443,7 @@ namespace Game71
         void flashGameControlScoreAniFinish()
         {
             // Sends opcode 0x17 after every spin's flash, whether the spin won or lost.
-            GameNetworkMgr.Current.aox(A.NetUtil.Concat(new byte[][] {
+            GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(new byte[][] {
                 new byte[] { 0x17 },
             }));
 

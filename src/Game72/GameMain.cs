@@ -452,7 +452,7 @@ namespace Game72
 
             Lobby.ItemPanel.UseDockCard(ref moneyBytes);
 
-            GameNetworkMgr.Current.aox(moneyBytes);
+            GameNetworkMgr.Current.Transmit(moneyBytes);
 
             GameControl.m_HistoricalInfo._bPlaying = true;
         }
@@ -527,7 +527,7 @@ namespace Game72
         /// </summary>
         private void flashGameControlScoreAniFinish()
         {
-            GameNetworkMgr.Current.aox(NetUtil.Concat(
+            GameNetworkMgr.Current.Transmit(NetUtil.Concat(
                 new byte[][]{
                     new byte[] { (byte)GameProperty.HeadCmd.CMD_END_PLAY }
                 }

@@ -475,7 +475,7 @@ namespace Game76
 			byteArray.writeByte(AnsNo);
 			byteArray.writeI(adds, 4);
 			byteArray.writeI(betMoney, 4);
-			bool flag = this.m_Network.aox(byteArray.ToArray());
+			bool flag = this.m_Network.Transmit(byteArray.ToArray());
 		}
 
 		public void NetworkManager(ref byte[] Package)

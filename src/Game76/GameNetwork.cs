@@ -4,7 +4,7 @@ namespace Game76
 	/// Network service for this game: passes every received packet to Game76 and goes back to the
 	/// lobby when the connection is dropped.
 	/// </summary>
-	public class GameNetwork : A.bu
+	public class GameNetwork : A.NetworkHandler
 	{
 		[UnityEngine.HideInInspector]
 		public Game76 m_Game76;

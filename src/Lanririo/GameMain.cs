@@ -405,7 +405,7 @@ namespace Lanririo
                         // remainder below 100 is dropped.
                         byte[] data = new byte[2] { 20, (byte)(m_betMoney / 100) };
                         Lobby.ItemPanel.UseDockCard(ref data);
-						GameNetworkMgr.Current.aox(data);                       
+						GameNetworkMgr.Current.Transmit(data);                       
 
                         //客戶端把該方反方塊先扣掉
                         if (MachineSelector.isSilverMode)
@@ -739,7 +739,7 @@ namespace Lanririo
                 {
                     ByteArray ba = new ByteArray();
                     ba.writeByte(23);
-                    bool bOk = GameNetworkMgr.Current.aox(ba.ToArray());
+                    bool bOk = GameNetworkMgr.Current.Transmit(ba.ToArray());
 
                     if (MachineSelector.isSilverMode)
                     {

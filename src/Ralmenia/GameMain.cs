@@ -566,7 +566,7 @@ namespace Ralmenia
                     // 送封包
                     byte[] packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0x14 }, A.NetUtil.ToBytes((int)m_betMoney) });
                     Lobby.ItemPanel.UseDockCard(ref packet);
-                    GameNetworkMgr.Current.aox(packet);
+                    GameNetworkMgr.Current.Transmit(packet);
 
                     // The bet is deducted from the local balance right away. GameOver later
                     // replaces it with the server's balance.
@@ -842,7 +842,7 @@ namespace Ralmenia
                 ByteArray packet = new ByteArray();
                 packet.writeByte(0x17);
 
-                bool no_use = GameNetworkMgr.Current.aox(packet.ToArray());
+                bool no_use = GameNetworkMgr.Current.Transmit(packet.ToArray());
                 if (MachineSelector.isSilverMode)
                     Lobby.BasicInfo.Silver = m_GameData.GetPlayerSilver_Server();
                 else

@@ -348,14 +348,14 @@ namespace Selnoto{
         // UseDockCard receives nkdata by ref, so it may replace the packet before it is sent.
         Lobby.ItemPanel.UseDockCard(ref nkdata);
 
-        GameNetworkMgr.Current.aox(nkdata);
+        GameNetworkMgr.Current.Transmit(nkdata);
     }
 
     public void sendGetBonusHistory()
     {
         byte[] nkdata = new byte[1];
         nkdata[0] = 22;
-        GameNetworkMgr.Current.aox(nkdata);
+        GameNetworkMgr.Current.Transmit(nkdata);
     }
 
     public void recvMachineSucessInfo(ref byte[] data)

@@ -196,7 +196,7 @@ namespace Valravik
 				array[1] = (byte)num;
 				this.m_GameControlMgr.m_HistoricalInfo._bPlaying = true;
 				Lobby.ItemPanel.UseDockCard(ref array);
-				GameNetworkMgr.Current.aox(array);
+				GameNetworkMgr.Current.Transmit(array);
 				return;
 			}
 			else
@@ -559,7 +559,7 @@ namespace Valravik
 				{
 					23
 				};
-				GameNetworkMgr.Current.aox(numArray);
+				GameNetworkMgr.Current.Transmit(numArray);
 			}
 			if (this.m_iCurrentWin > 0L)
 			{

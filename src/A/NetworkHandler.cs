@@ -1,12 +1,12 @@
 namespace A
 {
    /// <summary>
-   /// A service as the manager carries it (bp.cs names it NetworkHandler, MainService NetService).
+   /// A service as the manager carries it (MainService calls it NetService).
    /// The link record is set when the service is registered and cleared when it is removed.
    /// </summary>
-   public abstract partial class bu
+   public abstract partial class NetworkHandler
    {
-      public ServiceConnection aow
+      public ServiceConnection serviceConnection
       {
          get { return this.component; }
          set { this.component = value; }
@@ -21,7 +21,7 @@ namespace A
       /// Sends one packet on this service's code. False when the service is not registered or the
       /// manager has no link to offer (destroyed, or given up).
       /// </summary>
-      public bool aox(byte[] data)
+      public bool Transmit(byte[] data)
       {
          ServiceConnection link = this.component;
          if (link == null || link.client == null || data == null)
@@ -31,7 +31,7 @@ namespace A
 
       public bool SendMessage(byte[] data)
       {
-         return this.aox(data);
+         return this.Transmit(data);
       }
    }
 }
