@@ -125,7 +125,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             var errors = Seat(go, center, control, 300);
 
             Game14AndGame18RoundsTests.Press(control);
-            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 3, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 3, new byte[] { 20 }) }, sent);
             sent.Clear();
             var result = Head(9700, 1340, 8);
             result.AddRange(Encoding.ASCII.GetBytes("1341341424-6-1340-X2110-2A00000000--0"));
@@ -159,7 +159,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             var errors = Seat(root, main, control, 1000);
 
             Game14AndGame18RoundsTests.Press(control);
-            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 45, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 45, new byte[] { 20 }) }, sent);
             sent.Clear();
             Assert.Equal(9000, Lobby.BasicInfo.Money);
             // Game03Game18Game45Game46Game61AndWellevelTests' result: cells 0-2 icon 0 under
@@ -190,7 +190,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             var errors = Seat(go, main, control, 1);
 
             Game14AndGame18RoundsTests.Press(control);
-            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 46, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 46, new byte[] { 20 }) }, sent);
             sent.Clear();
             long win = main.m_DataMgr.m_LineDataMap.Length * 1000L;
             var result = Head(9999, win, 4);
@@ -252,7 +252,7 @@ public class Game03Game45Game46AndWellevelRoundsTests
             Assert.True(musicPlays());
 
             Game14AndGame18RoundsTests.Press(control);
-            Assert.Equal(new[] { A.bh.Frame(A.aj.agb + 99, new byte[] { 20 }) }, sent);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 99, new byte[] { 20 }) }, sent);
             sent.Clear();
             // Game03Game18Game45Game46Game61AndWellevelTests' result: line 0 of icon 3 through a
             // lightning x2 pays 2000.

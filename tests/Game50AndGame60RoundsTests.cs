@@ -104,12 +104,12 @@ public class Game50AndGame60RoundsTests
             EngineHost.RunFrame();
             root.m_GameControl.totalBetValue = 300;
 
-            int service = A.aj.agb + 50;
+            int service = A.Link.MainServiceCode + 50;
             for (int round = 0; round < 2; round++)
             {
                 sent.Clear();
                 Game14AndGame18RoundsTests.Press(root.m_GameControl);
-                Assert.Equal(new[] { A.bh.Frame(service, new byte[] { 20, 3 }) }, sent);
+                Assert.Equal(new[] { A.TcpSocket.Frame(service, new byte[] { 20, 3 }) }, sent);
                 Assert.Equal(9700 - 30 * round, Lobby.BasicInfo.Money);
                 byte[] result = Result(9970 - 30 * round, 270, 4, 0x32, 0x54, 0x62, 0x27, 0x43, 0x65, 0x37, 0x54, 0x06, 0xFF);
                 root.NetworkHandle(ref result);
@@ -212,12 +212,12 @@ public class Game50AndGame60RoundsTests
             {
                 sent.Clear();
                 Game14AndGame18RoundsTests.Press(control);
-                Assert.Equal(A.bh.Frame(A.aj.agb + 60, new byte[] { 20, 10 }), sent.Dequeue());
+                Assert.Equal(A.TcpSocket.Frame(A.Link.MainServiceCode + 60, new byte[] { 20, 10 }), sent.Dequeue());
                 long win = 900 - 900 * round;
                 byte[] result = Result(9000 - 100 * round + win, win, 8, reels[round].Concat(board).ToArray());
                 root.NetworkHandle(ref result);
                 Assert.True(EngineHost.RunUntil(() => sent.Count > 0, 600));        // the round's end: [23]
-                Assert.Equal(A.bh.Frame(A.aj.agb + 60, new byte[] { 23 }), sent.Dequeue());
+                Assert.Equal(A.TcpSocket.Frame(A.Link.MainServiceCode + 60, new byte[] { 23 }), sent.Dequeue());
                 Assert.Equal(win, control.scoreValue);
                 Assert.Equal(9000 - 100 * round + win, Lobby.BasicInfo.Money);
                 Assert.Equal("Idle", stepField.GetValue(main).ToString());

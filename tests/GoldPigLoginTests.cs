@@ -20,7 +20,7 @@ public class GoldPigLoginTests
             PlayerInfoMgr info = GoldPigPageTests.PlayerInfo(lobby);
             GoldPig.UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("Player 3", 0, Public.TriggerSource.Unknow);
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("Player 3")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.NetUtil.ToBytes(0L), LobbyJoinedPartsTests.Str("Player 3")));
             UICamera.Notify(info.TabOthers.buttons[5], "OnClick", null);
             Assert.True(EngineHost.RunUntil(() => page.m_txtName.text == "Player 3", 300));
             Assert.Equal("5", page.m_txtNumber.text);

@@ -83,7 +83,7 @@ public class GoldPigPageTests
     /// <summary>A player's info as the server sends it (0x31): platform 1, level 30, no money.</summary>
     static byte[] InfoOf(string name)
     {
-        return A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str(name));
+        return A.NetUtil.Concat(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.NetUtil.ToBytes(0L), LobbyJoinedPartsTests.Str(name));
     }
 
     internal static void LoggedInAtLevel30(Action<Lobby.Lobby> body)
@@ -103,8 +103,8 @@ public class GoldPigPageTests
             follow.SetActive(true);
             Program.LobbyLoaded();
             // The account at level 30 (the pig's level), as basic info tells it.
-            LobbyJoinedPartsTests.Dispatch(Service(), A.br.aoi(new byte[] { 0, 3, 0, 0, 30, 0 }, A.br.aoj(0L), A.br.aoj(0L),
-                new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\ttester\t"), A.br.aoj(0L)));
+            LobbyJoinedPartsTests.Dispatch(Service(), A.NetUtil.Concat(new byte[] { 0, 3, 0, 0, 30, 0 }, A.NetUtil.ToBytes(0L), A.NetUtil.ToBytes(0L),
+                new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\ttester\t"), A.NetUtil.ToBytes(0L)));
             Assert.Equal(30, BasicInfo.Level);
             body(lobby);
             EngineHost.RunFrames(10);

@@ -47,8 +47,8 @@ public class LobbyAdTests
             XMain.instance.imagePicker = Child(XMain.instance.gameObject, "ImagePicker", false).AddComponent<Public.ImagePicker>();
         if (XMain.instance.GetComponentInChildren<UICamera>(true) == null)
             Child(XMain.instance.gameObject, "UICamera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
-        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 3, 1 }, A.br.aol(0), new byte[] { 0 }, A.br.aoj(0L), A.br.aoj(0L),
-            new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\tTester\tphoto"), A.br.aoj(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
+        LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 3, 1 }, A.NetUtil.ToShortBytes(0), new byte[] { 0 }, A.NetUtil.ToBytes(0L), A.NetUtil.ToBytes(0L),
+            new byte[] { 0 }, LobbyJoinedPartsTests.Str("tester\tTester\tphoto"), A.NetUtil.ToBytes(DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
         lobby.backgroundPanel = Child(lobby.gameObject, "Background");
         lobby.launchBar = Child(lobby.gameObject, "LaunchBar").AddComponent<LaunchBar>();
         lobby.followPanel = Child(lobby.gameObject, "FollowPanel", false).AddComponent<FollowPanel>();

@@ -83,7 +83,7 @@ public class LobbyBagTests
         ItemPanel.Destroy();
         lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject);
         ItemPanel bag = Bag(lobby);
-        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
+        LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 21, 99 }, A.NetUtil.ToShortBytes(60001), A.NetUtil.ToBytes(200000), LobbyJoinedPartsTests.Str("Rose")));
         ItemPanel.addItem(60001, 2, true);
 
         lobby.launchBar.switchItem(null);

@@ -67,7 +67,7 @@ public class LobbyChatBarTests
             ChatRoom room = lobby.ChatRoom;
             UIChatTopBar topBar = room.GetComponentInChildren<UIChatTopBar>();
             Assert.True(EngineHost.RunUntil(() => topBar.transform.Find("Title").GetComponent<UILabel>().text == "Channel 1", 300));
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x12, 1, 1, 3 }, LobbyJoinedPartsTests.Str("Dan"), LobbyJoinedPartsTests.Str(string.Empty)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x12, 1, 1, 3 }, LobbyJoinedPartsTests.Str("Dan"), LobbyJoinedPartsTests.Str(string.Empty)));
             topBar.OpenPlayerList();
             UIChannelPlayerItem dan = null;
             foreach (UIChannelPlayerItem item in topBar.GetComponentsInChildren<UIChannelPlayerItem>())
@@ -80,7 +80,7 @@ public class LobbyChatBarTests
             // friend request.
             lobby.RequestOpenPlayerChat("Dan");
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (10 bytes) taken"), 300));
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("Dan")));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x31, 1, 0, 5, 1, 0 }, A.NetUtil.ToBytes(0L), LobbyJoinedPartsTests.Str("Dan")));
             Assert.Equal("Dan", topBar.transform.Find("Title").GetComponent<UILabel>().text);
             PlayerButton friend = topBar.GetComponentInChildren<PlayerButton>();
             UISprite friendIcon = friend.transform.Find("Icon").GetComponent<UISprite>();
@@ -93,7 +93,7 @@ public class LobbyChatBarTests
 
             // The answer (update: Dan, not in the lobby, a friend) marks him on the button and
             // on his row.
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x30, 2, 1, 0, 0, 1, 1 }, LobbyJoinedPartsTests.Str("Dan")));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x30, 2, 1, 0, 0, 1, 1 }, LobbyJoinedPartsTests.Str("Dan")));
             Assert.Equal("新增【Dan】至好友列表成功", box.m_Message.text);
             UIMsgBox.ClearMsgBox();
             Assert.Equal("Icon_Friend2", friendIcon.spriteName);

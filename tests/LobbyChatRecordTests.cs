@@ -34,17 +34,17 @@ public class LobbyChatRecordTests
 
     static byte[] Line(MessageType type, params byte[][] units)
     {
-        return A.br.aoi(new byte[] { 0, 0x11, (byte)type }, A.br.aoi(units), new byte[] { 0 });
+        return A.NetUtil.Concat(new byte[] { 0, 0x11, (byte)type }, A.NetUtil.Concat(units), new byte[] { 0 });
     }
 
     static byte[] Words(string text)
     {
-        return A.br.aoi(new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(text));
+        return A.NetUtil.Concat(new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(text));
     }
 
     static byte[] Sticker(string sender, int sticker)
     {
-        return A.br.aoi(new byte[] { 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str(sender), Words(":"), new byte[] { 4 }, A.br.aok(sticker));
+        return A.NetUtil.Concat(new byte[] { 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str(sender), Words(":"), new byte[] { 4 }, A.NetUtil.GetBytes(sticker));
     }
 
     /// <summary>The system lines the room's message list shows.</summary>

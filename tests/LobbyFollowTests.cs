@@ -38,7 +38,7 @@ public class LobbyFollowTests
             // An update about the account itself (00 79 0D room rank, 4 bytes, money, its name, as
             // its basic info gives it) only sets its room: no unfollow of itself is sent.
             BasicInfo.playerName = "tester";
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 121, 13, 5, 0, 0, 0, 0, 0 }, A.br.aoj(0L), System.Text.Encoding.Unicode.GetBytes("tester")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 121, 13, 5, 0, 0, 0, 0, 0 }, A.NetUtil.ToBytes(0L), System.Text.Encoding.Unicode.GetBytes("tester")));
             Assert.Equal(5, BasicInfo.gameNoInServer);
 
             // A player's follow button in the chat room's player list.

@@ -11,14 +11,14 @@ public class LobbyFriendsTests
     /// <summary>A player in the lobby as the friend list sends one: gender 1, rank 0, no figure.</summary>
     static byte[] Record(string name)
     {
-        return A.br.aoi(new byte[] { 1, 0 }, LobbyJoinedPartsTests.Str(name), LobbyJoinedPartsTests.Str(string.Empty));
+        return A.NetUtil.Concat(new byte[] { 1, 0 }, LobbyJoinedPartsTests.Str(name), LobbyJoinedPartsTests.Str(string.Empty));
     }
 
     /// <summary>00 30 01: Ann a friend in the lobby, Bob a friend away, Cat blocked and away.</summary>
-    static readonly byte[] FriendList = A.br.aoi(new byte[] { 0, 0x30, 1 }, A.br.aol(3),
-        new byte[] { 1 }, A.br.aol(1), new byte[] { 1 }, Record("Ann"),
-        new byte[] { 0 }, A.br.aol(1), new byte[] { 1 }, LobbyJoinedPartsTests.Str("Bob"),
-        new byte[] { 0 }, A.br.aol(1), new byte[] { 0 }, LobbyJoinedPartsTests.Str("Cat"));
+    static readonly byte[] FriendList = A.NetUtil.Concat(new byte[] { 0, 0x30, 1 }, A.NetUtil.ToShortBytes(3),
+        new byte[] { 1 }, A.NetUtil.ToShortBytes(1), new byte[] { 1 }, Record("Ann"),
+        new byte[] { 0 }, A.NetUtil.ToShortBytes(1), new byte[] { 1 }, LobbyJoinedPartsTests.Str("Bob"),
+        new byte[] { 0 }, A.NetUtil.ToShortBytes(1), new byte[] { 0 }, LobbyJoinedPartsTests.Str("Cat"));
 
     static ChatRoom Room(Lobby.Lobby lobby)
     {
@@ -78,7 +78,7 @@ public class LobbyFriendsTests
         {
             ChatRoom room = Room(lobby);
             // Ann's whisper (00 11 03: her name, ":", the words) comes before the friend list.
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 3, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Ann"),
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 0x11, 3, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Ann"),
                 new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(":"), new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str("hi"), new byte[] { 0 }));
             PlayerChatRecord record = room.GetPlayerChatRecord("Ann");
             Assert.Equal(1, record.FilteredMessages.Count);

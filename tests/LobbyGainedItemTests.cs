@@ -20,7 +20,7 @@ public class LobbyGainedItemTests
         string[] mirrors = LobbyJoinedPartsTests.RefuseDownloads();
         UIMsgBox.loadingLobby = true;       // the box its closing shows is held
         ItemPanel.Destroy();
-        LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
+        LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 21, 99 }, A.NetUtil.ToShortBytes(60001), A.NetUtil.ToBytes(200000), LobbyJoinedPartsTests.Str("Rose")));
 
         ItemPanel.addItem(60001, 1);
         Public.BundleLoader loader = XMain.instance.GetComponent<Public.BundleLoader>();

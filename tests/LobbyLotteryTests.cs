@@ -27,11 +27,11 @@ public class LobbyLotteryTests
             PanelLottery.clear();
             MainService main = GoldPigPageTests.Service();
             DateTime draw = new DateTime(2024, 5, 9, 20, 0, 0);
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.ToFileTime()), A.br.aoj(5000)));
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 0 }, A.br.aol(3), A.br.aoj(91512345), A.br.aoj(92100001), A.br.aoj(101000002)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 173, 1 }, A.NetUtil.ToBytes(draw.ToFileTime()), A.NetUtil.ToBytes(5000)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 173, 0 }, A.NetUtil.ToShortBytes(3), A.NetUtil.ToBytes(91512345), A.NetUtil.ToBytes(92100001), A.NetUtil.ToBytes(101000002)));
             LobbyJoinedPartsTests.Dispatch(main, new byte[] { 0, 173, 3 });
             Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 173, 1 }, A.br.aoj(draw.AddDays(1).ToFileTime()), A.br.aoj(5000)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 173, 1 }, A.NetUtil.ToBytes(draw.AddDays(1).ToFileTime()), A.NetUtil.ToBytes(5000)));
             Assert.Equal("2", lobby.launchBar.lotteryTicketLabel.text);
             Assert.Equal("[fff33f]本期:0002張" + Environment.NewLine + "下期:0000張[-]", tickets.lblTicketNumber.text);
             EngineHost.RunFrames(5);

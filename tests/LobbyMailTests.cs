@@ -19,7 +19,7 @@ public class LobbyMailTests
         GoldPigPageTests.LoggedInAtLevel30(lobby =>
         {
             lobby.functionPanel = Scene.Child(lobby.gameObject, "FunctionPanel");
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 21, 99 }, A.br.aol(60001), A.br.aoj(200000), LobbyJoinedPartsTests.Str("Rose")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 21, 99 }, A.NetUtil.ToShortBytes(60001), A.NetUtil.ToBytes(200000), LobbyJoinedPartsTests.Str("Rose")));
             ItemPanel.addItem(60001, 1, true);
 
             GameObject bag = Scene.Child(lobby.gameObject, "PanelItems");
@@ -48,7 +48,7 @@ public class LobbyMailTests
             box.onClickSend();
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,21,1 ("), 300));
             Assert.True(XMain.instance.isLoadingShowing());
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 21, 1, 1 }, Encoding.Unicode.GetBytes("Sent")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 21, 1, 1 }, Encoding.Unicode.GetBytes("Sent")));
             Assert.False(XMain.instance.isLoadingShowing());
             Assert.Null(lobby.preGiftSend);
             Assert.Equal("Sent", XMain.instance.GetComponentInChildren<UIMsgBox>(true).m_Message.text);

@@ -75,7 +75,7 @@ public class LobbyMediaTests
             ChatRoom room = Room(new[] { Item<TextMessageItem>("container", "contentBg", "timeLabel", "senderIcon", "senderNameLabel", "textContent") });
             // A line of Player 5 in the channel, as the server sends it: the photo's gender is asked,
             // then the photo; the stand-in answers with the url of the blank photo it keeps.
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x11, 2, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Player 5"),
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 0x11, 2, 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Player 5"),
                 new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str(":"), new byte[] { 3, 255, 255, 255 }, LobbyJoinedPartsTests.Str("hi"), new byte[] { 0 }));
             UITexture photo = Photo(Row<TextMessageItem>(room));
             Assert.True(EngineHost.RunUntil(() => photo.mainTexture != null, 300));
@@ -98,7 +98,7 @@ public class LobbyMediaTests
             PlayerInfoMgr info = GoldPigPageTests.PlayerInfo(lobby);
             UIGoldPig page = info.m_UIGoldPig;
             lobby.OpenPlayerInfo("tester", 0, TriggerSource.Unknow);
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.br.aoj(0L), LobbyJoinedPartsTests.Str("tester")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 0x31, 1, 0, 30, 0, 0 }, A.NetUtil.ToBytes(0L), LobbyJoinedPartsTests.Str("tester")));
             Assert.True(EngineHost.RunUntil(() => RoundsTests.ServerSaid("main 0,49,0 (16 bytes) taken"), 300));
             Click(info.TabSelf.buttons[5]);
             Assert.True(EngineHost.RunUntil(() => page.m_txtName.text == "tester", 300));

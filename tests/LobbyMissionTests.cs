@@ -13,7 +13,7 @@ public class LobbyMissionTests
     static byte[] Text(string s)
     {
         byte[] b = Encoding.Unicode.GetBytes(s);
-        return A.br.aoi(BitConverter.GetBytes((ushort)b.Length), b);
+        return A.NetUtil.Concat(BitConverter.GetBytes((ushort)b.Length), b);
     }
 
     /// <summary>
@@ -27,8 +27,8 @@ public class LobbyMissionTests
         {
             MissionAchieveNetwork.m_AllMission.Clear();
             MainService main = GoldPigPageTests.Service();
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)4), Text("Cap4"), Text("Con4"), new byte[] { 30 }));
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)4)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)4), Text("Cap4"), Text("Con4"), new byte[] { 30 }));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)4)));
             Assert.Empty(MissionAchieveNetwork.m_AllMission);
 
             LaunchBar bar = lobby.launchBar = LobbyPanelsTests.Child<LaunchBar>(lobby.gameObject, "LaunchBar");
@@ -47,7 +47,7 @@ public class LobbyMissionTests
             bar.panelMission = panel;
             lobby.m_UIMission = ui;
 
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)5), Text("Cap5"), Text("Con5"), new byte[] { 30 }));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x0B, 2 }, BitConverter.GetBytes((ushort)5), Text("Cap5"), Text("Con5"), new byte[] { 30 }));
             Assert.True(bar.missionTip.activeSelf);
             bar.SwitchMission(bar.gameObject);      // the launch bar's mission button
             EngineHost.RunFrame();
@@ -56,7 +56,7 @@ public class LobbyMissionTests
             ui.OnCloseBtnClick();
             Assert.False(panel.activeSelf);
 
-            LobbyJoinedPartsTests.Dispatch(main, A.br.aoi(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)5)));
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 0x0B, 7 }, BitConverter.GetBytes((ushort)5)));
             Assert.Empty(MissionAchieveNetwork.m_AllMission);
             Assert.False(panel.activeSelf);
             Assert.False(bar.missionTip.activeSelf);

@@ -71,7 +71,7 @@ public class LobbyOptionTests
     /// <summary>30, 1: the event (dates, three games, one award) and its ranking: name first.</summary>
     static byte[] Ranking(string name)
     {
-        return A.br.aoi(new byte[] { 0, 0x1E, 1 }, LobbyJoinedPartsTests.Str("12:00"), LobbyJoinedPartsTests.Str("2024/1/1"), LobbyJoinedPartsTests.Str("2024/1/3"),
+        return A.NetUtil.Concat(new byte[] { 0, 0x1E, 1 }, LobbyJoinedPartsTests.Str("12:00"), LobbyJoinedPartsTests.Str("2024/1/1"), LobbyJoinedPartsTests.Str("2024/1/3"),
             new byte[] { 30, 30, 30, 1, 0, 0, 100, 1 }, LobbyJoinedPartsTests.Str(name), new byte[] { 0, 0, 0, 5 });
     }
 
@@ -112,7 +112,7 @@ public class LobbyOptionTests
 
     static byte[] ServiceLine(string text)
     {
-        return A.br.aoi(new byte[] { 0, 0x1D, 255, 255, 255 }, Encoding.Unicode.GetBytes(text));
+        return A.NetUtil.Concat(new byte[] { 0, 0x1D, 255, 255, 255 }, Encoding.Unicode.GetBytes(text));
     }
 
     [Fact]

@@ -48,7 +48,7 @@ public class PlayerInfoTests
             Assert.True(info.m_WhisperBtn.isEnabled);       // not in the lists: not known to be offline
 
             // A refusal of that pig, as the server sends it, closes the info.
-            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.br.aoi(new byte[] { 0, 0x60, 4, 0 }, LobbyJoinedPartsTests.Str("No such player")));
+            LobbyJoinedPartsTests.Dispatch(GoldPigPageTests.Service(), A.NetUtil.Concat(new byte[] { 0, 0x60, 4, 0 }, LobbyJoinedPartsTests.Str("No such player")));
             Assert.True(EngineHost.RunUntil(() => info == null, 300));
             Assert.Null(lobby.m_UIPlayerInfo);
             UIMsgBox.ClearMsgBox();
