@@ -127,8 +127,7 @@ namespace Game49
 			this.m_GameManager[1].m_FUNBallStatu += new GameManager.FUNDEF_Ball(OnBallStatu);
 			for (int i = 0; i < this.m_aryBonusHand.Length; i++)
 			{
-				bool flag = i == 0;
-				if (flag)
+				if (i == 0)
 				{
 					this.m_aryBonusHand[i].initBonusHand();
 				}
@@ -216,8 +215,7 @@ namespace Game49
 			// here.
 			for (int i = 0; i < 3; i++)
 			{
-				bool flag = this.tempIndex[i] == this.tempIndex[i + 1];
-				if (flag)
+				if (this.tempIndex[i] == this.tempIndex[i + 1])
 				{
 					this.m_bGoldEgg = true;
 				}
@@ -236,8 +234,7 @@ namespace Game49
 			// counts as normal but CreatData gives it a value of 0.
 			for (int j = 0; j < 4; j++)
 			{
-				bool flag2 = this.tempIndex[j] == 6;
-				if (flag2)
+				if (this.tempIndex[j] == 6)
 				{
 					this.m_bRainBow = true;
 					this.m_iRainBowCount++;
@@ -245,8 +242,7 @@ namespace Game49
 				}
 				else
 				{
-					bool flag3 = this.tempIndex[j] == 5;
-					if (flag3)
+					if (this.tempIndex[j] == 5)
 					{
 						this.m_bDead = true;
 						this.m_iDeadCount++;
@@ -319,8 +315,7 @@ namespace Game49
 			{
 				this.m_aryBallAnil[i].tick();
 			}
-			bool flag = !this.m_bTick;
-			if (!flag)
+			if (this.m_bTick)
 			{
 				switch (this.m_eGameStep)
 				{
@@ -330,8 +325,7 @@ namespace Game49
 					break;
 				case CBonusGame.enumIGameStep.BallStop:
 					this.m_iTick++;
-					bool flag2 = this.m_iTick == 15;
-					if (flag2)
+					if (this.m_iTick == 15)
 					{
 						// The four hands show the sprites of the ball items at positions 2, 7, 17
 						// and 22 of the current manager. This happens at the fifteenth call after
@@ -349,15 +343,13 @@ namespace Game49
 					break;
 				case CBonusGame.enumIGameStep.Push:
 					this.m_iTick++;
-					bool flag3 = this.m_iTick == 14;
-					if (flag3)
+					if (this.m_iTick == 14)
 					{
 						this.m_NowGameManager.TestFire();
 					}
 					else
 					{
-						bool flag4 = this.m_iTick == 60;
-						if (flag4)
+						if (this.m_iTick == 60)
 						{
 							// Scoring runs at call 60 of Push, after TestFire at call 14, so the
 							// values are settled before the stones animate. Skulls are not
@@ -366,11 +358,9 @@ namespace Game49
 							bool flag5 = false;
 							for (int k = 0; k < 4; k++)
 							{
-								bool flag6 = this.tempIndex[k] != 5;
-								if (flag6)
+								if (this.tempIndex[k] != 5)
 								{
-									bool flag7 = !flag5;
-									if (flag7)
+									if (!flag5)
 									{
 										flag5 = true;
 										// The sound plays once per reveal, not once per stone.
@@ -384,8 +374,7 @@ namespace Game49
 						{
 							// At call 105 the lights stop and the flow moves on. setGameStep may
 							// redirect straight to GoldEgg or RainBow.
-							bool flag8 = this.m_iTick == 105;
-							if (flag8)
+							if (this.m_iTick == 105)
 							{
 								for (int l = 0; l < 4; l++)
 								{
@@ -403,11 +392,9 @@ namespace Game49
 					// its breaks 15 calls apart, at 70, 85, 100 and 115, and lights the next
 					// normal stone 5 calls after each break. Only the last break passes true as
 					// the third argument of PlayBackgroundGather.
-					bool flag9 = this.m_iNorCount == 1;
-					if (flag9)
+					if (this.m_iNorCount == 1)
 					{
-						bool flag10 = this.m_iTick == 1;
-						if (flag10)
+						if (this.m_iTick == 1)
 						{
 							this.iNormalCount = 0;
 							this.m_AniMgr.PlayBackGround(6);
@@ -416,8 +403,7 @@ namespace Game49
 							// have ended.
 							for (int m = 0; m < 4; m++)
 							{
-								bool flag11 = this.tempIndex[m] < 5;
-								if (flag11)
+								if (this.tempIndex[m] < 5)
 								{
 									this.iBallStatuCount++;
 								}
@@ -434,11 +420,9 @@ namespace Game49
 						}
 						else
 						{
-							bool flag12 = this.m_iTick == 75;
-							if (flag12)
+							if (this.m_iTick == 75)
 							{
-								bool flag13 = this.tempIndex[this.iNormalCount] < 5;
-								if (flag13)
+								if (this.tempIndex[this.iNormalCount] < 5)
 								{
 									this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 									this.m_aryBallAnil[this.iNormalCount].PlayBallBreak(this.tempScore[this.iNormalCount]);
@@ -449,18 +433,15 @@ namespace Game49
 					}
 					else
 					{
-						bool flag14 = this.m_iNorCount == 2;
-						if (flag14)
+						if (this.m_iNorCount == 2)
 						{
-							bool flag15 = this.m_iTick == 1;
-							if (flag15)
+							if (this.m_iTick == 1)
 							{
 								this.iNormalCount = 0;
 								this.m_AniMgr.PlayBackGround(6);
 								for (int n = 0; n < 4; n++)
 								{
-									bool flag16 = this.tempIndex[n] < 5;
-									if (flag16)
+									if (this.tempIndex[n] < 5)
 									{
 										this.iBallStatuCount++;
 									}
@@ -475,8 +456,7 @@ namespace Game49
 							}
 							else
 							{
-								bool flag17 = this.m_iTick == 70 || this.m_iTick == 85;
-								if (flag17)
+								if (this.m_iTick == 70 || this.m_iTick == 85)
 								{
 									// Skips non-normal stones before each break, so iNormalCount
 									// always lands on the next normal stone in stone order.
@@ -484,11 +464,9 @@ namespace Game49
 									{
 										this.iNormalCount++;
 									}
-									bool flag18 = this.tempIndex[this.iNormalCount] < 5;
-									if (flag18)
+									if (this.tempIndex[this.iNormalCount] < 5)
 									{
-										bool flag19 = this.m_iTick == 85;
-										if (flag19)
+										if (this.m_iTick == 85)
 										{
 											this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 										}
@@ -502,16 +480,14 @@ namespace Game49
 								}
 								else
 								{
-									bool flag20 = this.m_iTick == 75;
-									if (flag20)
+									if (this.m_iTick == 75)
 									{
 										this.iNorLightCount++;
 										while (this.tempIndex[this.iNorLightCount] > 4)
 										{
 											this.iNorLightCount++;
 										}
-										bool flag21 = this.tempIndex[this.iNorLightCount] < 5;
-										if (flag21)
+										if (this.tempIndex[this.iNorLightCount] < 5)
 										{
 											this.m_aryBallAnil[this.iNorLightCount].PlayBallAni(this.tempIndex[this.iNorLightCount]);
 											SoundManager.GetInstance.PlayFxSound(27);
@@ -522,18 +498,15 @@ namespace Game49
 						}
 						else
 						{
-							bool flag22 = this.m_iNorCount == 3;
-							if (flag22)
+							if (this.m_iNorCount == 3)
 							{
-								bool flag23 = this.m_iTick == 1;
-								if (flag23)
+								if (this.m_iTick == 1)
 								{
 									this.iNormalCount = 0;
 									this.m_AniMgr.PlayBackGround(6);
 									for (int i2 = 0; i2 < 4; i2++)
 									{
-										bool flag24 = this.tempIndex[i2] < 5;
-										if (flag24)
+										if (this.tempIndex[i2] < 5)
 										{
 											this.iBallStatuCount++;
 										}
@@ -548,18 +521,15 @@ namespace Game49
 								}
 								else
 								{
-									bool flag25 = this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100;
-									if (flag25)
+									if (this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100)
 									{
 										while (this.tempIndex[this.iNormalCount] > 4)
 										{
 											this.iNormalCount++;
 										}
-										bool flag26 = this.tempIndex[this.iNormalCount] < 5;
-										if (flag26)
+										if (this.tempIndex[this.iNormalCount] < 5)
 										{
-											bool flag27 = this.m_iTick == 100;
-											if (flag27)
+											if (this.m_iTick == 100)
 											{
 												this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 											}
@@ -573,16 +543,14 @@ namespace Game49
 									}
 									else
 									{
-										bool flag28 = this.m_iTick == 75 || this.m_iTick == 90;
-										if (flag28)
+										if (this.m_iTick == 75 || this.m_iTick == 90)
 										{
 											this.iNorLightCount++;
 											while (this.tempIndex[this.iNorLightCount] > 4)
 											{
 												this.iNorLightCount++;
 											}
-											bool flag29 = this.tempIndex[this.iNorLightCount] < 5;
-											if (flag29)
+											if (this.tempIndex[this.iNorLightCount] < 5)
 											{
 												SoundManager.GetInstance.PlayFxSound(27);
 												this.m_aryBallAnil[this.iNorLightCount].PlayBallAni(this.tempIndex[this.iNorLightCount]);
@@ -593,14 +561,12 @@ namespace Game49
 							}
 							else
 							{
-								bool flag30 = this.m_iTick == 1;
-								if (flag30)
+								if (this.m_iTick == 1)
 								{
 									this.m_AniMgr.PlayBackGround(6);
 									for (int j2 = 0; j2 < 4; j2++)
 									{
-										bool flag31 = this.tempIndex[j2] < 5;
-										if (flag31)
+										if (this.tempIndex[j2] < 5)
 										{
 											this.iBallStatuCount++;
 										}
@@ -612,26 +578,22 @@ namespace Game49
 										this.iNormalCount++;
 										this.iNorLightCount++;
 									}
-									bool flag32 = this.tempIndex[this.iNorLightCount] != 5;
-									if (flag32)
+									if (this.tempIndex[this.iNorLightCount] != 5)
 									{
 										this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 									}
 								}
 								else
 								{
-									bool flag33 = this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100 || this.m_iTick == 115;
-									if (flag33)
+									if (this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100 || this.m_iTick == 115)
 									{
 										while (this.tempIndex[this.iNormalCount] > 4)
 										{
 											this.iNormalCount++;
 										}
-										bool flag34 = this.tempIndex[this.iNormalCount] < 5;
-										if (flag34)
+										if (this.tempIndex[this.iNormalCount] < 5)
 										{
-											bool flag35 = this.m_iTick == 115;
-											if (flag35)
+											if (this.m_iTick == 115)
 											{
 												this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 											}
@@ -645,16 +607,14 @@ namespace Game49
 									}
 									else
 									{
-										bool flag36 = this.m_iTick == 75 || this.m_iTick == 90 || this.m_iTick == 105;
-										if (flag36)
+										if (this.m_iTick == 75 || this.m_iTick == 90 || this.m_iTick == 105)
 										{
 											this.iNorLightCount++;
 											while (this.tempIndex[this.iNorLightCount] > 4)
 											{
 												this.iNorLightCount++;
 											}
-											bool flag37 = this.tempIndex[this.iNorLightCount] != 5;
-											if (flag37)
+											if (this.tempIndex[this.iNorLightCount] != 5)
 											{
 												this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 											}
@@ -670,23 +630,19 @@ namespace Game49
 					this.m_iTick++;
 					// One or four rainbows break together at call 75. Two or three rainbows break
 					// one by one, 15 calls apart, following the same pattern as the normal stones.
-					bool flag38 = this.m_iRainBowCount == 4 || this.m_iRainBowCount == 1;
-					if (flag38)
+					if (this.m_iRainBowCount == 4 || this.m_iRainBowCount == 1)
 					{
 						bool flag39 = false;
-						bool flag40 = this.m_iTick == 1;
-						if (flag40)
+						if (this.m_iTick == 1)
 						{
 							this.m_AniMgr.PlayBackGround(7);
 							for (int k2 = 0; k2 < 4; k2++)
 							{
-								bool flag41 = this.tempIndex[k2] == 6;
-								if (flag41)
+								if (this.tempIndex[k2] == 6)
 								{
 									this.iBallStatuCount++;
 									this.m_aryBallAnil[k2].PlayBallAniLight(this.tempIndex[k2]);
-									bool flag42 = !flag39;
-									if (flag42)
+									if (!flag39)
 									{
 										flag39 = true;
 									}
@@ -695,13 +651,11 @@ namespace Game49
 						}
 						else
 						{
-							bool flag43 = this.m_iTick == 75;
-							if (flag43)
+							if (this.m_iTick == 75)
 							{
 								for (int l2 = 0; l2 < 4; l2++)
 								{
-									bool flag44 = this.tempIndex[l2] == 6;
-									if (flag44)
+									if (this.tempIndex[l2] == 6)
 									{
 										this.m_AniMgr.PlayBackgroundGather(l2, true, true);
 										this.m_aryBallAnil[l2].PlayBallBreak(this.tempScore[l2]);
@@ -712,17 +666,14 @@ namespace Game49
 					}
 					else
 					{
-						bool flag45 = this.m_iRainBowCount == 2;
-						if (flag45)
+						if (this.m_iRainBowCount == 2)
 						{
-							bool flag46 = this.m_iTick == 1;
-							if (flag46)
+							if (this.m_iTick == 1)
 							{
 								this.m_AniMgr.PlayBackGround(7);
 								for (int m2 = 0; m2 < 4; m2++)
 								{
-									bool flag47 = this.tempIndex[m2] == 6;
-									if (flag47)
+									if (this.tempIndex[m2] == 6)
 									{
 										this.iBallStatuCount++;
 									}
@@ -734,26 +685,22 @@ namespace Game49
 									this.iNorLightCount++;
 									this.iNormalCount++;
 								}
-								bool flag48 = this.tempIndex[this.iNorLightCount] == 6;
-								if (flag48)
+								if (this.tempIndex[this.iNorLightCount] == 6)
 								{
 									this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 								}
 							}
 							else
 							{
-								bool flag49 = this.m_iTick == 70 || this.m_iTick == 85;
-								if (flag49)
+								if (this.m_iTick == 70 || this.m_iTick == 85)
 								{
 									while (this.tempIndex[this.iNormalCount] != 6)
 									{
 										this.iNormalCount++;
 									}
-									bool flag50 = this.tempIndex[this.iNormalCount] == 6;
-									if (flag50)
+									if (this.tempIndex[this.iNormalCount] == 6)
 									{
-										bool flag51 = this.m_iTick == 85;
-										if (flag51)
+										if (this.m_iTick == 85)
 										{
 											this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 										}
@@ -767,16 +714,14 @@ namespace Game49
 								}
 								else
 								{
-									bool flag52 = this.m_iTick == 75;
-									if (flag52)
+									if (this.m_iTick == 75)
 									{
 										this.iNorLightCount++;
 										while (this.tempIndex[this.iNorLightCount] != 6)
 										{
 											this.iNorLightCount++;
 										}
-										bool flag53 = this.tempIndex[this.iNorLightCount] == 6;
-										if (flag53)
+										if (this.tempIndex[this.iNorLightCount] == 6)
 										{
 											this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 										}
@@ -786,17 +731,14 @@ namespace Game49
 						}
 						else
 						{
-							bool flag54 = this.m_iRainBowCount == 3;
-							if (flag54)
+							if (this.m_iRainBowCount == 3)
 							{
-								bool flag55 = this.m_iTick == 1;
-								if (flag55)
+								if (this.m_iTick == 1)
 								{
 									this.m_AniMgr.PlayBackGround(7);
 									for (int n2 = 0; n2 < 4; n2++)
 									{
-										bool flag56 = this.tempIndex[n2] == 6;
-										if (flag56)
+										if (this.tempIndex[n2] == 6)
 										{
 											this.iBallStatuCount++;
 										}
@@ -806,26 +748,22 @@ namespace Game49
 										this.iNorLightCount++;
 										this.iNormalCount++;
 									}
-									bool flag57 = this.tempIndex[this.iNorLightCount] == 6;
-									if (flag57)
+									if (this.tempIndex[this.iNorLightCount] == 6)
 									{
 										this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 									}
 								}
 								else
 								{
-									bool flag58 = this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100;
-									if (flag58)
+									if (this.m_iTick == 70 || this.m_iTick == 85 || this.m_iTick == 100)
 									{
 										while (this.tempIndex[this.iNormalCount] != 6)
 										{
 											this.iNormalCount++;
 										}
-										bool flag59 = this.tempIndex[this.iNormalCount] == 6;
-										if (flag59)
+										if (this.tempIndex[this.iNormalCount] == 6)
 										{
-											bool flag60 = this.m_iTick == 100;
-											if (flag60)
+											if (this.m_iTick == 100)
 											{
 												this.m_AniMgr.PlayBackgroundGather(this.iNormalCount, true, true);
 											}
@@ -839,16 +777,14 @@ namespace Game49
 									}
 									else
 									{
-										bool flag61 = this.m_iTick == 75 || this.m_iTick == 90;
-										if (flag61)
+										if (this.m_iTick == 75 || this.m_iTick == 90)
 										{
 											this.iNorLightCount++;
 											while (this.tempIndex[this.iNorLightCount] != 6)
 											{
 												this.iNorLightCount++;
 											}
-											bool flag62 = this.tempIndex[this.iNorLightCount] == 6;
-											if (flag62)
+											if (this.tempIndex[this.iNorLightCount] == 6)
 											{
 												this.m_aryBallAnil[this.iNorLightCount].PlayBallAniLight(this.tempIndex[this.iNorLightCount]);
 											}
@@ -862,16 +798,14 @@ namespace Game49
 				}
 				case CBonusGame.enumIGameStep.GoldEgg:
 					this.m_iTick++;
-					bool flag63 = this.m_iTick == 1;
-					if (flag63)
+					if (this.m_iTick == 1)
 					{
 						this.m_AniMgr.PlayBonusGamePrize();
 						this.m_AniMgr.PlayEggIn();
 					}
 					else
 					{
-						bool flag64 = this.m_iTick == 50;
-						if (flag64)
+						if (this.m_iTick == 50)
 						{
 							// tempScore[4] is the gold-egg percentage. The step advances through
 							// the OnGoldEggFinish callback, not through a call count.
@@ -879,8 +813,7 @@ namespace Game49
 						}
 						else
 						{
-							bool flag65 = this.m_iTick == 83;
-							if (flag65)
+							if (this.m_iTick == 83)
 							{
 								this.m_AniMgr.PlayBackGround(5);
 							}
@@ -892,21 +825,17 @@ namespace Game49
 					// Step 0 waits for the score popup. When iBigStatu is 3 the wait is longer, at
 					// calls 60 and 67, and the step moves on without checking IsRunOver_Add. Step
 					// 1 blinks the money label off and on twice, then goes to Dead at call 41.
-					bool flag66 = this.m_iScoreStep == 0;
-					if (flag66)
+					if (this.m_iScoreStep == 0)
 					{
-						bool flag67 = this.m_Score.iBigStatu == 3;
-						if (flag67)
+						if (this.m_Score.iBigStatu == 3)
 						{
-							bool flag68 = this.m_iTick == 60;
-							if (flag68)
+							if (this.m_iTick == 60)
 							{
 								this.m_Score.StartShowSmall();
 							}
 							else
 							{
-								bool flag69 = this.m_iTick == 67;
-								if (flag69)
+								if (this.m_iTick == 67)
 								{
 									this.m_ParticleEffect.Reset();
 									this.m_Score.Reset();
@@ -919,20 +848,17 @@ namespace Game49
 						}
 						else
 						{
-							bool flag70 = this.m_iTick == 40;
-							if (flag70)
+							if (this.m_iTick == 40)
 							{
 								this.m_Score.StartShowSmall();
 							}
 							else
 							{
-								bool flag71 = this.m_iTick >= 49;
-								if (flag71)
+								if (this.m_iTick >= 49)
 								{
 									// From call 49 on, this checks on every call until the popup
 									// has finished adding.
-									bool flag72 = this.m_Score.IsRunOver_Add();
-									if (flag72)
+									if (this.m_Score.IsRunOver_Add())
 									{
 										this.m_ParticleEffect.Reset();
 										this.m_Score.Reset();
@@ -946,25 +872,21 @@ namespace Game49
 					}
 					else
 					{
-						bool flag73 = this.m_iScoreStep == 1;
-						if (flag73)
+						if (this.m_iScoreStep == 1)
 						{
-							bool flag74 = this.m_iTick == 10 || this.m_iTick == 30;
-							if (flag74)
+							if (this.m_iTick == 10 || this.m_iTick == 30)
 							{
 								this.m_txtBonusMoney.gameObject.SetActive(false);
 							}
 							else
 							{
-								bool flag75 = this.m_iTick == 20 || this.m_iTick == 40;
-								if (flag75)
+								if (this.m_iTick == 20 || this.m_iTick == 40)
 								{
 									this.m_txtBonusMoney.gameObject.SetActive(true);
 								}
 								else
 								{
-									bool flag76 = this.m_iTick == 41;
-									if (flag76)
+									if (this.m_iTick == 41)
 									{
 										this.setGameStep(CBonusGame.enumIGameStep.Dead);
 									}
@@ -975,14 +897,12 @@ namespace Game49
 					break;
 				case CBonusGame.enumIGameStep.Dead:
 					this.m_iTick++;
-					bool flag77 = this.m_iTick == 1;
-					if (flag77)
+					if (this.m_iTick == 1)
 					{
 						this.m_AniMgr.PlayBackGround(13);
 						for (int n3 = 0; n3 < 4; n3++)
 						{
-							bool flag78 = this.tempIndex[n3] == 5;
-							if (flag78)
+							if (this.tempIndex[n3] == 5)
 							{
 								this.iBallStatuCount++;
 								this.m_AniMgr.PlayBackgroundGather(n3, false, false);
@@ -993,13 +913,11 @@ namespace Game49
 					}
 					else
 					{
-						bool flag79 = this.m_iTick == 90;
-						if (flag79)
+						if (this.m_iTick == 90)
 						{
 							for (int j3 = 0; j3 < 4; j3++)
 							{
-								bool flag80 = this.tempIndex[j3] == 5;
-								if (flag80)
+								if (this.tempIndex[j3] == 5)
 								{
 									this.m_AniMgr.PlayBackgroundGather(j3, true, true);
 									this.m_aryBallAnil[j3].OnBreakFinish();
@@ -1011,18 +929,15 @@ namespace Game49
 					break;
 				case CBonusGame.enumIGameStep.End:
 					this.m_iTick++;
-					bool flag81 = this.m_iTick == 10;
-					if (flag81)
+					if (this.m_iTick == 10)
 					{
 						// Round number 0 means no further round, so no new stones are loaded. The
 						// ball play below still runs.
-						bool flag82 = this.m_BonusRoundAni.getNumber != 0;
-						if (flag82)
+						if (this.m_BonusRoundAni.getNumber != 0)
 						{
 							// The two managers alternate between rounds. The one just used becomes
 							// m_OverGameManager and gets OverStart one call later.
-							bool flag83 = this.m_iMgrIndex == 0;
-							if (flag83)
+							if (this.m_iMgrIndex == 0)
 							{
 								this.m_iMgrIndex = 1;
 								this.m_NowGameManager = this.m_GameManager[this.m_iMgrIndex];
@@ -1036,8 +951,7 @@ namespace Game49
 							}
 							// Online play always uses server data. Offline play uses server data
 							// only when in Rx mode, and otherwise draws stones locally.
-							bool flag84 = !GameRoot.instance._OfflineMode || (this.m_bRxMode && GameRoot.instance._OfflineMode);
-							if (flag84)
+							if (!GameRoot.instance._OfflineMode || (this.m_bRxMode && GameRoot.instance._OfflineMode))
 							{
 								this.m_NowGameManager.setBallAry(this.setRxData(), this.m_bRxMode, this.m_BonusRoundAni.getNumber);
 								this.m_NowGameManager.NowCreate();
@@ -1054,8 +968,7 @@ namespace Game49
 					}
 					else
 					{
-						bool flag85 = this.m_iTick == 11;
-						if (flag85)
+						if (this.m_iTick == 11)
 						{
 							this.m_OverGameManager.OverStart();
 						}
@@ -1066,18 +979,15 @@ namespace Game49
 					// Step 0 shows the total and starts counting up at call 21.
 					// OnTotalWinScoreFinish switches to step 1 and restarts the tick counter, so
 					// the closing calls at 30 and 45 are counted from that moment.
-					bool flag86 = this.m_iTotalWinStep == 0;
-					if (flag86)
+					if (this.m_iTotalWinStep == 0)
 					{
-						bool flag87 = this.m_iTick == 1;
-						if (flag87)
+						if (this.m_iTick == 1)
 						{
 							this.m_AniMgr.PlayTotalWin();
 						}
 						else
 						{
-							bool flag88 = this.m_iTick == 21;
-							if (flag88)
+							if (this.m_iTick == 21)
 							{
 								// The final win adds the percentage bonus on top of the base. For
 								// example, a base of 2000 with 15 shown in the bonus percentage
@@ -1093,18 +1003,15 @@ namespace Game49
 					}
 					else
 					{
-						bool flag89 = this.m_iTotalWinStep == 1;
-						if (flag89)
+						if (this.m_iTotalWinStep == 1)
 						{
-							bool flag90 = this.m_iTick == 30;
-							if (flag90)
+							if (this.m_iTick == 30)
 							{
 								this.m_AniMgr.PlayTotalWinOver();
 							}
 							else
 							{
-								bool flag91 = this.m_iTick == 45;
-								if (flag91)
+								if (this.m_iTick == 45)
 								{
 									this.m_AniMgr.StopTotalWin();
 									this.setGameStep(CBonusGame.enumIGameStep.GameOver);
@@ -1115,20 +1022,17 @@ namespace Game49
 					break;
 				case CBonusGame.enumIGameStep.GameOver:
 					this.m_iTick++;
-					bool flag92 = this.m_iTick == 60;
-					if (flag92)
+					if (this.m_iTick == 60)
 					{
 						this.StopGameOverAlpha();
-						bool flag93 = this.m_FUNREADYOVER != null;
-						if (flag93)
+						if (this.m_FUNREADYOVER != null)
 						{
 							this.m_FUNREADYOVER();
 						}
 					}
 					else
 					{
-						bool flag94 = this.m_iTick == 75;
-						if (flag94)
+						if (this.m_iTick == 75)
 						{
 							this.m_AniMgr.PlayBonusOut();
 							this.m_AniMgr.PlayBackGround(10);
@@ -1138,13 +1042,11 @@ namespace Game49
 							// Clearing m_bTick stops the step machine before listeners are told
 							// the bonus is over. A new round needs setGameStep(BallStop) to
 							// restart it.
-							bool flag95 = this.m_iTick == 90;
-							if (flag95)
+							if (this.m_iTick == 90)
 							{
 								this.m_bTick = false;
 								this.m_iTestMode = 0;
-								bool flag96 = this.m_FUNOVER != null;
-								if (flag96)
+								if (this.m_FUNOVER != null)
 								{
 									this.m_FUNOVER();
 								}
@@ -1190,20 +1092,17 @@ namespace Game49
 				else
 				{
 					// With no normal stones, scoring goes straight to the rainbow step.
-					bool flag = this.m_iNorCount <= 0;
-					if (flag)
+					if (this.m_iNorCount <= 0)
 					{
 						this.setGameStep(CBonusGame.enumIGameStep.RainBow);
 					}
 					else
 					{
-						bool flag2 = this.m_iNorCount >= 1 && !this.m_bGoldEgg;
-						if (flag2)
+						if (this.m_iNorCount >= 1 && !this.m_bGoldEgg)
 						{
 							for (int i = 0; i < 4; i++)
 							{
-								bool flag3 = this.tempIndex[i] <= 4;
-								if (flag3)
+								if (this.tempIndex[i] <= 4)
 								{
 									this.m_AniMgr.PlayBackgroundGather(i, false, false);
 								}
@@ -1216,8 +1115,7 @@ namespace Game49
 				this.iNormalCount = 0;
 				this.iNorLightCount = 0;
 				// If there is no rainbow, the step falls through to Score within the same call.
-				bool flag4 = !this.m_bRainBow;
-				if (flag4)
+				if (!this.m_bRainBow)
 				{
 					this.setGameStep(CBonusGame.enumIGameStep.Score);
 				}
@@ -1225,8 +1123,7 @@ namespace Game49
 				{
 					for (int j = 0; j < 4; j++)
 					{
-						bool flag5 = this.tempIndex[j] == 6;
-						if (flag5)
+						if (this.tempIndex[j] == 6)
 						{
 							this.m_AniMgr.PlayBackgroundGather(j, false, false);
 						}
@@ -1246,8 +1143,7 @@ namespace Game49
 			case CBonusGame.enumIGameStep.Dead:
 				// If there is no skull, the round ends normally. Otherwise both managers stop
 				// ticking while the skulls play.
-				bool flag6 = !this.m_bDead;
-				if (flag6)
+				if (!this.m_bDead)
 				{
 					this.setGameStep(CBonusGame.enumIGameStep.End);
 				}
@@ -1307,8 +1203,7 @@ namespace Game49
 		private void setBonusRoundNo(int iNo)
 		{
 			this.m_BonusRoundAni.setBonusNum(iNo);
-			bool flag = iNo != 0;
-			if (flag)
+			if (iNo != 0)
 			{
 				this.m_BonusRoundAni.playaAlpha1();
 			}
@@ -1319,12 +1214,10 @@ namespace Game49
 		/// </summary>
 		private void OnBallStatu(int iStatu)
 		{
-			bool flag = this.m_NowGameManager.m_iMgrNo == 0;
-			if (flag)
+			if (this.m_NowGameManager.m_iMgrNo == 0)
 			{
 				this.m_iStatu = iStatu;
-				bool flag2 = this.m_iStatu == 1;
-				if (flag2)
+				if (this.m_iStatu == 1)
 				{
 					SoundManager.GetInstance.PlayFxSound(22);
 					SoundManager.GetInstance.PlayFxSound(37);
@@ -1336,12 +1229,10 @@ namespace Game49
 			}
 			else
 			{
-				bool flag4 = this.m_NowGameManager.m_iMgrNo == 1;
-				if (flag4)
+				if (this.m_NowGameManager.m_iMgrNo == 1)
 				{
 					this.m_iStatu = iStatu;
-					bool flag5 = this.m_iStatu == 1;
-					if (flag5)
+					if (this.m_iStatu == 1)
 					{
 						SoundManager.GetInstance.PlayFxSound(22);
 						SoundManager.GetInstance.PlayFxSound(37);
@@ -1370,25 +1261,21 @@ namespace Game49
 		private void OnBallAniFinish()
 		{
 			this.iBallCount++;
-			bool flag = this.iBallCount == this.iBallStatuCount;
-			if (flag)
+			if (this.iBallCount == this.iBallStatuCount)
 			{
-				bool flag2 = this.m_eGameStep == CBonusGame.enumIGameStep.ScoreNormal;
-				if (flag2)
+				if (this.m_eGameStep == CBonusGame.enumIGameStep.ScoreNormal)
 				{
 					this.setGameStep(CBonusGame.enumIGameStep.RainBow);
 				}
 				else
 				{
-					bool flag3 = this.m_eGameStep == CBonusGame.enumIGameStep.RainBow;
-					if (flag3)
+					if (this.m_eGameStep == CBonusGame.enumIGameStep.RainBow)
 					{
 						this.setGameStep(CBonusGame.enumIGameStep.Score);
 					}
 					else
 					{
-						bool flag4 = this.m_eGameStep == CBonusGame.enumIGameStep.GoldEgg;
-						if (flag4)
+						if (this.m_eGameStep == CBonusGame.enumIGameStep.GoldEgg)
 						{
 							this.setGameStep(CBonusGame.enumIGameStep.End);
 						}
@@ -1405,11 +1292,9 @@ namespace Game49
 		{
 			this.iBallSmall++;
 			// With four rainbows the only popup comes from this handler, during the rainbow step.
-			bool flag = (this.m_eGameStep == CBonusGame.enumIGameStep.ScoreNormal && this.iBallSmall == 1) || (this.m_eGameStep == CBonusGame.enumIGameStep.RainBow && this.iBallSmall == 1 && this.m_iRainBowCount == 4);
-			if (flag)
+			if ((this.m_eGameStep == CBonusGame.enumIGameStep.ScoreNormal && this.iBallSmall == 1) || (this.m_eGameStep == CBonusGame.enumIGameStep.RainBow && this.iBallSmall == 1 && this.m_iRainBowCount == 4))
 			{
-				bool flag5 = !this.m_bRainBow;
-				if (flag5)
+				if (!this.m_bRainBow)
 				{
 					this.m_AniMgr.PlayBackGround(1);
 					this.m_Score.SetScore(this.m_iScore, 0);
@@ -1431,11 +1316,9 @@ namespace Game49
 		private void OnBallSmallRainBow()
 		{
 			this.iBallSmallRainBow++;
-			bool flag = this.m_eGameStep == CBonusGame.enumIGameStep.RainBow;
-			if (flag)
+			if (this.m_eGameStep == CBonusGame.enumIGameStep.RainBow)
 			{
-				bool flag2 = this.iBallSmallRainBow == 1 && this.m_iRainBowCount < 4;
-				if (flag2)
+				if (this.iBallSmallRainBow == 1 && this.m_iRainBowCount < 4)
 				{
 					this.m_AniMgr.PlayBackGround(2);
 					this.m_Score.SetScore(this.m_iScore - this.m_iTempScore, 0);
@@ -1458,15 +1341,13 @@ namespace Game49
 			this.m_iTotalPre += this.tempScore[4];
 			this.m_txtBonusPre.text = this.m_iTotalPre + "%";
 			this.m_bGoldEgg = false;
-			bool flag = this.m_iRainBowCount == 4;
-			if (flag)
+			if (this.m_iRainBowCount == 4)
 			{
 				this.setGameStep(CBonusGame.enumIGameStep.RainBow);
 			}
 			else
 			{
-				bool flag2 = this.m_iDeadCount == 4;
-				if (flag2)
+				if (this.m_iDeadCount == 4)
 				{
 					this.setGameStep(CBonusGame.enumIGameStep.Dead);
 				}
@@ -1495,8 +1376,7 @@ namespace Game49
 		}
 		private void onNorScoreAddEnd()
 		{
-			bool flag = this.m_Score.iBigStatu == 2;
-			if (flag)
+			if (this.m_Score.iBigStatu == 2)
 			{
 				this.m_Score.StartShowRainBowSmall();
 			}
@@ -1519,8 +1399,7 @@ namespace Game49
 			int[] array = new int[4];
 			for (int i = 0; i < list.Count; i++)
 			{
-				bool flag = i < 4;
-				if (flag)
+				if (i < 4)
 				{
 					array[i] = list[i];
 					// tempIndex and tempScore are overwritten in place, so setScore and the step
@@ -1530,8 +1409,7 @@ namespace Game49
 				}
 				else
 				{
-					bool flag2 = i == 4;
-					if (flag2)
+					if (i == 4)
 					{
 						this.tempScore[4] = list[4];
 					}
@@ -1547,47 +1425,40 @@ namespace Game49
 		/// </summary>
 		private int getIndexNo(int no)
 		{
-			bool flag = no == 50;
 			int result;
-			if (flag)
+			if (no == 50)
 			{
 				result = 5;
 			}
 			else
 			{
-				bool flag2 = (no >= 10 && no <= 14) || (no >= 20 && no <= 24) || (no >= 30 && no <= 34) || (no >= 40 && no <= 44) || (no >= 60 && no <= 63);
-				if (flag2)
+				if ((no >= 10 && no <= 14) || (no >= 20 && no <= 24) || (no >= 30 && no <= 34) || (no >= 40 && no <= 44) || (no >= 60 && no <= 63))
 				{
-					bool flag3 = no >= 10 && no <= 14;
-					if (flag3)
+					if (no >= 10 && no <= 14)
 					{
 						result = 1;
 					}
 					else
 					{
-						bool flag4 = no >= 20 && no <= 24;
-						if (flag4)
+						if (no >= 20 && no <= 24)
 						{
 							result = 2;
 						}
 						else
 						{
-							bool flag5 = no >= 30 && no <= 34;
-							if (flag5)
+							if (no >= 30 && no <= 34)
 							{
 								result = 3;
 							}
 							else
 							{
-								bool flag6 = no >= 40 && no <= 44;
-								if (flag6)
+								if (no >= 40 && no <= 44)
 								{
 									result = 4;
 								}
 								else
 								{
-									bool flag7 = no >= 60 && no <= 63;
-									if (flag7)
+									if (no >= 60 && no <= 63)
 									{
 										result = 6;
 									}
@@ -1719,8 +1590,7 @@ namespace Game49
 		/// </summary>
 		public void TestMode()
 		{
-			bool flag = this.m_iTestIndex == 0;
-			if (flag)
+			if (this.m_iTestIndex == 0)
 			{
 				this.tempIndex = new int[]
 				{
@@ -1740,8 +1610,7 @@ namespace Game49
 			}
 			else
 			{
-				bool flag2 = this.m_iTestIndex == 1;
-				if (flag2)
+				if (this.m_iTestIndex == 1)
 				{
 					this.tempIndex = new int[]
 					{
@@ -1761,8 +1630,7 @@ namespace Game49
 				}
 				else
 				{
-					bool flag3 = this.m_iTestIndex == 2;
-					if (flag3)
+					if (this.m_iTestIndex == 2)
 					{
 						this.tempIndex = new int[]
 						{
@@ -1795,8 +1663,7 @@ namespace Game49
 		/// </summary>
 		public void CreatData()
 		{
-			bool flag = this.m_iTestMode == 0;
-			if (flag)
+			if (this.m_iTestMode == 0)
 			{
 				this.normalStone = false;
 				for (int i = 0; i < 4; i++)
@@ -1807,24 +1674,21 @@ namespace Game49
 				}
 				for (int j = 0; j < 4; j++)
 				{
-					bool flag2 = this.tempIndex[j] > 0 && this.tempIndex[j] <= 4;
-					if (flag2)
+					if (this.tempIndex[j] > 0 && this.tempIndex[j] <= 4)
 					{
 						this.normalStone = true;
 					}
 				}
 				// If no stone of types 1 to 4 was drawn, the last stone is forced to one, so every
 				// normal draw has a scoring stone.
-				bool flag3 = !this.normalStone;
-				if (flag3)
+				if (!this.normalStone)
 				{
 					this.tempIndex[3] = UnityEngine.Random.Range(1, 5);
 				}
 			}
 			else
 			{
-				bool flag4 = this.m_iTestMode == 1;
-				if (flag4)
+				if (this.m_iTestMode == 1)
 				{
 					for (int k = 0; k < 4; k++)
 					{
@@ -1833,8 +1697,7 @@ namespace Game49
 				}
 				else
 				{
-					bool flag5 = this.m_iTestMode == 2;
-					if (flag5)
+					if (this.m_iTestMode == 2)
 					{
 						for (int l = 0; l < 4; l++)
 						{
@@ -1848,8 +1711,7 @@ namespace Game49
 					}
 					else
 					{
-						bool flag6 = this.m_iTestMode == 3;
-						if (flag6)
+						if (this.m_iTestMode == 3)
 						{
 							for (int m = 0; m < 4; m++)
 							{
@@ -1858,8 +1720,7 @@ namespace Game49
 						}
 						else
 						{
-							bool flag7 = this.m_iTestMode == 4;
-							if (flag7)
+							if (this.m_iTestMode == 4)
 							{
 								for (int n = 0; n < 4; n++)
 								{
@@ -1868,8 +1729,7 @@ namespace Game49
 							}
 							else
 							{
-								bool flag8 = this.m_iTestMode == 5;
-								if (flag8)
+								if (this.m_iTestMode == 5)
 								{
 									for (int num = 0; num < 4; num++)
 									{
@@ -1878,8 +1738,7 @@ namespace Game49
 								}
 								else
 								{
-									bool flag9 = this.m_iTestMode == 6;
-									if (flag9)
+									if (this.m_iTestMode == 6)
 									{
 										this.tempIndex[0] = 1;
 										this.tempIndex[1] = 6;
@@ -1888,8 +1747,7 @@ namespace Game49
 									}
 									else
 									{
-										bool flag10 = this.m_iTestMode == 7;
-										if (flag10)
+										if (this.m_iTestMode == 7)
 										{
 											this.tempIndex[0] = 2;
 											this.tempIndex[1] = 2;
@@ -1905,8 +1763,7 @@ namespace Game49
 			}
 			// The first round never contains skulls, so the bonus cannot end before any round has
 			// been played.
-			bool flag11 = this.m_BonusRoundAni.getNumber == 0;
-			if (flag11)
+			if (this.m_BonusRoundAni.getNumber == 0)
 			{
 				for (int num2 = 0; num2 < 4; num2++)
 				{
@@ -1946,8 +1803,7 @@ namespace Game49
 			}
 			// The gold-egg percentage is only rolled when all four types match. Otherwise
 			// tempScore[4] keeps an old value, which is read only on a gold egg.
-			bool flag12 = this.tempIndex[0] == this.tempIndex[1] && this.tempIndex[1] == this.tempIndex[2] && this.tempIndex[2] == this.tempIndex[3];
-			if (flag12)
+			if (this.tempIndex[0] == this.tempIndex[1] && this.tempIndex[1] == this.tempIndex[2] && this.tempIndex[2] == this.tempIndex[3])
 			{
 				this.tempScore[4] = this.getPre();
 			}
@@ -1969,11 +1825,9 @@ namespace Game49
 		/// </summary>
 		public void TestStart(int iMode = 0, List<List<int>> ary = null)
 		{
-			bool flag = !this.m_NowGameManager.m_bStart;
-			if (flag)
+			if (!this.m_NowGameManager.m_bStart)
 			{
-				bool flag2 = iMode == 10;
-				if (flag2)
+				if (iMode == 10)
 				{
 					this.m_bRxMode = true;
 					this.m_BonusData = ary;
