@@ -225,8 +225,8 @@ namespace Game49
 					break;
 				}
 			}
-			long num = 0L;
-			long num2 = 0L;
+			long normalSum = 0L;
+			long rainbowSum = 0L;
 			this.m_iRainBowCount = 0;
 			this.m_iDeadCount = 0;
 			this.m_iNorCount = 0;
@@ -238,7 +238,7 @@ namespace Game49
 				{
 					this.m_bRainBow = true;
 					this.m_iRainBowCount++;
-					num2 += (long)this.tempScore[j];
+					rainbowSum += (long)this.tempScore[j];
 				}
 				else
 				{
@@ -250,7 +250,7 @@ namespace Game49
 					else
 					{
 						this.m_iNorCount++;
-						num += (long)this.tempScore[j];
+						normalSum += (long)this.tempScore[j];
 					}
 				}
 				// Sprite names are one higher than the type, so type 0 uses the suffix 1.
@@ -259,12 +259,12 @@ namespace Game49
 			}
 			// This is the normal-only part of the win. The rainbow display later shows m_iScore
 			// minus this value as the extra, which is 1200 in the example below.
-			this.m_iTempScore = this.m_iBet * num;
+			this.m_iTempScore = this.m_iBet * normalSum;
 			// Normal stone values are summed, and the sum is multiplied by the bet and then by the
 			// summed rainbow values, or by 1 when there is no rainbow. For example, with a bet of
 			// 100, normals worth 2 and 4 and one rainbow worth 3, the score is 100 * 6 * 3 = 1800
 			// and m_iTempScore is 600. Skulls add nothing.
-			this.m_iScore = this.m_iBet * num * ((num2 > 0L) ? num2 : 1L);
+			this.m_iScore = this.m_iBet * normalSum * ((rainbowSum > 0L) ? rainbowSum : 1L);
 			this.m_iTotalScore += this.m_iScore;
 		}
 		private void reSet()
@@ -355,14 +355,14 @@ namespace Game49
 							// values are settled before the stones animate. Skulls are not
 							// animated here; they wait for the Dead step.
 							this.setScore();
-							bool flag5 = false;
+							bool soundPlayed = false;
 							for (int k = 0; k < 4; k++)
 							{
 								if (this.tempIndex[k] != 5)
 								{
-									if (!flag5)
+									if (!soundPlayed)
 									{
-										flag5 = true;
+										soundPlayed = true;
 										// The sound plays once per reveal, not once per stone.
 										SoundManager.GetInstance.PlayFxSound(27);
 									}
@@ -632,7 +632,7 @@ namespace Game49
 					// one by one, 15 calls apart, following the same pattern as the normal stones.
 					if (this.m_iRainBowCount == 4 || this.m_iRainBowCount == 1)
 					{
-						bool flag39 = false;
+						bool rainbowLit = false;
 						if (this.m_iTick == 1)
 						{
 							this.m_AniMgr.PlayBackGround(7);
@@ -642,9 +642,9 @@ namespace Game49
 								{
 									this.iBallStatuCount++;
 									this.m_aryBallAnil[k2].PlayBallAniLight(this.tempIndex[k2]);
-									if (!flag39)
+									if (!rainbowLit)
 									{
-										flag39 = true;
+										rainbowLit = true;
 									}
 								}
 							}
@@ -1395,28 +1395,28 @@ namespace Game49
 		/// </summary>
 		private int[] setRxData()
 		{
-			List<int> list = this.m_BonusData[this.m_iDataIndex];
-			int[] array = new int[4];
-			for (int i = 0; i < list.Count; i++)
+			List<int> row = this.m_BonusData[this.m_iDataIndex];
+			int[] stoneCodes = new int[4];
+			for (int i = 0; i < row.Count; i++)
 			{
 				if (i < 4)
 				{
-					array[i] = list[i];
+					stoneCodes[i] = row[i];
 					// tempIndex and tempScore are overwritten in place, so setScore and the step
 					// logic read this round's server values.
-					this.tempIndex[i] = this.getIndexNo(list[i]);
-					this.tempScore[i] = this.getScoreNo(list[i]);
+					this.tempIndex[i] = this.getIndexNo(row[i]);
+					this.tempScore[i] = this.getScoreNo(row[i]);
 				}
 				else
 				{
 					if (i == 4)
 					{
-						this.tempScore[4] = list[4];
+						this.tempScore[4] = row[4];
 					}
 				}
 			}
 			this.m_iDataIndex++;
-			return array;
+			return stoneCodes;
 		}
 		/// <summary>
 		/// Maps a raw server code to a stone type. Codes 10–14, 20–24, 30–34 and 40–44 give types 1
@@ -1731,9 +1731,9 @@ namespace Game49
 							{
 								if (this.m_iTestMode == 5)
 								{
-									for (int num = 0; num < 4; num++)
+									for (int stone = 0; stone < 4; stone++)
 									{
-										this.tempIndex[num] = UnityEngine.Random.Range(0, 6);
+										this.tempIndex[stone] = UnityEngine.Random.Range(0, 6);
 									}
 								}
 								else
@@ -1765,39 +1765,39 @@ namespace Game49
 			// been played.
 			if (this.m_BonusRoundAni.getNumber == 0)
 			{
-				for (int num2 = 0; num2 < 4; num2++)
+				for (int stone = 0; stone < 4; stone++)
 				{
-					while (this.tempIndex[num2] == 5)
+					while (this.tempIndex[stone] == 5)
 					{
-						this.tempIndex[num2] = UnityEngine.Random.Range(0, 5);
+						this.tempIndex[stone] = UnityEngine.Random.Range(0, 5);
 					}
 				}
 			}
-			for (int num3 = 0; num3 < 4; num3++)
+			for (int stone = 0; stone < 4; stone++)
 			{
-				int num4 = this.tempIndex[num3];
+				int num4 = this.tempIndex[stone];
 				switch (num4)
 				{
 				case 0:
-					this.tempScore[num3] = 0;
+					this.tempScore[stone] = 0;
 					break;
 				case 1:
-					this.tempScore[num3] = UnityEngine.Random.Range(1, 6);
+					this.tempScore[stone] = UnityEngine.Random.Range(1, 6);
 					break;
 				case 2:
-					this.tempScore[num3] = UnityEngine.Random.Range(4, 9);
+					this.tempScore[stone] = UnityEngine.Random.Range(4, 9);
 					break;
 				case 3:
-					this.tempScore[num3] = UnityEngine.Random.Range(7, 12);
+					this.tempScore[stone] = UnityEngine.Random.Range(7, 12);
 					break;
 				case 4:
-					this.tempScore[num3] = UnityEngine.Random.Range(10, 15);
+					this.tempScore[stone] = UnityEngine.Random.Range(10, 15);
 					break;
 				case 5:
-					this.tempScore[num3] = 0;
+					this.tempScore[stone] = 0;
 					break;
 				case 6:
-					this.tempScore[num3] = UnityEngine.Random.Range(2, 6);
+					this.tempScore[stone] = UnityEngine.Random.Range(2, 6);
 					break;
 				}
 			}
