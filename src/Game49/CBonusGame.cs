@@ -238,7 +238,7 @@ namespace Game49
 				{
 					this.m_bRainBow = true;
 					this.m_iRainBowCount++;
-					rainbowSum += (long)this.tempScore[j];
+					rainbowSum += this.tempScore[j];
 				}
 				else
 				{
@@ -250,7 +250,7 @@ namespace Game49
 					else
 					{
 						this.m_iNorCount++;
-						normalSum += (long)this.tempScore[j];
+						normalSum += this.tempScore[j];
 					}
 				}
 				// Sprite names are one higher than the type, so type 0 uses the suffix 1.
@@ -1775,8 +1775,7 @@ namespace Game49
 			}
 			for (int stone = 0; stone < 4; stone++)
 			{
-				int num4 = this.tempIndex[stone];
-				switch (num4)
+				switch (this.tempIndex[stone])
 				{
 				case 0:
 					this.tempScore[stone] = 0;
@@ -1815,8 +1814,7 @@ namespace Game49
 		private int getPre()
 		{
 			int result = 0;
-			int num = UnityEngine.Random.Range(0, 9);
-			result = this.m_aryPre[num];
+			result = this.m_aryPre[UnityEngine.Random.Range(0, 9)];
 			return result;
 		}
 		/// <summary>
