@@ -59,27 +59,27 @@ namespace Game49
             bt.position = 1;
             this.m_iServerMoney = (long)bt.readInt(4);
             this.m_iGameWinMoney = bt.readInt(4);
-            List<int> list = new List<int>();
-            List<int> list2 = new List<int>();
-            List<int> list3 = new List<int>();
+            List<int> outerCells = new List<int>();
+            List<int> board = new List<int>();
+            List<int> grid = new List<int>();
             for (int i = 0; i < 28; i++)
             {
-                list3.Add((int)bt.readUnsignedByte());
+                grid.Add((int)bt.readUnsignedByte());
             }
             for (int j = 0; j < 28; j++)
             {
-				// Indices 0-5 and 22-27 (12 cells) go to list; 6-21 (16 cells) go to list2. Only
-				// list2 is passed on.
+				// Indices 0-5 and 22-27 (12 cells) go to outerCells; 6-21 (16 cells) go to board.
+				// Only board is passed on.
 				if (j < 6 || j > 21)
 				{
-					list.Add(list3[j]);
+					outerCells.Add(grid[j]);
 				}
 				else
 				{
-					list2.Add(list3[j]);
+					board.Add(grid[j]);
 				}
             }
-            this.m_MissionList.setGridIndex(list3, this.m_ibet, false, list2);
+            this.m_MissionList.setGridIndex(grid, this.m_ibet, false, board);
             this.m_iClientMoney += this.m_MissionList.m_NormalWinMoney;
             if (this.m_MissionList.m_bFree)
             {
@@ -89,15 +89,15 @@ namespace Game49
                     // Free spins are whole 28-byte grids. The integer division drops a trailing
                     // partial grid, e.g. 37+60 bytes gives 2 grids.
                     bt.position = 37;
-                    int num = (bt.Count - 37) / 28;
-                    for (int k = 0; k < num; k++)
+                    int freeGridCount = (bt.Count - 37) / 28;
+                    for (int k = 0; k < freeGridCount; k++)
                     {
-                        List<int> list4 = new List<int>();
+                        List<int> freeGrid = new List<int>();
                         for (int j = 0; j < 28; j++)
                         {
-                            list4.Add((int)bt.readUnsignedByte());
+                            freeGrid.Add((int)bt.readUnsignedByte());
                         }
-                        this.m_aryFreeData.Add(list4);
+                        this.m_aryFreeData.Add(freeGrid);
                     }
                 }
                 this.setFreeData(this.m_aryFreeData);
@@ -107,24 +107,24 @@ namespace Game49
                 this.m_aryBonusData = new List<List<int>>();
                 if (bt.Count > 37)
                 {
-                    List<int> list5 = new List<int>();
-                    int num2 = 0;
+                    List<int> row = new List<int>();
+                    int rowLength = 0;
                     // Reads from wherever the free parsing left position. Bytes are taken in
                     // groups of 4, and a fifth is added when CheckBonusSame holds. The extra read
                     // also advances position inside the loop.
                     for (int l = bt.position; l < bt.Count; l = bt.position)
                     {
-                        list5.Add((int)bt.readUnsignedByte());
-                        num2++;
-                        if (num2 == 4)
+                        row.Add((int)bt.readUnsignedByte());
+                        rowLength++;
+                        if (rowLength == 4)
                         {
-                            if (this.CheckBonusSame(list5))
+                            if (this.CheckBonusSame(row))
                             {
-                                list5.Add((int)bt.readUnsignedByte());
+                                row.Add((int)bt.readUnsignedByte());
                             }
-                            num2 = 0;
-                            this.m_aryBonusData.Add(list5);
-                            list5 = new List<int>();
+                            rowLength = 0;
+                            this.m_aryBonusData.Add(row);
+                            row = new List<int>();
                         }
                     }
                 }
@@ -143,34 +143,34 @@ namespace Game49
             for (int i = 0; i < Data.Count; i++)
             {
                 this.m_MissionList = new CMissionList();
-                List<int> list = Data[i];
-                byte[] array = new byte[28];
-                for (int j = 0; j < list.Count; j++)
+                List<int> row = Data[i];
+                byte[] gridBytes = new byte[28];
+                for (int j = 0; j < row.Count; j++)
                 {
-                    array[j] = (byte)list[j];
+                    gridBytes[j] = (byte)row[j];
                 }
-                ByteArray byteArray = new ByteArray(array);
-                List<int> list2 = new List<int>();
-                List<int> list3 = new List<int>();
-                List<int> list4 = new List<int>();
+                ByteArray byteArray = new ByteArray(gridBytes);
+                List<int> outerCells = new List<int>();
+                List<int> board = new List<int>();
+                List<int> grid = new List<int>();
 
                 for (int j = 0; j < 28; j++)
                 {
-                    list4.Add((int)byteArray.readUnsignedByte());
+                    grid.Add((int)byteArray.readUnsignedByte());
                 }
                 for (int j = 0; j < 28; j++)
                 {
                     if (j < 6 || j > 21)
                     {
-                        list2.Add(list4[j]);
+                        outerCells.Add(grid[j]);
                     }
                     else
                     {
-                        list3.Add(list4[j]);
+                        board.Add(grid[j]);
                     }
                 }
                 // Passed true for free play and null for the split list, unlike the base grid.
-                this.m_MissionList.setGridIndex(list4, this.m_ibet, true, null);
+                this.m_MissionList.setGridIndex(grid, this.m_ibet, true, null);
                 this.m_iClientMoney += this.m_MissionList.m_NormalWinMoney;
             }
         }
@@ -180,48 +180,49 @@ namespace Game49
         /// </summary>
         private void setBonusData(List<List<int>> Data)
         {
-            long num = 0L;
+            long bonusPercent = 0L;
             for (int i = 0; i < Data.Count; i++)
             {
-                List<int> list = Data[i];
-                for (int j = 0; j < list.Count; j++)
+                List<int> row = Data[i];
+                for (int j = 0; j < row.Count; j++)
                 {
                     if (j < 4)
                     {
-                        this.tempIndex[j] = this.getIndexNo(list[j]);
-                        this.tempScore[j] = this.getScoreNo(list[j]);
+                        this.tempIndex[j] = this.getIndexNo(row[j]);
+                        this.tempScore[j] = this.getScoreNo(row[j]);
                     }
                     else
                     {
                         if (j == 4)
                         {
-                            this.tempScore[4] = list[4];
-                            num += (long)this.tempScore[4];
+                            this.tempScore[4] = row[4];
+                            bonusPercent += (long)this.tempScore[4];
                         }
                     }
                 }
-                long num2 = 0L;
-                long num3 = 0L;
+                long normalSum = 0L;
+                long rainbowSum = 0L;
                 for (int j = 0; j < 4; j++)
                 {
                     if (this.tempIndex[j] == 6)
                     {
-                        num3 += (long)this.tempScore[j];
+                        rainbowSum += (long)this.tempScore[j];
                     }
                     else
                     {
-                        num2 += (long)this.tempScore[j];
+                        normalSum += (long)this.tempScore[j];
                     }
                 }
                 // Non-6 scores add up, and category-6 scores form a multiplier that defaults to 1.
                 // Example: bet 100 with cells 10, 20, 30, 61 gives scores 1+4+7=12 and multiplier
                 // 3, so 100*12*3=3600.
-                long num4 = this.m_ibet * num2 * ((num3 <= 0L) ? 1L : num3);
-                this.m_iTotalMoney += num4;
+                long roundWin = this.m_ibet * normalSum * ((rainbowSum <= 0L) ? 1L : rainbowSum);
+                this.m_iTotalMoney += roundWin;
             }
-            // num sums the fifth values as a percentage bonus. Example: total 3600 with num 20
-            // gives 3600*20/100+3600=4320. When num is 0 or less, the total is added unchanged.
-            this.m_iClientMoney += ((num <= 0L) ? this.m_iTotalMoney : (this.m_iTotalMoney * num / 100L + this.m_iTotalMoney));
+            // bonusPercent sums the fifth values as a percentage bonus. Example: total 3600 with
+            // bonusPercent 20 gives 3600*20/100+3600=4320. When bonusPercent is 0 or less, the
+            // total is added unchanged.
+            this.m_iClientMoney += ((bonusPercent <= 0L) ? this.m_iTotalMoney : (this.m_iTotalMoney * bonusPercent / 100L + this.m_iTotalMoney));
         }
         /// <summary>
         /// Groups a cell code by its tens digit: 10-14→1 … 40-44→4, 50→5, 60-63→6. Anything else
@@ -430,8 +431,8 @@ namespace Game49
         }
         private void CheckMoney()
         {
-            // num is read before the overwrite but not used afterwards.
-            long num = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+            // oldBalance is read before the overwrite but not used afterwards.
+            long oldBalance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
 
             // The server balance replaces the local one, discarding local deductions made by
             // SendStart.
@@ -454,8 +455,8 @@ namespace Game49
         /// </summary>
         public void SendStart()
         {
-            long num = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
-            if (num < this.m_root.m_GameControl.totalBetValue)
+            long balance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+            if (balance < this.m_root.m_GameControl.totalBetValue)
             {
                 UnityEngine.Debug.Log("餘額不足");
                 return;
@@ -470,16 +471,16 @@ namespace Game49
                 this.m_bSend = true;
                 // The bet goes as totalBetValue/100 in one byte. The cast keeps the low 8 bits, so
                 // values of 25600 and above wrap; e.g. 25600 sends 0.
-                byte[] array = new byte[]
+                byte[] request = new byte[]
                 {
                     20,
                     (byte)(this.m_root.m_GameControl.totalBetValue / 100L)
                 };
 
-                // array is passed by ref, so it may be replaced before sending.
-                Lobby.ItemPanel.UseDockCard(ref array);
+                // request is passed by ref, so it may be replaced before sending.
+                Lobby.ItemPanel.UseDockCard(ref request);
                 
-                bool flag = GameNetworkMgr.Current.SendCmd_ReqGamePlaying(array);
+                bool flag = GameNetworkMgr.Current.SendCmd_ReqGamePlaying(request);
                 this.m_iSendTime++;
                 // Deducts the bet locally right after sending; CheckMoney later overwrites it with
                 // the server value.
