@@ -57,14 +57,14 @@ namespace Game49
             this.m_ibet = bet;
             // Skips the first byte; reading starts from offset 1.
             bt.position = 1;
-            this.m_iServerMoney = (long)bt.readInt(4);
+            this.m_iServerMoney = bt.readInt(4);
             this.m_iGameWinMoney = bt.readInt(4);
             List<int> outerCells = new List<int>();
             List<int> board = new List<int>();
             List<int> grid = new List<int>();
             for (int i = 0; i < 28; i++)
             {
-                grid.Add((int)bt.readUnsignedByte());
+                grid.Add(bt.readUnsignedByte());
             }
             for (int j = 0; j < 28; j++)
             {
@@ -95,7 +95,7 @@ namespace Game49
                         List<int> freeGrid = new List<int>();
                         for (int j = 0; j < 28; j++)
                         {
-                            freeGrid.Add((int)bt.readUnsignedByte());
+                            freeGrid.Add(bt.readUnsignedByte());
                         }
                         this.m_aryFreeData.Add(freeGrid);
                     }
@@ -114,13 +114,13 @@ namespace Game49
                     // also advances position inside the loop.
                     for (int l = bt.position; l < bt.Count; l = bt.position)
                     {
-                        row.Add((int)bt.readUnsignedByte());
+                        row.Add(bt.readUnsignedByte());
                         rowLength++;
                         if (rowLength == 4)
                         {
                             if (this.CheckBonusSame(row))
                             {
-                                row.Add((int)bt.readUnsignedByte());
+                                row.Add(bt.readUnsignedByte());
                             }
                             rowLength = 0;
                             this.m_aryBonusData.Add(row);
@@ -156,7 +156,7 @@ namespace Game49
 
                 for (int j = 0; j < 28; j++)
                 {
-                    grid.Add((int)byteArray.readUnsignedByte());
+                    grid.Add(byteArray.readUnsignedByte());
                 }
                 for (int j = 0; j < 28; j++)
                 {
@@ -196,7 +196,7 @@ namespace Game49
                         if (j == 4)
                         {
                             this.tempScore[4] = row[4];
-                            bonusPercent += (long)this.tempScore[4];
+                            bonusPercent += this.tempScore[4];
                         }
                     }
                 }
@@ -206,18 +206,17 @@ namespace Game49
                 {
                     if (this.tempIndex[j] == 6)
                     {
-                        rainbowSum += (long)this.tempScore[j];
+                        rainbowSum += this.tempScore[j];
                     }
                     else
                     {
-                        normalSum += (long)this.tempScore[j];
+                        normalSum += this.tempScore[j];
                     }
                 }
                 // Non-6 scores add up, and category-6 scores form a multiplier that defaults to 1.
                 // Example: bet 100 with cells 10, 20, 30, 61 gives scores 1+4+7=12 and multiplier
                 // 3, so 100*12*3=3600.
-                long roundWin = this.m_ibet * normalSum * ((rainbowSum <= 0L) ? 1L : rainbowSum);
-                this.m_iTotalMoney += roundWin;
+                this.m_iTotalMoney += this.m_ibet * normalSum * ((rainbowSum <= 0L) ? 1L : rainbowSum);
             }
             // bonusPercent sums the fifth values as a percentage bonus. Example: total 3600 with
             // bonusPercent 20 gives 3600*20/100+3600=4320. When bonusPercent is 0 or less, the
@@ -441,7 +440,7 @@ namespace Game49
             else
                 Lobby.BasicInfo.Money = this.m_iServerMoney;
 
-            bool flag = GameNetworkMgr.Current.SendCmd_ReqGamePlaying(new byte[]
+            GameNetworkMgr.Current.SendCmd_ReqGamePlaying(new byte[]
 			{
 				23
 			});
@@ -480,7 +479,7 @@ namespace Game49
                 // request is passed by ref, so it may be replaced before sending.
                 Lobby.ItemPanel.UseDockCard(ref request);
                 
-                bool flag = GameNetworkMgr.Current.SendCmd_ReqGamePlaying(request);
+                GameNetworkMgr.Current.SendCmd_ReqGamePlaying(request);
                 this.m_iSendTime++;
                 // Deducts the bet locally right after sending; CheckMoney later overwrites it with
                 // the server value.
