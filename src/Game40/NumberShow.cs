@@ -22,8 +22,7 @@ namespace Game40
 			// The width of one digit sprite is the spacing between digits.
 			this.m_iWidth = this.m_NumberPrefab.GetComponent<UISprite>().width;
 			this.m_TweenScale = base.GetComponent<TweenScale>();
-			bool flag = this.m_TweenScale;
-			if (flag)
+			if (this.m_TweenScale)
 			{
 				this.m_TweenScale.enabled = false;
 				this.m_TweenScale.ResetToBeginning();
@@ -45,20 +44,16 @@ namespace Game40
 
 		private void Update()
 		{
-			bool flag = this.m_enuStatus == enuStatus.IDLE;
-			if (!flag)
+			if (this.m_enuStatus != enuStatus.IDLE)
 			{
-				bool flag2 = this.m_enuStatus == enuStatus.FLUSH;
-				if (flag2)
+				if (this.m_enuStatus == enuStatus.FLUSH)
 				{
 					this.Timer++;
 					// On the first FLUSH frame the whole display scales from 0 to 1 over one
 					// second, and every digit is hidden before counting starts.
-					bool flag3 = this.Timer == 1;
-					if (flag3)
+					if (this.Timer == 1)
 					{
-						bool flag4 = this.m_TweenScale;
-						if (flag4)
+						if (this.m_TweenScale)
 						{
 							this.m_TweenScale.from = Vector3.zero;
 							this.m_TweenScale.to = Vector3.one;
@@ -75,8 +70,7 @@ namespace Game40
 					}
 					// FLUSH ends only when the count has reached the target and CheckScaleFinish
 					// has been called. Either one alone is not enough.
-					bool flag5 = this.CalPlayerMoney() && this.m_bIsScaleFinish;
-					if (flag5)
+					if (this.CalPlayerMoney() && this.m_bIsScaleFinish)
 					{
 						this.Timer = 0;
 						this.m_bIsScaleFinish = false;
@@ -86,17 +80,14 @@ namespace Game40
 				}
 				else
 				{
-					bool flag6 = this.m_enuStatus == enuStatus.MOVE;
-					if (flag6)
+					if (this.m_enuStatus == enuStatus.MOVE)
 					{
 						this.Timer++;
 						// MOVE ends once every digit of the number has reported through
 						// CheckNumberFinish.
-						bool flag7 = this.NumberFinishCount >= this.m_iNumber.ToString().Length;
-						if (flag7)
+						if (this.NumberFinishCount >= this.m_iNumber.ToString().Length)
 						{
-							bool flag8 = this.Finish != null;
-							if (flag8)
+							if (this.Finish != null)
 							{
 								this.Finish();
 							}
@@ -108,8 +99,7 @@ namespace Game40
 							// The total is added once, when half the digits have landed, and
 							// m_bIsSetTotalWin stops it being added twice. For example, a 7-digit
 							// win is added after 3 digits finish.
-							bool flag9 = this.NumberFinishCount == this.m_iNumber.ToString().Length / 2 && this.m_bIsSetTotalWin;
-							if (flag9)
+							if (this.NumberFinishCount == this.m_iNumber.ToString().Length / 2 && this.m_bIsSetTotalWin)
 							{
 								SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.win);
 								GameRoot.m_Instance.m_iTotalWin += this.m_iNumber;
@@ -118,11 +108,9 @@ namespace Game40
 							}
 							// One digit is launched every 5 frames, from left to right. Frame 5
 							// launches digit 0 and frame 10 launches digit 1.
-							bool flag10 = this.Timer % 5 == 0;
-							if (flag10)
+							if (this.Timer % 5 == 0)
 							{
-								bool flag11 = this.Timer / 5 - 1 < this.m_iNumber.ToString().Length;
-								if (flag11)
+								if (this.Timer / 5 - 1 < this.m_iNumber.ToString().Length)
 								{
 									this.m_NumberList[this.Timer / 5 - 1].SetMove();
 								}
@@ -140,8 +128,7 @@ namespace Game40
 		private bool CalPlayerMoney()
 		{
 			this.TempNum += this.NumAddition;
-			bool flag = this.TempNum >= this.m_iNumber;
-			if (flag)
+			if (this.TempNum >= this.m_iNumber)
 			{
 				this.TempNum = this.m_iNumber;
 			}
@@ -156,8 +143,7 @@ namespace Game40
 				this.m_NumberList[this.ii].SetAlpha(1f);
 				this.ii++;
 			}
-			bool flag2 = (long)this.TempNum == this.m_iNumber;
-			return flag2 == true;
+			return this.TempNum == this.m_iNumber;
 		}
 
 		public void SetNumber(long num)
@@ -168,15 +154,13 @@ namespace Game40
 			// frames. A win of 100 uses a step of 3 and takes 34 frames. A win of 1,000,000 is
 			// capped at 299 per frame.
 			this.NumAddition = num / 30L;
-			bool flag = this.NumAddition <= 0L;
-			if (flag)
+			if (this.NumAddition <= 0L)
 			{
 				this.NumAddition = 1L;
 			}
 			else
 			{
-				bool flag2 = this.NumAddition > 299L;
-				if (flag2)
+				if (this.NumAddition > 299L)
 				{
 					this.NumAddition = 299L;
 				}
@@ -297,8 +281,7 @@ namespace Game40
 				this.m_twPos.enabled = false;
 				this.m_twScale.enabled = false;
 				this.m_twAlpha.enabled = false;
-				bool flag = this.Finish != null;
-				if (flag)
+				if (this.Finish != null)
 				{
 					this.Finish();
 				}
