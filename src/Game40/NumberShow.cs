@@ -32,9 +32,9 @@ namespace Game40
 			this.ii = 0;
 			while (this.ii < this.NumberCount)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_NumberPrefab);
-				gameObject.transform.parent = base.transform;
-				this.m_NumberList.Add(new Number(gameObject));
+				GameObject digitObject = UnityEngine.Object.Instantiate<GameObject>(this.m_NumberPrefab);
+				digitObject.transform.parent = base.transform;
+				this.m_NumberList.Add(new Number(digitObject));
 				this.m_NumberList[this.ii].Finish = new Number.NumberDelegate(this.CheckNumberFinish);
 				this.m_NumberList[this.ii].Init();
 				this.ii++;
