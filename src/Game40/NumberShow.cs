@@ -234,8 +234,8 @@ namespace Game40
 			public void SetPos(int PosX, int PosY)
 			{
 				this.m_Pos = this.m_Transform.localPosition;
-				this.m_Pos.x = (float)PosX;
-				this.m_Pos.y = (float)PosY;
+				this.m_Pos.x = PosX;
+				this.m_Pos.y = PosY;
 				this.m_Transform.localPosition = this.m_Pos;
 			}
 
