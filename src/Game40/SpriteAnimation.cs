@@ -37,8 +37,7 @@ namespace Game40
 				this.tempframes[this.i] = this.frames[this.i];
 				this.i++;
 			}
-			bool flag = this.m_Sprite == null;
-			if (flag)
+			if (this.m_Sprite == null)
 			{
 				this.m_Sprite = base.gameObject.GetComponent<UISprite>();
 			}
@@ -47,8 +46,7 @@ namespace Game40
 		private void OnDisable()
 		{
 			this.mIndex = 0;
-			bool isPlayBack = this.IsPlayBack;
-			if (isPlayBack)
+			if (this.IsPlayBack)
 			{
 				this.i = 0;
 				while (this.i < this.frames.Length)
@@ -99,11 +97,9 @@ namespace Game40
 			this.Timer++;
 			// Steps once every Speed frames. Speed must be at least 1, or Timer never equals it
 			// and nothing plays.
-			bool flag = this.Timer == this.Speed;
-			if (flag)
+			if (this.Timer == this.Speed)
 			{
-				bool flag2 = this.mIndex >= this.frames.Length - 1;
-				if (flag2)
+				if (this.mIndex >= this.frames.Length - 1)
 				{
 					this.IsPlayOver = true;
 				}
@@ -113,11 +109,9 @@ namespace Game40
 				}
 				// A non-looping animation holds on its last frame. With IsOverDisable set, the
 				// object is turned off and the index wraps to 0 for the next run.
-				bool flag3 = !this.IsLoop && this.mIndex >= this.frames.Length - 1;
-				if (flag3)
+				if (!this.IsLoop && this.mIndex >= this.frames.Length - 1)
 				{
-					bool isOverDisable = this.IsOverDisable;
-					if (!isOverDisable)
+					if (!this.IsOverDisable)
 					{
 						return;
 					}
@@ -126,8 +120,7 @@ namespace Game40
 					return;
 				}
 				this.mIndex++;
-				bool flag4 = this.mIndex > this.frames.Length - 1;
-				if (flag4)
+				if (this.mIndex > this.frames.Length - 1)
 				{
 					this.mIndex = 0;
 				}
