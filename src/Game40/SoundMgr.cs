@@ -67,7 +67,7 @@ namespace Game40
 
 		public void PlaySound(AudioClip audio)
 		{
-			AudioSource audioSource = SoundPlayer.PlaySound(audio, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
+			SoundPlayer.PlaySound(audio, false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
 		}
 
 		public void PlayMusic(AudioClip audio, int channel)
@@ -78,11 +78,9 @@ namespace Game40
 
 		public void StopMusic(int channel)
 		{
-			bool flag = channel >= this.m_Music.Length;
-			if (!flag)
+			if (channel < this.m_Music.Length)
 			{
-				bool flag2 = this.m_Music[channel] != null;
-				if (flag2)
+				if (this.m_Music[channel] != null)
 				{
 					this.m_Music[channel].Stop();
 					// Clearing the slot makes a second StopMusic on the same channel do nothing.
@@ -99,8 +97,7 @@ namespace Game40
 			SoundMgr.m_Instance = null;
 			for (int i = 0; i < this.m_Music.Length; i++)
 			{
-				bool flag = this.m_Music[i] != null;
-				if (flag)
+				if (this.m_Music[i] != null)
 				{
 					this.m_Music[i].Stop();
 				}
