@@ -37,12 +37,12 @@ namespace Lobby
 
 		public void OnNameListInitialized()
 		{
-			Transform transform = m_List.m_Container.transform;
-			int childCount = transform.childCount;
+			Transform container = m_List.m_Container.transform;
+			int childCount = container.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
 				// Only rows that exist when the container is built get the click handler.
-				UIEventListener.Get(transform.GetChild(i).gameObject).onClick = new UIEventListener.VoidDelegate(OnItemClick);
+				UIEventListener.Get(container.GetChild(i).gameObject).onClick = new UIEventListener.VoidDelegate(OnItemClick);
 			}
 			RefreshAllPlayer();
 		}
@@ -76,45 +76,45 @@ namespace Lobby
 			{
 				return;
 			}
-			Transform transform = Sender.transform;
-			if (transform == null)
+			Transform row = Sender.transform;
+			if (row == null)
 			{
 				return;
 			}
-			Transform transform2 = transform.Find("Name");
-			if (transform2 == null)
+			Transform nameNode = row.Find("Name");
+			if (nameNode == null)
 			{
 				return;
 			}
-			UILabel component = transform2.GetComponent<UILabel>();
-			if (component == null)
+			UILabel nameLabel = nameNode.GetComponent<UILabel>();
+			if (nameLabel == null)
 			{
 				return;
 			}
-			component.text = playerInfo.m_PlayerName;
-			Transform transform3 = transform.Find("GenderFB");
-			if (!(transform3 == null))
+			nameLabel.text = playerInfo.m_PlayerName;
+			Transform photoNode = row.Find("GenderFB");
+			if (!(photoNode == null))
 			{
-				UITexture component2 = transform3.GetComponent<UITexture>();
-				if (!(component2 == null))
+				UITexture photoTexture = photoNode.GetComponent<UITexture>();
+				if (!(photoTexture == null))
 				{
-					Transform transform4 = transform.Find("Gender");
-					if (!(transform4 == null))
+					Transform genderNode = row.Find("Gender");
+					if (!(genderNode == null))
 					{
-						UISprite component3 = transform4.GetComponent<UISprite>();
-						if (!(component3 == null))
+						UISprite genderSprite = genderNode.GetComponent<UISprite>();
+						if (!(genderSprite == null))
 						{
 							// The gender sprite is always hidden once the photo texture is found;
 							// the row shows the player's photo instead.
-							component3.enabled = false;
-							UITextureWithUserPhoto uITextureWithUserPhoto = component2.GetComponent<UITextureWithUserPhoto>();
-							if (uITextureWithUserPhoto == null)
+							genderSprite.enabled = false;
+							UITextureWithUserPhoto userPhoto = photoTexture.GetComponent<UITextureWithUserPhoto>();
+							if (userPhoto == null)
 							{
-								uITextureWithUserPhoto = component2.gameObject.AddComponent<UITextureWithUserPhoto>();
+								userPhoto = photoTexture.gameObject.AddComponent<UITextureWithUserPhoto>();
 							}
-							if (uITextureWithUserPhoto != null)
+							if (userPhoto != null)
 							{
-								uITextureWithUserPhoto.LoadPhotoWithCache(playerInfo.m_PlayerName);
+								userPhoto.LoadPhotoWithCache(playerInfo.m_PlayerName);
 							}
 						}
 					}
@@ -130,8 +130,8 @@ namespace Lobby
 		private void OnItemClick(GameObject Sender)
 		{
 			// Reads the name back from the row label, so it must match what repaintAsk wrote.
-			string text = Sender.transform.Find("Name").GetComponent<UILabel>().text;
-			XMain.instance.lobby.OpenPlayerInfo(text, 0, TriggerSource.Unknow);
+			string playerName = Sender.transform.Find("Name").GetComponent<UILabel>().text;
+			XMain.instance.lobby.OpenPlayerInfo(playerName, 0, TriggerSource.Unknow);
 		}
 
 		/// <summary>
@@ -242,16 +242,16 @@ namespace Lobby
 			{
 				return;
 			}
-			UITextureWithUserPhoto[] componentsInChildren = m_PlayerListPage.GetComponentsInChildren<UITextureWithUserPhoto>(includeInactive: true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			UITextureWithUserPhoto[] photos = m_PlayerListPage.GetComponentsInChildren<UITextureWithUserPhoto>(includeInactive: true);
+			for (int i = 0; i < photos.Length; i++)
 			{
-				UILabel[] componentsInChildren2 = componentsInChildren[i].transform.parent.GetComponentsInChildren<UILabel>(includeInactive: true);
-				for (int j = 0; j < componentsInChildren2.Length; j++)
+				UILabel[] labels = photos[i].transform.parent.GetComponentsInChildren<UILabel>(includeInactive: true);
+				for (int j = 0; j < labels.Length; j++)
 				{
 					// Only the first row showing the local player's name reloads its photo.
-					if (!string.IsNullOrEmpty(componentsInChildren2[j].text) && componentsInChildren2[j].text.Equals(BasicInfo.playerName))
+					if (!string.IsNullOrEmpty(labels[j].text) && labels[j].text.Equals(BasicInfo.playerName))
 					{
-						componentsInChildren[i].LoadPhotoWithCache(BasicInfo.playerName);
+						photos[i].LoadPhotoWithCache(BasicInfo.playerName);
 						return;
 					}
 				}
