@@ -147,9 +147,8 @@ namespace Lobby
 			}
 			PlayerInfo item = addQueue[0];
 			addQueue.RemoveAt(0);
-			int playerInfoIndexByName = GetPlayerInfoIndexByName(item.m_PlayerName);
 			// A name that arrived in the list while queued is dropped, not added twice.
-			if (playerInfoIndexByName != -1)
+			if (GetPlayerInfoIndexByName(item.m_PlayerName) != -1)
 			{
 				return;
 			}
@@ -169,10 +168,9 @@ namespace Lobby
 
 		public void AddPlayer(string PlayerName, int Gender, int RankLv)
 		{
-			int playerInfoIndexByName = GetPlayerInfoIndexByName(PlayerName);
 			// Only the current list is checked; the same name can be queued twice, though
 			// handleQueue drops the second copy.
-			if (playerInfoIndexByName != -1)
+			if (GetPlayerInfoIndexByName(PlayerName) != -1)
 			{
 				return;
 			}
