@@ -104,8 +104,8 @@ namespace Lobby
 
         public void ScrollToImmedate(MessageRecord record)
         {
-            int num = this.mRecords.IndexOf(record);
-            if (num < 0)
+            int recordIndex = this.mRecords.IndexOf(record);
+            if (recordIndex < 0)
             {
                 return;
             }
@@ -114,18 +114,18 @@ namespace Lobby
             {
                 return;
             }
-            float num2 = (float)this.mWrapContent.itemSize * (float)num;
-            float num3 = Mathf.Min(num2, scrollableHeight);
-            float num4 = num3 / scrollableHeight;
+            float target = (float)this.mWrapContent.itemSize * (float)recordIndex;
+            float final = Mathf.Min(target, scrollableHeight);
+            float dragAmount = final / scrollableHeight;
             UnityEngine.Debug.Log(string.Format("target : {0}, final : {1}, scrollableHeight : {2}, dragAmount : {3}", new object[]
             {
-                num2,
-                num3,
+                target,
+                final,
                 scrollableHeight,
-                num4
+                dragAmount
             }));
             this.mWrapContent.onInitializeItem = (UIWrapContent.OnInitializeItem)Delegate.Remove(this.mWrapContent.onInitializeItem, new UIWrapContent.OnInitializeItem(this.OnReInitializeItem));
-            this.mScrollView.SetDragAmount(0f, num4, true);
+            this.mScrollView.SetDragAmount(0f, dragAmount, true);
             this.mWrapContent.onInitializeItem = (UIWrapContent.OnInitializeItem)Delegate.Combine(this.mWrapContent.onInitializeItem, new UIWrapContent.OnInitializeItem(this.OnReInitializeItem));
             this.mWrapContent.WrapContentAll();
         }
@@ -159,7 +159,7 @@ namespace Lobby
 
         private void HandleRemoveRecord(CollectionRemoveEvent<MessageRecord> e)
         {
-            MessageRecord value = e.Value;
+            MessageRecord removedRecord = e.Value;
             int index = e.Index;
             this.mScrollViewBound.height = Mathf.Max(this.mRecords.Count, 1) * this.mWrapContent.itemSize;
             this.mScrollView.InvalidateBounds();
@@ -170,21 +170,21 @@ namespace Lobby
             {
                 this.mScrollView.ResetPosition();
             }
-            if (this.mSelectedRecord == value)
+            if (this.mSelectedRecord == removedRecord)
             {
                 int count = this.mRecords.Count;
                 if (count > 0)
                 {
-                    int index2;
+                    int nextIndex;
                     if (index == count)
                     {
-                        index2 = count - 1;
+                        nextIndex = count - 1;
                     }
                     else
                     {
-                        index2 = index;
+                        nextIndex = index;
                     }
-                    int index3 = index2;
+                    int index3 = nextIndex;
                     this.mSelectedRecord = this.mRecords[index3];
                 }
                 else
@@ -212,24 +212,24 @@ namespace Lobby
                 return;
             }
             MessageRecord record = this.GetRecord(realIndex);
-            RecordItem recordItem = go.GetComponentInChildren<RecordItem>(true);
-            RecordItem recordItem2 = null;
-            if (recordItem != null)
+            RecordItem existingItem = go.GetComponentInChildren<RecordItem>(true);
+            RecordItem shownItem = null;
+            if (existingItem != null)
             {
-                if (record != null && recordItem.Content == record)
+                if (record != null && existingItem.Content == record)
                 {
-                    recordItem2 = recordItem;
-                    if (!this.mCurrentUsedItem.Contains(recordItem2))
+                    shownItem = existingItem;
+                    if (!this.mCurrentUsedItem.Contains(shownItem))
                     {
-                        this.mCurrentUsedItem.Add(recordItem2);
+                        this.mCurrentUsedItem.Add(shownItem);
                     }
                 }
                 else
                 {
-                    recordItem.UnbindContent(false);
-                    recordItem.OnToggleEvent -= new RecordItem.OnToggleEventHandler(this.OnToggleItem);
-                    this.mCurrentUsedItem.Remove(recordItem);
-                    this.mPool.Free(recordItem.GetType(), recordItem.gameObject);
+                    existingItem.UnbindContent(false);
+                    existingItem.OnToggleEvent -= new RecordItem.OnToggleEventHandler(this.OnToggleItem);
+                    this.mCurrentUsedItem.Remove(existingItem);
+                    this.mPool.Free(existingItem.GetType(), existingItem.gameObject);
                 }
             }
 
@@ -239,26 +239,26 @@ namespace Lobby
             }
             else
             {
-                if (recordItem2 == null)
+                if (shownItem == null)
                 {
-                    recordItem2 = this.mPool.Obtain(record.UIElementType).GetComponent<RecordItem>();
-                    this.mCurrentUsedItem.Add(recordItem2);
-                    recordItem2.BindContent(record);
-                    recordItem2.OnToggleEvent += new RecordItem.OnToggleEventHandler(this.OnToggleItem);
+                    shownItem = this.mPool.Obtain(record.UIElementType).GetComponent<RecordItem>();
+                    this.mCurrentUsedItem.Add(shownItem);
+                    shownItem.BindContent(record);
+                    shownItem.OnToggleEvent += new RecordItem.OnToggleEventHandler(this.OnToggleItem);
                     if (record == this.mSelectedRecord)
                     {
-                        recordItem2.SetSelected(true, false);
-                        recordItem2.SetSelectable(false);
+                        shownItem.SetSelected(true, false);
+                        shownItem.SetSelectable(false);
                     }
                     else
                     {
-                        recordItem2.SetSelected(false, false);
-                        recordItem2.SetSelectable(true);
+                        shownItem.SetSelected(false, false);
+                        shownItem.SetSelectable(true);
                     }
-                    recordItem2.transform.SetParent(go.transform, false);
+                    shownItem.transform.SetParent(go.transform, false);
 
                     NGUITools.SetActive(go, true);
-                    NGUITools.SetActive(recordItem2.gameObject, true);
+                    NGUITools.SetActive(shownItem.gameObject, true);
                 }
             }
         }
