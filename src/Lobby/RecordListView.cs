@@ -114,7 +114,7 @@ namespace Lobby
             {
                 return;
             }
-            float target = (float)this.mWrapContent.itemSize * (float)recordIndex;
+            float target = (float)this.mWrapContent.itemSize * recordIndex;
             float final = Mathf.Min(target, scrollableHeight);
             float dragAmount = final / scrollableHeight;
             UnityEngine.Debug.Log(string.Format("target : {0}, final : {1}, scrollableHeight : {2}, dragAmount : {3}", new object[]
@@ -184,8 +184,7 @@ namespace Lobby
                     {
                         nextIndex = index;
                     }
-                    int index3 = nextIndex;
-                    this.mSelectedRecord = this.mRecords[index3];
+                    this.mSelectedRecord = this.mRecords[nextIndex];
                 }
                 else
                 {
