@@ -29,7 +29,7 @@ namespace Lobby {
 			XMain.instance.ShowLoading();
 
 			string sys_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "Bulletin_System.aspx";
-			string str2 = "a href=\"Bulletin_read.aspx?NNo=";
+			string linkPrefix = "a href=\"Bulletin_read.aspx?NNo=";
 			string urlSys = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "mobileHD/Bulletin.aspx";
 			WWW www = new WWW(sys_bulletin);
 			yield return www;
@@ -43,7 +43,7 @@ namespace Lobby {
 
 			// Each piece after the first starts right after a notice link prefix. Fewer than two
 			// pieces means no notices were found.
-			string[] subStrs = www.text.Split(new string[] {str2}, System.StringSplitOptions.None);
+			string[] subStrs = www.text.Split(new string[] {linkPrefix}, System.StringSplitOptions.None);
 			if (subStrs.Length < 2) {
 				// No system notices; the event list still loads below.
 				subStrs = new string[0];
@@ -94,7 +94,7 @@ namespace Lobby {
 
 
 			string read_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "Bulletin_Event.aspx";
-			string str2 = "a href=\"Bulletin_read.aspx?NNo=";
+			string linkPrefix = "a href=\"Bulletin_read.aspx?NNo=";
 
 			string ui_bulletin = PlayerPrefs.GetString("BulletinURL", "https://bulletin.example/") + "mobileHD/Bulletin.aspx?Lto=2";
 			WWW  www = new WWW(read_bulletin);
@@ -107,7 +107,7 @@ namespace Lobby {
 				yield break;
 			}
 
-			string[] subStrs = www.text.Split(new string[] {str2}, System.StringSplitOptions.None);
+			string[] subStrs = www.text.Split(new string[] {linkPrefix}, System.StringSplitOptions.None);
 			if (subStrs.Length < 2) {
 				XMain.instance.DestroyLoading();
 				UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg( 12053));
