@@ -52,8 +52,7 @@ namespace Lobby {
 			int realCount = 0;
 			
 			for (int i = 1; i < subStrs.Length; i++) {	
-				string str = subStrs[i];
-				string[] subStrs2 = str.Split('"');
+				string[] subStrs2 = subStrs[i].Split('"');
 				// In the text after the closing quote, the title runs up to "</a>". Substring(1)
 				// drops the leading ">".
 				if(subStrs2.Length >= 2 && realCount < maxBulletin) {
@@ -118,8 +117,7 @@ namespace Lobby {
 			
 			int realCount = 0;
 			for (int i = 1; i < subStrs.Length; i++) {	
-				string str = subStrs[i];
-				string[] subStrs2 = str.Split('"');
+				string[] subStrs2 = subStrs[i].Split('"');
 				if(subStrs2.Length >= 2 && realCount < maxBulletin) {
 					// Event rows reuse the system prefab and are shown in green.
 					GameObject newGo = UnityEngine.Object.Instantiate(systemPrefab) as GameObject;
