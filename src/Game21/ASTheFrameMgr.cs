@@ -68,53 +68,53 @@ namespace Game21
 		{
 			// With w and h left at 3 this is 9 frames; the build loops below are hard-coded to
 			// 3x3, so other w or h values leave the arrays and loops out of step.
-			int num = w * h;
-			singleFields = new ASTheFrame[num];
-			allDestination = new int[num];
-			Vector3[] array = new Vector3[]
+			int frameCount = w * h;
+			singleFields = new ASTheFrame[frameCount];
+			allDestination = new int[frameCount];
+			Vector3[] columnPositions = new Vector3[]
 			{
 				new Vector3(256f, 142f),
 				new Vector3(256f, -21f),
 				new Vector3(256f, -182f)
 			};
-			int num2 = 0;
+			int frameIndex = 0;
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.framePrefeb);
+				GameObject column = UnityEngine.Object.Instantiate<GameObject>(this.framePrefeb);
 				// Only the middle column gets its own soft-clipped panel, and the centre special
 				// symbol objects are reparented into it, so they clip with frame 4.
 				if (i == 1)
 				{
-					UIPanel uipanel = gameObject.AddComponent<UIPanel>();
+					UIPanel uipanel = column.AddComponent<UIPanel>();
 					uipanel.depth = 1;
 					uipanel.clipping = UIDrawCall.Clipping.SoftClip;
 					uipanel.baseClipRegion = new Vector4(14f, 0f, 550f, 157f);
 					uipanel.clipSoftness = Vector2.zero;
 				}
-				gameObject.transform.parent = base.transform;
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject.transform.localPosition = array[i];
-				ASTheFrameList component = gameObject.GetComponent<ASTheFrameList>();
+				column.transform.parent = base.transform;
+				column.transform.localScale = new Vector3(1f, 1f, 1f);
+				column.transform.localPosition = columnPositions[i];
+				ASTheFrameList frameList = column.GetComponent<ASTheFrameList>();
 				if (i == 1)
 				{
-					GameObject gameObject2 = component.gameObject;
-					ASRef.instance.AnimationFrameSP5.transform.parent = gameObject2.transform;
+					GameObject middleColumn = frameList.gameObject;
+					ASRef.instance.AnimationFrameSP5.transform.parent = middleColumn.transform;
 					ASRef.instance.AnimationFrameSP5.transform.localPosition = new Vector3(9f, 0f, 0f);
-					ASRef.instance.MiddleSpriteDown.gameObject.transform.parent = gameObject2.transform;
-					ASRef.instance.MiddleSpriteLight.gameObject.transform.parent = gameObject2.transform;
+					ASRef.instance.MiddleSpriteDown.gameObject.transform.parent = middleColumn.transform;
+					ASRef.instance.MiddleSpriteLight.gameObject.transform.parent = middleColumn.transform;
 				}
 				for (int j = 0; j < 3; j++)
 				{
 					// Frames are numbered column by column: column i holds indices 3i..3i+2, so
 					// index 4 is always the centre frame.
-					this.singleFields[num2] = component.ASTheFrame[j];
+					this.singleFields[frameIndex] = frameList.ASTheFrame[j];
 					// The start symbol is drawn from all but the last three texture names.
-					int num3 = UnityEngine.Random.Range(0, this.textureNames.Length - 3);
-					this.singleFields[num2].construct(this, this.atlasOneFrame, this.textureNames, this.textureHeight, num2, num3);
-					this.singleFields[num2].EventStop += new Action<string>(EventStopFrameFun);
-					this.singleFields[num2].EventOver += new Action<string>(EventOverFrameFun);
-					this.singleFields[num2].EventPlaySound += new Action<string>(EventPlaySoundFun);
-					num2++;
+					int start = UnityEngine.Random.Range(0, this.textureNames.Length - 3);
+					this.singleFields[frameIndex].construct(this, this.atlasOneFrame, this.textureNames, this.textureHeight, frameIndex, start);
+					this.singleFields[frameIndex].EventStop += new Action<string>(EventStopFrameFun);
+					this.singleFields[frameIndex].EventOver += new Action<string>(EventOverFrameFun);
+					this.singleFields[frameIndex].EventPlaySound += new Action<string>(EventPlaySoundFun);
+					frameIndex++;
 				}
 			}
 			// The prefab is hidden only after all three copies are made, so each copy keeps its
@@ -233,10 +233,10 @@ namespace Game21
 			// value, which yields the tenth stop.
 			if (frameIndex == 15)
 			{
-				int num = UnityEngine.Random.Range(0, this.textureNames.Length - 3);
+				int start = UnityEngine.Random.Range(0, this.textureNames.Length - 3);
 				this.singleFields[4].gameObject.SetActive(true);
 				this.singleFields[4].autoStopTick = 30;
-				this.singleFields[4].Begin(this.singleFields[4].sp, num);
+				this.singleFields[4].Begin(this.singleFields[4].sp, start);
 			}
 		}
 
@@ -325,14 +325,14 @@ namespace Game21
 		{
 			if (this.alphaSw)
 			{
-				UISprite component = ASRef.instance.AnimationFrameSP5.GetComponent<UISprite>();
+				UISprite overlaySprite = ASRef.instance.AnimationFrameSP5.GetComponent<UISprite>();
 				// At 2.5 per second the fade from 1 to 0 takes about 0.4 s.
 				this.alphaValue -= Time.deltaTime * 2.5f;
 				if (this.alphaValue < 0f)
 				{
 					this.alphaValue = 1f;
 					this.alphaSw = false;
-					component.alpha = 1f;
+					overlaySprite.alpha = 1f;
 					ASRef.instance.AnimationFrameSP5.SetActive(false);
 					// After the fade, frame 4 takes the animation of its sp value, which must be a
 					// valid atlas index.
@@ -340,7 +340,7 @@ namespace Game21
 				}
 				else
 				{
-					component.alpha = this.alphaValue;
+					overlaySprite.alpha = this.alphaValue;
 				}
 			}
 		}
