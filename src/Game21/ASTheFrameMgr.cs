@@ -120,8 +120,7 @@ namespace Game21
 			// The prefab is hidden only after all three copies are made, so each copy keeps its
 			// active state.
 			this.framePrefeb.SetActive(false);
-			AS2DAnimationTime component2 = ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>();
-			component2.EventEveryAction += new Action<AS2DAnimationTime, int>(EventEveryActionFun);
+			ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>().EventEveryAction += new Action<AS2DAnimationTime, int>(EventEveryActionFun);
 		}
 
 		public void PlayAnimation(int Line)
@@ -162,7 +161,7 @@ namespace Game21
 					ASRef.instance.MiddleSpriteDown.gameObject.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
 					ASRef.instance.MiddleSpriteLight.gameObject.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
 					ASRef.instance.AnimationFrameSP5.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
-					bool flag = GameNetworkMgr.Current.Transmit(new byte[]
+					GameNetworkMgr.Current.aox(new byte[]
 					{
 						24
 					});
@@ -245,8 +244,7 @@ namespace Game21
 			ASRef.instance.MiddleSpriteDown.gameObject.SetActive(false);
 			ASRef.instance.MiddleSpriteLight.SetActive(false);
 			ASRef.instance.AnimationFrameSP5.SetActive(true);
-			AS2DAnimationTime component = ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>();
-			component.Play(true);
+			ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>().Play(true);
 		}
 
 		public void SetFinalFrame(int index, int last, int addSP = -1)
@@ -260,16 +258,14 @@ namespace Game21
 				if (last > 9)
 				{
 					ASRef.instance.MiddleSpriteDown.spriteName = this.textureNames[last];
-					UISprite component = ASRef.instance.MiddleSpriteLight.GetComponent<UISprite>();
-					component.spriteName = this.LightName[last - 10];
+					ASRef.instance.MiddleSpriteLight.GetComponent<UISprite>().spriteName = this.LightName[last - 10];
 				}
 			}
 			// A special centre symbol plays its animation on the shared overlay and hides frame
 			// 4's own animation frame.
 			if (index == 4 && last > 9)
 			{
-				AS2DAnimationTime component2 = ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>();
-				component2.SetNewAnimation(this.altasAnimation[last], this.altasAnimation[last].spriteList[0].name, 15, 1);
+				ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>().SetNewAnimation(this.altasAnimation[last], this.altasAnimation[last].spriteList[0].name, 15, 1);
 				ASRef.instance.AnimationFrame[4].gameObject.SetActive(false);
 			}
 			else
@@ -404,8 +400,7 @@ namespace Game21
 				this.singleFields[i].EventOver -= new Action<string>(this.EventOverFrameFun);
 				this.singleFields[i].EventPlaySound -= new Action<string>(this.EventPlaySoundFun);
 			}
-			AS2DAnimationTime component = ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>();
-			component.EventEveryAction -= new Action<AS2DAnimationTime, int>(this.EventEveryActionFun);
+			ASRef.instance.AnimationFrameSP5.GetComponent<AS2DAnimationTime>().EventEveryAction -= new Action<AS2DAnimationTime, int>(this.EventEveryActionFun);
 		}
 	}
 }
