@@ -62,31 +62,31 @@ namespace Game12New
 		public void SetListenMJ()
 		{
 			// Each tile is two characters, so a six-character string gives three tiles.
-			int num = m_Main.m_DataMgr.m_sListen.Length / 2;
+			int tileCount = m_Main.m_DataMgr.m_sListen.Length / 2;
 			// Half the row width: three tiles give 120, spanning -120 to 120.
-			int num2 = 40 * num;
-			while (m_listMJ.Count < num)
+			int halfWidth = 40 * tileCount;
+			while (m_listMJ.Count < tileCount)
 			{
 				// Tile objects are created only when needed and reused on later calls.
 				m_listMJ.Add(NGUITools.AddChild(m_goListen, m_Main.m_GamePanel.m_PrefabMJ).GetComponent<CMahjong>());
 			}
 			// Extra pooled tiles from a longer earlier list are hidden.
-			for (int i = num; i < m_listMJ.Count; i++)
+			for (int i = tileCount; i < m_listMJ.Count; i++)
 			{
 				m_listMJ[i].gameObject.SetActive(value: false);
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < tileCount; j++)
 			{
 				m_listMJ[j].SetMahjong(m_Main.m_DataMgr.m_sListen.Substring(j * 2, 2), isLarge: true);
-				// Tiles are 80 apart starting at -num2 + 12; three tiles sit at -108, -28, 52.
-				m_listMJ[j].SetPos(-num2 + 80 * j + 12, 46f);
+				// Tiles are 80 apart starting at -halfWidth + 12; three tiles sit at -108, -28, 52.
+				m_listMJ[j].SetPos(-halfWidth + 80 * j + 12, 46f);
 				m_listMJ[j].SetDepth(35);
 			}
 			// The side frames sit 5 past each edge and the middle sprite stretches to the full 2 *
-			// num2 width.
-			SetFramePos(m_tmFrameL, -num2 - 5, 0f);
-			SetFramePos(m_tmFrameR, num2 + 5, 0f);
-			m_spFrameM.width = num2 * 2;
+			// halfWidth width.
+			SetFramePos(m_tmFrameL, -halfWidth - 5, 0f);
+			SetFramePos(m_tmFrameR, halfWidth + 5, 0f);
+			m_spFrameM.width = halfWidth * 2;
 			m_goListen.SetActive(value: true);
 			m_goText.SetActive(value: false);
 		}
