@@ -389,32 +389,32 @@ namespace Game60.BonusGame
         /// means every animal is asleep at the same moment, and its index is listed. The comparison
         /// stops at the shortest strip.
         /// </summary>
-        private static string GetCheck(string str0, string str1, string str2, string str3)
+        private static string GetCheck(string strip0, string strip1, string strip2, string strip3)
         {
             var result = "\nError Sleep: \n";
             IsError = false;
 
-            int minLength = str0.Length;
-            if (minLength > str1.Length)
+            int minLength = strip0.Length;
+            if (minLength > strip1.Length)
             {
-                minLength = str1.Length;
+                minLength = strip1.Length;
             }
 
-            if (minLength > str2.Length)
+            if (minLength > strip2.Length)
             {
-                minLength = str2.Length;
+                minLength = strip2.Length;
             }
 
-            if (minLength > str3.Length)
+            if (minLength > strip3.Length)
             {
-                minLength = str3.Length;
+                minLength = strip3.Length;
             }
 
             for (var i = 0; i < minLength; i++)
             {
-                if (str0[i] == str1[i] && str1[i] == str2[i] && str2[i] == str3[i])
+                if (strip0[i] == strip1[i] && strip1[i] == strip2[i] && strip2[i] == strip3[i])
                 {
-                    if (str0[i] == 'Z')
+                    if (strip0[i] == 'Z')
                     {
                         result += i + "\n";
                         IsError = true;
