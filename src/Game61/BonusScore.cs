@@ -106,9 +106,9 @@ namespace Game61
         /// <summary>
         /// Shows only the total, skipping the equation phase.
         /// </summary>
-        public void Play(int num)
+        public void Play(int score)
         {
-            m_iScore = num;
+            m_iScore = score;
             m_TotalScore.SetNum(m_iScore, "score_number_", 93);
             m_vScale = Vector3.zero;
             m_Trans.localScale = m_vScale;
