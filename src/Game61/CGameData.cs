@@ -218,14 +218,14 @@ namespace Game61
                 if (m_iServerWinMoney != m_iWinMoney)
                 {
                     m_bError = true;
-                    string str = "[Game61] Money Error! CM=" + m_iWinMoney + " , SM=" + m_iServerWinMoney;
+                    string message = "[Game61] Money Error! CM=" + m_iWinMoney + " , SM=" + m_iServerWinMoney;
                     bt.position = 0;
-                    string str2 = string.Empty;
+                    string packetBytes = string.Empty;
                     while (bt.available > 0)
                     {
-                        str2 += bt.readUnsignedByte() + ",";
+                        packetBytes += bt.readUnsignedByte() + ",";
                     }
-                    ErrorReport.SendDebugLog("Game61", str, str2);
+                    ErrorReport.SendDebugLog("Game61", message, packetBytes);
                 }
             }
             else
@@ -396,9 +396,9 @@ namespace Game61
                 {
                     SLineData LineData = Data.GameSlotSets[i].ListLines[j];
                     int idx;
-                    for (int czy = 0; czy < Data.GameSlotSets[i].ListLines[j].LineCount;++czy)
+                    for (int reel = 0; reel < Data.GameSlotSets[i].ListLines[j].LineCount;++reel)
                     {
-                        idx = m_LineMap[LineData.LineIndex][czy] + i * 20;
+                        idx = m_LineMap[LineData.LineIndex][reel] + i * 20;
                         if (!Data.PlayIcons.Contains(idx))
                         {
                             Data.PlayIcons.Add(idx);
