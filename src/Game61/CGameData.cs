@@ -288,10 +288,10 @@ namespace Game61
             }
             if (eType == enuGameType.Normal)
             {
-                int iWildCount = (int)bt.readUnsignedByte();       
+                int iWildCount = bt.readUnsignedByte();       
                 for (i = 0; i < iWildCount; ++i)
                 {
-                    m_listWildIndex.Add((int)bt.readUnsignedByte());
+                    m_listWildIndex.Add(bt.readUnsignedByte());
                 }
                 // Wild positions are global indices from 0 to 59, where each block of 20 is one
                 // board. They are sorted so that SetNormalGod scans each board's icons forward in
