@@ -94,29 +94,29 @@ public static class MissionAchieveNetwork {
             // 達成 / 移除任務
             case (byte)MissionCmdCode.RemoveMission:
             case (byte)MissionCmdCode.FinishMission:
-                int id1 = BitConverter.ToUInt16(Data, Index);
-                MissionStatus ms;
+                int missionId = BitConverter.ToUInt16(Data, Index);
+                MissionStatus status;
                 if (command == (byte)MissionCmdCode.RemoveMission)
                 {
-                    ms = MissionStatus.Remove;
+                    status = MissionStatus.Remove;
                 }
                 else
                 {
-                    ms = MissionStatus.Finished;
+                    status = MissionStatus.Finished;
                 }
-                SetMissionStatus(id1, ms);
+                SetMissionStatus(missionId, status);
                 break;
 
             #region 成就系統
             case (byte)AchieveCmdCode.ACH_ACH:
                 byte GameNo = Data[Index++];
-                int index1 = Data[Index];
+                int achieveNo = Data[Index];
 
                 // For game 7 and index 3, this gives "4007" + "03", so finalIndex = 400703.
-                int finalIndex = int.Parse(string.Format("4{0:D3}", GameNo) + string.Format("{0:D2}", index1));
-                string str1 = CAchievementFileMgr.instance.GetAchieveTitle(GameNo, finalIndex);
+                int finalIndex = int.Parse(string.Format("4{0:D3}", GameNo) + string.Format("{0:D2}", achieveNo));
+                string title = CAchievementFileMgr.instance.GetAchieveTitle(GameNo, finalIndex);
                 // The message is shown only when the achievement table has a title for this ID.
-                if (str1 != string.Empty)
+                if (title != string.Empty)
                 {
                     if(XMain.instance!= null)
                     {
@@ -130,11 +130,11 @@ public static class MissionAchieveNetwork {
                             }
                         }
                     }
-                    string s = string.Format(RentetiaUtility.GetSystemMsg(21197), RentetiaUtility.GetGameName(GameNo), str1);
+                    string message = string.Format(RentetiaUtility.GetSystemMsg(21197), RentetiaUtility.GetGameName(GameNo), title);
                     // Like the checks above, this uses lobby only when it exists.
                     if (XMain.instance != null && XMain.instance.lobby != null)
-                        XMain.instance.lobby.AddSystemMessage(s);
-                    UIMsgBox.Show(s, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+                        XMain.instance.lobby.AddSystemMessage(message);
+                    UIMsgBox.Show(message, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 }
                 break;
             case (byte)AchieveCmdCode.ACH_ACTIVE: // 活躍度
