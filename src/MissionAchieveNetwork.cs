@@ -69,7 +69,7 @@ public static class MissionAchieveNetwork {
                 Mission.Content = TextTool.safeGetUTF16String(Data, Index, Length);
                 Index += Length;
                 Mission.Status = (command == (byte)MissionCmdCode.UpdateMissionData) ? MissionStatus.Acceptable : MissionStatus.Running;
-                Mission.GameNo = (int)Data[Index++];
+                Mission.GameNo = Data[Index++];
 
                 // A mission that already exists is not replaced, so resent data does not update
                 // its caption or status.
