@@ -34,11 +34,11 @@ public static class MissionAchieveNetwork {
         {
             // The mission number is written with BitConverter, so its byte order follows the
             // platform, little-endian on common targets.
-            XMain.instance.send(Combine(new byte[] { 0x00, 0x0B, 0x04 }, BitConverter.GetBytes(MissionNo)));
+            XMain.instance.send(Combine(new byte[] { 0x00, 0x0B, (byte)MissionCmdCode.RcvMission }, BitConverter.GetBytes(MissionNo)));
         }
         else if (Type == 1)
         {
-            XMain.instance.send(Combine(new byte[] { 0x00, 0x0B, 0x05 }, BitConverter.GetBytes(MissionNo)));
+            XMain.instance.send(Combine(new byte[] { 0x00, 0x0B, (byte)MissionCmdCode.AbortMission }, BitConverter.GetBytes(MissionNo)));
         }
     }
 
