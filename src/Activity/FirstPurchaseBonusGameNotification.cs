@@ -103,20 +103,20 @@ namespace Activity
 		private void OnBeforeGameFinished()
 		{
 			bool flag = EventDelegate.Remove(this.mGameControlManager.OnBeforeScoreEnd, new EventDelegate.Callback(this.OnBeforeGameFinished));
-			AdvertisingPageProvider componentInChildren = XMain.instance.lobby.GetComponentInChildren<AdvertisingPageProvider>();
-			if (componentInChildren == null)
+			AdvertisingPageProvider pageProvider = XMain.instance.lobby.GetComponentInChildren<AdvertisingPageProvider>();
+			if (pageProvider == null)
 			{
 				return;
 			}
-			InAppPurchaseGameAdPage inAppPurchaseGameAdPage = componentInChildren.OpenAdvertisingPage<InAppPurchaseGameAdPage>();
-			if (inAppPurchaseGameAdPage == null)
+			InAppPurchaseGameAdPage adPage = pageProvider.OpenAdvertisingPage<InAppPurchaseGameAdPage>();
+			if (adPage == null)
 			{
 				return;
 			}
-			inAppPurchaseGameAdPage.OnActingEvent += new Action<object>(this.OnClickPurchase);
-			inAppPurchaseGameAdPage.OnClosingEvent += new Action<object>(this.OnClosingAdPage);
-			inAppPurchaseGameAdPage.SetMoney(this.mGameWinScore);
-			this.mAdverstingPage = inAppPurchaseGameAdPage;
+			adPage.OnActingEvent += new Action<object>(this.OnClickPurchase);
+			adPage.OnClosingEvent += new Action<object>(this.OnClosingAdPage);
+			adPage.SetMoney(this.mGameWinScore);
+			this.mAdverstingPage = adPage;
 			// Saves the auto-bet value minus one and sets it to 0 so auto play stops behind the
 			// page; e.g. 5 is stored as 4 and restored on close.
 			this.mAutoTimes = this.mGameControlManager.m_AutoBet.GetBetValue() - 1;
