@@ -43,7 +43,7 @@ namespace Activity
 
 		private void OnDestroy()
 		{
-			bool flag = GameNetworkMgr.OnRcvNetworkData.Remove(new GameNetworkMgr.RcvNetworkData(this.OnRecvData));
+			GameNetworkMgr.OnRcvNetworkData.Remove(new GameNetworkMgr.RcvNetworkData(this.OnRecvData));
 			if (this.mAdverstingPage != null)
 			{
 				this.mAdverstingPage.OnActingEvent -= new Action<object>(this.OnClickPurchase);
@@ -52,7 +52,7 @@ namespace Activity
 			}
 			if (this.mGameControlManager != null)
 			{
-				bool flag2 = EventDelegate.Remove(this.mGameControlManager.OnBeforeScoreEnd, new EventDelegate.Callback(this.OnBeforeGameFinished));
+				EventDelegate.Remove(this.mGameControlManager.OnBeforeScoreEnd, new EventDelegate.Callback(this.OnBeforeGameFinished));
 				// Restores auto-bet if the scene ends while the ad page is still up and
 				// OnClosingAdPage has not run.
 				if (this.mAutoTimes >= 0)
@@ -102,7 +102,7 @@ namespace Activity
 
 		private void OnBeforeGameFinished()
 		{
-			bool flag = EventDelegate.Remove(this.mGameControlManager.OnBeforeScoreEnd, new EventDelegate.Callback(this.OnBeforeGameFinished));
+			EventDelegate.Remove(this.mGameControlManager.OnBeforeScoreEnd, new EventDelegate.Callback(this.OnBeforeGameFinished));
 			AdvertisingPageProvider pageProvider = XMain.instance.lobby.GetComponentInChildren<AdvertisingPageProvider>();
 			if (pageProvider == null)
 			{
