@@ -4,7 +4,7 @@ public class MyMainController : A.DeterministClient, IDisposable
 {
 	public delegate void FUNDEF_VoidEvent();
 
-	public delegate void FUNDEF_VoidEvent1Str(string str1);
+	public delegate void FUNDEF_VoidEvent1Str(string reason);
 
 	public MainService main;
 
@@ -84,9 +84,9 @@ public class MyMainController : A.DeterministClient, IDisposable
 			{
 				this.serviceManager.graphicThreadTick();
 			}
-            catch (Exception value)
+            catch (Exception exception)
 			{
-				ErrorReport.SendExceptionLog("MainController.graphicTick", value);
+				ErrorReport.SendExceptionLog("MainController.graphicTick", exception);
 			}
 		}
 	}
