@@ -15,7 +15,7 @@ using UnityEngine.Networking;
 public partial class XMain : MonoBehaviour
 {
 	public delegate void FUNDEF_VoidEvent();
-	public delegate void FUNDEF_VoidEvent1Str(string str1);
+	public delegate void FUNDEF_VoidEvent1Str(string msg);
 
     public AssetBundleLoader assetbundleLoader;
 
@@ -169,11 +169,11 @@ public partial class XMain : MonoBehaviour
 	{
 		if(instantMsg == null)
 			return;
-		UILabel ss = instantMsg.transform.GetChild(2).GetComponent<UILabel>();
-		if(ss == null)
+		UILabel msgLabel = instantMsg.transform.GetChild(2).GetComponent<UILabel>();
+		if(msgLabel == null)
 			return;
-		TweenAlpha ss1 = instantMsg.GetComponent<TweenAlpha>();
-		if(ss1 == null)
+		TweenAlpha msgFade = instantMsg.GetComponent<TweenAlpha>();
+		if(msgFade == null)
 			return;
 		if(lobby != null && lobby.panelItems != null)
 		{
@@ -181,10 +181,10 @@ public partial class XMain : MonoBehaviour
 			if(item != null)
 				item.hideEndPanel();
 		}
-		ss.text = msg;
+		msgLabel.text = msg;
 		instantMsg.SetActive(true);
-		ss1.ResetToBeginning();
-		ss1.PlayForward();
+		msgFade.ResetToBeginning();
+		msgFade.PlayForward();
 	}
 	
 	public void HideInstantMsg()
@@ -519,7 +519,7 @@ public partial class XMain : MonoBehaviour
 		{
 			if(int.TryParse(tokens[1], out code))
 			{
-				if(code == A.Link.MainServiceCode)
+				if(code == A.aj.agb)
 					msg = RentetiaUtility.GetSystemMsg(12048) + System.Environment.NewLine + RentetiaUtility.GetSystemMsg(12049);
 			}
 			else
@@ -1290,7 +1290,7 @@ public partial class XMain : MonoBehaviour
 
         if (systemTextLoader.Success == true)
         {
-			A.Link.OnSystemTextsLoaded();
+			A.aj.ahx();
 			result.Set(true, CoroutineError.None);
 		}
         else
@@ -1677,19 +1677,19 @@ public partial class XMain : MonoBehaviour
 	
 	public static int gameServiceCode = 0; 
 	int curAddServiceCode;
-	public bool addService(A.NetworkHandler user, int serviceCode)
+	public bool addService(A.bu user, int serviceCode)
 	{
 		bool result = false;
 		if(controller != null && controller.serviceManager != null)
 		{
-			result = controller.serviceManager.AddService(user, serviceCode);
+			result = controller.serviceManager.anq(user, serviceCode);
 			XMain.gameServiceCode = serviceCode; 
 		}
 		if(!result)
 		{
 			UIMsgBox.Show(RentetiaUtility.GetSystemMsg(21219) + serviceCode, Logout, null, MsgBoxType.MsgBoxType_Ok);
 		}
-		else if(serviceCode != A.Link.MainServiceCode && serviceCode != (A.Link.MainServiceCode + 19))
+		else if(serviceCode != A.aj.agb && serviceCode != (A.aj.agb + 19))
 		{
 			curAddServiceCode = serviceCode;
 			
@@ -1711,7 +1711,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.serviceManager.RemoveService(serviceCode, (string)null);
+		controller.serviceManager.anq(serviceCode, (string)null);
 		XMain.gameServiceCode = 0; 
 	}
 	
@@ -1725,12 +1725,12 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.link == null) return false;
-		controller.serviceManager.link.ReleaseHeldPackets();
+		if(controller.serviceManager.amw == null) return false;
+		controller.serviceManager.amw.aie();
 		return true;
 	}
 
-	public bool CheckQueueDataCallback(A.Link.HeldPacketFilter callback)
+	public bool CheckQueueDataCallback(A.aj.av callback)
 	{
 		if(callback == null)
 			return false;
@@ -1742,8 +1742,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.link == null) return false;
-		controller.serviceManager.link.heldPacketFilter = callback;
+		if(controller.serviceManager.amw == null) return false;
+		controller.serviceManager.amw.ahs = callback;
 		return true;
 	}
 	
@@ -1948,10 +1948,10 @@ public partial class XMain : MonoBehaviour
 		string imeiSerialNo = RentetiaUtility.IMEI_or_Serial;
 		byte[] sendType = new byte[]{0, 3, 6};
 		byte[] sysBytes = string.IsNullOrEmpty(systemInfo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (systemInfo);
-		byte[] sysLen = A.NetUtil.ToShortBytes(sysBytes.Length);
+		byte[] sysLen = A.br.aol(sysBytes.Length);
 		byte[] imeiSerialNoBytes = string.IsNullOrEmpty(imeiSerialNo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (imeiSerialNo);
-		byte[] imeiSerialNoLen = A.NetUtil.ToShortBytes(imeiSerialNoBytes.Length);
-		byte[] oSpacket = A.NetUtil.Concat(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
+		byte[] imeiSerialNoLen = A.br.aol(imeiSerialNoBytes.Length);
+		byte[] oSpacket = A.br.aoi(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
 		send(oSpacket);
 		
 	}
@@ -1965,8 +1965,8 @@ public partial class XMain : MonoBehaviour
 			return;
 		byte[] sendType = new byte[]{0, 3, 3};
 		byte[] sourceBytes = System.Text.Encoding.Unicode.GetBytes(firstInstallSource);
-		byte[] sourceLen = A.NetUtil.ToShortBytes(sourceBytes.Length);
-		bool result = send(A.NetUtil.Concat(sendType, sourceLen, sourceBytes));
+		byte[] sourceLen = A.br.aol(sourceBytes.Length);
+		bool result = send(A.br.aoi(sendType, sourceLen, sourceBytes));
 		PlayerPrefs.SetInt("FirstInstallSource", 1);
 		PlayerPrefs.Save();
 	}
@@ -1982,15 +1982,15 @@ public partial class XMain : MonoBehaviour
 		byte[] sendType = new byte[]{0, 3, 2};
 		string installApk = "game.rentetia.hd.ios";
 		byte[] installApkBytes = System.Text.Encoding.Unicode.GetBytes(installApk);
-		byte[] installApkLen = A.NetUtil.ToShortBytes(installApkBytes.Length);
+		byte[] installApkLen = A.br.aol(installApkBytes.Length);
 		string token = string.IsNullOrEmpty(pushToken) ? string.Empty : pushToken;
 		byte[] pushTokenBytes = System.Text.Encoding.Unicode.GetBytes(token);
-		byte[] pushTokenLen = A.NetUtil.ToShortBytes(pushTokenBytes.Length);
+		byte[] pushTokenLen = A.br.aol(pushTokenBytes.Length);
 
         string uid = string.IsNullOrEmpty(userId) ? string.Empty : userId;
 		byte[] userIdBytes = System.Text.Encoding.Unicode.GetBytes(uid);
-        byte[] userIdLen = A.NetUtil.ToShortBytes(userIdBytes.Length);
-        bool result = send(A.NetUtil.Concat(sendType, userIdLen, userIdBytes,
+        byte[] userIdLen = A.br.aol(userIdBytes.Length);
+        bool result = send(A.br.aoi(sendType, userIdLen, userIdBytes,
 			installApkLen, installApkBytes, 
 			pushTokenLen, pushTokenBytes));
     }
@@ -2237,8 +2237,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return System.DateTime.MinValue;
 		}
-		if(controller.serviceManager.link == null) return System.DateTime.MinValue;
-		return controller.serviceManager.link.lastAliveSent;
+		if(controller.serviceManager.amw == null) return System.DateTime.MinValue;
+		return controller.serviceManager.amw.ago;
 	}
 	public bool send(byte[] data)
 	{
@@ -2257,17 +2257,17 @@ public partial class XMain : MonoBehaviour
 			delayPackets.Add (new ByteArray(data));
 			return true;
 		}
-		return controller.main.Transmit(data);
+		return controller.main.aox(data);
 	}
 	
 	public void checkPlayerMoney()
 	{
 		if(gameServiceCode == 0) return;
 		gameServiceCode = 0;
-		string sn = Lobby.BasicInfo.playerName;
-		if(string.IsNullOrEmpty(sn)) return;
+		string playerName = Lobby.BasicInfo.playerName;
+		if(string.IsNullOrEmpty(playerName)) return;
 		byte[] sendType = new byte[]{0, 15, 14};
-		byte[] data = A.NetUtil.Concat(sendType, System.Text.Encoding.Unicode.GetBytes (sn));
+		byte[] data = A.br.aoi(sendType, System.Text.Encoding.Unicode.GetBytes (playerName));
 		send(data);
 	}
 	List<ByteArray> delayPackets = new List<ByteArray>();
@@ -2284,7 +2284,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.main.Transmit(data);
+		controller.main.aox(data);
 	}
 
 	
@@ -2298,8 +2298,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.link == null) return false;
-		return controller.serviceManager.link.Send(serviceCode, new ByteArray(data));
+		if(controller.serviceManager.amw == null) return false;
+		return controller.serviceManager.amw.ahw(serviceCode, new ByteArray(data));
 	}
 	
 	public string[] GetGooglePlayTradeLocalData()
