@@ -748,7 +748,7 @@ public partial class XMain : MonoBehaviour
 	public bool LoadSceneWithLoading(string sceneName){
 			if(sceneName.Contains("DEMO"))
 			{
-				bool b = BundleLoader.Create ("GameDemoTeach", OnGameDemoTeachLoaded, false, false);
+				BundleLoader.Create ("GameDemoTeach", OnGameDemoTeachLoaded, false, false);
 				ShowLoading(null, 0, false);
 				LoadSceneName = sceneName;
 			}
@@ -2186,7 +2186,7 @@ public partial class XMain : MonoBehaviour
 		try
 		{
 			AndroidJNI.AttachCurrentThread();
-			int result2 = AndroidJNI.PushLocalFrame (0);
+			AndroidJNI.PushLocalFrame (0);
 			using(AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
 				using(AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
