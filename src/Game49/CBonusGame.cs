@@ -162,12 +162,12 @@ namespace Game49
 		/// Hands the score manager its end-callback list and appends onScoreRunEnd to it. Each call
 		/// appends one more entry.
 		/// </summary>
-		public void init(bool b = false)
+		public void init(bool testMode = false)
 		{
 			this.m_ScoreMgr.Mgr = GameRoot.instance.m_GameControl;
 			this.m_ScoreMgr.onRunScoreEnd = this.m_listOnRunScoreEnd;
 			this.m_listOnRunScoreEnd.Add(new EventDelegate(new EventDelegate.Callback(this.onScoreRunEnd)));
-			this.m_AniMgr.setTestMode(b);
+			this.m_AniMgr.setTestMode(testMode);
 		}
 		public void SetGameMgr(int index)
 		{
