@@ -519,7 +519,7 @@ public partial class XMain : MonoBehaviour
 		{
 			if(int.TryParse(tokens[1], out code))
 			{
-				if(code == A.aj.agb)
+				if(code == A.Link.MainServiceCode)
 					msg = RentetiaUtility.GetSystemMsg(12048) + System.Environment.NewLine + RentetiaUtility.GetSystemMsg(12049);
 			}
 			else
@@ -1290,7 +1290,7 @@ public partial class XMain : MonoBehaviour
 
         if (systemTextLoader.Success == true)
         {
-			A.aj.ahx();
+			A.Link.OnSystemTextsLoaded();
 			result.Set(true, CoroutineError.None);
 		}
         else
@@ -1677,19 +1677,19 @@ public partial class XMain : MonoBehaviour
 	
 	public static int gameServiceCode = 0; 
 	int curAddServiceCode;
-	public bool addService(A.bu user, int serviceCode)
+	public bool addService(A.NetworkHandler user, int serviceCode)
 	{
 		bool result = false;
 		if(controller != null && controller.serviceManager != null)
 		{
-			result = controller.serviceManager.anq(user, serviceCode);
+			result = controller.serviceManager.AddService(user, serviceCode);
 			XMain.gameServiceCode = serviceCode; 
 		}
 		if(!result)
 		{
 			UIMsgBox.Show(RentetiaUtility.GetSystemMsg(21219) + serviceCode, Logout, null, MsgBoxType.MsgBoxType_Ok);
 		}
-		else if(serviceCode != A.aj.agb && serviceCode != (A.aj.agb + 19))
+		else if(serviceCode != A.Link.MainServiceCode && serviceCode != (A.Link.MainServiceCode + 19))
 		{
 			curAddServiceCode = serviceCode;
 			
@@ -1711,7 +1711,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.serviceManager.anq(serviceCode, (string)null);
+		controller.serviceManager.RemoveService(serviceCode, (string)null);
 		XMain.gameServiceCode = 0; 
 	}
 	
@@ -1725,12 +1725,12 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.aie();
+		if(controller.serviceManager.link == null) return false;
+		controller.serviceManager.link.ReleaseHeldPackets();
 		return true;
 	}
 
-	public bool CheckQueueDataCallback(A.aj.av callback)
+	public bool CheckQueueDataCallback(A.Link.HeldPacketFilter callback)
 	{
 		if(callback == null)
 			return false;
@@ -1742,8 +1742,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		controller.serviceManager.amw.ahs = callback;
+		if(controller.serviceManager.link == null) return false;
+		controller.serviceManager.link.heldPacketFilter = callback;
 		return true;
 	}
 	
@@ -1948,10 +1948,10 @@ public partial class XMain : MonoBehaviour
 		string imeiSerialNo = RentetiaUtility.IMEI_or_Serial;
 		byte[] sendType = new byte[]{0, 3, 6};
 		byte[] sysBytes = string.IsNullOrEmpty(systemInfo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (systemInfo);
-		byte[] sysLen = A.br.aol(sysBytes.Length);
+		byte[] sysLen = A.NetUtil.ToShortBytes(sysBytes.Length);
 		byte[] imeiSerialNoBytes = string.IsNullOrEmpty(imeiSerialNo) ? new byte[0] : System.Text.Encoding.Unicode.GetBytes (imeiSerialNo);
-		byte[] imeiSerialNoLen = A.br.aol(imeiSerialNoBytes.Length);
-		byte[] oSpacket = A.br.aoi(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
+		byte[] imeiSerialNoLen = A.NetUtil.ToShortBytes(imeiSerialNoBytes.Length);
+		byte[] oSpacket = A.NetUtil.Concat(sendType, sysLen, sysBytes, imeiSerialNoLen, imeiSerialNoBytes);
 		send(oSpacket);
 		
 	}
@@ -1965,8 +1965,8 @@ public partial class XMain : MonoBehaviour
 			return;
 		byte[] sendType = new byte[]{0, 3, 3};
 		byte[] sourceBytes = System.Text.Encoding.Unicode.GetBytes(firstInstallSource);
-		byte[] sourceLen = A.br.aol(sourceBytes.Length);
-		bool result = send(A.br.aoi(sendType, sourceLen, sourceBytes));
+		byte[] sourceLen = A.NetUtil.ToShortBytes(sourceBytes.Length);
+		bool result = send(A.NetUtil.Concat(sendType, sourceLen, sourceBytes));
 		PlayerPrefs.SetInt("FirstInstallSource", 1);
 		PlayerPrefs.Save();
 	}
@@ -1982,15 +1982,15 @@ public partial class XMain : MonoBehaviour
 		byte[] sendType = new byte[]{0, 3, 2};
 		string installApk = "game.rentetia.hd.ios";
 		byte[] installApkBytes = System.Text.Encoding.Unicode.GetBytes(installApk);
-		byte[] installApkLen = A.br.aol(installApkBytes.Length);
+		byte[] installApkLen = A.NetUtil.ToShortBytes(installApkBytes.Length);
 		string token = string.IsNullOrEmpty(pushToken) ? string.Empty : pushToken;
 		byte[] pushTokenBytes = System.Text.Encoding.Unicode.GetBytes(token);
-		byte[] pushTokenLen = A.br.aol(pushTokenBytes.Length);
+		byte[] pushTokenLen = A.NetUtil.ToShortBytes(pushTokenBytes.Length);
 
         string uid = string.IsNullOrEmpty(userId) ? string.Empty : userId;
 		byte[] userIdBytes = System.Text.Encoding.Unicode.GetBytes(uid);
-        byte[] userIdLen = A.br.aol(userIdBytes.Length);
-        bool result = send(A.br.aoi(sendType, userIdLen, userIdBytes,
+        byte[] userIdLen = A.NetUtil.ToShortBytes(userIdBytes.Length);
+        bool result = send(A.NetUtil.Concat(sendType, userIdLen, userIdBytes,
 			installApkLen, installApkBytes, 
 			pushTokenLen, pushTokenBytes));
     }
@@ -2237,8 +2237,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return System.DateTime.MinValue;
 		}
-		if(controller.serviceManager.amw == null) return System.DateTime.MinValue;
-		return controller.serviceManager.amw.ago;
+		if(controller.serviceManager.link == null) return System.DateTime.MinValue;
+		return controller.serviceManager.link.lastAliveSent;
 	}
 	public bool send(byte[] data)
 	{
@@ -2257,7 +2257,7 @@ public partial class XMain : MonoBehaviour
 			delayPackets.Add (new ByteArray(data));
 			return true;
 		}
-		return controller.main.aox(data);
+		return controller.main.Transmit(data);
 	}
 	
 	public void checkPlayerMoney()
@@ -2267,7 +2267,7 @@ public partial class XMain : MonoBehaviour
 		string playerName = Lobby.BasicInfo.playerName;
 		if(string.IsNullOrEmpty(playerName)) return;
 		byte[] sendType = new byte[]{0, 15, 14};
-		byte[] data = A.br.aoi(sendType, System.Text.Encoding.Unicode.GetBytes (playerName));
+		byte[] data = A.NetUtil.Concat(sendType, System.Text.Encoding.Unicode.GetBytes (playerName));
 		send(data);
 	}
 	List<ByteArray> delayPackets = new List<ByteArray>();
@@ -2284,7 +2284,7 @@ public partial class XMain : MonoBehaviour
 		{
 			return;
 		}
-		controller.main.aox(data);
+		controller.main.Transmit(data);
 	}
 
 	
@@ -2298,8 +2298,8 @@ public partial class XMain : MonoBehaviour
 		{
 			return false;
 		}
-		if(controller.serviceManager.amw == null) return false;
-		return controller.serviceManager.amw.ahw(serviceCode, new ByteArray(data));
+		if(controller.serviceManager.link == null) return false;
+		return controller.serviceManager.link.Send(serviceCode, new ByteArray(data));
 	}
 	
 	public string[] GetGooglePlayTradeLocalData()

@@ -161,7 +161,7 @@ namespace Game21
 					ASRef.instance.MiddleSpriteDown.gameObject.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
 					ASRef.instance.MiddleSpriteLight.gameObject.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
 					ASRef.instance.AnimationFrameSP5.transform.localPosition = new Vector3(this.singleFields[4].upPic.gameObject.transform.localPosition.x, this.singleFields[4].upPic.gameObject.transform.localPosition.y);
-					GameNetworkMgr.Current.aox(new byte[]
+					GameNetworkMgr.Current.Transmit(new byte[]
 					{
 						24
 					});
