@@ -73,16 +73,15 @@ namespace Valravik {
             }
 
             // Every per-cell array holds 25 entries, so SLOT_NUM * ITEM_NUM must not exceed 25.
-            vboomEffect = new UISprite[25];
-            vboom2Effect = new UISprite[25];
+            vboomEffect = new UISprite[GameData.CELLS];
+            vboom2Effect = new UISprite[GameData.CELLS];
 
-            boomGSpriteAniCtrl = new CAnimate[25];
-            boom2GSpriteAniCtrl = new CAnimate[25];
-            boom3AniCtrl = new UIWidget[25];
+            boomGSpriteAniCtrl = new CAnimate[GameData.CELLS];
+            boom2GSpriteAniCtrl = new CAnimate[GameData.CELLS];
+            boom3AniCtrl = new UIWidget[GameData.CELLS];
 
             Transform slot;
             int index = 0;
-            int index2 = 0;
 
             // Array positions come from a running counter, while object names use i*5 + j. The two
             // agree only when ITEM_NUM is 5, and other code relies on the column*5 + row layout.
@@ -93,20 +92,20 @@ namespace Valravik {
 
                 for (int j = 0; j < Game42MainGame.GetInstance.ITEM_NUM; ++j)
                 {
-                    GameObject obj = null;
+                    GameObject boomObj = null;
 
-                    obj = Instantiate(boom) as GameObject;
-                    obj.transform.parent = slot.transform;
-                    obj.transform.localScale = new Vector3(1, 1, 1);
+                    boomObj = Instantiate(boom) as GameObject;
+                    boomObj.transform.parent = slot.transform;
+                    boomObj.transform.localScale = new Vector3(1, 1, 1);
                     // Rows are spaced 96 units apart from y = 170 downward, giving 170, 74, -22,
                     // -118 and -214.
-                    obj.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
-                    obj.name = "BoomA_" + (i * 5 + j).ToString();
-                    vboomEffect[index] = obj.GetComponent<UISprite>();
+                    boomObj.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
+                    boomObj.name = "BoomA_" + (i * 5 + j).ToString();
+                    vboomEffect[index] = boomObj.GetComponent<UISprite>();
                     vboomEffect[index].spriteName = "conA_1";
                     vboomEffect[index].depth = 3;
 
-                    boomGSpriteAniCtrl[index] = obj.GetComponent<CAnimate>();
+                    boomGSpriteAniCtrl[index] = boomObj.GetComponent<CAnimate>();
                     // The effect is driven manually through tick() and stopped right away, so
                     // nothing shows until playBoom.
                     boomGSpriteAniCtrl[index].setInitAnimate(vboomEffect[index], false, index, 2f, 17, false);
@@ -116,17 +115,17 @@ namespace Valravik {
                     boomGSpriteAniCtrl[index].m_funFinish += FinishBoom;
 
 
-                    GameObject obj2 = null;
+                    GameObject boom2Obj = null;
 
-                    obj2 = Instantiate(boom2) as GameObject;
-                    obj2.transform.parent = slot.transform;
-                    obj2.transform.localScale = new Vector3(1, 1, 1);
-                    obj2.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
-                    obj2.name = "BoomB_" + (i * 5 + j);
-                    vboom2Effect[index] = obj2.GetComponent<UISprite>();
+                    boom2Obj = Instantiate(boom2) as GameObject;
+                    boom2Obj.transform.parent = slot.transform;
+                    boom2Obj.transform.localScale = new Vector3(1, 1, 1);
+                    boom2Obj.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
+                    boom2Obj.name = "BoomB_" + (i * 5 + j);
+                    vboom2Effect[index] = boom2Obj.GetComponent<UISprite>();
                     vboom2Effect[index].spriteName = "conB_1";
                     
-                    boom2GSpriteAniCtrl[index] = obj2.GetComponent<CAnimate>();
+                    boom2GSpriteAniCtrl[index] = boom2Obj.GetComponent<CAnimate>();
                     boom2GSpriteAniCtrl[index].setInitAnimate(vboom2Effect[index], false, index, 2f, 10, false);
                     boom2GSpriteAniCtrl[index].stop();
 
@@ -135,14 +134,14 @@ namespace Valravik {
 
 
                     //Boom
-                    GameObject obj3 = null;
+                    GameObject boom3Obj = null;
 
-                    obj3 = Instantiate(boom3) as GameObject;
-                    obj3.transform.parent = slot.transform;
-                    obj3.transform.localScale = new Vector3(1, 1, 1);
-                    obj3.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
-                    obj3.name = "BoomD_" + (i*5+j);
-                    boom3AniCtrl[index] = obj3.GetComponent<UIWidget>();
+                    boom3Obj = Instantiate(boom3) as GameObject;
+                    boom3Obj.transform.parent = slot.transform;
+                    boom3Obj.transform.localScale = new Vector3(1, 1, 1);
+                    boom3Obj.transform.localPosition = new Vector3(0, 170 - j * 96, 0);
+                    boom3Obj.name = "BoomD_" + (i*5+j);
+                    boom3AniCtrl[index] = boom3Obj.GetComponent<UIWidget>();
                     CBonusIconBoom boomComp = boom3AniCtrl[index].GetComponentInChildren<CBonusIconBoom>();
                     boomComp.setIconBoom(boom3AniCtrl[index]);
                     boomComp.m_FUNFinish += FinishBoom3;
@@ -150,7 +149,6 @@ namespace Valravik {
                     boom3AniCtrl[index].gameObject.SetActive(false);
 
                     index += 1;
-                    index2 += 1;
                 }
             }
         }
@@ -165,17 +163,17 @@ namespace Valravik {
             for (int j = 0; j < ary.Count; j++)
             {
 
-                List<int> col1 = ary[j];
+                List<int> column = ary[j];
 
-                for (int i = 0; i < col1.Count; i++)
+                for (int i = 0; i < column.Count; i++)
                 {
-                    if (col1[i] != 6)
+                    if (column[i] != 6)
                     {
-                        boomGSpriteAniCtrl[j * 5 + i].setPicStr(sBoomName);
+                        boomGSpriteAniCtrl[j * GameData.ROWS + i].setPicStr(sBoomName);
                     }
                     else
                     {
-                        boomGSpriteAniCtrl[j * 5 + i].setPicStr(sBoom2Name);
+                        boomGSpriteAniCtrl[j * GameData.ROWS + i].setPicStr(sBoom2Name);
                     }
                     
                 }
@@ -309,7 +307,7 @@ namespace Valravik {
             boom2GSpriteAniCtrl[index].play();
             // Listeners learn that this cell's first burst has ended as its second stage starts.
             if (m_FUNFinish != null)
-                m_FUNFinish((int)index);
+                m_FUNFinish(index);
 
             yield return new WaitForSeconds(0.03f);
         }
