@@ -25,12 +25,12 @@ namespace Valravik {
         public void setUpPot(int index)
         {
 
-            int num = indexExAni(index);
+            int clipIndex = indexExAni(index);
 
             // Level 0 plays the empty clip without the fill sound.
             if (index != 0)
                 SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(8), false, SoundPlayer.FadeType.None);
-            m_PotAni.Play(m_AniName[num]);
+            m_PotAni.Play(m_AniName[clipIndex]);
         }
 
         public void setDownPot()
@@ -53,37 +53,37 @@ namespace Valravik {
         /// </summary>
         int indexExAni(int index)
         {
-            int index1 = 0;
+            int clipIndex = 0;
             if (index == 0)
             {
-                index1 = 0;
+                clipIndex = 0;
             }
             else if (index == 1)
             {
-                index1 = 1;
+                clipIndex = 1;
             }
             else if (index == 2)
             {
-                index1 = 4;
+                clipIndex = 4;
             }
             else if (index == 3)
             {
-                index1 = 7;
+                clipIndex = 7;
             }
             else if (index == 4)
             {
-                index1 = 10;
+                clipIndex = 10;
             }
             else if (index == 5)
             {
-                index1 = 13;
+                clipIndex = 13;
             }
             else if (index >= 6 )
             {
-                index1 = 16;
+                clipIndex = 16;
             }
-            m_iNowIndex = index1;
-            return index1;
+            m_iNowIndex = clipIndex;
+            return clipIndex;
         }
 
         /// <summary>

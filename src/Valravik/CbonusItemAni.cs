@@ -63,21 +63,21 @@ namespace Valravik
             float ay = ((aryPos[3].y - aryPos[0].y) - cy) - by;
             float tSquared = t * t;
             float tCubed = tSquared * t;
-            Vector2 vector = new Vector2();
-            vector.x = (((ax * tCubed) + (bx * tSquared)) + (cx * t)) + aryPos[0].x;
-            vector.y = (((ay * tCubed) + (by * tSquared)) + (cy * t)) + aryPos[0].y;
-            return vector;
+            Vector2 point = new Vector2();
+            point.x = (((ax * tCubed) + (bx * tSquared)) + (cx * t)) + aryPos[0].x;
+            point.y = (((ay * tCubed) + (by * tSquared)) + (cy * t)) + aryPos[0].y;
+            return point;
         }
 
         public void setStart(Vector3 StartPos, int index)
         {
             base.transform.localPosition = StartPos;
             // Targets for index 0, 1 and 2 lie at x 600, 492 and 384, all at y -255.
-            Vector2 vector = new Vector2(600f - (index * 108f), -255f);
+            Vector2 target = new Vector2(600f - (index * 108f), -255f);
             // Control points sit 200 above the start, near the midpoint in x, 50 either side, so
             // the path arcs up before landing.
-            Vector2 vector2 = new Vector2(((StartPos.x + vector.x) / 2f) + 20f, StartPos.y + 200f);
-            this.m_aryPos = new Vector2[] { new Vector2(StartPos.x, StartPos.y), new Vector2(vector2.x - 50f, vector2.y), new Vector2(vector2.x + 50f, vector2.y), new Vector2(vector.x, vector.y) };
+            Vector2 peak = new Vector2(((StartPos.x + target.x) / 2f) + 20f, StartPos.y + 200f);
+            this.m_aryPos = new Vector2[] { new Vector2(StartPos.x, StartPos.y), new Vector2(peak.x - 50f, peak.y), new Vector2(peak.x + 50f, peak.y), new Vector2(target.x, target.y) };
             base.gameObject.SetActive(true);
             this.m_bStart = true;
         }
@@ -91,8 +91,8 @@ namespace Valravik
 
         public void ReadyEnd()
         {
-            Vector2 vector = this.m_aryPos[3];
-            base.transform.localPosition = new Vector3(vector.x, vector.y);
+            Vector2 endPos = this.m_aryPos[3];
+            base.transform.localPosition = new Vector3(endPos.x, endPos.y);
             this.candyItem.onElimiateDone();
         }
     }
