@@ -74,18 +74,15 @@ namespace Valravik
 		/// </summary>
 		private void Update()
 		{
-			bool keyDown = Input.GetKeyDown(KeyCode.F5);
-			if (keyDown)
+			if (Input.GetKeyDown(KeyCode.F5))
 			{
 				this.SetWhichCandyShow(this.WhichCandy, this.CandyCount, this.CandyIconName, this.FlyRaduis, this.EffectState, true, false);
 			}
-			bool keyDown2 = Input.GetKeyDown(KeyCode.F6);
-			if (keyDown2)
+			if (Input.GetKeyDown(KeyCode.F6))
 			{
 				this.StartRecoverCandy(this.WhichCandy, this.CandyCount);
 			}
-			bool keyDown3 = Input.GetKeyDown(KeyCode.F7);
-			if (keyDown3)
+			if (Input.GetKeyDown(KeyCode.F7))
 			{
 				this.StartRecoverCandy(1, 1);
 				this.StartRecoverCandy(2, 1);
@@ -93,18 +90,14 @@ namespace Valravik
 				this.StartRecoverCandy(4, 1);
 				this.StartRecoverCandy(5, 1);
 			}
-			bool flag = this.BonusCandySate == 0;
-			if (!flag)
+			if (this.BonusCandySate != 0)
 			{
-				bool flag2 = this.BonusCandySate == 1;
-				if (flag2)
+				if (this.BonusCandySate == 1)
 				{
 					this.m_TimeCount++;
-					bool flag3 = this.m_TimeCount < this.StartTime;
-					if (flag3)
+					if (this.m_TimeCount < this.StartTime)
 					{
-						bool flag4 = this.m_TimeCount == 1;
-						if (flag4)
+						if (this.m_TimeCount == 1)
 						{
 							// Asks for groups 1 to 6, so AllCandy needs at least six entries or
 							// the sixth call throws; a count of 1 makes the radius random.
@@ -159,13 +152,12 @@ namespace Valravik
 		/// The passed radius is ignored: one candy gets a random radius of 1 to 4 (Random.Range
 		/// with ints excludes the top), any other count gets 50.
 		/// </summary>
-		public void SetWhichCandyShow(int _Num, int _CandyCount, string _SpriteName, int _Raduis, int _EffectState, bool _AlphaShow = true, bool _InAlphaShow = false)
+		public void SetWhichCandyShow(int _WhichCandy, int _CandyCount, string _SpriteName, int _Raduis, int _EffectState, bool _AlphaShow = true, bool _InAlphaShow = false)
 		{
-			this.WhichCandy = _Num;
+			this.WhichCandy = _WhichCandy;
 			this.CandyCount = _CandyCount;
-			this.AllCandy[_Num - 1].ResetPos();
-			bool flag = this.CandyCount == 1;
-			if (flag)
+			this.AllCandy[_WhichCandy - 1].ResetPos();
+			if (this.CandyCount == 1)
 			{
 				_Raduis = UnityEngine.Random.Range(1, 5);
 			}
@@ -173,7 +165,7 @@ namespace Valravik
 			{
 				_Raduis = 50;
 			}
-			this.AllCandy[_Num - 1].SetCandyState(_CandyCount, _SpriteName, _Raduis, _EffectState, _AlphaShow, _InAlphaShow);
+			this.AllCandy[_WhichCandy - 1].SetCandyState(_CandyCount, _SpriteName, _Raduis, _EffectState, _AlphaShow, _InAlphaShow);
 		}
 
 		public bool GetFlyAnimOver(int _WhichCandyGroup)
@@ -216,10 +208,10 @@ namespace Valravik
 			}
 			for (int j = 5; j >= 0; j--)
 			{
-				int num = UnityEngine.Random.Range(0, j);
-				int num2 = this.candyRandomArr[num];
-				this.candyRandomArr[num] = this.candyRandomArr[j];
-				this.candyRandomArr[j] = num2;
+				int pick = UnityEngine.Random.Range(0, j);
+				int picked = this.candyRandomArr[pick];
+				this.candyRandomArr[pick] = this.candyRandomArr[j];
+				this.candyRandomArr[j] = picked;
 			}
 		}
 
