@@ -163,8 +163,8 @@ namespace Valravik
 			this.bTest = true;
 			// The bet is sent in units of 100: 250 becomes 2 here and only 200 is charged or sent;
 			// under 100 gives 0 and the spin is refused.
-			long num = this.m_GameControlMgr.totalBetValue / 100L;
-			if (num <= 0L)
+			long betCount = this.m_GameControlMgr.totalBetValue / 100L;
+			if (betCount <= 0L)
 			{
 				this.bTest = false;
 				this.m_bBonusTest = false;
@@ -175,9 +175,9 @@ namespace Valravik
 			this.m_GameControlMgr.setBtnExitEnabled(false);
 			if (!GameRoot.instance.m_MainGame.OfflineMode)
 			{
-				// The check uses the rounded-down bet (num * 100), not totalBetValue, so the same
+				// The check uses the rounded-down bet (betCount * 100), not totalBetValue, so the same
 				// amount is checked as is deducted.
-				if (Lobby.BasicInfo.Money - num * 100L < 0L)
+				if (Lobby.BasicInfo.Money - betCount * 100L < 0L)
 				{
 					UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
 					this.m_GameControlMgr.setBtnBetEnabled(true);
@@ -187,16 +187,16 @@ namespace Valravik
 				}
 				if (XMain.instance.lobby != null)
 				{
-					Lobby.BasicInfo.Money -= num * 100L;
+					Lobby.BasicInfo.Money -= betCount * 100L;
 				}
-				byte[] array = new byte[2];
-				array[0] = 20;
+				byte[] packet = new byte[2];
+				packet[0] = 20;
 				// The bet count is cast to one byte, so it must stay at 255 or below (a total bet
 				// under 25600) to arrive unchanged.
-				array[1] = (byte)num;
+				packet[1] = (byte)betCount;
 				this.m_GameControlMgr.m_HistoricalInfo._bPlaying = true;
-				Lobby.ItemPanel.UseDockCard(ref array);
-				GameNetworkMgr.Current.Transmit(array);
+				Lobby.ItemPanel.UseDockCard(ref packet);
+				GameNetworkMgr.Current.aox(packet);
 				return;
 			}
 			else
@@ -391,24 +391,24 @@ namespace Valravik
 				this.m_iWaitAddScore += currentPaylineScore;
 				if (this.m_Combo.getAction)
 				{
-					int num = this.m_iWaitAddScore;
-					int num2 = 0;
+					int pending = this.m_iWaitAddScore;
+					int boosted = 0;
 					// At exactly 50 percent the total is multiplied by 6 and then divided by 4
 					// (1.5x): 400 becomes 600.
 					if (this.m_Combo.getPrecent() == 50)
 					{
-						num2 = num * (this.m_Combo.getPrecent() / 10 + 1);
-						num2 /= 4;
+						boosted = pending * (this.m_Combo.getPrecent() / 10 + 1);
+						boosted /= 4;
 					}
 					else
 					{
 						// For other percentages the division is integer, so anything below 100
 						// gives 1x and 100 to 199 gives 2x: 400 at 80 percent stays 400.
-						num2 = num * (this.m_Combo.getPrecent() / 100 + 1);
+						boosted = pending * (this.m_Combo.getPrecent() / 100 + 1);
 					}
 					// The boosted value replaces the running total, so later lines in the same
 					// round are boosted again on top of it.
-					this.m_iWaitAddScore = num2;
+					this.m_iWaitAddScore = boosted;
 					this.m_scoreObj.transform.localPosition = new Vector3(-8f, -60f, 0f);
 					this.m_ParticleEffect.gameObject.transform.localPosition = new Vector3(-8f, -60f, 0f);
 					this.m_ParticleEffect.m_Plane.transform.localPosition = new Vector3(-8f, -208f, 0f);
@@ -480,7 +480,7 @@ namespace Valravik
 
 		public void AddGameControlMgrTotel()
 		{
-			this.m_GameControlMgr.scoreValue += (long)this.m_iWaitAddScore;
+			this.m_GameControlMgr.scoreValue += this.m_iWaitAddScore;
 			this.m_iCurrentWin = this.m_GameControlMgr.scoreValue;
 			this.m_iWaitAddScore = 0;
 		}
@@ -555,11 +555,11 @@ namespace Valravik
 			{
 				// Message 23 tells the server the round has finished; message 20 with the bet
 				// count started it.
-				byte[] numArray = new byte[]
+				byte[] packet = new byte[]
 				{
 					23
 				};
-				GameNetworkMgr.Current.Transmit(numArray);
+				GameNetworkMgr.Current.aox(packet);
 			}
 			if (this.m_iCurrentWin > 0L)
 			{
@@ -677,14 +677,14 @@ namespace Valravik
 			// Two bytes are read and dropped before the 25 board bytes; the rest of the buffer
 			// goes to the bonus history, so the read order must match the message.
 			data.readInt(2);
-			int[] array = new int[25];
-			for (int i = 0; i < 25; i++)
+			int[] board = new int[GameData.CELLS];
+			for (int i = 0; i < GameData.CELLS; i++)
 			{
-				array[i] = data.readUnsignedByte();
+				board[i] = data.readUnsignedByte();
 			}
-			for (int j = 0; j < 25; j++)
+			for (int j = 0; j < GameData.CELLS; j++)
 			{
-				this.initResult[j] = array[j];
+				this.initResult[j] = board[j];
 			}
 			this.SetInitResult();
 			this.m_BonusRounds.recvUpdateHistory(data);
@@ -692,28 +692,28 @@ namespace Valravik
 
 		private void SetInitResult()
 		{
-			System.Collections.Generic.List<System.Collections.Generic.List<int>> list = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
+			System.Collections.Generic.List<System.Collections.Generic.List<int>> board = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
 			// Builds 5 lists of 5 from the 25 values in row-major order (index i * 5 + j);
 			// offline, each cell is random from 0 to 7.
 			for (int i = 0; i < 5; i++)
 			{
-				System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>();
+				System.Collections.Generic.List<int> column = new System.Collections.Generic.List<int>();
 				for (int j = 0; j < 5; j++)
 				{
 					if (!GameRoot.instance.m_MainGame.OfflineMode)
 					{
-						list2.Add(this.initResult[i * 5 + j]);
+						column.Add(this.initResult[i * 5 + j]);
 					}
 					else
 					{
-						list2.Add((int)(UnityEngine.Random.value * 8f));
+						column.Add((int)(UnityEngine.Random.value * 8f));
 					}
 				}
-				list.Add(list2);
+				board.Add(column);
 			}
 			this.m_MainBG.enableMask(MainBG.BgState.Normal);
-			this.m_CandyPanel.reset(list);
-			list.Clear();
+			this.m_CandyPanel.reset(board);
+			board.Clear();
 		}
 
 		private void Reset()
