@@ -16,31 +16,31 @@ public class EquipItems : MonoBehaviour
 		{
 			if (this.itemIDs.Length > 0)
 			{
-				InvEquipment component = base.GetComponent<InvEquipment>();
-				if (component == null)
+				InvEquipment equipment = base.GetComponent<InvEquipment>();
+				if (equipment == null)
 				{
-					component = base.gameObject.AddComponent<InvEquipment>();
+					equipment = base.gameObject.AddComponent<InvEquipment>();
 				}
-				int num = 12;
+				int qualityLevels = (int)InvGameItem.Quality._LastDoNotUse;
 				int i = 0;
-				int num2 = this.itemIDs.Length;
-				while (i < num2)
+				int count = this.itemIDs.Length;
+				while (i < count)
 				{
-					int num3 = this.itemIDs[i];
+					int itemID = this.itemIDs[i];
 					// Unknown IDs are logged and skipped, and the remaining items are still
 					// equipped.
-					InvBaseItem invBaseItem = InvDatabase.FindByID(num3);
+					InvBaseItem invBaseItem = InvDatabase.FindByID(itemID);
 					if (invBaseItem != null)
 					{
-						InvGameItem invGameItem = new InvGameItem(num3, invBaseItem);
+						InvGameItem invGameItem = new InvGameItem(itemID, invBaseItem);
 						// The int overload excludes the maximum, so quality is 0 to 11.
-						invGameItem.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num);
+						invGameItem.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityLevels);
 						invGameItem.itemLevel = NGUITools.RandomRange(invBaseItem.minItemLevel, invBaseItem.maxItemLevel);
-						component.Equip(invGameItem);
+						equipment.Equip(invGameItem);
 					}
 					else
 					{
-						UnityEngine.Debug.LogWarning("Can't resolve the item ID of " + num3);
+						UnityEngine.Debug.LogWarning("Can't resolve the item ID of " + itemID);
 					}
 					i++;
 				}
