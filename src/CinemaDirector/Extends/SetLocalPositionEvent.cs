@@ -40,19 +40,19 @@ namespace CinemaDirector.Extends
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
-			for (int i = 0; i < list.Count; i++)
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Transform item = list [i];
-				if (item != null)
+				Transform actor = actors [i];
+				if (actor != null)
 				{
 					// One revert entry per non-null actor, restoring localPosition to its value
 					// when cached.
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, item, "localPosition", item.localPosition));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, actor, "localPosition", actor.localPosition));
 				}
 			}
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
         #region IRevertable implemented

@@ -42,19 +42,19 @@ namespace CinemaDirector.Extends
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
-			for (int i = 0; i < list.Count; i++)
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Transform item = list [i];
-				if (item != null)
+				Transform actor = actors [i];
+				if (actor != null)
 				{
 					// One revert entry per non-null actor, holding the local rotation from when
 					// the state was cached.
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, item, "localRotation", item.localRotation));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, actor, "localRotation", actor.localRotation));
 				}
 			}
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
 

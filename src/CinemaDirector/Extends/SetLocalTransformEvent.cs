@@ -25,21 +25,21 @@ namespace CinemaDirector.Extends
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
-			for (int i = 0; i < list.Count; i++)
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Transform item = list [i];
-				if (item != null)
+				Transform actor = actors [i];
+				if (actor != null)
 				{
 					// Each actor gets three revert entries, one each for position, rotation and
 					// scale.
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, item, "localPosition", item.localPosition));
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, item, "localRotation", item.localRotation));
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, item, "localScale", item.localScale));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, actor, "localPosition", actor.localPosition));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, actor, "localRotation", actor.localRotation));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, actor, "localScale", actor.localScale));
 				}
 			}
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
 		#region CinemaActorEvent implemented

@@ -33,32 +33,32 @@ namespace CinemaDirector.Extends
 			// previous matches propertyValues by index; changing the array after Initialize
 			// misaligns it with Reverse.
 			previous = new bool[propertyValues.Length];
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				Material material = component.sharedMaterial;
-				component.GetPropertyBlock (propBlock);
+				Material material = renderer.sharedMaterial;
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					BoolProperty boolProperty = propertyValues [i];
                     // A shader float counts as true when it is above zero.
-                    bool flag = material.GetFloat(boolProperty.name) > 0f;
+                    bool isOn = material.GetFloat(boolProperty.name) > 0f;
 					
 					// Seeds the block with the material's own values, so Trigger's "previous"
 					// reads reflect the material rather than an empty block.
-					propBlock.SetFloat (boolProperty.name, flag ? 1 : 0);
+					propBlock.SetFloat (boolProperty.name, isOn ? 1 : 0);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Trigger (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					BoolProperty boolProperty = propertyValues [i];
@@ -68,52 +68,51 @@ namespace CinemaDirector.Extends
 					propBlock.SetFloat (boolProperty.name, boolProperty.value ? 1 : 0);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Reverse (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					propBlock.SetFloat (propertyValues [i].name, previous [i] ? 1 : 0);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
 
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Renderer component = list[i].GetComponent<Renderer> ();
-				if (component != null)
+				Renderer renderer = actors[i].GetComponent<Renderer> ();
+				if (renderer != null)
 				{
-					Material sharedMaterial = component.sharedMaterial;
+					Material sharedMaterial = renderer.sharedMaterial;
 					MaterialPropertyBlock materialPropertyBlock = new MaterialPropertyBlock ();
-					component.GetPropertyBlock (materialPropertyBlock);
+					renderer.GetPropertyBlock (materialPropertyBlock);
 					for (int j = 0; j < propertyValues.Length; j++)
 					{
 						string name = propertyValues [j].name;
 						// The revert snapshot takes the shared material's values, not whatever the
 						// block held before.
-						float @float = sharedMaterial.GetFloat (name);
-						materialPropertyBlock.SetFloat (name, @float);
+						materialPropertyBlock.SetFloat (name, sharedMaterial.GetFloat (name));
 					}
 					
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, component, "SetPropertyBlock", materialPropertyBlock));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, renderer, "SetPropertyBlock", materialPropertyBlock));
 				}
 			}
 			
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
 

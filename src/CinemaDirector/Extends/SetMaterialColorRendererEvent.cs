@@ -32,30 +32,29 @@ namespace CinemaDirector.Extends
 			propBlock = new MaterialPropertyBlock ();
 			// previous matches propertyValues by index and is only filled on Trigger.
 			previous = new Color[propertyValues.Length];
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				Material sharedMaterial = component.sharedMaterial;
-				component.GetPropertyBlock (propBlock);
+				Material sharedMaterial = renderer.sharedMaterial;
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					ColorProperty colorProperty = propertyValues [i];
-					Color color = sharedMaterial.GetColor (colorProperty.name);
 					// Seeds the block with the material's colours, so the first Trigger records
 					// real values as "previous".
-					propBlock.SetColor (colorProperty.name, color);
+					propBlock.SetColor (colorProperty.name, sharedMaterial.GetColor (colorProperty.name));
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Trigger (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					ColorProperty colorProperty = propertyValues [i];
@@ -64,50 +63,49 @@ namespace CinemaDirector.Extends
 					propBlock.SetColor (colorProperty.name, colorProperty.value);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Reverse (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					propBlock.SetColor (propertyValues [i].name, previous [i]);
 				}
 
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
-			for (int i = 0; i < list.Count; i++)
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Renderer component = list[i].GetComponent<Renderer> ();
-				if (component != null)
+				Renderer renderer = actors[i].GetComponent<Renderer> ();
+				if (renderer != null)
 				{
-					Material sharedMaterial = component.sharedMaterial;
+					Material sharedMaterial = renderer.sharedMaterial;
 					MaterialPropertyBlock materialPropertyBlock = new MaterialPropertyBlock ();
-					component.GetPropertyBlock (materialPropertyBlock);
+					renderer.GetPropertyBlock (materialPropertyBlock);
 					for (int j = 0; j < propertyValues.Length; j++)
 					{
 						string name = propertyValues [j].name;
 						// The revert snapshot takes the shared material's colours for the listed
 						// names only; other block entries keep their current values.
-						Color color = sharedMaterial.GetColor (name);
-						materialPropertyBlock.SetColor (name, color);
+						materialPropertyBlock.SetColor (name, sharedMaterial.GetColor (name));
 					}
 
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, component, "SetPropertyBlock", materialPropertyBlock));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, renderer, "SetPropertyBlock", materialPropertyBlock));
 				}
 			}
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
         #region IRevertable implemented

@@ -32,30 +32,29 @@ namespace CinemaDirector.Extends
 			propBlock = new MaterialPropertyBlock ();
 			// previous matches propertyValues by index and is only filled on Trigger.
 			previous = new float[propertyValues.Length];
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				Material sharedMaterial = component.sharedMaterial;
-				component.GetPropertyBlock (propBlock);
+				Material sharedMaterial = renderer.sharedMaterial;
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					FloatProperty floatProperty = propertyValues [i];
-					float @float = sharedMaterial.GetFloat (floatProperty.name);
 					// Seeds the block with the material's values, so Trigger records real values
 					// rather than the block's defaults.
-					propBlock.SetFloat (floatProperty.name, @float);
+					propBlock.SetFloat (floatProperty.name, sharedMaterial.GetFloat (floatProperty.name));
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Trigger (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					FloatProperty floatProperty = propertyValues [i];
@@ -64,16 +63,16 @@ namespace CinemaDirector.Extends
 					propBlock.SetFloat (floatProperty.name, floatProperty.value);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public override void Reverse (GameObject Actor)
 		{
-			Renderer component = Actor.GetComponent<Renderer> ();
-			if (component != null)
+			Renderer renderer = Actor.GetComponent<Renderer> ();
+			if (renderer != null)
 			{
-				component.GetPropertyBlock (propBlock);
+				renderer.GetPropertyBlock (propBlock);
 				for (int i = 0; i < propertyValues.Length; i++)
 				{
 					// Restores the values saved by the last Trigger; if Trigger never ran, the
@@ -81,35 +80,34 @@ namespace CinemaDirector.Extends
 					propBlock.SetFloat (propertyValues [i].name, previous [i]);
 				}
 				
-				component.SetPropertyBlock (propBlock);
+				renderer.SetPropertyBlock (propBlock);
 			}
 		}
 
 		public CinemaDirector.Helpers.RevertInfo[] CacheState ()
 		{
-			List<Transform> list = new List<Transform> (GetActors ());
-			List<CinemaDirector.Helpers.RevertInfo> list2 = new List<CinemaDirector.Helpers.RevertInfo> ();
-			for (int i = 0; i < list.Count; i++)
+			List<Transform> actors = new List<Transform> (GetActors ());
+			List<CinemaDirector.Helpers.RevertInfo> revertInfos = new List<CinemaDirector.Helpers.RevertInfo> ();
+			for (int i = 0; i < actors.Count; i++)
 			{
-				Renderer component = list[i].GetComponent<Renderer> ();
-				if (component != null)
+				Renderer renderer = actors[i].GetComponent<Renderer> ();
+				if (renderer != null)
 				{
-					Material sharedMaterial = component.sharedMaterial;
+					Material sharedMaterial = renderer.sharedMaterial;
 					MaterialPropertyBlock materialPropertyBlock = new MaterialPropertyBlock ();
-					component.GetPropertyBlock (materialPropertyBlock);
+					renderer.GetPropertyBlock (materialPropertyBlock);
 					for (int j = 0; j < propertyValues.Length; j++)
 					{
 						string name = propertyValues [j].name;
 						// The revert snapshot takes the shared material's floats for the listed
 						// names.
-						float @float = sharedMaterial.GetFloat (name);
-						materialPropertyBlock.SetFloat (name, @float);
+						materialPropertyBlock.SetFloat (name, sharedMaterial.GetFloat (name));
 					}
 					
-					list2.Add (new CinemaDirector.Helpers.RevertInfo (this, component, "SetPropertyBlock", materialPropertyBlock));
+					revertInfos.Add (new CinemaDirector.Helpers.RevertInfo (this, renderer, "SetPropertyBlock", materialPropertyBlock));
 				}
 			}
-			return list2.ToArray ();
+			return revertInfos.ToArray ();
 		}
 
 
