@@ -58,10 +58,10 @@ namespace Game27
             this.m_nChipCount[0] = this.m_nTotalMoney / 100;
             this.m_nTotalMoney -= this.m_nChipCount[0] * 100;
             // Largest chips go first so they sit at the bottom of the stack.
-            for (int index1 = 5; index1 >= 0; --index1)
+            for (int kind = 5; kind >= 0; --kind)
             {
-                for (int index2 = 0; index2 < this.m_nChipCount[index1]; ++index2)
-                    this.m_nChipOrder.Add(index1);
+                for (int n = 0; n < this.m_nChipCount[kind]; ++n)
+                    this.m_nChipOrder.Add(kind);
             }
             this.drawChip();
         }
@@ -70,11 +70,11 @@ namespace Game27
         {
             // Creates only the sprites the pool is short of; sprites are never destroyed, only
             // hidden.
-            int count3 = this.m_nChipOrder.Count - this.m_sprChips.Count;
-            int num = this.m_nChipOrder.Count - this.m_nShowCount;
-            if (count3 > 0)
+            int shortfall = this.m_nChipOrder.Count - this.m_sprChips.Count;
+            int shownDelta = this.m_nChipOrder.Count - this.m_nShowCount;
+            if (shortfall > 0)
             {
-                for (int i = 0; i < count3; ++i)
+                for (int i = 0; i < shortfall; ++i)
                 {
                     GameObject gameObject = Object.Instantiate<GameObject>(this.m_goChip);
                     gameObject.transform.parent = this.gameObject.transform;
@@ -88,9 +88,9 @@ namespace Game27
             }
             // When the new stack is shorter, the surplus chips from the previous draw are faded
             // out from the top down.
-            if (num < 0)
+            if (shownDelta < 0)
             {
-                for (int i = 0; i < -num; ++i)
+                for (int i = 0; i < -shownDelta; ++i)
                     this.m_sprChips[this.m_nShowCount - i - 1].alpha = 0.0f;
             }
             this.m_nShowCount = 0;

@@ -27,16 +27,16 @@ namespace Game27
             for (int index = 0; index < this.m_nMaxCount; ++index)
             {
                 GameObject gameObject = Object.Instantiate<GameObject>(this.m_prefabResultUnit);
-                ResultUnit component = gameObject.GetComponent<ResultUnit>();
-                component.transform.parent = this.m_ScrollViewl.transform.Find("Grid");
-                component.transform.localScale = new Vector3(1f, 1f, 1f);
-                int num1 = index % 2 == 0 ? 0 : this.m_nWidthGap;
-                int num2 = index / 2 * -this.m_nHeightGap;
-                component.transform.localPosition = new Vector2(num1, num2);
+                ResultUnit unit = gameObject.GetComponent<ResultUnit>();
+                unit.transform.parent = this.m_ScrollViewl.transform.Find("Grid");
+                unit.transform.localScale = new Vector3(1f, 1f, 1f);
+                int x = index % 2 == 0 ? 0 : this.m_nWidthGap;
+                int y = index / 2 * -this.m_nHeightGap;
+                unit.transform.localPosition = new Vector2(x, y);
                 // Round labels are fixed here as 1 to m_nMaxCount; result -1 leaves the result
                 // text empty.
-                component.setUI(index + 1, 0, 0, 0, 0, -1);
-                this.m_listUIResult.Add(component);
+                unit.setUI(index + 1, 0, 0, 0, 0, -1);
+                this.m_listUIResult.Add(unit);
             }
         }
 

@@ -49,40 +49,40 @@ namespace Game27
             {
                 this.m_txtNumber.text = value.ToString();
                 // Only the difference is applied, so icons already shown keep their random looks.
-                int num1 = value - this.m_nNowNumber;
-                if (num1 > 0)
+                int delta = value - this.m_nNowNumber;
+                if (delta > 0)
                 {
-                    for (int index = 0; index < num1; ++index)
+                    for (int index = 0; index < delta; ++index)
                     {
                         // Counts above the icon array still update the label but add no icons.
                         if (this.m_nNowNumber + index < this.m_sprPerson.Length)
                         {
                             // Range(0, 4) gives 0 to 3; 2 and 3 both become p3, so p3 turns up
                             // twice as often.
-                            int num2 = Random.Range(0, 4);
+                            int look = Random.Range(0, 4);
                             UISprite personSprite = this.m_sprPerson[this.m_nNowNumber + index];
-                            string str;
-                            switch (num2)
+                            string spriteName;
+                            switch (look)
                             {
                                 case 0:
-                                    str = "p1";
+                                    spriteName = "p1";
                                     break;
                                 case 1:
-                                    str = "p2";
+                                    spriteName = "p2";
                                     break;
                                 default:
-                                    str = "p3";
+                                    spriteName = "p3";
                                     break;
                             }
-                            personSprite.spriteName = str;
+                            personSprite.spriteName = spriteName;
                             this.m_sprPerson[this.m_nNowNumber + index].alpha = 1f;
                         }
                     }
                 }
-                else if (num1 < 0)
+                else if (delta < 0)
                 {
-                    int num3 = num1 * -1;
-                    for (int index = 0; index < num3; ++index)
+                    int removed = delta * -1;
+                    for (int index = 0; index < removed; ++index)
                     {
                         if (this.m_nNowNumber - index - 1 < this.m_sprPerson.Length)
                             this.m_sprPerson[this.m_nNowNumber - index - 1].alpha = 0.0f;
