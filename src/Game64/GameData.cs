@@ -41,16 +41,16 @@ namespace Game64
     /// </summary>
     public int GetChipIndex(int money)
     {
-      int num1 = 0;
+      int chipIndex = 0;
       for (int index = 0; index < this.ChipValue.Length; ++index)
       {
         if (money == this.ChipValue[index])
         {
-          num1 = index;
+          chipIndex = index;
           break;
         }
       }
-      return num1;
+      return chipIndex;
     }
 
     /// <summary>
@@ -58,29 +58,29 @@ namespace Game64
     /// </summary>
     public string GetResultName(int result)
     {
-      string str = string.Empty;
+      string resultName = string.Empty;
       switch (result)
       {
         case 0:
-          str = "雙紅白";
+          resultName = "雙紅白";
           break;
         case 1:
-          str = "全紅雙";
+          resultName = "全紅雙";
           break;
         case 2:
-          str = "全白雙";
+          resultName = "全白雙";
           break;
         case 3:
-          str = "三紅單";
+          resultName = "三紅單";
           break;
         case 4:
-          str = "三白單";
+          resultName = "三白單";
           break;
         default:
-          str = "結果索引值錯誤";
+          resultName = "結果索引值錯誤";
           break;
       }
-      return str;
+      return resultName;
     }
 
     /// <summary>
@@ -88,32 +88,32 @@ namespace Game64
     /// </summary>
     public string GetBetAreaName(int index)
     {
-      string str = string.Empty;
+      string areaName = string.Empty;
       switch (index)
       {
         case 0:
-          str = "雙";
+          areaName = "雙";
           break;
         case 1:
-          str = "單";
+          areaName = "單";
           break;
         case 2:
-          str = "全紅";
+          areaName = "全紅";
           break;
         case 3:
-          str = "三紅";
+          areaName = "三紅";
           break;
         case 4:
-          str = "三白";
+          areaName = "三白";
           break;
         case 5:
-          str = "全白";
+          areaName = "全白";
           break;
         default:
-          str = "押注區索引錯誤";
+          areaName = "押注區索引錯誤";
           break;
       }
-      return str;
+      return areaName;
     }
   }
 }
