@@ -85,9 +85,9 @@ namespace Selnoto
                     {
                         // In untimed mode, the bar is scaled against 6, so energy 3 shows half
                         // full.
-                        float num = energy / 6f;
-                        barLPic.fillAmount = num;
-                        barRPic.fillAmount = num;
+                        float fill = energy / 6f;
+                        barLPic.fillAmount = fill;
+                        barRPic.fillAmount = fill;
                     }
                     else
                     {
@@ -102,9 +102,9 @@ namespace Selnoto
                             }
                             energy -= energyLimit;
                         }
-                        float num2 = energy / 14f;
-                        barLPic.fillAmount = num2;
-                        barRPic.fillAmount = num2;
+                        float fill = energy / 14f;
+                        barLPic.fillAmount = fill;
+                        barRPic.fillAmount = fill;
                     }
                 }
 
@@ -122,9 +122,9 @@ namespace Selnoto
                     gameObject.SetActive(false);
                 }
 
-                float num3 = energy / 6f;
-                barLPic.fillAmount = num3;
-                barRPic.fillAmount = num3;
+                float fill = energy / 6f;
+                barLPic.fillAmount = fill;
+                barRPic.fillAmount = fill;
             }
         }
 
