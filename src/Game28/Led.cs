@@ -54,47 +54,47 @@ namespace Game28
             // The lamps are spaced about 128-129 units apart along each strip.
             for (int i = 0; i < 16; i++)
             {
-                GameObject temp = Instantiate(aStripLedUnit);
-                temp.transform.parent = backG1.transform;
-                temp.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp.transform.localPosition = new Vector3(-289f, 261f, 0f);
-                UISprite sprite = temp.GetComponentInChildren<UISprite>();
+                GameObject ledObj = Instantiate(aStripLedUnit);
+                ledObj.transform.parent = backG1.transform;
+                ledObj.transform.localScale = new Vector3(1f, 1f, 1f);
+                ledObj.transform.localPosition = new Vector3(-289f, 261f, 0f);
+                UISprite sprite = ledObj.GetComponentInChildren<UISprite>();
                 sprite.name += i.ToString();
                 sprite.spriteName = "led1";
                 sprite.width = 23;
                 sprite.height = 63;
                 sprite.depth = 7;
 
-                GameObject temp2 = Instantiate(aStripAniUnit);
-                temp2.transform.parent = backG2.transform;
-                temp2.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp2.transform.localPosition = new Vector3(-289f, 261f, 0f);
-                UISprite sprite2 = temp2.GetComponentInChildren<UISprite>();
-                sprite2.name = "ledani" + i.ToString();
-                sprite2.spriteName = "Ledblue_1";
-                sprite2.width = 23;
-                sprite2.height = 63;
-                sprite2.gameObject.SetActive(false);
-                sprite2.depth = 8;
+                GameObject aniObj = Instantiate(aStripAniUnit);
+                aniObj.transform.parent = backG2.transform;
+                aniObj.transform.localScale = new Vector3(1f, 1f, 1f);
+                aniObj.transform.localPosition = new Vector3(-289f, 261f, 0f);
+                UISprite aniSprite = aniObj.GetComponentInChildren<UISprite>();
+                aniSprite.name = "ledani" + i.ToString();
+                aniSprite.spriteName = "Ledblue_1";
+                aniSprite.width = 23;
+                aniSprite.height = 63;
+                aniSprite.gameObject.SetActive(false);
+                aniSprite.depth = 8;
 
                 if (i < 4)
                 {
                     sprite.transform.localPosition = new Vector3(152f, -25f + i * -129f, 0f);
-                    sprite2.transform.localPosition = new Vector3(152f, -25f + i * -129f, 0f);
+                    aniSprite.transform.localPosition = new Vector3(152f, -25f + i * -129f, 0f);
                 }
                 else if (i >= 4 && i <= 7)  // 上方灯条
                 {
                     sprite.transform.localPosition = new Vector3(aStripLedX[i - 4], -6f, 0f);
                     sprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-                    sprite2.transform.localPosition = new Vector3(aStripLedX[i - 4], -6.5f, 0f);
-                    sprite2.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+                    aniSprite.transform.localPosition = new Vector3(aStripLedX[i - 4], -6.5f, 0f);
+                    aniSprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
                 }
                 else if (i >= 8 && i <= 11)
                 {
                     sprite.transform.localPosition = new Vector3(685f, -90f + (i - 8) * -128f, 0f);
                     sprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-                    sprite2.transform.localPosition = new Vector3(685f, -90f + (i - 8) * -128f, 0f);
-                    sprite2.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+                    aniSprite.transform.localPosition = new Vector3(685f, -90f + (i - 8) * -128f, 0f);
+                    aniSprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
                 }
                 else if (i >= 12 && i <= 15) // 下方灯条
                 {
@@ -102,9 +102,9 @@ namespace Game28
                     sprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
                     // Bottom lamps drop to depth 4, below the other lamps at 7 and 8.
                     sprite.depth = 4;
-                    sprite2.transform.localPosition = new Vector3((i - 12) * 128f + 255f, -498f, 0f);
-                    sprite2.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-                    sprite2.depth = 4;
+                    aniSprite.transform.localPosition = new Vector3((i - 12) * 128f + 255f, -498f, 0f);
+                    aniSprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+                    aniSprite.depth = 4;
                 }
 
                 aStripLed.Add(sprite);
@@ -112,12 +112,12 @@ namespace Game28
                 // Frame indices passed to CAnimate; the same three-frame setup is reused for the
                 // corner lamps.
                 List<int> aPlayPoint = new List<int>() { 2, 4, 6 };
-                CAnimate temp3 = sprite2.gameObject.AddComponent<CAnimate>();
-                temp3.setInitAnimate(sprite2, aName, true, aPlayPoint);
-                temp3.setSize(1.085f);
+                CAnimate ledAni = aniSprite.gameObject.AddComponent<CAnimate>();
+                ledAni.setInitAnimate(aniSprite, aName, true, aPlayPoint);
+                ledAni.setSize(1.085f);
                 // Overlays start stopped and inactive; only Show in mode 3 turns them on.
-                temp3.stop();
-                aLedAni.Add(temp3);
+                ledAni.stop();
+                aLedAni.Add(ledAni);
             }
 
             aArcLed = new List<UISprite>();
@@ -129,11 +129,11 @@ namespace Game28
             List<float> ar = new List<float>() { 180f, -270f, 0f, -90f };
             for (int i = 0; i < 4; i++)
             {
-                GameObject temp = Instantiate(aStripLedUnit);
-                temp.transform.parent = backG1.transform;
-                temp.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp.transform.localPosition = new Vector3(0f, 0f, 0f);
-                UISprite sprite = temp.GetComponentInChildren<UISprite>();
+                GameObject ledObj = Instantiate(aStripLedUnit);
+                ledObj.transform.parent = backG1.transform;
+                ledObj.transform.localScale = new Vector3(1f, 1f, 1f);
+                ledObj.transform.localPosition = new Vector3(0f, 0f, 0f);
+                UISprite sprite = ledObj.GetComponentInChildren<UISprite>();
                 sprite.name = "aArcLed" + i;
                 sprite.spriteName = "led6";
                 sprite.width = 54;
@@ -152,34 +152,34 @@ namespace Game28
                 }
                 aArcLed.Add(sprite);
 
-                GameObject temp2 = Instantiate(aStripAniUnit);
-                temp2.transform.parent = backG2.transform;
-                temp2.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp2.transform.localPosition = new Vector3(0f, 0f, 0f);
-                UISprite sprite2 = temp2.GetComponentInChildren<UISprite>();
-                sprite2.name = "ArcAniLed" + i;
-                sprite2.spriteName = "Ledblueball_1";
-                sprite2.width = 54;
-                sprite2.height = 54;
-                sprite2.gameObject.SetActive(false);
-                sprite2.transform.localPosition = new Vector3(ax[i], ay[i], 0f);
-                sprite2.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, ar[i]));
+                GameObject aniObj = Instantiate(aStripAniUnit);
+                aniObj.transform.parent = backG2.transform;
+                aniObj.transform.localScale = new Vector3(1f, 1f, 1f);
+                aniObj.transform.localPosition = new Vector3(0f, 0f, 0f);
+                UISprite aniSprite = aniObj.GetComponentInChildren<UISprite>();
+                aniSprite.name = "ArcAniLed" + i;
+                aniSprite.spriteName = "Ledblueball_1";
+                aniSprite.width = 54;
+                aniSprite.height = 54;
+                aniSprite.gameObject.SetActive(false);
+                aniSprite.transform.localPosition = new Vector3(ax[i], ay[i], 0f);
+                aniSprite.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, ar[i]));
                 if (i <= 1)
                 {
-                    sprite2.depth = 8;
+                    aniSprite.depth = 8;
                 }
                 else
                 {
-                    sprite2.depth = 4;
+                    aniSprite.depth = 4;
                 }
 
                 List<string> aName = getName(1, 1);
                 List<int> aPlayPoint = new List<int>() { 2, 4, 6 };
-                CAnimate temp3 = sprite2.gameObject.AddComponent<CAnimate>();
-                temp3.setInitAnimate(sprite2, aName, true, aPlayPoint);
-                temp3.setSize(1.085f);
-                temp3.stop();
-                aArcAniLed.Add(temp3);
+                CAnimate ledAni = aniSprite.gameObject.AddComponent<CAnimate>();
+                ledAni.setInitAnimate(aniSprite, aName, true, aPlayPoint);
+                ledAni.setSize(1.085f);
+                ledAni.stop();
+                aArcAniLed.Add(ledAni);
             }
 
             aRecord = new List<bool>();
@@ -233,34 +233,34 @@ namespace Game28
         public List<string> getName(int type, int color)
         {
             List<string> aName = new List<string>();
-            string str = string.Empty;
+            string prefix = string.Empty;
             if (type == 1)
             {
                 switch (color)
                 {
-                    case 0: str = "Ledyellow_"; break;
-                    case 1: str = "Ledperpul_"; break;
-                    case 2: str = "Ledred_"; break;
-                    case 3: str = "Ledblue_"; break;
-                    default: str = "Ledgreen_"; break;
+                    case 0: prefix = "Ledyellow_"; break;
+                    case 1: prefix = "Ledperpul_"; break;
+                    case 2: prefix = "Ledred_"; break;
+                    case 3: prefix = "Ledblue_"; break;
+                    default: prefix = "Ledgreen_"; break;
                 }
             }
             else if (type == 2)
             {
                 switch (color)
                 {
-                    case 0: str = "Ledyellowball_"; break;
-                    case 1: str = "Ledperpulball_"; break;
-                    case 2: str = "Ledredball_"; break;
-                    case 3: str = "Ledblueball_"; break;
-                    default: str = "Ledgreenball_"; break;
+                    case 0: prefix = "Ledyellowball_"; break;
+                    case 1: prefix = "Ledperpulball_"; break;
+                    case 2: prefix = "Ledredball_"; break;
+                    case 3: prefix = "Ledblueball_"; break;
+                    default: prefix = "Ledgreenball_"; break;
                 }
             }
-            string str2 = string.Empty;
+            string frameName = string.Empty;
             for (int i = 1; i < 4; i++)
             {
-                str2 = str + i;
-                aName.Add(str2);
+                frameName = prefix + i;
+                aName.Add(frameName);
             }
             return aName;
         }
@@ -396,9 +396,7 @@ namespace Game28
         {
             get
             {
-                string str = string.Concat(m_iCount, ",", m_iColor, ",", m_iSpeed, ",", m_iSpeed2);
-
-                return str;
+                return string.Concat(m_iCount, ",", m_iColor, ",", m_iSpeed, ",", m_iSpeed2);
             }
         }
 
@@ -439,36 +437,36 @@ namespace Game28
                         // 13. The strip groups step inward along the frame, and the last phase
                         // darkens the four corners.
                         enable();
-                        int temp = (m_iCount % m_iSpeed2);
-                        if (temp >= 0 && temp <= 2)
+                        int phase = (m_iCount % m_iSpeed2);
+                        if (phase >= 0 && phase <= 2)
                         {
                             aStripLed[0].gameObject.SetActive(false);
                             aStripLed[7].gameObject.SetActive(false);
                             aStripLed[11].gameObject.SetActive(false);
                             aStripLed[12].gameObject.SetActive(false);
                         }
-                        else if (temp >= 3 && temp <= 5)
+                        else if (phase >= 3 && phase <= 5)
                         {
                             aStripLed[1].gameObject.SetActive(false);
                             aStripLed[6].gameObject.SetActive(false);
                             aStripLed[10].gameObject.SetActive(false);
                             aStripLed[13].gameObject.SetActive(false);
                         }
-                        else if (temp >= 6 && temp <= 8)
+                        else if (phase >= 6 && phase <= 8)
                         {
                             aStripLed[2].gameObject.SetActive(false);
                             aStripLed[5].gameObject.SetActive(false);
                             aStripLed[9].gameObject.SetActive(false);
                             aStripLed[14].gameObject.SetActive(false);
                         }
-                        else if (temp >= 9 && temp <= 11)
+                        else if (phase >= 9 && phase <= 11)
                         {
                             aStripLed[3].gameObject.SetActive(false);
                             aStripLed[4].gameObject.SetActive(false);
                             aStripLed[8].gameObject.SetActive(false);
                             aStripLed[15].gameObject.SetActive(false);
                         }
-                        else if (temp >= 12 && temp <= 14)
+                        else if (phase >= 12 && phase <= 14)
                         {
                             aArcLed[0].gameObject.SetActive(false);
                             aArcLed[1].gameObject.SetActive(false);
@@ -501,36 +499,36 @@ namespace Game28
                         // hides everything and clears aRecord, and exactly one group of four is
                         // relit.
                         disable();
-                        temp = (m_iCount % m_iSpeed2);
-                        if (temp >= 0 && temp <= 1)
+                        phase = (m_iCount % m_iSpeed2);
+                        if (phase >= 0 && phase <= 1)
                         {
                             aStripLed[0].gameObject.SetActive(true);
                             aStripLed[7].gameObject.SetActive(true);
                             aStripLed[11].gameObject.SetActive(true);
                             aStripLed[12].gameObject.SetActive(true);
                         }
-                        else if (temp >= 2 && temp <= 3)
+                        else if (phase >= 2 && phase <= 3)
                         {
                             aStripLed[1].gameObject.SetActive(true);
                             aStripLed[6].gameObject.SetActive(true);
                             aStripLed[10].gameObject.SetActive(true);
                             aStripLed[13].gameObject.SetActive(true);
                         }
-                        else if (temp >= 4 && temp <= 5)
+                        else if (phase >= 4 && phase <= 5)
                         {
                             aStripLed[2].gameObject.SetActive(true);
                             aStripLed[5].gameObject.SetActive(true);
                             aStripLed[9].gameObject.SetActive(true);
                             aStripLed[14].gameObject.SetActive(true);
                         }
-                        else if (temp >= 6 && temp <= 7)
+                        else if (phase >= 6 && phase <= 7)
                         {
                             aStripLed[3].gameObject.SetActive(true);
                             aStripLed[4].gameObject.SetActive(true);
                             aStripLed[8].gameObject.SetActive(true);
                             aStripLed[15].gameObject.SetActive(true);
                         }
-                        else if (temp >= 8 && temp <= 9)
+                        else if (phase >= 8 && phase <= 9)
                         {
                             aArcLed[0].gameObject.SetActive(true);
                             aArcLed[1].gameObject.SetActive(true);
