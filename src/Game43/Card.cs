@@ -75,13 +75,13 @@ namespace Game43 {
 				number = 1 + (value - 1) / 4;
 				// Ranks 10 to 13 use the letters A to D in sprite names, so each name stays one
 				// rank character plus one suit digit.
-				string str1 = number == 10 ? "A" :
+				string rankName = number == 10 ? "A" :
 					number == 11 ? "B" :
 					number == 12 ? "C" :
 					number == 13 ? "D" :
 					number.ToString();
-				string str2 = flowerPow[flower].ToString();
-				display.spriteName = str1 + str2;
+				string suitName = flowerPow[flower].ToString();
+				display.spriteName = rankName + suitName;
 			}
 		}
 		private TweenPosition tp;
