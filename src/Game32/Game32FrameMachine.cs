@@ -68,22 +68,22 @@ namespace Game32
 		/// </summary>
 		private void Awake()
 		{
-			int num = this.w * this.h;
-			this.singleFields = new Game32FrameUnit[num];
-			this.SlotStopTime = new float[num];
-			for (int i = 0; i < num; i++)
+			int cellCount = this.w * this.h;
+			this.singleFields = new Game32FrameUnit[cellCount];
+			this.SlotStopTime = new float[cellCount];
+			for (int i = 0; i < cellCount; i++)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.framePrefeb);
-				int num2 = i / this.w;
-				gameObject.transform.parent = base.transform.Find(string.Format("Panel{0}", num2));
+				int row = i / this.w;
+				gameObject.transform.parent = base.transform.Find(string.Format("Panel{0}", row));
 				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject.transform.localPosition = new Vector3(this.movePosX + (float)(this.deltaX * (i % this.w)), 0f, 0f);
+				gameObject.transform.localPosition = new Vector3(this.movePosX + this.deltaX * (i % this.w), 0f, 0f);
 				// Auto-stop tick threshold grows by 5 per cell index, so with the default 5x3 grid
 				// cell 14 stops at tick 70.
-				this.SlotStopTime[i] = (float)i * 5f;
+				this.SlotStopTime[i] = i * 5f;
 				if (!this.specialFrame)
 				{
-					this.allDestination = new int[num];
+					this.allDestination = new int[cellCount];
 					gameObject.name = string.Format("Frame{0}", i);
 					this.singleFields[i] = gameObject.GetComponent<Game32FrameUnit>();
 					this.singleFields[i].construct(this, this.atlas, this.textureNames, this.textureHeight);
@@ -92,24 +92,24 @@ namespace Game32
 				{
 					// Special frame fills slot 4 from cell 0, slots 0-3 from cells 1-4, and slot 5
 					// from cell 5; later cells all fall into slot 0.
-					this.allDestination = new int[num - 2];
-					int num3 = 0;
+					this.allDestination = new int[cellCount - 2];
+					int slot = 0;
 					if (i == 0)
 					{
 						gameObject.name = "Frame0";
-						num3 = 4;
+						slot = 4;
 					}
 					else if (i > 0 && i < 5)
 					{
-						num3 = i - 1;
+						slot = i - 1;
 					}
 					else if (i == 5)
 					{
-						num3 = i;
+						slot = i;
 					}
-					gameObject.name = string.Format("Frame{0}", num3);
-					this.singleFields[num3] = gameObject.GetComponent<Game32FrameUnit>();
-					this.singleFields[num3].construct(this, this.atlas, this.textureNames, this.textureHeight);
+					gameObject.name = string.Format("Frame{0}", slot);
+					this.singleFields[slot] = gameObject.GetComponent<Game32FrameUnit>();
+					this.singleFields[slot].construct(this, this.atlas, this.textureNames, this.textureHeight);
 				}
 			}
 			// Copies the stop thresholds into each cell, and finished() calls it again so later
@@ -287,7 +287,7 @@ namespace Game32
 						{
 							if (this.singleFields[i + 10].GetSlotDone())
 							{
-								Game32Main.GetInstance.SetStopActive(false, new int?(i));
+								Game32Main.GetInstance.SetStopActive(false, i);
 							}
 						}
 					}
