@@ -40,26 +40,22 @@ namespace Game41
 
 		private void Update()
 		{
-			bool flag = !this.m_bIsStop;
-			if (flag)
+			if (!this.m_bIsStop)
 			{
 				this.m_fTime -= Time.deltaTime;
-				bool flag2 = this.m_fTime <= 0f;
-				if (flag2)
+				if (this.m_fTime <= 0f)
 				{
 					this.SetStop(true);
 				}
 				// The value is whole seconds, truncated. The display and tick sound change only
 				// when that whole second changes.
 				this.NumberUpdate((int)this.m_fTime);
-				bool flag3 = !this.m_bIsBling;
-				if (flag3)
+				if (!this.m_bIsBling)
 				{
 					this.m_fBlingTimer = this.m_fTime;
 					// Blinking starts once the time drops to m_iBlingTime + 1 seconds, which is 6
 					// with the value set in SetMaxTime. It starts only once per run.
-					bool flag4 = this.m_fBlingTimer <= (float)(this.m_iBlingTime + 1);
-					if (flag4)
+					if (this.m_fBlingTimer <= this.m_iBlingTime + 1)
 					{
 						this.SetNumberBling();
 						this.m_bIsBling = true;
@@ -68,9 +64,9 @@ namespace Game41
 			}
 		}
 
-		private void SetNumber(int num)
+		private void SetNumber(int seconds)
 		{
-			this.m_sNumberName = num.ToString();
+			this.m_sNumberName = seconds.ToString();
 			this.i = 0;
 			while (this.i < 2)
 			{
@@ -91,7 +87,7 @@ namespace Game41
 
 		public void SetMaxTime(int e_iMaxTime)
 		{
-			this.m_fTime = (float)e_iMaxTime;
+			this.m_fTime = e_iMaxTime;
 			this.m_iBlingTime = 5;
 			this.m_bIsBling = false;
 			this.SetNumber(e_iMaxTime);
@@ -115,8 +111,7 @@ namespace Game41
 		public void SetStop(bool go = false)
 		{
 			this.m_bIsStop = true;
-			bool flag = go;
-			if (flag)
+			if (go)
 			{
 				this.m_TimeGo.alpha = 1f;
 				this.m_TimeText.alpha = 0f;
@@ -129,14 +124,12 @@ namespace Game41
 			this.ReSetNumber();
 		}
 
-		private void NumberUpdate(int num)
+		private void NumberUpdate(int seconds)
 		{
-			bool flag = this.m_iNum != num;
-			if (flag)
+			if (this.m_iNum != seconds)
 			{
 				// Seconds within the blink window use a different tick sound from earlier seconds.
-				bool flag2 = num <= this.m_iBlingTime;
-				if (flag2)
+				if (seconds <= this.m_iBlingTime)
 				{
 					SoundMgr.m_Instance.PlaySound(16);
 				}
@@ -144,8 +137,8 @@ namespace Game41
 				{
 					SoundMgr.m_Instance.PlaySound(15);
 				}
-				this.m_iNum = num;
-				this.SetNumber(num);
+				this.m_iNum = seconds;
+				this.SetNumber(seconds);
 			}
 		}
 
@@ -161,8 +154,7 @@ namespace Game41
 
 		private void ReSetNumber()
 		{
-			bool flag = this.m_NumberList != null;
-			if (flag)
+			if (this.m_NumberList != null)
 			{
 				this.i = 0;
 				while (this.i < this.m_NumberList.Count)
@@ -193,8 +185,7 @@ namespace Game41
 				this.m_Number = obj;
 				this.m_Transform = obj.transform;
 				this.m_Number.SetActive(false);
-				bool flag = obj.GetComponent<TweenAlpha>();
-				if (flag)
+				if (obj.GetComponent<TweenAlpha>())
 				{
 					this.m_TweenAlpha = obj.GetComponent<TweenAlpha>();
 					this.m_TweenAlpha.enabled = false;
@@ -222,8 +213,7 @@ namespace Game41
 
 			public void SetBling()
 			{
-				bool flag = this.m_TweenAlpha;
-				if (flag)
+				if (this.m_TweenAlpha)
 				{
 					this.m_TweenAlpha.enabled = true;
 					this.m_TweenAlpha.ResetToBeginning();
@@ -238,8 +228,7 @@ namespace Game41
 			public void ReSet()
 			{
 				this.m_Number.SetActive(false);
-				bool flag = this.m_TweenAlpha;
-				if (flag)
+				if (this.m_TweenAlpha)
 				{
 					this.m_TweenAlpha.enabled = false;
 					this.m_TweenAlpha.Play(false);
