@@ -33,14 +33,12 @@ namespace Game41
 			{
 				if (enuStatus == BonusBallResult.enuStatus.FADEOUT)
 				{
-					bool startFadeOut = this.StartFadeOut;
-					if (startFadeOut)
+					if (this.StartFadeOut)
 					{
 						// Fading out waits for SetFadeOut, then lowers alpha by 0.025 per frame
 						// from 1 to 0.5. That takes about 20 frames, and then the status becomes
 						// OVER.
-						bool flag3 = this.m_fAlpha > 0.5f;
-						if (flag3)
+						if (this.m_fAlpha > 0.5f)
 						{
 							this.m_fAlpha -= 0.025f;
 						}
@@ -51,8 +49,7 @@ namespace Game41
 						}
 						// Only the number or the sprite is faded, chosen by the same threshold
 						// used in SetResult.
-						bool flag4 = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-						if (flag4)
+						if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 						{
 							this.m_BallNumber.SetAlpha(this.m_fAlpha);
 						}
@@ -65,8 +62,7 @@ namespace Game41
 			}
 			else
 			{
-				bool flag = this.m_fAlpha < 1f;
-				if (flag)
+				if (this.m_fAlpha < 1f)
 				{
 					this.m_fAlpha += 0.05f;
 				}
@@ -75,8 +71,7 @@ namespace Game41
 					this.m_fAlpha = 1f;
 					this.SwitchStatus(BonusBallResult.enuStatus.FADEOUT);
 				}
-				bool flag2 = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-				if (flag2)
+				if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 				{
 					this.m_BallNumber.SetAlpha(this.m_fAlpha);
 				}
@@ -100,13 +95,11 @@ namespace Game41
 					if (enuStatus == BonusBallResult.enuStatus.OVER)
 					{
 						this.m_fAlpha = 0.5f;
-						bool flag = this.m_BallResultCheck != null;
-						if (flag)
+						if (this.m_BallResultCheck != null)
 						{
 							this.m_BallResultCheck();
 						}
-						bool flag2 = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-						if (flag2)
+						if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 						{
 							this.m_BallNumber.SetAlpha(this.m_fAlpha);
 						}
@@ -120,13 +113,11 @@ namespace Game41
 				{
 					// m_BallResultCheck fires both on entering FADEOUT and on entering OVER, so
 					// listeners are called twice per result.
-					bool flag3 = this.m_BallResultCheck != null;
-					if (flag3)
+					if (this.m_BallResultCheck != null)
 					{
 						this.m_BallResultCheck();
 					}
-					bool flag4 = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-					if (flag4)
+					if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 					{
 						this.m_BallNumber.SetAlpha(this.m_fAlpha);
 					}
@@ -143,8 +134,7 @@ namespace Game41
 			else
 			{
 				this.m_fAlpha = 0f;
-				bool flag5 = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-				if (flag5)
+				if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 				{
 					this.m_BallNumber.SetAlpha(this.m_fAlpha);
 				}
@@ -163,8 +153,7 @@ namespace Game41
 		public void CheckAward()
 		{
 			this.m_fAlpha = 1f;
-			bool flag = (long)this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-			if (flag)
+			if (this.m_iBallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 			{
 				this.m_BallNumber.SetAlpha(this.m_fAlpha);
 			}
@@ -180,36 +169,31 @@ namespace Game41
 			// Results up to UnLock - 1 are shown as numbers. Other values get a sprite only if
 			// they match one of the four named indexes, and any other value keeps the previous
 			// sprite name.
-			bool flag = (long)e_BallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L;
-			if (flag)
+			if (e_BallResult <= BonusGame.BonusBallResultIndex_UnLock - 1L)
 			{
-				this.m_BallNumber.SetNumber((long)e_BallResult);
+				this.m_BallNumber.SetNumber(e_BallResult);
 			}
 			else
 			{
-				bool flag2 = (long)e_BallResult == BonusGame.BonusBallResultIndex_UnLock;
-				if (flag2)
+				if (e_BallResult == BonusGame.BonusBallResultIndex_UnLock)
 				{
 					this.m_BallResult.spriteName = "sl_03";
 				}
 				else
 				{
-					bool flag3 = (long)e_BallResult == BonusGame.BonusBallResultIndex_LevelUp;
-					if (flag3)
+					if (e_BallResult == BonusGame.BonusBallResultIndex_LevelUp)
 					{
 						this.m_BallResult.spriteName = "sl_04";
 					}
 					else
 					{
-						bool flag4 = (long)e_BallResult == BonusGame.BonusBallResultIndex_LevelMax;
-						if (flag4)
+						if (e_BallResult == BonusGame.BonusBallResultIndex_LevelMax)
 						{
 							this.m_BallResult.spriteName = "sl_05";
 						}
 						else
 						{
-							bool flag5 = (long)e_BallResult == BonusGame.BonusBallResultIndex_GameOver;
-							if (flag5)
+							if (e_BallResult == BonusGame.BonusBallResultIndex_GameOver)
 							{
 								this.m_BallResult.spriteName = "sl_06";
 							}
