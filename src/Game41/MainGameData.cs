@@ -85,7 +85,7 @@ namespace Game41
 			this.bt.position = 1;
 			this.FinalPlayerMoney_Server = this.bt.readInt(4);
 			this.TotalGameMoney_Server = this.bt.readInt(4);
-			this.MainGameDataLength = (int)data[9];
+			this.MainGameDataLength = data[9];
 			this.BonusGameLength = 0;
 			this.GameDataLength = 0;
 			this.DataIndex = 0;
@@ -172,7 +172,7 @@ namespace Game41
 					// 100, so bet 100 with 5 cells of colour 0 gives 65*5*100/100 = 325. Wild
 					// cells count toward the size; a colour above 6 would fall outside
 					// MainGameRate.
-					this._RoundDataList[i]._GroupDataList[j]._Money = MainGameData.MainGameRate[(int)this._RoundDataList[i]._GroupDataList[j]._Color] * (long)this._RoundDataList[i]._GroupDataList[j]._DataList.Count * this.m_iBet / 100L;
+					this._RoundDataList[i]._GroupDataList[j]._Money = MainGameData.MainGameRate[this._RoundDataList[i]._GroupDataList[j]._Color] * this._RoundDataList[i]._GroupDataList[j]._DataList.Count * this.m_iBet / 100L;
 					this.TotalGameMoney += this._RoundDataList[i]._GroupDataList[j]._Money;
 				}
 			}
@@ -196,7 +196,7 @@ namespace Game41
 			{
 				return (byte)(data >> 8 - index - (length - 1));
 			}
-			data -= (byte)((int)this.CovertByte(data, 1, index - 1) << 7 - (index - 1 - 1));
+			data -= (byte)(this.CovertByte(data, 1, index - 1) << 7 - (index - 1 - 1));
 			return (byte)(data >> 8 - index - (length - 1));
 		}
 		/// <summary>
@@ -251,7 +251,7 @@ namespace Game41
 								// FindType gives the neighbour pattern of each triangle cell:
 								// which of left, right, up and down exist at that position on the
 								// board.
-								switch ((int)this.FindType[this.m_CurrentFindList[j]])
+								switch (this.FindType[this.m_CurrentFindList[j]])
 								{
 								case 1:
 									if (this.Find(e_CurrentTriangleData, this.m_TempGroup._Color, this.m_CurrentFindList[j], 2))
@@ -625,7 +625,7 @@ namespace Game41
 		{
 			for (int i = 0; i < 5; i++)
 			{
-				if ((int)i < (int)data[0])
+				if (i < data[0])
 				{
 					this.level[i] = data[i + 1];
 				}
@@ -634,7 +634,7 @@ namespace Game41
 					this.level[i] = 0;
 				}
 			}
-			this.OpenCount = (int)data[0];
+			this.OpenCount = data[0];
 			this.BonusDataIndex = this.OpenCount + 1;
 			this.hasNext = true;
 			this.m_IsMaxLevel = false;
@@ -857,9 +857,9 @@ namespace Game41
 					if (this._Result[this.i] <= MainGameData.BonusResult_NotGet4 && this._Level[this.i] > 0)
 					{
 						// Odd results and result 0 pay nothing; even results 2, 4, 6 and 8 pay.
-						if (this._Result[this.i] > 0 && (int)((this._Result[this.i] - 1) % 2) != 0)
+						if (this._Result[this.i] > 0 && (this._Result[this.i] - 1) % 2 != 0)
 						{
-							this._Money += this.m_Bet * _rate[(int)((this._Level[this.i] - 1))][(int)((this._Result[this.i] - 1) / 2)];
+							this._Money += this.m_Bet * _rate[this._Level[this.i] - 1][(this._Result[this.i] - 1) / 2];
 						}
 					}
 					else if (this._Result[this.i] == MainGameData.BonusResult_LevelUp)
