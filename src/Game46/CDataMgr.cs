@@ -1069,47 +1069,47 @@ namespace Game46
 		/// </summary>
 		private void SetLineData(NormalGameData data, int iLineIndex)
 		{
-			int num = 1;
-			int num2 = data.ListIcons[this.m_LineDataMap[iLineIndex][0]];
+			int runLength = 1;
+			int icon = data.ListIcons[this.m_LineDataMap[iLineIndex][0]];
 			for (int i = 1; i < 5; i++)
 			{
-				int num3 = this.m_LineDataMap[iLineIndex][i];
-				if (data.ListIcons[num3] == CDataMgr.INT_BONUS_ICON || data.ListIcons[num3] == CDataMgr.INT_FREE_ICON)
+				int cell = this.m_LineDataMap[iLineIndex][i];
+				if (data.ListIcons[cell] == CDataMgr.INT_BONUS_ICON || data.ListIcons[cell] == CDataMgr.INT_FREE_ICON)
 				{
 					break;
 				}
-				if (data.ListIcons[num3] != CDataMgr.INT_WILD_ICON && data.ListIcons[num3] != num2 && num2 != CDataMgr.INT_WILD_ICON)
+				if (data.ListIcons[cell] != CDataMgr.INT_WILD_ICON && data.ListIcons[cell] != icon && icon != CDataMgr.INT_WILD_ICON)
 				{
 					break;
 				}
-				num++;
-				if (num2 == CDataMgr.INT_WILD_ICON && num2 != data.ListIcons[num3])
+				runLength++;
+				if (icon == CDataMgr.INT_WILD_ICON && icon != data.ListIcons[cell])
 				{
-					num2 = data.ListIcons[num3];
+					icon = data.ListIcons[cell];
 				}
 			}
 			// A run of wilds only pays when it covers all five cells. For example, a run of 4
 			// wilds pays nothing.
-			if (num2 == CDataMgr.INT_WILD_ICON && num < 5)
+			if (icon == CDataMgr.INT_WILD_ICON && runLength < 5)
 			{
 				return;
 			}
-			if (num >= 3)
+			if (runLength >= 3)
 			{
 				SLineData slineData = new SLineData();
-				slineData.IconIndex = num2;
+				slineData.IconIndex = icon;
 				slineData.LineIndex = iLineIndex;
 				// The pay is RatioMap[icon][run - 3] times the base bet. For example, icon 2 over
 				// 4 cells at a base bet of 10 gives 60 * 10 = 600.
-				data.IWinMoney += this.m_RatioMap[num2][num - 3] * this.m_iBaseBet;
+				data.IWinMoney += this.m_RatioMap[icon][runLength - 3] * this.m_iBaseBet;
 				data.ListLineData.Add(slineData);
 				// Wild positions are collected once each, even when several lines share them.
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < runLength; j++)
 				{
-					int num4 = this.m_LineDataMap[iLineIndex][j];
-					if (data.ListIcons[num4] == CDataMgr.INT_WILD_ICON && !data.ListWild.Contains(num4))
+					int cell = this.m_LineDataMap[iLineIndex][j];
+					if (data.ListIcons[cell] == CDataMgr.INT_WILD_ICON && !data.ListWild.Contains(cell))
 					{
-						data.ListWild.Add(num4);
+						data.ListWild.Add(cell);
 					}
 				}
 			}
@@ -1122,39 +1122,39 @@ namespace Game46
 		/// </summary>
 		private int GetFreeNum(System.Collections.Generic.List<int> listIcons)
 		{
-			int[] array = new int[6];
-			int num = 0;
+			int[] groupHasFree = new int[6];
+			int freeCount = 0;
 			for (int i = 0; i < 3; i++)
 			{
 				for (int j = 0; j < 4; j++)
 				{
-					int num2 = i * 8 + j;
-					if (listIcons[num2] == CDataMgr.INT_FREE_ICON)
+					int cell = i * 8 + j;
+					if (listIcons[cell] == CDataMgr.INT_FREE_ICON)
 					{
-						num++;
-						this.m_GameData.m_listFree.Add(num2);
-						array[i] = 1;
+						freeCount++;
+						this.m_GameData.m_listFree.Add(cell);
+						groupHasFree[i] = 1;
 					}
 				}
 				for (int k = 0; k < 12; k++)
 				{
-					int num3 = 20 + i * 24 + k;
-					if (listIcons[num3] == CDataMgr.INT_FREE_ICON)
+					int cell = 20 + i * 24 + k;
+					if (listIcons[cell] == CDataMgr.INT_FREE_ICON)
 					{
-						num++;
-						this.m_GameData.m_listFree.Add(num3);
-						array[i + 3] = 1;
+						freeCount++;
+						this.m_GameData.m_listFree.Add(cell);
+						groupHasFree[i + 3] = 1;
 					}
 				}
 			}
-			int num4 = 0;
-			for (int l = 0; l < array.Length; l++)
+			int groupCount = 0;
+			for (int l = 0; l < groupHasFree.Length; l++)
 			{
-				num4 += array[l];
+				groupCount += groupHasFree[l];
 			}
-			if (num4 >= 3 && num >= 3)
+			if (groupCount >= 3 && freeCount >= 3)
 			{
-				return num;
+				return freeCount;
 			}
 			return 0;
 		}
@@ -1165,29 +1165,29 @@ namespace Game46
 		/// </summary>
 		private bool IsBonusGame(System.Collections.Generic.List<int> listIcons)
 		{
-			int num = 0;
+			int bonusCount = 0;
 			for (int i = 0; i < 5; i++)
 			{
 				for (int j = 0; j < 4; j++)
 				{
-					int num2 = i * 4 + j;
-					if (listIcons[num2] == CDataMgr.INT_BONUS_ICON)
+					int cell = i * 4 + j;
+					if (listIcons[cell] == CDataMgr.INT_BONUS_ICON)
 					{
-						num++;
-						this.m_GameData.m_listBonus.Add(num2);
+						bonusCount++;
+						this.m_GameData.m_listBonus.Add(cell);
 					}
 				}
 				for (int k = 0; k < 12; k++)
 				{
-					int num3 = 20 + i * 12 + k;
-					if (listIcons[num3] == CDataMgr.INT_BONUS_ICON)
+					int cell = 20 + i * 12 + k;
+					if (listIcons[cell] == CDataMgr.INT_BONUS_ICON)
 					{
-						num++;
-						this.m_GameData.m_listBonus.Add(num3);
+						bonusCount++;
+						this.m_GameData.m_listBonus.Add(cell);
 					}
 				}
 			}
-			return num >= 8;
+			return bonusCount >= 8;
 		}
 
 		/// <summary>
@@ -1196,72 +1196,71 @@ namespace Game46
 		/// </summary>
 		private void SetBonusData(ByteArray bt)
 		{
-			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+			System.Collections.Generic.List<int> digits = new System.Collections.Generic.List<int>();
 			while (bt.available >= 4)
 			{
-				int num = bt.readInt();
+				int packed = bt.readInt();
 				for (int i = 0; i < 7; i++)
 				{
-					int item = num % 20;
-					list.Add(item);
-					num /= 20;
+					digits.Add(packed % 20);
+					packed /= 20;
 				}
 			}
 			BonusGameData bonusGameData = new BonusGameData();
 			for (int j = 0; j < 15; j++)
 			{
-				bonusGameData.ListIcons.Add(list[j]);
+				bonusGameData.ListIcons.Add(digits[j]);
 			}
-			System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>(bonusGameData.ListIcons);
-			int num2 = 0;
-			int num3 = 0;
-			while (list2.Count > 0)
+			System.Collections.Generic.List<int> targets = new System.Collections.Generic.List<int>(bonusGameData.ListIcons);
+			int ratioIndex = 0;
+			int round = 0;
+			while (targets.Count > 0)
 			{
-				System.Collections.Generic.List<int> list3 = new System.Collections.Generic.List<int>();
-				System.Collections.Generic.List<int> list4 = new System.Collections.Generic.List<int>();
-				System.Collections.Generic.List<int> list5 = new System.Collections.Generic.List<int>();
-				long num4 = 0L;
+				System.Collections.Generic.List<int> slots = new System.Collections.Generic.List<int>();
+				System.Collections.Generic.List<int> matchSlots = new System.Collections.Generic.List<int>();
+				System.Collections.Generic.List<int> matches = new System.Collections.Generic.List<int>();
+				long roundWin = 0L;
 				for (int k = 0; k < 5; k++)
 				{
 					// This reads past the unpacked digits, and throws, if rounds continue beyond
 					// the data supplied.
-					int num5 = list[15 + num3 * 5 + k];
-					list3.Add(num5);
+					int pick = digits[15 + round * 5 + k];
+					slots.Add(pick);
 					// A repeat of a value already matched this round pays again. A first match of
 					// a remaining target pays and removes that target.
-					if (list5.Contains(num5))
+					if (matches.Contains(pick))
 					{
-						list4.Add(k);
-						num4 += this.m_iBaseBet * this.m_BonusRatio[num2] * 100L;
+						matchSlots.Add(k);
+						roundWin += this.m_iBaseBet * this.m_BonusRatio[ratioIndex] * 100L;
 					}
-					else if (list2.Contains(num5))
+					else if (targets.Contains(pick))
 					{
-						list4.Add(k);
-						list5.Add(num5);
-						bool flag = list2.Remove(num5);
-						num4 += this.m_iBaseBet * this.m_BonusRatio[num2] * 100L;
+						matchSlots.Add(k);
+						matches.Add(pick);
+						targets.Remove(pick);
+						roundWin += this.m_iBaseBet * this.m_BonusRatio[ratioIndex] * 100L;
 					}
 				}
-				SBonusRound item2 = default(SBonusRound);
-				item2.ListSlot = list3;
-				item2.ListMatchSlot = list4;
-				item2.ListMatch = list5;
-				item2.iWinMoney = num4;
-				bonusGameData.ListRounds.Add(item2);
-				this.m_GameData.m_iWinMoney += num4;
+				SBonusRound bonusRound = default(SBonusRound);
+				bonusRound.ListSlot = slots;
+				bonusRound.ListMatchSlot = matchSlots;
+				bonusRound.ListMatch = matches;
+				bonusRound.iWinMoney = roundWin;
+				bonusGameData.ListRounds.Add(bonusRound);
+				this.m_GameData.m_iWinMoney += roundWin;
 				// A round with no match ends the bonus. Rounds also stop once every target has
 				// been matched.
-				if (num4 == 0L)
+				if (roundWin == 0L)
 				{
 					break;
 				}
 				// The multiplier steps through BonusRatio each round and stays at the last entry,
 				// 200.
-				if (num2 < 7)
+				if (ratioIndex < 7)
 				{
-					num2++;
+					ratioIndex++;
 				}
-				num3++;
+				round++;
 			}
 			this.m_GameData.m_BonusData = bonusGameData;
 		}
