@@ -39,9 +39,9 @@ namespace Game12{
 		    }
 		}
 		
-		public void SetTag (string str){
+		public void SetTag (string tag){
 			m_tag = string.Empty;
-			m_tag = str;
+			m_tag = tag;
 			// Spaces are removed so the IndexOf check against concatenated digits matches tile
 			// codes directly.
 			m_tag = m_tag.Replace(" ",string.Empty);

@@ -69,7 +69,7 @@ namespace Game12
 	    /// Writes into the first empty slot of 20. When all 20 are used, the tile is dropped
 	    /// without notice.
 	    /// </summary>
-	    public void PutComOcean(string str)
+	    public void PutComOcean(string tileName)
 	    {
 		    for(int i =0;i < 20; i ++)
 		    {
@@ -77,7 +77,7 @@ namespace Game12
 			    {
 				    continue;
 			    }
-				mother.comOceanMa[i].mahjongState.SetName(str);
+				mother.comOceanMa[i].mahjongState.SetName(tileName);
 			    break;
 		    }
 	    }
@@ -190,16 +190,16 @@ namespace Game12
 	    {
 		    for (int i = 0;i < 13; i ++)
 		    {
-			    string str = string.Empty ;
+			    string tileName = string.Empty ;
 			    if(bt[i] < 10)
 			    {
-				    str = string.Empty +0+ bt[i];
+				    tileName = string.Empty +0+ bt[i];
 			    }
 			    else 
 			    {
-				    str = string.Empty + bt[i];
+				    tileName = string.Empty + bt[i];
 			    }
-			    mother.comMa[i].mahjongState.SetName(str);
+			    mother.comMa[i].mahjongState.SetName(tileName);
 		    }
 
 		    if(mother.comMa[13].mahjongState.GetName() == "00")
@@ -645,8 +645,8 @@ namespace Game12
 	    {
 		    Mahjong ma = mother.temp;
             List<int> iArr = new List<int>();
-		    string str = string.Empty;
-		    string str2 = string.Empty;
+		    string names = string.Empty;
+		    string states = string.Empty;
 		    int i = 0;
 		    int j = 0;
 
@@ -658,8 +658,8 @@ namespace Game12
 
 		    for(i = 0;i < arr.Count; i ++)
 		    {
-			    str = string.Empty + str + arr[i].mahjongState.GetName();
-			    str2 = string.Empty + str2 + arr[i].mahjongState.GetState();
+			    names = string.Empty + names + arr[i].mahjongState.GetName();
+			    states = string.Empty + states + arr[i].mahjongState.GetState();
 			    // Indices are captured by position before sorting. When bo is true, they are
 			    // written back by position and ids are renumbered 0..n-1.
 			    iArr.Add(mother.FindMaIndex(i));
@@ -749,20 +749,20 @@ namespace Game12
             mother.ButtonControl(false,false,false,false,false,false,false,false);
 
 		    mother.actionSate = 20;
-		    string str = string.Empty;
+		    string babyText = string.Empty;
 		    // Pads baby to two digits, so 7 becomes "07" and 12 stays "12". The score tag then
 		    // reads "score,allScore,winPoint,baby".
 		    if(baby < 10)
 		    {
-			    str = string.Empty +0 + baby;
+			    babyText = string.Empty +0 + baby;
 		    }
 		    else 
 		    {
-			    str = string.Empty + baby;
+			    babyText = string.Empty + baby;
 		    }
-		    string str2 = string.Empty + score + "," + allScore +"," + winPoint + "," + str;
+		    string scoreTag = string.Empty + score + "," + allScore +"," + winPoint + "," + babyText;
 
-		    mother.actionMaScore.SetTag(str2);
+		    mother.actionMaScore.SetTag(scoreTag);
 
 		    // From here, Update runs the deferred sequence starting at iTick 0, which was reset
 		    // above.
@@ -942,17 +942,17 @@ namespace Game12
 
 		    mother.actionSate = 20;
 		    int baby = 0;
-		    string str = string.Empty;
+		    string babyText = string.Empty;
 		    if(baby < 10)
 		    {
-			    str = string.Empty +0 + baby;
+			    babyText = string.Empty +0 + baby;
 		    }
 		    else 
 		    {
-			    str = string.Empty + baby;
+			    babyText = string.Empty + baby;
 		    }
-			string str2 = "05011502,"+7+","+8+","+str;
-            mother.actionMaScore.SetTag(str2);
+			string scoreTag = "05011502,"+7+","+8+","+babyText;
+            mother.actionMaScore.SetTag(scoreTag);
             bSitMahjong = true;
 	    }
 
