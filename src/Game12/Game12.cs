@@ -57,20 +57,20 @@ namespace Game12
 		{
 			string text = string.Empty;
 			this.m_game.machineNumber.text = Util.bytesToShort(data[1], data[2]).ToString();
-			byte[] array = data;
+			byte[] message = data;
 			// Bytes 0 to 2 of the raw data are dropped here, and 12, 11 is put in front, so bt[2]
 			// below holds raw data[3] and bt[3] holds raw data[4].
-			array = Util.copyOfRange(array, 3, array.Length - 3);
-			array = Util.combineTowByteArray(new byte[][]
+			message = Util.copyOfRange(message, 3, message.Length - 3);
+			message = Util.combineTowByteArray(new byte[][]
 			{
 				new byte[]
 				{
 					12,
 					11
 				},
-				array
+				message
 			});
-			this.bt = new ByteArray(array);
+			this.bt = new ByteArray(message);
 			this.m_Base1000.isEnabled = false;
 			this.m_Base100.isEnabled = false;
 			// A nonzero bt[2] resumes a round in progress. It shows the count at bt[3] and hands
@@ -79,7 +79,7 @@ namespace Game12
 			if (this.bt[2] != 0)
 			{
 				this.bt.position = 3;
-				this.m_game.bigBetTime.SetNumber((int)this.bt.readUnsignedByte());
+				this.m_game.bigBetTime.SetNumber(this.bt.readUnsignedByte());
 				this.m_game.baseNum.text = this.m_game.baseNum.text;
 				text = (string.Empty + this.bt[2]);
 				this.m_game.Initial(text);
@@ -87,14 +87,14 @@ namespace Game12
 			else
 			{
 				this.bt.position = 4;
-				long num = 0L;
-				long num2 = 0L;
-				bool flag = long.TryParse(this.m_game.normalBet.text, out num);
-				bool flag2 = long.TryParse(this.m_game.baseNum.text, out num2);
+				long bet = 0L;
+				long baseUnit = 0L;
+				long.TryParse(this.m_game.normalBet.text, out bet);
+				long.TryParse(this.m_game.baseNum.text, out baseUnit);
 				// Credit leaves out what is already staked and is counted in base units. For
 				// example, money 50000 with bet 3 at base 100 gives (50000 - 300) / 100 = 497.
-				long num3 = Lobby.BasicInfo.Money - num * num2;
-				this.m_game.credit.text = (string.Empty + num3 / num2);
+				long credit = Lobby.BasicInfo.Money - bet * baseUnit;
+				this.m_game.credit.text = (string.Empty + credit / baseUnit);
 				this.m_game.Initial(string.Empty);
 				// Only the button for the base not in use is enabled, so the player can switch
 				// away from the current base but never back onto it.
@@ -121,13 +121,13 @@ namespace Game12
 			// branch above left. They are money (4 bytes), then pool 0 (4 bytes), pool 1 (3 bytes)
 			// and pool 2 (3 bytes), read in that order.
 			this.bt.position = 3 + 5;
-			Lobby.BasicInfo.Money = (long)ByteArray.readInt(this.bt, 4);
-			int num4 = ByteArray.readInt(this.bt, 4);
-			int num5 = ByteArray.readInt(this.bt, 3);
-			int num6 = ByteArray.readInt(this.bt, 3);
-			this.m_game.bigBounty[0].SetNumber(num4);
-			this.m_game.bigBounty[1].SetNumber(num5);
-			this.m_game.bigBounty[2].SetNumber(num6);
+			Lobby.BasicInfo.Money = ByteArray.readInt(this.bt, 4);
+			int pool0 = ByteArray.readInt(this.bt, 4);
+			int pool1 = ByteArray.readInt(this.bt, 3);
+			int pool2 = ByteArray.readInt(this.bt, 3);
+			this.m_game.bigBounty[0].SetNumber(pool0);
+			this.m_game.bigBounty[1].SetNumber(pool1);
+			this.m_game.bigBounty[2].SetNumber(pool2);
 			this.m_game.m_bBigMax = false;
 			this.m_game.playGame.actionMaListen.SetTag(string.Empty);
 			this.m_game.DeletLog();
@@ -135,47 +135,47 @@ namespace Game12
 
 		public override void NetworkHandle(ref byte[] data)
 		{
-			byte[] array = data;
-			// A leading 12 is put in front of every incoming message, so array[1] is the message
+			byte[] message = data;
+			// A leading 12 is put in front of every incoming message, so message[1] is the message
 			// id and every handler reads its payload from index 2 on. All offsets below count that
 			// extra byte.
-			array = Util.combineTowByteArray(new byte[][]
+			message = Util.combineTowByteArray(new byte[][]
 			{
 				new byte[]
 				{
 					12
 				},
-				array
+				message
 			});
 			// Any incoming message counts as the reply to the last send, so the stall timer in
 			// Update is cleared before the message is handled.
 			this.IsWaitRcv = false;
 			this.Tick = 0L;
-			this.m_game.RecordRcvData(ref array);
+			this.m_game.RecordRcvData(ref message);
 			// Ids with no case, and the ids that only break (21, 25, 26, 56 to 59), are accepted
 			// and dropped. They still clear the stall timer above.
-			byte b = array[1];
-			switch (b)
+			byte messageId = message[1];
+			switch (messageId)
 			{
 			case 20:
-				if (this.RcvGameStart(ref array))
+				if (this.RcvGameStart(ref message))
 				{
 				}
 				break;
 			case 21:
 				break;
 			case 22:
-				if (this.RcvFirstChange(ref array))
+				if (this.RcvFirstChange(ref message))
 				{
 				}
 				break;
 			case 23:
-				if (this.RcvDraw(ref array))
+				if (this.RcvDraw(ref message))
 				{
 				}
 				break;
 			case 24:
-				if (this.RcvDiscard(ref array))
+				if (this.RcvDiscard(ref message))
 				{
 				}
 				break;
@@ -183,76 +183,76 @@ namespace Game12
 			case 26:
 				break;
 			case 27:
-				if (this.RcvEat(ref array))
+				if (this.RcvEat(ref message))
 				{
 				}
 				break;
 			case 28:
-				if (this.RcvPon(ref array))
+				if (this.RcvPon(ref message))
 				{
 				}
 				break;
 			case 29:
-				if (this.RcvGun(ref array))
+				if (this.RcvGun(ref message))
 				{
 				}
 				break;
 			case 30:
-				if (this.RcvBigMa(ref array))
+				if (this.RcvBigMa(ref message))
 				{
 				}
 				break;
 			case 31:
-				if (this.RcvComputerEat(ref array))
+				if (this.RcvComputerEat(ref message))
 				{
 				}
 				break;
 			case 32:
-				if (this.RcvComputerPon(ref array))
+				if (this.RcvComputerPon(ref message))
 				{
 				}
 				break;
 			case 33:
-				if (this.RcvComputerDiscard(ref array))
+				if (this.RcvComputerDiscard(ref message))
 				{
 				}
 				break;
 			default:
-				switch (b)
+				switch (messageId)
 				{
 				case 41:
-					if (this.RcvChange(ref array))
+					if (this.RcvChange(ref message))
 					{
 					}
 					break;
 				case 42:
-					if (this.RcvRub(ref array))
+					if (this.RcvRub(ref message))
 					{
 					}
 					break;
 				default:
-					switch (b)
+					switch (messageId)
 					{
 					case 49:
-						if (this.RcvOceanDraw(ref array))
+						if (this.RcvOceanDraw(ref message))
 						{
 						}
 						break;
 					case 50:
-						if (this.RcvGoal(ref array))
+						if (this.RcvGoal(ref message))
 						{
 						}
 						break;
 					case 51:
-						if (this.RcvZiMoGoal(ref array))
+						if (this.RcvZiMoGoal(ref message))
 						{
 						}
 						break;
 					default:
-						switch (b)
+						switch (messageId)
 						{
 						case 55:
-							if (this.RcvComputerDraw(ref array))
+							if (this.RcvComputerDraw(ref message))
 							{
 							}
 							break;
@@ -262,22 +262,22 @@ namespace Game12
 						case 59:
 							break;
 						case 60:
-							if (this.RcvNotListen(ref array))
+							if (this.RcvNotListen(ref message))
 							{
 							}
 							break;
 						default:
-							switch (b)
+							switch (messageId)
 							{
 							case 61:
-								if (this.RcvNoGoal(ref array))
+								if (this.RcvNoGoal(ref message))
 								{
 								}
 								break;
 							default:
-								if (b == 70)
+								if (messageId == 70)
 								{
-									if (this.RcvGameEnd(ref array))
+									if (this.RcvGameEnd(ref message))
 									{
 									}
 								}
@@ -300,11 +300,11 @@ namespace Game12
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
 			this.PreMoney = ByteArray.readInt(this.bt, 4);
-			Lobby.BasicInfo.Money = (long)this.PreMoney;
+			Lobby.BasicInfo.Money = this.PreMoney;
 			this.m_game.playGame.playGril.WhatGril();
-			int num = 0;
-			int.TryParse(this.m_game.baseNum.text, out num);
-			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / (long)num);
+			int baseUnit = 0;
+			int.TryParse(this.m_game.baseNum.text, out baseUnit);
+			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / baseUnit);
 			this.m_game.GameInitial(this.bt);
 			return true;
 		}
@@ -385,27 +385,27 @@ namespace Game12
 			// different tile, the mismatch is reported, and the first tile in state 0 with the
 			// same number is used in its place. If none is found, a second report is sent and the
 			// original slot is used anyway.
-			if (this.m_game.playGame.playerMa[(int)this.bt[2]].mahjongState.GetNumnum() != (int)this.bt[3])
+			if (this.m_game.playGame.playerMa[this.bt[2]].mahjongState.GetNumnum() != this.bt[3])
 			{
-				string text2 = string.Empty;
+				string dump = string.Empty;
 				for (int i = 0; i < this.bt.Count; i++)
 				{
-					text2 = text2 + (int)this.bt[i] + ",";
+					dump = dump + this.bt[i] + ",";
 				}
-				this.m_game.SendErrorReport("Rcv 24 牌不吻合", text2);
-				bool flag = false;
+				this.m_game.SendErrorReport("Rcv 24 牌不吻合", dump);
+				bool found = false;
 				for (int j = 0; j < this.m_game.playGame.playerMa.Count; j++)
 				{
-					if (this.m_game.playGame.playerMa[j].mahjongState.GetState() == 0 && this.m_game.playGame.playerMa[j].mahjongState.GetNumnum() == (int)this.bt[3])
+					if (this.m_game.playGame.playerMa[j].mahjongState.GetState() == 0 && this.m_game.playGame.playerMa[j].mahjongState.GetNumnum() == this.bt[3])
 					{
 						this.bt[2] = (byte)j;
-						flag = true;
+						found = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!found)
 				{
-					this.m_game.SendErrorReport("Rcv 24 Error", text2);
+					this.m_game.SendErrorReport("Rcv 24 Error", dump);
 				}
 			}
 			text = string.Empty;
@@ -424,7 +424,7 @@ namespace Game12
 			}
 			// The old slot has to be cleared before DoSort, because the sort reorders playerMa.
 			// The index bt[2] no longer holds after that.
-			this.m_game.playGame.playerMa[(int)this.bt[2]].mahjongState.SetName("99");
+			this.m_game.playGame.playerMa[this.bt[2]].mahjongState.SetName("99");
 			this.m_game.playGame.playerMa = this.m_game.playGame.allMaAction.DoSort(this.m_game.playGame.playerMa, true, false);
 			this.m_game.playGame.playerOceanMa[this.m_game.playGame.allMaAction.GetPlayerOcean() + 1].mahjongState.SetName(text);
 			this.m_game.playGame.allMaAction.ShowMyself();
@@ -444,12 +444,12 @@ namespace Game12
 			}
 			else
 			{
-				byte[] array = new byte[]
+				byte[] packet = new byte[]
 				{
 					12,
 					25
 				};
-				this.SendMsg(array);
+				this.SendMsg(packet);
 				if (this.m_game.playGame.actionMaListen.m_tag == string.Empty)
 				{
 					this.m_game.playGame.playerListen.gameObject.SetActive(false);
@@ -465,14 +465,14 @@ namespace Game12
 			// The tile the player eats or pons must be the computer's last discard. The tile byte
 			// for eat is bt[4] and for pon is bt[2]. A mismatch is only reported, and the
 			// animation still uses the discard on the table.
-			if (this.m_game.playGame.comOceanMa[this.iCount].mahjongState.GetNumnum() != (int)this.bt[4])
+			if (this.m_game.playGame.comOceanMa[this.iCount].mahjongState.GetNumnum() != this.bt[4])
 			{
-				string text = string.Empty;
+				string dump = string.Empty;
 				for (int i = 0; i < this.bt.Count; i++)
 				{
-					text = text + (int)this.bt[i] + ",";
+					dump = dump + this.bt[i] + ",";
 				}
-				this.m_game.SendErrorReport("Rcv 27 Error", text);
+				this.m_game.SendErrorReport("Rcv 27 Error", dump);
 			}
 			this.m_game.playGame.setChange(false);
 			this.m_game.playSound(36, false);
@@ -485,14 +485,14 @@ namespace Game12
 		{
 			this.bt = new ByteArray(data);
 			this.iCount = this.m_game.playGame.allMaAction.GetComOcean();
-			if (this.m_game.playGame.comOceanMa[this.iCount].mahjongState.GetNumnum() != (int)this.bt[2])
+			if (this.m_game.playGame.comOceanMa[this.iCount].mahjongState.GetNumnum() != this.bt[2])
 			{
-				string text = string.Empty;
+				string dump = string.Empty;
 				for (int i = 0; i < this.bt.Count; i++)
 				{
-					text = text + (int)this.bt[i] + ",";
+					dump = dump + this.bt[i] + ",";
 				}
-				this.m_game.SendErrorReport("Rcv 28 Error", text);
+				this.m_game.SendErrorReport("Rcv 28 Error", dump);
 			}
 			this.m_game.playGame.setChange(false);
 			this.m_game.playSound(36, false);
@@ -507,14 +507,14 @@ namespace Game12
 			this.bt = new ByteArray(data);
 			this.m_game.playGame.actionMaGun.m_tag = string.Empty + this.bt[2];
 			List<Mahjong> item = this.m_game.playGame.actionMaGun.item;
-			if (item[0].mahjongState.GetNumnum() != (int)this.bt[3])
+			if (item[0].mahjongState.GetNumnum() != this.bt[3])
 			{
-				string text = string.Empty;
+				string dump = string.Empty;
 				for (int i = 0; i < this.bt.Count; i++)
 				{
-					text = text + (int)this.bt[i] + ",";
+					dump = dump + this.bt[i] + ",";
 				}
-				this.m_game.SendErrorReport("Rcv 29 Error", text);
+				this.m_game.SendErrorReport("Rcv 29 Error", dump);
 			}
 			if (this.bt[4] < 10)
 			{
@@ -536,7 +536,7 @@ namespace Game12
 			{
 				if (this.m_game.playGame.babyMa[j].mahjongState.GetName() == "00")
 				{
-					this.m_game.playGame.babyMa[j].mahjongState.SetNumnum((int)this.bt[5]);
+					this.m_game.playGame.babyMa[j].mahjongState.SetNumnum(this.bt[5]);
 					break;
 				}
 			}
@@ -595,7 +595,7 @@ namespace Game12
 
 		private bool RcvComputerDiscard(ref byte[] data)
 		{
-			string text = string.Empty;
+			string tileName = string.Empty;
 			ByteArray byteArray = new ByteArray();
 			this.bt = new ByteArray(data);
 			// Three bytes means the message holds only the discarded tile. Anything longer also
@@ -610,10 +610,10 @@ namespace Game12
 				this.m_game.playGame.allMaAction.SetComInf(byteArray);
 			}
 			this.m_game.playGame.actionSate = 7;
-			text = string.Empty;
+			tileName = string.Empty;
 			if (this.bt[2] < 10)
 			{
-				text = string.Concat(new object[]
+				tileName = string.Concat(new object[]
 				{
 					string.Empty,
 					0,
@@ -622,9 +622,9 @@ namespace Game12
 			}
 			else
 			{
-				text = string.Empty + this.bt[2];
+				tileName = string.Empty + this.bt[2];
 			}
-			this.m_game.playGame.allMaAction.PutComOcean(text);
+			this.m_game.playGame.allMaAction.PutComOcean(tileName);
 			this.m_game.playGame.actionMaComAction.Play(1);
 			return true;
 		}
@@ -638,7 +638,7 @@ namespace Game12
 			{
 				byteArray.writeByte(this.bt[i]);
 			}
-			string[] array = Encoding.Unicode.GetString(byteArray.ToArray()).Split(new char[]
+			string[] fields = Encoding.Unicode.GetString(byteArray.ToArray()).Split(new char[]
 			{
 				','
 			});
@@ -646,25 +646,25 @@ namespace Game12
 			{
 				this.m_game.playGame.comMa[j].mahjongState.SetName(this.m_game.playGame.playerMa[j].mahjongState.GetName());
 				this.m_game.playGame.comMa[j].mahjongState.SetState(this.m_game.playGame.playerMa[j].mahjongState.GetState());
-				// array[0] holds 13 two-character tile names, 26 characters in all. array[1] holds
+				// fields[0] holds 13 two-character tile names, 26 characters in all. fields[1] holds
 				// one digit per tile, and 0 leaves that tile's state as it is. Fields 2 to 6 go to
 				// the change tag and the donden count. The player's old hand is copied to the
 				// computer's hand before it is overwritten.
-				this.m_game.playGame.playerMa[j].mahjongState.SetName(array[0].Substring(j * 2, 2));
+				this.m_game.playGame.playerMa[j].mahjongState.SetName(fields[0].Substring(j * 2, 2));
 				this.m_game.playGame.playerMa[j].mahjongState.SetSort(0);
 				this.m_game.playGame.playerMa[j].mahjongState.SetState(0);
 			}
 			for (int k = 0; k < 13; k++)
 			{
-				int num = 0;
-				bool flag = int.TryParse(array[1].Substring(k, 1), out num);
-				if (num > 0)
+				int state = 0;
+				int.TryParse(fields[1].Substring(k, 1), out state);
+				if (state > 0)
 				{
-					this.m_game.playGame.allMaAction.SetMaState(this.m_game.playGame.playerMa, this.m_game.playGame.playerMa[k], num);
+					this.m_game.playGame.allMaAction.SetMaState(this.m_game.playGame.playerMa, this.m_game.playGame.playerMa[k], state);
 				}
 			}
-			this.m_game.playGame.actionMaChange.SetTag(array[2] + array[4] + "," + array[5] + "," + array[6]);
-			this.m_game.playGame.dondenNum.text = array[3];
+			this.m_game.playGame.actionMaChange.SetTag(fields[2] + fields[4] + "," + fields[5] + "," + fields[6]);
+			this.m_game.playGame.dondenNum.text = fields[3];
 			this.m_game.playGame.actionMaChange.Play();
 			this.m_game.playGame.changeDone = true;
 			return true;
@@ -677,7 +677,7 @@ namespace Game12
 			// ignored.
 			if (this.m_game.playGame.actionMaMagic.m_MaAni._actionCount > 798)
 			{
-				this.m_game.playGame.playerMa[13].mahjongState.SetNumnum((int)this.bt[2]);
+				this.m_game.playGame.playerMa[13].mahjongState.SetNumnum(this.bt[2]);
 				this.m_game.playGame.actionMaMagic.m_MaAni._actionCount = 50800;
 			}
 			return true;
@@ -690,7 +690,7 @@ namespace Game12
 			this.m_game.max.gameObject.SetActive(false);
 			this.m_game.bigBetTime.gameObject.SetActive(false);
 			this.m_game.playGame.okButton.isEnabled = false;
-			string text = string.Empty;
+			string tiles = string.Empty;
 			byteArray.Clear();
 			// Offsets 19 to 28 hold up to ten tiles. Zero bytes are skipped, so the tag joins only
 			// the real tiles, two digits each. The pending payout is at offset 29.
@@ -702,10 +702,10 @@ namespace Game12
 			{
 				if (byteArray[j] > 0)
 				{
-					string text2 = string.Empty;
+					string tileName = string.Empty;
 					if (byteArray[j] < 10)
 					{
-						text2 = string.Concat(new object[]
+						tileName = string.Concat(new object[]
 						{
 							string.Empty,
 							0,
@@ -714,12 +714,12 @@ namespace Game12
 					}
 					else
 					{
-						text2 = string.Empty + byteArray[j];
+						tileName = string.Empty + byteArray[j];
 					}
-					text += text2;
+					tiles += tileName;
 				}
 			}
-			this.m_game.playGame.actionMaOcean.SetTag(text);
+			this.m_game.playGame.actionMaOcean.SetTag(tiles);
 			this.m_game.playGame.actionMaOcean.SetItem(this.bt);
 			this.bt.position = 29;
 			this.m_game.dealyMoney = ByteArray.readInt(this.bt, 4);
@@ -730,9 +730,9 @@ namespace Game12
 		private bool RcvGoal(ref byte[] data)
 		{
 			ByteArray byteArray = new ByteArray();
-			ByteArray byteArray2 = new ByteArray();
-			string text = string.Empty;
-			string text2 = string.Empty;
+			ByteArray comTiles = new ByteArray();
+			string score = string.Empty;
+			string goalTile = string.Empty;
 			this.bt = new ByteArray(data);
 			byteArray.Clear();
 			// Layout: bt[2] is 0 when the player wins, bt[3] is the winning tile, bt[4] and bt[7]
@@ -743,20 +743,20 @@ namespace Game12
 			{
 				byteArray.writeByte(this.bt[i]);
 			}
-			text = Encoding.Unicode.GetString(byteArray.ToArray());
-			byteArray2.Clear();
+			score = Encoding.Unicode.GetString(byteArray.ToArray());
+			comTiles.Clear();
 			for (int j = 12; j < 25; j++)
 			{
-				byteArray2.writeByte(this.bt[j]);
+				comTiles.writeByte(this.bt[j]);
 			}
 			if (this.bt[2] == 0)
 			{
 				this.m_game.playSound(12, false);
 			}
-			text2 = string.Empty;
+			goalTile = string.Empty;
 			if (this.bt[3] < 10)
 			{
-				text2 = string.Concat(new object[]
+				goalTile = string.Concat(new object[]
 				{
 					string.Empty,
 					0,
@@ -765,13 +765,13 @@ namespace Game12
 			}
 			else
 			{
-				text2 = string.Empty + this.bt[3];
+				goalTile = string.Empty + this.bt[3];
 			}
 			this.m_game.max.gameObject.SetActive(false);
 			this.m_game.bigBetTime.gameObject.SetActive(false);
 			// The last argument, 50 here and 51 in the self-drawn version, is the message id of
 			// the win being shown.
-			this.m_game.playGame.allMaAction.OpenGoal(this.bt[2], text2, false, byteArray2, text, this.bt[4], (int)(this.bt[5] * 256) + (int)this.bt[6], this.bt[7], 50);
+			this.m_game.playGame.allMaAction.OpenGoal(this.bt[2], goalTile, false, comTiles, score, this.bt[4], this.bt[5] * 256 + this.bt[6], this.bt[7], 50);
 			this.bt.position = 8;
 			this.m_game.dealyMoney = ByteArray.readInt(this.bt, 4);
 			return true;
@@ -780,29 +780,29 @@ namespace Game12
 		private bool RcvZiMoGoal(ref byte[] data)
 		{
 			ByteArray byteArray = new ByteArray();
-			ByteArray byteArray2 = new ByteArray();
-			string text = string.Empty;
-			string text2 = string.Empty;
+			ByteArray comTiles = new ByteArray();
+			string score = string.Empty;
+			string goalTile = string.Empty;
 			this.bt = new ByteArray(data);
 			byteArray.Clear();
 			for (int i = 25; i < this.bt.Count; i++)
 			{
 				byteArray.writeByte(this.bt[i]);
 			}
-			text = Encoding.Unicode.GetString(byteArray.ToArray());
-			byteArray2.Clear();
+			score = Encoding.Unicode.GetString(byteArray.ToArray());
+			comTiles.Clear();
 			for (int j = 12; j < 25; j++)
 			{
-				byteArray2.writeByte(this.bt[j]);
+				comTiles.writeByte(this.bt[j]);
 			}
 			if (this.bt[2] == 0)
 			{
 				this.m_game.playSound(13, false);
 			}
-			text2 = string.Empty;
+			goalTile = string.Empty;
 			if (this.bt[3] < 10)
 			{
-				text2 = string.Concat(new object[]
+				goalTile = string.Concat(new object[]
 				{
 					string.Empty,
 					0,
@@ -811,11 +811,11 @@ namespace Game12
 			}
 			else
 			{
-				text2 = string.Empty + this.bt[3];
+				goalTile = string.Empty + this.bt[3];
 			}
 			this.m_game.max.gameObject.SetActive(false);
 			this.m_game.bigBetTime.gameObject.SetActive(false);
-			this.m_game.playGame.allMaAction.OpenGoal(this.bt[2], text2, false, byteArray2, text, this.bt[4], (int)(this.bt[5] * 256) + (int)this.bt[6], this.bt[7], 51);
+			this.m_game.playGame.allMaAction.OpenGoal(this.bt[2], goalTile, false, comTiles, score, this.bt[4], this.bt[5] * 256 + this.bt[6], this.bt[7], 51);
 			this.bt.position = 8;
 			this.m_game.dealyMoney = ByteArray.readInt(this.bt, 4);
 			return true;
@@ -825,7 +825,7 @@ namespace Game12
 		{
 			ByteArray byteArray = new ByteArray();
 			this.bt = new ByteArray(data);
-			this.m_game.playGame.comMa[13].mahjongState.SetNumnum((int)this.bt[2]);
+			this.m_game.playGame.comMa[13].mahjongState.SetNumnum(this.bt[2]);
 			if (this.bt.Count > 3)
 			{
 				byteArray.Clear();
@@ -876,31 +876,31 @@ namespace Game12
 		private bool RcvGameEnd(ref byte[] data)
 		{
 			ByteArray byteArray = new ByteArray();
-			ByteArray byteArray2 = new ByteArray();
-			string text = string.Empty;
+			ByteArray reply = new ByteArray();
+			string listen = string.Empty;
 			this.bt = new ByteArray(data);
 			this.m_game.playGame.setChange(false);
 			this.m_game.playGame.okButton.isEnabled = false;
-			text = string.Empty;
-			ByteArray byteArray3 = new ByteArray();
+			listen = string.Empty;
+			ByteArray listenBytes = new ByteArray();
 			// The reply is id 55 followed by the tile types and then the listen string for the
 			// 13-tile hand, in that order.
-			text = this.m_game.playGame.analyze.IsListen(this.m_game.playGame.playerMa, 13, false);
-			byteArray3 = ByteArray.writeString(text);
+			listen = this.m_game.playGame.analyze.IsListen(this.m_game.playGame.playerMa, 13, false);
+			listenBytes = ByteArray.writeString(listen);
 			byteArray.Clear();
 			byteArray = this.m_game.playGame.allMaAction.GetMaType();
-			byteArray2.Clear();
-			byteArray2.writeByte(12);
-			byteArray2.writeByte(55);
+			reply.Clear();
+			reply.writeByte(12);
+			reply.writeByte(55);
 			for (int i = 0; i < byteArray.Count; i++)
 			{
-				byteArray2.writeByte(byteArray[i]);
+				reply.writeByte(byteArray[i]);
 			}
-			for (int j = 0; j < byteArray3.Count; j++)
+			for (int j = 0; j < listenBytes.Count; j++)
 			{
-				byteArray2.writeByte(byteArray3[j]);
+				reply.writeByte(listenBytes[j]);
 			}
-			this.SendMsg(byteArray2.ToArray());
+			this.SendMsg(reply.ToArray());
 			return true;
 		}
 
@@ -939,39 +939,39 @@ namespace Game12
 
 		public void ChangeBase100()
 		{
-			int num = 0;
+			int baseUnit = 0;
 			this.m_game.baseNum.text = "100";
-			int.TryParse(this.m_game.baseNum.text, out num);
+			int.TryParse(this.m_game.baseNum.text, out baseUnit);
             
             //2023.08.25 調整按鈕中間CS燈號位置
             this.m_BaseSelect.transform.localPosition = new Vector3(35f, -235f, 0f);
 			// Credit is whole base units, rounded down. For example, 12345 at base 100 shows 123.
-			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / (long)num);
+			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / baseUnit);
 			this.m_game.playSound(2, false);
 			this.m_game.preNormalBet = 0;
 			this.m_game.normalBet.text = "0";
 			this.m_game.bigBet.text = "0";
-			int num2 = 0;
-			int.TryParse(this.m_game.normalBet.text, out num2);
+			int bet = 0;
+			int.TryParse(this.m_game.normalBet.text, out bet);
 			// Payout rows are multiples of the bet: 50, 30, 15, 8, 5, 3, 2 and 1. The bet row also
 			// multiplies by the base, so bet 2 at base 100 gives 10000 in the top row. The bet was
 			// just reset to "0", so every row shows zero after a base switch.
-			this.m_game.aryBetType[0].SetNumber(num2 * 50 * num);
-			this.m_game.aryBetType[1].SetNumber(num2 * 30 * num);
-			this.m_game.aryBetType[2].SetNumber(num2 * 15 * num);
-			this.m_game.aryBetType[3].SetNumber(num2 * 8 * num);
-			this.m_game.aryBetType[4].SetNumber(num2 * 5 * num);
-			this.m_game.aryBetType[5].SetNumber(num2 * 3 * num);
-			this.m_game.aryBetType[6].SetNumber(num2 * 2 * num);
-			this.m_game.aryBetType[7].SetNumber(num2 * num);
-			this.m_game.aryMoneyType[0].SetNumber(num2 * 50);
-			this.m_game.aryMoneyType[1].SetNumber(num2 * 30);
-			this.m_game.aryMoneyType[2].SetNumber(num2 * 15);
-			this.m_game.aryMoneyType[3].SetNumber(num2 * 8);
-			this.m_game.aryMoneyType[4].SetNumber(num2 * 5);
-			this.m_game.aryMoneyType[5].SetNumber(num2 * 3);
-			this.m_game.aryMoneyType[6].SetNumber(num2 * 2);
-			this.m_game.aryMoneyType[7].SetNumber(num2);
+			this.m_game.aryBetType[0].SetNumber(bet * 50 * baseUnit);
+			this.m_game.aryBetType[1].SetNumber(bet * 30 * baseUnit);
+			this.m_game.aryBetType[2].SetNumber(bet * 15 * baseUnit);
+			this.m_game.aryBetType[3].SetNumber(bet * 8 * baseUnit);
+			this.m_game.aryBetType[4].SetNumber(bet * 5 * baseUnit);
+			this.m_game.aryBetType[5].SetNumber(bet * 3 * baseUnit);
+			this.m_game.aryBetType[6].SetNumber(bet * 2 * baseUnit);
+			this.m_game.aryBetType[7].SetNumber(bet * baseUnit);
+			this.m_game.aryMoneyType[0].SetNumber(bet * 50);
+			this.m_game.aryMoneyType[1].SetNumber(bet * 30);
+			this.m_game.aryMoneyType[2].SetNumber(bet * 15);
+			this.m_game.aryMoneyType[3].SetNumber(bet * 8);
+			this.m_game.aryMoneyType[4].SetNumber(bet * 5);
+			this.m_game.aryMoneyType[5].SetNumber(bet * 3);
+			this.m_game.aryMoneyType[6].SetNumber(bet * 2);
+			this.m_game.aryMoneyType[7].SetNumber(bet);
 			this.m_Base100.isEnabled = false;
 			this.m_Base1000.isEnabled = true;
 			// Start stays disabled until a new bet is placed, because the bet was just cleared.
@@ -980,36 +980,36 @@ namespace Game12
 
 		public void ChangeBase1000()
 		{
-			int num = 0;
+			int baseUnit = 0;
 			this.m_game.baseNum.text = "1000";
-			bool flag2 = int.TryParse(this.m_game.baseNum.text, out num);
+			int.TryParse(this.m_game.baseNum.text, out baseUnit);
             
             //2023.08.25 調整按鈕中間CS燈號位置
             this.m_BaseSelect.transform.localPosition = new Vector3(270f, -235f, 0f);
 			// Same rule as ChangeBase100, in units of 1000. For example, 12345 shows 12.
-			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / (long)num);
+			this.m_game.credit.text = (string.Empty + Lobby.BasicInfo.Money / baseUnit);
 			this.m_game.preNormalBet = 0;
 			this.m_game.normalBet.text = "0";
 			this.m_game.bigBet.text = "0";
 			this.m_game.playSound(2, false);
-			int num2 = 0;
-			bool flag3 = int.TryParse(this.m_game.normalBet.text, out num2);
-			this.m_game.aryBetType[0].SetNumber(num2 * 50 * num);
-			this.m_game.aryBetType[1].SetNumber(num2 * 30 * num);
-			this.m_game.aryBetType[2].SetNumber(num2 * 15 * num);
-			this.m_game.aryBetType[3].SetNumber(num2 * 8 * num);
-			this.m_game.aryBetType[4].SetNumber(num2 * 5 * num);
-			this.m_game.aryBetType[5].SetNumber(num2 * 3 * num);
-			this.m_game.aryBetType[6].SetNumber(num2 * 2 * num);
-			this.m_game.aryBetType[7].SetNumber(num2 * num);
-			this.m_game.aryMoneyType[0].SetNumber(num2 * 50);
-			this.m_game.aryMoneyType[1].SetNumber(num2 * 30);
-			this.m_game.aryMoneyType[2].SetNumber(num2 * 15);
-			this.m_game.aryMoneyType[3].SetNumber(num2 * 8);
-			this.m_game.aryMoneyType[4].SetNumber(num2 * 5);
-			this.m_game.aryMoneyType[5].SetNumber(num2 * 3);
-			this.m_game.aryMoneyType[6].SetNumber(num2 * 2);
-			this.m_game.aryMoneyType[7].SetNumber(num2);
+			int bet = 0;
+			int.TryParse(this.m_game.normalBet.text, out bet);
+			this.m_game.aryBetType[0].SetNumber(bet * 50 * baseUnit);
+			this.m_game.aryBetType[1].SetNumber(bet * 30 * baseUnit);
+			this.m_game.aryBetType[2].SetNumber(bet * 15 * baseUnit);
+			this.m_game.aryBetType[3].SetNumber(bet * 8 * baseUnit);
+			this.m_game.aryBetType[4].SetNumber(bet * 5 * baseUnit);
+			this.m_game.aryBetType[5].SetNumber(bet * 3 * baseUnit);
+			this.m_game.aryBetType[6].SetNumber(bet * 2 * baseUnit);
+			this.m_game.aryBetType[7].SetNumber(bet * baseUnit);
+			this.m_game.aryMoneyType[0].SetNumber(bet * 50);
+			this.m_game.aryMoneyType[1].SetNumber(bet * 30);
+			this.m_game.aryMoneyType[2].SetNumber(bet * 15);
+			this.m_game.aryMoneyType[3].SetNumber(bet * 8);
+			this.m_game.aryMoneyType[4].SetNumber(bet * 5);
+			this.m_game.aryMoneyType[5].SetNumber(bet * 3);
+			this.m_game.aryMoneyType[6].SetNumber(bet * 2);
+			this.m_game.aryMoneyType[7].SetNumber(bet);
 			this.m_Base1000.isEnabled = false;
 			this.m_Base100.isEnabled = true;
 			this.m_game.startBution.isEnabled = false;
@@ -1023,10 +1023,10 @@ namespace Game12
 		{
 			try
 			{
-				byte[] array = _byte;
-				array = Util.copyOfRange(array, 1, array.Length - 1);
-				this.m_SendData = array[0].ToString();
-				bool flag = GameNetworkMgr.Current.send(array);
+				byte[] packet = _byte;
+				packet = Util.copyOfRange(packet, 1, packet.Length - 1);
+				this.m_SendData = packet[0].ToString();
+				GameNetworkMgr.Current.send(packet);
 			}
 			catch (Exception ex)
 			{
