@@ -130,7 +130,7 @@ namespace Game12{
 							} while (m_tag.IndexOf(m_MaAni.flag.ToString() + m_MaAni.flag1.ToString()) > -1);
 						}
 						mother.playerMa[13].SelectMaType(1);
-						mother.playerMa[13].SelectMa((int)m_MaAni.flag,(int)m_MaAni.flag1);
+						mother.playerMa[13].SelectMa(m_MaAni.flag,m_MaAni.flag1);
             			break;
 					case 7:
 					    break;
