@@ -265,10 +265,10 @@ namespace Dalnetro
             // effects.
             if (this.m_gameControlMgr.totalBetValue <= 0L)
                 return;
-            long num = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+            long balance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
             // The balance check applies only to paid main-game spins. Free spins and offline mode
             // skip it.
-            if (this.m_eGameType == Game59Main.eGameType.MainGame && !this.m_gameControlMgr.offlineMode && num < this.m_gameControlMgr.totalBetValue)
+            if (this.m_eGameType == Game59Main.eGameType.MainGame && !this.m_gameControlMgr.offlineMode && balance < this.m_gameControlMgr.totalBetValue)
             {
                 if (MachineSelector.isSilverMode)
                     UIMsgBox.Show(RentetiaUtility.GetSystemMsg(32).Replace("星幣", "銀幣"), null, null, MsgBoxType.MsgBoxType_Ok, 0.0f);
@@ -1041,16 +1041,16 @@ namespace Dalnetro
         {
             // Unpacks `times` 4-bit values, two per byte with the low nibble first. An odd count
             // uses one more byte, and only its low nibble. Example: times 9 reads 5 bytes.
-            int[] numArray = new int[times];
+            int[] values = new int[times];
             for (int index = 0; index < times - 1; index += 2)
             {
-                int num = (int)bt.readUnsignedByte();
-                numArray[index] = num & 15;
-                numArray[index + 1] = (num & 240) >> 4;
+                int packed = bt.readUnsignedByte();
+                values[index] = packed & 15;
+                values[index + 1] = (packed & 240) >> 4;
             }
             if (times % 2 != 0)
-                numArray[times - 1] = (int)bt.readUnsignedByte() & 15;
-            return numArray;
+                values[times - 1] = bt.readUnsignedByte() & 15;
+            return values;
         }
 
         /// <summary>
@@ -1059,14 +1059,14 @@ namespace Dalnetro
         /// </summary>
         private int SetFreeGameTimes(int freeCount)
         {
-            int num = 0;
+            int spins = 0;
             if (freeCount == 3)
-                num = 5;
+                spins = 5;
             else if (freeCount == 4)
-                num = 10;
+                spins = 10;
             else if (freeCount >= 5)
-                num = 15;
-            return num;
+                spins = 15;
+            return spins;
         }
 
         public void ClientStart(ByteArray bt)
@@ -1092,118 +1092,118 @@ namespace Dalnetro
             // and its modes. Moving any read shifts every read after it.
             gameData.m_ifinalPlayerMoney = ByteArray.readInt(bt, 4);
             gameData.m_ifinalWinMoney = ByteArray.readInt(bt, 4);
-            int[] numArray1 = new int[8];
+            int[] packedBytes = new int[8];
             int[] result = new int[15];
-            int num1 = 0;
-            for (int index = 0; index < numArray1.Length; ++index)
-                numArray1[index] = (int)bt.readUnsignedByte();
+            int freeCount = 0;
+            for (int index = 0; index < packedBytes.Length; ++index)
+                packedBytes[index] = bt.readUnsignedByte();
             // Each byte holds two 4-bit symbols, low nibble first. Seven bytes yield 14 symbols
             // and the low nibble of the eighth byte yields the 15th. Example: byte 0x3A gives 10,
             // then 3.
-            for (int index = 0; index < numArray1.Length - 1; ++index)
+            for (int index = 0; index < packedBytes.Length - 1; ++index)
             {
-                result[2 * index] = numArray1[index] & 15;
-                result[2 * index + 1] = (numArray1[index] & 240) >> 4;
+                result[2 * index] = packedBytes[index] & 15;
+                result[2 * index + 1] = (packedBytes[index] & 240) >> 4;
             }
-            result[result.Length - 1] = numArray1[numArray1.Length - 1] & 15;
+            result[result.Length - 1] = packedBytes[packedBytes.Length - 1] & 15;
             // Swaps symbol codes 9 and 11 between the server numbering and the client numbering.
             // After this swap, 9 is the bonus symbol counted by CheckIsExpect and 10 is the
             // free-spin symbol.
-            int[] numArray2 = this.ChangeIconIndex(result);
-            for (int index = 0; index < numArray2.Length; ++index)
+            int[] mainIcons = this.ChangeIconIndex(result);
+            for (int index = 0; index < mainIcons.Length; ++index)
             {
-                if (numArray2[index] == 10)
-                    ++num1;
+                if (mainIcons[index] == 10)
+                    ++freeCount;
             }
             // Three or more free-spin symbols award spins through SetFreeGameTimes. Each award is
             // queued by itself and consumed later in the same order.
-            if (num1 >= 3)
-                freeGameData.SetFreeGameAddTimes(this.SetFreeGameTimes(num1));
-            int num2 = (int)bt.readUnsignedByte();
-            if (num2 > 0)
+            if (freeCount >= 3)
+                freeGameData.SetFreeGameAddTimes(this.SetFreeGameTimes(freeCount));
+            int freeSpinCount = bt.readUnsignedByte();
+            if (freeSpinCount > 0)
             {
                 gameData.m_bFG = true;
-                for (int index1 = 0; index1 < num2; ++index1)
+                for (int spin = 0; spin < freeSpinCount; ++spin)
                 {
-                    int num4 = 0;
+                    int spinFreeCount = 0;
                     // Each free spin carries 9 packed symbols followed by one byte that indexes
                     // clientFireBallIndex. A byte of 25 or more throws an out-of-range exception.
-                    int[] numArray3 = this.ChangeIconIndex(this.SetResultData(ref bt, 9));
-                    for (int index2 = 0; index2 < numArray3.Length; ++index2)
+                    int[] spinIcons = this.ChangeIconIndex(this.SetResultData(ref bt, 9));
+                    for (int cell = 0; cell < spinIcons.Length; ++cell)
                     {
-                        if (numArray3[index2] == 10)
-                            ++num4;
+                        if (spinIcons[cell] == 10)
+                            ++spinFreeCount;
                     }
-                    if (num4 >= 3)
-                        freeGameData.SetFreeGameAddTimes(this.SetFreeGameTimes(num4));
+                    if (spinFreeCount >= 3)
+                        freeGameData.SetFreeGameAddTimes(this.SetFreeGameTimes(spinFreeCount));
                     FreeGameMission freeGameMission = new FreeGameMission();
-                    int num5 = (int)bt.readUnsignedByte();
+                    int fireballIndex = bt.readUnsignedByte();
                     // Maps the server fireball index onto the key order used by m_wildIndex for
                     // the fireball animation and the wild cells.
-                    int iFireballAniIndex = this.clientFireBallIndex[num5];
-                    freeGameMission.SetFreeGameResultData(numArray3, iFireballAniIndex);
+                    int iFireballAniIndex = this.clientFireBallIndex[fireballIndex];
+                    freeGameMission.SetFreeGameResultData(spinIcons, iFireballAniIndex);
                     freeGameData.m_freeGameMission.Add(freeGameMission);
                 }
                 freeGameData.SetFreeGameTotalMoney();
             }
-            int num7 = (int)bt.readUnsignedByte();
-            bonusGameData.m_iRountTimes = num7;
+            int roundCount = bt.readUnsignedByte();
+            bonusGameData.m_iRountTimes = roundCount;
             // m_bIsBonus is later passed into the history record by GameEndFinish.
-            this.m_bIsBonus = num7 > 0 && true;
-            if (num7 > 0)
+            this.m_bIsBonus = roundCount > 0 && true;
+            if (roundCount > 0)
             {
                 gameData.m_bBG = true;
                 this.allBonusMode.Clear();
-                List<int> intList1 = new List<int>();
-                List<int> intList2 = new List<int>();
-                int num9 = 0;
-                int num10 = 1;
-                int num11 = 0;
-                for (int index3 = 0; index3 < num7; ++index3)
+                List<int> modes = new List<int>();
+                List<int> fourPositions = new List<int>();
+                int fourCount = 0;
+                int insertCount = 1;
+                int insertAt = 0;
+                for (int round = 0; round < roundCount; ++round)
                 {
-                    num9 = 0;
-                    intList1.Clear();
-                    intList2.Clear();
+                    fourCount = 0;
+                    modes.Clear();
+                    fourPositions.Clear();
                     // Each bonus round starts with a count byte followed by that many packed 4-bit
                     // modes.
-                    int num12 = (int)bt.readUnsignedByte();
-                    intList1.AddRange((IEnumerable<int>)this.SetResultData(ref bt, num12));
+                    int modeCount = bt.readUnsignedByte();
+                    modes.AddRange(this.SetResultData(ref bt, modeCount));
                     // Every server mode 4 is expanded to three in a row. Inserting from the back
                     // keeps the stored positions valid while the list grows.
-                    for (int index4 = 0; index4 < intList1.Count; ++index4)
+                    for (int i = 0; i < modes.Count; ++i)
                     {
-                        if (intList1[index4] == 4)
-                            intList2.Add(index4);
+                        if (modes[i] == 4)
+                            fourPositions.Add(i);
                     }
-                    num9 = intList2.Count;
-                    for (int index5 = num9 - 1; index5 >= 0; --index5)
+                    fourCount = fourPositions.Count;
+                    for (int i = fourCount - 1; i >= 0; --i)
                     {
-                        intList1.Insert(intList2[index5], 4);
-                        intList1.Insert(intList2[index5], 4);
+                        modes.Insert(fourPositions[i], 4);
+                        modes.Insert(fourPositions[i], 4);
                     }
                     // A round with no 4s has a small random chance of having one or two 4s
                     // inserted. This changes only the animation, because the inserted 4s become
                     // strikes (6) and SetBonus gives strikes no score.
-                    if (num9 == 0)
+                    if (fourCount == 0)
                     {
                         if ((UnityEngine.Random.Range(0, 100) <= 4 ? 1 : 0) != 0)
                         {
-                            num10 = UnityEngine.Random.Range(1, 3);
-                            num11 = UnityEngine.Random.Range(0, intList1.Count - 1);
-                            for (int index6 = 0; index6 < num10; ++index6)
-                                intList1.Insert(num11, 4);
+                            insertCount = UnityEngine.Random.Range(1, 3);
+                            insertAt = UnityEngine.Random.Range(0, modes.Count - 1);
+                            for (int i = 0; i < insertCount; ++i)
+                                modes.Insert(insertAt, 4);
                         }
                     }
                     // Converts server modes to eRoundMode values: 4 becomes 6 (strike), 5 stays 5
                     // (out), and every other value goes up by one. Example: 0→1, 3→4.
-                    for (int index7 = 0; index7 < intList1.Count; ++index7)
+                    for (int i = 0; i < modes.Count; ++i)
                     {
-                        if (intList1[index7] == 4)
-                            intList1[index7] = 6;
-                        else if (intList1[index7] != 5)
-                            ++intList1[index7];
+                        if (modes[i] == 4)
+                            modes[i] = 6;
+                        else if (modes[i] != 5)
+                            ++modes[i];
                     }
-                    this.allBonusMode.AddRange((IEnumerable<int>)intList1);
+                    this.allBonusMode.AddRange(modes);
                 }
                 this.SetBonus(ref bonusGameData, this.allBonusMode);
             }
@@ -1275,66 +1275,66 @@ namespace Dalnetro
                     };
                     gameData.m_bFG = true;
                     freeGameData.SetFreeGameAddTimes(10);
-                    int[] numArray1 = new int[9] { 10, 2, 10, 5, 10, 4, 5, 0, 2 };
+                    int[] spinIcons1 = new int[9] { 10, 2, 10, 5, 10, 4, 5, 0, 2 };
                     FreeGameMission freeGameMission1 = new FreeGameMission();
-                    freeGameMission1.SetFreeGameResultData(numArray1, 21);
+                    freeGameMission1.SetFreeGameResultData(spinIcons1, 21);
                     freeGameData.m_freeGameMission.Add(freeGameMission1);
-                    int[] numArray2 = new int[9] { 4, 3, 1, 0, 5, 2, 1, 3, 4 };
+                    int[] spinIcons2 = new int[9] { 4, 3, 1, 0, 5, 2, 1, 3, 4 };
                     FreeGameMission freeGameMission2 = new FreeGameMission();
-                    freeGameMission2.SetFreeGameResultData(numArray2, 5);
+                    freeGameMission2.SetFreeGameResultData(spinIcons2, 5);
                     freeGameData.m_freeGameMission.Add(freeGameMission2);
-                    int[] numArray3 = new int[9] { 0, 1, 2, 3, 4, 5, 10, 2, 5 };
+                    int[] spinIcons3 = new int[9] { 0, 1, 2, 3, 4, 5, 10, 2, 5 };
                     FreeGameMission freeGameMission3 = new FreeGameMission();
-                    freeGameMission3.SetFreeGameResultData(numArray3, 2);
+                    freeGameMission3.SetFreeGameResultData(spinIcons3, 2);
                     freeGameData.m_freeGameMission.Add(freeGameMission3);
-                    int[] numArray4 = new int[9] { 3, 3, 3, 3, 3, 3, 3, 3, 3 };
+                    int[] spinIcons4 = new int[9] { 3, 3, 3, 3, 3, 3, 3, 3, 3 };
                     FreeGameMission freeGameMission4 = new FreeGameMission();
-                    freeGameMission4.SetFreeGameResultData(numArray4, 16);
+                    freeGameMission4.SetFreeGameResultData(spinIcons4, 16);
                     freeGameData.m_freeGameMission.Add(freeGameMission4);
-                    int[] numArray5 = new int[9] { 1, 2, 5, 3, 10, 4, 3, 0, 2 };
+                    int[] spinIcons5 = new int[9] { 1, 2, 5, 3, 10, 4, 3, 0, 2 };
                     FreeGameMission freeGameMission5 = new FreeGameMission();
-                    freeGameMission5.SetFreeGameResultData(numArray5, 18);
+                    freeGameMission5.SetFreeGameResultData(spinIcons5, 18);
                     freeGameData.m_freeGameMission.Add(freeGameMission5);
                     freeGameData.SetFreeGameAddTimes(5);
-                    int[] numArray6 = new int[9] { 0, 0, 0, 2, 3, 5, 10, 4, 1 };
+                    int[] spinIcons6 = new int[9] { 0, 0, 0, 2, 3, 5, 10, 4, 1 };
                     FreeGameMission freeGameMission6 = new FreeGameMission();
-                    freeGameMission6.SetFreeGameResultData(numArray6, 4);
+                    freeGameMission6.SetFreeGameResultData(spinIcons6, 4);
                     freeGameData.m_freeGameMission.Add(freeGameMission6);
-                    int[] numArray7 = new int[9] { 4, 4, 3, 3, 0, 0, 10, 10, 5 };
+                    int[] spinIcons7 = new int[9] { 4, 4, 3, 3, 0, 0, 10, 10, 5 };
                     FreeGameMission freeGameMission7 = new FreeGameMission();
-                    freeGameMission7.SetFreeGameResultData(numArray7, 8);
+                    freeGameMission7.SetFreeGameResultData(spinIcons7, 8);
                     freeGameData.m_freeGameMission.Add(freeGameMission7);
-                    int[] numArray8 = new int[9] { 0, 2, 1, 5, 10, 4, 5, 3, 2 };
+                    int[] spinIcons8 = new int[9] { 0, 2, 1, 5, 10, 4, 5, 3, 2 };
                     FreeGameMission freeGameMission8 = new FreeGameMission();
-                    freeGameMission8.SetFreeGameResultData(numArray8, 6);
+                    freeGameMission8.SetFreeGameResultData(spinIcons8, 6);
                     freeGameData.m_freeGameMission.Add(freeGameMission8);
-                    int[] numArray9 = new int[9] { 1, 2, 3, 3, 0, 0, 5, 4, 3 };
+                    int[] spinIcons9 = new int[9] { 1, 2, 3, 3, 0, 0, 5, 4, 3 };
                     FreeGameMission freeGameMission9 = new FreeGameMission();
-                    freeGameMission9.SetFreeGameResultData(numArray9, 19);
+                    freeGameMission9.SetFreeGameResultData(spinIcons9, 19);
                     freeGameData.m_freeGameMission.Add(freeGameMission9);
-                    int[] numArray10 = new int[9] { 1, 2, 3, 10, 4, 4, 5, 5, 5 };
+                    int[] spinIcons10 = new int[9] { 1, 2, 3, 10, 4, 4, 5, 5, 5 };
                     FreeGameMission freeGameMission10 = new FreeGameMission();
-                    freeGameMission10.SetFreeGameResultData(numArray10, 12);
+                    freeGameMission10.SetFreeGameResultData(spinIcons10, 12);
                     freeGameData.m_freeGameMission.Add(freeGameMission10);
-                    int[] numArray11 = new int[9] { 2, 3, 1, 10, 4, 4, 1, 5, 10 };
+                    int[] spinIcons11 = new int[9] { 2, 3, 1, 10, 4, 4, 1, 5, 10 };
                     FreeGameMission freeGameMission11 = new FreeGameMission();
-                    freeGameMission11.SetFreeGameResultData(numArray11, 2);
+                    freeGameMission11.SetFreeGameResultData(spinIcons11, 2);
                     freeGameData.m_freeGameMission.Add(freeGameMission11);
-                    int[] numArray12 = new int[9] { 4, 5, 2, 3, 2, 1, 1, 5, 3 };
+                    int[] spinIcons12 = new int[9] { 4, 5, 2, 3, 2, 1, 1, 5, 3 };
                     FreeGameMission freeGameMission12 = new FreeGameMission();
-                    freeGameMission12.SetFreeGameResultData(numArray12, 10);
+                    freeGameMission12.SetFreeGameResultData(spinIcons12, 10);
                     freeGameData.m_freeGameMission.Add(freeGameMission12);
-                    int[] numArray13 = new int[9] { 2, 2, 1, 1, 5, 5, 10, 10, 3 };
+                    int[] spinIcons13 = new int[9] { 2, 2, 1, 1, 5, 5, 10, 10, 3 };
                     FreeGameMission freeGameMission13 = new FreeGameMission();
-                    freeGameMission13.SetFreeGameResultData(numArray13, 10);
+                    freeGameMission13.SetFreeGameResultData(spinIcons13, 10);
                     freeGameData.m_freeGameMission.Add(freeGameMission13);
-                    int[] numArray14 = new int[9] { 3, 2, 1, 4, 5, 10, 2, 1, 3 };
+                    int[] spinIcons14 = new int[9] { 3, 2, 1, 4, 5, 10, 2, 1, 3 };
                     FreeGameMission freeGameMission14 = new FreeGameMission();
-                    freeGameMission14.SetFreeGameResultData(numArray14, 10);
+                    freeGameMission14.SetFreeGameResultData(spinIcons14, 10);
                     freeGameData.m_freeGameMission.Add(freeGameMission14);
-                    int[] numArray15 = new int[9] { 10, 3, 1, 5, 3, 1, 2, 2, 1 };
+                    int[] spinIcons15 = new int[9] { 10, 3, 1, 5, 3, 1, 2, 2, 1 };
                     FreeGameMission freeGameMission15 = new FreeGameMission();
-                    freeGameMission15.SetFreeGameResultData(numArray15, 10);
+                    freeGameMission15.SetFreeGameResultData(spinIcons15, 10);
                     freeGameData.m_freeGameMission.Add(freeGameMission15);
                     freeGameData.SetFreeGameTotalMoney();
                     break;
@@ -1439,25 +1439,25 @@ namespace Dalnetro
                     this.SetBonus(ref bonusGameData, this.allBonusMode);
                     gameData.m_bFG = true;
                     freeGameData.SetFreeGameAddTimes(5);
-                    int[] numArray16 = new int[9] { 0, 1, 2, 3, 4, 5, 10, 1, 2 };
+                    int[] spinIcons16 = new int[9] { 0, 1, 2, 3, 4, 5, 10, 1, 2 };
                     FreeGameMission freeGameMission16 = new FreeGameMission();
-                    freeGameMission16.SetFreeGameResultData(numArray16, 2);
+                    freeGameMission16.SetFreeGameResultData(spinIcons16, 2);
                     freeGameData.m_freeGameMission.Add(freeGameMission16);
-                    int[] numArray17 = new int[9] { 3, 10, 2, 1, 5, 5, 10, 1, 0 };
+                    int[] spinIcons17 = new int[9] { 3, 10, 2, 1, 5, 5, 10, 1, 0 };
                     FreeGameMission freeGameMission17 = new FreeGameMission();
-                    freeGameMission17.SetFreeGameResultData(numArray17, 7);
+                    freeGameMission17.SetFreeGameResultData(spinIcons17, 7);
                     freeGameData.m_freeGameMission.Add(freeGameMission17);
-                    int[] numArray18 = new int[9] { 5, 2, 10, 5, 10, 4, 5, 0, 2 };
+                    int[] spinIcons18 = new int[9] { 5, 2, 10, 5, 10, 4, 5, 0, 2 };
                     FreeGameMission freeGameMission18 = new FreeGameMission();
-                    freeGameMission18.SetFreeGameResultData(numArray18, 24);
+                    freeGameMission18.SetFreeGameResultData(spinIcons18, 24);
                     freeGameData.m_freeGameMission.Add(freeGameMission18);
-                    int[] numArray19 = new int[9] { 0, 2, 1, 1, 3, 4, 10, 1, 2 };
+                    int[] spinIcons19 = new int[9] { 0, 2, 1, 1, 3, 4, 10, 1, 2 };
                     FreeGameMission freeGameMission19 = new FreeGameMission();
-                    freeGameMission19.SetFreeGameResultData(numArray19, 9);
+                    freeGameMission19.SetFreeGameResultData(spinIcons19, 9);
                     freeGameData.m_freeGameMission.Add(freeGameMission19);
-                    int[] numArray20 = new int[9] { 0, 0, 5, 0, 10, 4, 3, 4, 2 };
+                    int[] spinIcons20 = new int[9] { 0, 0, 5, 0, 10, 4, 3, 4, 2 };
                     FreeGameMission freeGameMission20 = new FreeGameMission();
-                    freeGameMission20.SetFreeGameResultData(numArray20, 18);
+                    freeGameMission20.SetFreeGameResultData(spinIcons20, 18);
                     freeGameData.m_freeGameMission.Add(freeGameMission20);
                     freeGameData.SetFreeGameTotalMoney();
                     break;
@@ -1601,64 +1601,64 @@ namespace Dalnetro
             // result from carrying into the next.
             this.m_listRunnerDataTemp.Clear();
             this.allBonusModeTemp.Clear();
-            this.allBonusModeTemp.AddRange((IEnumerable<int>)allBonusMode);
-            for (int index1 = 0; index1 < this.allBonusModeTemp.Count; ++index1)
+            this.allBonusModeTemp.AddRange(allBonusMode);
+            for (int entry = 0; entry < this.allBonusModeTemp.Count; ++entry)
             {
                 BonusGameMission bonusGameMission = new BonusGameMission();
-                bonusGameMission.m_currentBonusMode = (eRoundMode)this.allBonusModeTemp[index1];
+                bonusGameMission.m_currentBonusMode = (eRoundMode)this.allBonusModeTemp[entry];
                 // Picks the multiplier slot for the current round, capped at slot 4, so round 5
                 // and every later round use m_gameRate[4].
                 this.m_iGameNameIndex = this.m_iAllRoundNum < 5 ? this.m_iAllRoundNum - 1 : 4;
                 // Modes below 5 are hits. Mode 5 adds one out. Mode 6 counts toward three strikes,
                 // and three strikes make one out.
-                if (this.allBonusModeTemp[index1] < 5)
+                if (this.allBonusModeTemp[entry] < 5)
                 {
                     // Any hit clears the strike count. The check against 6 can never fail inside
                     // this branch, because the mode here is already below 5.
-                    if (this.allBonusModeTemp[index1] != 6 && this.m_iStrikeTimes > 0)
+                    if (this.allBonusModeTemp[entry] != 6 && this.m_iStrikeTimes > 0)
                         this.m_iStrikeTimes = 0;
                     this.m_listRunnerDataTemp.Add(new RunnerData()
                     {
                         m_iStartPosIndex = 0,
-                        m_iEndPosIndex = this.allBonusModeTemp[index1]
+                        m_iEndPosIndex = this.allBonusModeTemp[entry]
                     });
                     // Runners already on base advance by the new hit's mode and stop at position
                     // 4. Example: a runner at 2 followed by a hit of 3 ends at 4, not 5.
                     if (this.m_listRunnerDataTemp.Count > 1)
                     {
-                        for (int index2 = 0; index2 < this.m_listRunnerDataTemp.Count - 1; ++index2)
+                        for (int runner = 0; runner < this.m_listRunnerDataTemp.Count - 1; ++runner)
                         {
-                            this.m_listRunnerDataTemp[index2].m_iStartPosIndex = this.m_listRunnerDataTemp[index2].m_iEndPosIndex;
-                            if (this.m_listRunnerDataTemp[index2].m_iEndPosIndex + this.allBonusModeTemp[index1] <= 4)
-                                this.m_listRunnerDataTemp[index2].m_iEndPosIndex += this.allBonusModeTemp[index1];
+                            this.m_listRunnerDataTemp[runner].m_iStartPosIndex = this.m_listRunnerDataTemp[runner].m_iEndPosIndex;
+                            if (this.m_listRunnerDataTemp[runner].m_iEndPosIndex + this.allBonusModeTemp[entry] <= 4)
+                                this.m_listRunnerDataTemp[runner].m_iEndPosIndex += this.allBonusModeTemp[entry];
                             else
-                                this.m_listRunnerDataTemp[index2].m_iEndPosIndex = 4;
+                                this.m_listRunnerDataTemp[runner].m_iEndPosIndex = 4;
                         }
                     }
-                    for (int index3 = 0; index3 < this.m_listRunnerDataTemp.Count; ++index3)
-                        this.m_fAllRoundRate += this.m_listRunnerDataTemp[index3].GetScore();
+                    for (int runner = 0; runner < this.m_listRunnerDataTemp.Count; ++runner)
+                        this.m_fAllRoundRate += this.m_listRunnerDataTemp[runner].GetScore();
                     // Credits one bonus hit as the sum of all runner scores times the total bet
                     // times the round multiplier, rounded up. Example: runner scores summing to
                     // 1.5, a bet of 200 and a second-round multiplier of 2 give Ceiling(1.5 * 200
                     // * 2) = 600.
-                    bonusGameDataTemp.m_lTotalMoney += (int)Math.Ceiling((double)(this.m_fAllRoundRate * Game59Main.instance.GetTotalBetValue() * this.m_gameRate[this.m_iGameNameIndex]));
+                    bonusGameDataTemp.m_lTotalMoney += (int)Math.Ceiling(this.m_fAllRoundRate * Game59Main.instance.GetTotalBetValue() * this.m_gameRate[this.m_iGameNameIndex]);
                     this.m_fAllRoundRate = 0.0f;
-                    bonusGameMission.m_listRummerData.AddRange((IEnumerable<RunnerData>)this.m_listRunnerDataTemp);
+                    bonusGameMission.m_listRummerData.AddRange(this.m_listRunnerDataTemp);
                 }
-                else if (this.allBonusModeTemp[index1] == 5)
+                else if (this.allBonusModeTemp[entry] == 5)
                 {
                     ++this.m_iOutTimes;
                     if (this.m_iOutTimes == 3)
                     {
                         // A third out on the last entry does not open a new round, so the final
                         // round's multiplier is not bumped past its actual count.
-                        if (index1 != this.allBonusModeTemp.Count - 1)
+                        if (entry != this.allBonusModeTemp.Count - 1)
                             ++this.m_iAllRoundNum;
                         this.m_iOutTimes = 0;
                         this.m_listRunnerDataTemp.Clear();
                     }
                 }
-                else if (this.allBonusModeTemp[index1] == 6)
+                else if (this.allBonusModeTemp[entry] == 6)
                 {
                     ++this.m_iStrikeTimes;
                     if (this.m_iStrikeTimes == 3)
@@ -1667,7 +1667,7 @@ namespace Dalnetro
                         ++this.m_iOutTimes;
                         if (this.m_iOutTimes == 3)
                         {
-                            if (index1 != this.allBonusModeTemp.Count - 1)
+                            if (entry != this.allBonusModeTemp.Count - 1)
                                 ++this.m_iAllRoundNum;
                             this.m_iOutTimes = 0;
                             this.m_listRunnerDataTemp.Clear();
