@@ -933,9 +933,9 @@ namespace Dalnetro
             // suffix.
             if (this.m_listAllRunner.Count == 0)
             {
-                GameObject obj2 = NGUITools.AddChild(this.m_baseRunningSceneAlphaMgr.gameObject, this.m_runnerPrefab);
-                obj2.name = "runner" + (this.m_listRunnerRunning.Count + this.m_listAllRunner.Count);
-                this.m_listRunnerRunning.Add(obj2.GetComponent<RunnerAni>());
+                GameObject runner = NGUITools.AddChild(this.m_baseRunningSceneAlphaMgr.gameObject, this.m_runnerPrefab);
+                runner.name = "runner" + (this.m_listRunnerRunning.Count + this.m_listAllRunner.Count);
+                this.m_listRunnerRunning.Add(runner.GetComponent<RunnerAni>());
                 this.m_listRunnerRunning[this.m_listRunnerRunning.Count - 1].Init(base.gameObject);
             }
             else
@@ -980,9 +980,9 @@ namespace Dalnetro
         {
         }
 
-        private void SetRoundShow(int num)
+        private void SetRoundShow(int roundNum)
         {
-            if (num >= 5)
+            if (roundNum >= 5)
             {
                 this.m_iGameNameIndex = 4;
             }
@@ -991,7 +991,7 @@ namespace Dalnetro
                 // Round numbers 1 to 4 map to indices 0 to 3, and every round from 5 on shares
                 // index 4. m_gameRate, m_gameNameAni and the game name sprites must therefore hold
                 // at least five entries.
-                this.m_iGameNameIndex = num - 1;
+                this.m_iGameNameIndex = roundNum - 1;
             }
             this.m_gameNameB.spriteName = this.m_sGameNameSpriteNameB + this.m_iGameNameIndex;
             this.m_gameNameS.spriteName = this.m_sGameNameSpriteNameS + this.m_iGameNameIndex;
