@@ -112,15 +112,15 @@ namespace Game76
 		{
 			public int Compare(Game76.ItemData x, Game76.ItemData y)
 			{
-				int num = x.m_iType.CompareTo(y.m_iType);
-				if (num != 0)
+				int order = x.m_iType.CompareTo(y.m_iType);
+				if (order != 0)
 				{
-					return num;
+					return order;
 				}
-				num = y.m_StartTime.CompareTo(x.m_StartTime);
-				if (num != 0)
+				order = y.m_StartTime.CompareTo(x.m_StartTime);
+				if (order != 0)
 				{
-					return num;
+					return order;
 				}
 				return x.m_iID.CompareTo(y.m_iID);
 			}
@@ -191,7 +191,7 @@ namespace Game76
 			if (Game76.bGameTest)
 			{
 				IFormatProvider provider = new CultureInfo("zh-TW", true);
-				int[] array = new int[]
+				int[] types = new int[]
 				{
 					1,
 					1,
@@ -202,7 +202,7 @@ namespace Game76
 					3,
 					3
 				};
-				string[] array2 = new string[]
+				string[] deadlines = new string[]
 				{
 					"2018/10/02 17:50:00",
 					"2018/10/09 17:50:00",
@@ -213,7 +213,7 @@ namespace Game76
 					"2018/09/10 04:50:00",
 					"2018/09/01 17:50:00"
 				};
-				List<string[]> list = new List<string[]>
+				List<string[]> answers = new List<string[]>
 				{
 					new string[]
 					{
@@ -252,7 +252,7 @@ namespace Game76
 						"拓荒者"
 					}
 				};
-				List<int[]> list2 = new List<int[]>
+				List<int[]> ansIds = new List<int[]>
 				{
 					new int[]
 					{
@@ -291,7 +291,7 @@ namespace Game76
 						4
 					}
 				};
-				List<int[]> list3 = new List<int[]>
+				List<int[]> odds = new List<int[]>
 				{
 					new int[]
 					{
@@ -331,31 +331,31 @@ namespace Game76
 					}
 				};
 				string sMessage = "2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。2018年NBA季後賽是在2017-18NBA賽季例行賽完畢後，舉行的七戰四勝制淘汰賽。";
-				int num = 0;
-				for (int i = 0; i < array2.Length; i++)
+				int sampleSet = 0;
+				for (int i = 0; i < deadlines.Length; i++)
 				{
 					Game76.ItemData itemData = new Game76.ItemData();
 					itemData.m_iID = 100 + i;
 					itemData.m_sQuestion = "201" + i + "年 NBA季後賽總冠軍是？季後賽總冠軍是季後賽總冠軍是季後賽總冠軍是";
-					itemData.m_deadline = DateTime.ParseExact(array2[i], "yyyy/MM/dd HH:mm:ss", provider);
-					itemData.m_iType = array[i];
-					itemData.m_aryAnsId = list2[num];
-					itemData.m_aryAns = list[num];
-					itemData.m_aryOdds = list3[num];
+					itemData.m_deadline = DateTime.ParseExact(deadlines[i], "yyyy/MM/dd HH:mm:ss", provider);
+					itemData.m_iType = types[i];
+					itemData.m_aryAnsId = ansIds[sampleSet];
+					itemData.m_aryAns = answers[sampleSet];
+					itemData.m_aryOdds = odds[sampleSet];
 					itemData.m_sMessage = sMessage;
 					itemData.setUpdatTime(System.DateTime.Now);
 					this.listMainItem.Add(itemData);
-					num++;
+					sampleSet++;
 					// Sample answer sets wrap around: eight questions cycle through five answer
 					// sets, so the sixth question reuses the first set.
-					if (num >= list3.Count)
+					if (sampleSet >= odds.Count)
 					{
-						num = 0;
+						sampleSet = 0;
 					}
 				}
 				this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
 				this.m_QuizPage.setMainData(this.listMainItem, false);
-				string[] array3 = new string[]
+				string[] recordTimes = new string[]
 				{
 					"2018/10/02 17:50:10",
 					"2018/10/02 17:50:20",
@@ -368,9 +368,9 @@ namespace Game76
 					Game76.RecordItemData recordItemData = new Game76.RecordItemData();
 					recordItemData.m_iID = 100 + j;
 					recordItemData.m_sQuestion = "201" + j + "年 NBA季後賽總冠軍是？NBA季後賽總冠軍是？NBA季後賽總冠軍是？";
-					recordItemData.m_time = DateTime.ParseExact(array3[j], "yyyy/MM/dd HH:mm:ss", provider);
+					recordItemData.m_time = DateTime.ParseExact(recordTimes[j], "yyyy/MM/dd HH:mm:ss", provider);
 					recordItemData.m_iNo = UnityEngine.Random.Range(1, 5);
-					recordItemData.m_sAns = list[0][recordItemData.m_iNo - 1] + "法國東南部阿爾卑斯山中第一個滑雪場的阿爾杜維茲賽道";
+					recordItemData.m_sAns = answers[0][recordItemData.m_iNo - 1] + "法國東南部阿爾卑斯山中第一個滑雪場的阿爾杜維茲賽道";
 					recordItemData.m_iBetMoney = UnityEngine.Random.Range(100, 500);
 					this.listRecordItem.Add(recordItemData);
 				}
@@ -385,7 +385,7 @@ namespace Game76
 			this.m_Network.m_Game76 = this;
 			// If the service cannot be registered the scene goes straight back to the lobby and no
 			// back or time handlers are attached.
-			if (!XMain.instance.addService(this.m_Network, A.Link.MainServiceCode + 76))
+			if (!XMain.instance.addService(this.m_Network, A.aj.agb + 76))
 			{
 				XMain.instance.LoadSceneWithLoading("Lobby");
 				return;
@@ -451,8 +451,8 @@ namespace Game76
 
 		public void onClickBack()
 		{
-			XMain.instance.removeService(A.Link.MainServiceCode + 76);
-			bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
+			XMain.instance.removeService(A.aj.agb + 76);
+			XMain.instance.LoadSceneWithLoading("Lobby");
 			XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 			JSNewsShowFast.instance.SetDisplayPosition(JSNewsShowFast.DisplayPosition.Default);
 		}
@@ -475,32 +475,32 @@ namespace Game76
 			byteArray.writeByte(AnsNo);
 			byteArray.writeI(adds, 4);
 			byteArray.writeI(betMoney, 4);
-			bool flag = this.m_Network.Transmit(byteArray.ToArray());
+			this.m_Network.aox(byteArray.ToArray());
 		}
 
 		public void NetworkManager(ref byte[] Package)
 		{
 			// A zero byte is put in front of the packet, so the command sits at b[1] and a
 			// sub-command at b[2]; every reader below starts at position 2 or 3 for this reason.
-			byte[] b = A.NetUtil.Concat(new byte[][]
+			byte[] b = A.br.aoi(new byte[][]
 			{
 				new byte[1],
 				Package
 			});
-			byte b2 = b[1];
-			if (b2 != 1)
+			byte command = b[1];
+			if (command != 1)
 			{
-				if (b2 != 2)
+				if (command != 2)
 				{
-					if (b2 != 3)
+					if (command != 3)
 					{
-						if (b2 != 20)
+						if (command != 20)
 						{
-							if (b2 == 100)
+							if (command == 100)
 							{
-								XMain.instance.removeService(A.Link.MainServiceCode + 76);
+								XMain.instance.removeService(A.aj.agb + 76);
 								XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
-								bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
+								XMain.instance.LoadSceneWithLoading("Lobby");
 							}
 						}
 						else
@@ -545,7 +545,7 @@ namespace Game76
 
 		/// <summary>
 		/// Full question list on entering; it replaces listMainItem entirely. Fields must be read
-		/// in this exact order, and 8-byte values are read through A.NetUtil.ReadLong, so the reader position
+		/// in this exact order, and 8-byte values are read through A.br.gvn, so the reader position
 		/// is moved by hand afterward.
 		/// </summary>
 		private void rxInGame(byte[] data)
@@ -560,42 +560,42 @@ namespace Game76
 			this.m_BetPageObj.gameObject.SetActive(false);
 			this.bt = new ByteArray(data);
 			this.bt.position = 2;
-			int num = this.bt.readUnsignedByte();
+			int questionCount = this.bt.readUnsignedByte();
 			// The question count is one unsigned byte, so at most 255 questions come in one
 			// packet.
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < questionCount; i++)
 			{
 				Game76.ItemData itemData = new Game76.ItemData();
 				itemData.m_iType = this.bt.readUnsignedByte();
-				itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
+				itemData.m_iID = A.br.gvn(data, this.bt.position);
 				this.bt.position += 8;
 				int len = this.bt.readInt(2);
 				itemData.m_sQuestion = this.bt.readString(len);
 				int len2 = this.bt.readInt(2);
 				itemData.m_sMessage = this.bt.readString(len2);
 				// Start and deadline times are Windows file times, turned into local time.
-				itemData.m_StartTime = System.DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+				itemData.m_StartTime = System.DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 				this.bt.position += 8;
-				itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+				itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 				this.bt.position += 8;
 				itemData.m_iAward = this.bt.readUnsignedByte();
-				itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
+				itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
 				this.bt.position += 8;
-				int num2 = this.bt.readUnsignedByte();
-				string[] array = new string[num2];
-				int[] array2 = new int[num2];
-				int[] array3 = new int[num2];
-				for (int j = 0; j < num2; j++)
+				int ansCount = this.bt.readUnsignedByte();
+				string[] answers = new string[ansCount];
+				int[] ansIds = new int[ansCount];
+				int[] odds = new int[ansCount];
+				for (int j = 0; j < ansCount; j++)
 				{
-					array2[j] = this.bt.readUnsignedByte();
+					ansIds[j] = this.bt.readUnsignedByte();
 					int len3 = this.bt.readInt(2);
-					array[j] = this.bt.readString(len3);
-					array3[j] = this.bt.readInt(4);
+					answers[j] = this.bt.readString(len3);
+					odds[j] = this.bt.readInt(4);
 				}
 				itemData.setUpdatTime(XMain.instance.lobby.ServerDateTime);
-				itemData.m_aryAnsId = array2;
-				itemData.m_aryAns = array;
-				itemData.m_aryOdds = array3;
+				itemData.m_aryAnsId = ansIds;
+				itemData.m_aryAns = answers;
+				itemData.m_aryOdds = odds;
 				this.listMainItem.Add(itemData);
 			}
 			this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
@@ -616,23 +616,23 @@ namespace Game76
 			this.listRecordItem.Clear();
 			this.bt.position = 2;
 			// Unlike the question list, the record count takes two bytes.
-			int num = this.bt.readInt(2);
-			for (int i = 0; i < num; i++)
+			int recordCount = this.bt.readInt(2);
+			for (int i = 0; i < recordCount; i++)
 			{
-				Game76.RecordItemData temp = new Game76.RecordItemData();
-				temp.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
+				Game76.RecordItemData record = new Game76.RecordItemData();
+				record.m_iID = A.br.gvn(data, this.bt.position);
 				this.bt.position += 8;
-				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == temp.m_iID);
-				temp.m_sQuestion = this.listMainItem[index].m_sQuestion;
-				temp.m_iNo = this.bt.readUnsignedByte();
-				temp.m_iOdds = this.bt.readInt(4);
+				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == record.m_iID);
+				record.m_sQuestion = this.listMainItem[index].m_sQuestion;
+				record.m_iNo = this.bt.readUnsignedByte();
+				record.m_iOdds = this.bt.readInt(4);
 				// Answer numbers start at 1, so answer 1 is m_aryAns[0].
-				temp.m_sAns = this.listMainItem[index].m_aryAns[temp.m_iNo - 1];
-				temp.m_iType = this.listMainItem[index].m_iType;
-				temp.m_iBetMoney = this.bt.readInt(4);
-				temp.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+				record.m_sAns = this.listMainItem[index].m_aryAns[record.m_iNo - 1];
+				record.m_iType = this.listMainItem[index].m_iType;
+				record.m_iBetMoney = this.bt.readInt(4);
+				record.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 				this.bt.position += 8;
-				this.listRecordItem.Add(temp);
+				this.listRecordItem.Add(record);
 			}
 			this.listRecordItem.Sort(0, this.listRecordItem.Count, new Game76.RecordDateComparer());
 			this.m_RecordBetPage.setRecordBetData(this.listRecordItem);
@@ -647,33 +647,33 @@ namespace Game76
 			this.bt.position = 3;
 			Game76.ItemData itemData = new Game76.ItemData();
 			itemData.m_iType = this.bt.readUnsignedByte();
-			itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
+			itemData.m_iID = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
 			int len = this.bt.readInt(2);
 			itemData.m_sQuestion = this.bt.readString(len);
 			int len2 = this.bt.readInt(2);
 			itemData.m_sMessage = this.bt.readString(len2);
-			itemData.m_StartTime = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+			itemData.m_StartTime = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+			itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
+			itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			int num = this.bt.readUnsignedByte();
-			string[] array = new string[num];
-			int[] array2 = new int[num];
-			int[] array3 = new int[num];
-			for (int i = 0; i < num; i++)
+			int ansCount = this.bt.readUnsignedByte();
+			string[] answers = new string[ansCount];
+			int[] ansIds = new int[ansCount];
+			int[] odds = new int[ansCount];
+			for (int i = 0; i < ansCount; i++)
 			{
-				array2[i] = this.bt.readUnsignedByte();
+				ansIds[i] = this.bt.readUnsignedByte();
 				int len3 = this.bt.readInt(2);
-				array[i] = this.bt.readString(len3);
-				array3[i] = this.bt.readInt(4);
+				answers[i] = this.bt.readString(len3);
+				odds[i] = this.bt.readInt(4);
 			}
 			itemData.setUpdatTime(XMain.instance.lobby.ServerDateTime);
-			itemData.m_aryAnsId = array2;
-			itemData.m_aryAns = array;
-			itemData.m_aryOdds = array3;
+			itemData.m_aryAnsId = ansIds;
+			itemData.m_aryAns = answers;
+			itemData.m_aryOdds = odds;
 			this.listMainItem.Add(itemData);
 			this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
 			this.m_QuizPage.setMainData(this.listMainItem, false);
@@ -683,13 +683,13 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.NetUtil.ReadLong(data, this.bt.position);
+			long id = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			int num = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-			if (num != -1)
+			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+			if (index != -1)
 			{
-				this.listMainItem[num].m_iType = 2;
-				this.listMainItem[num].setUpdatTime(XMain.instance.lobby.ServerDateTime);
+				this.listMainItem[index].m_iType = 2;
+				this.listMainItem[index].setUpdatTime(XMain.instance.lobby.ServerDateTime);
 				this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
 				this.m_QuizPage.setMainData(this.listMainItem, false);
 			}
@@ -697,14 +697,14 @@ namespace Game76
 			// is still there.
 			if (id == this.m_ClickID)
 			{
-				num = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-				if (num != -1)
+				index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+				if (index != -1)
 				{
-					this.m_BetPage.setMainData(this.listMainItem[num]);
+					this.m_BetPage.setMainData(this.listMainItem[index]);
 					// Marks the open bet page as timed out so no stake can be placed on a closed
 					// question.
 					this.m_BetPage.setTimeOut(id);
-					this.m_QuizLog.setQuizLog(this.listMainItem[num].m_deadline, this.listMainItem[num].m_sMessage);
+					this.m_QuizLog.setQuizLog(this.listMainItem[index].m_deadline, this.listMainItem[index].m_sMessage);
 					this.m_QuizLog.MoveToBotPos();
 				}
 			}
@@ -718,15 +718,15 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.NetUtil.ReadLong(data, this.bt.position);
+			long id = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			int num = this.bt.readUnsignedByte();
-			int num2 = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-			if (num2 != -1)
+			int award = this.bt.readUnsignedByte();
+			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+			if (index != -1)
 			{
-				this.listMainItem[num2].m_iType = 3;
-				this.listMainItem[num2].m_iAward = num;
-				this.listMainItem[num2].setUpdatTime(XMain.instance.lobby.ServerDateTime);
+				this.listMainItem[index].m_iType = 3;
+				this.listMainItem[index].m_iAward = award;
+				this.listMainItem[index].setUpdatTime(XMain.instance.lobby.ServerDateTime);
 				this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
 				this.m_QuizPage.setMainData(this.listMainItem, false);
 			}
@@ -740,11 +740,11 @@ namespace Game76
 			this.m_RecordBetPage.setRecordBetData(this.listRecordItem);
 			if (id == this.m_ClickID)
 			{
-				num2 = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-				if (num2 != -1)
+				index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+				if (index != -1)
 				{
-					this.m_BetPage.setMainData(this.listMainItem[num2]);
-					this.m_QuizLog.setQuizLog(this.listMainItem[num2].m_deadline, this.listMainItem[num2].m_sMessage);
+					this.m_BetPage.setMainData(this.listMainItem[index]);
+					this.m_QuizLog.setQuizLog(this.listMainItem[index].m_deadline, this.listMainItem[index].m_sMessage);
 					this.m_QuizLog.MoveToBotPos();
 				}
 			}
@@ -754,23 +754,23 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.NetUtil.ReadLong(data, this.bt.position);
+			long id = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			int num = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-			if (num != -1)
+			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+			if (index != -1)
 			{
-				this.listMainItem.RemoveAt(num);
+				this.listMainItem.RemoveAt(index);
 				this.listMainItem.Sort(0, this.listMainItem.Count, new Game76.DateComparer());
 				this.m_QuizPage.setMainData(this.listMainItem, false);
 			}
 			// Starts only if the question was found, then deletes each stake for that id until
 			// none is left, redrawing the history after every deletion.
-			while (num != -1)
+			while (index != -1)
 			{
-				num = this.listRecordItem.FindIndex((Game76.RecordItemData x) => x.m_iID == id);
-				if (num != -1)
+				index = this.listRecordItem.FindIndex((Game76.RecordItemData x) => x.m_iID == id);
+				if (index != -1)
 				{
-					this.listRecordItem.RemoveAt(num);
+					this.listRecordItem.RemoveAt(index);
 					this.listRecordItem.Sort(0, this.listRecordItem.Count, new Game76.RecordDateComparer());
 					this.m_RecordBetPage.setRecordBetData(this.listRecordItem);
 				}
@@ -785,27 +785,27 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.NetUtil.ReadLong(data, this.bt.position);
+			long id = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			long num = A.NetUtil.ReadLong(data, this.bt.position);
+			long betLimit = A.br.gvn(data, this.bt.position);
 			this.bt.position += 8;
-			int num2 = this.bt.readUnsignedByte();
-			int[] array = new int[num2];
-			for (int i = 0; i < num2; i++)
+			int oddsCount = this.bt.readUnsignedByte();
+			int[] odds = new int[oddsCount];
+			for (int i = 0; i < oddsCount; i++)
 			{
-				array[i] = this.bt.readInt(4);
+				odds[i] = this.bt.readInt(4);
 			}
-			int num3 = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
-			if (num3 != -1)
+			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
+			if (index != -1)
 			{
-				this.listMainItem[num3].m_lBetLimit = num;
-				this.listMainItem[num3].m_aryOdds = array;
+				this.listMainItem[index].m_lBetLimit = betLimit;
+				this.listMainItem[index].m_aryOdds = odds;
 			}
-			if (id == this.m_ClickID && num3 != -1)
+			if (id == this.m_ClickID && index != -1)
 			{
-				this.m_BetPage.setMainData(this.listMainItem[num3]);
-				this.m_BetPage.rxbetOK(this.listMainItem[num3].m_aryOdds);
-				this.m_BetPage.setAddLimit(this.listMainItem[num3]);
+				this.m_BetPage.setMainData(this.listMainItem[index]);
+				this.m_BetPage.rxbetOK(this.listMainItem[index].m_aryOdds);
+				this.m_BetPage.setAddLimit(this.listMainItem[index]);
 			}
 		}
 
@@ -817,27 +817,27 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 2;
-			int num = this.bt.readUnsignedByte();
-			if (num == 1)
+			int result = this.bt.readUnsignedByte();
+			if (result == 1)
 			{
-				Game76.RecordItemData temp = new Game76.RecordItemData();
-				temp.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
+				Game76.RecordItemData record = new Game76.RecordItemData();
+				record.m_iID = A.br.gvn(data, this.bt.position);
 				this.bt.position += 8;
-				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == temp.m_iID);
-				temp.m_sQuestion = this.listMainItem[index].m_sQuestion;
-				temp.m_iNo = this.bt.readUnsignedByte();
+				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == record.m_iID);
+				record.m_sQuestion = this.listMainItem[index].m_sQuestion;
+				record.m_iNo = this.bt.readUnsignedByte();
 				// Odds are read after the answer number here, while rxHisBet reads them in the
 				// same byte order; only the field assignment order differs.
-				temp.m_sAns = this.listMainItem[index].m_aryAns[temp.m_iNo - 1];
-				temp.m_iType = this.listMainItem[index].m_iType;
-				temp.m_iOdds = this.bt.readInt(4);
-				temp.m_iBetMoney = this.bt.readInt(4);
-				temp.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
+				record.m_sAns = this.listMainItem[index].m_aryAns[record.m_iNo - 1];
+				record.m_iType = this.listMainItem[index].m_iType;
+				record.m_iOdds = this.bt.readInt(4);
+				record.m_iBetMoney = this.bt.readInt(4);
+				record.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
 				this.bt.position += 8;
-				this.listRecordItem.Add(temp);
+				this.listRecordItem.Add(record);
 				this.listRecordItem.Sort(0, this.listRecordItem.Count, new Game76.RecordDateComparer());
 				this.m_RecordBetPage.setRecordBetData(this.listRecordItem);
-				UIBetMsgBox.Show("操作成功", "本次花費：" + temp.m_iBetMoney + "星幣", base.gameObject, this.m_BetPage.BetMsgBoxPrefab, null, 50);
+				UIBetMsgBox.Show("操作成功", "本次花費：" + record.m_iBetMoney + "星幣", base.gameObject, this.m_BetPage.BetMsgBoxPrefab, null, 50);
 			}
 			else
 			{
@@ -849,12 +849,12 @@ namespace Game76
 
 		private void printLog(byte[] data, string title = "")
 		{
-			string text = string.Empty;
+			string dump = string.Empty;
 			for (int i = 0; i < data.Length; i++)
 			{
-				text = text + data[i] + ",";
+				dump = dump + data[i] + ",";
 			}
-			Debug.Log(title + text);
+			Debug.Log(title + dump);
 		}
 	}
 }
