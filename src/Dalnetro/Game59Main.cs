@@ -308,11 +308,11 @@ namespace Dalnetro
                             // wraps around.
                             byte[] betData = new byte[2]
                             {
-                20,
-                (byte) (this.bet / 100L)
+                (byte)EventPlayMachine.ePlayMachine.CHECKDOCK,
+                (byte) (this.bet / GameMgr.base100)
                             };
                             Lobby.ItemPanel.UseDockCard(ref betData);
-                            GameNetworkMgr.Current.Transmit(betData);
+                            GameNetworkMgr.Current.aox(betData);
                             break;
                         }
                         // Offline mode fills in results locally and stops the reels at once,
@@ -813,7 +813,7 @@ namespace Dalnetro
                 else
                     Lobby.BasicInfo.Money = this.m_currentGameData.m_ifinalPlayerMoney;
                 this.m_historicalInfo.updateHistoricalData(this.m_bIsBonus, this.m_gameControlMgr.totalBetValue, this.m_currentGameData.m_ifinalWinMoney, 1);
-                GameNetworkMgr.Current.Transmit(new byte[1] { 23 });
+                GameNetworkMgr.Current.aox(new byte[1] { (byte)EventGetLobbyInfo.eGetLobbyInfo.EXTRA_INFO });
             }
             this.Reset();
             // The auto count is captured before it is decremented. A value above 1 continues in
@@ -1112,7 +1112,7 @@ namespace Dalnetro
             int[] mainIcons = this.ChangeIconIndex(result);
             for (int index = 0; index < mainIcons.Length; ++index)
             {
-                if (mainIcons[index] == 10)
+                if (mainIcons[index] == (int)Game59Main.enumIconIndex.tenFree)
                     ++freeCount;
             }
             // Three or more free-spin symbols award spins through SetFreeGameTimes. Each award is
@@ -1131,7 +1131,7 @@ namespace Dalnetro
                     int[] spinIcons = this.ChangeIconIndex(this.SetResultData(ref bt, 9));
                     for (int cell = 0; cell < spinIcons.Length; ++cell)
                     {
-                        if (spinIcons[cell] == 10)
+                        if (spinIcons[cell] == (int)Game59Main.enumIconIndex.tenFree)
                             ++spinFreeCount;
                     }
                     if (spinFreeCount >= 3)
