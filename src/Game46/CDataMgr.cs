@@ -962,10 +962,10 @@ namespace Game46
 			if (!this.m_bTestMode && this.m_GameData.m_iWinMoney != this.m_GameData.m_iServerWin)
 			{
 				bt.position = 0;
-				string text = string.Empty;
+				string dump = string.Empty;
 				while (bt.available > 0)
 				{
-					text = text + bt.readUnsignedByte() + ",";
+					dump = dump + bt.readUnsignedByte() + ",";
 				}
 				string func = string.Concat(new object[]
 				{
@@ -974,7 +974,7 @@ namespace Game46
 					" , SM=",
 					this.m_GameData.m_iServerWin
 				});
-				this.PrintLog(func, text);
+				this.PrintLog(func, dump);
 			}
 		}
 
@@ -1018,25 +1018,25 @@ namespace Game46
 		private void SetNormalData(ByteArray bt, bool bFree = false)
 		{
 			NormalGameData normalGameData = new NormalGameData();
-			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+			System.Collections.Generic.List<int> icons = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < 40; i++)
 			{
-				byte b = bt.readUnsignedByte();
-				list.Add((int)(b & 15));
-				list.Add((int)((b & 240) >> 4));
+				byte packed = bt.readUnsignedByte();
+				icons.Add(packed & 15);
+				icons.Add((packed & 240) >> 4);
 			}
 			for (int j = 0; j < 5; j++)
 			{
 				for (int k = 0; k < 4; k++)
 				{
-					normalGameData.ListIcons.Add(list[j + k * 5]);
+					normalGameData.ListIcons.Add(icons[j + k * 5]);
 				}
 			}
 			for (int l = 0; l < 5; l++)
 			{
 				for (int m = 0; m < 12; m++)
 				{
-					normalGameData.ListIcons.Add(list[20 + l + m * 5]);
+					normalGameData.ListIcons.Add(icons[20 + l + m * 5]);
 				}
 			}
 			this.CheckLine(normalGameData);
