@@ -76,10 +76,10 @@ namespace Game27
             {
                 for (int i = 0; i < shortfall; ++i)
                 {
-                    GameObject gameObject = Object.Instantiate<GameObject>(this.m_goChip);
-                    gameObject.transform.parent = this.gameObject.transform;
-                    gameObject.transform.localScale = new Vector2(0.9f, 0.9f);
-                    this.m_sprChips.Add(gameObject.GetComponent<UISprite>());
+                    GameObject chip = Object.Instantiate<GameObject>(this.m_goChip);
+                    chip.transform.parent = this.gameObject.transform;
+                    chip.transform.localScale = new Vector2(0.9f, 0.9f);
+                    this.m_sprChips.Add(chip.GetComponent<UISprite>());
                     this.m_sprChips[this.m_sprChips.Count - 1].name = "chip" + (this.m_sprChips.Count - 1).ToString();
                     // Each new chip draws one depth above the previous one, so higher chips cover
                     // lower ones.

@@ -26,8 +26,8 @@ namespace Game27
             // m_nWidthGap, and each pair steps down m_nHeightGap. Index 3 lands at (410, -46).
             for (int index = 0; index < this.m_nMaxCount; ++index)
             {
-                GameObject gameObject = Object.Instantiate<GameObject>(this.m_prefabResultUnit);
-                ResultUnit unit = gameObject.GetComponent<ResultUnit>();
+                GameObject unitObject = Object.Instantiate<GameObject>(this.m_prefabResultUnit);
+                ResultUnit unit = unitObject.GetComponent<ResultUnit>();
                 unit.transform.parent = this.m_ScrollViewl.transform.Find("Grid");
                 unit.transform.localScale = new Vector3(1f, 1f, 1f);
                 int x = index % 2 == 0 ? 0 : this.m_nWidthGap;
