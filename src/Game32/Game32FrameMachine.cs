@@ -73,19 +73,19 @@ namespace Game32
 			this.SlotStopTime = new float[cellCount];
 			for (int i = 0; i < cellCount; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.framePrefeb);
+				GameObject frame = UnityEngine.Object.Instantiate<GameObject>(this.framePrefeb);
 				int row = i / this.w;
-				gameObject.transform.parent = base.transform.Find(string.Format("Panel{0}", row));
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject.transform.localPosition = new Vector3(this.movePosX + this.deltaX * (i % this.w), 0f, 0f);
+				frame.transform.parent = base.transform.Find(string.Format("Panel{0}", row));
+				frame.transform.localScale = new Vector3(1f, 1f, 1f);
+				frame.transform.localPosition = new Vector3(this.movePosX + this.deltaX * (i % this.w), 0f, 0f);
 				// Auto-stop tick threshold grows by 5 per cell index, so with the default 5x3 grid
 				// cell 14 stops at tick 70.
 				this.SlotStopTime[i] = i * 5f;
 				if (!this.specialFrame)
 				{
 					this.allDestination = new int[cellCount];
-					gameObject.name = string.Format("Frame{0}", i);
-					this.singleFields[i] = gameObject.GetComponent<Game32FrameUnit>();
+					frame.name = string.Format("Frame{0}", i);
+					this.singleFields[i] = frame.GetComponent<Game32FrameUnit>();
 					this.singleFields[i].construct(this, this.atlas, this.textureNames, this.textureHeight);
 				}
 				else
@@ -96,7 +96,7 @@ namespace Game32
 					int slot = 0;
 					if (i == 0)
 					{
-						gameObject.name = "Frame0";
+						frame.name = "Frame0";
 						slot = 4;
 					}
 					else if (i > 0 && i < 5)
@@ -107,8 +107,8 @@ namespace Game32
 					{
 						slot = i;
 					}
-					gameObject.name = string.Format("Frame{0}", slot);
-					this.singleFields[slot] = gameObject.GetComponent<Game32FrameUnit>();
+					frame.name = string.Format("Frame{0}", slot);
+					this.singleFields[slot] = frame.GetComponent<Game32FrameUnit>();
 					this.singleFields[slot].construct(this, this.atlas, this.textureNames, this.textureHeight);
 				}
 			}
