@@ -55,7 +55,7 @@ namespace Game12
 
 		public override void gameInitialData(byte[] data)
 		{
-			string text = string.Empty;
+			string run = string.Empty;
 			this.m_game.machineNumber.text = Util.bytesToShort(data[1], data[2]).ToString();
 			byte[] message = data;
 			// Bytes 0 to 2 of the raw data are dropped here, and 12, 11 is put in front, so bt[2]
@@ -81,8 +81,8 @@ namespace Game12
 				this.bt.position = 3;
 				this.m_game.bigBetTime.SetNumber(this.bt.readUnsignedByte());
 				this.m_game.baseNum.text = this.m_game.baseNum.text;
-				text = (string.Empty + this.bt[2]);
-				this.m_game.Initial(text);
+				run = (string.Empty + this.bt[2]);
+				this.m_game.Initial(run);
 			}
 			else
 			{
@@ -340,7 +340,7 @@ namespace Game12
 
 		private bool RcvDraw(ref byte[] data)
 		{
-			string text = string.Empty;
+			string magicText = string.Empty;
 			ByteArray byteArray = new ByteArray();
 			this.bt = new ByteArray(data);
 			// Zero in the tile byte means the draw also carries UTF-16 text from offset 3. That
@@ -353,8 +353,8 @@ namespace Game12
 				{
 					byteArray.writeByte(this.bt[i]);
 				}
-				text = Encoding.Unicode.GetString(data, 3, data.Length - 3);
-				this.m_game.playGame.actionMaMagic.SetTag(text);
+				magicText = Encoding.Unicode.GetString(data, 3, data.Length - 3);
+				this.m_game.playGame.actionMaMagic.SetTag(magicText);
 				this.m_game.playGame.m_bMagicSend = false;
 			}
 			if (this.bt[2] < 10)
