@@ -382,25 +382,25 @@ namespace Game12
 
 		public void OnDownEat()
 		{
-			List<Mahjong> list = analyze.IsEat(playerMa, LastComOcean());
-			if (list.Count < 2)
+			List<Mahjong> eatTiles = analyze.IsEat(playerMa, LastComOcean());
+			if (eatTiles.Count < 2)
 			{
 				return;
 			}
 			EndTurn();
-			actionMaEat.SetCo(new List<Mahjong> { list[0], list[1] });
-			Send(27, list[0].mahjongState.GetNumnum(), list[1].mahjongState.GetNumnum(), LastComOcean().mahjongState.GetNumnum());
+			actionMaEat.SetCo(new List<Mahjong> { eatTiles[0], eatTiles[1] });
+			Send(27, eatTiles[0].mahjongState.GetNumnum(), eatTiles[1].mahjongState.GetNumnum(), LastComOcean().mahjongState.GetNumnum());
 		}
 
 		public void OnDownBump()
 		{
-			List<Mahjong> list = analyze.IsBump(playerMa, LastComOcean());
-			if (list.Count < 2)
+			List<Mahjong> bumpTiles = analyze.IsBump(playerMa, LastComOcean());
+			if (bumpTiles.Count < 2)
 			{
 				return;
 			}
 			EndTurn();
-			actionMaBump.SetCo(list);
+			actionMaBump.SetCo(bumpTiles);
 			Send(28, LastComOcean().mahjongState.GetNumnum());
 		}
 
