@@ -406,25 +406,25 @@ namespace Game12
 
 		public void OnDownGun()
 		{
-			List<Mahjong> list;
+			List<Mahjong> gunTiles;
 			int type;
 			if (actionSate == 2 || actionSate == 4 && playerMa[13].gameObject.activeSelf)
 			{
-				list = analyze.IsGunMyself(playerMa);
-				type = list.Exists(ma => ma.mahjongState.GetState() == 2) ? 1 : 0;
+				gunTiles = analyze.IsGunMyself(playerMa);
+				type = gunTiles.Exists(ma => ma.mahjongState.GetState() == 2) ? 1 : 0;
 			}
 			else
 			{
-				list = analyze.IsGun(playerMa, LastComOcean());
+				gunTiles = analyze.IsGun(playerMa, LastComOcean());
 				type = 2;
 			}
-			if (list.Count == 0)
+			if (gunTiles.Count == 0)
 			{
 				return;
 			}
 			EndTurn();
-			actionMaGun.SetItem(list);
-			Send(29, type, list[0].mahjongState.GetNumnum());
+			actionMaGun.SetItem(gunTiles);
+			Send(29, type, gunTiles[0].mahjongState.GetNumnum());
 		}
 
 		public void OnDownGoal()
