@@ -1121,7 +1121,7 @@ namespace Dalnetro
             // Rounds up, so any fractional win counts as one more unit. Example: rate 1.5, total
             // bet 10, game rate 2 gives 30; rate 1.25, bet 3, game rate 1 gives 3.75, stored as 4.
             // One entry is added per base-running result and is summed by GameEndScore.
-            this.m_fAllRoundWinMoney.Add((int)Math.Ceiling((double)((this.m_fSingleTimeAllRunnerRate * Game59Main.instance.GetTotalBetValue()) * this.m_gameMain.m_gameRate[this.m_iGameNameIndex])));
+            this.m_fAllRoundWinMoney.Add((int)Math.Ceiling((this.m_fSingleTimeAllRunnerRate * Game59Main.instance.GetTotalBetValue()) * this.m_gameMain.m_gameRate[this.m_iGameNameIndex]));
         }
 
         private void SetStrikeLight(int lightNum)
