@@ -312,7 +312,7 @@ namespace Dalnetro
                 (byte) (this.bet / GameMgr.base100)
                             };
                             Lobby.ItemPanel.UseDockCard(ref betData);
-                            GameNetworkMgr.Current.aox(betData);
+                            GameNetworkMgr.Current.Transmit(betData);
                             break;
                         }
                         // Offline mode fills in results locally and stops the reels at once,
@@ -813,7 +813,7 @@ namespace Dalnetro
                 else
                     Lobby.BasicInfo.Money = this.m_currentGameData.m_ifinalPlayerMoney;
                 this.m_historicalInfo.updateHistoricalData(this.m_bIsBonus, this.m_gameControlMgr.totalBetValue, this.m_currentGameData.m_ifinalWinMoney, 1);
-                GameNetworkMgr.Current.aox(new byte[1] { (byte)EventGetLobbyInfo.eGetLobbyInfo.EXTRA_INFO });
+                GameNetworkMgr.Current.Transmit(new byte[1] { (byte)EventGetLobbyInfo.eGetLobbyInfo.EXTRA_INFO });
             }
             this.Reset();
             // The auto count is captured before it is decremented. A value above 1 continues in

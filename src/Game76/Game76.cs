@@ -385,7 +385,7 @@ namespace Game76
 			this.m_Network.m_Game76 = this;
 			// If the service cannot be registered the scene goes straight back to the lobby and no
 			// back or time handlers are attached.
-			if (!XMain.instance.addService(this.m_Network, A.aj.agb + 76))
+			if (!XMain.instance.addService(this.m_Network, A.Link.MainServiceCode + 76))
 			{
 				XMain.instance.LoadSceneWithLoading("Lobby");
 				return;
@@ -451,7 +451,7 @@ namespace Game76
 
 		public void onClickBack()
 		{
-			XMain.instance.removeService(A.aj.agb + 76);
+			XMain.instance.removeService(A.Link.MainServiceCode + 76);
 			XMain.instance.LoadSceneWithLoading("Lobby");
 			XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 			JSNewsShowFast.instance.SetDisplayPosition(JSNewsShowFast.DisplayPosition.Default);
@@ -475,14 +475,14 @@ namespace Game76
 			byteArray.writeByte(AnsNo);
 			byteArray.writeI(adds, 4);
 			byteArray.writeI(betMoney, 4);
-			this.m_Network.aox(byteArray.ToArray());
+			this.m_Network.Transmit(byteArray.ToArray());
 		}
 
 		public void NetworkManager(ref byte[] Package)
 		{
 			// A zero byte is put in front of the packet, so the command sits at b[1] and a
 			// sub-command at b[2]; every reader below starts at position 2 or 3 for this reason.
-			byte[] b = A.br.aoi(new byte[][]
+			byte[] b = A.NetUtil.Concat(new byte[][]
 			{
 				new byte[1],
 				Package
@@ -498,7 +498,7 @@ namespace Game76
 						{
 							if (command == 100)
 							{
-								XMain.instance.removeService(A.aj.agb + 76);
+								XMain.instance.removeService(A.Link.MainServiceCode + 76);
 								XMain.instance.lobby.m_FUNDataTime -= new Action<DateTime>(this.UpdateTime);
 								XMain.instance.LoadSceneWithLoading("Lobby");
 							}
@@ -545,7 +545,7 @@ namespace Game76
 
 		/// <summary>
 		/// Full question list on entering; it replaces listMainItem entirely. Fields must be read
-		/// in this exact order, and 8-byte values are read through A.br.gvn, so the reader position
+		/// in this exact order, and 8-byte values are read through A.NetUtil.ReadLong, so the reader position
 		/// is moved by hand afterward.
 		/// </summary>
 		private void rxInGame(byte[] data)
@@ -567,19 +567,19 @@ namespace Game76
 			{
 				Game76.ItemData itemData = new Game76.ItemData();
 				itemData.m_iType = this.bt.readUnsignedByte();
-				itemData.m_iID = A.br.gvn(data, this.bt.position);
+				itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int len = this.bt.readInt(2);
 				itemData.m_sQuestion = this.bt.readString(len);
 				int len2 = this.bt.readInt(2);
 				itemData.m_sMessage = this.bt.readString(len2);
 				// Start and deadline times are Windows file times, turned into local time.
-				itemData.m_StartTime = System.DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				itemData.m_StartTime = System.DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
-				itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				itemData.m_iAward = this.bt.readUnsignedByte();
-				itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
+				itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int ansCount = this.bt.readUnsignedByte();
 				string[] answers = new string[ansCount];
@@ -620,7 +620,7 @@ namespace Game76
 			for (int i = 0; i < recordCount; i++)
 			{
 				Game76.RecordItemData record = new Game76.RecordItemData();
-				record.m_iID = A.br.gvn(data, this.bt.position);
+				record.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == record.m_iID);
 				record.m_sQuestion = this.listMainItem[index].m_sQuestion;
@@ -630,7 +630,7 @@ namespace Game76
 				record.m_sAns = this.listMainItem[index].m_aryAns[record.m_iNo - 1];
 				record.m_iType = this.listMainItem[index].m_iType;
 				record.m_iBetMoney = this.bt.readInt(4);
-				record.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				record.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				this.listRecordItem.Add(record);
 			}
@@ -647,17 +647,17 @@ namespace Game76
 			this.bt.position = 3;
 			Game76.ItemData itemData = new Game76.ItemData();
 			itemData.m_iType = this.bt.readUnsignedByte();
-			itemData.m_iID = A.br.gvn(data, this.bt.position);
+			itemData.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int len = this.bt.readInt(2);
 			itemData.m_sQuestion = this.bt.readString(len);
 			int len2 = this.bt.readInt(2);
 			itemData.m_sMessage = this.bt.readString(len2);
-			itemData.m_StartTime = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+			itemData.m_StartTime = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_deadline = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+			itemData.m_deadline = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 			this.bt.position += 8;
-			itemData.m_lBetLimit = A.br.gvn(data, this.bt.position);
+			itemData.m_lBetLimit = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int ansCount = this.bt.readUnsignedByte();
 			string[] answers = new string[ansCount];
@@ -683,7 +683,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
 			if (index != -1)
@@ -718,7 +718,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int award = this.bt.readUnsignedByte();
 			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
@@ -754,7 +754,7 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == id);
 			if (index != -1)
@@ -785,9 +785,9 @@ namespace Game76
 		{
 			this.bt = new ByteArray(data);
 			this.bt.position = 3;
-			long id = A.br.gvn(data, this.bt.position);
+			long id = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
-			long betLimit = A.br.gvn(data, this.bt.position);
+			long betLimit = A.NetUtil.ReadLong(data, this.bt.position);
 			this.bt.position += 8;
 			int oddsCount = this.bt.readUnsignedByte();
 			int[] odds = new int[oddsCount];
@@ -821,7 +821,7 @@ namespace Game76
 			if (result == 1)
 			{
 				Game76.RecordItemData record = new Game76.RecordItemData();
-				record.m_iID = A.br.gvn(data, this.bt.position);
+				record.m_iID = A.NetUtil.ReadLong(data, this.bt.position);
 				this.bt.position += 8;
 				int index = this.listMainItem.FindIndex((Game76.ItemData x) => x.m_iID == record.m_iID);
 				record.m_sQuestion = this.listMainItem[index].m_sQuestion;
@@ -832,7 +832,7 @@ namespace Game76
 				record.m_iType = this.listMainItem[index].m_iType;
 				record.m_iOdds = this.bt.readInt(4);
 				record.m_iBetMoney = this.bt.readInt(4);
-				record.m_time = DateTime.FromFileTime(A.br.gvn(data, this.bt.position));
+				record.m_time = DateTime.FromFileTime(A.NetUtil.ReadLong(data, this.bt.position));
 				this.bt.position += 8;
 				this.listRecordItem.Add(record);
 				this.listRecordItem.Sort(0, this.listRecordItem.Count, new Game76.RecordDateComparer());

@@ -196,7 +196,7 @@ namespace Valravik
 				packet[1] = (byte)betCount;
 				this.m_GameControlMgr.m_HistoricalInfo._bPlaying = true;
 				Lobby.ItemPanel.UseDockCard(ref packet);
-				GameNetworkMgr.Current.aox(packet);
+				GameNetworkMgr.Current.Transmit(packet);
 				return;
 			}
 			else
@@ -559,7 +559,7 @@ namespace Valravik
 				{
 					23
 				};
-				GameNetworkMgr.Current.aox(packet);
+				GameNetworkMgr.Current.Transmit(packet);
 			}
 			if (this.m_iCurrentWin > 0L)
 			{
