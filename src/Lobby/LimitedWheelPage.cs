@@ -253,98 +253,98 @@ namespace Lobby
 			// looked up in the item table.
 			if (PrizeKind > 0 && PrizeKind <= 28)
 			{
-				string num = "星幣";
+				string prizeText = "星幣";
 
 				// Kinds 24 to 28 replace the prefix instead of appending to it.
 				switch (PrizeKind)
 				{
 					case 1:
-						num += "銘謝惠顧";
+						prizeText += "銘謝惠顧";
 						break;
 					case 2:
-						num += "200";
+						prizeText += "200";
 						break;
 					case 3:
-						num += "300";
+						prizeText += "300";
 						break;
 					case 4:
-						num += "500";
+						prizeText += "500";
 						break;
 					case 5:
-						num += "800";
+						prizeText += "800";
 						break;
 					case 6:
-						num += "1000";
+						prizeText += "1000";
 						break;
 					case 7:
-						num += "2000";
+						prizeText += "2000";
 						break;
 					case 8:
-						num += "3000";
+						prizeText += "3000";
 						break;
 					case 9:
-						num += "5000";
+						prizeText += "5000";
 						break;
 					case 10:
-						num += "8000";
+						prizeText += "8000";
 						break;
 					case 11:
-						num += "10000";
+						prizeText += "10000";
 						break;
 					case 12:
-						num += "15000";
+						prizeText += "15000";
 						break;
 					case 13:
-						num += "20000";
+						prizeText += "20000";
 						break;
 					case 14:
-						num += "30000";
+						prizeText += "30000";
 						break;
 					case 15:
-						num += "40000";
+						prizeText += "40000";
 						break;
 					case 16:
-						num += "50000";
+						prizeText += "50000";
 						break;
 					case 17:
-						num += "100000";
+						prizeText += "100000";
 						break;
 					case 18:
-						num += "200000";
+						prizeText += "200000";
 						break;
 					case 19:
-						num += "500000";
+						prizeText += "500000";
 						break;
 					case 20:
-						num += "1000000";
+						prizeText += "1000000";
 						break;
 					case 21:
-						num += "2000000";
+						prizeText += "2000000";
 						break;
 					case 22:
-						num += "3000000";
+						prizeText += "3000000";
 						break;
 					case 23:
-						num += "5000000";
+						prizeText += "5000000";
 						break;
 					case 24:
-						num = "摸彩券1張";
+						prizeText = "摸彩券1張";
 						break;
 					case 25:
-						num = "摸彩券2張";
+						prizeText = "摸彩券2張";
 						break;
 					case 26:
-						num = "摸彩券3張";
+						prizeText = "摸彩券3張";
 						break;
 					case 27:
-						num = "摸彩券4張";
+						prizeText = "摸彩券4張";
 						break;
 					case 28:
-						num = "摸彩券5張";
+						prizeText = "摸彩券5張";
 						break;
 				}
 
-				msg = RentetiaUtility.GetSystemMsg(247) + " " + num;
+				msg = RentetiaUtility.GetSystemMsg(247) + " " + prizeText;
 			}
 			else
 			{
@@ -496,11 +496,11 @@ namespace Lobby
 		/// <summary>
 		/// Kinds outside 2 to 23 return the bare prefix "rentetia".
 		/// </summary>
-		private string SetUISpriteName(int num)
+		private string SetUISpriteName(int prizeKind)
 		{
 			string tmpStr = "rentetia";
 			
-			switch (num)
+			switch (prizeKind)
 			{
 				case 2: 
 					tmpStr += "200";
