@@ -29,11 +29,11 @@ namespace Game02
         /// </summary>
         public void OnDepositValueChange()
         {
-            long num = 0L;
-            if (long.TryParse(this.m_DepositInput.value, out num))
+            long amount = 0L;
+            if (long.TryParse(this.m_DepositInput.value, out amount))
             {
-                num = Utility.RentetiaUtility.LongClamp(num, 0L, Lobby.BasicInfo.Money);
-                this.m_DepositInput.value = num.ToString();
+                amount = Utility.RentetiaUtility.LongClamp(amount, 0L, Lobby.BasicInfo.Money);
+                this.m_DepositInput.value = amount.ToString();
             }
             else if (!string.IsNullOrEmpty(this.m_DepositInput.value))
             {
@@ -47,11 +47,11 @@ namespace Game02
         /// </summary>
         public void OnWithdrawValueChange()
         {
-            int num = 0;
-            if (int.TryParse(this.m_WithdrawInput.value, out num))
+            int amount = 0;
+            if (int.TryParse(this.m_WithdrawInput.value, out amount))
             {
-                num = Mathf.Clamp(num, 0, this.m_SecurityBoxMgr.m_SecurityBoxMoney);
-                this.m_WithdrawInput.value = num.ToString();
+                amount = Mathf.Clamp(amount, 0, this.m_SecurityBoxMgr.m_SecurityBoxMoney);
+                this.m_WithdrawInput.value = amount.ToString();
             }
             else if (!string.IsNullOrEmpty(this.m_WithdrawInput.value))
             {
@@ -67,14 +67,14 @@ namespace Game02
             }
             else
             {
-                long num = Convert.ToInt64(this.m_DepositInput.value);
+                long amount = Convert.ToInt64(this.m_DepositInput.value);
                 // Zero sends nothing, but the page still closes.
-                if (num > 0)
+                if (amount > 0)
                 {
                     // The payload is the amount followed by a fixed Unicode string. Deposit uses
                     // packet id 31 and withdrawal uses 30.
-                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes(num), Encoding.Unicode.GetBytes("㍿") });
-                    bool sendFlag = this.m_SecurityBoxMgr.m_Root.SendPacket(31, data, 2);
+                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes(amount), Encoding.Unicode.GetBytes("㍿") });
+                    this.m_SecurityBoxMgr.m_Root.SendPacket(31, data, 2);
                 }
             }
 
@@ -89,10 +89,10 @@ namespace Game02
             }
             else
             {
-                int num = Convert.ToInt32(this.m_WithdrawInput.value);
-                if (num > 0)
+                int amount = Convert.ToInt32(this.m_WithdrawInput.value);
+                if (amount > 0)
                 {
-                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes((long)num), Encoding.Unicode.GetBytes("㍿") });
+                    byte[] data = A.NetUtil.Concat(new byte[][] { A.NetUtil.ToBytes((long)amount), Encoding.Unicode.GetBytes("㍿") });
                     this.m_SecurityBoxMgr.m_Root.SendPacket(30, data, 2);
                 }
             }
