@@ -236,16 +236,16 @@ namespace Game02
 			if (Roultte.transform.localEulerAngles.z == 0) {
 				ItemList.transform.localEulerAngles = new Vector3 (0, 0, 0);
 			} else if (Roultte.transform.localEulerAngles.z < 0) {
-				int num = (int)(Roultte.transform.localEulerAngles.z / 9);
-				float remainder = Roultte.transform.localEulerAngles.z - (num * 9);
+				int slots = (int)(Roultte.transform.localEulerAngles.z / 9);
+				float remainder = Roultte.transform.localEulerAngles.z - (slots * 9);
 				if (remainder < -9) {
 					ItemList.transform.localEulerAngles = new Vector3 (0, 0, remainder + 9);
 				} else if (remainder > -9) {
 					ItemList.transform.localEulerAngles = new Vector3 (0, 0, remainder);
 				}
 			} else if (Roultte.transform.localEulerAngles.z > 0) {
-				int num = (int)(Roultte.transform.localEulerAngles.z / 9);
-				float remainder = Roultte.transform.localEulerAngles.z - (num * 9);
+				int slots = (int)(Roultte.transform.localEulerAngles.z / 9);
+				float remainder = Roultte.transform.localEulerAngles.z - (slots * 9);
 				if (remainder > 9) {
 					ItemList.transform.localEulerAngles = new Vector3 (0, 0, remainder - 18);
 				} else if (remainder < 9) {
@@ -353,10 +353,10 @@ namespace Game02
 
 		private void SetPrizeLight (int index)
 		{
-			AudioSource prizeSound =SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(4), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0.0f, 1.0f, false);
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(4), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0.0f, 1.0f, false);
 			PrizeLight = RoulettePanel.transform.Find (index.ToString ()).gameObject;
 			PrizeLight.SetActive (true);
-			AudioSource blingSound =SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0.0f, 1.0f, false);
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0.0f, 1.0f, false);
 			needleAni.m_isShow = false;
 		}
 
@@ -383,7 +383,7 @@ namespace Game02
 			AddPrizes (allPrizes, 5, 1);
 			RandomLocation (stop, allPrizes, val);
 
-			Coroutine ie = StartCoroutine (SetItemListRoteData (val));
+			StartCoroutine (SetItemListRoteData (val));
 		}
 
 		public void InitPackage (int stop, int[] val)
@@ -428,9 +428,9 @@ namespace Game02
 
 			while (allPrizes.Count > 0) {
 				int index = UnityEngine.Random.Range (0, allPrizes.Count);
-				byte num = allPrizes [index];
-				prizes.Add (num);
-				bool ret = allPrizes.Remove (num);
+				byte prize = allPrizes [index];
+				prizes.Add (prize);
+				allPrizes.Remove (prize);
 			}
 			int count = 0;
 			int rand = 0;
@@ -455,9 +455,9 @@ namespace Game02
 			}
 		}
 
-		public void AddPrizes (List<byte> col, int prizes, int num)
+		public void AddPrizes (List<byte> col, int prizes, int count)
 		{
-			for (int i = 0; i < num; i++) {
+			for (int i = 0; i < count; i++) {
 				col.Add ((byte)prizes);
 			}
 		}
