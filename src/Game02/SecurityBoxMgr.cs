@@ -64,15 +64,15 @@ namespace Game02
                 // Mode 13 puts the same system message on both the input label and the title.
                 if (m_Root.m_UsePswType == 13)
                 {
-                    UILabel componentInChildren = this.m_SecurityBoxPswPage.transform.Find("PswInput").GetComponentInChildren<UILabel>();
-                    componentInChildren.text = Utility.RentetiaUtility.GetSystemMsg(102026);
+                    UILabel pswLabel = this.m_SecurityBoxPswPage.transform.Find("PswInput").GetComponentInChildren<UILabel>();
+                    pswLabel.text = Utility.RentetiaUtility.GetSystemMsg(102026);
                     this.m_SecurityBoxPswPage.transform.Find("Title").GetComponent<UILabel>().text = Utility.RentetiaUtility.GetSystemMsg(102026);
                 }
 
-                UIButton componentInChildren2 = this.m_SecurityBoxPswPage.transform.Find("SureBtn").GetComponent<UIButton>();
+                UIButton sureButton = this.m_SecurityBoxPswPage.transform.Find("SureBtn").GetComponent<UIButton>();
                 // Assigning onClick replaces any earlier handler, so reopening the prompt does not
                 // stack callbacks.
-                UIEventListener.Get(componentInChildren2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnOpenSecurityBoxPageClick);
+                UIEventListener.Get(sureButton.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnOpenSecurityBoxPageClick);
             }
             else
             {
@@ -86,23 +86,23 @@ namespace Game02
         /// </summary>
         private void OnOpenSecurityBoxPageClick(GameObject Sender)
         {
-            UIInput component = this.m_SecurityBoxPswPage.transform.Find("PswInput").GetComponent<UIInput>();
+            UIInput pswInput = this.m_SecurityBoxPswPage.transform.Find("PswInput").GetComponent<UIInput>();
             if (m_Root.m_UsePswType == 14)
             {
-                if (component != null)
+                if (pswInput != null)
                 {
-                    if (string.IsNullOrEmpty(component.value))
+                    if (string.IsNullOrEmpty(pswInput.value))
                     {
                         UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(1160), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                     }
                 }
             }
 
-            if (component != null)
+            if (pswInput != null)
             {
-                if (!string.IsNullOrEmpty(component.value))
+                if (!string.IsNullOrEmpty(pswInput.value))
                 {
-                    this.m_PswData = component.value;
+                    this.m_PswData = pswInput.value;
                     this.m_SecurityBoxPswPage.ClosePage();
                     // Cleared so that the next prompt is created afresh.
                     this.m_SecurityBoxPswPage = null;
@@ -122,14 +122,14 @@ namespace Game02
         /// </summary>
         public bool RcvWithdrawResult(ref byte[] Data)
         {
-            int num = A.NetUtil.ReadInt(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
-            this.m_SecurityBoxMoney = Mathf.Clamp(this.m_SecurityBoxMoney - num, 0, this.m_SecurityBoxMoney);
+            int withdrawn = A.NetUtil.ReadInt(new byte[] { Data[2], Data[3], Data[4], Data[5] }, 0);
+            this.m_SecurityBoxMoney = Mathf.Clamp(this.m_SecurityBoxMoney - withdrawn, 0, this.m_SecurityBoxMoney);
             if (this.m_SecurityBoxPage != null)
             {
                 this.m_SecurityBoxPage.UpdateSecurityBoxMoney();
             }
 
-            UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(102112) + " " + num, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
+            UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(102112) + " " + withdrawn, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
             return true;
         }
 
