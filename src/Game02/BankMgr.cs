@@ -265,13 +265,13 @@ namespace Game02
             }
             else
             {
-                List<string> tmpStr = new List<string>();
-                tmpStr.Add("z10");
-                tmpStr.Add("z11");
+                List<string> cardCodes = new List<string>();
+                cardCodes.Add("z10");
+                cardCodes.Add("z11");
                 
-                string str = tmpStr[RandomInt(tmpStr.Count)];
-                prized[6] = map.IndexOf(str);
-                tmpStr.Remove(str);
+                string cardCode = cardCodes[RandomInt(cardCodes.Count)];
+                prized[6] = map.IndexOf(cardCode);
+                cardCodes.Remove(cardCode);
             }
 
             //歸屬網咖名稱
