@@ -80,11 +80,11 @@ namespace Lobby
                 return;
             }
 
-            string str = marquees.First.Value;
+            string message = marquees.First.Value;
             marquees.RemoveFirst();
             
             // Characters the label cannot show are replaced with '?'.
-            lblMarquee.text = TextTool.replaceInvalidChar( str, '?' );
+            lblMarquee.text = TextTool.replaceInvalidChar( message, '?' );
 
             if (autoClosed) idleTime = 0;
         }
@@ -121,7 +121,7 @@ namespace Lobby
                 marquees.RemoveFirst();
             }
 
-            LinkedListNode<string> node = marquees.AddLast(content);
+            marquees.AddLast(content);
 
             if (autoClosed)
             {
@@ -143,10 +143,10 @@ namespace Lobby
         {
             while (marquees.Count > 0)
             {
-                string str = marquees.Last.Value;
-                int pos = str.IndexOf("]");
-                int pos2 = str.IndexOf("：(");
-                if (pos >= 0 && pos2 > pos) 
+                string message = marquees.Last.Value;
+                int bracketPos = message.IndexOf("]");
+                int chatMarkPos = message.IndexOf("：(");
+                if (bracketPos >= 0 && chatMarkPos > bracketPos) 
                     break;
                 marquees.RemoveLast();
             }
@@ -159,10 +159,10 @@ namespace Lobby
         {
             while (marquees.Count > 0)
             {
-                string str = marquees.First.Value;
-                int pos = str.IndexOf("]");
-                int pos2 = str.IndexOf("：(");
-                if (pos >= 0 && pos2 > pos)
+                string message = marquees.First.Value;
+                int bracketPos = message.IndexOf("]");
+                int chatMarkPos = message.IndexOf("：(");
+                if (bracketPos >= 0 && chatMarkPos > bracketPos)
                     marquees.RemoveFirst();
                 else
                     break;
