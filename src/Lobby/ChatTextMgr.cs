@@ -655,27 +655,27 @@ namespace Lobby
             // after its length head.
             if (!string.IsNullOrEmpty(stickerFileName))
             {
-                byte[] b1 = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
-                byte[] b2 = A.NetUtil.ToShortBytes(b1.Length);
+                byte[] nameBytes = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
+                byte[] nameHead = A.NetUtil.ToShortBytes(nameBytes.Length);
 
-                byte m_CustomStickerType = 6;
+                byte customStickerType = 6;
                 if (!string.IsNullOrEmpty(stickerURL))
                 { 
                     if (stickerURL.Equals("@PlaySound"))
                     {
-                        m_CustomStickerType = 7;
+                        customStickerType = 7;
                     }
                 }
-                byte[] b1_2 = System.Text.Encoding.Unicode.GetBytes(stickerURL);
-                byte[] b2_2 = A.NetUtil.ToShortBytes(b1_2.Length);
+                byte[] urlBytes = System.Text.Encoding.Unicode.GetBytes(stickerURL);
+                byte[] urlHead = A.NetUtil.ToShortBytes(urlBytes.Length);
 
                 if (m_ChatType == ChatType.World)
                 {
-                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 4, m_CustomStickerType}, b2, b1, b2_2, b1_2});
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 4, customStickerType}, nameHead, nameBytes, urlHead, urlBytes});
                 } 
                 else
                 {
-                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 2, m_CustomStickerType}, b2, b1, b2_2, b1_2});
+                    packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 2, customStickerType}, nameHead, nameBytes, urlHead, urlBytes});
                 }
                 if (packet != null)
                 {
@@ -792,8 +792,8 @@ namespace Lobby
             byte[] packet = null;
             if (stickerNumber > 0)
             {
-                byte[] b1 = A.NetUtil.ToBytes(stickerNumber);
-                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { 4 }, b1 });
+                byte[] stickerBytes = A.NetUtil.ToBytes(stickerNumber);
+                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { 4 }, stickerBytes });
                 if (packet != null)
                 {
                     bSendSuccess = XMain.instance.send(packet); //發送訊息封包
@@ -803,24 +803,24 @@ namespace Lobby
             }
             else if (!string.IsNullOrEmpty(stickerFileName))
             {
-                byte[] b1 = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
-                byte[] b2 = A.NetUtil.ToShortBytes(b1.Length);
+                byte[] nameBytes = System.Text.Encoding.Unicode.GetBytes(stickerFileName);
+                byte[] nameHead = A.NetUtil.ToShortBytes(nameBytes.Length);
 
-                byte m_CustomStickerType = 6;
+                byte customStickerType = 6;
                 if (!string.IsNullOrEmpty(stickerURL))
                 {
                     // On this whisper path the "@PlaySound" marker is replaced with an empty URL
                     // before it is encoded.
                     if (stickerURL.Equals("@PlaySound"))
                     {
-                        m_CustomStickerType = 7;
+                        customStickerType = 7;
                         stickerURL = string.Empty;
                     }
                 }
-                byte[] b1_2 = System.Text.Encoding.Unicode.GetBytes(stickerURL);
-                byte[] b2_2 = A.NetUtil.ToShortBytes(b1_2.Length);
+                byte[] urlBytes = System.Text.Encoding.Unicode.GetBytes(stickerURL);
+                byte[] urlHead = A.NetUtil.ToShortBytes(urlBytes.Length);
 
-                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { m_CustomStickerType }, b2, b1, b2_2, b1_2 });
+                packet = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 0x11, 3 }, Head4PlayerName, data4PlayerName, new byte[] { customStickerType }, nameHead, nameBytes, urlHead, urlBytes });
                 if (packet != null)
                 {
                     bSendSuccess = XMain.instance.send(packet); //發送訊息封包
@@ -1132,8 +1132,8 @@ namespace Lobby
 
                     for (int i = 0; i < text.Length; ++i)
                     {
-                        string str = text[i].ToString(); //每字
-                        int LineWidth = Mathf.RoundToInt(NGUIText.CalculatePrintedSize(str).x); //每行文字的寬度
+                        string character = text[i].ToString(); //每字
+                        int LineWidth = Mathf.RoundToInt(NGUIText.CalculatePrintedSize(character).x); //每行文字的寬度
 
                         // An emoticon is detected by putting the sticker prefix in front of the
                         // rest of the text. A match is drawn at a fixed width of 34 and takes
@@ -1167,7 +1167,7 @@ namespace Lobby
                         }
                         else
                         {
-                            info.contentStr += str;
+                            info.contentStr += character;
                         }//每行訊息
                         calWidth += LineWidth; //紀錄該行的寬度
 
@@ -1177,7 +1177,7 @@ namespace Lobby
                         // than under the name.
                         if (baseX == 0 && !ignoreBaseX && !string.IsNullOrEmpty(curTagName))
                         {
-                            if (str.Equals(":") || str.Equals("："))
+                            if (character.Equals(":") || character.Equals("："))
                             {
                                 baseX = ignoreBaseX ? 0 : calWidth;
                             }
