@@ -795,8 +795,8 @@ namespace Lobby
 					return 0;
 				
 				var result = 0;
-				var num = XMain.instance.lobby.basicInfo.rank.spriteName.Replace("rank_", string.Empty);
-				if(int.TryParse(num, out result))
+				var rankText = XMain.instance.lobby.basicInfo.rank.spriteName.Replace("rank_", string.Empty);
+				if(int.TryParse(rankText, out result))
 					return result;
 				
 				return 0;
