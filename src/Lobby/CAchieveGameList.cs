@@ -43,10 +43,10 @@ namespace Lobby
 
         void OnInitialized()
         {
-            int num = m_List.m_Container.transform.childCount;
+            int childCount = m_List.m_Container.transform.childCount;
             Transform parent = m_List.m_Container.transform;
             CAchieveGameUnit unit = null;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 unit = parent.GetChild(i).GetComponent<CAchieveGameUnit>();
                 if (unit != null)
@@ -59,10 +59,10 @@ namespace Lobby
 
         CAchieveGameUnit getUnitByGameNo(int iGameNo)
         {
-            int num = m_List.m_Container.transform.childCount;
+            int childCount = m_List.m_Container.transform.childCount;
             Transform parent = m_List.m_Container.transform;
             CAchieveGameUnit unit = null;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 unit = parent.GetChild(i).GetComponent<CAchieveGameUnit>();
                 if (unit != null)
