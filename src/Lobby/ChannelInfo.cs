@@ -40,8 +40,8 @@ namespace Lobby
             {
                 // Share of joins among all moves; for example, 9 in and 11 out gives 0.45, which
                 // still counts as popular.
-                float num = (float)m_FlowIn / (float)(m_FlowIn + m_FlowOut);
-                m_Popularity.Value = num >= 0.45f;
+                float joinShare = (float)m_FlowIn / (float)(m_FlowIn + m_FlowOut);
+                m_Popularity.Value = joinShare >= 0.45f;
             }
             // Reset on every call, even when popularity stays unchanged, so each check sees only
             // the moves since the previous one.
