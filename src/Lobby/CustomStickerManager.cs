@@ -47,9 +47,9 @@ namespace Lobby
 			}
 
 			int i = 0;
-			for (int num = needRemoveKeys.Count; i < num; i++)
+			for (int count = needRemoveKeys.Count; i < count; i++)
 			{
-				bool result = mResources.Remove(needRemoveKeys[i]);
+				mResources.Remove(needRemoveKeys[i]);
 			}
 		}
 	}
