@@ -100,10 +100,10 @@ namespace Lobby
         {
             if (dataCenter != null)
             {
-                int num = dataCenter.PlayerCount;
-                List<Player> friendList = new List<Player>(num);
-                List<Player> blackList = new List<Player>(num);
-                for (int i = 0, imax = num; i < imax; ++i)
+                int playerCount = dataCenter.PlayerCount;
+                List<Player> friendList = new List<Player>(playerCount);
+                List<Player> blackList = new List<Player>(playerCount);
+                for (int i = 0, imax = playerCount; i < imax; ++i)
                 {
                     Player player = dataCenter.GetPlayerAt(i);
                     if (player.Relationship.Value.IsFriend())
