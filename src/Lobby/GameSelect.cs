@@ -1358,14 +1358,14 @@ namespace Lobby
                 return;
             }
 
-            string[] strArray = gameStreetDataFile.text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
-            List<GameEntry> entryList = new List<GameEntry>(strArray.Length + 6);
+            string[] lines = gameStreetDataFile.text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
+            List<GameEntry> entryList = new List<GameEntry>(lines.Length + 6);
 
-            for (int i = 0; i < strArray.Length; ++i)
+            for (int i = 0; i < lines.Length; ++i)
             {
                 try
                 {
-                    GameEntry aEntry = new GameEntry(strArray[i]);
+                    GameEntry aEntry = new GameEntry(lines[i]);
                     entryList.Add(aEntry);
                 }
                 catch (Exception ex)
