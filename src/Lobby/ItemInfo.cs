@@ -74,11 +74,11 @@ namespace Lobby
 			if (itemInfos.Count > 0)
 				return;
 
-			string str = txtAsset.text;
-			if (string.IsNullOrEmpty (str))
+			string tableText = txtAsset.text;
+			if (string.IsNullOrEmpty (tableText))
 				return;
 
-			string[] itemInfoLines = str.Split(new string[] { "\r\n","\r", "\n" }, System.StringSplitOptions.None);
+			string[] itemInfoLines = tableText.Split(new string[] { "\r\n","\r", "\n" }, System.StringSplitOptions.None);
 
 			// Row 0 is a header. Rows with fewer than 10 tab-separated columns, a bad index or
 			// type, or a duplicate index are skipped.
