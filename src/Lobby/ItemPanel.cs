@@ -667,8 +667,8 @@ namespace Lobby
 			
 			// During a trade a click only opens the count input with the item's sprite and count.
 			if (m_bInTrade && OpenTradeCardCountInput != null) {
-				int num = getItemNumber(itemIndex);
-				OpenTradeCardCountInput (card.spriteName, num);
+				int itemCount = getItemNumber(itemIndex);
+				OpenTradeCardCountInput (card.spriteName, itemCount);
 				return;
 			}
 
