@@ -43,11 +43,11 @@ namespace Lobby
 
             string msg = inputConent.value.Trim();
             msg = contentPre.text + " " + msg + " " + contentPost.text;
-            byte[] str = Encoding.Unicode.GetBytes(msg);
-            byte[] strLen = A.NetUtil.ToShortBytes(str.Length);
+            byte[] msgBytes = Encoding.Unicode.GetBytes(msg);
+            byte[] msgHead = A.NetUtil.ToShortBytes(msgBytes.Length);
             // The packet is the 3-byte command header, then length-prefixed UTF-16 mobile number
             // and message.
-            byte[] cmd = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 245, 11 }, bytestrMobileCount, bytestrMobile, strLen, str });
+            byte[] cmd = A.NetUtil.Concat(new byte[][] { new byte[] { 0, 245, 11 }, bytestrMobileCount, bytestrMobile, msgHead, msgBytes });
 
             if (XMain.instance.send(cmd))
             {
