@@ -417,17 +417,17 @@ namespace Lobby
 
         public int GetFriendCount()
         {
-            int num = 0;
+            int friendCount = 0;
             for (int i = 0, imax = mPlayers.Count; i < imax; i++)
             {
                 Player playerOf = mPlayers[i];
                 if (playerOf.Relationship.Value.IsFriend())
                 {
-                    num++;
+                    friendCount++;
                 }
             }
 
-            return num;
+            return friendCount;
         }
 
         public bool HasPlayer(string playerName)
