@@ -406,10 +406,10 @@ namespace Lobby
         /// <summary>
         /// 带入奖金倍数返回轮盘中倍数的图片资源名称
         /// </summary>
-        string SetUISpriteName(float num)
+        string SetUISpriteName(float multiple)
         {
             // The multiplier becomes part of the sprite name, so 2.0 gives "rate2", not "rate2.0".
-            return "rate" + num.ToString();
+            return "rate" + multiple.ToString();
         }
 
 		/// <summary>
