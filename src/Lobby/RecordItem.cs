@@ -111,8 +111,8 @@ namespace Lobby
 
         protected void UpdateNotificationCount(int count)
         {
-            int num = Mathf.Min(99, count);
-            if (num > 0)
+            int shownCount = Mathf.Min(99, count);
+            if (shownCount > 0)
             {
                 notificationSprite.alpha = 1f;
                 notificationLabel.alpha = 1f;
@@ -122,7 +122,7 @@ namespace Lobby
                 notificationSprite.alpha = 0f;
                 notificationLabel.alpha = 0f;
             }
-            notificationLabel.text = num.ToString();
+            notificationLabel.text = shownCount.ToString();
         }
 
         protected virtual void OnBindContent()
@@ -136,9 +136,9 @@ namespace Lobby
                         shortDesrcptionLabel.text = msg;
                     });
                 }
-                mUnreadCountSubs = mContent.UnreadCount.Subscribe(delegate (int num)
+                mUnreadCountSubs = mContent.UnreadCount.Subscribe(delegate (int unreadCount)
                 {
-                    UpdateNotificationCount(num);
+                    UpdateNotificationCount(unreadCount);
                 });
             }
         }
