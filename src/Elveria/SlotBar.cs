@@ -50,19 +50,19 @@ namespace Elveria
 			// one leaving at the bottom, so the strip can scroll by one slot without showing a
 			// gap.
 			this.m_arrSlotIcons = new SlotBar.SingleIcon[this.m_nVisibleIconNum + 2];
-			GameObject gameObject = null;
-			float num = 0f;
+			GameObject iconObject = null;
+			float iconY = 0f;
 			this.i = 0;
 			while (this.i < this.m_arrSlotIcons.Length)
 			{
-				gameObject = NGUITools.AddChild(base.gameObject, this.m_prefabIcon);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				iconObject = NGUITools.AddChild(base.gameObject, this.m_prefabIcon);
+				iconObject.transform.localScale = new Vector3(1f, 1f, 1f);
 				// Depth steps by two so each icon's overlay sprite, drawn at depth + 1, sits above
 				// its own icon and below the next one.
-				this.m_arrSlotIcons[this.i] = new SlotBar.SingleIcon(gameObject, sizeType, this.i * 2);
-				num = (float)(-(float)this.i * this.m_nHeight + this.m_nHeight * 3);
+				this.m_arrSlotIcons[this.i] = new SlotBar.SingleIcon(iconObject, sizeType, this.i * 2);
+				iconY = -(float)this.i * this.m_nHeight + this.m_nHeight * 3;
 				this.m_vPos.x = 0f;
-				this.m_vPos.y = num;
+				this.m_vPos.y = iconY;
 				this.m_arrSlotIcons[this.i].m_Trans.localPosition = this.m_vPos;
 				this.i++;
 			}
@@ -388,14 +388,14 @@ namespace Elveria
 				// stepping angle, giving a damped bounce; with speed 40 and a reduce factor of 0.5
 				// the offsets are -40, about -18, and then the bounce ends once speed falls below
 				// 1.
-				this.m_fCurrentHead = (float)((int)(-(float)this.m_fCurrentSpeed * Mathf.Cos(this.m_fStopDegree) * 2f));
+				this.m_fCurrentHead = (int)(-this.m_fCurrentSpeed * Mathf.Cos(this.m_fStopDegree) * 2f);
 				this.m_fStopDegree += 0.5f;
 				this.fixPosition();
 			}
 		}
 		private void addRunSpeed()
 		{
-			this.m_fCurrentSpeed += (float)this.m_nAddSpeed;
+			this.m_fCurrentSpeed += this.m_nAddSpeed;
 			// The speed cap is clamped to one slot height so the head never moves more than one
 			// slot per frame; a larger step would skip past the single wrap that isReachBottom
 			// handles.
@@ -403,9 +403,9 @@ namespace Elveria
 			{
 				this.m_nMaxSpeed = this.m_nHeight;
 			}
-			if (this.m_fCurrentSpeed >= (float)this.m_nMaxSpeed)
+			if (this.m_fCurrentSpeed >= this.m_nMaxSpeed)
 			{
-				this.m_fCurrentSpeed = (float)this.m_nMaxSpeed;
+				this.m_fCurrentSpeed = this.m_nMaxSpeed;
 			}
 		}
 		private void moveUp()
@@ -418,11 +418,11 @@ namespace Elveria
 		}
 		private void moveToOriginal()
 		{
-			this.m_fCurrentHead += (float)this.m_nHeight;
+			this.m_fCurrentHead += this.m_nHeight;
 		}
 		private bool isReachMoveUpLimit()
 		{
-			return this.m_fCurrentHead >= (float)(this.m_nHeight / 2);
+			return this.m_fCurrentHead >= this.m_nHeight / 2;
 		}
 		private bool isReachBottom()
 		{
@@ -496,7 +496,7 @@ namespace Elveria
 			{
 				// Icon i rests at 3*height - i*height plus the head offset; with height 120 and
 				// four visible icons the six slots start at 360, 240, 120, 0, -120 and -240.
-				this.m_fPosY = this.m_fCurrentHead + (float)(-(float)this.i * this.m_nHeight + this.m_nHeight * 3);
+				this.m_fPosY = this.m_fCurrentHead + (-(float)this.i * this.m_nHeight + this.m_nHeight * 3);
 				this.m_vPos.x = 0f;
 				this.m_vPos.y = this.m_fPosY;
 				this.m_arrSlotIcons[this.i].m_Trans.localPosition = this.m_vPos;
