@@ -119,22 +119,22 @@ public class BonusMessage : MonoBehaviour {
 		SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.bgIn);
 	}
 
-	public void SetRound(int num){
+	public void SetRound(int round){
 		m_iBonusMessageType = 1;
 		m_BonusMessage [1].SetActive(true);
-		string temp = num.ToString();
-		for(i=0;i<temp.Length;i++){
+		string digits = round.ToString();
+		for(i=0;i<digits.Length;i++){
 			// The digits are centred around x=0 and then shifted right by 30 for each extra digit.
 			// With width 44 and two digits: digit 0 at -22+30=8, digit 1 at 22+30=52.
-			m_NumberList[i].SetPos(i*m_iWidth-(temp.Length-1)*m_iWidth/2+(temp.Length-1)*30,0,temp.Substring(i,1));
+			m_NumberList[i].SetPos(i*m_iWidth-(digits.Length-1)*m_iWidth/2+(digits.Length-1)*30,0,digits.Substring(i,1));
 		}
 		SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.bgRound);
 	}
 
-	public void SetLevelUp(int num){
+	public void SetLevelUp(int level){
 		m_iBonusMessageType = 2;
 		m_BonusMessage [2].SetActive(true);
-		m_LevelNum.spriteName = "level_num_"+num.ToString();
+		m_LevelNum.spriteName = "level_num_"+level.ToString();
 		SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.bgLevel);
 	}
 
