@@ -91,10 +91,10 @@ namespace Game40
                 bd.m_iLevel = bt.readInt(1);
                 bd.NumPosIndex = bt.readInt(1);
                 bd.m_iScore = bt.readInt(4);
-                int flag = bt.readInt(1);
-                bd.hasLevelUp = (flag & 1) != 0;
-                bd.hasGameOver = (flag & 2) != 0;
-                bd.hasJP = (flag & 4) != 0;
+                int roundFlags = bt.readInt(1);
+                bd.hasLevelUp = (roundFlags & 1) != 0;
+                bd.hasGameOver = (roundFlags & 2) != 0;
+                bd.hasJP = (roundFlags & 4) != 0;
                 bd.LevelNum = new long[bt.readInt(1)];
                 for (int i = 0; i < bd.LevelNum.Length; i++)
                     bd.LevelNum[i] = bt.readInt(4);
