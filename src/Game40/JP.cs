@@ -76,15 +76,15 @@ public class JP : MonoBehaviour {
 	/// This takes over ScoreShow.Finish, so the bonus round's score callback will not fire until
 	/// Init sets it again.
 	/// </summary>
-	public void SetJP(long num)
+	public void SetJP(long jpScore)
 	{
 		Timer = 0;
 		m_Status=0;
 		JP_B.alpha = 0;
 		JP_B.gameObject.SetActive(true);
-		GameRoot.m_Instance.m_textJPScore.text = num.ToString();
+		GameRoot.m_Instance.m_textJPScore.text = jpScore.ToString();
 		GameRoot.m_Instance.m_ScoreShow.Finish = SetJPFinishScore;
-		GameRoot.m_Instance.m_ScoreShow.SetNumber(num);
+		GameRoot.m_Instance.m_ScoreShow.SetNumber(jpScore);
 		GameRoot.m_Instance.m_ScoreShow.SetOffsetY(-180);
 		m_IsJPFinishScore = false;
 		SoundMgr.m_Instance.PlaySound(SoundMgr.m_Instance.jackpotStart);
