@@ -443,7 +443,7 @@ public class GameRoot : GameInstance
             {
                 _roll = GameRoot.instance.m_GameBasicData.m_DataPosChangeFieldData[i].m_nRoll;
                 _row = GameRoot.instance.m_GameBasicData.m_DataPosChangeFieldData[i].m_nRow;
-                m_F_IconData[_roll][_row].m_Icon = (int)data.readUnsignedByte();
+                m_F_IconData[_roll][_row].m_Icon = data.readUnsignedByte();
             }
             //第1-4輪有沒有20%的k
             for (int i = 0; i < totalWheel; i++)
@@ -452,7 +452,7 @@ public class GameRoot : GameInstance
                 _row = GameRoot.instance.m_GameBasicData.m_DataPosChangeFieldData[i].m_nRow;
                 // A flag byte of exactly 20 marks the cell as showing the 20 percent effect; any
                 // other value clears it.
-                m_F_IconData[_roll][_row].m_Show20Percent = ((int)data.readUnsignedByte() == 20) ? true : false;
+                m_F_IconData[_roll][_row].m_Show20Percent = data.readUnsignedByte() == 20;
             }
 
             m_SlotBarMgr.InitIcon(m_F_IconData);
