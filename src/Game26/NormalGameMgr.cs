@@ -123,16 +123,16 @@ namespace Game26{
             resetGame();
             controler.reset();
             controler.setTxtWays("Prizes", "17");
-            int machineNo = A.NetUtil.ToInt((int)data[1], (int)data[2]);
+            int machineNo = A.NetUtil.ToInt(data[1], data[2]);
             controler.machineNo = machineNo;
-            int jpVal = A.NetUtil.ToInt((int)data[3], (int)data[4], (int)data[5], data[6]);
+            int jpVal = A.NetUtil.ToInt(data[3], data[4], data[5], data[6]);
             bonusLabel.text = jpVal.ToString();
 
-            int betValue = A.NetUtil.ToInt((int)data[7], (int)data[8]);
+            int betValue = A.NetUtil.ToInt(data[7], data[8]);
             if(betValue > 0)
             {
                 controler.totalBetValue = betValue;
-                int map = A.NetUtil.ToInt((int)data[14], (int)data[15], (int)data[16]);
+                int map = A.NetUtil.ToInt(data[14], data[15], data[16]);
                 world.setCercleLight(map);
                 prepareOneBall(true);
                 // Bytes 9-13 hold the hole of each ball already played, one-based, with 0 for an
@@ -476,10 +476,10 @@ namespace Game26{
             {
                 // The bet is carried in units of 100. sendStart divides by 100, so a 500 stake
                 // goes out as 5 and comes back as 500.
-                int bet = A.NetUtil.ToInt((int)Data[2], (int)Data[3]) * 100;
-                int iMap = A.NetUtil.ToInt((int)Data[4], (int)Data[5], (int)Data[6]);
-                int iJV = A.NetUtil.ToInt((int)Data[7], (int)Data[8], (int)Data[9], (int)Data[10]);
-                int playerGold = A.NetUtil.ToInt((int)Data[11], (int)Data[12], (int)Data[13], (int)Data[14]);
+                int bet = A.NetUtil.ToInt(Data[2], Data[3]) * 100;
+                int iMap = A.NetUtil.ToInt(Data[4], Data[5], Data[6]);
+                int iJV = A.NetUtil.ToInt(Data[7], Data[8], Data[9], Data[10]);
+                int playerGold = A.NetUtil.ToInt(Data[11], Data[12], Data[13], Data[14]);
                 bonusLabel.text = iJV.ToString();
                 controler.totalBetValue = bet;
                 startGame(iMap);
@@ -494,9 +494,9 @@ namespace Game26{
 
         private void RcvResult(ref byte[] Data)
         {
-            int winGold = A.NetUtil.ToInt((int)Data[2], (int)Data[3], (int)Data[4], (int)Data[5]);
-            int iJV = A.NetUtil.ToInt((int)Data[6], (int)Data[7], (int)Data[8], (int)Data[9]);
-            int playerGold = A.NetUtil.ToInt((int)Data[10], (int)Data[11], (int)Data[12], (int)Data[13]);
+            int winGold = A.NetUtil.ToInt(Data[2], Data[3], Data[4], Data[5]);
+            int iJV = A.NetUtil.ToInt(Data[6], Data[7], Data[8], Data[9]);
+            int playerGold = A.NetUtil.ToInt(Data[10], Data[11], Data[12], Data[13]);
 
             int iType = Data[1];
             gameEnd(winGold, iJV, playerGold, iType);
@@ -504,7 +504,7 @@ namespace Game26{
 
         private void RcvUpdateBonus(ref byte[] Data)
         {
-            int iJV = A.NetUtil.ToInt((int)Data[1], (int)Data[2], (int)Data[3], (int)Data[4]);
+            int iJV = A.NetUtil.ToInt(Data[1], Data[2], Data[3], Data[4]);
            bonusLabel.text = iJV.ToString();
         }
 
@@ -530,7 +530,7 @@ namespace Game26{
         {
             byte[] sendBuf = { 20 };
             byte[] betMoney = A.NetUtil.ToShortBytes((int)(money / 100));
-            bool Success = GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(sendBuf, betMoney));
+            GameNetworkMgr.Current.Transmit(A.NetUtil.Concat(sendBuf, betMoney));
             BasicInfo.BackEnabled = false;
         }
 
@@ -539,13 +539,13 @@ namespace Game26{
             // The ball index and force go out as single bytes, so the values must stay within
             // 0-255.
             byte[] sendBuf = { 21, (byte)ball, (byte)force };
-            bool Success = GameNetworkMgr.Current.Transmit(sendBuf);
+            GameNetworkMgr.Current.Transmit(sendBuf);
         }
 
         private void sendBallInHole(int ball, int hole)
         {
             byte[] sendBuf = { 22, (byte)ball, (byte)(hole + 1) };
-            bool Success = GameNetworkMgr.Current.Transmit(sendBuf);
+            GameNetworkMgr.Current.Transmit(sendBuf);
         }
         #endregion NetworkHandle
 
