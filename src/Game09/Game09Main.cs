@@ -220,26 +220,26 @@ namespace Game09
             // The remainder after the fixed-width header is a UTF-16 string, two bytes per
             // character, describing the reels and the extra grid.
             byte[] dataTemp = new byte[bt.Length - bt.Position];
-            int readCount = bt.Read(dataTemp, 0, (int)bt.Length - (int)bt.Position);
+            bt.Read(dataTemp, 0, (int)bt.Length - (int)bt.Position);
             string gridData = Encoding.Unicode.GetString(dataTemp);
 
             int index = 0;
             int iDatagrid = 0;
-            int i1, i2, i3, i4;
+            int icon1, icon2, icon3, finalGrid;
             long iPointt = 0;
             bool bSend = false;
 
-            i1 = int.Parse(gridData[0].ToString());
-            i2 = int.Parse(gridData[1].ToString());
-            i3 = int.Parse(gridData[2].ToString());
+            icon1 = int.Parse(gridData[0].ToString());
+            icon2 = int.Parse(gridData[1].ToString());
+            icon3 = int.Parse(gridData[2].ToString());
             // The fourth result character is an icon letter offset by 64, so 'A' gives 1; the
             // first three characters are digits read directly.
-            i4 = int.Parse((gridData[3] - 64).ToString());
-            if (i4 == (int)FINAL_ID.BONUS_GRID)
+            finalGrid = int.Parse((gridData[3] - 64).ToString());
+            if (finalGrid == (int)FINAL_ID.BONUS_GRID)
             {
                 iDatagrid = int.Parse((gridData[4] - 64).ToString());
             }
-            if (i4 == (int)FINAL_ID.SEND_GRID)
+            if (finalGrid == (int)FINAL_ID.SEND_GRID)
             {
                 if (gridData.Length >= 5)
                 {
@@ -261,9 +261,9 @@ namespace Game09
                         sendGrid.Add(iDatagrid);
                         iPointt = 0;
 
-                        // Only the first three entries are compared; i4 is held here but never
+                        // Only the first three entries are compared; finalGrid is held here but never
                         // tested.
-                        int[] rArray = new int[] { i1, i2, i3, i4 };
+                        int[] rArray = new int[] { icon1, icon2, icon3, finalGrid };
 
                         for (int k = 0; k < 3; k++)
                         {
@@ -299,7 +299,7 @@ namespace Game09
             }
             // sendPoint is passed even when this result has no extra-grid part, so it may be null
             // on the first spin or still empty after the clear above.
-            runResultAction(iDatagrid, i1, i2, i3, i4, sendPoint);
+            runResultAction(iDatagrid, icon1, icon2, icon3, finalGrid, sendPoint);
         }
         /// <summary>
         /// Reads count bytes big-endian into an int, so four bytes can overflow into a negative
@@ -702,7 +702,7 @@ namespace Game09
             m_GameControl.setTxtWays("Syms.", "7");
         }
 
-        public void runResultAction(int j, int i1, int i2, int i3, int i4, List<long> sendPointList)
+        public void runResultAction(int j, int icon1, int icon2, int icon3, int finalGrid, List<long> sendPointList)
         {
             int index = 0;
             bool bHit = false;
@@ -720,7 +720,7 @@ namespace Game09
             bonus_point = 0;
 
 
-            if (i4 == (int)FINAL_ID.BONUS_GRID)
+            if (finalGrid == (int)FINAL_ID.BONUS_GRID)
             {
                 bJack = true;
                 bHit = true;
@@ -736,30 +736,30 @@ namespace Game09
                     }
                     bReal = false;
                     carPoint[index] = 0;
-                    if (gridAction.iGridWin[carGrid[index] - 1] == i1)
+                    if (gridAction.iGridWin[carGrid[index] - 1] == icon1)
                     {
                         bReal = true;
-                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[i1 - 1] * iBetPoint);
+                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[icon1 - 1] * iBetPoint);
                         carBar[index, 0] = true;
                     }
                     else
                     {
                         carBar[index, 0] = false;
                     }
-                    if (gridAction.iGridWin[carGrid[index] - 1] == i2)
+                    if (gridAction.iGridWin[carGrid[index] - 1] == icon2)
                     {
                         bReal = true;
-                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[i2 - 1] * iBetPoint);
+                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[icon2 - 1] * iBetPoint);
                         carBar[index, 1] = true;
                     }
                     else
                     {
                         carBar[index, 1] = false;
                     }
-                    if (gridAction.iGridWin[carGrid[index] - 1] == i3)
+                    if (gridAction.iGridWin[carGrid[index] - 1] == icon3)
                     {
                         bReal = true;
-                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[i3 - 1] * iBetPoint);
+                        carPoint[index] = carPoint[index] + (gridAction.iIconWin[icon3 - 1] * iBetPoint);
                         carBar[index, 2] = true;
                     }
                     else
@@ -776,7 +776,7 @@ namespace Game09
                     }
                 }
             }
-            if (i4 == (int)FINAL_ID.SEND_GRID)
+            if (finalGrid == (int)FINAL_ID.SEND_GRID)
             {
                 bBonus = true;
             }
@@ -794,38 +794,38 @@ namespace Game09
                 }
             }
 
-            if (gridAction.iGridWin[i4 - 1] == i1)
+            if (gridAction.iGridWin[finalGrid - 1] == icon1)
             {
                 bIcon[0] = true;
                 bReal = true;
-                icon_point = icon_point + (gridAction.iIconWin[i1 - 1] * iBetPoint);
+                icon_point = icon_point + (gridAction.iIconWin[icon1 - 1] * iBetPoint);
             }
-            if (gridAction.iGridWin[i4 - 1] == i2)
+            if (gridAction.iGridWin[finalGrid - 1] == icon2)
             {
                 bIcon[1] = true;
                 bReal = true;
-                icon_point = icon_point + (gridAction.iIconWin[i2 - 1] * iBetPoint);
+                icon_point = icon_point + (gridAction.iIconWin[icon2 - 1] * iBetPoint);
             }
-            if (gridAction.iGridWin[i4 - 1] == i3)
+            if (gridAction.iGridWin[finalGrid - 1] == icon3)
             {
                 bIcon[2] = true;
                 bReal = true;
-                icon_point = icon_point + (gridAction.iIconWin[i3 - 1] * iBetPoint);
+                icon_point = icon_point + (gridAction.iIconWin[icon3 - 1] * iBetPoint);
             }
             // A line win needs all three reels to show the same icon; line_point uses the line
             // table, not the icon table.
-            if (i1 == i2 && i2 == i3)
+            if (icon1 == icon2 && icon2 == icon3)
             {
                 bLine = true;
-                line_point = gridAction.iLineWin[i1 - 1];
-                line_point = gridAction.iLineWin[i1 - 1] * iBetPoint;
+                line_point = gridAction.iLineWin[icon1 - 1];
+                line_point = gridAction.iLineWin[icon1 - 1] * iBetPoint;
                 // Bonus-eligible lines are the NAL icon, or the ERU or LAS icon once the matching
                 // counter shown on screen is at least 2.
-                if (i1 == (int)FINAL_ID.NAL_GRID || (i1 == (int)FINAL_ID.ERU_GRID && int.Parse(textBonusSum2.text) >= 2
-                    || (i1 == (int)FINAL_ID.LAS_GRID && int.Parse(textBonusSum3.text) >= 2)))
+                if (icon1 == (int)FINAL_ID.NAL_GRID || (icon1 == (int)FINAL_ID.ERU_GRID && int.Parse(textBonusSum2.text) >= 2
+                    || (icon1 == (int)FINAL_ID.LAS_GRID && int.Parse(textBonusSum3.text) >= 2)))
                 {
                     // A NAL line pays a bonus only when the grid also lands on NAL.
-                    if (i1 == (int)FINAL_ID.NAL_GRID && i4 != (int)FINAL_ID.NAL_GRID)
+                    if (icon1 == (int)FINAL_ID.NAL_GRID && finalGrid != (int)FINAL_ID.NAL_GRID)
                     {
                         bBonus = false;
                         bonus_point = 0;
@@ -838,7 +838,7 @@ namespace Game09
                         // parts; when that is zero, negative or above the displayed jackpot, the
                         // displayed jackpot value is used instead.
                         bonus_point = iWinPoint - icon_point - line_point - send_point - car_point;
-                        if (i1 == (int)FINAL_ID.NAL_GRID)
+                        if (icon1 == (int)FINAL_ID.NAL_GRID)
                         {
                             // These comparisons parse label text, so the labels must hold plain
                             // integers when this runs.
@@ -847,14 +847,14 @@ namespace Game09
                                 bonus_point = int.Parse(textBonusPoint.text);
                             }
                         }
-                        else if (i1 == (int)FINAL_ID.ERU_GRID)
+                        else if (icon1 == (int)FINAL_ID.ERU_GRID)
                         {
                             if (bonus_point <= 0 || bonus_point > int.Parse(textBonusPoint2.text))
                             {
                                 bonus_point = int.Parse(textBonusPoint2.text);
                             }
                         }
-                        else if (i1 == (int)FINAL_ID.LAS_GRID)
+                        else if (icon1 == (int)FINAL_ID.LAS_GRID)
                         {
                             if (bonus_point <= 0 || bonus_point > int.Parse(textBonusPoint3.text))
                             {
@@ -878,8 +878,8 @@ namespace Game09
             }
             // bSend is always false here; the extra-grid animation is started from tick through
             // gridAction.bAddSend instead.
-            gridAction.SetTurnAction(i4, bReal, icon_point, bIcon, bLine, line_point, bBonus, i1, bonus_point, bHit, bSend, bJack);
-            iconScroll.StartGame(i1, i2, i3);
+            gridAction.SetTurnAction(finalGrid, bReal, icon_point, bIcon, bLine, line_point, bBonus, icon1, bonus_point, bHit, bSend, bJack);
+            iconScroll.StartGame(icon1, icon2, icon3);
             // Setting GOING lets tick chain the car, extra-grid, bonus and payout animations, each
             // waiting for bActionRun to clear.
             iGameFlag = FLAG.GOING;
