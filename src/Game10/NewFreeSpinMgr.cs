@@ -37,9 +37,9 @@ namespace Game10
 
             for (ii = 0; ii < NumberCount; ii++)
             {
-                GameObject obj = GameObject.Instantiate(m_NumberPrefab);
-                obj.transform.parent = this.transform;
-                m_NumberList.Add(new Number(obj));
+                GameObject numberObject = GameObject.Instantiate(m_NumberPrefab);
+                numberObject.transform.parent = this.transform;
+                m_NumberList.Add(new Number(numberObject));
             }
             m_BG.alpha = 0;
             m_FreeSpin.fillAmount = 0;
@@ -110,9 +110,9 @@ namespace Game10
             }
         }
 
-        public void SetStart( int num, bool shine = false)
+        public void SetStart( int bonusTimes, bool shine = false)
         {
-            m_Number = num;
+            m_Number = bonusTimes;
             Timer = 0;
             m_BG.alpha = 0;
             m_FreeSpin.fillAmount = 0;
@@ -124,7 +124,7 @@ namespace Game10
             speed = 10;
         }
         
-        public void SetNum(int num)
+        public void SetNum(int bonusTimes)
         {
             Timer = 0;
             m_iType = 1;
@@ -136,7 +136,7 @@ namespace Game10
                 m_NumberList[ii].Init();
             }
 
-            NumString = num.ToString();
+            NumString = bonusTimes.ToString();
             for (ii = 0; ii < NumString.Length; ii++)
             {
                 // The digits are centred on the parent with integer math. For example, with width
@@ -185,10 +185,10 @@ namespace Game10
             Vector2 m_Pos = new Vector2();
             UISprite m_Sprite;
 
-            public Number(GameObject obj)
+            public Number(GameObject numberObject)
             {
-                m_Number = obj;
-                m_Transform = obj.transform;
+                m_Number = numberObject;
+                m_Transform = numberObject.transform;
                 m_Sprite = m_Number.GetComponent<UISprite>();
             }
 
