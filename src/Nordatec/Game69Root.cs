@@ -1265,9 +1265,9 @@ namespace Nordatec
 
                     if (gold < m_GameControl.totalBetValue)
                     {
-                        string str = RentetiaUtility.GetSystemMsg(32);
-                        str = MachineSelector.isSilverMode == false ? str : str.Replace("星幣", "銀幣");
-                        UIMsgBox.Show(str);
+                        string message = RentetiaUtility.GetSystemMsg(32);
+                        message = MachineSelector.isSilverMode == false ? message : message.Replace("星幣", "銀幣");
+                        UIMsgBox.Show(message);
                         return;
                     }
                 }
