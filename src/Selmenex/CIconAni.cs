@@ -115,12 +115,12 @@ namespace Selmenex
             m_Ani = new CAnimate[20];
             for (int i = 0; i < 20; i++)
             {
-                UISprite obj = m_IconWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
+                UISprite sprite = m_IconWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
 
-                m_Ani[i] = obj.GetComponent<CAnimate>();
+                m_Ani[i] = sprite.GetComponent<CAnimate>();
                 // Win frames play once at 30 frames; they start on symbol 0's frames until
                 // setIconList swaps them.
-                m_Ani[i].setInitAnimate(obj, false, i, 1.0f, 30);
+                m_Ani[i].setInitAnimate(sprite, false, i, 1.0f, 30);
                 m_Ani[i].setPicStr(m_listPicName[0], true, false, true);
                 m_Ani[i].stop();
             }
@@ -130,12 +130,12 @@ namespace Selmenex
             m_AniIdle = new CAnimate[20];
             for (int i = 0; i < 20; i++)
             {
-                UISprite obj = m_IdleWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
+                UISprite sprite = m_IdleWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
 
-                m_AniIdle[i] = obj.GetComponent<CAnimate>();
+                m_AniIdle[i] = sprite.GetComponent<CAnimate>();
                 // Idle frames use the looping flag and a 2.0 speed value, unlike the one-shot win
                 // layer.
-                m_AniIdle[i].setInitAnimate(obj, true, i, 2.0f, 30);
+                m_AniIdle[i].setInitAnimate(sprite, true, i, 2.0f, 30);
                 m_AniIdle[i].setPicStr(m_listPicNameIdle[0], true, false, true);
                 m_AniIdle[i].stop();
             }
@@ -144,10 +144,10 @@ namespace Selmenex
             m_AniBoom = new CAnimate[20];
             for (int i = 0; i < 20; i++)
             {
-                UISprite obj = m_BoomWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
+                UISprite sprite = m_BoomWidget.transform.Find("Ani" + i).GetComponent<UISprite>();
 
-                m_AniBoom[i] = obj.GetComponent<CAnimate>();
-                m_AniBoom[i].setInitAnimate(obj, false, i, 1.0f, 60);
+                m_AniBoom[i] = sprite.GetComponent<CAnimate>();
+                m_AniBoom[i].setInitAnimate(sprite, false, i, 1.0f, 60);
                 m_AniBoom[i].setPicStr(m_listPicNameBoom, true, false, true);
                 m_AniBoom[i].stop();
             }
@@ -167,13 +167,13 @@ namespace Selmenex
             m_AniFishBoom = new CAnimate[20];
             for (int i = 0; i < 20; i++)
             {
-                UISprite obj = uiFishBoom.transform.Find("Ani" + i).GetComponent<UISprite>();
+                UISprite sprite = uiFishBoom.transform.Find("Ani" + i).GetComponent<UISprite>();
 
-                m_AniFishBoom[i] = obj.GetComponent<CAnimate>();
+                m_AniFishBoom[i] = sprite.GetComponent<CAnimate>();
                 // When a fish explosion finishes, the free game is told which cell to scale down
                 // through OnBoomToScale0.
                 m_AniFishBoom[i].m_funBoom += new CAnimate.FUNDEF_FunFinish(OnBoomToScale0);
-                m_AniFishBoom[i].setInitAnimate(obj, false, i, 2.0f, 30, true);
+                m_AniFishBoom[i].setInitAnimate(sprite, false, i, 2.0f, 30, true);
                 m_AniFishBoom[i].setPicStr(sFishBoomPicStr, true, false, true);
                 m_AniFishBoom[i].stop();
             }
@@ -200,11 +200,11 @@ namespace Selmenex
             m_SWirl = new CAnimate[20];
             for (int i = 0; i < 20; i++)
             {
-                UISprite obj = m_SwirlWidget.gameObject.transform.Find("fg_swirlattack_effect_" + i.ToString()).GetComponent<UISprite>();
+                UISprite sprite = m_SwirlWidget.gameObject.transform.Find("fg_swirlattack_effect_" + i.ToString()).GetComponent<UISprite>();
 
-                m_SWirl[i] = obj.GetComponent<CAnimate>();
+                m_SWirl[i] = sprite.GetComponent<CAnimate>();
                 m_SWirl[i].PlayLoopTimeCount();
-                m_SWirl[i].setInitAnimate(obj, false, i, 2.0f, 15, true);
+                m_SWirl[i].setInitAnimate(sprite, false, i, 2.0f, 15, true);
                 m_SWirl[i].setPicStr(sSwirlStr, false, false, false);
                 m_SWirl[i].stop();
 
