@@ -324,7 +324,7 @@ namespace Lobby
 
 		public void deleteFollowPlayer(int ID, string playerName)
 		{
-			bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
+			XMain.instance.send(A.NetUtil.Concat(new byte[][]
 			{
 				new byte[]
 				{
@@ -434,7 +434,7 @@ namespace Lobby
 				if (byteData[3] == 1)
 				{
 					int offset = 4;
-					int gameRoom = (int)byteData[offset];
+					int gameRoom = byteData[offset];
 					offset++;
 					// Skips four bytes that are not read here before the 8-byte money field.
 					offset += 4;
@@ -468,16 +468,16 @@ namespace Lobby
 			{
 				if (byteData[3] == 1)
 				{
-					int offset2 = 4;
-					int gameRoom2 = (int)byteData[offset2];
-					offset2++;
-					offset2 += 4;
-					long money2 = A.NetUtil.ReadLong(byteData, offset2);
-					offset2 += 8;
-					int gender2 = -1;
-					int a_rank2 = 0;
-					string extraText2 = string.Empty;
-					A.NetUtil.ReadPlayer(ref byteData, ref offset2, ref gender2, ref a_rank2, ref name, ref extraText2);
+					int offset = 4;
+					int gameRoom = byteData[offset];
+					offset++;
+					offset += 4;
+					long money = A.NetUtil.ReadLong(byteData, offset);
+					offset += 8;
+					int gender = -1;
+					int a_rank = 0;
+					string extraText = string.Empty;
+					A.NetUtil.ReadPlayer(ref byteData, ref offset, ref gender, ref a_rank, ref name, ref extraText);
 					if (this.isFollowPlayerExist(name) != null)
 					{
 						return true;
@@ -490,7 +490,7 @@ namespace Lobby
 					// A random pick that is blocked is unfollowed right away and never shown.
 					if (XMain.instance.lobby.IsBlockPlayer(name))
 					{
-						bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
+						XMain.instance.send(A.NetUtil.Concat(new byte[][]
 						{
 							new byte[]
 							{
@@ -502,7 +502,7 @@ namespace Lobby
 						}));
 						return true;
 					}
-					this.setFollowPlayer(name, money2, a_rank2, gameRoom2, gender2.ToString());
+					this.setFollowPlayer(name, money, a_rank, gameRoom, gender.ToString());
 				}
 				else if (byteData[3] == 0)
 				{
@@ -522,21 +522,21 @@ namespace Lobby
 			else if (byteData[2] == 13)
 			{
 				int updateOffset = 3;
-				int gameRoom3 = (int)byteData[updateOffset];
+				int gameRoom = byteData[updateOffset];
 				updateOffset++;
-				int a_rank3 = (int)byteData[updateOffset];
+				int a_rank = byteData[updateOffset];
 				updateOffset++;
 				updateOffset += 4;
-				long money3 = A.NetUtil.ReadLong(byteData, updateOffset);
+				long money = A.NetUtil.ReadLong(byteData, updateOffset);
 				updateOffset += 8;
 				name = TextTool.safeGetUTF16String(byteData, updateOffset, length - updateOffset);
 				if (!name.Equals(BasicInfo.playerName))
 				{
-					this.setFollowPlayer(name, money3, a_rank3, gameRoom3, string.Empty);
+					this.setFollowPlayer(name, money, a_rank, gameRoom, string.Empty);
 				}
 				if (name.Equals(BasicInfo.playerName))
 				{
-					BasicInfo.gameNoInServer = gameRoom3;
+					BasicInfo.gameNoInServer = gameRoom;
 				}
 			}
 			// Runs for every reply kind; name stays empty for failure kinds that carry no name.
@@ -554,7 +554,7 @@ namespace Lobby
 		public void recvPlayerSimpleData(ref byte[] byteData)
 		{
 			int offset = 3;
-			int mSex = (int)byteData[offset];
+			int mSex = byteData[offset];
 			int level = 0;
 			string mPlayerName = string.Empty;
 			// Values 0 and 1 use a fixed layout with the name at byte 19; larger values have a
@@ -643,7 +643,7 @@ namespace Lobby
 							break;
 						}
 					}
-					bool sent = XMain.instance.send(A.NetUtil.Concat(new byte[][]
+					XMain.instance.send(A.NetUtil.Concat(new byte[][]
 					{
 						new byte[]
 						{
@@ -844,7 +844,7 @@ namespace Lobby
 			}
 			// NGUI alpha hides the panel; the units are toggled separately because they do not
 			// take it from this widget.
-			this.wideget.alpha = (float)(value ? 1 : 0);
+			this.wideget.alpha = value ? 1 : 0;
 			for (int i = 0; i < this.followUnits.Length; i++)
 			{
 				this.followUnits[i].setActive(value);
