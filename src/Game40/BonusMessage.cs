@@ -22,10 +22,10 @@ public class BonusMessage : MonoBehaviour {
 		private Transform m_Transform;
 		private Vector2 m_Pos = new Vector2();
 		
-		public Number(GameObject obj)
+		public Number(GameObject numberObject)
 		{
-			m_Number = obj;
-			m_Transform = obj.transform;
+			m_Number = numberObject;
+			m_Transform = numberObject.transform;
 			m_Number.SetActive(false);
 		}
 		
