@@ -612,8 +612,8 @@ namespace Lobby
             // A player who is already being followed shows the stop button instead of the watch
             // button.
             m_WatchUnit = XMain.instance.lobby.followPanel.isFollowPlayerExist(m_PlayerBaseInfo.m_PlayerName.text);
-            m_WatchBtn.gameObject.SetActive((m_WatchUnit != null) ? false : true);
-            m_StopWatchBtn.gameObject.SetActive((m_WatchUnit != null) ? true : false);
+            m_WatchBtn.gameObject.SetActive(m_WatchUnit == null);
+            m_StopWatchBtn.gameObject.SetActive(m_WatchUnit != null);
             if (m_WatchUnit != null)
             {
                 //判断是否为黑名单
@@ -636,7 +636,7 @@ namespace Lobby
             else
             {
                 m_WatchBtn.gameObject.SetActive(true);
-                m_WatchBtn.isEnabled = (bBlock == true) ? false : true;
+                m_WatchBtn.isEnabled = !bBlock;
                 m_StopWatchBtn.gameObject.SetActive(false);
             }
             // Offline players keep whisper, watch and card buttons visible but disabled. This
@@ -656,7 +656,7 @@ namespace Lobby
             else
             {
                 m_WhisperBtn.gameObject.SetActive(true);
-                m_WhisperBtn.isEnabled = (bBlock == true) ? false : true;
+                m_WhisperBtn.isEnabled = !bBlock;
             }
             #region 0506遊戲中與上次在線時間
             m_PlayerBaseInfo.UpdateTip();
