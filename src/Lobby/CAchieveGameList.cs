@@ -22,7 +22,7 @@ namespace Lobby
             unit.setGameNo( CAchievementFileMgr.instance.m_AllAchievementInfo[dataIndex].GameNo);
             // Rows are reused for different games, so the highlight is recomputed from the active
             // game on every repaint rather than kept on the row.
-            unit.setLightBG(m_iActiveGameNo == unit._GameNo ? true : false);
+            unit.setLightBG(m_iActiveGameNo == unit._GameNo);
         }
 
         public void updateAllUnit()
