@@ -387,7 +387,7 @@ public class GameRoot : GameInstance
 
     public bool recvHistoricalData(ref byte[] data)
     {
-        bool ret = m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
+        m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
         return true;
     }
 
@@ -1208,7 +1208,7 @@ public class GameRoot : GameInstance
             byte[] bet = new byte[2] { 20, (byte)(m_lBetMoney / 100) };
 
             Lobby.ItemPanel.UseDockCard(ref bet);
-            bool ret = GameNetworkMgr.Current.SendPacket(bet);
+            GameNetworkMgr.Current.SendPacket(bet);
             if (MachineSelector.isSilverMode)
             {
                 // The bet is deducted locally as soon as it is sent so the displayed balance drops
