@@ -250,7 +250,7 @@ namespace Game02
 
         private void OnTradeCancelClick(GameObject Sender)
         {
-            bool bReturn = m_Root.SendPacket((byte)115, new byte[] { 0 }, 2);
+            m_Root.SendPacket((byte)115, new byte[] { 0 }, 2);
             UIMsgBox.Show("您已拒絕交易");
         }
 
