@@ -123,7 +123,7 @@ namespace Game03
             {
                 if (m_Music[channel] != null)
                 {
-                    AudioSource source = SoundPlayer.PlaySoundFadeOut(m_Music[channel], 1.0f);
+                    SoundPlayer.PlaySoundFadeOut(m_Music[channel], 1.0f);
                 }
             }
             else
