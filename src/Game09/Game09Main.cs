@@ -895,7 +895,7 @@ namespace Game09
         public void txJPEnd()
         {
             byte[] playData = { (int)CMD.CS_RMCID_SYMBOL01_JACKPOT_END };
-            bool r = GameNetworkMgr.Current.send(playData);
+            GameNetworkMgr.Current.send(playData);
         }
 
         /// <summary>
