@@ -645,7 +645,7 @@ namespace Game26
             rightSideLight.bonus();
             if (!octplaied)
             {
-                AudioSource sound = grandmom.playSound(1, false);
+                grandmom.playSound(1, false);
             }
             octplaied = true;
             oclight.bonus();
