@@ -68,7 +68,7 @@ namespace Game26{
 				if (gotMoney) {
 					if (animateCount == 90) {
 						world.cercleLight.flashGotScore ();
-						AudioSource flashMusic = playSound (2, false);
+						playSound (2, false);
 					} else if (animateCount == 210) {
 						controler.RunScoreAfterFlash (false);
 					} else if (animateCount == 330) {
@@ -80,7 +80,7 @@ namespace Game26{
 				} else {
 					if (animateCount == 90) {
 						controler.RunScoreAfterFlash (false);
-						AudioSource fallMusic = playSound (3, false);
+						playSound (3, false);
 					} else if (animateCount == 180) {
 						BasicInfo.Money = finalyPlayerMoney;
 						nextStatus ();
@@ -206,7 +206,7 @@ namespace Game26{
             // and does not add it back.
             BasicInfo.Money -= controler.totalBetValue;
             sendStart(controler.totalBetValue);
-			AudioSource dropSound = playSound (4, false);
+			playSound (4, false);
 			controler.setReBet ();
 		}
 		public void buttonHit(){
