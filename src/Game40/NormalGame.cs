@@ -558,7 +558,7 @@ namespace Game40
                     // WashScoreFinish later sets it from the server's PlayerMoney.
                     byte[] sendData = { 21, (byte)(GameRoot.m_Instance.m_GameControl.totalBetValue/ 100L) };
                     Lobby.ItemPanel.UseDockCard(ref sendData);
-					bool result = GameNetworkMgr.Current.sendPacket ( sendData );
+					GameNetworkMgr.Current.sendPacket ( sendData );
                     Lobby.BasicInfo.Money = Lobby.BasicInfo.Money - GameRoot.m_Instance.m_GameControl.totalBetValue;
                 }
 				else
