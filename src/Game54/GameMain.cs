@@ -254,7 +254,7 @@ namespace Game54
 
         public bool recvHistoricalData(ref byte[] data)
         {
-            bool bIsReceive = m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
+            m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
             return true;
         }
         void Update()
@@ -696,7 +696,7 @@ namespace Game54
                     ByteArray ba = new ByteArray();
                     // Sends a one-byte packet with value 23 to the server after each play ends.
                     ba.writeByte(23);
-                    bool variable = GameNetworkMgr.Current.Transmit(ba.ToArray());
+                    GameNetworkMgr.Current.Transmit(ba.ToArray());
                     // The server's balance replaces the local value deducted in onClickPlayGame.
                     if (MachineSelector.isSilverMode)
                         Lobby.BasicInfo.Silver = m_GameData.GetPlayerMoney_Server();
