@@ -255,7 +255,7 @@ namespace Lobby
 			if(checkScreenshotCount != -1)
 				return;
 			
-			Coroutine temp = StartCoroutine(doBigWinScreenshot(gameIndex, money));
+			StartCoroutine(doBigWinScreenshot(gameIndex, money));
 		}
 
 		IEnumerator doBigWinScreenshot(int gameIndex, long money)
@@ -701,7 +701,7 @@ namespace Lobby
 				tmpPlayerName = null;
 				
 				XMain.instance.lobby.basicInfo.PlayerName.text = value;
-				var temp = XMain.instance.lobby.basicInfo.StartCoroutine(RentetiaUtility.sendLocationToServer(value));
+				XMain.instance.lobby.basicInfo.StartCoroutine(RentetiaUtility.sendLocationToServer(value));
 
 				if(Utility.TeachMgr.isCreateChar)
 					Utility.TeachMgr.TeachOn(value);
@@ -753,7 +753,7 @@ namespace Lobby
 					if(value >= 50)
 						Utility.TeachMgr.TeachOn(string.Empty);
 					
-					var isTeach = Utility.TeachMgr.checkTeach();
+					Utility.TeachMgr.checkTeach();
 					if(!Utility.RentetiaUtility.m_UseStorePoint)
 					{
 						RentetiaAppsFlyerConter.Instance.sendLevelUpgrade(value);
@@ -1202,7 +1202,7 @@ namespace Lobby
 			{
 				if (!Directory.Exists(myFolderLocation))
 				{
-					DirectoryInfo info = Directory.CreateDirectory(myFolderLocation);
+					Directory.CreateDirectory(myFolderLocation);
 				}
 			}
 			catch
