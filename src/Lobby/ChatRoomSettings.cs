@@ -85,7 +85,7 @@ namespace Lobby
 
             // The subscription is not stored or disposed here, so it lives as long as the IsOpened
             // source keeps it.
-            var msgOpenDisposable = chatRoom.IsOpened.Subscribe(OnChangeFace);
+            chatRoom.IsOpened.Subscribe(OnChangeFace);
 
             // Settings are read before any user input can reach the toggles, and UpdateView
             // suppresses the change callbacks while they are set.
