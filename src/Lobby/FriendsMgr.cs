@@ -129,7 +129,7 @@ namespace Lobby
                     }
                     else
                     {
-                        bool result = m_FriendsList.AddFriend(player.Name, "A");
+                        m_FriendsList.AddFriend(player.Name, "A");
                     }
                 }
 
