@@ -479,7 +479,7 @@ namespace Lobby
 
         void Start()
         {
-            Coroutine coroutine = StartCoroutine(Initialize());
+            StartCoroutine(Initialize());
         }
 
         /// <summary>
@@ -561,7 +561,7 @@ namespace Lobby
             ShowLoadProgress(loadingMsg + "90%", 0.9f);
 
             yield return null;
-            bool scrolled = RestoreScrollViewPos();
+            RestoreScrollViewPos();
 
             ShowLoadProgress(loadingMsg + "92%", 0.92f);
 
@@ -788,7 +788,7 @@ namespace Lobby
             PanelLottery.updateTicketNumbers();
             PanelCustomerService.updateNumbers();
 
-            bool isDoubleTicket = ItemPanel.ResetCurrentUsePostfix(-1);
+            ItemPanel.ResetCurrentUsePostfix(-1);
 
             Public.GameHelpTitle.Dispose();//因為當初活動玩法說明不符合大廳玩法說明是以類型區分，但是有某些活動遊戲與類型玩法相同，因此取消會顯示活動玩法說明
 
@@ -1078,7 +1078,7 @@ namespace Lobby
                     UIMsgBox.Show("須為正式會員，才可購買。");
                     return;
                 }
-                bool ready = Public.BundleLoader.Create("PanelGiftShop", OnPanelGiftShopLoaded, isUiPanel: true);
+                Public.BundleLoader.Create("PanelGiftShop", OnPanelGiftShopLoaded, isUiPanel: true);
             }
 
         }
