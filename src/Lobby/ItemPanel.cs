@@ -58,7 +58,7 @@ namespace Lobby
         {
             itemIndexes.Clear ();
             itemNumbers.Clear ();
-            bool isReset = ResetCurrentUsePostfix();
+            ResetCurrentUsePostfix();
             onRefreshItemHandler = null;
             onAddItemHandler = null;
 
@@ -92,7 +92,7 @@ namespace Lobby
             // The handler is created once and reused, so every load shares the same callback.
             if(addItemPanelLoadedHandler == null)
                 addItemPanelLoadedHandler = new BundleLoader.OnComplete(OnAddItemPanelLoaded);
-            bool bSuccess = BundleLoader.Create(prefabName, addItemPanelLoadedHandler);
+            BundleLoader.Create(prefabName, addItemPanelLoadedHandler);
         }
 
         // 增加，修改 道具
@@ -396,7 +396,7 @@ namespace Lobby
 			// When the same index appears more than once, all but the first are reset to the empty
 			// "card" sprite and hidden, so one item never shows twice.
 			if (repeatCards.Count > 1) {
-				UISprite uisprite = repeatCards.Dequeue ();
+				repeatCards.Dequeue ();
 				while (repeatCards.Count > 0) {
 					UISprite tmpCard = repeatCards.Dequeue();
 					if (tmpCard != null) {
