@@ -475,7 +475,7 @@ namespace Lobby
             postData.AddRange(A.NetUtil.ToShortBytes(nameBytes.Length));
             postData.AddRange(nameBytes);
             postData.Add(0);
-            bool isSend = XMain.instance.send(postData.ToArray());
+            XMain.instance.send(postData.ToArray());
         }
 
         public void SendRemovePlayer(string playerName)
