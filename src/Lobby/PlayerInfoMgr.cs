@@ -189,7 +189,7 @@ namespace Lobby
                 SetSelfUI();
                 if (TeachMgr.isTeach((Int32)TEACH_MODE.TEACH_PALYERINFO))
                 {
-                    bool bState = TeachMgr.LoadTeach((Int32)TEACH_MODE.TEACH_PALYERINFO);
+                    TeachMgr.LoadTeach((Int32)TEACH_MODE.TEACH_PALYERINFO);
                 }
                 NGUITools.SetActive(m_MenuItemPage.gameObject, false);
                 NGUITools.SetActive(m_CardItemPage.gameObject, false);
