@@ -42,7 +42,7 @@ namespace Torvarex
             m_Msg_FreeGame.gameObject.SetActive(false);
 
             /// shake end////
-            CAniEventListener _BGListen = m_ScenAni.gameObject.AddComponent<CAniEventListener>();
+            m_ScenAni.gameObject.AddComponent<CAniEventListener>();
             m_ScenAni.GetComponent<CAniEventListener>().m_funAniEvent += OnAniEvent;
             AnimationClip[] animationclip_BG = m_ScenAni.runtimeAnimatorController.animationClips;
             AnimationClip clip = null;
@@ -59,7 +59,7 @@ namespace Torvarex
             if (!bEventsAdded)
                 clip.AddEvent(_anievent);
 
-            CAniEventListener _FreeBGListen = m_FreeScenAni.gameObject.AddComponent<CAniEventListener>();
+            m_FreeScenAni.gameObject.AddComponent<CAniEventListener>();
             m_FreeScenAni.GetComponent<CAniEventListener>().m_funAniEvent += OnAniEvent;
             AnimationClip[] freeBg = m_FreeScenAni.runtimeAnimatorController.animationClips;
             AnimationClip freeclip = null;
