@@ -500,7 +500,7 @@ namespace Torvarex
         // The bet goes into a single byte as bet/100, so values above 25500 overflow the byte.
         byte[] byteStr = new byte[] { 20, (byte)(GameRoot.instance.m_GameControl.totalBetValue / 100) };
         Lobby.ItemPanel.UseDockCard(ref byteStr);
-        bool suc = GameNetworkMgr.Current.Transmit(byteStr);
+        GameNetworkMgr.Current.Transmit(byteStr);
 
         // add local fun.
         if (MachineSelector.isSilverMode)
