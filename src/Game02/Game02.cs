@@ -159,12 +159,12 @@ namespace Game02
             // command 101) goes out first, then the bank request (kind 2, command 5).
             if (master.isSubService)
             {
-                Boolean btest = XMain.instance.send(new Byte[] { 2 });
+                XMain.instance.send(new Byte[] { 2 });
             }
             else
             {
                 XMain.instance.send(new Byte[] { 0, 101, 2 });
-                Boolean btest = XMain.instance.send(new Byte[] { 2, 5 });
+                XMain.instance.send(new Byte[] { 2, 5 });
             }
             // The panel stays hidden until RcvBankInfo fills it. The first reveal in RcvBankInfo
             // is what sets off the purchase-flow checks.
@@ -217,7 +217,7 @@ namespace Game02
             {
                 // Sub-service mode fakes a successful logout reply locally instead of writing to
                 // the stream.
-                Boolean btest = RcvLogout(ref byte100);
+                RcvLogout(ref byte100);
             }
             else
             {
@@ -235,7 +235,7 @@ namespace Game02
             String sPsw = m_SetPswPage.transform.Find("PswInput").GetComponent<UIInput>().value;
             // The password goes out as UTF-16 bytes, matching the UTF-16 decoding used for
             // replies.
-            bool btest = SendPacket(70, Encoding.Unicode.GetBytes(sPsw));
+            SendPacket(70, Encoding.Unicode.GetBytes(sPsw));
         }
 
         public void OnCancelSendTransactionPsw()
@@ -266,32 +266,32 @@ namespace Game02
             switch (temp[1])
             {
                 case 1:
-                    Boolean result = RcvBankInfo(ref temp);
+                    RcvBankInfo(ref temp);
                     break;
                 case 5:
-                    Boolean btest = RcvStatusResponse(ref temp);
+                    RcvStatusResponse(ref temp);
                     break;
                 case 80:
-                    Boolean bttest80 = RcvNormalLottery(ref temp);
+                    RcvNormalLottery(ref temp);
                     break;
                 case 81:
-                    Boolean bttest81 = RcvCyber300Point(ref temp);
+                    RcvCyber300Point(ref temp);
                     break;
                 case 100:
                     RcvLogout(ref temp);
                     break;
                 case 101:
-                    Boolean bLeavebankchattest = RcvLoginResult(ref temp);
+                    RcvLoginResult(ref temp);
                     break;
 
                 case 40:
-                    Boolean bttest = m_ExchangePointMgr.RcvExchangePointData(ref temp);
+                    m_ExchangePointMgr.RcvExchangePointData(ref temp);
                     break;
                 case 3:
                     m_SecurityBoxMgr.RcvWithdrawResult(ref temp);
                     break;
                 case 31:
-                    bool rrr = m_SecurityBoxMgr.RcvDepositResult(ref temp);
+                    m_SecurityBoxMgr.RcvDepositResult(ref temp);
                     break;
                 case 70:
                     RcvTransactionPswState(ref temp);
@@ -311,35 +311,35 @@ namespace Game02
                     m_TransactionMgr.PlayerExitBankLobby(temp);
                     break;
                 case 121:
-                    Boolean aaa = m_TransactionMgr.PlayerEntranceBankLobby(temp);
+                    m_TransactionMgr.PlayerEntranceBankLobby(temp);
                     break;
                 case 115:
                     m_TransactionMgr.PlayerRequestTrade(temp);
                     break;
                 case 103:
-                    Boolean bbb = m_TransactionMgr.RcvSafeTradeWaitForComfirmList(ref temp);
+                    m_TransactionMgr.RcvSafeTradeWaitForComfirmList(ref temp);
                     break;
                 case 124:
                     m_TransactionMgr.RcvSelfSafeTradeLocked(ref temp);
                     break;
                 case 125:
-                    Boolean ccc = m_TransactionMgr.RcvPlayerSafeTradeLocked(ref temp);
+                    m_TransactionMgr.RcvPlayerSafeTradeLocked(ref temp);
                     break;
 
                 case 123:
                     m_TransactionMgr.RcvBeginTrade(ref temp);
                     break;
                 case 29:
-                    Boolean ddd = m_TransactionMgr.RcvCancelTradeBackToBank(ref temp);
+                    m_TransactionMgr.RcvCancelTradeBackToBank(ref temp);
                     break;
                 case 24:
-                    Boolean eee = m_TransactionMgr.RcvTradeMoney(ref temp);
+                    m_TransactionMgr.RcvTradeMoney(ref temp);
                     break;
                 case 25:
-                    Boolean fff = m_TransactionMgr.RcvTradeCard(ref temp);
+                    m_TransactionMgr.RcvTradeCard(ref temp);
                     break;
                 case 26:
-                    Boolean ggg = m_TransactionMgr.RcvTradeConfirmResult(ref temp);
+                    m_TransactionMgr.RcvTradeConfirmResult(ref temp);
                     break; // Point 商店
 
                 case 6:
@@ -438,7 +438,7 @@ namespace Game02
 
                 if (master.isSubService)
                 {
-                    bool aaaa = RcvLoginResult(ref byte101);
+                    RcvLoginResult(ref byte101);
                     XMain.instance.send(new byte[] { 2, 5 });
                 }
             }
@@ -574,8 +574,8 @@ namespace Game02
 
         public void SendRouttleEndToServer()
         {
-            Boolean bSent80 = SendPacket(80, ByteTool.GetBytes(100));
-            Boolean bSent81 = SendPacket(81, ByteTool.GetBytes(100));
+            SendPacket(80, ByteTool.GetBytes(100));
+            SendPacket(81, ByteTool.GetBytes(100));
         }
 
         public void StartRouttle()
