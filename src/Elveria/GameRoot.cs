@@ -255,7 +255,7 @@ public class GameRoot : GameInstance
 
             // The historical-data handler's result is not used.
             case 184:
-                bool ret = this.recvHistoricalData(ref data);
+                this.recvHistoricalData(ref data);
                 break;
         }
     }
