@@ -50,7 +50,7 @@ namespace Elveria
 
         public void PlaySound(AudioClip audio)
         {
-            AudioSource source = SoundPlayer.PlaySound(audio);
+            SoundPlayer.PlaySound(audio);
         }
         /// <summary>
         /// fadeIn音樂是否淡入。
@@ -114,7 +114,7 @@ namespace Elveria
                 {
                     // A fade-out leaves m_Music[channel] set; a later non-fading stop or
                     // StopAllMusic can still stop that source.
-                    AudioSource source = SoundPlayer.PlaySoundFadeOut(m_Music[channel]);
+                    SoundPlayer.PlaySoundFadeOut(m_Music[channel]);
                 }
             }
             else
