@@ -245,7 +245,7 @@ namespace Game02
 
         private void OnTradeOkClick(GameObject Sender)
         {
-            bool bReturn = m_Root.SendPacket((byte)115, new byte[] { 1 }, 2);
+            m_Root.SendPacket((byte)115, new byte[] { 1 }, 2);
         }
 
         private void OnTradeCancelClick(GameObject Sender)
