@@ -46,7 +46,7 @@ namespace Game03
 
         public void PlaySound(AudioClip audio)
         {
-            AudioSource source = SoundPlayer.PlaySound(audio, false, SoundPlayer.FadeType.None);
+            SoundPlayer.PlaySound(audio, false, SoundPlayer.FadeType.None);
         }
 
         /// <summary>
