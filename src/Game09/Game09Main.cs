@@ -532,7 +532,7 @@ namespace Game09
                     }
             }
 
-            bool r = gridAction.tick();
+            gridAction.tick();
             iconScroll.tick();
         }
 
@@ -649,7 +649,7 @@ namespace Game09
                 // m_isGetResult is cleared before sending so a reply that arrives during the send
                 // still sets it to true afterward.
                 m_isGetResult = false;
-                bool r = GameNetworkMgr.Current.send(playData);
+                GameNetworkMgr.Current.send(playData);
             }
             else
             {
