@@ -132,7 +132,7 @@ namespace Game26
                 touchCount++;
                 if (touchCount == 1)
                 {
-                    AudioSource sound = grandmom.playSound(10, false);
+                    grandmom.playSound(10, false);
                 }
                 else if (touchCount == 60)
                 {
@@ -144,7 +144,7 @@ namespace Game26
                 touchCount1++;
                 if (touchCount1 == 1)
                 {
-                    AudioSource sound = grandmom.playSound(11, false);
+                    grandmom.playSound(11, false);
                 }
                 else if (touchCount1 == 60)
                 {
@@ -296,7 +296,7 @@ namespace Game26
 
                     if (counter % 4 == 0)
                     {
-                        AudioSource sound = grandmom.playSound(14, false);
+                        grandmom.playSound(14, false);
                     }
                 }
                 else if (counter < 100)
@@ -335,7 +335,7 @@ namespace Game26
                     if (lightTour == bonusLights[bonusIndex])
                     {
 
-                        AudioSource sound = grandmom.playSound(12, false);
+                        grandmom.playSound(12, false);
                         iconLights[lightTour].keepLight();
                         lightHoles[lightTour].keepLight();
                         dontTouch[lightTour] = true;
@@ -346,7 +346,7 @@ namespace Game26
                     {
                         if (counter % 4 == 0)
                         {
-                            AudioSource sound = grandmom.playSound(14, false);
+                            grandmom.playSound(14, false);
                         }
                         lightTour++;
                         if (lightTour > 19)
@@ -377,7 +377,7 @@ namespace Game26
                 else if (counter == 20)
                 {
                     // Frame 20 of the landing sweep: lightTour is the hole the ball fell in.
-                    AudioSource sound = grandmom.playSound(12, false);
+                    grandmom.playSound(12, false);
                     oclight.ballInHole();
                     if (lightTour < 16)
 
