@@ -303,7 +303,7 @@ namespace Game40
 					if ( !GameRoot.TestMode )
 					{
                         byte[] sendData = { 44 };
-						bool result = GameNetworkMgr.Current.sendPacket(sendData);
+						GameNetworkMgr.Current.sendPacket(sendData);
 					}
 					SetWashScore();
                 }
