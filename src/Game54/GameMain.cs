@@ -171,7 +171,7 @@ namespace Game54
                     RcvGameDataStart(data);
                     break;
                 case (byte)NETWORK_CMD.PROTOCOL_USER_MACHINEDETAIL:
-                    bool bIsReceive = recvHistoricalData(ref data);
+                    recvHistoricalData(ref data);
                     break;
             }
 
@@ -403,7 +403,7 @@ namespace Game54
 							// Passed by ref so the item panel can replace the packet before it is
 							// sent.
 							Lobby.ItemPanel.UseDockCard(ref c_data1);
-                            bool variable = GameNetworkMgr.Current.Transmit(c_data1);
+                            GameNetworkMgr.Current.Transmit(c_data1);
                         }
 
                         // The reels start spinning right away. Result data arrives later through
