@@ -202,7 +202,7 @@ namespace Lobby
 				// removal.
 				if(!mVoiceMessageQueue.Contains(message))
 				{
-					var node = mVoiceMessageQueue.AddLast(message);
+					mVoiceMessageQueue.AddLast(message);
 				}
 				if(mCurrentPlaying == null)
 				{
