@@ -742,7 +742,7 @@ namespace Lobby
                 
 				if( value == 1 )
 				{
-					var isTeach = Utility.TeachMgr.checkTeach();
+					Utility.TeachMgr.checkTeach();
 					if(!Utility.RentetiaUtility.m_UseStorePoint)
 					{
 						RentetiaAppsFlyerConter.Instance.sendLevelUpgrade(value);
