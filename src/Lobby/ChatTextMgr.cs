@@ -617,7 +617,7 @@ namespace Lobby
         {
             if (m_ChatType == ChatType.Channel || m_ChatType == ChatType.World)
             {
-                var value = OnChannelSubmit();
+                OnChannelSubmit();
             }
             else if (m_ChatType == ChatType.Whisper)
             {
