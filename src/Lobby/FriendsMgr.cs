@@ -125,7 +125,7 @@ namespace Lobby
                     Player player = friendList[i];
                     if (player.Status.Value == PlayerStatus.Online)
                     {
-                        bool result = m_FriendsList.AddFriend(player.Name, player.Gender);
+                        m_FriendsList.AddFriend(player.Name, player.Gender);
                     }
                     else
                     {
