@@ -460,7 +460,7 @@ namespace Torvarex
 
 
       // 向後端發送模式封包
-      bool suc = GameNetworkMgr.Current.Transmit(new byte[] { 23 });
+      GameNetworkMgr.Current.Transmit(new byte[] { 23 });
       // Clears the in-flight flag so SendStart below can send again.
       m_bSend = false;
 
