@@ -385,8 +385,8 @@ namespace Game02
         /// </summary>
         public void RcvUpdatePoint(ref Byte[] Data)
         {
-            Int32 aa = ByteTool.ToInt32(new byte[] { 0x00, Data[2], Data[3], Data[4] }, 0);
-            m_ExchangePointMgr.UpdatePlayerPoint(aa, false);
+            Int32 point = ByteTool.ToInt32(new byte[] { 0x00, Data[2], Data[3], Data[4] }, 0);
+            m_ExchangePointMgr.UpdatePlayerPoint(point, false);
         }
 
         /// <summary>
