@@ -947,8 +947,8 @@ namespace Torvarex
                         m_aryBonusData.Add(tempBonusData);
 
                         //追加 bonus 局的種類
-                        int temp1 = ba.readUnsignedByte();
-                        m_aryBonusType.Add(temp1);
+                        int bonusType = ba.readUnsignedByte();
+                        m_aryBonusType.Add(bonusType);
                         ++i;
                     }
                     int arySummoyCount = ba.readUnsignedByte(); 
