@@ -37,7 +37,7 @@ namespace Torvarex
             // into this list of 16.
             for(int i =0; i<16;i++)
                 m_aryIconFire.Add(IconFire.transform.Find("fx_fire_1f_2f_wild" + i).GetComponent<UIWidget>());
-            UIPanel panel = (UIPanel)transform.root.Find("Root/Main/AniPanel").GetComponent<UIPanel>();
+            UIPanel panel = transform.root.Find("Root/Main/AniPanel").GetComponent<UIPanel>();
             m_Msg_FreeGame = panel.transform.Find("Windows_Frame/msg_freegame").GetComponent<UIWidget>();
             m_Msg_FreeGame.gameObject.SetActive(false);
 
