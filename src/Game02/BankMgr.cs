@@ -112,8 +112,8 @@ namespace Game02
             {
                 // Slot 5 shows one of two filler prizes at random when the drawn prize is not slot
                 // 6.
-                int tmp = RandomInt(2);
-                if (tmp == 0)
+                int fillerChoice = RandomInt(2);
+                if (fillerChoice == 0)
                     prized[5] = map.IndexOf(ds[4]); //cardNum3
                 else
                     prized[5] = map.IndexOf(ds[5]); //cardNum30
@@ -192,28 +192,28 @@ namespace Game02
             //牌卡類
             ExChangeType(8);
 
-            List<string> tmp = new List<string>(cardPrize); //DDMM
-            string tmpStr;
+            List<string> cardPool = new List<string>(cardPrize); //DDMM
+            string cardCode;
             int[] prized = new int[20];
-            int tmpCount = 0;
+            int missCount = 0;
             try
             {
                 for (int i = 0; i < prized.Length; i++)
                 {
-                    tmpStr = tmp[RandomInt(tmp.Count)];
-                    tmp.Remove(tmpStr);
+                    cardCode = cardPool[RandomInt(cardPool.Count)];
+                    cardPool.Remove(cardCode);
                     // finalPrizes becomes the slot where the won card came up.
-                    if (tmpStr.Equals(ds[1]))
+                    if (cardCode.Equals(ds[1]))
                         finalPrizes = i;
                     else
-                        tmpCount++;
+                        missCount++;
 
-                    prized[i] = map.IndexOf(tmpStr);
+                    prized[i] = map.IndexOf(cardCode);
                 }
 
                 // If the won card was never drawn, it replaces a random slot, and it is added to
                 // map when missing so that IndexOf finds it.
-                if(tmpCount == prized.Length)
+                if(missCount == prized.Length)
                 {
                     int job_rd = RandomInt(20);
 
@@ -229,7 +229,7 @@ namespace Game02
             }
             catch
             {
-                ErrorReport.SendDebugLog("Game02:ArgumentOutOfRangeException: Argument is out of range.","cardNum:" + ds[1],"noNum:" + tmpCount, null);
+                ErrorReport.SendDebugLog("Game02:ArgumentOutOfRangeException: Argument is out of range.","cardNum:" + ds[1],"noNum:" + missCount, null);
             }
         }
         
