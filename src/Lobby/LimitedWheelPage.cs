@@ -230,18 +230,18 @@ namespace Lobby
 		public void SetRandomIndex()
 		{
 			int randomNum = 0;
-			int[] tmpIndex = new int[20];
+			int[] drawn = new int[20];
 
 			for(int i=0; i<20; i++)
 			{
 				randomNum = UnityEngine.Random.Range(0, cardIndex.Count);
-				tmpIndex[i] = cardIndex[randomNum];
+				drawn[i] = cardIndex[randomNum];
 				cardIndex.RemoveAt(randomNum);
 			}
 
 			for(int i=0; i<20; i++)
 			{
-				cardIndex.Add(tmpIndex[i]);
+				cardIndex.Add(drawn[i]);
 			}
 		}
 
@@ -498,79 +498,79 @@ namespace Lobby
 		/// </summary>
 		private string SetUISpriteName(int prizeKind)
 		{
-			string tmpStr = "rentetia";
+			string spriteName = "rentetia";
 			
 			switch (prizeKind)
 			{
 				case 2: 
-					tmpStr += "200";
+					spriteName += "200";
 					break;
 				case 3: 
-					tmpStr += "300";
+					spriteName += "300";
 					break;
 				case 4: 
-					tmpStr += "500";
+					spriteName += "500";
 					break;
 				case 5: 
-					tmpStr += "800";
+					spriteName += "800";
 					break;
 				case 6: 
-					tmpStr += "1000";
+					spriteName += "1000";
 					break;
 				case 7: 
-					tmpStr += "2000";
+					spriteName += "2000";
 					break;
 				case 8: 
-					tmpStr += "3000";
+					spriteName += "3000";
 					break;
 				case 9: 
-					tmpStr += "5000";
+					spriteName += "5000";
 					break;
 				case 10: 
-					tmpStr += "8000";
+					spriteName += "8000";
 					break;
 				case 11: 
-					tmpStr += "10000";
+					spriteName += "10000";
 					break;
 				case 12: 
-					tmpStr += "15000";
+					spriteName += "15000";
 					break;
 				case 13: 
-					tmpStr += "20000";
+					spriteName += "20000";
 					break;
 				case 14: 
-					tmpStr += "30000";
+					spriteName += "30000";
 					break;
 				case 15: 
-					tmpStr += "40000";
+					spriteName += "40000";
 					break;
 				case 16: 
-					tmpStr += "50000";
+					spriteName += "50000";
 					break;
 				case 17: 
-					tmpStr += "100000";
+					spriteName += "100000";
 					break;
 				case 18: 
-					tmpStr += "200000";
+					spriteName += "200000";
 					break;
 				case 19: 
-					tmpStr += "500000";
+					spriteName += "500000";
 					break;
 				case 20: 
-					tmpStr += "1000000";
+					spriteName += "1000000";
 					break;
 				case 21: 
-					tmpStr += "2000000";
+					spriteName += "2000000";
 					break;
 				case 22: 
-					tmpStr += "3000000";
+					spriteName += "3000000";
 					break;
 				case 23: 
-					tmpStr += "5000000";
+					spriteName += "5000000";
 					break;
 			}
 			
-			return tmpStr;
+			return spriteName;
 		}
 
 		public Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Vector3 angles)
@@ -597,9 +597,9 @@ namespace Lobby
 			{
 				if (UpCardItem[i] != null)
 				{
-					string tmpSpriteName = UpCardItem[i].GetComponent<UISprite>().spriteName;
+					string spriteName = UpCardItem[i].GetComponent<UISprite>().spriteName;
 					
-					if (tmpSpriteName == ItemInfo.getItemInfo(PrizeKind).code)
+					if (spriteName == ItemInfo.getItemInfo(PrizeKind).code)
 					{
 							PrizeRange++;
 							index = int.Parse(UpCardItem[i].name);
