@@ -398,10 +398,10 @@ namespace Lobby
 			if (repeatCards.Count > 1) {
 				repeatCards.Dequeue ();
 				while (repeatCards.Count > 0) {
-					UISprite tmpCard = repeatCards.Dequeue();
-					if (tmpCard != null) {
-						tmpCard.spriteName = "card";
-						tmpCard.gameObject.SetActive(false);
+					UISprite repeatCard = repeatCards.Dequeue();
+					if (repeatCard != null) {
+						repeatCard.spriteName = "card";
+						repeatCard.gameObject.SetActive(false);
 					}
 				}
 			}
