@@ -136,18 +136,18 @@ namespace Selmenex
         /// <summary>
         /// コンボ回数によってコンボ表記文字のポジション調整
         /// </summary>
-        /// <param name="str">コンボ回数</param>
-        void setComboPosX(string str)
+        /// <param name="comboText">コンボ回数</param>
+        void setComboPosX(string comboText)
         {
             // The label moves left for more digits: -50 for one digit, -84 for two or four or
             // more, and -100 for three. The number stays at x 165.
-            if (str.Length == 1)
+            if (comboText.Length == 1)
             {
                 m_comboMsg.transform.localPosition = new Vector3(-50, 95, 0);
                 m_ComboNum.transform.localPosition = new Vector3(165, 95, 0);
                 return;
             }
-            if (str.Length == 3)
+            if (comboText.Length == 3)
             {
                 m_comboMsg.transform.localPosition = new Vector3(-100, 95, 0);
                 m_ComboNum.transform.localPosition = new Vector3(165, 95, 0);
