@@ -18,10 +18,10 @@ namespace Torvarex
             gameObject.SetActive(false);
         }
 
-        public void PlayFreeSpin(int num)
+        public void PlayFreeSpin(int spinsLeft)
         {
             gameObject.SetActive(true);
-            m_Label.text = num.ToString();
+            m_Label.text = spinsLeft.ToString();
             if (m_Tween != null)
                 m_Tween.PlayForward();
         }
