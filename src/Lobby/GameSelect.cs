@@ -1657,9 +1657,9 @@ namespace Lobby
             }
             // When a panel already exists, the new load is not parented. The close handler is
             // bound to the existing panel.
-            GameObject gameObject = XMain.instance.lobby.panelRedEnvelopeCode;
+            GameObject panel = XMain.instance.lobby.panelRedEnvelopeCode;
 
-            Transform transBtnCancel = gameObject.transform.Find("btnClose");
+            Transform transBtnCancel = panel.transform.Find("btnClose");
             if (transBtnCancel != null)
             {
                 GameObject goBtnCancel = transBtnCancel.gameObject;
