@@ -255,10 +255,10 @@ namespace Game02
             finalPrizes = data[2];
             if (finalPrizes == 7)
             {
-                var a = data[3] * 256; //256 = 2^8
-                var b = data[4];
+                var high = data[3] * 256; //256 = 2^8
+                var low = data[4];
 
-                cardNumber = a + b;
+                cardNumber = high + low;
                 // An unknown card number gives an empty code, which usually makes the slot -1.
                 string cardCode = Lobby.ItemInfo.getItemInfo(cardNumber) != null ? Lobby.ItemInfo.getItemInfo(cardNumber).code : string.Empty;
                 prized[6] = map.IndexOf(cardCode);
