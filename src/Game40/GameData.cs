@@ -57,9 +57,9 @@ namespace Game40
             m_Icons.Clear();
             for (int i = 0; i < 7; i++)
             {
-                int b = bt.readInt(1);
-                m_Icons.Add(b / 16);
-                m_Icons.Add(b % 16);
+                int packedIcons = bt.readInt(1);
+                m_Icons.Add(packedIcons / 16);
+                m_Icons.Add(packedIcons % 16);
             }
             m_Icons.Add(bt.readInt(1) / 16);
             int wild = bt.readInt(1);
