@@ -577,18 +577,18 @@ namespace Torvarex
                             { ryTempLockData[UnityEngine.Random.Range(0, 12)] = 3; }
                             else
                             {
-                                int temp22 = 0;
+                                int lockIndex = 0;
                                 if (UnityEngine.Random.Range(0, 2) == 0)
                                 {
-                                    temp22 = 1;
+                                    lockIndex = 1;
 
                                 }
                                 else
                                 {
-                                    temp22 = 4;
+                                    lockIndex = 4;
 
                                 }
-                                ryTempLockData[temp22] = 3;
+                                ryTempLockData[lockIndex] = 3;
 
                             }
                         }
@@ -936,11 +936,11 @@ namespace Torvarex
                         }
 
                         // The built string is never read.
-                        string aa = string.Empty;
+                        string bonusDataText = string.Empty;
                         int k = 0;
                         while(k<tempBonusData.Count)
                         {
-                            aa = aa + tempBonusData[k] + string.Empty;
+                            bonusDataText = bonusDataText + tempBonusData[k] + string.Empty;
                             k++;
                         }
 
