@@ -71,11 +71,11 @@ namespace Selmenex
 
                 for (int j = 0; j < aryStr.Length; j++)
                 {
-                    string temp = null;
-                    temp = sPicStr[k - 1] + j.ToString("0000");
-                    if (temp != null)
+                    string picName = null;
+                    picName = sPicStr[k - 1] + j.ToString("0000");
+                    if (picName != null)
                     {
-                        aryStr[j] = temp;
+                        aryStr[j] = picName;
                     }
                 }
 
@@ -85,7 +85,7 @@ namespace Selmenex
                 {
                     for (int j = 0; j < aryStrIdle.Length; j++)
                     {
-                        string temp = null;
+                        string picName = null;
 
                         // For k == 10 the idle array is added with all 30 entries left null.
                         if (k == 10) //Coin_G
@@ -93,10 +93,10 @@ namespace Selmenex
                             break;
                         }
 
-                        temp = sPicStrIdle[k - 1] + j.ToString("0000");
-                        if (temp != null)
+                        picName = sPicStrIdle[k - 1] + j.ToString("0000");
+                        if (picName != null)
                         {
-                            aryStrIdle[j] = temp;
+                            aryStrIdle[j] = picName;
                         }
                     }
                     m_listPicNameIdle.Add(aryStrIdle);
