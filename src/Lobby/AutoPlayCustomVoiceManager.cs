@@ -156,24 +156,24 @@ namespace Lobby
 		void SubscribeSetting(MessageRecord record)
 		{
 			var type = record.Type;
-			IReadOnlyReactiveProperty<bool> p = null;
+			IReadOnlyReactiveProperty<bool> shouldAutoPlay = null;
 			switch(type)
 			{
 			case MessageType.World:
-				p = settings.AllChannel.ShouldAutoPlayVoice;
+				shouldAutoPlay = settings.AllChannel.ShouldAutoPlayVoice;
 				break;
 			case MessageType.Channel:
-				p = settings.Channel.ShouldAutoPlayVoice;
+				shouldAutoPlay = settings.Channel.ShouldAutoPlayVoice;
 				break;
 			case MessageType.Whisper:
-				p = settings.Player.ShouldAutoPlayVoice;
+				shouldAutoPlay = settings.Player.ShouldAutoPlayVoice;
 				break;
 			}
 
 			if(mSettingSubs != null)
 				mSettingSubs.Dispose();
 			// Subscribe delivers the current setting at once, so mEnabled is updated here.
-			mSettingSubs = p.Subscribe( x => 
+			mSettingSubs = shouldAutoPlay.Subscribe( x => 
 				{
 					mShouldAutoPlay = x;
 					if(mChatRoomOpened && mShouldAutoPlay)
