@@ -1311,11 +1311,11 @@ public class GameRoot : GameInstance
         // In check-score mode a positive auto-play count is incremented back up after each round.
         if (this.m_bCheckScore)
         {
-            int n = int.Parse(m_GameControl.m_AutoBet.autoNumber.value);
-            if (n > 0)
+            int autoCount = int.Parse(m_GameControl.m_AutoBet.autoNumber.value);
+            if (autoCount > 0)
             {
-                n++;
-                m_GameControl.m_AutoBet.autoNumber.value = n.ToString();
+                autoCount++;
+                m_GameControl.m_AutoBet.autoNumber.value = autoCount.ToString();
             }
         }
     }
