@@ -1785,14 +1785,14 @@ namespace Lobby
                     continue;
                 }
 
-                string st = trans.name;
-                string[] ss = trans.name.Split(new char[] { '@' });
-                if (ss.Length >= 2)
+                string baseName = trans.name;
+                string[] nameParts = trans.name.Split(new char[] { '@' });
+                if (nameParts.Length >= 2)
                 {
-                    st = ss[0];
+                    baseName = nameParts[0];
                 }
 
-                if (!st.Equals(fileName))
+                if (!baseName.Equals(fileName))
                 {
                     continue;
                 }
