@@ -161,7 +161,7 @@ public class StickerMgr
         {
             return;
         }
-        int num = 0;
+        int column = 0;
         string text = string.Empty;
 
         //解析分类数据
@@ -171,12 +171,12 @@ public class StickerMgr
             "\n"
         }, StringSplitOptions.None);
 
-        // Empty cells are skipped and do not advance the column counter num, so a doubled tab
+        // Empty cells are skipped and do not advance the column counter, so a doubled tab
         // shifts the later columns left instead of leaving a gap. Blank rows still add an all-null
         // CategoryInfo.
         for (int i = 1; i < stringList.Length; i++)
         {
-            num = 0;
+            column = 0;
             string[] categoryList = stringList[i].Split(new string[]
             {
                 "\t"
@@ -188,7 +188,7 @@ public class StickerMgr
                 if (!string.IsNullOrEmpty(categoryList[j]))
                 {
                     text = categoryList[j].Replace(" ", string.Empty);
-                    switch (num)
+                    switch (column)
                     {
                         case 0:
                             categoryInfo.m_Name = text;
@@ -208,7 +208,7 @@ public class StickerMgr
                         default:
                             break;
                     }
-                    num++;
+                    column++;
                 }
             }
             m_CategoryInfos.Add(categoryInfo);
@@ -223,7 +223,7 @@ public class StickerMgr
         // width or height, which aborts the load part way with the lists half filled.
         for (int i = 1; i < stringList.Length; i++)
         {
-            num = 0;
+            column = 0;
             string[] iconTxt = stringList[i].Split(new string[] { "\t" }, StringSplitOptions.None);
 
             GroupIconsInfo groupIconsInfo = default(GroupIconsInfo);
@@ -234,7 +234,7 @@ public class StickerMgr
                 if (!string.IsNullOrEmpty(iconTxt[j]))
                 {
                     text = iconTxt[j].Replace(" ", string.Empty);
-                    switch (num)
+                    switch (column)
                     {
                         case 0:
                             groupIconsInfo.m_IconName = text;
@@ -254,7 +254,7 @@ public class StickerMgr
                         default:
                             break;
                     }
-                    num++;
+                    column++;
                 }
             }
 
@@ -271,9 +271,9 @@ public class StickerMgr
             }
             else
             {
-                List<string> list = new List<string>();
-                list.Add(groupIconsInfo.m_IconName);
-                m_GroupIconsName.Add(groupIconsInfo.m_GroupName, list);
+                List<string> iconNames = new List<string>();
+                iconNames.Add(groupIconsInfo.m_IconName);
+                m_GroupIconsName.Add(groupIconsInfo.m_GroupName, iconNames);
             }
             // Group "g000" holds the small emoticons and every other group holds stickers. Both
             // lists store the 27 prefix plus the icon name, so a match needs the marker character
@@ -402,23 +402,23 @@ public class StickerMgr
     /// </summary>
     public UIStickerAnimation GetSpriteAnimation(string StickerName, bool alwaysRecreate)
     {
-        int num = -1;
+        int entryIndex = -1;
         if (!alwaysRecreate)
         {
             for (int i = 0, imax = m_ChatSticker.Count; i < imax; ++i)
             {
                 if (m_ChatSticker[i].m_StickerName.Equals(StickerName, StringComparison.Ordinal))
                 {
-                    num = i;
+                    entryIndex = i;
                     break;
                 }
             }
             //检查对象池里是否有该表情
-            if (num != -1)
+            if (entryIndex != -1)
             {
                 int index = -1;
 
-                List<GameObject> objList = m_ChatSticker[num].m_SpriteAnis;
+                List<GameObject> objList = m_ChatSticker[entryIndex].m_SpriteAnis;
                 for (int m = 0, mmax = objList.Count; m < mmax; ++m)
                 {
                     GameObject obj = objList[m];
@@ -436,7 +436,7 @@ public class StickerMgr
                 }
                 if (index != -1)
                 {
-                    UIStickerAnimation uiStickerAnimation = m_ChatSticker[num].m_SpriteAnis[index].GetComponent<UIStickerAnimation>();
+                    UIStickerAnimation uiStickerAnimation = m_ChatSticker[entryIndex].m_SpriteAnis[index].GetComponent<UIStickerAnimation>();
                     if (uiStickerAnimation != null)
                     {
                         return uiStickerAnimation;
@@ -445,48 +445,46 @@ public class StickerMgr
             }
         }
 
-        UIStickerAnimation uiStickerAnimation2 = null;
-
         // A fresh clone gets its sprite and atlas cleared, so nothing shows until
         // UIStickerAnimation assigns frames.
-        uiStickerAnimation2 = UnityEngine.Object.Instantiate(cloneObj).GetComponent<UIStickerAnimation>();
-        UISprite component = uiStickerAnimation2.GetComponent<UISprite>();
-        if (component != null)
+        UIStickerAnimation cloneAnimation = UnityEngine.Object.Instantiate(cloneObj).GetComponent<UIStickerAnimation>();
+        UISprite sprite = cloneAnimation.GetComponent<UISprite>();
+        if (sprite != null)
         {
-            component.spriteName = string.Empty;
-            component.atlas = null;
+            sprite.spriteName = string.Empty;
+            sprite.atlas = null;
         }
         Vector2 stickerAniSize = GetStickerAniSize(StickerName);
         // Names starting "000" are the emoticon form (see the "|*" swap in UpdateText). They are
         // centred vertically on the line, while stickers sit on the baseline.
         if (Public.TextTool.StartsWith(StickerName, "000"))
         {
-            uiStickerAnimation2.GetComponent<UIWidget>().pivot = UIWidget.Pivot.Left;
+            cloneAnimation.GetComponent<UIWidget>().pivot = UIWidget.Pivot.Left;
         }
         else
         {
-            uiStickerAnimation2.GetComponent<UIWidget>().pivot = UIWidget.Pivot.BottomLeft;
+            cloneAnimation.GetComponent<UIWidget>().pivot = UIWidget.Pivot.BottomLeft;
         }
 
-        uiStickerAnimation2.GetComponent<UIWidget>().SetDimensions((int)stickerAniSize.x, (int)stickerAniSize.y);
+        cloneAnimation.GetComponent<UIWidget>().SetDimensions((int)stickerAniSize.x, (int)stickerAniSize.y);
         if (!alwaysRecreate)
         {
-            if (num == -1)
+            if (entryIndex == -1)
             {
                 StickerInfo item = new StickerInfo
                 {
                     m_StickerName = StickerName,
                     m_SpriteAnis = new List<GameObject>()
                 };
-                item.m_SpriteAnis.Add(uiStickerAnimation2.gameObject);
+                item.m_SpriteAnis.Add(cloneAnimation.gameObject);
                 m_ChatSticker.Add(item);
             }
             else
             {
-                m_ChatSticker[num].m_SpriteAnis.Add(uiStickerAnimation2.gameObject);
+                m_ChatSticker[entryIndex].m_SpriteAnis.Add(cloneAnimation.gameObject);
             }
         }
-        return uiStickerAnimation2;
+        return cloneAnimation;
     }
 
     /// <summary>
@@ -495,24 +493,24 @@ public class StickerMgr
     /// </summary>
     public GameObject GetCustomStickerObject(string StickerName, bool alwaysRecreate)
     {
-        int num = -1;
+        int entryIndex = -1;
         if (!alwaysRecreate)
         {
             for (int i = 0, imax = m_ChatSticker.Count; i < imax; ++i)
             {
                 if (m_ChatSticker[i].m_StickerName.Equals(StickerName, StringComparison.Ordinal))
                 {
-                    num = i;
+                    entryIndex = i;
                     break;
                 }
             }
 
             //检查对象池里是否有该表情
-            if (num != -1)
+            if (entryIndex != -1)
             {
                 int index = -1;
 
-                List<GameObject> objList = m_ChatSticker[num].m_SpriteAnis;
+                List<GameObject> objList = m_ChatSticker[entryIndex].m_SpriteAnis;
 
                 for (int m = 0, mmax = objList.Count; m < mmax; ++m)
                 {
@@ -530,7 +528,7 @@ public class StickerMgr
 
                 if (index != -1)
                 {
-                    UITexture uiTexture = m_ChatSticker[num].m_SpriteAnis[index].GetComponent<UITexture>();
+                    UITexture uiTexture = m_ChatSticker[entryIndex].m_SpriteAnis[index].GetComponent<UITexture>();
                     if (uiTexture != null)
                     {
                         return uiTexture.gameObject;
@@ -555,7 +553,7 @@ public class StickerMgr
 
         if (!alwaysRecreate)
         {
-            if (num == -1)
+            if (entryIndex == -1)
             {
                 StickerInfo item = new StickerInfo
                 {
@@ -567,7 +565,7 @@ public class StickerMgr
             }
             else
             {
-                m_ChatSticker[num].m_SpriteAnis.Add(cloneCustomObject);
+                m_ChatSticker[entryIndex].m_SpriteAnis.Add(cloneCustomObject);
             }
         }
         return cloneCustomObject;
@@ -580,18 +578,18 @@ public class StickerMgr
     /// </summary>
     public GameObject GetCustomSoundObject(string StickerName, bool alwaysRecreate)
     {
-        int num = -1;
+        int entryIndex = -1;
         if (!alwaysRecreate)
         {
             // This lookup uses culture-sensitive Equals, unlike the Ordinal comparison the other
             // getters use.
-            num = m_ChatSticker.FindIndex(a => a.m_StickerName.Equals(StickerName));
-            if (num != -1)
+            entryIndex = m_ChatSticker.FindIndex(a => a.m_StickerName.Equals(StickerName));
+            if (entryIndex != -1)
             {
                 //在传入参数有效的情况下，m_ChatSticker列表中如果有匹配的sticker数据，直接返回
-                if (m_ChatSticker[num].m_SpriteAnis.Count > 0)
+                if (m_ChatSticker[entryIndex].m_SpriteAnis.Count > 0)
                 {
-                    return m_ChatSticker[num].m_SpriteAnis[0];
+                    return m_ChatSticker[entryIndex].m_SpriteAnis[0];
                 }
             }
         }
@@ -600,7 +598,7 @@ public class StickerMgr
         cloneSoundObject.GetComponent<UIWidget>().SetDimensions(360, 36);
         if (!alwaysRecreate)
         {
-            if (num == -1)
+            if (entryIndex == -1)
             {
                 StickerInfo item = new StickerInfo
                 {
@@ -612,7 +610,7 @@ public class StickerMgr
             }
             else
             {
-                m_ChatSticker[num].m_SpriteAnis.Add(cloneSoundObject);
+                m_ChatSticker[entryIndex].m_SpriteAnis.Add(cloneSoundObject);
             }
         }
         return cloneSoundObject;
@@ -1399,7 +1397,7 @@ public class StickerMgr
     public void LineStrRemovedAdjustPos(UILabel Label)
     {
         Vector3 curPos = Vector3.zero;
-        float newPosY = (float)Label.height;
+        float newPosY = Label.height;
 
         for (int i = 0, iMax = m_ChatSticker.Count; i < iMax; i++)
         {
