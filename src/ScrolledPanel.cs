@@ -51,11 +51,11 @@ public class ScrolledPanel : MonoBehaviour
 		displayer = new GameObject[visibleUNIT + 4];
 		for (int i = 0; i < displayer.Length; i++)
 		{
-			GameObject gameObject = Object.Instantiate(subUnitPrefab);
-			gameObject.transform.parent = m_Panel.transform;
-			gameObject.transform.localScale = baseScale;
-			gameObject.transform.localPosition = Vector3.zero;
-			displayer[i] = gameObject;
+			GameObject row = Object.Instantiate(subUnitPrefab);
+			row.transform.parent = m_Panel.transform;
+			row.transform.localScale = baseScale;
+			row.transform.localPosition = Vector3.zero;
+			displayer[i] = row;
 		}
 		myScrollBar.value = 0f;
 		m_ScrollView = m_Panel.GetComponent<UIScrollView>();
@@ -118,25 +118,25 @@ public class ScrolledPanel : MonoBehaviour
 		currentPosition = (0f - vdelta) * myScrollBar.value;
 		// Rows two heights above and visibleUNIT+1 heights below the current offset are drawn,
 		// giving slack at the edges.
-		uplimit = currentPosition + (float)(fixedHeight * 2);
-		downlimit = currentPosition - (float)(fixedHeight * (visibleUNIT + 1));
-		int num = 0;
+		uplimit = currentPosition + fixedHeight * 2;
+		downlimit = currentPosition - fixedHeight * (visibleUNIT + 1);
+		int shownCount = 0;
 		for (int i = 0; i < objectLocations.Count; i++)
 		{
 			// Rows past the displayer count are silently left unpainted.
-			if (((Vector3)objectLocations[i]).y <= uplimit && ((Vector3)objectLocations[i]).y >= downlimit && num < displayer.Length)
+			if (((Vector3)objectLocations[i]).y <= uplimit && ((Vector3)objectLocations[i]).y >= downlimit && shownCount < displayer.Length)
 			{
-				displayer[num].transform.localPosition = (Vector3)objectLocations[i];
-				dataCenter.repaintAsk(i, displayer[num]);
-				displayer[num].SetActive(value: true);
-				num++;
+				displayer[shownCount].transform.localPosition = (Vector3)objectLocations[i];
+				dataCenter.repaintAsk(i, displayer[shownCount]);
+				displayer[shownCount].SetActive(value: true);
+				shownCount++;
 			}
 		}
-		if (num >= displayer.Length)
+		if (shownCount >= displayer.Length)
 		{
 			return;
 		}
-		for (int j = num; j < displayer.Length; j++)
+		for (int j = shownCount; j < displayer.Length; j++)
 		{
 			displayer[j].SetActive(value: false);
 		}
@@ -183,12 +183,12 @@ public class ScrolledPanel : MonoBehaviour
 
 	public bool IsScroll()
 	{
-		return ((bool)m_ScrollView && m_ScrollView.isDragging) || bScrollBarPress;
+		return (m_ScrollView && m_ScrollView.isDragging) || bScrollBarPress;
 	}
 
 	public void UpdateScrollView()
 	{
-		if ((bool)m_ScrollView)
+		if (m_ScrollView)
 		{
 			m_ScrollView.UpdatePosition();
 		}
