@@ -65,7 +65,7 @@ namespace Public
 
                 // Must run after the ten sprites exist, since SET_ATLAS writes to every DRAW_p and
                 // reads the size of sprite 0.
-                int flag = SET_ATLAS( ATLAS_p );
+                SET_ATLAS( ATLAS_p );
             }
         }
 
@@ -79,7 +79,7 @@ namespace Public
 
             // Clears every sprite's atlas first, so if the load fails the digits are left with no
             // atlas.
-            int flag = SET_ATLAS( ( UIAtlas )null );
+            SET_ATLAS( ( UIAtlas )null );
             
             if( atlas_name != null )
             {
@@ -87,7 +87,7 @@ namespace Public
 
                 if( go != null )
                 {
-                    flag = SET_ATLAS( go.GetComponent < UIAtlas >() );
+                    SET_ATLAS( go.GetComponent < UIAtlas >() );
                 }
             }
 
@@ -124,7 +124,7 @@ namespace Public
             NUMBER_W = data.width;
             NUMBER_H = data.height;
 
-            int flag = COUNT_ALL_OBJ();
+            COUNT_ALL_OBJ();
 
             return 0;
         }
@@ -307,7 +307,7 @@ namespace Public
 
                 if( old_num != NUMBER )
                 {
-                    int flag = COUNT_ALL_OBJ();
+                    COUNT_ALL_OBJ();
                 }
             }
             else
@@ -317,7 +317,7 @@ namespace Public
                 if( WIDGET_p.pivot != PIVOT ) 
                 {
                     PIVOT = WIDGET_p.pivot;
-                    int flag = COUNT_ALL_OBJ();
+                    COUNT_ALL_OBJ();
                 }
             }
         }
