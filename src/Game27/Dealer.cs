@@ -58,7 +58,7 @@ namespace Game27
 			// Ready lasts one frame: it starts the bell and sound, then waits in Bell for
 			// onFinished.
 			case eState.eReady:
-				m_sprHandRIdle.alpha = ((float)0);
+				m_sprHandRIdle.alpha = 0f;
 				m_sprAHandRBell.play();
 				m_Mother.m_Root.playSound("bell2");
 				m_eState = eState.eBell;
@@ -121,8 +121,8 @@ namespace Game27
 		public void reset()
 		{
 			m_eState = eState.eIdle;
-			m_sprHandRIdle.alpha = ((float)1);
-			m_sprHandLIdle.alpha = ((float)1);
+			m_sprHandRIdle.alpha = 1f;
+			m_sprHandLIdle.alpha = 1f;
 			m_sprAHandRBell.stop();
 			m_sprAHandStart.stop();
 			m_sprASiJump.stop();
@@ -136,144 +136,144 @@ namespace Game27
 		/// </summary>
 		private string getSiSpriteName(int value)
 		{
-			string str = "dice_";
+			string spriteName = "dice_";
 			int ran = UnityEngine.Random.Range(0,3);
 			if(ran == 0)
 			{
-				str += "1_";
+				spriteName += "1_";
 			}
 			else if(ran == 1)
 			{
-				str += "2_";
+				spriteName += "2_";
 			}
 			else
 			{
-				str += "3_";
+				spriteName += "3_";
 			}
 
 			ran = Random.Range(0,4);
 			if(value == 1)
 			{
-				str += "1_";
+				spriteName += "1_";
 				if(ran == 0)
 				{
-					str += "23";
+					spriteName += "23";
 				}
 				else if(ran == 1)
 				{
-					str += "35";
+					spriteName += "35";
 				}
 				else if(ran == 2)
 				{
-					str += "42";
+					spriteName += "42";
 				}
 				else
 				{
-					str += "54";
+					spriteName += "54";
 				}
 			}
 			if(value == 2)
 			{
-				str += "2_";
+				spriteName += "2_";
 				if(ran == 0)
 				{
-					str += "14";
+					spriteName += "14";
 				}
 				else if(ran == 1)
 				{
-					str += "31";
+					spriteName += "31";
 				}
 				else if(ran == 2)
 				{
-					str += "46";
+					spriteName += "46";
 				}
 				else
 				{
-					str += "63";
+					spriteName += "63";
 				}
 			}
 			if(value == 3)
 			{
-				str += "3_";
+				spriteName += "3_";
 				if(ran == 0)
 				{
-					str += "12";
+					spriteName += "12";
 				}
 				else if(ran == 1)
 				{
-					str += "26";
+					spriteName += "26";
 				}
 				else if(ran == 2)
 				{
-					str += "51";
+					spriteName += "51";
 				}
 				else
 				{
-					str += "65";
+					spriteName += "65";
 				}
 			}
 			if(value == 4)
 			{
-				str += "4_";
+				spriteName += "4_";
 				if(ran == 0)
 				{
-					str += "15";
+					spriteName += "15";
 				}
 				else if(ran == 1)
 				{
-					str += "21";
+					spriteName += "21";
 				}
 				else if(ran == 2)
 				{
-					str += "56";
+					spriteName += "56";
 				}
 				else
 				{
-					str += "62";
+					spriteName += "62";
 				}
 			}
 			if(value == 5)
 			{
-				str += "5_";
+				spriteName += "5_";
 				if(ran == 0)
 				{
-					str += "13";
+					spriteName += "13";
 				}
 				else if(ran == 1)
 				{
-					str += "36";
+					spriteName += "36";
 				}
 				else if(ran == 2)
 				{
-					str += "41";
+					spriteName += "41";
 				}
 				else
 				{
-					str += "64";
+					spriteName += "64";
 				}
 			}
 			if(value == 6)
 			{
-				str += "6_";
+				spriteName += "6_";
 				if(ran == 0)
 				{
-					str += "24";
+					spriteName += "24";
 				}
 				else if(ran == 1)
 				{
-					str += "32";
+					spriteName += "32";
 				}
 				else if(ran == 2)
 				{
-					str += "45";
+					spriteName += "45";
 				}
 				else
 				{
-					str += "53";
+					spriteName += "53";
 				}
 			}
 
-			return str;
+			return spriteName;
 		}
 		/// <summary>
 		/// A finish callback in any state not listed, such as after reset, is ignored.
@@ -283,24 +283,24 @@ namespace Game27
 			switch(m_eState)
 			{
 				case eState.eBell:
-					m_sprHandLIdle.alpha = ((float)0);
+					m_sprHandLIdle.alpha = 0f;
 					m_sprAHandRBell.stop();
 					m_sprAHandStart.play();
 					m_eState = eState.eStart;
 				break;
 				case eState.eStart:
-					m_sprHandRIdle.alpha = ((float)1);
+					m_sprHandRIdle.alpha = 1f;
 					m_sprAHandStart.stop();
 					m_sprAHandLStick.play();
 					m_eState = eState.eStick;
 				break;
 				case eState.eStick:
-					m_sprHandLIdle.alpha = ((float)1);
+					m_sprHandLIdle.alpha = 1f;
 					// Result dice are hidden while the jump animation plays and shown again in
 					// Jump.
-					m_sprSi[0].alpha = ((float)0);
-					m_sprSi[1].alpha = ((float)0);
-					m_sprSi[2].alpha = ((float)0);
+					m_sprSi[0].alpha = 0f;
+					m_sprSi[1].alpha = 0f;
+					m_sprSi[2].alpha = 0f;
 					m_nTime = 0;
 					m_sprAHandLStick.stop();
 					m_sprASiJump.play();
@@ -309,9 +309,9 @@ namespace Game27
 				break;
 				case eState.eJump:
 					m_sprASiJump.stop();
-					m_sprSi[0].alpha = ((float)1);
-					m_sprSi[1].alpha = ((float)1);
-					m_sprSi[2].alpha = ((float)1);
+					m_sprSi[0].alpha = 1f;
+					m_sprSi[1].alpha = 1f;
+					m_sprSi[2].alpha = 1f;
 					this.setSiSprite(m_nResults[0],m_nResults[1],m_nResults[2]);
 					m_eState = eState.eShowResult;
 				break;
