@@ -109,11 +109,11 @@ public class NumberDisplayer : MonoBehaviour
                 {
                     // Centres the row around x = 0: with 3 characters and m_deltaX 25 the first
                     // sprite starts at -25.
-                    numberDisplayPos = -((txt as string).ToString().Length - 1f)/2f * m_deltaX;
+                    numberDisplayPos = -(txt.Length - 1f)/2f * m_deltaX;
 
                     // Each comma takes only a third of a slot, so the start shifts right by a
                     // third per comma to keep the row centred.
-                    for (int n = 0; n < (txt as string).ToString().Length; ++n)
+                    for (int n = 0; n < txt.Length; ++n)
                     {
                         s = txt.Substring(n, 1);
                         if (s == ",")
@@ -131,14 +131,14 @@ public class NumberDisplayer : MonoBehaviour
                 }
             case (eNumPicType.Right):
                 {
-                    numberDisplayPos = -((txt as string).ToString().Length - 1f) * m_deltaX;
+                    numberDisplayPos = -(txt.Length - 1f) * m_deltaX;
                     break;
                 }
         }
 
 
 
-        for (int n = 0; n < (txt as string).ToString().Length; ++n )
+        for (int n = 0; n < txt.Length; ++n )
         {
             s = spriteNameFront + txt.Substring(n, 1);
 
