@@ -667,7 +667,7 @@ namespace Public
                 string path = Utility.RentetiaUtility.GetDocFileName("") + "/../Photo";
                 if (!Directory.Exists(path))
                 {
-                    DirectoryInfo directoryInfo3 = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                 }
                 DirectoryInfo info = new DirectoryInfo(path);
                 string filepath = combineInPhotoDir(info, a_userName);
@@ -772,7 +772,7 @@ namespace Public
             {
                 if (!Directory.Exists(path))
                 {
-                    DirectoryInfo directoryInfo3 = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                 }
             }
             catch
@@ -794,7 +794,7 @@ namespace Public
                 string path = Utility.RentetiaUtility.GetDocFileName("") + "/../Photo";
                 if (!Directory.Exists(path))
                 {
-                    DirectoryInfo directoryInfo3 = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                 }
                 DirectoryInfo info = new DirectoryInfo(path);
 
@@ -856,7 +856,7 @@ namespace Public
                 string path = Utility.RentetiaUtility.GetDocFileName("") + "/../Photo";
                 if (!Directory.Exists(path))
                 {
-                    DirectoryInfo directoryInfo3 = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                 }
                 DirectoryInfo info = new DirectoryInfo(path);
 
@@ -990,14 +990,14 @@ namespace Public
         public static string getDESCode(string str, string des_key, string des_iv)
         {
             DESCryptoServiceProvider cryptoServiceProvider = new DESCryptoServiceProvider();
-            byte[] bytes1 = System.Text.Encoding.ASCII.GetBytes(des_key);
-            byte[] bytes2 = System.Text.Encoding.ASCII.GetBytes(des_iv);
-            byte[] bytes3 = System.Text.Encoding.UTF8.GetBytes(str);
-            cryptoServiceProvider.Key = bytes1;
-            cryptoServiceProvider.IV = bytes2;
+            byte[] keyBytes = System.Text.Encoding.ASCII.GetBytes(des_key);
+            byte[] ivBytes = System.Text.Encoding.ASCII.GetBytes(des_iv);
+            byte[] textBytes = System.Text.Encoding.UTF8.GetBytes(str);
+            cryptoServiceProvider.Key = keyBytes;
+            cryptoServiceProvider.IV = ivBytes;
             MemoryStream memoryStream = new MemoryStream();
-            CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, cryptoServiceProvider.CreateEncryptor(), CryptoStreamMode.Write);
-            cryptoStream.Write(bytes3, 0, bytes3.Length);
+            CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoServiceProvider.CreateEncryptor(), CryptoStreamMode.Write);
+            cryptoStream.Write(textBytes, 0, textBytes.Length);
             cryptoStream.FlushFinalBlock();
             return Convert.ToBase64String(memoryStream.ToArray());
         }
