@@ -60,8 +60,8 @@ namespace Game49
 			m_Num.SetNumber(0);
 			Num.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
 			Num.gameObject.SetActive(false);
-			UIWidget component = base.gameObject.transform.Find("num").GetComponent<UIWidget>();
-			m_Scale = component.GetComponent<TweenScale>();
+			UIWidget numWidget = base.gameObject.transform.Find("num").GetComponent<UIWidget>();
+			m_Scale = numWidget.GetComponent<TweenScale>();
 			m_Scale.SetOnFinished(OnNumFinish);
 			m_Multip = base.gameObject.transform.Find("num/Multip").GetComponent<UISprite>();
 			m_Multip.gameObject.SetActive(value: false);
@@ -133,13 +133,13 @@ namespace Game49
 		{
 			m_Num.SetNumber(no);
 			Num.gameObject.SetActive(value: true);
-			string text = no.ToString();
-			if (text.Length == 1)
+			string digits = no.ToString();
+			if (digits.Length == 1)
 			{
 				Num.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
 				m_Multip.transform.localPosition = new UnityEngine.Vector3(-20f, 0f, 0f);
 			}
-			else if (text.Length == 2)
+			else if (digits.Length == 2)
 			{
 				Num.transform.localPosition = new UnityEngine.Vector3(2f, 0f, 0f);
 				m_Multip.transform.localPosition = new UnityEngine.Vector3(-38f, 0f, 0f);
@@ -159,10 +159,10 @@ namespace Game49
 		/// </summary>
 		public void PlayNumEnd()
 		{
-			Game49.CBallAni.FUNDEF_BallEnd fUNBallSmall = this.m_FUNBallSmall;
-			if (fUNBallSmall != null)
+			Game49.CBallAni.FUNDEF_BallEnd handler = this.m_FUNBallSmall;
+			if (handler != null)
 			{
-				fUNBallSmall();
+				handler();
 			}
 			m_Scale.from = new UnityEngine.Vector3(1f, 1f, 1f);
 			m_Scale.to = new UnityEngine.Vector3(0f, 0f, 0f);
@@ -192,10 +192,10 @@ namespace Game49
 			m_AniObj[m_iIndex].SetActive(value: false);
 			m_RainBowNum.gameObject.SetActive(value: false);
 			m_Multip.gameObject.SetActive(value: false);
-			Game49.CBallAni.FUNDEF_BallEnd fUNBallAniEnd = this.m_FUNBallAniEnd;
-			if (fUNBallAniEnd != null)
+			Game49.CBallAni.FUNDEF_BallEnd handler = this.m_FUNBallAniEnd;
+			if (handler != null)
 			{
-				fUNBallAniEnd();
+				handler();
 			}
 		}
 
