@@ -48,13 +48,12 @@ namespace Game27
         {
             if (this.m_dicPlayerInfos.ContainsKey(playerName))
                 return;
-            GameObject gameObject = Object.Instantiate<GameObject>(this.m_prefabPlayerUnit);
-            PlayerUnit component = gameObject.GetComponent<PlayerUnit>();
-            component.m_Trans.parent = this.m_Grid.transform;
-            component.m_Trans.localScale = new Vector3(1f, 1f, 1f);
-            component.m_Trans.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            component.setName(playerName);
-            this.m_dicPlayerInfos.Add(playerName, component);
+            PlayerUnit unit = Object.Instantiate<GameObject>(this.m_prefabPlayerUnit).GetComponent<PlayerUnit>();
+            unit.m_Trans.parent = this.m_Grid.transform;
+            unit.m_Trans.localScale = new Vector3(1f, 1f, 1f);
+            unit.m_Trans.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+            unit.setName(playerName);
+            this.m_dicPlayerInfos.Add(playerName, unit);
             this.m_Grid.Reposition();
             this.fresh();
         }
@@ -63,11 +62,11 @@ namespace Game27
         {
             if (!this.m_dicPlayerInfos.ContainsKey(playerName))
                 return;
-            PlayerUnit dicPlayerInfo = this.m_dicPlayerInfos[playerName];
-            bool flag = this.m_dicPlayerInfos.Remove(playerName);
+            PlayerUnit unit = this.m_dicPlayerInfos[playerName];
+            this.m_dicPlayerInfos.Remove(playerName);
             // DestroyImmediate removes the child at once, so the Reposition and the child count in
             // fresh() already exclude it.
-            Object.DestroyImmediate(dicPlayerInfo.gameObject);
+            Object.DestroyImmediate(unit.gameObject);
             this.m_Grid.Reposition();
             this.fresh();
         }
@@ -78,9 +77,9 @@ namespace Game27
         /// </summary>
         public void removeAll()
         {
-            PlayerUnit[] componentsInChildren = this.m_Grid.GetComponentsInChildren<PlayerUnit>();
-            for (int index = 0; index < componentsInChildren.Length; ++index)
-                Object.DestroyImmediate(componentsInChildren[index].gameObject);
+            PlayerUnit[] units = this.m_Grid.GetComponentsInChildren<PlayerUnit>();
+            for (int index = 0; index < units.Length; ++index)
+                Object.DestroyImmediate(units[index].gameObject);
             this.m_dicPlayerInfos.Clear();
         }
 
