@@ -86,7 +86,7 @@ namespace Public
 				DRAW_p[ ALL_OPTIONS ].depth = WIDGET_p.depth;
 				DRAW_p[ ALL_OPTIONS ].spriteName = sprite_name;
 
-				int flag = SPECIAL_DRAW.SNAP( DRAW_p[ ALL_OPTIONS ] );
+				SPECIAL_DRAW.SNAP( DRAW_p[ ALL_OPTIONS ] );
 			}
 
 			ALL_OPTIONS ++;
@@ -250,7 +250,7 @@ namespace Public
 				float y = 0.0f;		// y
 
 				// Minus 90 puts the option at angle RA on the ring's front, the lowest y.
-				int flag = SPECIAL_DRAW.ROT_2D( ref x , ref y , ( one_ra * options ) - RA - 90.0f );
+				SPECIAL_DRAW.ROT_2D( ref x , ref y , ( one_ra * options ) - RA - 90.0f );
 				
 				// 在針對 Y 方向 稍微進行拉伸
 				y = y * h_sc;
@@ -289,7 +289,7 @@ namespace Public
 				
 				DRAW_p[ obj_sort ].spriteName = OPTIONS_p[ options ].NAME;
 
-				int flag = SPECIAL_DRAW.SET_XY( DRAW_p[ obj_sort ] , OPTIONS_p[ options ].X , OPTIONS_p[ options ].Y );
+				SPECIAL_DRAW.SET_XY( DRAW_p[ obj_sort ] , OPTIONS_p[ options ].X , OPTIONS_p[ options ].Y );
 
 				SPECIAL_DRAW.SNAP( DRAW_p[ obj_sort ] , OPTIONS_p[ options ].SC );
 
