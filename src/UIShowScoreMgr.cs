@@ -112,7 +112,7 @@ public class UIShowScoreMgr : MonoBehaviour
 		{
 			this.m_Particle.SetActive(false);
 			this.v2Pos.x = 0f;
-			this.v2Pos.y = (float)this.m_iInitPosY;
+			this.v2Pos.y = this.m_iInitPosY;
 			this.m_Plane.transform.localPosition = this.v2Pos;
 			this.m_bIsMoveToTarget = false;
 		}
@@ -167,8 +167,8 @@ public class UIShowScoreMgr : MonoBehaviour
 		public void SetPos(int PosX, int PosY)
 		{
 			this.m_Pos = this.m_Transform.localPosition;
-			this.m_Pos.x = (float)PosX;
-			this.m_Pos.y = (float)PosY;
+			this.m_Pos.x = PosX;
+			this.m_Pos.y = PosY;
 			this.m_Transform.localPosition = this.m_Pos;
 		}
 
@@ -249,10 +249,10 @@ public class UIShowScoreMgr : MonoBehaviour
 		this.m_iNumberWidth = this.m_NumberPrefab.GetComponent<UISprite>().width;
 		for (this.i = 0; this.i < this.m_iNumberDigit; this.i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_NumberPrefab);
-			gameObject.transform.parent = this.m_NumParent;
-			gameObject.transform.localScale = Vector3.one;
-			this.m_NumberList.Add(new UIShowScoreMgr.ScoreNumber(gameObject, this.m_sNumPrefix));
+			GameObject numberObject = UnityEngine.Object.Instantiate<GameObject>(this.m_NumberPrefab);
+			numberObject.transform.parent = this.m_NumParent;
+			numberObject.transform.localScale = Vector3.one;
+			this.m_NumberList.Add(new UIShowScoreMgr.ScoreNumber(numberObject, this.m_sNumPrefix));
 			// Digits are centred around the offset: with 5 digits 40 wide, the first sits at -80
 			// and the last at +80.
 			this.m_NumberList[this.i].SetPos(this.i * this.m_iNumberWidth - (this.m_iNumberDigit - 1) * this.m_iNumberWidth / 2 + this.m_iNumberPosOffsetX, this.m_iNumberPosY);
@@ -268,7 +268,7 @@ public class UIShowScoreMgr : MonoBehaviour
 			this.m_iTimer++;
 			if (this.m_iStep == 0)
 			{
-				this.m_fTempNumber = Mathf.SmoothDamp(this.m_fTempNumber, (float)this.m_iTotalNumber, ref this.m_fVelocity, this.m_fSmoothTime);
+				this.m_fTempNumber = Mathf.SmoothDamp(this.m_fTempNumber, this.m_iTotalNumber, ref this.m_fVelocity, this.m_fSmoothTime);
 				// Rounding up makes the shown value reach the total even though SmoothDamp only
 				// approaches it.
 				this.m_iNumber = Mathf.CeilToInt(this.m_fTempNumber);
@@ -315,7 +315,7 @@ public class UIShowScoreMgr : MonoBehaviour
 					}
 					else
 					{
-						this.m_NumParent.localPosition = Vector3.MoveTowards(this.m_NumParent.localPosition, this.m_Target.localPosition, (float)(this.m_iTimer * this.m_iTimer));
+						this.m_NumParent.localPosition = Vector3.MoveTowards(this.m_NumParent.localPosition, this.m_Target.localPosition, this.m_iTimer * this.m_iTimer);
 						this.m_vScale.x = this.m_vScale.x * 0.75f;
 						this.m_vScale.y = this.m_vScale.y * 0.75f;
 					}
