@@ -51,7 +51,7 @@ public class ImageNumber : MonoBehaviour {
 		// The sprite pool is only rebuilt when maxLen changes; digits past len are hidden by
 		// setting alpha to 0 instead of being destroyed.
 		if (numberObj.Length != maxLen) {
-			UISprite[] obj = new UISprite[maxLen];
+			UISprite[] newSprites = new UISprite[maxLen];
 			
 			for (int i = 0; i < numberObj.Length; i++) {
 				GameObject.Destroy(numberObj[i].gameObject);
@@ -60,10 +60,10 @@ public class ImageNumber : MonoBehaviour {
 			for (int i = 0; i < maxLen; i++) {
 				
 				UISprite sprite = AddSprite(this.gameObject);
-				obj[i] = sprite;
+				newSprites[i] = sprite;
 			}
 			
-			numberObj = obj;
+			numberObj = newSprites;
 		}
 		
 		for (int i = 0; i < numberObj.Length; i++) {
