@@ -54,15 +54,15 @@ public class LargeCustomSticker : MonoBehaviour
     {
         m_sURL = string.Empty;
 
-        string[] str = this.name.Split('@');
+        string[] parts = this.name.Split('@');
 
-        if (str.Length != 2)
+        if (parts.Length != 2)
             return;
 
-        if (string.IsNullOrEmpty(str[1]))
+        if (string.IsNullOrEmpty(parts[1]))
             return;
 
-        m_sURL = str[1];
+        m_sURL = parts[1];
 
         string msg = "是否前往：" + m_sURL;
         UIMsgBox.Show(msg, OnClickOk, OnClickCancel, MsgBoxType.MsgBoxType_OkCancel);
