@@ -55,12 +55,12 @@ namespace Public
             GameObject go;
             
             // Grid size is fixed at Awake; changing w or h later leaves arrays the wrong size.
-            int num = w * h;
-            singleFields = new FrameUnit[num];
-            allDestination = new int[num];
-            for(int i = 0; i< num ;i++)
+            int cellCount = w * h;
+            singleFields = new FrameUnit[cellCount];
+            allDestination = new int[cellCount];
+            for(int i = 0; i< cellCount ;i++)
             {
-                go = GameObject.Instantiate(framePrefeb) as GameObject;
+                go = GameObject.Instantiate(framePrefeb);
                 go.transform.parent = transform;
                 go.transform.localScale = new Vector3(1, 1, 1);
                 // Column i % w moves right by deltaX and row i / w moves down by deltaY; e.g. i=7,
