@@ -615,7 +615,7 @@ namespace Galnevik{
 
         bool recvHistoricalData(ref byte[] data)
         {
-            bool bSuccess = m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
+            m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
             return true;
         }
 
