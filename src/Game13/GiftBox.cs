@@ -565,7 +565,7 @@ namespace Game13
 		/// </summary>
 		public void lightenNumber (int num)
 		{
-			AudioSource source = SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.LIGHT), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
+			SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.LIGHT), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0f, 1f, false);
 
 			m_LightNumbers [num - 1].m_go.SetActive (true);
 		}
