@@ -51,7 +51,7 @@ namespace Game16 {
 
 		public void PlayBonusScoreAni() {
 			objUIWidget.alpha = 1;
-			Coroutine RunScorePlayS = CoroutineMgr.GetInstance.StartCoroutine(RunScorePlay());
+			CoroutineMgr.GetInstance.StartCoroutine(RunScorePlay());
 		}
 
 		public IEnumerator RunScorePlay() {
