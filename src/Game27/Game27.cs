@@ -86,7 +86,7 @@ namespace Game27
 		}
 		public void SendMsg(byte[] _byte)
 		{
-			bool _bool = m_Service.send (_byte);
+			m_Service.send (_byte);
 		}
 		public void exitGame()
 		{
@@ -167,7 +167,7 @@ namespace Game27
 				}
 				m_Service = null;
 				m_GameState = eState.eLogin;
-				bool b = XMain.instance.LoadSceneWithLoading ("Lobby");
+				XMain.instance.LoadSceneWithLoading ("Lobby");
 
 			} else if (m_GameState == eState.eInside) {
 				if (XMain.instance.lobby != null) {
