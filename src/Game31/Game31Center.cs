@@ -1527,7 +1527,7 @@ namespace Game31
 									byte[] temp = null; 
 									temp = new byte[]{29, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
 									bInsuranceBet [iNowPokerGroup - 1] = true;
-									var ret = GameNetworkMgr.Current.send (temp);
+									GameNetworkMgr.Current.send (temp);
 								} else {
 									UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (32), null, null, MsgBoxType.MsgBoxType_Ok, 0);
 								}
