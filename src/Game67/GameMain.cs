@@ -210,7 +210,7 @@ namespace Game67
                     RcvGameDataStart(data);
                     break;
                 case PROTOCOL_RECV_HISTORICAL:
-                    bool rtn = recvHistoricalData(ref data);
+                    recvHistoricalData(ref data);
                     break;
             }
         }
