@@ -157,7 +157,7 @@ public class MicroPhoneInput : MonoBehaviour
             // Mono at 8000 Hz, one sample per decoded float; this rate has to match what VoiceAPI
             // records.
             clipRecord = AudioClip.Create("playRecordClip", audioData.Length, 1, 8000, false);
-            var success = clipRecord.SetData(audioData, 0);
+            clipRecord.SetData(audioData, 0);
         }
         else
         {
@@ -379,7 +379,7 @@ public class MicroPhoneInput : MonoBehaviour
     static IEnumerator Encode(AudioClip clip, IObserver<byte[]> observer, CancellationToken cancellationToken)
     {
         var floatArray = new float[clip.samples];
-        var gotDataResult = clip.GetData(floatArray, 0);
+        clip.GetData(floatArray, 0);
 
         if (floatArray == null || floatArray.Length == 0)
         {
