@@ -220,7 +220,7 @@ public class NewWinShowMgr : MonoBehaviour
             }
             else
             {
-                bool bTest = m_Playbtn.onClick.Remove(m_StopEvent);
+                m_Playbtn.onClick.Remove(m_StopEvent);
             }
         }
 
