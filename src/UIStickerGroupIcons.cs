@@ -94,7 +94,7 @@ public class UIStickerGroupIcons : MonoBehaviour, ScrolledPanelDataCenter
 		{
 			if (lData.m_tex != null)
 			{
-				bool lbResult = XMain.instance.lobby.m_ChatController.m_ChatTextMgr.customStickerSubmit(lData.m_sFileName, lData.m_sURL);//客戶端要送的東西
+				XMain.instance.lobby.m_ChatController.m_ChatTextMgr.customStickerSubmit(lData.m_sFileName, lData.m_sURL);//客戶端要送的東西
 				XMain.instance.lobby.m_ChatController.m_ChatTextMgr.m_EmoticonPage.gameObject.SetActive(false);
 			}
 			else
