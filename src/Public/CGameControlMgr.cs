@@ -422,7 +422,7 @@ namespace Public
         {
             if (m_HistoricalInfo._bShow)
             {
-                AudioSource ac_close = SoundPlayer.PlaySound(m_soundBtnCloseInfo);
+                SoundPlayer.PlaySound(m_soundBtnCloseInfo);
                 m_HistoricalInfo._bShow = false;
             }
             else

@@ -1008,7 +1008,7 @@ namespace Public
                 {
                     int.TryParse(m_listHistoricalData[i].txtRounds.text, out _iRounds);
                 }
-                bool x = int.TryParse(m_listHistoricalData[i].txtBonus.text, out _iBonus);
+                int.TryParse(m_listHistoricalData[i].txtBonus.text, out _iBonus);
 
                 int _bonusave = 0;
                 if (_iBonus == 0 || _iRounds == 0)

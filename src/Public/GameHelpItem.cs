@@ -123,7 +123,7 @@ namespace Public
             {
                 if (!Directory.Exists(dir))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(dir);
+                    Directory.CreateDirectory(dir);
                 }
             }
             catch
@@ -349,7 +349,7 @@ namespace Public
                 {
                     bhv = new BundleLoader.OnComplete(onTextLoaded);
                 }
-                bool b = BundleLoader.Create(
+                BundleLoader.Create(
                     bundle,
                     bhv, true, false);
                 return;

@@ -122,7 +122,7 @@ namespace Public {
             string path = Utility.RentetiaUtility.GetDocFileName (string.Empty) + "/AD";
             try {
                 if (!Directory.Exists (path)) {
-                    DirectoryInfo info = Directory.CreateDirectory (path);
+                    Directory.CreateDirectory (path);
                 }
             } catch { 
                 UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (12236), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
