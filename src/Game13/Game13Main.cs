@@ -221,7 +221,7 @@ namespace Game13
             switch (bingoType)
             {
                 case eBingoType.eNoWin:
-                    AudioSource aSource = SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.NO_WIN), false);
+                    SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.NO_WIN), false);
                     // 但箱子會繼續帶
                     GiftBox.GetInstance.play();
                     break;
@@ -276,7 +276,7 @@ namespace Game13
             // After back has been pressed the game is leaving, so no new round is started.
             if (Game13.GetInstance.m_bIsBackClick) return;
             if(!Game13.bTestMode) Lobby.BasicInfo.BackEnabled = false;
-            AudioSource aSource = SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.BUTTON_START), false);
+            SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.BUTTON_START), false);
 
             //送出start協定
             if(!Game13.bTestMode)
@@ -303,7 +303,7 @@ namespace Game13
         {
             if (m_btnBet.enabled == false) return;
             //送出Bet協定
-            AudioSource aSource = SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.BUTTON_BET), false);
+            SoundPlayer.PlaySound(Game13Sound.GetInstance.GetSound(Game13Sound.SOUND_TYPE.BUTTON_BET), false);
 
             if(!Game13.bTestMode)
             {
