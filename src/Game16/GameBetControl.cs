@@ -189,7 +189,7 @@ namespace Game16
             {
                 if (bPress && targetValue >= 500)
                 {
-                    AudioSource objRef = SoundPlayer.PlaySound(maxSound);
+                    SoundPlayer.PlaySound(maxSound);
                     // Pressing add at 500 is treated as a release, so the reset branch below runs
                     // and no repeat starts.
                     bPress = false;
@@ -202,7 +202,7 @@ namespace Game16
                 // never blocks minus at the lower limit.
                 if (bPress && targetValue <= 0)
                 {
-                    AudioSource objRef = SoundPlayer.PlaySound(maxSound);
+                    SoundPlayer.PlaySound(maxSound);
                     bPress = false;
                 }
                 this.isMinusPressed = bPress;
@@ -267,7 +267,7 @@ namespace Game16
                     if (nextBet >= 500)
                     {
                         StopLoopSound();
-                        AudioSource objRef = SoundPlayer.PlaySound(maxSound);
+                        SoundPlayer.PlaySound(maxSound);
                     }
                     else if (nextBet <= 10)
                     {
@@ -378,7 +378,7 @@ namespace Game16
         public void onBtnBetGeneral_10Click()
         {
             currentButtonPressName = ButtonPressName.btnBetGeneral_10;
-            AudioSource objRef = SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
+            SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
 
             // With no delegates set in the inspector, the button buys a ball by its own name;
             // otherwise only the delegates run.
@@ -391,7 +391,7 @@ namespace Game16
         public void onBtnBetGeneral_50Click()
         {
             currentButtonPressName = ButtonPressName.btnBetGeneral_50;
-            AudioSource objRef = SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
+            SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
 
             if (onBtnBetGeneral_50.Count == 0)
                 mother.buyBall(betButtonName[1]);
@@ -402,7 +402,7 @@ namespace Game16
         public void onBtnBetGeneral_100Click()
         {
             currentButtonPressName = ButtonPressName.btnBetGeneral_100;
-            AudioSource objRef = SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
+            SoundPlayer.PlaySound(mother.controlPanel.m_soundBtnBet);
 
             if (onBtnBetGeneral_100.Count == 0)
                 mother.buyBall(betButtonName[2]);
