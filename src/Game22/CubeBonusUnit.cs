@@ -231,7 +231,7 @@ namespace Game22
 					this.m_Nowdeg = 0f;
 					this.m_Frame.SetActive(false);
 					this.m_BoomEffect.SetActive(true);
-					Coroutine coroutine = base.StartCoroutine(this.CloseBoomEffect());
+					base.StartCoroutine(this.CloseBoomEffect());
 					this.m_TempVec.x = (float)(this.m_iTempX * 180);
 					this.m_TempVec.y = (float)(this.m_iTempY * -90);
 					this.m_Myself.localEulerAngles = this.m_TempVec;
@@ -420,7 +420,7 @@ namespace Game22
 					{
 						this.m_SoundMgr.PlaySound(18);
 					}
-					Coroutine coroutine = base.StartCoroutine(this.CloseBoomEffect());
+					base.StartCoroutine(this.CloseBoomEffect());
 					this.ChangeTargetMat(3);
 					this.m_IconMgr.SetIcon(this.m_iIconPos, this.TargetIcon);
 					this.m_iTimer++;

@@ -117,7 +117,7 @@ namespace Game22
             isInitAnim = true;
             SetLight();
             m_Anim_Panel.Play("NormalPanel");
-            bool _TorF = m_Anim_Cam.Play("NormalCam");
+            m_Anim_Cam.Play("NormalCam");
             
         }
 
@@ -137,7 +137,7 @@ namespace Game22
             // Only the panel clip starts here. Camera or scene-effect clips still running from an
             // earlier phase also delay the callback.
             isBonusOverAnim = true;
-            bool _TorF = m_Anim_Panel.Play("BonusToGameover");
+            m_Anim_Panel.Play("BonusToGameover");
         }
 
         //回到一般模式
