@@ -372,7 +372,7 @@ namespace Game31
 							if (!m_bIsTestMode) {
 								byte[] temp = null; 
 								temp = new byte[]{26, (byte)(iServerSeparateIndex [iNowPokerGroup - 1]), (byte)(m_nTotalPairBet / 1000)};
-								var b = GameNetworkMgr.Current.send (temp);
+								GameNetworkMgr.Current.send (temp);
 							} else {
 								byte[] data = Game31TestModData.m_Instance.ToPairForGetNewCardGame ();
 								RecvToPairForGetNewCard (ref data);
@@ -1579,7 +1579,7 @@ namespace Game31
 							if (!m_bIsTestMode) {
 								byte[] temp = null; 
 								temp = new byte[]{30, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
-								var b = GameNetworkMgr.Current.send (temp);
+								GameNetworkMgr.Current.send (temp);
 							}
 							bSameMoney = true;
 							Stop ();
@@ -1608,7 +1608,7 @@ namespace Game31
 								// Declining the pair bet still requests the next card, sending a
 								// pair amount of zero.
 								temp = new byte[]{26, (byte)(iServerSeparateIndex [iNowPokerGroup - 1]), 0};
-								var b = GameNetworkMgr.Current.send (temp);
+								GameNetworkMgr.Current.send (temp);
 							} else {
 								byte[] data = Game31TestModData.m_Instance.ToPairForGetNewCardGame ();
 								RecvToPairForGetNewCard (ref data);
@@ -1882,7 +1882,7 @@ namespace Game31
 					temp = new byte[]{24, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
 
 					bDoublePoker [iNowPokerGroup - 1] = true;
-					var b = GameNetworkMgr.Current.send (temp);
+					GameNetworkMgr.Current.send (temp);
 				} else {
 					UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (32), null, null, MsgBoxType.MsgBoxType_Ok, 0);
 				}
@@ -1903,7 +1903,7 @@ namespace Game31
 			if (!m_bIsTestMode) {
 				byte[] temp = null; 
 				temp = new byte[]{21, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
-				var b = GameNetworkMgr.Current.send (temp);
+				GameNetworkMgr.Current.send (temp);
 			} else {
 				byte[] data = Game31TestModData.m_Instance.GetNewOneGame ();
 				RecvGetNewOneCard (ref data);
@@ -1925,7 +1925,7 @@ namespace Game31
 			if (!m_bIsTestMode) {
 				byte[] temp = null; 
 				temp = new byte[]{22, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
-				var b = GameNetworkMgr.Current.send (temp);
+				GameNetworkMgr.Current.send (temp);
 			} else {
 				// In test mode the dealer's cards are fetched only when the last group stands,
 				// mirroring when settlement may begin.
@@ -1961,7 +1961,7 @@ namespace Game31
 					NextStepBtn.SetActive (false); 
 					byte[] temp = null; 
 					temp = new byte[]{25, (byte)(iServerSeparateIndex [iNowPokerGroup - 1])};
-					var b = GameNetworkMgr.Current.send (temp);
+					GameNetworkMgr.Current.send (temp);
 				} else {
 					UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (32), null, null, MsgBoxType.MsgBoxType_Ok, 0);
 				}
