@@ -428,7 +428,7 @@ namespace Game67
                     // for the bet.
                     byte[] _data = new byte[] { PROTOCOL_BET, _betBytes[0], _betBytes[1], _betBytes[2], _betBytes[3] };
                     Lobby.ItemPanel.UseDockCard(ref _data);
-                    bool myRtn = GameNetworkMgr.Current.Transmit(_data);
+                    GameNetworkMgr.Current.Transmit(_data);
 					// The bet is taken off the local balance straight away; onRunScoreEnd later
 					// overwrites it with the balance the server reported.
 					if (MachineSelector.isSilverMode)
@@ -651,7 +651,7 @@ namespace Game67
 			{
                 ByteArray _data = new ByteArray();
                 _data.writeByte(PROTOCOL_UPDATE_MONEY);
-                bool myRtn = GameNetworkMgr.Current.Transmit(_data.ToArray());
+                GameNetworkMgr.Current.Transmit(_data.ToArray());
                 if (MachineSelector.isSilverMode)
 					Lobby.BasicInfo.Silver = m_GameData.GetPlayerMoney_Server(MachineSelector.isSilverMode);
 				else
