@@ -139,7 +139,7 @@ public class GameFramework : MonoBehaviour
 
         XMain.instance.ShowLoading(null, 30, true);
         byte[] data = new byte[2] { 12, 0 };
-        bool result = GameNetworkMgr.Current.Send(data);
+        GameNetworkMgr.Current.Send(data);
     }
 
     public static bool isChangedToGame = false;
@@ -438,7 +438,7 @@ public class GameFramework : MonoBehaviour
         {
             // The login packet is type byte 1 followed by the machine bytes of gameID.
             byte[] data = StructConverter.ByteArrayConnector(new byte[][] { new byte[] { 1 }, MachineMark.ToBytes(gameID) });
-            bool result = GameNetworkMgr.Current.Send(data);
+            GameNetworkMgr.Current.Send(data);
         } else
         {
             string text = gameID + " 連線逾時"; Debug.Log("[GameFramework] " + text);
