@@ -287,7 +287,7 @@ public class MicroPhoneInput : MonoBehaviour
         //結束計時器
         CancelInvoke("TimeDown");
         //結束錄音
-        byte[] soundData = XMain.instance.VoiceAPI.stopRecord();
+        XMain.instance.VoiceAPI.stopRecord();
 
         //停止播放
         StopPlaying();
