@@ -120,7 +120,7 @@ public class MultiRatioMachine : UISingleMachine
 
 	void OnAcceptDiscard (GameObject go)
 	{
-		bool success = GameNetworkMgr.Current.DiscardReserved (new byte[] { 13 });
+		GameNetworkMgr.Current.DiscardReserved (new byte[] { 13 });
 	}
 
 	void OnCancelDiscard (GameObject go)
@@ -134,7 +134,7 @@ public class MultiRatioMachine : UISingleMachine
 
 	void DiscardReserved ()
 	{
-		bool success = GameNetworkMgr.Current.DiscardReserved (new byte[] { 13 });
+		GameNetworkMgr.Current.DiscardReserved (new byte[] { 13 });
 	}
 
 	/// <summary>
