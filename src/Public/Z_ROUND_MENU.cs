@@ -230,7 +230,7 @@ namespace Public
 			}
 
             RA += ADD_RA;
-			float ra = SPECIAL_DRAW.FIX_RA( ref RA );
+			SPECIAL_DRAW.FIX_RA( ref RA );
 			
 			// Integer division, so for counts that do not divide 360 the slices do not close the
 			// circle, e.g. 7 gives 51.
