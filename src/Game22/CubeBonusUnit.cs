@@ -152,7 +152,7 @@ namespace Game22
 						this.m_TempVec.x = 0f;
 						// Resetting the rotation drops the shake offset so the cube rests square
 						// on the face chosen by m_iTempY.
-						this.m_TempVec.y = (float)(this.m_iTempY * -90);
+						this.m_TempVec.y = this.m_iTempY * -90;
 						this.m_IconMgr.SetIcon(0, this.TargetIcon);
 						// Face 0 always shows TargetIcon; the other five are random icons from 0
 						// to 5 (Range excludes 6).
@@ -232,8 +232,8 @@ namespace Game22
 					this.m_Frame.SetActive(false);
 					this.m_BoomEffect.SetActive(true);
 					base.StartCoroutine(this.CloseBoomEffect());
-					this.m_TempVec.x = (float)(this.m_iTempX * 180);
-					this.m_TempVec.y = (float)(this.m_iTempY * -90);
+					this.m_TempVec.x = this.m_iTempX * 180;
+					this.m_TempVec.y = this.m_iTempY * -90;
 					this.m_Myself.localEulerAngles = this.m_TempVec;
 					this.m_Myself.localPosition = this.m_vTargetPos;
 					this.m_IconMgr.SetIcon(this.m_iIconPos, this.m_iNextIcon);
@@ -408,8 +408,8 @@ namespace Game22
 				else if (this.m_iTimer == 40)
 				{
 					this.m_Nowdeg = 0f;
-					this.m_TempVec.x = (float)(this.m_iTempX * 180);
-					this.m_TempVec.y = (float)(this.m_iTempY * -90);
+					this.m_TempVec.x = this.m_iTempX * 180;
+					this.m_TempVec.y = this.m_iTempY * -90;
 					this.m_Myself.localEulerAngles = this.m_TempVec;
 					this.m_BoomEffect.SetActive(true);
 					if (!this.isLastThunder)
@@ -466,7 +466,7 @@ namespace Game22
 			this.m_vTargetPos = this.m_vInitPos;
 			// Constant step so the cube arrives in about _AnimTime frames; an _AnimTime of 0
 			// divides by zero.
-			this.m_fMoveSpeed = Vector3.Distance(this.m_Myself.localPosition, this.m_vTargetPos) / (float)this.m_iAnimTime;
+			this.m_fMoveSpeed = Vector3.Distance(this.m_Myself.localPosition, this.m_vTargetPos) / this.m_iAnimTime;
 		}
 
 		/// <summary>
@@ -526,7 +526,7 @@ namespace Game22
 			// Rises in 80 percent of the given time, leaving the remainder for the bob; for
 			// example, 20 gives 16 frames.
 			this.m_iAnimTime = (int)(_MoveTime * 0.8f);
-			this.m_fMoveSpeed = Vector3.Distance(this.m_Myself.localPosition, this.m_vTargetPos) / (float)this.m_iAnimTime;
+			this.m_fMoveSpeed = Vector3.Distance(this.m_Myself.localPosition, this.m_vTargetPos) / this.m_iAnimTime;
 		}
 
 		public void StartChangeMat_HG(int _state)
@@ -576,8 +576,8 @@ namespace Game22
 			}
 			// Wobbles about one degree around the resting pose given by m_iTempX and m_iTempY; the
 			// constant converts degrees to radians.
-			this.m_TempVec.x = (float)(this.m_iTempX * 180) + 1f * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
-			this.m_TempVec.y = (float)(this.m_iTempY * -90) + 1f * Mathf.Cos(this.m_Nowdeg * 0.0174532924f);
+			this.m_TempVec.x = this.m_iTempX * 180 + 1f * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+			this.m_TempVec.y = this.m_iTempY * -90 + 1f * Mathf.Cos(this.m_Nowdeg * 0.0174532924f);
 			this.m_Myself.localEulerAngles = this.m_TempVec;
 		}
 
