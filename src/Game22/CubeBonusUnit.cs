@@ -576,8 +576,8 @@ namespace Game22
 			}
 			// Wobbles about one degree around the resting pose given by m_iTempX and m_iTempY; the
 			// constant converts degrees to radians.
-			this.m_TempVec.x = this.m_iTempX * 180 + 1f * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
-			this.m_TempVec.y = this.m_iTempY * -90 + 1f * Mathf.Cos(this.m_Nowdeg * 0.0174532924f);
+			this.m_TempVec.x = this.m_iTempX * 180 + 1f * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
+			this.m_TempVec.y = this.m_iTempY * -90 + 1f * Mathf.Cos(this.m_Nowdeg * Mathf.Deg2Rad);
 			this.m_Myself.localEulerAngles = this.m_TempVec;
 		}
 
@@ -593,23 +593,23 @@ namespace Game22
 			this.m_TempVec = this.m_vTargetPos;
 			if (_direction == 5)
 			{
-				this.m_TempVec.y += this.i_Radius * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+				this.m_TempVec.y += this.i_Radius * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
 			}
 			else if (_direction == 1)
 			{
-				this.m_TempVec.z -= this.i_Radius * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+				this.m_TempVec.z -= this.i_Radius * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
 			}
 			else if (_direction == 2)
 			{
-				this.m_TempVec.x += this.i_Radius * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+				this.m_TempVec.x += this.i_Radius * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
 			}
 			else if (_direction == 3)
 			{
-				this.m_TempVec.z += this.i_Radius * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+				this.m_TempVec.z += this.i_Radius * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
 			}
 			else if (_direction == 4)
 			{
-				this.m_TempVec.x -= this.i_Radius * Mathf.Sin(this.m_Nowdeg * 0.0174532924f);
+				this.m_TempVec.x -= this.i_Radius * Mathf.Sin(this.m_Nowdeg * Mathf.Deg2Rad);
 			}
 			this.m_Myself.localPosition = this.m_TempVec;
 		}
