@@ -1167,17 +1167,17 @@ namespace Public
 
                     // The latest-session entry uses the labels with index 6. This index overlaps
                     // the history rows whenever m_iCount is more than 6.
-                    Transform tm0 = transform.Find("Bonus/txtBonus" + 6);
-                    if (tm0 != null)
+                    Transform labelTrans = transform.Find("Bonus/txtBonus" + 6);
+                    if (labelTrans != null)
                     {
-                        hNewData.txtBonus = tm0.GetComponent<UILabel>();
+                        hNewData.txtBonus = labelTrans.GetComponent<UILabel>();
                     }
                     if (m_bShowRounds)
                     {
-                        tm0 = transform.Find("Rounds/txtRounds" + 6);
-                        if (tm0 != null)
+                        labelTrans = transform.Find("Rounds/txtRounds" + 6);
+                        if (labelTrans != null)
                         {
-                            hNewData.txtRounds = tm0.GetComponent<UILabel>();
+                            hNewData.txtRounds = labelTrans.GetComponent<UILabel>();
                         }
                     }
                     else
@@ -1185,31 +1185,31 @@ namespace Public
                         hNewData.txtRounds = null; //中文版沒有
                     }
 
-                    tm0 = transform.Find("TotalBet/txtTotalBet" + 6);
-                    if (tm0 != null)
+                    labelTrans = transform.Find("TotalBet/txtTotalBet" + 6);
+                    if (labelTrans != null)
                     {
-                        hNewData.txtTotalBet = tm0.GetComponent<UILabel>();
+                        hNewData.txtTotalBet = labelTrans.GetComponent<UILabel>();
                     }
-                    tm0 = transform.Find("Score/txtScore" + 6);
-                    if (tm0 != null)
+                    labelTrans = transform.Find("Score/txtScore" + 6);
+                    if (labelTrans != null)
                     {
-                        hNewData.txtScore = tm0.GetComponent<UILabel>();
+                        hNewData.txtScore = labelTrans.GetComponent<UILabel>();
                     }
 
                     //場次
                     m_txtNo = transform.Find("TitleSet/txtNo").GetComponent<UILabel>();
                     //勝率
-                    tm0 = transform.Find("WinPro/txtWinPro" + 6);
-                    if (tm0 != null)
+                    labelTrans = transform.Find("WinPro/txtWinPro" + 6);
+                    if (labelTrans != null)
                     {
-                        hNewData.txtWinPro = tm0.GetComponent<UILabel>();
+                        hNewData.txtWinPro = labelTrans.GetComponent<UILabel>();
                     }
 
                     //bonusAve
-                    tm0 = transform.Find("BonusAve/txtBonusAve" + 6);
-                    if (tm0 != null)
+                    labelTrans = transform.Find("BonusAve/txtBonusAve" + 6);
+                    if (labelTrans != null)
                     {
-                        hNewData.txtBonusAve = tm0.GetComponent<UILabel>();
+                        hNewData.txtBonusAve = labelTrans.GetComponent<UILabel>();
                     }
 
                     hNewData.initScore();
