@@ -215,8 +215,8 @@ namespace Public
         {
             string url = Utility.RentetiaUtility.GetFullDownloadPath("GameHelp/" + filename + ".png");
             // The timestamp keeps caches between client and server from returning a stale copy.
-            string url2 = Utility.RentetiaUtility.addTimeStamp(url);
-            WWW www = new WWW(url2);
+            string stampedUrl = Utility.RentetiaUtility.addTimeStamp(url);
+            WWW www = new WWW(stampedUrl);
             while (!www.isDone && string.IsNullOrEmpty(www.error))
             {
                 // On error the file on disk is left untouched, so Load's CRC check fails again and
