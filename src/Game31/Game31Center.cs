@@ -2536,7 +2536,6 @@ namespace Game31
 			// The reply text starts after the command byte. The whole table and every player zone
 			// are reinitialised so a rejected bet leaves nothing on the table.
 			string msg = ByteArray.readString (new ByteArray (data) { position = 1 });
-			string _msg = msg;
 			Reset ();
 
 			m_GameControl.setBtnExitEnabled (true);
@@ -2544,7 +2543,7 @@ namespace Game31
 			for (SetIndex_i = 0; SetIndex_i < 4; SetIndex_i++) {
 				PlayerState [SetIndex_i].ResetChips ();
 			}
-			UIMsgBox.Show (_msg, null, null, MsgBoxType.MsgBoxType_Ok, 0);
+			UIMsgBox.Show (msg, null, null, MsgBoxType.MsgBoxType_Ok, 0);
 			
 			BankerState_m.Initial ();
 			for (SetIndex_i = 0; SetIndex_i < 4; SetIndex_i++) {
