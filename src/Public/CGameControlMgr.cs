@@ -533,10 +533,10 @@ namespace Public
                 if (m_BetEventType == BetEventType.BetEventType_Default || m_bOfflineMode)
                     return;
 
-                var a = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+                var balance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
                 // Opening the bet panel after a spin checks that the repeated bet is still
                 // affordable. If not, the bet is cleared and Play is disabled.
-                if (m_bReBet && a < totalBetValue)
+                if (m_bReBet && balance < totalBetValue)
                 {
                     totalBetValue = 0;
                     setBtnPlayEnabled(false);
