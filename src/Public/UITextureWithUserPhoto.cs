@@ -453,8 +453,7 @@ namespace Public
                 return false;
             }
 
-            bool ret = setTexture(texture);
-            return ret;
+            return setTexture(texture);
         }
 
         /// <summary>
