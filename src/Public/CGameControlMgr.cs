@@ -619,8 +619,8 @@ namespace Public
             // mode, money otherwise.
             if (!m_bOfflineMode)
             {
-                var a = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
-                if (a >= iTotalBet)
+                var balance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+                if (balance >= iTotalBet)
                 {
                     // A zero bet keeps Play disabled and also stops the hold-to-repeat, so holding
                     // the button can't keep firing at zero.
@@ -645,7 +645,7 @@ namespace Public
                     {
                         // This loop ends because m_iBetUnit is positive and the balance is at
                         // least zero. A unit of 0 would make it spin forever.
-                        while (a < iTotalBet)
+                        while (balance < iTotalBet)
                         {
                             iTotalBet -= m_iBetUnit;
                         }
@@ -659,7 +659,7 @@ namespace Public
                     UIMsgBox.Show(szInfo);
                     // Play stays enabled only when the bet left on the panel is non-zero and
                     // affordable. Every failure path also cancels hold-to-repeat.
-                    if (a < totalBetValue || totalBetValue == 0)
+                    if (balance < totalBetValue || totalBetValue == 0)
                     {
                         setBtnPlayEnabled(false);
                     }
@@ -899,8 +899,8 @@ namespace Public
 
             if (!m_bOfflineMode)
             {
-                var a = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
-                if (a >= iTotalBet)
+                var balance = MachineSelector.isSilverMode ? Lobby.BasicInfo.Silver : Lobby.BasicInfo.Money;
+                if (balance >= iTotalBet)
                 {
                     setBtnPlayEnabled(!disabled);
                     m_bReBet = false;
@@ -914,7 +914,7 @@ namespace Public
                     }
                     else if (m_iAddBet == 0)
                     {
-                        while (a < iTotalBet)
+                        while (balance < iTotalBet)
                         {
                             iTotalBet -= m_iBetUnit;
                         }
@@ -926,7 +926,7 @@ namespace Public
                     UIMsgBox.Show(szInfo);
                     // Like SetBetNumber, this decides Play from the value stored on the panel
                     // rather than iTotalBet, the requested amount.
-                    if (a < totalBetValue || totalBetValue == 0)
+                    if (balance < totalBetValue || totalBetValue == 0)
                     {
                         setBtnPlayEnabled(false);
                     }
