@@ -1479,8 +1479,8 @@ namespace Game31
 		/// </summary>
 		public void OnButtonClick (GameObject obj)
 		{
-			var s = obj.name;
-			if (s != null) {
+			var buttonName = obj.name;
+			if (buttonName != null) {
 				if (arp == null) {
 					arp = new Dictionary<string, int  > (12) {
 						{"BtnHistory",0},
@@ -1498,7 +1498,7 @@ namespace Game31
 					};
 				}
 				int i;
-				if (arp.TryGetValue (s, out i)) {
+				if (arp.TryGetValue (buttonName, out i)) {
 					switch (i) {
 					case 0:
 						RecordView.show();
