@@ -225,7 +225,7 @@ namespace Galnevik{
                 float percentA = 0;
                 if (GameData.testTotalGameRound > 0)
                 {
-                    percentA = (float)(totalGetFreeGameCount * 100) / (float)GameData.testTotalGameRound;
+                    percentA = (float)(totalGetFreeGameCount * 100) / GameData.testTotalGameRound;
                 }
                 logStr += " , FreeGame總共獲得次數 " + totalGetFreeGameCount + " 次 , 百分比 : " + percentA + "% \n";
 
@@ -243,7 +243,7 @@ namespace Galnevik{
                 float percentB = 0;
                 if (GameData.testTotalGameRound > 0)
                 {
-                    percentB = (float)(totalGETBonusGameCount * 100) / (float)GameData.testTotalGameRound;
+                    percentB = (float)(totalGETBonusGameCount * 100) / GameData.testTotalGameRound;
                 }
                 logStr += " , BonusGame總共獲得次數 " + totalGETBonusGameCount + " 次 , 百分比 : " + percentB + "% \n";
                 XMainLog("Galnevik", logStr);
