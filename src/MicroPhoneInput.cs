@@ -199,7 +199,7 @@ public class MicroPhoneInput : MonoBehaviour
         if (playAudio.isPlaying)
         {
             // Progress runs from 0 to 1, for example 3 s into a 12 s clip gives 0.25.
-            sliderPlay.value = (float)playAudio.time / playAudio.clip.length;
+            sliderPlay.value = playAudio.time / playAudio.clip.length;
             if (lblStop4Replay != null)
             {
                 lblStop4Replay.text = "點擊停止播放(" + (playAudio.clip.length - playAudio.time).ToString("#00") + "\")";
