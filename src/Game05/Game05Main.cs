@@ -843,7 +843,7 @@ namespace Game05
 
             if (isScroll)
             {
-                int num = 0;
+                int scatterCount = 0;
 
                 //main frame scroll sounds
                 for (int  i = 0;  i < Game05Main.MAX_SLOT_NUM;  i++)
@@ -851,14 +851,14 @@ namespace Game05
                     // Only cells marked by JudgeScroll are animated here, using scatter id 8.
                     if (playScroll[i] == 8)
                     {
-                        num++;
+                        scatterCount++;
                         slots[i].IconAniPlay(8, textureNames[8]);
                         mainFrameEffect.FrameEffectPlay(i, true);
                     }
                 }
 
                 // Five or more scatters play the big-win sound.
-                if (num >= 5)
+                if (scatterCount >= 5)
                 {
 
                     SoundManager.GetInstance.PlayOnce(19); //big scroll win
@@ -1358,13 +1358,13 @@ namespace Game05
         public void JudgeScroll()
         {
             int i = 0;
-            int num = 0;
+            int scatterCount = 0;
 
             for (i = 0; i < Game05Main.MAX_SLOT_NUM; i++)
             {
                 if (mainResult[i] == 8)
                 {
-                    num++;
+                    scatterCount++;
                     playScroll[i] = 8;
                 }
                 else
@@ -1373,10 +1373,10 @@ namespace Game05
                 }
             }
 
-            if (num >= 3)
+            if (scatterCount >= 3)
             {
                 isScroll = true;
-                switch (num)
+                switch (scatterCount)
                 {
                     case 3:
                         winScore += singleLineBet * 10;
@@ -1418,7 +1418,7 @@ namespace Game05
         /// </summary>
         public int JudgeLine(int iLine, int iPos1, int iPos2, int iPos3, int iPos4, int iPos5)
         {
-            int num = 0;
+            int matchCount = 0;
             // Scatters never form a line win. They are paid by JudgeScroll instead.
             if (mainResult[iPos1] != mainResult[iPos2] || mainResult[iPos2] != mainResult[iPos3] || mainResult[iPos1] == 8)
             {
@@ -1427,31 +1427,31 @@ namespace Game05
 
             if (mainResult[iPos3] != mainResult[iPos4])
             {
-                num = 3;
+                matchCount = 3;
             }
             else if (mainResult[iPos4] != mainResult[iPos5])
             {
-                num = 4;
+                matchCount = 4;
             }
             else
             {
-                num = 5;
+                matchCount = 5;
             }
 
-            // num is always at least 3 here, because the early return handles shorter matches.
-            if (num >= 3)
+            // matchCount is always at least 3 here, because the early return handles shorter matches.
+            if (matchCount >= 3)
             {
                 playAnimations[iPos1] = mainResult[iPos1];
                 playAnimations[iPos2] = mainResult[iPos1];
                 playAnimations[iPos3] = mainResult[iPos1];
             }
 
-            if (num >= 4)
+            if (matchCount >= 4)
             {
                 playAnimations[iPos4] = mainResult[iPos1];
             }
 
-            if (num == 5)
+            if (matchCount == 5)
             {
                 playAnimations[iPos5] = mainResult[iPos1];
             }
@@ -1462,113 +1462,113 @@ namespace Game05
             switch (mainResult[iPos1])
             {
                 case 0x00:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 100;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 300;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 1000;
                     }
                     break;
                 case 0x01:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 85;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 250;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 800;
                     }
                     break;
                 case 0x02:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 70;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 200;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 600;
                     }
                     break;
                 case 0x03:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 50;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 150;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 500;
                     }
                     break;
                 case 0x04:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 40;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 120;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 400;
                     }
                     break;
                 case 0x05:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 30;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 90;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 300;
                     }
                     break;
                 case 0x06:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 20;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 60;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 200;
                     }
                     break;
                 case 0x07:
-                    if (num == 3)
+                    if (matchCount == 3)
                     {
                         achieveScore[iLine] += singleLineBet * 10;
                     }
-                    else if (num == 4)
+                    else if (matchCount == 4)
                     {
                         achieveScore[iLine] += singleLineBet * 30;
                     }
-                    else if (num == 5)
+                    else if (matchCount == 5)
                     {
                         achieveScore[iLine] += singleLineBet * 100;
                     }
@@ -1577,7 +1577,7 @@ namespace Game05
                 default:
                     break;
             }
-            return num;
+            return matchCount;
         }
 
         /// <summary>
@@ -2040,11 +2040,11 @@ namespace Game05
         /// Raises bg2 and both wall sprites above the main machine while an extra page is open.
         /// Closing restores bg2 to depth 1 and the walls to -1.
         /// </summary>
-        public void ChangeBG2Depth(bool isChange, int num = 1)
+        public void ChangeBG2Depth(bool isChange, int depth = 1)
         {
             if (isChange)
             {
-                bg2.depth = num;
+                bg2.depth = depth;
                 wallL.depth = 7;
                 wallR.depth = 7;
             }
