@@ -417,149 +417,149 @@ namespace Game39
         /// 3, 4 or 5. Symbols 7 and 8 share the same values. It returns 0 for any other type or
         /// count.
         /// </summary>
-        public float RatingScore(long scoreType, int num)
+        public float RatingScore(long scoreType, int runLength)
         {
             if (scoreType >= 0 && scoreType <= 8)
             {
                 switch (scoreType)
                 {
                     case 0:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 5;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 2;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 1;
                         }
 
                         break;
                     case 1:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 4;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 1.6f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.8f;
                         }
 
                         break;
                     case 2:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 3;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 1.2f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.6f;
                         }
 
                         break;
                     case 3:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 2.5f;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 1f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.5f;
                         }
                         break;
                     case 4:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 2;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 0.8f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.4f;
                         }
 
                         break;
                     case 5:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 1.5f;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 0.6f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.3f;
                         }
                         break;
                     case 6:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 1f;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 0.4f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.2f;
                         }
 
                         break;
                     case 7:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 0.5f;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 0.2f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.1f;
                         }
 
                         break;
                     case 8:
-                        if (num == 5)
+                        if (runLength == 5)
                         {
                             return 0.5f;
                         }
-                        if (num == 4)
+                        if (runLength == 4)
                         {
                             return 0.2f;
                         }
 
-                        if (num == 3)
+                        if (runLength == 3)
                         {
                             return 0.1f;
                         }
