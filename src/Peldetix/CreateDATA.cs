@@ -77,7 +77,7 @@ namespace Peldetix
 
 			List<int> tempGrids = new List<int>();
 			List<int> tempMagicWheel = new List<int>();
-			int num = 0;
+			int fireCount = 0;
 
 			if(iMode == 1)
 			{
@@ -128,22 +128,22 @@ namespace Peldetix
 					tempMagicWheel.Add(_tempdata);
 				}
 
-				// num is 0..99. 0..98 gives 1 or 2 fires, and only 99 gives 3.
-				num = UnityEngine.Random.Range(0, 100);
+				// fireCount first holds a roll of 0..99. 0..98 gives 1 or 2 fires, and only 99 gives 3.
+				fireCount = UnityEngine.Random.Range(0, 100);
 				
-				if (num <= 98)
+				if (fireCount <= 98)
 				{
-					num = UnityEngine.Random.Range(1, 3);
+					fireCount = UnityEngine.Random.Range(1, 3);
 				}
 				else
 				{
-					num = 3;
+					fireCount = 3;
 				}
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				int _temp = -1;
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < fireCount; i++)
 				{
 					_temp = UnityEngine.Random.Range(0, 20);
 					// Rerolls until the position is unused. This ends because at most 3 of the 20
@@ -207,9 +207,9 @@ namespace Peldetix
 
 				// Seven fires are placed in cells 0..5 and 19. Six of them must sit on winning
 				// cells to start the wheel on the first board.
-				num = 7;
+				fireCount = 7;
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				for (int i = 0; i < 6; i++)
 				{
@@ -265,9 +265,9 @@ namespace Peldetix
 					tempMagicWheel.Add(_tempdata);
 				}
 
-				num = 7;
+				fireCount = 7;
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				for (int i = 0; i < 6; i++)
 				{
@@ -323,9 +323,9 @@ namespace Peldetix
 					tempMagicWheel.Add(_tempdata);
 				}
 
-				num = 7;
+				fireCount = 7;
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				for (int i = 0; i < 6; i++)
 				{
@@ -381,9 +381,9 @@ namespace Peldetix
 					tempMagicWheel.Add(_tempdata);
 				}
 
-				num = 7;
+				fireCount = 7;
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				for (int i = 0; i < 6; i++)
 				{
@@ -440,9 +440,9 @@ namespace Peldetix
 				}
 
 				// Mode 6 places no fires, so the wheel cannot start from the opening fires.
-				num = 0;
+				fireCount = 0;
 
-				m_SlotMagicFireGameRoundData.Add((byte)num);
+				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
 				for (int i = 0; i < 0; i++)
 				{
