@@ -1538,28 +1538,28 @@ namespace Peldetix
 			switch (_Icon)
 			{
 				case 0:
-					_Num = this.betMoney * 650 * (int)_Times;
+					_Num = this.betMoney * 650 * _Times;
 					break;
 				case 1:
-					_Num = this.betMoney * 320 * (int)_Times;
+					_Num = this.betMoney * 320 * _Times;
 					break;
 				case 2:
-					_Num = this.betMoney * 160 * (int)_Times;
+					_Num = this.betMoney * 160 * _Times;
 					break;
 				case 3:
-					_Num = this.betMoney * 80 * (int)_Times;
+					_Num = this.betMoney * 80 * _Times;
 					break;
 				case 4:
-					_Num = this.betMoney * 40 * (int)_Times;
+					_Num = this.betMoney * 40 * _Times;
 					break;
 				case 5:
-					_Num = this.betMoney * 20 * (int)_Times;
+					_Num = this.betMoney * 20 * _Times;
 					break;
 				case 6:
-					_Num = this.betMoney * 10 * (int)_Times;
+					_Num = this.betMoney * 10 * _Times;
 					break;
 				case 7:
-					_Num = this.betMoney * 5 * (int)_Times;
+					_Num = this.betMoney * 5 * _Times;
 					break;
 			}
 
