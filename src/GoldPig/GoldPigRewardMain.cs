@@ -72,14 +72,14 @@ namespace GoldPig
       {
         for (int j = 0; j < 10; ++j)
         {
-          GameObject obj = NGUITools.AddChild(m_goEnvelopeLayer, p_pfbEnvelope);
-          if (obj != null)
+          GameObject envelopeObject = NGUITools.AddChild(m_goEnvelopeLayer, p_pfbEnvelope);
+          if (envelopeObject != null)
           {
-            obj.transform.localPosition = new Vector2(j * 104, i * -136);
-            obj.name = (j + i * 10).ToString();
-            GoldPigEnvelope bet = obj.GetComponent<GoldPigEnvelope>();
-            bet.OnBtnClick += OnEnvelopeClick;
-            m_AllEnvelopes.Add(bet);
+            envelopeObject.transform.localPosition = new Vector2(j * 104, i * -136);
+            envelopeObject.name = (j + i * 10).ToString();
+            GoldPigEnvelope envelope = envelopeObject.GetComponent<GoldPigEnvelope>();
+            envelope.OnBtnClick += OnEnvelopeClick;
+            m_AllEnvelopes.Add(envelope);
           }
         }
       }
