@@ -19,11 +19,11 @@ namespace Game39 {
 			this.jumpAni = this.gameObject.GetComponent<JumpAni>();
 		}
 
-		public void IconRateAniPlay(int num, Vector3 startPosValue, BonusIconAni.ImgType iconType, int index) {
+		public void IconRateAniPlay(int rate, Vector3 startPosValue, BonusIconAni.ImgType iconType, int index) {
 			this.isPlayAni = true;
 			// Digits are built with the type set by the previous call, because currentIconType is
 			// only updated after SetNum.
-			this.SetNum(num);
+			this.SetNum(rate);
 			this.jumpAni.Play(startPosValue, index, new JumpAni.onFinished(this.FinishPlay));
 			this.currentIconType = iconType;
 		}
@@ -46,27 +46,27 @@ namespace Game39 {
 				this.currentRateNum[index].ReSet();
 		}
 
-		public void SetNum(int num) {
-			string str = string.Empty;
+		public void SetNum(int rate) {
+			string rateText = string.Empty;
 			// Types other than SPIN and BONUS give an empty string, so no digits are laid out.
 			switch (this.currentIconType) {
 			case BonusIconAni.ImgType.SPIN:
-				str = "A" + (object)num;
+				rateText = "A" + (object)rate;
 				break;
 			case BonusIconAni.ImgType.BONUS:
-				str = "X" + (object)num;
+				rateText = "X" + (object)rate;
 				break;
 			}
 			// The list only grows; extra digits from a longer earlier number keep their last
 			// sprite until reset.
-			while (this.currentRateNum.Count < str.Length)
+			while (this.currentRateNum.Count < rateText.Length)
 				this.currentRateNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.NumPrefab), this.NumPrefab));
 			// Centres the characters around x 0: 2 characters at width 25 sit at -12.5 and 12.5.
-			float x = (float)-((double)str.ToString().Length - 1.0) / 2f * this.widthSpace;
-			for (int index = 0; index < str.ToString().Length; ++index) {
+			float x = (float)-((double)rateText.ToString().Length - 1.0) / 2f * this.widthSpace;
+			for (int index = 0; index < rateText.ToString().Length; ++index) {
 				this.currentRateNum[index].SetPosX(x);
 				x += this.widthSpace;
-				this.currentRateNum[index].SetText(this.spriteNameFront + str.ToString().Substring(index, 1));
+				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.ToString().Substring(index, 1));
 				this.currentRateNum[index].RePlay();
 			}
 		}
