@@ -51,10 +51,10 @@ namespace Game39 {
 			// Types other than SPIN and BONUS give an empty string, so no digits are laid out.
 			switch (this.currentIconType) {
 			case BonusIconAni.ImgType.SPIN:
-				rateText = "A" + (object)rate;
+				rateText = "A" + rate;
 				break;
 			case BonusIconAni.ImgType.BONUS:
-				rateText = "X" + (object)rate;
+				rateText = "X" + rate;
 				break;
 			}
 			// The list only grows; extra digits from a longer earlier number keep their last
@@ -62,11 +62,11 @@ namespace Game39 {
 			while (this.currentRateNum.Count < rateText.Length)
 				this.currentRateNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.NumPrefab), this.NumPrefab));
 			// Centres the characters around x 0: 2 characters at width 25 sit at -12.5 and 12.5.
-			float x = (float)-((double)rateText.ToString().Length - 1.0) / 2f * this.widthSpace;
-			for (int index = 0; index < rateText.ToString().Length; ++index) {
+			float x = (float)-(rateText.Length - 1.0) / 2f * this.widthSpace;
+			for (int index = 0; index < rateText.Length; ++index) {
 				this.currentRateNum[index].SetPosX(x);
 				x += this.widthSpace;
-				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.ToString().Substring(index, 1));
+				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.Substring(index, 1));
 				this.currentRateNum[index].RePlay();
 			}
 		}
