@@ -152,34 +152,34 @@ namespace Game39 {
 			}
 		}
 
-		public void SetNum(long num, BonusIconAni.ImgType iconType) {
+		public void SetNum(long rate, BonusIconAni.ImgType iconType) {
 			this.thisIconType = iconType;
-			string str = string.Empty;
+			string rateText = string.Empty;
 			// Only SPIN and BONUS get a prefix; other types give an empty string and no digit is
 			// laid out.
 			switch (this.thisIconType) {
 			case BonusIconAni.ImgType.SPIN:
-				str = "A" + (object)num;
+				rateText = "A" + (object)rate;
 				break;
 			case BonusIconAni.ImgType.BONUS:
-				str = "X" + (object)num;
+				rateText = "X" + (object)rate;
 				break;
 			}
-			while (this.currentRateNum.Count < str.Length) {
+			while (this.currentRateNum.Count < rateText.Length) {
 				this.currentRateNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.NumPrefab), this.NumPrefab));
 				this.currentglowNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.glowPrefab), this.glowPrefab));
 			}
 			// Centres the characters: 3 characters at width 25 start at -25, giving -25, 0, 25.
-			float x = (float)-((double)str.ToString().Length - 1.0) / 2f * this.widthSpace;
-			for (int index = 0; index < str.ToString().Length; ++index) {
+			float x = (float)-((double)rateText.ToString().Length - 1.0) / 2f * this.widthSpace;
+			for (int index = 0; index < rateText.ToString().Length; ++index) {
 				this.currentRateNum[index].SetPosX(x);
 				this.currentglowNum[index].SetPosX(x);
 				x += this.widthSpace;
-				this.currentRateNum[index].SetText(this.spriteNameFront + str.ToString().Substring(index, 1));
+				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.ToString().Substring(index, 1));
 				if (this.thisIconType == BonusIconAni.ImgType.SPIN) {
-					this.currentglowNum[index].SetText("iconGlow_" + str.ToString().Substring(index, 1));
+					this.currentglowNum[index].SetText("iconGlow_" + rateText.ToString().Substring(index, 1));
 				} else if (this.thisIconType == BonusIconAni.ImgType.BONUS) {
-					this.currentglowNum[index].SetText("coinGlow_" + str.ToString().Substring(index, 1));
+					this.currentglowNum[index].SetText("coinGlow_" + rateText.ToString().Substring(index, 1));
 				}
 				this.currentRateNum[index].RePlay();
 				this.currentglowNum[index].RePlay();
