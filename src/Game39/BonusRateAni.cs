@@ -159,10 +159,10 @@ namespace Game39 {
 			// laid out.
 			switch (this.thisIconType) {
 			case BonusIconAni.ImgType.SPIN:
-				rateText = "A" + (object)rate;
+				rateText = "A" + rate;
 				break;
 			case BonusIconAni.ImgType.BONUS:
-				rateText = "X" + (object)rate;
+				rateText = "X" + rate;
 				break;
 			}
 			while (this.currentRateNum.Count < rateText.Length) {
@@ -170,16 +170,16 @@ namespace Game39 {
 				this.currentglowNum.Add(new BonusRateNum(NGUITools.AddChild(this.gameObject, this.glowPrefab), this.glowPrefab));
 			}
 			// Centres the characters: 3 characters at width 25 start at -25, giving -25, 0, 25.
-			float x = (float)-((double)rateText.ToString().Length - 1.0) / 2f * this.widthSpace;
-			for (int index = 0; index < rateText.ToString().Length; ++index) {
+			float x = (float)-(rateText.Length - 1.0) / 2f * this.widthSpace;
+			for (int index = 0; index < rateText.Length; ++index) {
 				this.currentRateNum[index].SetPosX(x);
 				this.currentglowNum[index].SetPosX(x);
 				x += this.widthSpace;
-				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.ToString().Substring(index, 1));
+				this.currentRateNum[index].SetText(this.spriteNameFront + rateText.Substring(index, 1));
 				if (this.thisIconType == BonusIconAni.ImgType.SPIN) {
-					this.currentglowNum[index].SetText("iconGlow_" + rateText.ToString().Substring(index, 1));
+					this.currentglowNum[index].SetText("iconGlow_" + rateText.Substring(index, 1));
 				} else if (this.thisIconType == BonusIconAni.ImgType.BONUS) {
-					this.currentglowNum[index].SetText("coinGlow_" + rateText.ToString().Substring(index, 1));
+					this.currentglowNum[index].SetText("coinGlow_" + rateText.Substring(index, 1));
 				}
 				this.currentRateNum[index].RePlay();
 				this.currentglowNum[index].RePlay();
