@@ -63,16 +63,16 @@ namespace Game39
         }
 
         /// <summary> 設置數字 </summary>
-        public void SetNum(long num)
+        public void SetNum(long rate)
         {
-            string str = string.Empty;
+            string rateText = string.Empty;
             switch (iconType)
             {
                 case RateType.NON:
-                    str = num.ToString();
+                    rateText = rate.ToString();
                     break;
                 case RateType.MULTIPLICATION: // 乘法
-                    str = "X"+num.ToString();
+                    rateText = "X"+rate.ToString();
                     break;
             }
 
@@ -83,22 +83,22 @@ namespace Game39
 
             // Digit objects are only added, never removed; unused ones keep their last ReSet
             // state.
-            while (currentRateNum.Count < str.Length)
+            while (currentRateNum.Count < rateText.Length)
             {
                 currentRateNum.Add(new BonusRateNum(NGUITools.AddChild(gameObject, NumPrefab), NumPrefab));
             }
 
             // Centres the string around x = 0; for example 3 characters with spacing 25 start at
             // -25, giving -25, 0 and 25.
-            float leftStart = -(str.ToString().Length - 1) / 2f * widthSpace;
+            float leftStart = -(rateText.ToString().Length - 1) / 2f * widthSpace;
 
-            for (int i = 0; i < str.ToString().Length; i++)
+            for (int i = 0; i < rateText.ToString().Length; i++)
             {
                 currentRateNum[i].SetPosX(leftStart);
                 leftStart += widthSpace;
                 // Each character becomes a sprite name, for example "rate_X" or "rate_7", so the
                 // atlas needs a sprite for each one.
-                currentRateNum[i].SetText(spriteNameFront + str.ToString().Substring(i, 1));
+                currentRateNum[i].SetText(spriteNameFront + rateText.ToString().Substring(i, 1));
                 currentRateNum[i].RePlay();
             }
         }
