@@ -90,15 +90,15 @@ namespace Game39
 
             // Centres the string around x = 0; for example 3 characters with spacing 25 start at
             // -25, giving -25, 0 and 25.
-            float leftStart = -(rateText.ToString().Length - 1) / 2f * widthSpace;
+            float leftStart = -(rateText.Length - 1) / 2f * widthSpace;
 
-            for (int i = 0; i < rateText.ToString().Length; i++)
+            for (int i = 0; i < rateText.Length; i++)
             {
                 currentRateNum[i].SetPosX(leftStart);
                 leftStart += widthSpace;
                 // Each character becomes a sprite name, for example "rate_X" or "rate_7", so the
                 // atlas needs a sprite for each one.
-                currentRateNum[i].SetText(spriteNameFront + rateText.ToString().Substring(i, 1));
+                currentRateNum[i].SetText(spriteNameFront + rateText.Substring(i, 1));
                 currentRateNum[i].RePlay();
             }
         }
