@@ -27,10 +27,10 @@ namespace Game39
 		// ========== Constructor ==========
 
 		// Constructor
-		public SlotIcon (GameObject obj)
+		public SlotIcon (GameObject iconObject)
 		{
-			trans = obj.transform;
-			sprite = obj.GetComponent<UISprite> ();
+			trans = iconObject.transform;
+			sprite = iconObject.GetComponent<UISprite> ();
 		}
 
 		// ========== Public ==========
