@@ -68,7 +68,7 @@ namespace Game39 {
 			} else {
 				if (this.iconType != BonusIconAni.ImgType.BONUS)
 					return;
-				bool flag = this.rateAni.Play();
+				this.rateAni.Play();
 			}
 		}
 
