@@ -73,7 +73,7 @@ namespace Game39 {
 		}
 
 		public void MaryIconFrame1IsActive(bool isActive) {
-			if (!((UnityEngine.Object)this.maryIconFrame1 != (UnityEngine.Object)null))
+			if (!(this.maryIconFrame1 != null))
 				return;
             this.maryIconFrame1.alpha = (isActive ? 1 : 0);
         }
