@@ -92,7 +92,7 @@ namespace Game64{
 			if(m_dicPlayerInfos.ContainsKey (playerName)){
 				
 				PlayerUnit uiPlayer = m_dicPlayerInfos[playerName];
-				bool flag = m_dicPlayerInfos.Remove (playerName);
+				m_dicPlayerInfos.Remove (playerName);
 				// DestroyImmediate is used so the child count seen by fresh and Reposition is
 				// already updated.
 				GameObject.DestroyImmediate (uiPlayer.gameObject);
