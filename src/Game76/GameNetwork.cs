@@ -19,7 +19,7 @@ namespace Game76
 
 		public override void distroiedACK(string Reason)
 		{
-			bool flag = XMain.instance.LoadSceneWithLoading("Lobby");
+			XMain.instance.LoadSceneWithLoading("Lobby");
 		}
 
 		public override void tick()
