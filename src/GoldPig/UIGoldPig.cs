@@ -214,13 +214,13 @@ namespace GoldPig
 				if (this.m_iTickTime >= 60)
 				{
 					this.m_InfoPage.Hide();
-					GameObject gameObject = NGUITools.AddChild(base.gameObject, this.p_pfbRewardMain);
-					gameObject.transform.localPosition = this.p_pfbRewardMain.transform.localPosition;
-					GoldPigRewardMain component = gameObject.GetComponent<GoldPigRewardMain>();
-					component.SetResult(ref this.m_ResultInfo);
-					EventDelegate.Add(component.m_btnClose.onClick, delegate
+					GameObject rewardObject = NGUITools.AddChild(base.gameObject, this.p_pfbRewardMain);
+					rewardObject.transform.localPosition = this.p_pfbRewardMain.transform.localPosition;
+					GoldPigRewardMain rewardMain = rewardObject.GetComponent<GoldPigRewardMain>();
+					rewardMain.SetResult(ref this.m_ResultInfo);
+					EventDelegate.Add(rewardMain.m_btnClose.onClick, delegate
 					{
-						this.OnRewardBtnCloseClick(gameObject);
+						this.OnRewardBtnCloseClick(rewardObject);
 					});
 					// Step goes to 0 but m_ResultListening is already null, so heart updates
 					// resume while the reward screen is open; the mask set in OnBtnGameClick
@@ -263,7 +263,7 @@ namespace GoldPig
 			{
 				NGUITools.SetActive(this.m_spBrand.gameObject, false);
 				NGUITools.SetActive(this.m_Pig.gameObject, true);
-				bool flag = false;
+				bool showBottomFrame = false;
 				if (this.p_BaseInfo.Lv < 30)
 				{
 					this.m_Pig.SetType(GoldPig.PigType.Normal);
@@ -274,7 +274,7 @@ namespace GoldPig
 					NGUITools.SetActive(this.m_btnGame.gameObject, false);
 					this.m_spBottomFrame.spriteName = "lock";
 					this.m_spBottomFrame.MakePixelPerfect();
-					flag = true;
+					showBottomFrame = true;
 				}
 				else if (this.m_PigInfo.HeartNum.Value < 0)
 				{
@@ -284,7 +284,7 @@ namespace GoldPig
 					NGUITools.SetActive(this.m_btnGame.gameObject, false);
 					this.m_spBottomFrame.spriteName = "already";
 					this.m_spBottomFrame.MakePixelPerfect();
-					flag = true;
+					showBottomFrame = true;
 				}
 				else if (this.m_PigInfo.HeartNum.Value < 10)
 				{
@@ -304,7 +304,7 @@ namespace GoldPig
 					NGUITools.SetActive(this.m_btnGame.gameObject, true);
 					this.m_btnGame.isEnabled = false;
 				}
-				NGUITools.SetActive(this.m_spBottomFrame.gameObject, flag);
+				NGUITools.SetActive(this.m_spBottomFrame.gameObject, showBottomFrame);
 			}
 			else
 			{
