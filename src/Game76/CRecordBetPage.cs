@@ -53,17 +53,17 @@ namespace Game76
 		{
 			if (this.mData != null && this.mData.Count > 0)
 			{
-				CRecordBetItem[] componentsInChildren = displayer.GetComponentsInChildren<CRecordBetItem>(true);
-				int num = 0;
-				while (num < componentsInChildren.Length)
+				CRecordBetItem[] betItems = displayer.GetComponentsInChildren<CRecordBetItem>(true);
+				int itemIndex = 0;
+				while (itemIndex < betItems.Length)
 				{
-					componentsInChildren[num].initRecordBetItem();
+					betItems[itemIndex].initRecordBetItem();
 					this.m_temp = this.mData[dataIndex];
 					if (this.m_temp != null)
 					{
-						componentsInChildren[num].setItems(this.m_temp);
+						betItems[itemIndex].setItems(this.m_temp);
 					}
-					num++;
+					itemIndex++;
 				}
 			}
 		}
@@ -77,20 +77,20 @@ namespace Game76
 			int i = 0;
 			while (i < this.m_List.m_Container.transform.childCount)
 			{
-				GameObject gameObject = this.m_List.m_Container.transform.GetChild(i).gameObject;
+				GameObject rowObject = this.m_List.m_Container.transform.GetChild(i).gameObject;
 				int childCount = this.m_List.m_Container.transform.GetChild(i).childCount;
-				CRecordBetItem[] componentsInChildren = gameObject.GetComponentsInChildren<CRecordBetItem>();
+				CRecordBetItem[] betItems = rowObject.GetComponentsInChildren<CRecordBetItem>();
 				for (int j = 0; j < childCount; j++)
 				{
-					if (componentsInChildren[j] != null)
+					if (betItems[j] != null)
 					{
-						componentsInChildren[j].OnClickIndex += new CRecordBetItem.Delegate(this.OnClick);
+						betItems[j].OnClickIndex += new CRecordBetItem.Delegate(this.OnClick);
 					}
 					// Only the first iIndex containers are reset here; the rest keep their state
 					// until repaintAsk fills them.
 					if (i < this.iIndex)
 					{
-						componentsInChildren[j].initRecordBetItem();
+						betItems[j].initRecordBetItem();
 					}
 				}
 				i++;
