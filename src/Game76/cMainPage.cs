@@ -261,9 +261,9 @@ namespace Game76 {
 			}
 			// With 1 quiz three placeholders show; with 4 or more none do. m_fake must hold at
 			// least four sprites.
-			int num = 4 - count;
-			if(num>=0){
-				for(int i=0;i<num;i++){
+			int placeholderCount = 4 - count;
+			if(placeholderCount>=0){
+				for(int i=0;i<placeholderCount;i++){
 					m_fake[i].gameObject.SetActive(true);
 				}
 			}
