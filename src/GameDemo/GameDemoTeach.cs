@@ -1005,9 +1005,9 @@ namespace GameDemo
         /// <summary>
         /// Only the close button advances the script; paging left or right just plays a sound.
         /// </summary>
-        private void OnBtnHelpClick(GameObject obj)
+        private void OnBtnHelpClick(GameObject button)
         {
-            switch (obj.name)
+            switch (button.name)
             {
                 case "BtnClose":
                     m_CGameControlMgr.PlaySoundCloseInfo();
