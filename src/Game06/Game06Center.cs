@@ -206,9 +206,9 @@ namespace Game06
                 Lobby.BasicInfo.BackEnabled = true;
         }
 
-        public void OnButtonClick(GameObject obj)
+        public void OnButtonClick(GameObject button)
         {
-            string objName = obj.name;
+            string objName = button.name;
             
             switch (objName)
             {
