@@ -87,9 +87,9 @@ namespace Game20
         {
             startGame();
         }
-        public void OnBtnClick(GameObject obj)
+        public void OnBtnClick(GameObject button)
         {
-            switch (obj.name)
+            switch (button.name)
             {
                 case "BtnStart":
                     startGame();
@@ -497,12 +497,12 @@ namespace Game20
         {
             ByteArray g = new ByteArray(data);
 
-            string str = string.Empty;
+            string bytesText = string.Empty;
             for (int i = 0; i < data.Length; i++)
             {
-                str += data[i] + ",";
+                bytesText += data[i] + ",";
             }
-            Debug.Log(str);
+            Debug.Log(bytesText);
             // Test packets follow the reply layout: byte 0 is the command and byte 1 is the bet.
             g.position = 1;
             m_FrameMachina.m_iSingleBet = g.readUnsignedByte();
