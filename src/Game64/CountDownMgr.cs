@@ -10,27 +10,27 @@ namespace Game64
         public UIWidget m_widget;
         public UISprite[] m_sprNums;
 
-        public void SetNumber(int num)
+        public void SetNumber(int seconds)
         {
             // Values outside 0 to 99 are ignored and the previous number stays.
-            if (num < 0 || num > 99)
+            if (seconds < 0 || seconds > 99)
                 return;
 
-            if (num < 10)
+            if (seconds < 10)
             {
                 m_sprNums[0].alpha = 1f;
                 m_sprNums[1].alpha = 0f;
                 m_sprNums[2].alpha = 0f;
                 // Needs sprites named Text_0 to Text_9 in the atlas.
-                m_sprNums[0].spriteName = "Text_" + num;
+                m_sprNums[0].spriteName = "Text_" + seconds;
             }
             else
             {
                 m_sprNums[0].alpha = 0f;
                 m_sprNums[1].alpha = 1f;
                 m_sprNums[2].alpha = 1f;
-                m_sprNums[1].spriteName = "Text_" + num / 10;
-                m_sprNums[2].spriteName = "Text_" + num % 10;
+                m_sprNums[1].spriteName = "Text_" + seconds / 10;
+                m_sprNums[2].spriteName = "Text_" + seconds % 10;
             }
         }
 
