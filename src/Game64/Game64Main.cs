@@ -1547,9 +1547,9 @@ namespace Game64
 			}
 		}
 
-		private void OnInfoBtnClick(GameObject obj)
+		private void OnInfoBtnClick(GameObject button)
 		{
-			switch(obj.name)
+			switch(button.name)
 			{
 			case "BtnClose":
 				SoundMgr.m_Instance.PlaySound (m_GameControlMgr.m_soundBtnCloseInfo);
