@@ -208,9 +208,7 @@ namespace Game06
 
         public void OnButtonClick(GameObject button)
         {
-            string objName = button.name;
-            
-            switch (objName)
+            switch (button.name)
             {
                 case "BtnBet":
                     OnBetClick();
