@@ -99,10 +99,10 @@ namespace PachiSlot.CutsceneTool
         {
             List<Transform> roots = new List<Transform>();
 
-            TrackGroup[] list = mCutscene.GetTrackGroups();
-            for (int i = 0; i < list.Length; ++i)
+            TrackGroup[] trackGroups = mCutscene.GetTrackGroups();
+            for (int i = 0; i < trackGroups.Length; ++i)
             {
-                var group = (list[i] as ActorTrackGroup);
+                var group = (trackGroups[i] as ActorTrackGroup);
                 if (null != group)
                 {
                     Transform actor = group.Actor;
@@ -118,7 +118,7 @@ namespace PachiSlot.CutsceneTool
                     continue;
                 }
 
-                var multiGroup = (list[i] as MultiActorTrackGroup);
+                var multiGroup = (trackGroups[i] as MultiActorTrackGroup);
                 if (null != multiGroup)
                 {
                     List<Transform> actors = multiGroup.Actors;
