@@ -178,8 +178,8 @@ namespace Game11
         {
             // When len exceeds the value's digit count, zeros pad the front. For example, 7 with
             // len 4 gives "0007".
-            string str = value.ToString().PadLeft(len, '0');
-            return int.Parse(str.Substring(index, 1));
+            string digits = value.ToString().PadLeft(len, '0');
+            return int.Parse(digits.Substring(index, 1));
         }
 
         UISprite AddSprite(GameObject go)
