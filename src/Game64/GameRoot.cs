@@ -37,11 +37,11 @@ namespace Game64{
 			Debug.Log(msg);
 		}
 		public void PrintLog(string msg, byte[] data){
-			string str = string.Empty;
+			string bytesText = string.Empty;
 			for(int i=0; i<data.Length; i=i+1){
-				str = (str + data[i]) + ",";
+				bytesText = (bytesText + data[i]) + ",";
 			}
-			this.PrintLog((msg + " , data : ") + str);
+			this.PrintLog((msg + " , data : ") + bytesText);
 		}
 		
 		void Awake ()
