@@ -60,14 +60,14 @@ namespace Game11{
                 sprTable.name = (i + 1).ToString();
                 CTableUnit tableUnit = sprTable.gameObject.AddComponent<CTableUnit>();
 
-                string[] str = new string[10];
+                string[] spriteNames = new string[10];
                 for (int a = 0; a < 10; a++)
                 {
-                    str[a] = "table_n" + (a);
+                    spriteNames[a] = "table_n" + (a);
                 }
 
                 CImgNum imgNumber = Game.m_Res.createWidget<CImgNum>("imgNum", 0, 50, sprTable.gameObject, 5);
-                imgNumber.init(iuniqueSeatpic, str, new Vector2(36f, 48f), i + 1, false, CImgNum.Align.Center, 2);
+                imgNumber.init(iuniqueSeatpic, spriteNames, new Vector2(36f, 48f), i + 1, false, CImgNum.Align.Center, 2);
                 imgNumber.transform.localPosition = new Vector3(0, 76);
 
                 CPlanetMachineUnit[] aryUnit = new CPlanetMachineUnit[8];
