@@ -99,9 +99,9 @@ namespace Game11
 
 			int iAddCount = iCount - m_listNum.Count;
 			for (int i = 0; i < iAddCount; ++i) {
-				DrawBase num = Game.m_Res.createDraw<DrawBase>("Num", Game.m_Res.m_atlas_01, "n0", 0, 0, m_numGroup.gameObject, m_numGroup.depth);
-				num.visible = false;
-				m_listNum.Add( num );
+				DrawBase numDraw = Game.m_Res.createDraw<DrawBase>("Num", Game.m_Res.m_atlas_01, "n0", 0, 0, m_numGroup.gameObject, m_numGroup.depth);
+				numDraw.visible = false;
+				m_listNum.Add( numDraw );
 			}
 		}
 
