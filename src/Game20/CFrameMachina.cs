@@ -228,7 +228,7 @@ namespace Game20
                 ((CFrameSingleUnit)this.m_aryFrames[j]).m_bAniStop = true;
                 for (int i = 0; i < 4; i++)
                 {
-                    int num = ((CFrameSingleUnit)this.m_aryFrames[j]).m_aryScenes.Add(NGUITools.RandomRange(0, 26));
+                    ((CFrameSingleUnit)this.m_aryFrames[j]).m_aryScenes.Add(NGUITools.RandomRange(0, 26));
                 }
                 ((CFrameSingleUnit)this.m_aryFrames[j]).m_aryScenes[0] = (int)iresult[j];
             }
