@@ -180,15 +180,15 @@ namespace Game05
 			// Centres the row on x = 0: for "X25", 3 characters give a first x of -88, then 0 and
 			// 88. The integer division drops the half step for even lengths, so "X5" sits at -44
 			// only because (2-1)/2 gives 0, placing it at 0 and 88.
-			float x = (float)(-(float)(text.ToString().Length - 1) / 2) * this.widthSpace;
-			for (int i = 0; i < text.ToString().Length; i++)
+			float x = -(float)(text.Length - 1) / 2 * this.widthSpace;
+			for (int i = 0; i < text.Length; i++)
 			{
 				this.multupleNum[i].SetPosX(x);
 				this.multupleNum[i].SetSize(this.NumUISprite.width, this.NumUISprite.height);
 				x += this.widthSpace;
 				// Each character selects the sprite "win_" plus itself, so the atlas needs "win_X"
 				// and "win_0" to "win_9", plus "win_-" for negative values.
-				this.multupleNum[i].SetText(text.ToString().Substring(i, 1));
+				this.multupleNum[i].SetText(text.Substring(i, 1));
 				this.multupleNum[i].RePlay();
 			}
 		}
