@@ -569,20 +569,20 @@ namespace GameDemo
                     {
                         if (mode.Length < 5) continue;
 
-                        int i2;
+                        int textIndex;
                         float x, y;
-                        if (!int.TryParse(mode[1], out i2) ||
+                        if (!int.TryParse(mode[1], out textIndex) ||
                             !float.TryParse(mode[2], out x) ||
                             !float.TryParse(mode[3], out y))
                         {
                             continue;
                         }
 
-                        if (i2 >= text.Length) continue;
+                        if (textIndex >= text.Length) continue;
 
-                        text[i2].transform.localPosition = new Vector3(x, y);
-                        text[i2].text = mode[4].Replace("\\n", Environment.NewLine);
-                        text[i2].gameObject.SetActive(true);
+                        text[textIndex].transform.localPosition = new Vector3(x, y);
+                        text[textIndex].text = mode[4].Replace("\\n", Environment.NewLine);
+                        text[textIndex].gameObject.SetActive(true);
                     }
                     else if (mode[0].Equals("click"))
                     {
