@@ -54,7 +54,7 @@ namespace Game39 {
 				if (this.currentAniState == 1) {
 					// Stop check runs before the step, so the frame that reaches 1.3 is applied
 					// and the next frame stops growth.
-					if ((double)this.currentSizeX >= 1.29999995231628 && (double)this.currentSizeY >= 1.29999995231628) {
+					if (this.currentSizeX >= 1.29999995231628 && this.currentSizeY >= 1.29999995231628) {
 						this.isUpdate = false;
 						this.Ani1Stop();
 					}
@@ -74,7 +74,7 @@ namespace Game39 {
 				} else if (this.currentAniState == 2) {
 					// Ani2Stop resets state and scale, yet the rest of this frame still runs;
 					// fixSize skips it because isUpdate is now false.
-					if ((double)this.currentSizeX <= 1.0 && (double)this.currentSizeY <= 1.0) {
+					if (this.currentSizeX <= 1.0 && this.currentSizeY <= 1.0) {
 						this.isUpdate = false;
 						this.Ani2Stop();
 					}
@@ -94,7 +94,7 @@ namespace Game39 {
 					if (this.currentAniState != 3)
 						return;
 					this.time += 1f;
-					if ((double)this.time <= 30.0)
+					if (this.time <= 30.0)
 						return;
 					this.Ani2Stop();
 				}
