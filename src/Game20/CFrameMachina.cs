@@ -301,7 +301,7 @@ namespace Game20
             this.darkenAllSlot();
             if (this.m_resultAnimate.position < this.m_resultAnimate.Count)	//!< 預測過大則重置
             {
-                int t_type = (int)this.m_resultAnimate.readUnsignedByte();
+                int t_type = this.m_resultAnimate.readUnsignedByte();
                 // Only peeks at the type byte. The position is stepped back so the type is read
                 // again and stored as byte 0 of dd, which tick later reads as dd[0].
                 m_resultAnimate.position--;
@@ -319,7 +319,7 @@ namespace Game20
 
                     this.m_LineShower.gameObject.SetActive(true);
                     // Types 201 to 220 map to lines 1 to 20, for example 207 gives line 7.
-                    this.setLine((int)this.dd[0] - 200);
+                    this.setLine(this.dd[0] - 200);
                     this.m_iAnimateDelay = 0;
                     this.m_iAnimateName = 1;
                     m_mother.playSound(4);
@@ -335,12 +335,12 @@ namespace Game20
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G1位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G2位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G3位置
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).brighten();
 
                     this.m_iAnimateDelay = 0;
                     this.m_iAnimateName = 2;
@@ -356,14 +356,14 @@ namespace Game20
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G2位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G3位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G4位置
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[5]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[5]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[5]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[5]]).brighten();
 
                     this.m_iAnimateDelay = 0;
                     this.m_iAnimateName = 2;
@@ -380,16 +380,16 @@ namespace Game20
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G3位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G4位置
                     this.dd.writeByte(this.m_resultAnimate.readUnsignedByte());	//!< G5位置
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[2]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[3]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[4]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[5]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[5]]).brighten();
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[6]]).m_iAnimateType = 5;
-                    ((CFrameSingleUnit)this.m_aryFrames[(int)this.dd[6]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[2]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[3]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[4]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[5]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[5]]).brighten();
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[6]]).m_iAnimateType = 5;
+                    ((CFrameSingleUnit)this.m_aryFrames[this.dd[6]]).brighten();
 
                     this.m_iAnimateDelay = 0;
                     this.m_iAnimateName = 2;
@@ -411,7 +411,7 @@ namespace Game20
                         // change are counted in iWorkingCount, which MissionWork compares against.
                         if (this.dd[j] != 255)
                         {
-                            ((CFrameSingleUnit)this.m_aryFrames[j - 3]).setCurrentStyle((int)this.dd[j]);
+                            ((CFrameSingleUnit)this.m_aryFrames[j - 3]).setCurrentStyle(this.dd[j]);
                             ((CFrameSingleUnit)this.m_aryFrames[j - 3]).m_iAnimateType = 4;
                             iWorkingCount++;
                         }
@@ -794,7 +794,7 @@ namespace Game20
                         {
                             // The multiplier is a big-endian 16-bit value. For example bytes 1 and
                             // 4 give 260, so a single bet of 5 records 1300.
-                            this.m_HistoryMachina.pushRecord(t_interval, t_colum, this.m_iSingleBet * (long)((int)(this.dd[2] * 256 + this.dd[3])), t_line_style);
+                            this.m_HistoryMachina.pushRecord(t_interval, t_colum, this.m_iSingleBet * (this.dd[2] * 256 + this.dd[3]), t_line_style);
                         }
                     }
                     else if (this.m_iAnimateDelay == 31)
@@ -833,7 +833,7 @@ namespace Game20
                         }
                         // For example type 234 with count 2 and a single bet of 5 records 5 × 400
                         // × 2 = 4000.
-                        this.m_HistoryMachina.pushRecord(0, (int)this.dd[0] - 230, this.m_iSingleBet * (long)t_type * (long)((int)this.dd[1]), (int)this.dd[1]);
+                        this.m_HistoryMachina.pushRecord(0, this.dd[0] - 230, this.m_iSingleBet * t_type * this.dd[1], this.dd[1]);
                         this.darkenAllSlot();
                     }
                     else if (this.m_iAnimateDelay == 51)
@@ -847,7 +847,7 @@ namespace Game20
                     this.m_iAnimateDelay++;
                     if (this.m_iAnimateDelay == 1)
                     {
-                        this.m_ContinueKotoba.setRound((int)this.dd[2]);
+                        this.m_ContinueKotoba.setRound(this.dd[2]);
                         // Four or more rounds flag the main game as a bonus. The sound plays from
                         // two rounds up.
                         if (this.dd[2] >= 4)
@@ -861,13 +861,13 @@ namespace Game20
                         this.m_spritrKotoba.alpha = 1f;
                         // The banner is shown only when it is not already visible and at least one
                         // round is awarded.
-                        if (this.m_spritrKotoba.isVisible == false && (int)this.dd[2] > 0)
+                        if (this.m_spritrKotoba.isVisible == false && this.dd[2] > 0)
                         {
                             this.m_ContinueKotoba.gameObject.SetActive(true);
                         }
                         // Records the single bet times 2 times byte 1. For example byte 1 = 3 with
                         // a bet of 5 records 30.
-                        this.m_HistoryMachina.pushRecord(9, 5, this.m_iSingleBet * 2L * (long)((int)this.dd[1]), 1);
+                        this.m_HistoryMachina.pushRecord(9, 5, this.m_iSingleBet * 2L * this.dd[1], 1);
                     }
                     else if (this.m_iAnimateDelay >= 29 && this.m_iAnimateDelay <= 37)
                     {
