@@ -69,7 +69,7 @@ namespace Game20
                 UIWidget t_frameWidget = transform.root.Find("Game20Main/Frame/FrameUnit" + turn.ToString()).gameObject.GetComponent<UIWidget>();
                 t_frameWidget.depth = 1;
                 this.m_FrameSingleUnit = t_frameWidget.GetComponentInChildren<CFrameSingleUnit>();
-                this.m_FrameSingleUnit.transform.localPosition = new Vector3((float)iPosX, iPosY - (float)turn * 129f, 0f);
+                this.m_FrameSingleUnit.transform.localPosition = new Vector3(iPosX, iPosY - turn * 129f, 0f);
                 this.m_FrameSingleUnit.initFrameSingleUnit(t_frameWidget.name, this);
                 this.m_FrameSingleUnit.setToInitialStatus();
                 m_aryFrames.Add(this.m_FrameSingleUnit);
@@ -82,7 +82,7 @@ namespace Game20
                 this.m_FrameSingleUnit = t_frameWidget.GetComponentInChildren<CFrameSingleUnit>();
                 // Three-frame columns sit between the rows of the four-frame columns. Their y is
                 // 59 − turn × 129, giving 59, −70 and −199 against 123, −6, −135 and −264.
-                this.m_FrameSingleUnit.transform.localPosition = new Vector3((float)iPosX + 111f, 59f - (float)(turn + 1) * 129f + 129, 0f);
+                this.m_FrameSingleUnit.transform.localPosition = new Vector3(iPosX + 111f, 59f - (turn + 1) * 129f + 129, 0f);
                 this.m_FrameSingleUnit.initFrameSingleUnit(t_frameWidget.name, this);
                 this.m_FrameSingleUnit.setToInitialStatus();
                 m_aryFrames.Add(this.m_FrameSingleUnit);
@@ -95,7 +95,7 @@ namespace Game20
                 this.m_FrameSingleUnit = t_frameWidget.GetComponentInChildren<CFrameSingleUnit>();
                 // Columns are 111 apart in x. For example, the third column sits at 137 + 222 =
                 // 359.
-                this.m_FrameSingleUnit.transform.localPosition = new Vector3((float)iPosX + 222f, iPosY - (float)turn * 129f, 0f);
+                this.m_FrameSingleUnit.transform.localPosition = new Vector3(iPosX + 222f, iPosY - turn * 129f, 0f);
                 this.m_FrameSingleUnit.initFrameSingleUnit(t_frameWidget.name, this);
                 this.m_FrameSingleUnit.setToInitialStatus();
                 m_aryFrames.Add(this.m_FrameSingleUnit);
@@ -106,7 +106,7 @@ namespace Game20
                 UIWidget t_frameWidget = transform.root.Find("Game20Main/Frame/FrameUnit" + iCount.ToString()).gameObject.GetComponent<UIWidget>();
                 t_frameWidget.depth = 1;
                 this.m_FrameSingleUnit = t_frameWidget.GetComponentInChildren<CFrameSingleUnit>();
-                this.m_FrameSingleUnit.transform.localPosition = new Vector3((float)iPosX + 333f, 59f - (float)(turn + 1) * 129f + 129, 0f);
+                this.m_FrameSingleUnit.transform.localPosition = new Vector3(iPosX + 333f, 59f - (turn + 1) * 129f + 129, 0f);
                 this.m_FrameSingleUnit.initFrameSingleUnit(t_frameWidget.name, this);
                 this.m_FrameSingleUnit.setToInitialStatus();
                 m_aryFrames.Add(this.m_FrameSingleUnit);
@@ -117,7 +117,7 @@ namespace Game20
                 UIWidget t_frameWidget = transform.root.Find("Game20Main/Frame/FrameUnit" + iCount.ToString()).gameObject.GetComponent<UIWidget>();
                 t_frameWidget.depth = 1;
                 this.m_FrameSingleUnit = t_frameWidget.GetComponentInChildren<CFrameSingleUnit>();
-                this.m_FrameSingleUnit.transform.localPosition = new Vector3((float)iPosX + 444f, iPosY - (float)turn * 129f, 0f);
+                this.m_FrameSingleUnit.transform.localPosition = new Vector3(iPosX + 444f, iPosY - turn * 129f, 0f);
                 this.m_FrameSingleUnit.initFrameSingleUnit(t_frameWidget.name, this);
                 this.m_FrameSingleUnit.setToInitialStatus();
                 m_aryFrames.Add(this.m_FrameSingleUnit);
