@@ -74,7 +74,7 @@ public float m_iHfixHeight = 61.5f;
         m_mother = mother;
 
         // 建立物件 Item ( Icon )     ----------------------------------------------
-        m_ItemAni = (GameObject)Instantiate(m_prefabIcon);
+        m_ItemAni = Instantiate(m_prefabIcon);
         m_ItemAni.name = "IconAni";
 
         m_ItemAni.transform.parent = this.gameObject.transform;
@@ -88,7 +88,7 @@ public float m_iHfixHeight = 61.5f;
         m_spriteIcon.depth = 2   ;
 
         // 建立框框 FrameAni   ----------------------------------------------
-        m_FrameAni = (GameObject)Instantiate(m_prefabFrame0);
+        m_FrameAni = Instantiate(m_prefabFrame0);
         m_FrameAni.name = "m_FrameAni";
         m_FrameAni.transform.parent = this.gameObject.transform;
         m_FrameAni.transform.localPosition = new Vector3(0, 0, 0);
@@ -180,8 +180,8 @@ public float m_iHfixHeight = 61.5f;
     public void setCurrentStyle(int style) {
         // A style packs color and item as color*9+item, so 0..26 covers three colors; 20 gives
         // color 2, item 2.
-        m_iCurrentColor = (int)style/9;
-        m_iCurrentItem = (int)style%9;
+        m_iCurrentColor = style/9;
+        m_iCurrentItem = style%9;
     }
 
 
@@ -346,7 +346,7 @@ public float m_iHfixHeight = 61.5f;
                 m_iStep++;
                 // Explosion runs at half speed, so step 12 comes after 24 ticks; the tile then
                 // falls straight into entry (type 3), which restarts from size 0.
-                if ((int)m_iStep == 1) {
+                if (m_iStep == 1) {
                     brighten();
                     // 爆破效果陳現
                     if (m_ExplosionAni.activeSelf ==false){
@@ -357,10 +357,10 @@ public float m_iHfixHeight = 61.5f;
                     
                 }
                     //外觀
-                else  if ((int)m_iStep == 11) {
+                else  if (m_iStep == 11) {
                     setCurrentSize(0);
                 }
-                else if ((int)m_iStep == 12) { 
+                else if (m_iStep == 12) { 
                     m_iStep = 0;
                     m_mother.MissionWork(1);
                     m_iAnimateType = 3;
@@ -370,13 +370,13 @@ public float m_iHfixHeight = 61.5f;
         }
         else if ( m_iAnimateType == 5) {        // super  2013/3/25
                 m_iStep++;
-                if ((int)m_iStep == 1) {
+                if (m_iStep == 1) {
                     if (m_StarAni.activeSelf ==false){
                         NGUITools.SetActive(m_StarAni,true);
                     }
                     
                 }
-            else if ((int)m_iStep == 60)
+            else if (m_iStep == 60)
             {
                     NGUITools.SetActive(m_StarAni,false);
                     m_iStep = 0;
