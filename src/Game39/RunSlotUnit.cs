@@ -285,7 +285,7 @@ namespace Game39
 		public void IsSpeedUp (bool isAdd)
 		{
 			// Top speed is 85 with the speed-up and 70 otherwise.
-			maxSpeed = isAdd ? (int)85 : 70;
+			maxSpeed = isAdd ? 85 : 70;
 		}
 		
 		public void SlotUpdate ()
@@ -406,7 +406,7 @@ namespace Game39
 			// The bounce keeps the cell near its landing row: the offset is -102 plus the decaying
 			// speed times the sine of a step count, and with speed cut to 30% each frame it falls
 			// below 1.5 within a few frames.
-			mainItemPosition.y = (float)(-m_ItemSize + m_Speed * System.Math.Sin ((double)degree));
+			mainItemPosition.y = (float)(-m_ItemSize + m_Speed * System.Math.Sin (degree));
 			
 			degree = degree + 1;
 			
