@@ -261,7 +261,7 @@ namespace Peldetix
 
                 for (index_i = 0; index_i < 20; ++index_i)
                 {
-                    ShowSlotData.Add((int)data.readUnsignedByte());
+                    ShowSlotData.Add(data.readUnsignedByte());
                 }                
 
             }
