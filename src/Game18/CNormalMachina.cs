@@ -50,7 +50,7 @@ namespace Game18
             {
                 //ノーマルカード作る
                 GameObject NormalCard;
-                NormalCard = (GameObject)Instantiate(m_mother.m_PrefabCard);
+                NormalCard = Instantiate(m_mother.m_PrefabCard);
                 NormalCard.transform.parent = gameObject.transform;
                 NormalCard.transform.localScale = new Vector3(1f, 1f, 1f);
                 // Every card starts at the same off-screen point on the left; setMoveX gives each
@@ -83,7 +83,7 @@ namespace Game18
                 int ikk = m_arySelectCard.Add(this.m_SelectCard);
 
                 //カードライティング
-                m_cardLight = (GameObject)Instantiate(m_mother.m_prefabCardLight);
+                m_cardLight = Instantiate(m_mother.m_prefabCardLight);
                 m_cardLight.transform.parent = gameObject.transform;
                 m_cardLight.transform.localScale = new Vector3(1f, 1f, 1f);
                 m_cardLight.transform.localPosition = new Vector3(-415 + i * 208, -130f, 0f);
