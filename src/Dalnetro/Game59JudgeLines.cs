@@ -282,133 +282,133 @@ namespace Dalnetro
         /// Symbols 6 to 8 pay only in the base game, so free-game lookups for them, and any unknown
         /// symbol or count, return 0.
         /// </summary>
-        public float RatingScore(Int32 scoreType, Int32 num)
+        public float RatingScore(Int32 scoreType, Int32 count)
         {
             if (!m_bFreeGame)
             {
 					switch(scoreType)
 					{
 					case 0:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 36f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 18;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 9;
                     }
 						break;
 					case 1:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 18f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 9;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 4.5f;
                     }
 						break;
 					case 2:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 9.2f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 4.6f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 2.3f;
                     }break;
 					case 3:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 4.8f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 2.4f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 1.2f;
                     }
 						break;
 					case 4:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 2.4f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 1.2f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 0.6f;
                     }
 						break;
 					case 5:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 1.2f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 0.6f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 0.3f;
                     }
 				break;
 					case 6:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 0.6f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 0.3f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 0.15f;
                     }
 						break;
 					case 7:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 0.4f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 0.2f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 0.1f;
                     }
 						break;
 					case 8:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 0.2f;
                     }
-                    if (num == 4)
+                    if (count == 4)
                     {
                         return 0.1f;
                     }
-                    if (num == 3)
+                    if (count == 3)
                     {
                         return 0.05f;
                     }
@@ -420,85 +420,85 @@ namespace Dalnetro
                 switch (scoreType)
                 {
                     case 0:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 20f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 4;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 2;
                         }
                         break;
                     case 1:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 10f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 2;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 1f;
                         }
                         break;
                     case 2:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 5f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 1;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.5f;
                         }
                         break;
                     case 3:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 1.5f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 0.5f;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.25f;
                         }
                         break;
                     case 4:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 0.9f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 0.3f;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.15f;
                         }
                         break;
                     case 5:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 0.6f;
                         }
-                        if (num == 4)
+                        if (count == 4)
                         {
                             return 0.2f;
                         }
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.1f;
                         }
