@@ -74,19 +74,19 @@ namespace Dalnetro
         {
             if (m_bRunNum)
             {
-                Coroutine croutine = CoroutineMgr.GetInstance.StartCoroutine(RunNumPlay());
+                CoroutineMgr.GetInstance.StartCoroutine(RunNumPlay());
                 m_bRunNum = false;
             }
         }
-        public void SetNum(int num, bool isRunNum = false)
+        public void SetNum(int total, bool isRunNum = false)
         {
             m_sStrScroe = string.Empty;
             m_iSaveScore = 0;
 
             // Only the difference from the previous total is counted up, so totals should not
             // decrease; a negative difference makes the coroutine run zero steps.
-            m_iGetScore = num - m_iCurrentTotal;
-            m_iCurrentTotal = num;
+            m_iGetScore = total - m_iCurrentTotal;
+            m_iCurrentTotal = total;
 
             m_bRunNum = isRunNum;
             if (!m_bRunNum)
@@ -100,12 +100,12 @@ namespace Dalnetro
                 m_Play = true;
             }
         }
-        public void SetFloatNum(float num, bool isRunNum = false)
+        public void SetFloatNum(float total, bool isRunNum = false)
         {
             m_sStrScroe = string.Empty;
             m_iSaveScore = 0;
 
-            m_fCurrentTotal = num;
+            m_fCurrentTotal = total;
 
             m_bRunNum = false;
             if (!m_bRunNum)
@@ -136,12 +136,12 @@ namespace Dalnetro
                 m_Play = true;
             }
         }
-        public void SetFloatNumForTotal(float num, bool isRunNum = false)
+        public void SetFloatNumForTotal(float total, bool isRunNum = false)
         {
             m_sStrScroe = string.Empty;
             m_iSaveScore = 0;
 
-            m_fCurrentTotal = num;
+            m_fCurrentTotal = total;
 
             m_bRunNum = isRunNum;
             if (!m_bRunNum)
