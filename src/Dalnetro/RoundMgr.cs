@@ -30,13 +30,13 @@ namespace Dalnetro
 		{
 		}
 
-		public void SetOutLight(int num)
+		public void SetOutLight(int count)
 		{
 			for (int i = 0; i < this.m_outLight.Length; i++)
 			{
-				// The first num lights get the "0" sprite and the rest "1"; num 0 gives all "1",
-				// num 3 or more gives all "0".
-				if (i <= num - 1)
+				// The first count lights get the "0" sprite and the rest "1"; count 0 gives all "1",
+				// count 3 or more gives all "0".
+				if (i <= count - 1)
 				{
 					this.m_outLight[i].spriteName = this.m_sOutLightName + "0";
 				}
@@ -47,11 +47,11 @@ namespace Dalnetro
 			}
 		}
 
-		public void SetStriketLight(int num)
+		public void SetStriketLight(int count)
 		{
 			for (int i = 0; i < this.m_strikeLight.Length; i++)
 			{
-				if (i <= num - 1)
+				if (i <= count - 1)
 				{
 					this.m_strikeLight[i].spriteName = this.m_sStrikeLightName + "0";
 				}
