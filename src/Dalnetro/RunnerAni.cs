@@ -467,7 +467,7 @@ namespace Dalnetro
 				}
 				// Clip name is the path index padded to two digits, so index 4 plays the "04"
 				// clip.
-				bool flag = this.m_firballAni.Play("BG_Account_Fireball_" + this.m_iPathIndex.ToString("00"));
+				this.m_firballAni.Play("BG_Account_Fireball_" + this.m_iPathIndex.ToString("00"));
 			}
 		}
 
