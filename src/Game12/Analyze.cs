@@ -187,7 +187,7 @@ namespace Game12
 				}
 			}
 			bool closed = !HasMeld(arr);
-			string str = string.Empty;
+			string waits = string.Empty;
 			foreach (int tile in AllTiles())
 			{
 				if (held[tile] >= 4)
@@ -197,11 +197,11 @@ namespace Game12
 				count[tile]++;
 				if (IsWin(count, closed))
 				{
-					str += tile.ToString("D2");
+					waits += tile.ToString("D2");
 				}
 				count[tile]--;
 			}
-			return str;
+			return waits;
 		}
 
 		private static Mahjong Find(List<Mahjong> arr, int value)
