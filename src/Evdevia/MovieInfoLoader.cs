@@ -19,19 +19,19 @@ namespace Evdevia
             string[] strCutscene = new string[0];
             // Each record spans 18 fields, split on tab, newline or character code 23; the loop
             // runs while at least 18 more fields remain, so a trailing partial record is dropped.
-            string[] strArray = asset.text.Split(Convert.ToChar(23), '\t', '\n');
+            string[] fields = asset.text.Split(Convert.ToChar(23), '\t', '\n');
             // For example, 37 fields give records at index 0 and 18 only, since 36 <= 37 - 18
             // fails.
-            for (int index = 0; index <= strArray.Length - 18; index += 18)
+            for (int index = 0; index <= fields.Length - 18; index += 18)
             {
                 MovieInfo info = new MovieInfo();
-                info.SerialNumber = strArray[index];
-                info.PrizeNumber = strArray[index + 1];
-                info.type = strArray[index + 2];
+                info.SerialNumber = fields[index];
+                info.PrizeNumber = fields[index + 1];
+                info.type = fields[index + 2];
 
                 // A bet cell of "A-B" yields cutscene A with extra args B; a cell without a dash
                 // keeps the whole text and leaves the extra args unset.
-                strCutscene = strArray[index + 4].Split('-');
+                strCutscene = fields[index + 4].Split('-');
                 if (strCutscene.Length >= 2)
                 {
                     info.BetCutscene = strCutscene[0];
@@ -42,7 +42,7 @@ namespace Evdevia
                     info.BetCutscene = strCutscene[0];
                 }
 
-                strCutscene = strArray[index + 5].Split('-');
+                strCutscene = fields[index + 5].Split('-');
                 if (strCutscene.Length >= 2)
                 {
                     info.StartCutscene = strCutscene[0];
@@ -53,9 +53,9 @@ namespace Evdevia
                     info.StartCutscene = strCutscene[0];
                 }
 
-                info.Stop1Cutscene = strArray[index + 6];
-                info.Stop2Cutscene = strArray[index + 7];
-                info.Stop3Cutscene = strArray[index + 8];
+                info.Stop1Cutscene = fields[index + 6];
+                info.Stop2Cutscene = fields[index + 7];
+                info.Stop3Cutscene = fields[index + 8];
 
                 // The buffer is reused for every record, so ToArray below must copy it before the
                 // next Clear.
@@ -66,7 +66,7 @@ namespace Evdevia
                 {
                     // Entries with fewer than three dash parts are skipped, and a serial of "0"
                     // marks an empty slot.
-                    strCutscene = strArray[i].Split('-');
+                    strCutscene = fields[i].Split('-');
                     if (strCutscene.Length >= 3)
                     {
                         if (strCutscene[0].Equals("0"))
