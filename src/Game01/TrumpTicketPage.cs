@@ -123,8 +123,8 @@ namespace Game01
 
 			int ind = 0;
 			int randomInt = 0;
-			int num;
-			int FirstNum = 0;
+			int pick;
+			int lastPick = 0;
 			
 			// Each pick is removed, so it can never repeat the previous one; the retry only acts
 			// on the first pick, trying up to five times to avoid slot 0.
@@ -135,15 +135,15 @@ namespace Game01
 				{
 					ind++;
 					randomInt = Random.Range(0, Prize.Count);
-					num = Prize[randomInt];
-				}while(num == FirstNum && ind < 5);
+					pick = Prize[randomInt];
+				}while(pick == lastPick && ind < 5);
 				
-				var removeSucceeded = Prize.Remove((byte) num);			
-				FirstNum = num;
+				Prize.Remove((byte) pick);			
+				lastPick = pick;
 				
-				showPrizes.Add(num);
+				showPrizes.Add(pick);
 								
-				if(stop == num)
+				if(stop == pick)
 				{
 					RoultteStopIndex = i;			
 				}
