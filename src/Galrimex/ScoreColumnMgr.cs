@@ -164,11 +164,11 @@ namespace Galrimex
 			m_BigScore.Clear ();
 		}
 
-		public void PowerAdd(int num)
+		public void PowerAdd(int amount)
 		{
 			// Adding is capped so the meter never goes above 10; when it is already full nothing
 			// starts.
-			if ( m_iPower + num > m_iTotalPower )
+			if ( m_iPower + amount > m_iTotalPower )
 			{
 				m_iTemp = m_iTotalPower - m_iPower ;
 
@@ -177,7 +177,7 @@ namespace Galrimex
 			}
 			else
 			{
-				m_iTemp = num;
+				m_iTemp = amount;
 			}
 
 
@@ -186,16 +186,16 @@ namespace Galrimex
 				m_PowerEffect [m_iPower + i].SetActive (true);
 
 			m_enuType = enuType.AddPower;
-			// The sound plays only for a positive num, though a zero or negative num still enters
+			// The sound plays only for a positive amount, though a zero or negative amount still enters
 			// AddPower.
-			if(num >0)
+			if(amount >0)
 				SoundMgr.m_Instance.PlaySound (0, 1);
 		}
 
-		public void PowerMinus(int num)
+		public void PowerMinus(int amount)
 		{
 			// Removal is limited to the current power; with no power left nothing starts.
-			if (m_iPower - num < 0)
+			if (m_iPower - amount < 0)
 			{
 				m_iTemp = m_iPower ;
 				if (m_iTemp <= 0)
@@ -203,13 +203,13 @@ namespace Galrimex
 			}
 			else
 			{
-				m_iTemp = num;
+				m_iTemp = amount;
 			}
 
 			m_fAlpha = 1;
 			m_iTimer = 0;
 			m_enuType = enuType.MinusPower;
-			if(num >0)
+			if(amount >0)
 				SoundMgr.m_Instance.PlaySound (0, 1);
 		}
 
