@@ -73,9 +73,9 @@ namespace Game12
 
 		private int GetBase()
 		{
-			int num = 100;
-			int.TryParse(baseNum.text, out num);
-			return num > 0 ? num : 100;
+			int baseValue = 100;
+			int.TryParse(baseNum.text, out baseValue);
+			return baseValue > 0 ? baseValue : 100;
 		}
 
 		/// <summary>
