@@ -108,12 +108,12 @@ namespace Game12
 			
 			// A listening player gets no claim buttons; only the waiting tiles are recorded.
 			if ( this.mother.playerListen.isVisible ) {
-				string str = this.mother.analyze.IsListen( this.mother.playerMa, 13, true ) ;	
+				string waits = this.mother.analyze.IsListen( this.mother.playerMa, 13, true ) ;	
 				
 				// IsListen returns tile codes two characters each, so a string of length 6 gives
 				// three entries; an odd trailing character is dropped.
-				for ( this.i= 0; this.i< (str.Length/2); this.i++ ) {
-					this.mother.allListenMaType.Add ( str.Substring (this.i*2, 2) ) ;
+				for ( this.i= 0; this.i< (waits.Length/2); this.i++ ) {
+					this.mother.allListenMaType.Add ( waits.Substring (this.i*2, 2) ) ;
 				}
 				
 				// A hidden slot 13 means the player holds no drawn tile, so the server is told

@@ -60,7 +60,7 @@ namespace Game12
 		public void PutMaStop () {
 			this.accepTick = false;
 			
-			string str = string.Empty ;
+			string waits = string.Empty ;
 			
 			this.mother.comMa[13].mahjongState.SetName ( "99" ) ;
 			
@@ -69,7 +69,7 @@ namespace Game12
 			this.mother.okButton.isEnabled = true;
 
 			int NowDondenNum = 0 ;
-			bool torf = int.TryParse( this.mother.dondenNum.text , out NowDondenNum);
+			int.TryParse( this.mother.dondenNum.text , out NowDondenNum);
 			if(NowDondenNum > 0 )
 	        {
 				if( this.mother.allMaAction.GetComOcean () < 19 )
@@ -144,7 +144,7 @@ namespace Game12
 				}
 				else if ( this.mother.allMaAction.GetPlayerOcean () == 19 ) {
 					this.mother.okButton.isEnabled = false ;
-					str = this.mother.analyze.IsListen ( this.mother.playerMa, 13, false ) ;
+					waits = this.mother.analyze.IsListen ( this.mother.playerMa, 13, false ) ;
 					this.mother.setChange ( false );
 				
 					// Clear empties the old buffers, but cb and bb are then replaced by new
@@ -153,7 +153,7 @@ namespace Game12
 					this.bb.Clear() ;
 					this.cb.Clear() ;
 				
-					this.cb = ByteArray.writeString(str);
+					this.cb = ByteArray.writeString(waits);
 					this.bb = this.mother.allMaAction.GetMaType();
 				
 					this.kk.writeByte(12);
@@ -180,13 +180,13 @@ namespace Game12
 					
 					if ( !this.mother.goalButton.isEnabled ) {
 						this.mother.okButton.isEnabled = false ;	
-						str = this.mother.analyze.IsListen ( this.mother.playerMa, 13, false ) ;
+						waits = this.mother.analyze.IsListen ( this.mother.playerMa, 13, false ) ;
 						
 						this.kk.Clear () ;
 						this.bb.Clear () ;
 						this.cb.Clear () ;
 					
-						this.cb = ByteArray.writeString(str);
+						this.cb = ByteArray.writeString(waits);
 						this.bb = this.mother.allMaAction.GetMaType();
 					
 						this.kk.writeByte(12);
