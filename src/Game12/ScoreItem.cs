@@ -82,57 +82,57 @@ namespace Game12
         {
             // The code needs at least four characters, or Substring throws. The first two pick the
             // category and the next two give a one-based number.
-            string ss = str.Substring(0, 2);
-            string sub = str.Substring(2, 2);
-            int sd = 0;
-            // If the number does not parse, sd stays 0, and a category that subtracts 1 then
+            string category = str.Substring(0, 2);
+            string numberText = str.Substring(2, 2);
+            int number = 0;
+            // If the number does not parse, number stays 0, and a category that subtracts 1 then
             // indexes -1 and throws.
-            bool b = int.TryParse(sub, out sd);
+            int.TryParse(numberText, out number);
 
-            if (ss == "01")
+            if (category == "01")
             {
-                Score1.spriteName = Score1Pic[sd-1];
+                Score1.spriteName = Score1Pic[number-1];
                 Score1.gameObject.SetActive(true);
                 Score2.gameObject.SetActive(false);
                 Score3.gameObject.SetActive(false);
             }
-            else if (ss == "02")
+            else if (category == "02")
             {
-                Score2.spriteName = Score2Pic[sd-1];
+                Score2.spriteName = Score2Pic[number-1];
                 Score1.gameObject.SetActive(false);
                 Score2.gameObject.SetActive(true);
                 Score3.gameObject.SetActive(false);
             }
             else
             {
-                if (ss == "03")
+                if (category == "03")
                 {
-                    Score3.spriteName = Score3Pic[sd - 1];
+                    Score3.spriteName = Score3Pic[number - 1];
                 }
-                else if (ss == "05")
+                else if (category == "05")
                 {
                     // Codes "05" and "06" ignore the number and use fixed entries "0304" and
                     // "0305".
                     Score3.spriteName = Score3Pic[3];
                 }
-                else if (ss == "06")
+                else if (category == "06")
                 {
                     Score3.spriteName = Score3Pic[4];
                 }
-                else if (ss == "13")
+                else if (category == "13")
                 {
                     // These categories map into later ranges of the third list. For example,
                     // "1301" gives index 5, which is "0306", and "1501" gives index 23, which is
                     // "0324".
-                    Score3.spriteName = Score3Pic[sd + 4];
+                    Score3.spriteName = Score3Pic[number + 4];
                 }
-                else if (ss == "14")
+                else if (category == "14")
                 {
-                    Score3.spriteName = Score3Pic[sd + 20];
+                    Score3.spriteName = Score3Pic[number + 20];
                 }
-                else if (ss == "15")
+                else if (category == "15")
                 {
-                    Score3.spriteName = Score3Pic[sd + 22];
+                    Score3.spriteName = Score3Pic[number + 22];
                 }
                 // Any other category still shows the third slot, keeping whatever sprite it last
                 // had.
