@@ -205,9 +205,9 @@ namespace Galrimex
                 }
                 else if (m_iChanceGameGet == 153)
                 {
-                    int num = data[Index];
+                    int levelCount = data[Index];
                     Index++;
-                    for (i = 0; i < num; i++)
+                    for (i = 0; i < levelCount; i++)
                     {
                         m_BonusGet.Add(data[Index]);
                         Index++;
