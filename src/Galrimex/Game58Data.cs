@@ -226,7 +226,7 @@ namespace Galrimex
 
                         // All levels but the last are added to the total; the last score is drawn
                         // at random instead and is not added.
-                        if (i != num - 1)
+                        if (i != levelCount - 1)
                         {
                             m_iTotalGameScore += m_BonusPassScore[i];
                         }
