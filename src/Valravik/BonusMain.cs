@@ -305,8 +305,7 @@ namespace Valravik
 			   
 			    	int index = this.m_GameData.getBonuslineTypeList (this.m_GameData.getBonusIndexFirst ());
 			    	this.iClearCount = index;
-			    	int num = 6;
-                    m_BubbleCtrl.setNowBubbleState(num, this.iClearCount, 1);
+                    m_BubbleCtrl.setNowBubbleState(6, this.iClearCount, 1);
                     m_slotPanel.fillAll(m_GameData.BonusPanelResult());
             this.m_bRunStart = false;	
 		    }
@@ -578,8 +577,7 @@ namespace Valravik
                     {
                         this.iClearCount = newIndex;
                         index++;
-                        int num = 4;
-                        m_BubbleCtrl.setNowBubbleStateShine(num, this.iClearCount, index);
+                        m_BubbleCtrl.setNowBubbleStateShine(4, this.iClearCount, index);
                     }
 
                     m_slotPanel.setBoomList();
