@@ -31,7 +31,7 @@ namespace Valravik
 
         public void reSet()
         {
-            bool flag = this.m_Ani.Play("bigwin");
+            this.m_Ani.Play("bigwin");
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Valravik
         /// </summary>
         private void onBigWinInEnd()
         {
-            bool flag = this.m_Ani.Play("bigwin_stay");
+            this.m_Ani.Play("bigwin_stay");
             if (this.m_funBigWinInOver != null)
             {
                 this.m_funBigWinInOver(4);
@@ -47,7 +47,7 @@ namespace Valravik
 
             // Runs on CoroutineMgr rather than this component, so disabling this object does not
             // stop the pending score.
-            Coroutine coroutine = CoroutineMgr.GetInstance.StartCoroutine(this.PlayScore());
+            CoroutineMgr.GetInstance.StartCoroutine(this.PlayScore());
         }
 
         private IEnumerator PlayScore()
@@ -59,7 +59,7 @@ namespace Valravik
 
         private void PlayBigWinOut()
         {
-            bool flag = this.m_Ani.Play("bigwin_end");
+            this.m_Ani.Play("bigwin_end");
         }
 
         private void onBigWinOutEnd()
@@ -74,7 +74,7 @@ namespace Valravik
         private void onAddOver(int index)
         {
             this.m_Score.BigWinSound(false);
-            Coroutine coroutine = CoroutineMgr.GetInstance.StartCoroutine(this.goMoveScore(index));
+            CoroutineMgr.GetInstance.StartCoroutine(this.goMoveScore(index));
         }
 
         private IEnumerator goMoveScore(int index)
