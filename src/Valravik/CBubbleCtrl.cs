@@ -221,9 +221,9 @@ namespace Valravik
 				// The int overload of Random.Range excludes the upper bound, so k is 0 to j-1; at
 				// j = 0 it returns 0 and the slot swaps with itself.
 				int k = UnityEngine.Random.Range(0, j);
-				int num = bubbleRandomArr[k];
+				int swap = bubbleRandomArr[k];
 				bubbleRandomArr[k] = bubbleRandomArr[j];
-				bubbleRandomArr[j] = num;
+				bubbleRandomArr[j] = swap;
 			}
 		}
 
