@@ -52,11 +52,9 @@ namespace Valravik {
         //判定是否播放完成.
         public bool bIsPlayEnd {
             get {
-                bool b1 = this.mActive;
-                bool b2 = this.bPlayOnce;
                 // Reports finished only when playback is off, no start is pending, and no stop-at
                 // frame is waiting.
-                if (!b1 && !b2 && !bStopAtOnce)
+                if (!this.mActive && !this.bPlayOnce && !bStopAtOnce)
                 {
                     return true;
                 }
