@@ -148,7 +148,7 @@ namespace Game07
         #region Send
         public void Send(byte[] bt)
         {
-            bool flag = GameNetworkMgr.Current.Send(bt);
+            GameNetworkMgr.Current.Send(bt);
         }
         #endregion
         #region 初始化資料  遊戲中接收到其他訊息 LaunchGame()              (如 牌桌、SLOT)
@@ -1374,7 +1374,7 @@ namespace Game07
                     });
             // The leading zero byte shifts every index by one, so recv[k] is data[k-1]; the result
             // text starts at data byte 20 and runs to the end of the packet.
-            string str = Public.TextTool.safeGetUTF16String(recv, 21, recv.Length - 21);
+            string dataText = Public.TextTool.safeGetUTF16String(recv, 21, recv.Length - 21);
             for (ik = 4; ik <= 11; ik++)
             {
                 // Bytes 2 to 9 of the shifted buffer (data bytes 1 to 8) become the numbers shown
@@ -1385,7 +1385,7 @@ namespace Game07
             // multiplier do not carry over from the previous spin.
             m_iAthenaCount = 0;
             m_iSlotBase = 1;
-            m_sDataString = str;
+            m_sDataString = dataText;
             m_iLineJPScore = ByteUtility.ToInt32(recv[10], recv[11], recv[12], recv[13]);
             m_iAthena7JPScore = ByteUtility.ToInt24(recv[14], recv[15], recv[16]);
             m_iPlayerMoney = ByteUtility.ToInt32(recv[17], recv[18], recv[19], recv[20]);
