@@ -90,24 +90,24 @@ namespace Valravik
 	    public event FUNDEF_GameOver m_FUNOver
 	    {
 		    add {
-			    FUNDEF_GameOver fUNDEF_GameOver = this.m_onGameOver;
-			    FUNDEF_GameOver fUNDEF_GameOver2;
+			    FUNDEF_GameOver current = this.m_onGameOver;
+			    FUNDEF_GameOver expected;
 			    do {
-				    fUNDEF_GameOver2 = fUNDEF_GameOver;
+				    expected = current;
 				    // This is a lock-free subscribe: it retries until no other thread has swapped
 				    // the delegate between the read and the CompareExchange.
-				    fUNDEF_GameOver = System.Threading.Interlocked.CompareExchange<FUNDEF_GameOver> (ref this.m_onGameOver, (FUNDEF_GameOver)Delegate.Combine (fUNDEF_GameOver2, value), fUNDEF_GameOver);
-			    } while (fUNDEF_GameOver != fUNDEF_GameOver2);
+				    current = System.Threading.Interlocked.CompareExchange<FUNDEF_GameOver> (ref this.m_onGameOver, (FUNDEF_GameOver)Delegate.Combine (expected, value), current);
+			    } while (current != expected);
 		    }
 		    remove {
-			    FUNDEF_GameOver fUNDEF_GameOver = this.m_onGameOver;
-			    FUNDEF_GameOver fUNDEF_GameOver2;
+			    FUNDEF_GameOver current = this.m_onGameOver;
+			    FUNDEF_GameOver expected;
 			    do {
-				    fUNDEF_GameOver2 = fUNDEF_GameOver;
+				    expected = current;
 				    // This is the same retry loop as add, using Delegate.Remove. Removing a
 				    // handler that was never added leaves the list unchanged.
-				    fUNDEF_GameOver = System.Threading.Interlocked.CompareExchange<FUNDEF_GameOver> (ref this.m_onGameOver, (FUNDEF_GameOver)Delegate.Remove (fUNDEF_GameOver2, value), fUNDEF_GameOver);
-			    } while (fUNDEF_GameOver != fUNDEF_GameOver2);
+				    current = System.Threading.Interlocked.CompareExchange<FUNDEF_GameOver> (ref this.m_onGameOver, (FUNDEF_GameOver)Delegate.Remove (expected, value), current);
+			    } while (current != expected);
 			    return;
 		    }
 	    }
@@ -115,23 +115,23 @@ namespace Valravik
 	    public event FUNDEF_AddScore m_FUNAddScore
 	    {
 		    add {
-			    FUNDEF_AddScore fUNDEF_AddScore = this.m_onAddScore;
-			    FUNDEF_AddScore fUNDEF_AddScore2;
+			    FUNDEF_AddScore current = this.m_onAddScore;
+			    FUNDEF_AddScore expected;
 			    do {
-				    fUNDEF_AddScore2 = fUNDEF_AddScore;
+				    expected = current;
 				    // This is the same lock-free combine as m_FUNOver, applied to the add-score
 				    // delegate.
-				    fUNDEF_AddScore = System.Threading.Interlocked.CompareExchange<FUNDEF_AddScore> (ref this.m_onAddScore, (FUNDEF_AddScore)Delegate.Combine (fUNDEF_AddScore2, value), fUNDEF_AddScore);
-			    } while (fUNDEF_AddScore != fUNDEF_AddScore2);
+				    current = System.Threading.Interlocked.CompareExchange<FUNDEF_AddScore> (ref this.m_onAddScore, (FUNDEF_AddScore)Delegate.Combine (expected, value), current);
+			    } while (current != expected);
 			    return;
 		    }
 		    remove {
-			    FUNDEF_AddScore fUNDEF_AddScore = this.m_onAddScore;
-			    FUNDEF_AddScore fUNDEF_AddScore2;
+			    FUNDEF_AddScore current = this.m_onAddScore;
+			    FUNDEF_AddScore expected;
 			    do {
-				    fUNDEF_AddScore2 = fUNDEF_AddScore;
-				    fUNDEF_AddScore = System.Threading.Interlocked.CompareExchange<FUNDEF_AddScore> (ref this.m_onAddScore, (FUNDEF_AddScore)Delegate.Remove (fUNDEF_AddScore2, value), fUNDEF_AddScore);
-			    } while (fUNDEF_AddScore != fUNDEF_AddScore2);
+				    expected = current;
+				    current = System.Threading.Interlocked.CompareExchange<FUNDEF_AddScore> (ref this.m_onAddScore, (FUNDEF_AddScore)Delegate.Remove (expected, value), current);
+			    } while (current != expected);
 			    return;
 		    }
 	    }
