@@ -503,7 +503,7 @@ namespace Dalnetro
             // m_iRunRowCount.
             m_iIconStopCount++;
 
-            AudioSource tempOnce = SoundManager.GetInstance.PlayOnce((int)LocalSoundId.SE014);//Secstop
+            SoundManager.GetInstance.PlayOnce((int)LocalSoundId.SE014);//Secstop
         }
 
         public void SetLine(int[] lineIndex)
@@ -521,7 +521,7 @@ namespace Dalnetro
                 }
             }
 
-            AudioSource tempOnce = SoundManager.GetInstance.PlayOnce((int)LocalSoundId.SE030);//LINE(1)加音
+            SoundManager.GetInstance.PlayOnce((int)LocalSoundId.SE030);//LINE(1)加音
 
             m_game59Main.m_linePanel.alpha = 1.0f;
             m_game59Main.m_drawLineMgr.RunLine(m_LineList);
