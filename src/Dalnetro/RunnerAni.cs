@@ -179,7 +179,7 @@ namespace Dalnetro
 					{
 						if (this.m_bLastRunner)
 						{
-							AudioSource audioSource = SoundManager.GetInstance.PlayOnce(32);
+							SoundManager.GetInstance.PlayOnce(32);
 						}
 						Game59Main.instance.m_bonusGame.BasebagRateAniPlay(this.m_iPathIndex - 1, true);
 						this.m_iRunnerScore.Add(Game59Main.instance.m_bonusGame.GetbasebagRate(this.m_iPathIndex - 1));
@@ -213,7 +213,7 @@ namespace Dalnetro
 							this.m_iMoveTick = 0;
 							if (this.m_bLastRunner)
 							{
-								AudioSource audioSource2 = SoundManager.GetInstance.PlayOnce(32);
+								SoundManager.GetInstance.PlayOnce(32);
 							}
 						}
 					}
