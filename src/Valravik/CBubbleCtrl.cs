@@ -118,7 +118,7 @@ namespace Valravik
 
 			iNowFillTotal = 0;
 			CandyRandom();
-			Coroutine co = CoroutineMgr.GetInstance.StartCoroutine(resetBubble());
+			CoroutineMgr.GetInstance.StartCoroutine(resetBubble());
 		}
 		IEnumerator resetBubble()
 		{
@@ -176,7 +176,7 @@ namespace Valravik
 			m_aryBubble[iNowIndex].setShineBubble();
 			iBoomNowCount = now;
 
-			Coroutine co = CoroutineMgr.GetInstance.StartCoroutine(PlayNum(clearCount));
+			CoroutineMgr.GetInstance.StartCoroutine(PlayNum(clearCount));
 		}
 
 		public void setNowBubbleState(int index, int clearCount,int now)
@@ -201,7 +201,7 @@ namespace Valravik
 
 		public void RecoverOver()
 		{
-			Coroutine co = CoroutineMgr.GetInstance.StartCoroutine(PlayTaste());
+			CoroutineMgr.GetInstance.StartCoroutine(PlayTaste());
 		}
 
 		IEnumerator PlayTaste()
@@ -342,7 +342,7 @@ namespace Valravik
 					m_aryObj[bubbleRandomArr[iCount]].gameObject.SetActive(true);
 					if (bSound)
 					{
-						AudioSource source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(39), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1.0f, false);
+						SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(39), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1.0f, false);
 					}
 					
 					iCount++;
