@@ -32,7 +32,7 @@ namespace Valravik
 		{
 			setPos(iTime);
 			round_No.SetNumber(iTime);
-			AudioSource source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(37), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1.0f, false);
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(37), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1.0f, false);
 
 
 
