@@ -650,7 +650,7 @@ namespace Valravik
 
 			    m_WidgetBigWin.gameObject.SetActive (true);
 
-			    AudioSource auSound2 = SoundPlayer.PlaySound (SoundManager.GetInstance.GetSound (36), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1f, false);
+			    SoundPlayer.PlaySound (SoundManager.GetInstance.GetSound (36), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1f, false);
 			    this.m_GameData.initBonusCandy ();
 			    this.m_GameData.SetAllTypeCount ();
 
@@ -962,7 +962,7 @@ namespace Valravik
 		    setGameStep(enumIGameStep.STANDBY);
 
 		    this.m_AniGameOverText.AniPlay ();
-		    AudioSource auSound = SoundPlayer.PlaySound (SoundManager.GetInstance.GetSound (35), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1f, false);
+		    SoundPlayer.PlaySound (SoundManager.GetInstance.GetSound (35), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 0, 1f, false);
 		    yield return new WaitForSeconds (1.0f);
 
 		    this.m_bStart = false;
