@@ -76,10 +76,9 @@ namespace Valravik
                     int iNow = iScore;
                     // Bonus percent plus one gives the multiplier. A score of 15 at 50 percent is
                     // 22.5, and it rounds away from zero to 23.
-                    decimal temp = iNow * ( (decimal)(m_iPercent/100f) + 1);
-                    decimal temp2 = decimal.Round(temp, 0, System.MidpointRounding.AwayFromZero);
-                    int temp3 = System.Convert.ToInt32(temp2);
-                    iScore = temp3;
+                    decimal scaled = iNow * ( (decimal)(m_iPercent/100f) + 1);
+                    decimal rounded = decimal.Round(scaled, 0, System.MidpointRounding.AwayFromZero);
+                    iScore = System.Convert.ToInt32(rounded);
                 }
                 
                 m_iTotalWin += iScore;
@@ -129,7 +128,7 @@ namespace Valravik
 
                             //第一個是指令（要告訴server結算了，剩下的是帶參數）
                             byte[] objCmd = new byte[1] { 23 };
-                            var no = GameNetworkMgr.Current.SendCmd(objCmd);
+                            GameNetworkMgr.Current.SendCmd(objCmd);
 
                             GameRoot.instance.m_MainGame.m_BonusRounds.UpdateBonusData(true, GameRoot.instance.m_GameControlMgr.totalBetValue, m_TestGameData.m_iCurrentWin);
 
@@ -217,7 +216,7 @@ namespace Valravik
 
                     //第一個是指令（要告訴server結算了，剩下的是帶參數）
                     byte[] objCmd = new byte[1] { 23 };
-                    var no = GameNetworkMgr.Current.SendCmd(objCmd);
+                    GameNetworkMgr.Current.SendCmd(objCmd);
 
                     GameRoot.instance.m_MainGame.m_BonusRounds.UpdateBonusData(false, GameRoot.instance.m_GameControlMgr.totalBetValue, m_TestGameData.m_iCurrentWin);
                     Lobby.BasicInfo.Money = m_TestGameData.m_iFinalScore;
