@@ -41,7 +41,7 @@ namespace Game61
 
         public void PlaySound(int index)
         {
-            AudioSource audio = SoundPlayer.PlaySound(m_arySound[index]);
+            SoundPlayer.PlaySound(m_arySound[index]);
         }
 
         public void PlayLoop(int iChannel, int index)
@@ -76,7 +76,7 @@ namespace Game61
                 {
                     // The old track fades out over one second while the new one fades in, so for
                     // that second both can be heard.
-                    var fadeOut = SoundPlayer.PlaySoundFadeOut(m_MusicChannel, 1f);
+                    SoundPlayer.PlaySoundFadeOut(m_MusicChannel, 1f);
                 }
 
                 m_MusicChannel = SoundPlayer.PlaySound(m_aryMusic[index], true, SoundPlayer.FadeType.In);
@@ -140,7 +140,7 @@ namespace Game61
             if (index >= m_aryVoice.Length)
                 return;
 
-            AudioSource audio = SoundPlayer.PlaySound(m_aryVoice[index]);
+            SoundPlayer.PlaySound(m_aryVoice[index]);
         }
         void Awake()
         {
