@@ -329,7 +329,7 @@ namespace Game24
                     break;
                 case "BtnClose":
                     {
-                        AudioSource asound = SoundPlayer.PlaySound(m_soundBtnCloseInfo);
+                        SoundPlayer.PlaySound(m_soundBtnCloseInfo);
                         OnbtnDetailCloseClick();
                     }
                     break;
@@ -377,7 +377,7 @@ namespace Game24
                 // 點X
                 if (Input.GetKeyDown(KeyCode.X))
                 {
-                    Coroutine changeState = CoroutineMgr.GetInstance.StartCoroutine(game24RollingMachine.StopLineChangeEnabled(1));
+                    CoroutineMgr.GetInstance.StartCoroutine(game24RollingMachine.StopLineChangeEnabled(1));
                     stop1();
                 }
             }
@@ -671,7 +671,7 @@ namespace Game24
         public AudioClip m_soundBtnCloseInfo;
         private void DetailButtonClick()
         {
-            AudioSource asound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(SoundManager.SoundName.BtnSound));
+            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(SoundManager.SoundName.BtnSound));
         }
 
         /// <summary>
@@ -767,7 +767,7 @@ namespace Game24
         {
             if (game24CentralDogma.passibleLine())
             {
-                AudioSource asound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(SoundManager.SoundName.NearMiss));
+                SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(SoundManager.SoundName.NearMiss));
                 probableGogoChance = true;
                 sideBarAnim.SetIntoGOGOShine();
                 SmallLightRightT.ProbableLineStatePlay();
@@ -842,7 +842,7 @@ namespace Game24
         //拉霸轉動結束
         public void BarRunFinish()
         {
-            Coroutine gameFinishAni = CoroutineMgr.GetInstance.StartCoroutine(GameFinish());
+            CoroutineMgr.GetInstance.StartCoroutine(GameFinish());
         }
 
         /// <summary>
@@ -926,7 +926,7 @@ namespace Game24
             isOpenStopAll = true;
             isPlaying = false;
 
-            Coroutine mainMang = CoroutineMgr.GetInstance.StartCoroutine(MainManager());
+            CoroutineMgr.GetInstance.StartCoroutine(MainManager());
         }
 
         /// <summary>
@@ -1229,17 +1229,17 @@ namespace Game24
             {
                 case 21:
                     {
-                        bool success = handleOnGameRun(ref Data);
+                        handleOnGameRun(ref Data);
                     }
                     break;
                 case 22:
                     {
-                        bool success = handleOnGameCheck(ref Data);
+                        handleOnGameCheck(ref Data);
                     }
                     break;
                 case 31:
                     {
-                        bool success = handleOnGameHistory(ref Data);
+                        handleOnGameHistory(ref Data);
                     }
                     break;
             }
