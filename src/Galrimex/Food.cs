@@ -34,7 +34,7 @@ namespace Galrimex
 			m_TargetPos.y = 360 - m_TargetPos.y - 80;
 			// The index is the last character of the sprite name, so only names ending in one
 			// digit 0-9 parse; otherwise iIndex stays 0.
-			Boolean bResult = int.TryParse (m_Food.name.Remove (0, m_Food.name.Length - 1), out iIndex);
+			int.TryParse (m_Food.name.Remove (0, m_Food.name.Length - 1), out iIndex);
 			UIEventListener.Get (m_Food.gameObject).onClick = OnFoodClick;
 			UIEventListener.Get (m_Food.gameObject).onHover = OnFoodHover;
 		}

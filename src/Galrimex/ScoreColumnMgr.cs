@@ -144,7 +144,7 @@ namespace Galrimex
 		{
 			// Effect objects must be named with their slot number; a name that fails to parse
 			// records 0.
-			Boolean bResult = Int32.TryParse (t.name, out m_iIndex);
+			Int32.TryParse (t.name, out m_iIndex);
 			m_PowerEffectIndexs.Add (m_iIndex);
 		}
 
