@@ -102,7 +102,7 @@ namespace Game01
 
 		public void OnClickFuDaiExchange()
 		{
-			AudioSource auSound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3));
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3));
 			if ((m_FuDaiMgr != null && m_FuDaiMgr.FuDaiNumber <= 0))
 			{
 				// 測試程式
@@ -237,12 +237,12 @@ namespace Game01
 		private void SetPrizeLight(int index)
 		{
 			// 音樂 - 開始1秒
-			AudioSource soundObj1 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(4), false);
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(4), false);
 			// RoulettePanel needs children named "0".."19".
 			PrizeLight = RoulettePanel.transform.Find(index.ToString()).gameObject;
 			PrizeLight.SetActive(true);
 			// 音效 - 結束1秒
-			AudioSource soundObj2 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5), false);
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5), false);
 			// Clearing the flag makes the needle ease back to 0.
 			needleAni.m_isShow = false;
 		}

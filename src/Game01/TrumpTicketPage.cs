@@ -431,7 +431,7 @@ namespace Game01
 			PrizeLight = RoulettePanel.transform.Find(index.ToString()).gameObject;
 			PrizeLight.SetActive(true);
 			
-			AudioSource showSound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5));
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(5));
 			
 			needleAni.m_isShow = false;
 			
