@@ -102,7 +102,7 @@ namespace Game24
             // The sound plays only if at least one line is set.
             if (effectState[0] || effectState[1] || effectState[2] || effectState[3] || effectState[4])
             {
-                AudioSource pop = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
+                SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound);
             }
             setLine(effectState[0], effectState[1], effectState[2], effectState[3], effectState[4]);
         }
