@@ -223,7 +223,7 @@ namespace Game45
 				if (this.animateCount == 1) {
 
 					if (this.grandmom != null) {
-						AudioSource kn = this.grandmom.playSound (15, false);
+						this.grandmom.playSound (15, false);
 					}
 
 					this.m_AllSlotMgr [0].Stop ();
@@ -263,7 +263,7 @@ namespace Game45
 					this.m_AllSlotMgr [12].Stop ();
 
 					if (this.grandmom != null) {
-						AudioSource k2n = this.grandmom.playSound (15, false);
+						this.grandmom.playSound (15, false);
 					}
 				} else if (this.animateCount == 21) {
 					this.gameStatus = 5;
