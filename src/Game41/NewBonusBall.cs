@@ -105,7 +105,7 @@ namespace Game41
         {
             for (int i = 0; i < 6; i++)
             {
-                GameObject o = (GameObject)Instantiate(m_BallPrefab);
+                GameObject o = Instantiate(m_BallPrefab);
                 o.transform.parent = this.transform;
                 // Balls sit 144 units apart starting at x = 180, so the sixth ball is at 900.
                 o.transform.localPosition = new Vector3(180 + i * 144, 0, 0);
