@@ -186,7 +186,7 @@ namespace Game01
 				if (FuDaiItem[Index] == null)
 				{
 
-					ItemTemp = Instantiate(FuDaiItemPrefab) as GameObject;
+					ItemTemp = Instantiate(FuDaiItemPrefab);
 					ItemTemp.transform.parent = ItemList.transform;
 					ItemTemp.transform.localScale = new Vector3(1, 1, 1);
 
