@@ -172,7 +172,7 @@ namespace Dalnetro
 					{
 						// Distance is ticks times speed from the leg's start, so at speed 35 a leg
 						// moves 35 units per frame until it snaps to the end.
-						this.m_runnerPos = Vector2.MoveTowards(this.m_startPos, this.m_endPos, (float)this.m_iTick * this.m_fSpeed);
+						this.m_runnerPos = Vector2.MoveTowards(this.m_startPos, this.m_endPos, this.m_iTick * this.m_fSpeed);
 						base.gameObject.transform.localPosition = this.m_runnerPos;
 					}
 					else if (this.m_iEndIndex <= this.m_iPathIndex)
