@@ -146,7 +146,7 @@ namespace Game41
 			public void SetPosX(int PosX)
 			{
 				this.m_Pos = this.m_Transform.localPosition;
-				this.m_Pos.x = (float)PosX;
+				this.m_Pos.x = PosX;
 				this.m_Transform.localPosition = this.m_Pos;
 			}
 			public void SetNumber(string name, string number)
