@@ -315,11 +315,11 @@ namespace Game61
         int getShowIndex(int[] ary)
         {
             int iIndex = 0;
-            List<int> num = new List<int>(ary);
+            List<int> sorted = new List<int>(ary);
             List<int> numCheck = new List<int>();
             // Only the sorted copy is changed. ary keeps the dice positions.
-            num.Sort();
-            int iBig = num[num.Count - 1];
+            sorted.Sort();
+            int iBig = sorted[sorted.Count - 1];
             for (int i = 0; i < ary.Length; i++)
             {
                 if (ary[i] == iBig)
