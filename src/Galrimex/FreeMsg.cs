@@ -138,7 +138,7 @@ namespace Galrimex
         /// With logo set, playback starts at the drop-in step 0; otherwise it jumps straight to the
         /// slide step 1 and hides the idle logo.
         /// </summary>
-        public void PlayFreeMsg(bool logo, int num = 10)
+        public void PlayFreeMsg(bool logo, int freeSpins = 10)
         {
             m_LogoMsg.spriteName = logo ? "fg_you_have_won_free_spins" : "fg_free_spins_awarded";
             m_LogoMsg.MakePixelPerfect();
@@ -147,7 +147,7 @@ namespace Galrimex
             // Number offset depends on which message sprite is shown.
             m_Pos.x = logo ? -1026 : -1350;
             m_LogoNum.transform.localPosition = m_Pos;
-            m_LogoNum.SetNum(num, string.Empty);
+            m_LogoNum.SetNum(freeSpins, string.Empty);
             m_iType = 0;
             m_iStep = logo ? 0 : 1;
             m_LogoShowIdle.alpha = logo ? 1f : 0f;
@@ -155,9 +155,9 @@ namespace Galrimex
             m_iTimer = 0;
         }
 
-        public void SetFreeSpin(int num)
+        public void SetFreeSpin(int freeSpins)
         {
-            m_FreeSpinNum.SetNum(num, string.Empty);
+            m_FreeSpinNum.SetNum(freeSpins, string.Empty);
         }
 
         public void PlayFreeSpin()
