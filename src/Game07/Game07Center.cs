@@ -1120,14 +1120,14 @@ namespace Game07
         {
             // Characters 1 to 3 after the command character are the three hex reel symbols; the
             // string must hold at least four characters here.
-            string tmpStr = m_sDataString.Substring(1, 3);
+            string symbols = m_sDataString.Substring(1, 3);
             for (ik = 0; ik < 3; ik++)
             {
-                int tmpInt = int.Parse(tmpStr.Substring(ik, 1), System.Globalization.NumberStyles.HexNumber);
+                int symbol = int.Parse(symbols.Substring(ik, 1), System.Globalization.NumberStyles.HexNumber);
                 // The tag is stored in upper-case hex so later string compares with single result
                 // characters match.
-                ASRef.instance.ASTheFrameMgr.singleFields[ik].Tag = tmpInt.ToString("X");
-                ASRef.instance.ASTheFrameMgr.SetFinalFrame(ik, tmpInt);
+                ASRef.instance.ASTheFrameMgr.singleFields[ik].Tag = symbol.ToString("X");
+                ASRef.instance.ASTheFrameMgr.SetFinalFrame(ik, symbol);
             }
             // Activating Athena plays its intro, which ends in AthenaAnimationFinish; if it is
             // already showing, the roll starts at once.
