@@ -297,16 +297,16 @@ namespace Galrimex
 
         private int getPowerMinus(int iball)
         {
-            int temp = 0;
+            int cost = 0;
             // Power cost for each ball type is 0, 2 or 3. Any other type costs nothing.
             if(iball == 0)
-                temp = 0;
+                cost = 0;
             else if(iball == 1)
-                temp = 2;
+                cost = 2;
             else if(iball == 2)
-                temp = 3;
+                cost = 3;
 
-            return temp;
+            return cost;
         }
 
         private bool _Fail()
@@ -333,27 +333,27 @@ namespace Galrimex
         /// </summary>
         private void setSortBrandInfo(int choose)
         {
-            int[] temps1 = new int[3];
-            int[] temps2 = new int[3];
-            List<int> tempsid = new List<int> { 0, 1, 2 };
-            temps1[choose] = this.aryBall[this.m_iBrand];
-            temps2[choose] = this.aryBallMoney[this.m_iBrand];
+            int[] sortedBalls = new int[3];
+            int[] sortedMoney = new int[3];
+            List<int> otherSlots = new List<int> { 0, 1, 2 };
+            sortedBalls[choose] = this.aryBall[this.m_iBrand];
+            sortedMoney[choose] = this.aryBallMoney[this.m_iBrand];
 
             for (int i = 0; i < 3; i++) {
-                if (tempsid[i] == this.m_iBrand) {
-                    tempsid.RemoveAt(i);
+                if (otherSlots[i] == this.m_iBrand) {
+                    otherSlots.RemoveAt(i);
                     break;
                 }
             }
             int j = 0;
             for (int i = 0; i < 3; i++) {
-                if (temps2[i] == 0) {
-                    temps1[i] = this.aryBall[tempsid[j]];
-                    temps2[i] = this.aryBallMoney[tempsid[j]];
+                if (sortedMoney[i] == 0) {
+                    sortedBalls[i] = this.aryBall[otherSlots[j]];
+                    sortedMoney[i] = this.aryBallMoney[otherSlots[j]];
                     j++;
                 }
-                this.aryBall[i] = temps1[i];
-                this.aryBallMoney[i] = temps2[i];
+                this.aryBall[i] = sortedBalls[i];
+                this.aryBallMoney[i] = sortedMoney[i];
             }
 
             // The round counter has already been advanced, so one is subtracted to redisplay the
@@ -459,24 +459,24 @@ namespace Galrimex
         private void setSortFoodInfo(int choose)
         {
             // The value -1 marks an empty slot, since food values start at 0.
-            int[] temps1 = new int[3]{-1,-1,-1};
-            List<int> tempsid = new List<int> { 0, 1, 2 };
-            temps1[choose] = this.aryFood[this.m_iFood];
+            int[] sortedFood = new int[3]{-1,-1,-1};
+            List<int> otherSlots = new List<int> { 0, 1, 2 };
+            sortedFood[choose] = this.aryFood[this.m_iFood];
 
             for (int i = 0; i < 3; i++) {
-                if (tempsid[i] == this.m_iFood) {
-                    tempsid.RemoveAt(i);
+                if (otherSlots[i] == this.m_iFood) {
+                    otherSlots.RemoveAt(i);
                     break;
                 }
             }
 
             int j = 0;
             for (int i = 0; i < 3; i++) {
-                if (temps1[i] == -1) {
-                    temps1[i] = this.aryFood[tempsid[j]];
+                if (sortedFood[i] == -1) {
+                    sortedFood[i] = this.aryFood[otherSlots[j]];
                     j++;
                 }
-                this.aryFood[i] = temps1[i];
+                this.aryFood[i] = sortedFood[i];
             }
 
             // From here on, m_iFood points at the chosen slot, and that slot now holds the real
