@@ -412,8 +412,7 @@ namespace Galrimex
                 }
             }
 
-            List<List<int>> temps = new List<List<int>> { this.aryBall, this.aryBallMoney };
-            return temps;
+            return new List<List<int>> { this.aryBall, this.aryBallMoney };
         }
 
         private void setFoodInfo()
