@@ -129,24 +129,24 @@ namespace Dalnetro
                 // Icons are numbered reel by reel, three per reel: index 7 is reel 2, row 1.
                 m_iTemp = i / ithreeRow;
 
-                GameObject tmpAni = NGUITools.AddChild(this.gameObject, m_iconAniPrefab);     //刻好的圖(prefab)
-                GameObject tmpFrame = NGUITools.AddChild(this.gameObject, m_iconFramePrefab); //刻好的外框(prefab)
+                GameObject iconAni = NGUITools.AddChild(this.gameObject, m_iconAniPrefab);     //刻好的圖(prefab)
+                GameObject iconFrame = NGUITools.AddChild(this.gameObject, m_iconFramePrefab); //刻好的外框(prefab)
 
-                tmpAni.name = "iconAni" + i;
-                tmpFrame.name = "iconFrame" + i;
+                iconAni.name = "iconAni" + i;
+                iconFrame.name = "iconFrame" + i;
 
-                tmpAni.transform.parent = m_aryRunSlotUnit[m_iTemp].transform;                    //要克隆的prefab的物件群(設定父子關係裡面的值)
-                tmpFrame.transform.parent = m_tmIconFrameBar[m_iTemp];                            //要克隆的prefab無頭圖的外框
+                iconAni.transform.parent = m_aryRunSlotUnit[m_iTemp].transform;                    //要克隆的prefab的物件群(設定父子關係裡面的值)
+                iconFrame.transform.parent = m_tmIconFrameBar[m_iTemp];                            //要克隆的prefab無頭圖的外框
 
                 // Row 0 sits at +h, row 1 at 0 and row 2 at -h, where h is the icon step from
                 // above.
                 v2SlotUnitEffectSetPos.y = m_iIconHeight * 2 - m_iIconHeight * ((i % ithreeRow) + 1);//所有的圖和框的座標(setLocalPosition)
 
-                tmpAni.transform.localPosition = v2SlotUnitEffectSetPos;                          //座標設定
-                tmpFrame.transform.localPosition = v2SlotUnitEffectSetPos;
+                iconAni.transform.localPosition = v2SlotUnitEffectSetPos;                          //座標設定
+                iconFrame.transform.localPosition = v2SlotUnitEffectSetPos;
 
-                m_slotUnitEffect[i] = tmpAni.GetComponent<GSpriteAniCtrl>();         //拉出GSpriteAniCtrl來操作(圖)(如果沒有刻prefab 則找不到GSpriteAniCtrl會一直報錯)
-                m_iconFrameAni[i] = tmpFrame.GetComponent<GSpriteAniCtrl>();         //(外框)
+                m_slotUnitEffect[i] = iconAni.GetComponent<GSpriteAniCtrl>();         //拉出GSpriteAniCtrl來操作(圖)(如果沒有刻prefab 則找不到GSpriteAniCtrl會一直報錯)
+                m_iconFrameAni[i] = iconFrame.GetComponent<GSpriteAniCtrl>();         //(外框)
 
                 //設定每個圖透明度為0
                 m_slotUnitEffect[i].SetAlpha(0.0f);
@@ -555,9 +555,9 @@ namespace Dalnetro
                 IconAndFramePlay(isPlay, m_game59Main.m_aryLines[lineIndex][i], true);
                 // Hides the static reel icon under the animated copy, and shows it again when
                 // highlighting is turned off.
-                RunSlotUnit tempRunSlotUnit = m_aryRunSlotUnit[m_game59Main.m_aryLines[lineIndex][i] / ithreeRow];
-                int tempInt = m_game59Main.m_aryLines[lineIndex][i] % ithreeRow;
-                tempRunSlotUnit.SetAlpha(tempInt, isPlay==true?0:1);                                
+                RunSlotUnit reelUnit = m_aryRunSlotUnit[m_game59Main.m_aryLines[lineIndex][i] / ithreeRow];
+                int row = m_game59Main.m_aryLines[lineIndex][i] % ithreeRow;
+                reelUnit.SetAlpha(row, isPlay==true?0:1);                                
             }
         }
 
