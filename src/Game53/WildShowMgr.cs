@@ -19,8 +19,8 @@ namespace Game53 {
 
 		void Awake() {
 			for(i = 0 ; i < 5 ; i ++) {
-				GameObject tObj = NGUITools.AddChild(gameObject , m_WildShowPfb);
-				m_WildShow.Add(tObj.GetComponent<WildShow>());
+				GameObject wildShow = NGUITools.AddChild(gameObject , m_WildShowPfb);
+				m_WildShow.Add(wildShow.GetComponent<WildShow>());
 				m_WildShow[i].onShowX2 = ShowX2;
 			}
 		}
@@ -60,22 +60,22 @@ namespace Game53 {
 			m_WildData.Clear();
 			for(i = 0 ; i < e_Data.Length ; i ++) {
 				if(e_Data[i]) {
-					WildData tData = new WildData();
-					tData.m_iDataIndex = i;
+					WildData wildData = new WildData();
+					wildData.m_iDataIndex = i;
 					// Cells 0-4 take the multiplier from the cell below, 10-14 from the cell
 					// above, and 5-9 from both; any base above 1 counts as 2, e.g. 3 becomes 2.
 					if(i < 5) {
-						tData.m_Type = WildType.Down;
-						tData.m_iBase.Add(e_WildBase[i + 5] > 1 ? 2 : 1);
+						wildData.m_Type = WildType.Down;
+						wildData.m_iBase.Add(e_WildBase[i + 5] > 1 ? 2 : 1);
 					} else if(i < 10) {
-						tData.m_Type = WildType.Both;
-						tData.m_iBase.Add(e_WildBase[i - 5] > 1 ? 2 : 1);
-						tData.m_iBase.Add(e_WildBase[i + 5] > 1 ? 2 : 1);
+						wildData.m_Type = WildType.Both;
+						wildData.m_iBase.Add(e_WildBase[i - 5] > 1 ? 2 : 1);
+						wildData.m_iBase.Add(e_WildBase[i + 5] > 1 ? 2 : 1);
 					} else if(i < 15) {
-						tData.m_Type = WildType.Up;
-						tData.m_iBase.Add(e_WildBase[i - 5] > 1 ? 2 : 1);
+						wildData.m_Type = WildType.Up;
+						wildData.m_iBase.Add(e_WildBase[i - 5] > 1 ? 2 : 1);
 					}
-					m_WildData.Add(tData);
+					m_WildData.Add(wildData);
 				}
 			}
 
