@@ -75,12 +75,12 @@ namespace Game61
             // spaces them.
             for (i = 0; i < m_iDigit; i++)
             {
-                GameObject t_Num = Instantiate(m_NumberPrefab);
+                GameObject digit = Instantiate(m_NumberPrefab);
 
-                t_Num.transform.parent = transform;
-                t_Num.transform.localScale = Vector3.one;
+                digit.transform.parent = transform;
+                digit.transform.localScale = Vector3.one;
 
-                m_NumberList.Add(new Number(t_Num));
+                m_NumberList.Add(new Number(digit));
 
                 m_NumberList[i].SetPos((i * m_iWidth) - (((m_iDigit - 1) * m_iWidth) / 2), 0);
                 m_NumberList[i].SetAlpha(0);
