@@ -359,8 +359,8 @@ namespace Game60
         /// 分數計算
         /// </summary>
         /// <param name="iconIndex">圖案索引</param>
-        /// <param name="num">目前中獎數量</param>
-        public float RatingScore(int iconIndex, int num, int type = 0)
+        /// <param name="count">目前中獎數量</param>
+        public float RatingScore(int iconIndex, int count, int type = 0)
         {
             if (type == 0)
             {
@@ -368,15 +368,15 @@ namespace Game60
                 {
                     //100%
                     case 0:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 5;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 2;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 1;
                         }
@@ -384,15 +384,15 @@ namespace Game60
 
                     //90%
                     case 1:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 4.5f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 1.8f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.9f;
                         }
@@ -400,15 +400,15 @@ namespace Game60
 
                     //80%
                     case 2:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 4.0f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 1.6f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.8f;
                         }
@@ -416,15 +416,15 @@ namespace Game60
 
                     //70%
                     case 3:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 3.5f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 1.4f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.7f;
                         }
@@ -432,15 +432,15 @@ namespace Game60
 
                     //40%
                     case 4:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 2f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 0.8f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.4f;
                         }
@@ -448,15 +448,15 @@ namespace Game60
 
                     //30%
                     case 5:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 1.5f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 0.6f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.3f;
                         }
@@ -464,15 +464,15 @@ namespace Game60
 
                     //20%
                     case 6:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 1f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 0.4f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.2f;
                         }
@@ -480,15 +480,15 @@ namespace Game60
 
                     //10%
                     case 7:
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 0.5f;
                         }
-                        else if (num == 4)
+                        else if (count == 4)
                         {
                             return 0.2f;
                         }
-                        else if (num == 3)
+                        else if (count == 3)
                         {
                             return 0.1f;
                         }
@@ -498,7 +498,7 @@ namespace Game60
                     case m_iWildIndex:
                         // Wild pays only for five in a row; 3 or 4 wilds fall through and return
                         // 0.
-                        if (num == 5)
+                        if (count == 5)
                         {
                             return 5;
                         }
@@ -510,35 +510,35 @@ namespace Game60
                 switch (iconIndex)
                 {
                     case 20:
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.2f;
                         }
                         break;
 
                     case 21:
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.1f;
                         }
                         break;
 
                     case 22:
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.1f;
                         }
                         break;
 
                     case 23:
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.1f;
                         }
                         break;
 
                     case 24:
-                        if (num == 3)
+                        if (count == 3)
                         {
                             return 0.1f;
                         }
