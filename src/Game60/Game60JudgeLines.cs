@@ -146,7 +146,7 @@ namespace Game60
                     {
                         if (results[m_aryLines[i][1]] == results[m_aryLines[i][3]] || results[m_aryLines[i][3]] == m_iWildIndex)
                         {
-                            if (results[m_aryLines[i][1]] == results[m_aryLines[i][4]] || results[m_aryLines[i][4]] == 8)
+                            if (results[m_aryLines[i][1]] == results[m_aryLines[i][4]] || results[m_aryLines[i][4]] == m_iWildIndex)
                             {
                                 m_iWinScore = m_iWinScore + RatingScore(results[m_aryLines[i][1]], 5);
                                 SetLineIconIndex(5, i);
@@ -230,7 +230,7 @@ namespace Game60
                 }
                 else if (results[m_aryLines[i][0]] == m_iWildIndex && results[m_aryLines[i][0]] == results[m_aryLines[i][2]] && results[m_aryLines[i][1]] <= 7)
                 {
-                    if (results[m_aryLines[i][1]] == results[m_aryLines[i][3]] || results[m_aryLines[i][3]] == 8)
+                    if (results[m_aryLines[i][1]] == results[m_aryLines[i][3]] || results[m_aryLines[i][3]] == m_iWildIndex)
                     {
                         if (results[m_aryLines[i][1]] == results[m_aryLines[i][4]] || results[m_aryLines[i][4]] == m_iWildIndex)
                         {
@@ -253,7 +253,7 @@ namespace Game60
                 //判斷第三個元素為 blackWild的情形
                 else if (results[m_aryLines[i][0]] <= 7 && results[m_aryLines[i][1]] == m_iWildIndex && results[m_aryLines[i][1]] == results[m_aryLines[i][2]])
                 {
-                    if (results[m_aryLines[i][0]] == results[m_aryLines[i][3]] || results[m_aryLines[i][3]] == 8)
+                    if (results[m_aryLines[i][0]] == results[m_aryLines[i][3]] || results[m_aryLines[i][3]] == m_iWildIndex)
                     {
                         if (results[m_aryLines[i][0]] == results[m_aryLines[i][4]] || results[m_aryLines[i][4]] == m_iWildIndex)
                         {
