@@ -689,128 +689,128 @@ namespace Game32
         }
 
         /// <summary>
-        /// Payout multiplier per line bet for a run of num symbols of one kind. It returns 0 for
+        /// Payout multiplier per line bet for a run of count symbols of one kind. It returns 0 for
         /// anything not listed, and callers drop zero scores. Example: four of symbol 2 returns
         /// 200, so a line bet of 10 pays 2000. Symbol 1 pays only on a full five-wild line.
         /// </summary>
-        public int RatingScore(int scoreType, int num)
+        public int RatingScore(int scoreType, int count)
         {
             switch (scoreType)
             {
                 case 1:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 1000;
                     }
                     break;
                 case 2:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 800;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 200;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 40;
                     }
                     break;
                 case 3:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 600;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 150;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 30;
                     }
                     break;
                 case 4:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 400;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 100;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 20;
                     }
                     break;
                 case 5:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 200;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 50;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 10;
                     }
                     break;
                 case 6:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 100;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 20;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 5;
                     }
                     break;
                 case 7:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 60;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 15;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 3;
                     }
                     break;
                 case 8:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 40;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 10;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 2;
                     }
                     break;
                 case 9:
-                    if (num == 5)
+                    if (count == 5)
                     {
                         return 20;
                     }
-                    else if (num == 4)
+                    else if (count == 4)
                     {
                         return 5;
                     }
-                    else if (num == 3)
+                    else if (count == 3)
                     {
                         return 1;
                     }
