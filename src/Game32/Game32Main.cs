@@ -851,7 +851,7 @@ namespace Game32
                 // score pop-up.
                 if (tmpData.full == true)
                 {
-                    UnityEngine.AudioSource up = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
+                    SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
                     for (int i = 0; i < 15; i++)
                     {
                         slots[i].SetGreenFrameEffect(true);
@@ -870,7 +870,7 @@ namespace Game32
                 }
                 else if (tmpData.destination != 1)
                 {
-                    UnityEngine.AudioSource p = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
+                    SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
                     lineObjs[tmpData.linePosition].gameObject.SetActive( true ); 
 
                     if (tmpData.leftCount)
@@ -888,7 +888,7 @@ namespace Game32
                                 slots[lineFieldMap[tmpData.linePosition][j]].SetSlotAni(true);
                             }
                         }
-                        UnityEngine.AudioSource lid = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
+                        SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
 
                         lfireObjs[tmpData.linePosition].bPlayOnce = true;
                         rfireObjs[tmpData.linePosition].bPlayOnce = true;
@@ -943,7 +943,7 @@ namespace Game32
                         }
                         if ( hitMarry )
                         {
-                            UnityEngine.AudioSource lj = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
+                            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
                         }
                         scoreShow.HidenAll();
                         while( lineObjs[tmpData.linePosition].alpha > 0f )
@@ -975,7 +975,7 @@ namespace Game32
                                 slots[lineFieldMap[tmpData.linePosition][j]].SetSlotAni(true);
                             }
                         }
-                        UnityEngine.AudioSource lid = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
+                        SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
 
                         if (tmpData.score > 0)
                         {
@@ -1024,7 +1024,7 @@ namespace Game32
                         }
                         if ( hitMarry )
                         {
-                            UnityEngine.AudioSource lj = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
+                            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Marry));
                         }
                         scoreShow.HidenAll();
                         while( lineObjs[tmpData.linePosition].alpha > 0f )
@@ -1074,7 +1074,7 @@ namespace Game32
 
                 if (tmpMarryData.destination == 1)
                 {
-                    UnityEngine.AudioSource eid = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
+                    SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.bingo));
                     lineObjs[tmpMarryData.linePosition].gameObject.SetActive( true ); 
 
                     // Runs twice over the same cells with the same calls.
@@ -1193,7 +1193,7 @@ namespace Game32
 
             yield return new WaitForSeconds(0.08f);
             
-            UnityEngine.AudioSource p = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.TransferToMarry));
+            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.TransferToMarry));
 
             Game32Root.GetInstance.Game32Page3.MarryTimes = bonusTimes;
             Game32Root.GetInstance.Game32Page3.WinBet = currentWin;
@@ -1316,12 +1316,11 @@ namespace Game32
         /// </summary>
         public void getBountyFinishGame()
         {
-            UnityEngine.AudioSource lk = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Win));
+            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Win));
              
             disableAllButtons();
 
-            byte[] sss = new byte[] { 22 };
-            bool bResult = GameNetworkMgr.Current.SendGameTunnelMessageSocketFoward(sss);
+            GameNetworkMgr.Current.SendGameTunnelMessageSocketFoward(new byte[] { 22 });
         }
 
         void disableAllButtons() {
@@ -1547,7 +1546,7 @@ namespace Game32
             {
                 return;
             }
-            UnityEngine.AudioSource p = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Click2));
+            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound((int)SoundManager.GameSound.Click2));
             SetRateOrScoreActive(false);
             CoroutineMgr.Instangce.StartCoroutine(ShowChangeRateGame());
         }
