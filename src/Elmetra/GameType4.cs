@@ -74,16 +74,16 @@ namespace Elmetra
                     m_sign[i].spriteName = m_strSignNameFront + spriteName[i];
                 }
             }
-            public void SetSignNum(int[] num)
+            public void SetSignNum(int[] numbers)
             {
                 for (int i = 0; i < m_numSign.Length; i++)
                 {
-                    m_numSign[i].SetNum(num[i]);
+                    m_numSign[i].SetNum(numbers[i]);
                 }
             }
-            public void SetNum(int num)
+            public void SetNum(int money)
             {
-                m_numPic.SetMoney(num,true,0);
+                m_numPic.SetMoney(money,true,0);
             }
         }
 
@@ -154,22 +154,22 @@ namespace Elmetra
         /// </summary>
         private int[] RandomNunSignOrSign(bool isWin,bool isSign)
         {
-            int num = 0;
+            int value = 0;
             int[] sign = new int[3];
             if (isWin)
             {
                 if (isSign)
                 {
-                    num = UnityEngine.Random.Range(0, 6);
+                    value = UnityEngine.Random.Range(0, 6);
                 }
                 else
                 {
-                    num = UnityEngine.Random.Range(1, 100);
+                    value = UnityEngine.Random.Range(1, 100);
                 }
 
                 for (int i = 0; i < sign.Length; i++)
                 {
-                    sign[i] = num;
+                    sign[i] = value;
                 }
             }
             else
@@ -182,13 +182,13 @@ namespace Elmetra
                     {
                         if (isSign)
                         {
-                            num = UnityEngine.Random.Range(0, 6);
+                            value = UnityEngine.Random.Range(0, 6);
                         }
                         else
                         {
-                            num = UnityEngine.Random.Range(1, 100);
+                            value = UnityEngine.Random.Range(1, 100);
                         }
-                        sign[0] = num; ;
+                        sign[0] = value; ;
                     }
                     else
                     {
@@ -196,15 +196,15 @@ namespace Elmetra
                         {
                             if (isSign)
                             {
-                                num = UnityEngine.Random.Range(0, 6);
+                                value = UnityEngine.Random.Range(0, 6);
                             }
                             else
                             {
-                                num = UnityEngine.Random.Range(1, 100);
+                                value = UnityEngine.Random.Range(1, 100);
                             }
                         }
-                        while (sign[0] == num);
-                        sign[i] = num;
+                        while (sign[0] == value);
+                        sign[i] = value;
                     }
                 }
             }
