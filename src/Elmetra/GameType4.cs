@@ -52,7 +52,7 @@ namespace Elmetra
             {
                 if (!m_frameAni.gameObject.activeSelf)
                 {
-                    AudioSource m_soundSe = SoundManager.GetInstance.PlayOnce(13);
+                    SoundManager.GetInstance.PlayOnce(13);
                     m_frameAni.gameObject.SetActive(isPlay);
                 }
             }
@@ -145,7 +145,7 @@ namespace Elmetra
                 m_iWinMoney = m_iWinMoney * m_iSpecialRate;
             CheckSpecialGame(m_specialGameNum, m_ggSign, m_bSpecialGame, m_iSpecialRate);
 
-            int iTotalWin = GetMoney("4");
+            GetMoney("4");
         }
 
         /// <summary>
