@@ -52,18 +52,18 @@ namespace Elmetra
                 }
             }
             /// <summary>
-            /// Reads the first two values of num, so the array must hold at least two entries.
+            /// Reads the first two values of numbers, so the array must hold at least two entries.
             /// </summary>
-            public void SetSignNum(int[] num)
+            public void SetSignNum(int[] numbers)
             {
                 for (int i = 0; i < m_numSign.Length; i++)
                 {
-                    m_numSign[i].SetNum(num[i]);
+                    m_numSign[i].SetNum(numbers[i]);
                 }
             }
-            public void SetNum(int num)
+            public void SetNum(int money)
             {
-                m_numPic.SetMoney(num,true,0);
+                m_numPic.SetMoney(money,true,0);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Elmetra
         /// </summary>
         private int[] RandomNunSign(bool isWin)
         {
-            int[] num = new int[2];
+            int[] pair = new int[2];
 
             int sign_a = 0;
             int sign_b = 0;
@@ -144,15 +144,15 @@ namespace Elmetra
             while (sign_a == sign_b);
             if (isWin && sign_a < sign_b || !isWin && sign_a > sign_b)
             {
-                num[0] = sign_b;
-                num[1] = sign_a;
+                pair[0] = sign_b;
+                pair[1] = sign_a;
             }
             else if (!isWin && sign_a < sign_b || isWin && sign_a > sign_b)
             {
-                num[0] = sign_a;
-                num[1] = sign_b;
+                pair[0] = sign_a;
+                pair[1] = sign_b;
             }
-            return num;
+            return pair;
         }
 
         /// <summary>
