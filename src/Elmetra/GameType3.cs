@@ -47,7 +47,7 @@ namespace Elmetra
             {
                 if (!m_frameAni.gameObject.activeSelf)
                 {
-                    AudioSource m_soundSe = SoundManager.GetInstance.PlayOnce(13);
+                    SoundManager.GetInstance.PlayOnce(13);
                     m_frameAni.gameObject.SetActive(isPlay);
                 }
             }
@@ -118,7 +118,7 @@ namespace Elmetra
             if (m_bSpecialGame && m_iSpecialRate != 0)
                 m_iWinMoney = m_iWinMoney * m_iSpecialRate;
             CheckSpecialGame(m_specialGameNum, m_ggSign, m_bSpecialGame, m_iSpecialRate);
-            int iTotalWin = GetMoney("3");
+            GetMoney("3");
             
         }
 
