@@ -179,9 +179,9 @@ namespace Elmetra
             {
                 m_sign.spriteName = spriteName;
             }
-            public void SetNum(int num)
+            public void SetNum(int money)
             {
-                m_numPic.SetMoney(num, true, 0);
+                m_numPic.SetMoney(money, true, 0);
             }
         }
     }

@@ -163,9 +163,9 @@ namespace Elmetra
             {
                 m_numSign.SetNum(num);
             }
-            public void SetNum(int num)
+            public void SetNum(int money)
             {
-                m_numPic.SetMoney(num, true, 0);
+                m_numPic.SetMoney(money, true, 0);
             }
         }
     }
