@@ -79,7 +79,7 @@ namespace Elmetra
             }
 
             CheckSpecialGame(m_specialGameNum, m_ggSign, m_bSpecialGame, m_iSpecialRate);
-            int len = this.GetMoney("1");
+            this.GetMoney("1");
         }
         /// <summary>
         /// Counts each distinct amount; only counts of exactly 3 count as won, so four equal

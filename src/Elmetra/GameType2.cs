@@ -100,7 +100,7 @@ namespace Elmetra
             }
 
             CheckSpecialGame(m_specialGameNum, m_ggSign, m_bSpecialGame, m_iSpecialRate);
-            int len = this.GetMoney("2");
+            this.GetMoney("2");
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace Elmetra
             {
                 if (!m_frameAni.gameObject.activeSelf)
                 {
-                    AudioSource sound = SoundManager.GetInstance.PlayOnce(Music.ItemAniSound);
+                    SoundManager.GetInstance.PlayOnce(Music.ItemAniSound);
                     m_frameAni.gameObject.SetActive(isPlay);
                 }
             }
