@@ -361,30 +361,30 @@ namespace Game29
 
         public void setIconRandom(int row,int index)
         {
-            int num = 0;
+            int icon = 0;
             if (m_bLockWild)
             {
-                num = Random.Range(10, 15);
+                icon = Random.Range(10, 15);
             }
             else
             {
                 // The first and fifth columns may not hold wild icons, and the bonus icon 9 is
                 // never chosen here.
-                num = Random.Range(0, 15);
+                icon = Random.Range(0, 15);
 
                 //第一排和第五排包含 小黑先機模式 老虎轉盤  , 如果出現老虎轉盤，jackpot icon要重抽
-                while ((row == 0 || row == 4) && num >= 10)
+                while ((row == 0 || row == 4) && icon >= 10)
                 {
-                    num = Random.Range(0, 9);
+                    icon = Random.Range(0, 9);
                 }
 
-                while (num == 9)
+                while (icon == 9)
                 {
-                    num = Random.Range(0, 9);
+                    icon = Random.Range(0, 9);
                 }
             }            
 
-            if (num >= 10)
+            if (icon >= 10)
             {
                 m_SlotIconList[index + 1].SetWord(1);
             }
@@ -393,8 +393,8 @@ namespace Game29
                 m_SlotIconList[index + 1].SetWord(0);
             }
 
-            m_SlotIconList[index + 1].SetIcon(num);
-            m_SlotIconList[index + 1].SetMultiple(getMultiple(num));
+            m_SlotIconList[index + 1].SetIcon(icon);
+            m_SlotIconList[index + 1].SetMultiple(getMultiple(icon));
         }
 
         public void SetIcon(int index, int icon,int iMultiple = 0)
