@@ -51,9 +51,9 @@ namespace Elmetra
         /// <summary>
         /// "#,0" adds group separators, so 1234567 becomes "1,234,567".
         /// </summary>
-        public void SetMoney(int num, bool isMoneySign = false, float signSpacing = 0)
+        public void SetMoney(int money, bool isMoneySign = false, float signSpacing = 0)
         {
-            ShowText((num.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture)), isMoneySign, signSpacing);
+            ShowText((money.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture)), isMoneySign, signSpacing);
         }
 
         public void SetNum(int num)
@@ -61,9 +61,9 @@ namespace Elmetra
             ShowText((num.ToString()), false);
         }
 
-        public void SetRate(int num)
+        public void SetRate(int rate)
         {
-            ShowText("X" + num.ToString(), false);
+            ShowText("X" + rate.ToString(), false);
         }
 
         public void ShowText(string txt, bool isMoneySign = false, float signSpacing = 0)
