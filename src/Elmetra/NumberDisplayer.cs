@@ -94,9 +94,9 @@ namespace Elmetra
                     // The string starts half its width left of the pivot. The loop then shifts it
                     // right by deltaX/3 for each comma, because a comma advances only 2/3 of
                     // deltaX.
-                    posX = -(txt.ToString().Length - 1f) / 2f * m_deltaX;
+                    posX = -(txt.Length - 1f) / 2f * m_deltaX;
 
-                    for (int i = 0; i < txt.ToString().Length; i++)
+                    for (int i = 0; i < txt.Length; i++)
                     {
                         subTxt = txt.Substring(i, 1);
 
@@ -110,11 +110,11 @@ namespace Elmetra
                     posX = 0;
                     break;
                 case eNumPicType.Right:
-                    posX = -(txt.ToString().Length - 1f) * m_deltaX;
+                    posX = -(txt.Length - 1f) * m_deltaX;
                     break;
             }
 
-            for (int i = 0; i < txt.ToString().Length; i++)
+            for (int i = 0; i < txt.Length; i++)
             {
                 subTxt = spriteNameFront + txt.Substring(i, 1);
 
