@@ -75,15 +75,15 @@ namespace Game50
 		}
 
 		/// <summary>
-		/// num is the number of spins won and must have at most two digits, since only two start
+		/// spinsWon is the number of spins won and must have at most two digits, since only two start
 		/// sprites exist. spin is the counter shown later.
 		/// </summary>
-		public void Play(int num, int spin)
+		public void Play(int spinsWon, int spin)
 		{
 			m_iTick = 0;
 			m_iSpinNum = spin;
 
-			m_sNum = num.ToString();
+			m_sNum = spinsWon.ToString();
 			m_iLength = m_sNum.Length;
 			for(i=0; i<2; i++)
 			{
@@ -105,7 +105,7 @@ namespace Game50
 
 		}
 
-		public void SetSpinNum(int num)
+		public void SetSpinNum(int spinsLeft)
 		{
 			// The fade-in starts only when the counter is hidden. If it is already visible, the
 			// number is just updated in place.
@@ -115,7 +115,7 @@ namespace Game50
 				m_iStep = 1;
 			}
 
-			SetNum(num, m_FreeSpin.alpha);
+			SetNum(spinsLeft, m_FreeSpin.alpha);
 		}
 
 		public void SetNum(int num, float alpha)
