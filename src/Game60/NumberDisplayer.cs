@@ -46,18 +46,18 @@ namespace Game60
 					break;
 			}
 		}
-		public void SetMoney(int num,bool isMoneySign=false, float signSpacing = 0)
+		public void SetMoney(int money,bool isMoneySign=false, float signSpacing = 0)
 		{
 			// "#,0" inserts group separators, so 1234567 becomes "1,234,567".
-			ShowText(num.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture),isMoneySign, signSpacing);
+			ShowText(money.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture),isMoneySign, signSpacing);
 		}
 		public void SetNum(int num)
 		{
 			ShowText(num.ToString());
 		}
-		public void SetRate(int num)
+		public void SetRate(int rate)
 		{
-			ShowText("X" + num.ToString());
+			ShowText("X" + rate.ToString());
 		}
 		public void ShowText(string txt, bool isMoneySign=false, float signSpacing=0)
 		{
