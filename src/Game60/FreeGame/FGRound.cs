@@ -29,25 +29,25 @@ namespace Game60.FreeGame
             Stop();
         }
         // 播放  // 放入次數
-        public void Play(int num)
+        public void Play(int round)
         {
             // Enabled before setting triggers because an inactive object's Animator does not take
             // them.
             this.gameObject.SetActive(true);
             // 一位數
-            if (num >= 1 && num < 10)
+            if (round >= 1 && round < 10)
             {
                 m_anim.SetTrigger("in_one");
-                m_sprDigitsOne.spriteName = "Number_" + num;
+                m_sprDigitsOne.spriteName = "Number_" + round;
             }
             else
             // 二位數
-            if (num >= 10 && num < 100)
+            if (round >= 10 && round < 100)
             {
                 m_anim.SetTrigger("in_ten");
                 // Splits e.g. 37 into tens 3 and ones 7 for the sprites "Number_3" and "Number_7".
-                ten1 = num / 10;
-                ten0 = num % 10;
+                ten1 = round / 10;
+                ten0 = round % 10;
                 m_sprDigitsTen1.spriteName = "Number_" + ten1;
                 m_sprDigitsTen0.spriteName = "Number_" + ten0;
             }
