@@ -183,10 +183,10 @@ namespace Game43
 
         /// <summary>
         /// Returns 0 for a point outside 1 to 13. Points 6 to 8 get 4 stages only when flower is 0
-        /// or the flip direction leaves the point ambiguous: flag 1 with point 6, or flag 2 with
-        /// point 8, stops at 3.
+        /// or the flip direction leaves the point ambiguous: flipFlag 1 with point 6, or flipFlag 2
+        /// with point 8, stops at 3.
         /// </summary>
-        public static int getMaxStage(int point, int flower, int flag)
+        public static int getMaxStage(int point, int flower, int flipFlag)
         {
             int result = 0;
             if (10 < point)
@@ -213,7 +213,7 @@ namespace Game43
                 }
                 else
                 {
-                    if (flag == 1)
+                    if (flipFlag == 1)
                     {
                         if (point == 6)
                         {
@@ -224,7 +224,7 @@ namespace Game43
                             result = 4;
                         }
                     }
-                    else if (flag == 2)
+                    else if (flipFlag == 2)
                     {
                         if (point == 8)
                         {
