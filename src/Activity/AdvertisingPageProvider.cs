@@ -26,14 +26,14 @@ namespace Activity
 			{
 				return existedPage;
 			}
-			GameObject gameObject = this.FindPrefab<T>();
-			if (gameObject == null)
+			GameObject prefab = this.FindPrefab<T>();
+			if (prefab == null)
 			{
 				return (T)((object)null);
 			}
-			GameObject gameObject2 = NGUITools.AddChild(XMain.instance.lobby.functionPanel.gameObject, gameObject);
-			gameObject2.SetActive(true);
-			existedPage = gameObject2.GetComponent<T>();
+			GameObject pageObject = NGUITools.AddChild(XMain.instance.lobby.functionPanel.gameObject, prefab);
+			pageObject.SetActive(true);
+			existedPage = pageObject.GetComponent<T>();
 			// Subscribing here is what removes the page from the list on Close; without it
 			// GetExistedPage would keep returning a destroyed page.
 			existedPage.OnClosingEvent += new Action<object>(this.OnPageClosing);
@@ -97,13 +97,13 @@ namespace Activity
 		private GameObject FindPrefab<T>() where T : AdvertisingPage
 		{
 			int i = 0;
-			int num = this.advertisingPagesPrefab.Length;
-			while (i < num)
+			int count = this.advertisingPagesPrefab.Length;
+			while (i < count)
 			{
-				GameObject gameObject = this.advertisingPagesPrefab[i];
-				if (gameObject.GetComponent<T>() != null)
+				GameObject prefab = this.advertisingPagesPrefab[i];
+				if (prefab.GetComponent<T>() != null)
 				{
-					return gameObject;
+					return prefab;
 				}
 				i++;
 			}
