@@ -47,7 +47,7 @@ namespace Activity
 			if (advertisingPage != null)
 			{
 				advertisingPage.OnClosingEvent -= new Action<object>(this.OnPageClosing);
-				bool flag = this.mAdvertisingPages.Remove(advertisingPage);
+				this.mAdvertisingPages.Remove(advertisingPage);
 			}
 		}
 
