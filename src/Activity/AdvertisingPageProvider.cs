@@ -29,7 +29,7 @@ namespace Activity
 			GameObject prefab = this.FindPrefab<T>();
 			if (prefab == null)
 			{
-				return (T)((object)null);
+				return null;
 			}
 			GameObject pageObject = NGUITools.AddChild(XMain.instance.lobby.functionPanel.gameObject, prefab);
 			pageObject.SetActive(true);
@@ -87,7 +87,7 @@ namespace Activity
 				}
 				i++;
 			}
-			return (T)((object)null);
+			return null;
 		}
 
 		/// <summary>
