@@ -16,8 +16,8 @@ namespace Game43 {
 				{
 					// Derived from result, not Card.number, so the point holds even while cards
 					// are face down.
-					int num = 1 + (Cards[i].result - 1) / 4;
-					sum += num > 9 || num <= 0 ? 0 : num;
+					int rank = 1 + (Cards[i].result - 1) / 4;
+					sum += rank > 9 || rank <= 0 ? 0 : rank;
 				}
 				// Baccarat keeps only the last digit: 7 + 8 = 15 gives 5.
 				return sum % 10;

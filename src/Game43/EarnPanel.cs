@@ -45,9 +45,9 @@ namespace Game43 {
 				this.singleEarn[i] = 0;
 			}
 			// Clears every label, including the round label set above.
-			for (int num = 0; num < this.Labels.Length; num++)
+			for (int i = 0; i < this.Labels.Length; i++)
 			{
-				this.Labels[num].text = "0";
+				this.Labels[i].text = "0";
 			}
 		}
 
