@@ -423,7 +423,7 @@ namespace Game48
 			m_TargetIndex = Random.Range(1, 7);
 			// Offset 1 to 5 from the target picks another slot to show a 0 award, never the target
 			// itself.
-			int num = Random.Range(1, 6);
+			int zeroOffset = Random.Range(1, 6);
 			m_DishMoveTime_Total = (7 - m_TargetIndex) * 12;
 			if (7 - m_TargetIndex == 6)
 			{
@@ -451,7 +451,7 @@ namespace Game48
 				{
 					m_ChillyUnit[SetIndex_X].SetChillyUnit(m_ChillyList[m_ChillyGameNum]);
 				}
-				else if (SetIndex_X == GetUnitIndex(m_TargetIndex - 1 + num))
+				else if (SetIndex_X == GetUnitIndex(m_TargetIndex - 1 + zeroOffset))
 				{
 					m_ChillyUnit[SetIndex_X].SetChillyUnit(0);
 				}
