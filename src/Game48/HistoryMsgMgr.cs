@@ -143,24 +143,24 @@ namespace Game48
 			}
 			else
 			{
-				HistoricalDataTemp[] array = new HistoricalDataTemp[6];
-				for (i = 0; i < array.Length; i++)
+				HistoricalDataTemp[] rows = new HistoricalDataTemp[6];
+				for (i = 0; i < rows.Length; i++)
 				{
-					array[i].sTempBonus = bt.readInt(2) + string.Empty;
+					rows[i].sTempBonus = bt.readInt(2) + string.Empty;
 				}
-				for (i = 0; i < array.Length; i++)
+				for (i = 0; i < rows.Length; i++)
 				{
-					array[i].sTempRounds = bt.readInt(2) + string.Empty;
+					rows[i].sTempRounds = bt.readInt(2) + string.Empty;
 				}
-				for (i = 0; i < array.Length; i++)
+				for (i = 0; i < rows.Length; i++)
 				{
-					array[i].sTempTotalBet = bt.readInt(4) + string.Empty;
+					rows[i].sTempTotalBet = bt.readInt(4) + string.Empty;
 				}
-				for (i = 0; i < array.Length; i++)
+				for (i = 0; i < rows.Length; i++)
 				{
-					array[i].sTempScore = bt.readInt(4) + string.Empty;
+					rows[i].sTempScore = bt.readInt(4) + string.Empty;
 				}
-				m_listHistoricalDataTemp = new List<HistoricalDataTemp>(array);
+				m_listHistoricalDataTemp = new List<HistoricalDataTemp>(rows);
 			}
 			return true;
 		}
