@@ -105,11 +105,11 @@ namespace Game50
         /// Shows the round number. Only numbers of up to 3 digits fit, because m_NumUnit is indexed
         /// 0..2.
         /// </summary>
-        public void Play(int num, bool forceStop = false)
+        public void Play(int round, bool forceStop = false)
         {
             m_bIsForceStop = forceStop;
 
-            m_sNum = num.ToString();
+            m_sNum = round.ToString();
             m_iLength = m_sNum.Length;
 
             for (i = 0; i < 3; i++)
