@@ -343,7 +343,7 @@ namespace Game60.FreeGame
         // 播放動物跑步、鑰匙
         public void SetPlayLeaveSound()
         {
-            AudioSource source = SoundManager.GetInstance.PlayOnce(SoundId.SFX_FREEGAMEUTSIDE);
+            SoundManager.GetInstance.PlayOnce(SoundId.SFX_FREEGAMEUTSIDE);
         }
 
         public void SetExitFGStart()
