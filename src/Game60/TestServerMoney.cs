@@ -83,7 +83,7 @@ namespace Game60
                 BasicInfo.Money = m_currentGameData.m_ifinalPlayerGold;
             }
             
-            bool sent = GameNetworkMgr.Current.Transmit(new byte[] { 23 });
+            GameNetworkMgr.Current.Transmit(new byte[] { 23 });
             // Clearing the flag here lets the next SendStart go out; SendStart refuses while it is
             // still true.
             m_bSend = false;
