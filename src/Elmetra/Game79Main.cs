@@ -290,7 +290,7 @@ namespace Elmetra{
         private void PlayGetItemVoice(){
             // Unity's int Range excludes the upper bound, so this picks clip 27, 28 or 29.
             int soundIndex = UnityEngine.Random.Range(27, 30);
-            AudioSource playSound = SoundManager.GetInstance.PlayOnce(soundIndex);
+            SoundManager.GetInstance.PlayOnce(soundIndex);
             CancelInvoke("PlayGetItemVoice");
         }
 
