@@ -91,7 +91,7 @@ namespace Elmetra {
 		/// Plays one-shot sound 22 together with the score frame's exit trigger.
 		/// </summary>
 		public void CloseScoreFrameAni() {
-			AudioSource s_BigWin_Out = SoundManager.GetInstance.PlayOnce(22);
+			SoundManager.GetInstance.PlayOnce(22);
 			m_ScoreFrameAni.SetTrigger("tScoreFrameExit");
 		}
 
