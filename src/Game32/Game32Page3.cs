@@ -390,7 +390,7 @@ namespace Game32{
 					MarryTimes--;
 					SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(39),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 				}else{
-					var source2 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(27),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+					SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(27),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 					for( int i = 0 ; i < 3 ; i++ ){
 						slots[nowPos].fAlphaSpeed = 3f;
 						slots[nowPos].tUITexture.alpha = 1f;
