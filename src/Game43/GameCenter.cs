@@ -71,7 +71,7 @@ namespace Game43
 			if (!m_bOfflineMode)
 			{
 				service = new GameService();
-				bool serviceInstalled = XMain.instance.addService(service, Protocol.GameIdBase + 43);
+				XMain.instance.addService(service, Protocol.GameIdBase + 43);
 				service.recvHandlers.Add(1, recvTableList);
 				service.recvHandlers.Add(10, recvLoginTableFailed);
 				service.recvHandlers.Add(11, recvLoginTableSuccess);
@@ -242,14 +242,14 @@ namespace Game43
 				XMain.instance.removeService(Protocol.GameIdBase + 43);
 				service = null;
 				_m_instance = null;
-				bool loaded = XMain.instance.LoadSceneWithLoading("Lobby");
+				XMain.instance.LoadSceneWithLoading("Lobby");
 			}
 		}
 
 		public void playOnceSound(string soundName)
 		{
 			if (m_bOfflineMode) return;
-			AudioSource source = SoundPlayer.PlaySound(getAudioClip(soundName), false);
+			SoundPlayer.PlaySound(getAudioClip(soundName), false);
 		}
 
 		public void playDealerSound(string soundName)
