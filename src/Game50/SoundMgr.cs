@@ -53,7 +53,7 @@ namespace Game50
         {
             if (m_Music[channel] != null)
             {
-                AudioSource Temp = SoundPlayer.PlaySoundFadeOut(m_Music[channel]);
+                SoundPlayer.PlaySoundFadeOut(m_Music[channel]);
             }
         }
 
