@@ -445,7 +445,7 @@ namespace Activity
 
 			mOfficialState = State.WaitResult;
 
-			var isSucc = XMain.instance.send(new byte[] { 0, 169, 1 });
+			XMain.instance.send(new byte[] { 0, 169, 1 });
 		}
 
 		private void OnClickUnofficialEgg()
