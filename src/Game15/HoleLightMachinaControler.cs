@@ -356,23 +356,23 @@ namespace Game15
         /// Marks the one unhit hole of a four-hole line when the other three are hit. A line with
         /// two or more holes missing gives nothing.
         /// </summary>
-        private void almost(int f0, int f1, int f2, int f3)
+        private void almost(int hole0, int hole1, int hole2, int hole3)
         {
-            if(!holeHited[f0] && holeHited[f1] && holeHited[f2] && holeHited[f3])
+            if(!holeHited[hole0] && holeHited[hole1] && holeHited[hole2] && holeHited[hole3])
             {
-                suggestHole[f0] = true;
+                suggestHole[hole0] = true;
             }
-            else if(holeHited[f0] && !holeHited[f1] && holeHited[f2] && holeHited[f3])
+            else if(holeHited[hole0] && !holeHited[hole1] && holeHited[hole2] && holeHited[hole3])
             {
-                suggestHole[f1] = true;
+                suggestHole[hole1] = true;
             }
-            else if (holeHited[f0] && holeHited[f1] && !holeHited[f2] && holeHited[f3])
+            else if (holeHited[hole0] && holeHited[hole1] && !holeHited[hole2] && holeHited[hole3])
             {
-                suggestHole[f2] = true;
+                suggestHole[hole2] = true;
             }
-            else if (holeHited[f0] && holeHited[f1] && holeHited[f2] && !holeHited[f3])
+            else if (holeHited[hole0] && holeHited[hole1] && holeHited[hole2] && !holeHited[hole3])
             {
-                suggestHole[f3] = true;
+                suggestHole[hole3] = true;
             }
         }
 
