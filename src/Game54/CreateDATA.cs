@@ -310,15 +310,15 @@ namespace Game54
                             // A repeated symbol is inserted just before its first copy, so equal
                             // symbols sit next to each other on the reel. For example [3,5] plus 3
                             // gives [3,3,5].
-                            int tempI = 0;
-                            for (tempI = 0; tempI < haveData.Count; tempI++)
+                            int insertAt = 0;
+                            for (insertAt = 0; insertAt < haveData.Count; insertAt++)
                             {
-                                if (haveData[tempI] == byteData)
+                                if (haveData[insertAt] == byteData)
                                 {
                                     break;
                                 }
                             }
-                            haveData.Insert(tempI, byteData);
+                            haveData.Insert(insertAt, byteData);
                         }
 
                     }
@@ -1276,15 +1276,15 @@ namespace Game54
                     }
                     else
                     {
-                        int tempI = 0;
-                        for (tempI = 0; tempI < haveData.Count; tempI++)
+                        int insertAt = 0;
+                        for (insertAt = 0; insertAt < haveData.Count; insertAt++)
                         {
-                            if (haveData[tempI] == byteChk)
+                            if (haveData[insertAt] == byteChk)
                             {
                                 break;
                             }
                         }
-                        haveData.Insert(tempI, byteChk);
+                        haveData.Insert(insertAt, byteChk);
                     }
                 }
 
