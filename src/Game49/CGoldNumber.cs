@@ -47,10 +47,10 @@ namespace Game49
         /// Returns the X offset for a digit count; lengths 1 and 2 give -66, length 3 gives -72,
         /// anything else gives 0.
         /// </summary>
-        private float getPox(int index)
+        private float getPox(int digitCount)
         {
             float pox = 0;
-            switch (index)
+            switch (digitCount)
             {
                 case 1:
                     pox = -66;
