@@ -16,25 +16,25 @@ namespace Game16
         /// </summary>
         public void SetScore(int score)
         {
-            string str = score.ToString();
+            string digits = score.ToString();
 
             for (int i = 0; i < numObjs.Count; ++i)
             {
                 numObjs[i].ReSet();
             }
 
-            while (numObjs.Count < str.Length)
+            while (numObjs.Count < digits.Length)
             {
                 numObjs.Add(new NumObj(NGUITools.AddChild(gameObject, numPrefab), numPrefab, spriteNameFront));
             }
 
             // Example: 3 digits with xSpace 20 start at -20, giving -20, 0, 20.
-            float posX = -(str.Length - 1.0f) / 2.0f * xSpace;
-            for (int i = 0; i < str.Length; ++i)
+            float posX = -(digits.Length - 1.0f) / 2.0f * xSpace;
+            for (int i = 0; i < digits.Length; ++i)
             {
                 numObjs[i].SetPosX(posX);
                 posX += xSpace;
-                numObjs[i].SetText(str.Substring(i, 1));
+                numObjs[i].SetText(digits.Substring(i, 1));
                 numObjs[i].Show();
             }
         }

@@ -40,9 +40,9 @@ namespace Game16 {
 		public void SetScore(int ball) {
 			beforeScore = gameM.controlPanel.scoreValue;
 			beforeBall = gameM.samurai.GetBallNum();
-			string str = ball.ToString();
+			string digits = ball.ToString();
 			addBall = ball;
-			while (numObjs.Count < str.Length) {
+			while (numObjs.Count < digits.Length) {
 				numObjs.Add(new NumObj(NGUITools.AddChild(gameObject, numPrefab), numPrefab, spriteNameFront));
 			}
 			SetNumReset();
