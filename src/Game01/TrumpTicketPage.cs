@@ -115,10 +115,10 @@ namespace Game01
 			while(allPrizes.Count > 0)
 			{
 				var ri = Random.Range(0, allPrizes.Count);
-				byte temp = allPrizes[ri];
+				byte drawn = allPrizes[ri];
 				
-				Prize.Add(temp);
-				allPrizes.Remove(temp);
+				Prize.Add(drawn);
+				allPrizes.Remove(drawn);
 			}
 
 			int ind = 0;
@@ -355,17 +355,17 @@ namespace Game01
 			if(StopIndex >= trumpTicketItem.Length) yield break;
 			if(trumpTicketItem[StopIndex] == null) yield break;
 			
-			UISprite temp = trumpTicketItem[StopIndex].GetComponent<UISprite>();
-			if(temp == null) yield break;
+			UISprite stopSprite = trumpTicketItem[StopIndex].GetComponent<UISprite>();
+			if(stopSprite == null) yield break;
 			
-			if(temp.spriteName != string.Empty)
+			if(stopSprite.spriteName != string.Empty)
 			{
 				// Names starting with "z" are item codes looked up in ItemInfo; other names show
 				// the text after their third character, so they must be at least three characters
 				// long.
-				if(temp.spriteName.Substring(0, 1).Equals("z"))			
+				if(stopSprite.spriteName.Substring(0, 1).Equals("z"))			
 				{
-					cardNumber = Lobby.ItemInfo.getItemIndex(temp.spriteName);
+					cardNumber = Lobby.ItemInfo.getItemIndex(stopSprite.spriteName);
 					Lobby.ItemInfo itemInfo = Lobby.ItemInfo.getItemInfo(cardNumber);
 					
 					if(itemInfo != null)
@@ -380,7 +380,7 @@ namespace Game01
 				}
 				else
 				{
-					UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + temp.spriteName.Substring(3), OnPrizeMsgOK);
+					UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + stopSprite.spriteName.Substring(3), OnPrizeMsgOK);
 				}
 				
 			}
