@@ -179,7 +179,7 @@ namespace Game01
 
 		public void OnBtnExchangeClick()
 		{
-			AudioSource spinSound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3));
+			SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(3));
 			
 			if(trumpTicketMgr != null)
 			{
