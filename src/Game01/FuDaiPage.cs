@@ -207,14 +207,14 @@ namespace Game01
 					} 
 					else
 					{
-						// temp is 0..100 (101 values). 0 gives kind 0 (1 in 101). 1..79 gives kind
+						// roll is 0..100 (101 values). 0 gives kind 0 (1 in 101). 1..79 gives kind
 						// 3 (79 in 101). 80..100 gives kind 1 or 2, since the int upper bound is
 						// exclusive.
-						int temp = Random.Range(0,101);
+						int roll = Random.Range(0,101);
 						int Kind;
-						if (temp == 0) {		//  機率為1%給5000(元寶5萬)，99%分成兩份
+						if (roll == 0) {		//  機率為1%給5000(元寶5萬)，99%分成兩份
 							Kind = 0;
-						} else if (temp < 80 && temp > 0) {
+						} else if (roll < 80 && roll > 0) {
 							Kind = 3;
 						} else {
 							Kind = Random.Range (1, 3);
@@ -353,8 +353,8 @@ namespace Game01
 			{	
 				if (FuDaiItem[i] != null)
 				{
-					string temp = FuDaiItem[i].GetComponent<UISprite>().spriteName;
-					if (temp == (CardKindIndexToCardSpriteName(FuDaiKind)))
+					string itemSpriteName = FuDaiItem[i].GetComponent<UISprite>().spriteName;
+					if (itemSpriteName == (CardKindIndexToCardSpriteName(FuDaiKind)))
 					{
 						j = j + 1;
 						// The slot name holds its index.
