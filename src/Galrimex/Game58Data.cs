@@ -313,17 +313,17 @@ namespace Galrimex
                 // exactly 2; cells to its right lose the expect flag.
                 if(m_iIconSpecialCount>=2)
                 {
-                    int bb = 0;
+                    int scatterCount = 0;
                     for (i = 0; i < 5;i++ )
                     {
                         for (j = 0; j < 3; j++)
                         {
                             if (m_bIsIconSpecial[i*3+j])
                             {
-                                bb++;
+                                scatterCount++;
                             }
                         }
-                        if (bb == 2)
+                        if (scatterCount == 2)
                         {
                             m_iExpectColumn = i;
                             break;
