@@ -35,13 +35,13 @@ namespace Dalnetia
         /// </summary>
         public void resetAssign(int[] aryITarget)
         {
-            int bC = 0;
+            int targetIndex = 0;
             for (int a = 0; a < m_listLineTarget.Count; a++)
             {
                 for(int b=0; b<m_listLineTarget[a].Length; b++)
                 {
-                    m_listLineTarget[a][b] = aryITarget[bC];
-                    bC++;
+                    m_listLineTarget[a][b] = aryITarget[targetIndex];
+                    targetIndex++;
                 }
                 ((CBarUnit)m_listBarUnit[a]).resetAssign(m_listLineTarget[a]);
             }
