@@ -62,7 +62,7 @@ public class SlotMgr : MonoBehaviour {
         //create bar
         for (i = 0; i < BarCount; i++)
         {
-            GameObject bar = Instantiate(transform.Find("ObjBar").gameObject) as GameObject;
+            GameObject bar = Instantiate(transform.Find("ObjBar").gameObject);
             bar.transform.parent = gameObject.transform;
             // Centres the bars on x = 0 by integer division; with BarCount 5 the offsets run from
             // -2 to 2 widths, and an even count leaves the row off centre.
