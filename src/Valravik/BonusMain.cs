@@ -154,7 +154,7 @@ namespace Valravik
             this.MainBG = Game42MainGame.GetInstance.m_MainBG;
             m_AniGameOverText = Game42MainGame.GetInstance.transform.Find("WordWidget/GameState/GameOver").GetComponent<CGameOver>();
 
-            m_bonusCombo = base.gameObject.transform.Find ("WordWidget/combo_num").GetComponent<CCombo> () as CCombo;
+            m_bonusCombo = base.gameObject.transform.Find ("WordWidget/combo_num").GetComponent<CCombo> ();
 		    this.m_bonusCombo.initStart ();
 
 		    m_Score.m_funOverMove += onScoreOverMove;
