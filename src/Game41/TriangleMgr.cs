@@ -115,7 +115,7 @@ namespace Game41
                     m_StartPos[i * i + j] = new Vector3(m_StopPos[i * i + j].x, m_StopPos[i * i + j].y + 10f, m_StopPos[i * i + j].z);
                     m_EndPos[i * i + j] = new Vector3(m_StopPos[i * i + j].x, m_StopPos[i * i + j].y - 10f, m_StopPos[i * i + j].z);
                     // 实例化方塊
-                    GameObject G = Instantiate(m_TrianglePreFab) as GameObject;
+                    GameObject G = Instantiate(m_TrianglePreFab);
                     G.transform.parent = this.transform;
                     G.transform.localScale = m_TriangleScale[i * i + j];
                     G.transform.localPosition = m_StopPos[i * i + j];
