@@ -63,7 +63,7 @@ namespace Dalnetro
                     m_aryFreeGameResultBefore[i] = freeGameMainResultValue[freeGameMainResultValueCount];
                     freeGameMainResultValueCount++;
                     // Each cell equal to 10 counts toward the three needed for extra free spins.
-                    if (m_aryFreeGameResultBefore[i] == 10)
+                    if (m_aryFreeGameResultBefore[i] == (int)Game59Main.enumIconIndex.tenFree)
                     {
                         m_ifreeCount++;
                     }
@@ -104,7 +104,7 @@ namespace Dalnetro
             // m_iFireBallAniIndex must be a valid index into m_wildIndex or this throws.
             for (int i = 0; i < Game59Main.instance.m_wildIndex[m_iFireBallAniIndex].Count; i++)
             {
-                if (m_aryFreeGameResultBefore[Game59Main.instance.m_wildIndex[m_iFireBallAniIndex][i]] != 10)
+                if (m_aryFreeGameResultBefore[Game59Main.instance.m_wildIndex[m_iFireBallAniIndex][i]] != (int)Game59Main.enumIconIndex.tenFree)
                 {
                     m_aryFreeGameResultAfter[Game59Main.instance.m_wildIndex[m_iFireBallAniIndex][i]] = 11;
                 }
