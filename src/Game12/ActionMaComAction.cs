@@ -246,8 +246,7 @@ namespace Game12
 			}
 			
 			mother.actionMaScore.Play () ;
-			int item = 0 ;
-			mother.actionMaScore.SetItem ( item ) ;
+			mother.actionMaScore.SetItem ( 0 ) ;
 		}
 			
 		void Update () {
