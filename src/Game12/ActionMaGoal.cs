@@ -56,8 +56,7 @@ namespace Game12{
 			
 			// Tiles lower than y = -200 get depth 37, above the hand's 36; the others drop back to
 			// 6.
-			int index = 1;
-			mother.actionMaScore.SetItem(index);
+			mother.actionMaScore.SetItem(1);
 			
 			for(int i = 0;i < mother.playerMa.Count;i++){
 				mother.playerMa[i]._depth(36);

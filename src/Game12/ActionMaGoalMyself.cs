@@ -41,8 +41,7 @@ namespace Game12{
 			mother.actionTextAni[4].Stop();
 			mother.actionTextAni[4].gameObject.SetActive(false);
 			
-			int index = 1;
-			mother.actionMaScore.SetItem(index);
+			mother.actionMaScore.SetItem(1);
 			
 			for(int i = 0;i < mother.playerMa.Count;i++){
 				mother.playerMa[i]._depth(36);
