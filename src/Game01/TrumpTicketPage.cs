@@ -111,18 +111,18 @@ namespace Game01
 		{
 			showPrizes.Clear();
 			
-			List<byte> Prize = new List<byte>();
+			List<byte> shuffled = new List<byte>();
 			while(allPrizes.Count > 0)
 			{
-				var ri = Random.Range(0, allPrizes.Count);
-				byte drawn = allPrizes[ri];
+				var drawIndex = Random.Range(0, allPrizes.Count);
+				byte drawn = allPrizes[drawIndex];
 				
-				Prize.Add(drawn);
+				shuffled.Add(drawn);
 				allPrizes.Remove(drawn);
 			}
 
-			int ind = 0;
-			int randomInt = 0;
+			int tries = 0;
+			int pickIndex = 0;
 			int pick;
 			int lastPick = 0;
 			
@@ -130,15 +130,15 @@ namespace Game01
 			// on the first pick, trying up to five times to avoid slot 0.
 			for(int i = 0; i < 20; i++)  
 			{
-				ind = 0;
+				tries = 0;
 			    do
 				{
-					ind++;
-					randomInt = Random.Range(0, Prize.Count);
-					pick = Prize[randomInt];
-				}while(pick == lastPick && ind < 5);
+					tries++;
+					pickIndex = Random.Range(0, shuffled.Count);
+					pick = shuffled[pickIndex];
+				}while(pick == lastPick && tries < 5);
 				
-				Prize.Remove((byte) pick);			
+				shuffled.Remove((byte) pick);			
 				lastPick = pick;
 				
 				showPrizes.Add(pick);
