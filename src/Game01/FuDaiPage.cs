@@ -347,8 +347,8 @@ namespace Game01
 		public int StopIndex(int FuDaiKind)
 		{
 			int Index = 0;
-			int j = -1;
-			int[] q = new int[20];
+			int lastMatch = -1;
+			int[] matchingSlots = new int[20];
 			for(int i = 0; i < 20 ; i++)
 			{	
 				if (FuDaiItem[i] != null)
@@ -356,15 +356,15 @@ namespace Game01
 					string itemSpriteName = FuDaiItem[i].GetComponent<UISprite>().spriteName;
 					if (itemSpriteName == (CardKindIndexToCardSpriteName(FuDaiKind)))
 					{
-						j = j + 1;
+						lastMatch = lastMatch + 1;
 						// The slot name holds its index.
 						Index = int.Parse(FuDaiItem[i].name);
-						q[j] = Index;
+						matchingSlots[lastMatch] = Index;
 					}
 				}
 			}
-			// With no match j stays -1, Random.Range(0,0) returns 0, and slot 0 is used.
-			Index = q[Random.Range(0,j+1)];
+			// With no match lastMatch stays -1, Random.Range(0,0) returns 0, and slot 0 is used.
+			Index = matchingSlots[Random.Range(0,lastMatch+1)];
 			PrizeItem = FuDaiItem[Index];
 			return Index;
 		}
