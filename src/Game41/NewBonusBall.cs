@@ -105,12 +105,12 @@ namespace Game41
         {
             for (int i = 0; i < 6; i++)
             {
-                GameObject o = Instantiate(m_BallPrefab);
-                o.transform.parent = this.transform;
+                GameObject ball = Instantiate(m_BallPrefab);
+                ball.transform.parent = this.transform;
                 // Balls sit 144 units apart starting at x = 180, so the sixth ball is at 900.
-                o.transform.localPosition = new Vector3(180 + i * 144, 0, 0);
-                o.transform.localScale = Vector3.one;
-                m_BonusBallList.Add(new BonusBall(o));
+                ball.transform.localPosition = new Vector3(180 + i * 144, 0, 0);
+                ball.transform.localScale = Vector3.one;
+                m_BonusBallList.Add(new BonusBall(ball));
             }
 
             BallColorInit();
