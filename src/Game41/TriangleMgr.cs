@@ -115,13 +115,13 @@ namespace Game41
                     m_StartPos[i * i + j] = new Vector3(m_StopPos[i * i + j].x, m_StopPos[i * i + j].y + 10f, m_StopPos[i * i + j].z);
                     m_EndPos[i * i + j] = new Vector3(m_StopPos[i * i + j].x, m_StopPos[i * i + j].y - 10f, m_StopPos[i * i + j].z);
                     // 实例化方塊
-                    GameObject G = Instantiate(m_TrianglePreFab);
-                    G.transform.parent = this.transform;
-                    G.transform.localScale = m_TriangleScale[i * i + j];
-                    G.transform.localPosition = m_StopPos[i * i + j];
-                    G.transform.localEulerAngles = m_TriangleEulerAngles[i * i + j];
+                    GameObject triangle = Instantiate(m_TrianglePreFab);
+                    triangle.transform.parent = this.transform;
+                    triangle.transform.localScale = m_TriangleScale[i * i + j];
+                    triangle.transform.localPosition = m_StopPos[i * i + j];
+                    triangle.transform.localEulerAngles = m_TriangleEulerAngles[i * i + j];
                     // 初始化設置
-                    m_Triangles[i * i + j] = G.GetComponent<Triangle>();
+                    m_Triangles[i * i + j] = triangle.GetComponent<Triangle>();
                     m_Triangles[i * i + j].StartPosY = m_StartPos[i * i + j].y;
                     m_Triangles[i * i + j].StopPosY = m_StopPos[i * i + j].y;
                     m_Triangles[i * i + j].EndPosY = m_EndPos[i * i + j].y;
