@@ -438,12 +438,12 @@ namespace Game41
             // least as many entries, since OPEN indexes it the same way.
             for (i = 0; i < SelectRowPosY.Length; i++)
             {                
-                GameObject obj = Instantiate(m_SelectRowPrefab);
-                obj.transform.parent = this.transform;
-                obj.transform.localScale = new Vector3(1, 1, 1);
-                obj.transform.localPosition = new Vector3(0, 0, 0);
+                GameObject row = Instantiate(m_SelectRowPrefab);
+                row.transform.parent = this.transform;
+                row.transform.localScale = new Vector3(1, 1, 1);
+                row.transform.localPosition = new Vector3(0, 0, 0);
 
-                m_SelectRow[i] = obj.GetComponent<SelectRow>();
+                m_SelectRow[i] = row.GetComponent<SelectRow>();
                 // Rows report back to this selector only through these three events.
                 m_SelectRow[i].m_CheckRow += CheckRow;
                 m_SelectRow[i].m_CanSelect += RowCanSlect;
