@@ -64,10 +64,10 @@ namespace Game61
         {
             for (i = 0; i < m_iDigit; i++)
             {
-                GameObject obj = GameObject.Instantiate(m_NumberPrefab);
-                obj.transform.parent = this.transform;
-                obj.transform.localScale = Vector3.one;
-                m_NumberList.Add(new Number(obj));
+                GameObject digit = GameObject.Instantiate(m_NumberPrefab);
+                digit.transform.parent = this.transform;
+                digit.transform.localScale = Vector3.one;
+                m_NumberList.Add(new Number(digit));
             }
         }
 
