@@ -45,8 +45,8 @@ namespace Dalnetia
 
 			for(int i = 0; i < m_aryGoSwordOut.Length; i ++)
 			{
-				CSwordOut tSwordOut = new CSwordOut(m_aryGoSwordOut[i]);
-				m_listSwordOut.Add(tSwordOut);
+				CSwordOut swordOut = new CSwordOut(m_aryGoSwordOut[i]);
+				m_listSwordOut.Add(swordOut);
 			}
 		}
 		
