@@ -18,7 +18,7 @@ namespace Galrimex
         public GameObject m_LiftUp;
         public GameObject m_OneMore;
         public GameObject m_Firework;
-        public delegate void VoidDelegate(int num);
+        public delegate void VoidDelegate(int selection);
         public VoidDelegate onBonusScoreAdd;
         public VoidDelegate onBonusEnd;
         public VoidDelegate onBonusSelect;
@@ -513,7 +513,7 @@ namespace Galrimex
             SoundMgr.m_Instance.PlaySound(15, 2);
         }
 
-        private void SendSelect(int s)
+        private void SendSelect(int selection)
         {
             m_iTimer = 0;
             // Cleared so both the Roll and Result paths wait for a fresh SelectResult.
@@ -522,9 +522,9 @@ namespace Galrimex
             //onSelect
             if (onBonusSelect != null)
             {
-                onBonusSelect(s);
+                onBonusSelect(selection);
             }
-            if (s == 0)
+            if (selection == 0)
             {
                 SoundMgr.m_Instance.PlaySound(16, 2);
                 m_Status = enuBonus2Status.Result;
