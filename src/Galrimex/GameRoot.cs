@@ -1339,11 +1339,11 @@ namespace Galrimex
         /// In offline mode the pick bonus is simulated locally. The rules for the three kinds and
         /// the doubled pass score match recvBonusBetReturn.
         /// </summary>
-        private void BonusSelect(int s)
+        private void BonusSelect(int selection)
         {
             if (OfflineMode)
             {
-                if (s == 1)
+                if (selection == 1)
                 {
                     int type = UnityEngine.Random.Range(0, 3);
                     int win = 0;
@@ -1385,7 +1385,7 @@ namespace Galrimex
             {
                 // Online, the choice is sent in packet 0x1e and the result comes back in
                 // recvBonusBetReturn.
-                byte[] data = {0x1e, (byte)s};
+                byte[] data = {0x1e, (byte)selection};
                 GameNetworkMgr.Current.wto(data);
             }
         }
