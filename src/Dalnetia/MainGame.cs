@@ -574,21 +574,21 @@ namespace Dalnetia
             }
         }
 
-        public void setBtnEnable(bool b)
+        public void setBtnEnable(bool enable)
         {
-            // Play stays disabled while BaseBet is 0, whatever b is.
+            // Play stays disabled while BaseBet is 0, whatever enable is.
             if (m_GameRoot.BaseBet == 0)
             {
                 m_GameRoot.m_GameControl.setBtnPlayEnabled(false);
             }
             else
             {
-                m_GameRoot.m_GameControl.setBtnPlayEnabled(b);
+                m_GameRoot.m_GameControl.setBtnPlayEnabled(enable);
             }
-            m_GameRoot.m_GameControl.setBtnBetEnabled(b);
+            m_GameRoot.m_GameControl.setBtnBetEnabled(enable);
             if (!GameRoot.TestMode)
             {
-                Lobby.BasicInfo.BackEnabled = b;
+                Lobby.BasicInfo.BackEnabled = enable;
             }
         }
 
