@@ -87,9 +87,9 @@ namespace Game61
             m_Mother.m_Ready.PlayStart(0);
         }
 
-        public void SetBlack(bool b) {
+        public void SetBlack(bool black) {
             for(int i = 0, j = m_listBarUnit.Count; i < j; i++) {
-                ((CBarUnit)m_listBarUnit[i]).SetBlack(b);
+                ((CBarUnit)m_listBarUnit[i]).SetBlack(black);
             }
         }
 
