@@ -74,9 +74,9 @@ namespace Valravik
 			}
 
 		}
-		public void OpenBubble(bool b = false)
+		public void OpenBubble(bool withSound = false)
 		{
-			bSound = b;
+			bSound = withSound;
 			m_widget.alpha = 1;
 			CandyRandom();
 			iCount = 0;
