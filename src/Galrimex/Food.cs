@@ -113,12 +113,12 @@ namespace Galrimex
 			}
 		}
 
-		public void OnFoodHover(GameObject obj, bool b)
+		public void OnFoodHover(GameObject obj, bool isOver)
 		{
 			if (m_bHover)
 				return ;
 			SoundMgr.m_Instance.PlaySound (11,1);
-			SetCoverGlow (b);
+			SetCoverGlow (isOver);
 		}
 
 		public void PlayRedBall()
