@@ -112,7 +112,7 @@ namespace Talvitix
                         // The first free round keeps the third gold wild's frame and adds a second
                         // gold frame of 1 or 3.
                         iGoldFrameIdxArray[0] = aGoldWildEndFreeGameStateArray[2];
-                        iGoldFrameIdxArray[1] = 1 + (int)UnityEngine.Random.Range(0, 2) * 2;
+                        iGoldFrameIdxArray[1] = 1 + UnityEngine.Random.Range(0, 2) * 2;
                         listNormalGame[iGameRoundIdx].Add(iGoldFrameIdxArray[0]);
                         listNormalGame[iGameRoundIdx].Add(iGoldFrameIdxArray[1]);
                     }
