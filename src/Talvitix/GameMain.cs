@@ -269,7 +269,7 @@ namespace Talvitix
                 {
                     for (int i = 0; i < total_length; ++i)
                     {
-                        listIcons.Add((int)data.readUnsignedByte());
+                        listIcons.Add(data.readUnsignedByte());
                     }
 
                     // A short board is padded to 20 cells so SlotMgr always gets a full grid. A
