@@ -133,7 +133,7 @@ namespace Lanririo
             // The first byte is skipped. The byte after it is the wheel, and then 3 bytes hold the
             // machine number.
             ba.position = 1;
-            int wheel = (int)ba.readUnsignedByte();
+            int wheel = ba.readUnsignedByte();
             m_GameControl.machineNo = ByteArray.readInt(ba, 3);
             if (MachineSelector.isSilverMode)
             {
@@ -194,7 +194,7 @@ namespace Lanririo
 				// discarded. This keeps the position correct for the history data that follows.
 				for(index_i = 0 ; index_i < count ; index_i++)
 				{
-					int icon	= (int)data.readUnsignedByte();
+					int icon	= data.readUnsignedByte();
 					if (index_i < m_BarData.Length)
 					{
 						m_BarData[index_i]	= icon;
