@@ -53,7 +53,7 @@ namespace Game11{
             {
                 ///////////////////////////////////////////////////////////////////////////////////
 
-                GameObject subUnit = (GameObject)Instantiate(subUnitPrefab);
+                GameObject subUnit = Instantiate(subUnitPrefab);
                 subUnit.name = "table_" + (i + 1);
 
                 UISprite sprTable = subUnit.transform.Find("T01").GetComponent<UISprite>();
@@ -211,7 +211,7 @@ namespace Game11{
             // group 3, seat 1.
             seatGroup = machineNumber / 8 + 1;
             seatNumber = machineNumber % 8;
-            send = new byte[4]{ (byte)11, (byte)seatGroup, (byte)seatNumber, (byte)1 };
+            send = new byte[4]{ 11, (byte)seatGroup, (byte)seatNumber, 1 };
             if (m_Service == null)
             {
                 return;
