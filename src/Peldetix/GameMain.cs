@@ -242,15 +242,15 @@ namespace Peldetix
 
             if (!m_IsOfflineMode)
             {
-                string s1 = string.Empty;
+                string bytesText = string.Empty;
 
 
                 for (int i = 0; i < data.Count; i++)
                 {
-                    s1 = s1 + data[i] + ", ";
+                    bytesText = bytesText + data[i] + ", ";
                 }
 
-                Debug.Log(s1);
+                Debug.Log(bytesText);
 
                 int GameInitStatus = ByteArray.readInt(data, 2);
 
