@@ -286,7 +286,7 @@ namespace GoldPig
 					this.m_spBottomFrame.MakePixelPerfect();
 					showBottomFrame = true;
 				}
-				else if (this.m_PigInfo.HeartNum.Value < 10)
+				else if (this.m_PigInfo.HeartNum.Value < GoldPigInfo.GoldHeartCount)
 				{
 					this.m_Pig.SetType(GoldPig.PigType.Normal);
 					this.m_Pig.SetDialog(1, true);
@@ -331,7 +331,7 @@ namespace GoldPig
 					NGUITools.SetActive(this.m_Pig.gameObject, false);
 					NGUITools.SetActive(this.m_HPFrame.gameObject, false);
 				}
-				else if (this.m_PigInfo.HeartNum.Value < 10)
+				else if (this.m_PigInfo.HeartNum.Value < GoldPigInfo.GoldHeartCount)
 				{
 					NGUITools.SetActive(this.m_spBrand.gameObject, false);
 					NGUITools.SetActive(this.m_Pig.gameObject, true);
