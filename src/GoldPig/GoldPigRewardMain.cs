@@ -111,7 +111,7 @@ namespace GoldPig
             // closes at frame 60.
             if (m_iTickTime <= 10)
             {
-              m_Panel.alpha = m_iTickTime / (float)10;
+              m_Panel.alpha = m_iTickTime / 10f;
             }
             else if (m_iTickTime >= 60)
             {
