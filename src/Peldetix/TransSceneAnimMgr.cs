@@ -291,7 +291,7 @@ namespace Peldetix
 			{
 				m_Timer = 0;
 				m_eTransAnim = enumTransAnim.Idle;
-				GameMain.GetInstance.m_SoundMgr.SetMusicVol(5, 0.7f);
+				GameMain.GetInstance.m_SoundMgr.SetMusicVol((int)SoundType.FREE, 0.7f);
 				TransAnimEnd("ShowFGRound_StartRoll");
 				m_FreeSpin.StartFadeOut();
 			}
@@ -363,7 +363,7 @@ namespace Peldetix
 			if (m_Timer == 30)
 			{
 				GameMain.GetInstance.m_SoundMgr.SetFadeCount(10);
-				GameMain.GetInstance.m_SoundMgr.PlayMusic((int)enuSoundMusic.SlotFreeGameIn, 0, true);
+				GameMain.GetInstance.m_SoundMgr.PlayMusic((int)enuSoundMusic.SlotFreeGameIn, (int)SoundType.FREE_ALT, true);
 			}
 			else if (m_Timer > 30 && m_Timer < 40)
 			{
@@ -390,7 +390,7 @@ namespace Peldetix
 			{
 				//開啟FreeGame背景音樂
 				GameMain.GetInstance.m_SoundMgr.SetFadeCount(10);
-				GameMain.GetInstance.m_SoundMgr.PlayMusic((int)enuSoundMusic.FreeGame, 5, true);
+				GameMain.GetInstance.m_SoundMgr.PlayMusic((int)enuSoundMusic.FreeGame, (int)SoundType.FREE, true);
 
 				//開啟FreeGame特效
 				m_FreeGameEffectMgr.OpenFG_Effect();
