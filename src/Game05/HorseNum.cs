@@ -112,9 +112,9 @@ namespace Game05
             float _widthPos;
             // Centers the characters: for "X6", two glyphs start at -50 and 50 with a spacing of
             // 100.
-            _widthPos = -(_numSrt.ToString().Length - 1f) / 2 * widthSpace;
+            _widthPos = -(_numSrt.Length - 1f) / 2 * widthSpace;
 
-            for (int i = 0; i < _numSrt.ToString().Length; i++)
+            for (int i = 0; i < _numSrt.Length; i++)
             {
                 multupleNum[i].SetPosX(_widthPos);
                 multupleNum[i].SetSize(NumUISprite.width, NumUISprite.height);
