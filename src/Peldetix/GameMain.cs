@@ -274,7 +274,7 @@ namespace Peldetix
 
                 for (index_i = 0; index_i < 20; ++index_i)
                 {
-                    ShowSlotData.Add((int)1);
+                    ShowSlotData.Add(1);
                 }
             }
 
