@@ -277,7 +277,7 @@ namespace Game11{
                     byte[] send = new byte[3];
                     byte seatGroup = (byte)(pressSeat / 8 + 1);
                     byte seatNumber = (byte)(pressSeat % 8);
-                    send[0] = (byte)3;
+                    send[0] = 3;
                     send[1] = seatGroup;
                     send[2] = seatNumber;
                     m_Service.Transmit(send);
