@@ -628,7 +628,7 @@ namespace Game06
                 else if (N_ShowAwardAnim == 8 || N_ShowAwardAnim == 9)
                 {
                     // The LV1 layout places the score 69 units higher than the other levels.
-                    SetVector.y = (float)69;
+                    SetVector.y = 69;
                     ScoreCtrl.transform.localPosition = SetVector;
 
                     WinLV1.SetActive(true);
