@@ -331,7 +331,7 @@ namespace Game39
 						{
 							if(row == 0)
 							{
-								AudioSource audioSource = SoundManager.GetInstance.PlayOnce(19);
+								SoundManager.GetInstance.PlayOnce(19);
 								SoundManager.GetInstance.StopLoop(0);
 							}
 						}
