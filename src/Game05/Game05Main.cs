@@ -1013,8 +1013,6 @@ namespace Game05
 
             if (isEndLine)
             {
-                bool isEnd = false;
-
                 while (true)
                 {
                     judgeIndex++;
@@ -1028,7 +1026,6 @@ namespace Game05
                         if (lineNumber > Max_SlotRow_Num)
                         {
                             cGameControlMgr.scoreValue = winScore;
-                            isEnd = true;
                             break;
                         }
                     }
