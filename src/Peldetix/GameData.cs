@@ -333,7 +333,7 @@ namespace Peldetix{
                         Result = string.Empty;
                         bool isFrog = false;
                         int iOneBar = -1;
-                        List<int> temp1 = new List<int>();
+                        List<int> roundRecord = new List<int>();
 
                         // A bar byte of 10 or more means the record has a frog. A cell value mod
                         // 100 of 10 or more marks a frog cell.
@@ -347,7 +347,7 @@ namespace Peldetix{
                         for (index_i = 0 ; index_i < 6; index_i++){
                             if ((temp[i + index_i] % 100) >= 10) //Frog位置
                             {
-                                temp1.Add(index_i);
+                                roundRecord.Add(index_i);
                                 Result = Result + index_i + ", ";
                                 FrogPosCount ++ ;
                             }
@@ -359,30 +359,30 @@ namespace Peldetix{
                         // record ends with the bar byte and the six raw cells. CheckBonusGame
                         // depends on this layout.
                         if (!isFrog && FrogPosCount == 0){
-                            temp1.Insert(0 , 0);
+                            roundRecord.Insert(0 , 0);
                             Result = "0,   ";
                         }else if(!isFrog && FrogPosCount > 0){
-                            temp1.Insert(0 , 1);
-                            temp1.Insert(1 , FrogPosCount);
+                            roundRecord.Insert(0 , 1);
+                            roundRecord.Insert(1 , FrogPosCount);
                             Result = "1,   "+ FrogPosCount + ", " + Result + "    ";
                         }
                         else if (isFrog && FrogPosCount == 0){
-                            temp1.Insert(0 , 2);
+                            roundRecord.Insert(0 , 2);
                             Result = "2,   ";
                         }else if (isFrog && FrogPosCount > 0){
-                            temp1.Insert(0 , 3);
-                            temp1.Insert(1 , FrogPosCount);
+                            roundRecord.Insert(0 , 3);
+                            roundRecord.Insert(1 , FrogPosCount);
                             Result = "3,   "+ FrogPosCount + ", " + Result + "    ";
                         }
-                        temp1.Add(iOneBar);
+                        roundRecord.Add(iOneBar);
                         Result = Result + iOneBar + ", ";
                         for (index_i = 0 ; index_i < 6 ; index_i++){
-                            temp1.Add(temp[i]);
+                            roundRecord.Add(temp[i]);
                             Result = Result + temp[i] + ", ";
                             i++;
                         }
                         i--;
-                        m_BGRoundData.Add(temp1);
+                        m_BGRoundData.Add(roundRecord);
                         Debug.Log("第 "+(m_BGRoundData.Count - 1) +" 回合，資訊: "+Result);
                     }
                     
