@@ -422,8 +422,7 @@ namespace Talvitix
 
         protected int  getRandomPic()
         {
-            int iIndex = Random.Range(0, 9);
-            return iIndex;
+            return Random.Range(0, 9);
         }
         protected void changeIcon(int iUnitIndex, bool bEnd)
         {
