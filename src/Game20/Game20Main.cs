@@ -456,7 +456,7 @@ namespace Game20
                 s.writeByte(bt.readUnsignedByte());
             }
             // Bonus here just means the spin returned any win.
-            bool isBonus = (finalWin > 0) ? true : false;
+            bool isBonus = finalWin > 0;
             m_FrameMachina.standardStart(g, s, isBonus);
             // Gives setGrid fresh copies, so its seeking does not move the position of the buffers
             // the animation uses.
