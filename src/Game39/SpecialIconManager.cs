@@ -818,14 +818,14 @@ namespace Game39
 
 		private Vector2 SetPos(GameObject obj)
 		{
-			Vector2 tempVector2 = Vector2.zero;
-			Vector3 tempTransform = obj.transform.localPosition;
+			Vector2 position = Vector2.zero;
+			Vector3 localPosition = obj.transform.localPosition;
 
 			// Takes x from the parent's local position and y from the object's own local position.
-			tempVector2.x = obj.transform.parent.localPosition.x;
-			tempVector2.y = tempTransform.y;
+			position.x = obj.transform.parent.localPosition.x;
+			position.y = localPosition.y;
 
-			return tempVector2;
+			return position;
 		}
 
 		public void BoneAniIsStop()
