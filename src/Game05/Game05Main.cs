@@ -468,8 +468,8 @@ namespace Game05
                 slotsInit[i] = Random.Range(0, 12);
                 if (slots[i] == null)
                 {
-                    int number = i / 5;
-                    slots[i] = new Game05SlotManager(frameMachine.Find("Panel" + number + "/Frame" + i.ToString()).gameObject, i);
+                    int panelIndex = i / 5;
+                    slots[i] = new Game05SlotManager(frameMachine.Find("Panel" + panelIndex + "/Frame" + i.ToString()).gameObject, i);
                 }
                 slots[i].SetIconInitSprite(textureNames[slotsInit[i]]);
             }
