@@ -581,7 +581,7 @@ namespace Game39
         /// </summary>
         public void SetLineIconIndex(int count, int lineNum)
         {
-            List<int> temp = new List<int>();
+            List<int> iconIndices = new List<int>();
             for (var k = 0; k < count; k++)
             {
                 if (!isRateWildLine)
@@ -594,12 +594,12 @@ namespace Game39
                         isRateWildLine = true;
                     }
                 }
-                temp.Add(lines[lineNum][k]);
+                iconIndices.Add(lines[lineNum][k]);
             }
 
             LineData data = new LineData();
             data.lineNum = lineNum;
-            data.iconIndex = temp;
+            data.iconIndex = iconIndices;
             lineData.Add(data);
         }
 
