@@ -181,17 +181,17 @@ namespace Game76 {
 			} else {
 				// Validation.Integer keeps the text numeric, but a value beyond int range would
 				// still throw here.
-				int temp = int.Parse(InputValue);
+				int stake = int.Parse(InputValue);
 				if(!Game76.bGameTest){				
 					// Outside test mode the stake must be between 1 and the lobby balance; in test
 					// mode only the lower bound applies.
-					if(temp>Lobby.BasicInfo.Money || temp<1){
+					if(stake>Lobby.BasicInfo.Money || stake<1){
 						UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f); 
 						return;
 					}
 				}
 				else{
-					if(temp<1){
+					if(stake<1){
 						UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f); 
 						return;
 					}
@@ -200,7 +200,7 @@ namespace Game76 {
 					{
 						// The odds array element is passed in the handler's iAdd slot and the
 						// stake last, matching FUNDEF_State's order.
-						m_FUNCLICK(mData.m_iID, mData.m_aryAnsId[iClickIndex], mData.m_aryOdds[iClickIndex],temp);
+						m_FUNCLICK(mData.m_iID, mData.m_aryAnsId[iClickIndex], mData.m_aryOdds[iClickIndex],stake);
 					}			
 			}
 		}
