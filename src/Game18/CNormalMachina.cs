@@ -316,8 +316,8 @@ namespace Game18
             m_iCardCount = 0;
             while (m_iCardCount < 5)
             {
-                GameObject temp = (GameObject)m_aryNormalCards[m_iCardCount];
-                CCardDisplayer cCardDisplayTemp = temp.GetComponent<CCardDisplayer>();
+                GameObject card = (GameObject)m_aryNormalCards[m_iCardCount];
+                CCardDisplayer cCardDisplayTemp = card.GetComponent<CCardDisplayer>();
                 cCardDisplayTemp.tick();
                 m_iCardCount++;
             }
