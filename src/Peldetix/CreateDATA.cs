@@ -142,18 +142,18 @@ namespace Peldetix
 
 				m_SlotMagicFireGameRoundData.Add((byte)fireCount);
 
-				int _temp = -1;
+				int _firePos = -1;
 				for (int i = 0; i < fireCount; i++)
 				{
-					_temp = UnityEngine.Random.Range(0, 20);
+					_firePos = UnityEngine.Random.Range(0, 20);
 					// Rerolls until the position is unused. This ends because at most 3 of the 20
 					// cells are taken.
-					while (m_TempSlotFirePosData.Contains(_temp))
+					while (m_TempSlotFirePosData.Contains(_firePos))
 					{
-						_temp = UnityEngine.Random.Range(0, 20);
+						_firePos = UnityEngine.Random.Range(0, 20);
 					}
-					m_TempSlotFirePosData.Add(_temp);
-					m_SlotMagicFireGameRoundData.Add((byte)_temp);
+					m_TempSlotFirePosData.Add(_firePos);
+					m_SlotMagicFireGameRoundData.Add((byte)_firePos);
 				}
 				// Positions are kept sorted for the log only. The packet already holds them in
 				// roll order.
