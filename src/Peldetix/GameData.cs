@@ -243,19 +243,19 @@ namespace Peldetix{
                 while (DataIndex < _AllData.Length && _AllData[DataIndex] < 254)
                 {
                     Result = string.Empty;
-                    List<int> temp = new List<int>();
-                    temp.Add(_AllData[DataIndex]);
+                    List<int> fireData = new List<int>();
+                    fireData.Add(_AllData[DataIndex]);
                     Debug.Log("火焰個數: " + _AllData[DataIndex]);
                     ++DataIndex;
                     for (index_i = 0; index_i < _AllData[DataIndex-1]; ++index_i)
                     {
-                        temp.Add(_AllData[DataIndex + index_i]);
+                        fireData.Add(_AllData[DataIndex + index_i]);
                         Result = Result + _AllData[DataIndex + index_i] + ", ";
                     }
 
                     Debug.Log("火焰位置: " + Result);
                     DataIndex += _AllData[DataIndex - 1];
-                    m_SlotFireData.Add(temp);
+                    m_SlotFireData.Add(fireData);
                 }
             }
             #endregion
@@ -319,17 +319,17 @@ namespace Peldetix{
                     Debug.Log("這次有Bonus");
 
                     string Result;
-                    List<int> temp = new List<int>();
+                    List<int> bonusBytes = new List<int>();
                     while (DataIndex < _AllData.Length && _AllData[DataIndex] != 255)
                     {
-                        temp.Add(_AllData[DataIndex]);
+                        bonusBytes.Add(_AllData[DataIndex]);
                         DataIndex++;
                     }
 
                     // Every bonus record is 7 bytes: one bar byte and then six cell bytes. The
                     // loop moves i on by hand; the i++ after the bar byte and the six in the inner
                     // loop make up one record's step, so i steps back once to offset the loop's own i++.
-                    for (int i = 0 ; i < temp.Count ; i++){
+                    for (int i = 0 ; i < bonusBytes.Count ; i++){
                         Result = string.Empty;
                         bool isFrog = false;
                         int iOneBar = -1;
@@ -337,15 +337,15 @@ namespace Peldetix{
 
                         // A bar byte of 10 or more means the record has a frog. A cell value mod
                         // 100 of 10 or more marks a frog cell.
-                        if (temp[i] >= 10){ //含有Frog
+                        if (bonusBytes[i] >= 10){ //含有Frog
                             isFrog = true;
                         }
-                        iOneBar = temp[i];
+                        iOneBar = bonusBytes[i];
                         i++;
 
                         int FrogPosCount = 0; //這回合Frog總共幾格
                         for (index_i = 0 ; index_i < 6; index_i++){
-                            if ((temp[i + index_i] % 100) >= 10) //Frog位置
+                            if ((bonusBytes[i + index_i] % 100) >= 10) //Frog位置
                             {
                                 roundRecord.Add(index_i);
                                 Result = Result + index_i + ", ";
@@ -377,8 +377,8 @@ namespace Peldetix{
                         roundRecord.Add(iOneBar);
                         Result = Result + iOneBar + ", ";
                         for (index_i = 0 ; index_i < 6 ; index_i++){
-                            roundRecord.Add(temp[i]);
-                            Result = Result + temp[i] + ", ";
+                            roundRecord.Add(bonusBytes[i]);
+                            Result = Result + bonusBytes[i] + ", ";
                             i++;
                         }
                         i--;
@@ -534,12 +534,12 @@ namespace Peldetix{
             // stored in m_SlotGameData.
             for (index_i = 0; index_i < _NowGrids.Count; index_i++)
             {
-                List<int> temp = new List<int>();
+                List<int> column = new List<int>();
                 for (index_x = 0; index_x < _NowGrids[index_i].Count; index_x ++)
                 {
-                    temp.Add(_NowGrids[index_i][index_x]);
+                    column.Add(_NowGrids[index_i][index_x]);
                 }
-                _NextRoundSlot.Add(temp);
+                _NextRoundSlot.Add(column);
             }
             
             if (_isStartMagic){
@@ -922,17 +922,17 @@ namespace Peldetix{
                 // (column 0 rows 0 to 3 first). m_FillIndex runs across every cascade and round,
                 // so the fill list must match the total number of explosions exactly.
                 for (index_i = 0; index_i < _NextRoundSlot.Count; index_i ++){
-                    List<int> temp = new List<int>();
+                    List<int> column = new List<int>();
                     for (index_k = 0; index_k < _NextRoundSlot[index_i].Count; index_k ++){
                         if (_LineBoom[index_i][index_k] == 1){ //爆牌
-                            temp.Add(m_SlotFillIcons[m_FillIndex]);
+                            column.Add(m_SlotFillIcons[m_FillIndex]);
                             m_FillIndex++;
                         }
                         else{
-                            temp.Add(_NextRoundSlot[index_i][index_k]);
+                            column.Add(_NextRoundSlot[index_i][index_k]);
                         }
                     }
-                    _NextGoRoundSlot.Add(temp);
+                    _NextGoRoundSlot.Add(column);
                 }
                 
 
