@@ -321,11 +321,11 @@ namespace Game11{
 	    /// equals the sequence.
 	    /// </summary>
 	    private void addAUnitDataOnly(int sequence){
-            Vector3 temp = subUnitPrefab.transform.localPosition;
-            temp.x = fixedWidth * (sequence / visibleH);
-            temp.y = -fixedHeight * (sequence % visibleH) + middleDelta;
+            Vector3 location = subUnitPrefab.transform.localPosition;
+            location.x = fixedWidth * (sequence / visibleH);
+            location.y = -fixedHeight * (sequence % visibleH) + middleDelta;
 
-            objectLocations.Add(temp);
+            objectLocations.Add(location);
         }
 
         /// <summary>
