@@ -124,13 +124,13 @@ namespace Game18
         /// </summary>
         public void directReveal(int card0, int card1, int card2, int card3, int card4)
         {
-            ArrayList aryTmp = new ArrayList() {card0,card1,card2,card3,card4};
+            ArrayList aryCards = new ArrayList() {card0,card1,card2,card3,card4};
 
             for (int i = 0; i < 5; i++)
             {
                 GameObject NormalCard = (GameObject)m_aryNormalCards[i];
                 CCardDisplayer cd = NormalCard.GetComponent<CCardDisplayer>();
-                cd.setCardByStandardCode((int)aryTmp[i]);
+                cd.setCardByStandardCode((int)aryCards[i]);
             }
         }
 
