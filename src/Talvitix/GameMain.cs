@@ -1118,7 +1118,7 @@ namespace Talvitix
                 m_IsRockUnlockEnd = true;
                 // Base rounds reveal the wild bar; round 3 also opens the first free-game gold
                 // frame.
-                int tempGoldFrameIdx = tempGoldFrameIdx = m_GameData.GetGoldFrameData(m_iSlotRound - 1, 0);
+                int tempGoldFrameIdx = m_GameData.GetGoldFrameData(m_iSlotRound - 1, 0);
                 m_SlotMgr.ShowIconBar(tempGoldFrameIdx, true, m_iSlotRound == 1);
                 m_SlotMgr.SetSlotWildIcon(tempGoldFrameIdx, true);
 
