@@ -632,15 +632,15 @@ namespace Peldetix{
                     Debug.Log("非 Wild開頭ICON -------------------");
                     _tempLineCount = 0;
                     _tempWildX2Count = 0;
-                    List<int> _temp1 = new List<int>();
-                    _temp1.Add(_CheckIcon[index_i]); //加入ICON類型
+                    List<int> _lineRecord = new List<int>();
+                    _lineRecord.Add(_CheckIcon[index_i]); //加入ICON類型
                     //判斷這個開頭、於下一輪也任然是該ICON
                     for(index_k = 0 ; index_k < _NextRoundSlot.Count ; index_k++){
                         _tempScoreTimes = 0;
                         for(index_w = 0 ; index_w < 4 ; index_w++){
                             if (_NextRoundSlot[index_k][index_w] == _CheckIcon[index_i] || ( index_k != 0 && (_NextRoundSlot[index_k][index_w] == 8 || _NextRoundSlot[index_k][index_w] == 9))){ 
                                 // 若是相連的就不包含開頭ICON , 其他Wild、WILDX2是包含的
-                                _temp1.Add(index_k * 4 + index_w); //4格 * 換1輪 + 格子index
+                                _lineRecord.Add(index_k * 4 + index_w); //4格 * 換1輪 + 格子index
                                 // Sets the low bit just once per column so that the bit pattern
                                 // stays 2, 6, 14, and so on. The shift after the column then makes
                                 // room for the next column's bit.
@@ -678,20 +678,20 @@ namespace Peldetix{
                         // The line record is laid out as icon, line length, score, ways, and
                         // WILDX2 count, followed by the matched cells from index 5 on. The boom
                         // map loop depends on that index-5 offset.
-                        _temp1.Insert(1, GetLineCount(_tempLineCount));
-                        _temp1.Insert(2, _RoundScore);
-                        _temp1.Insert(3, _ScoreTimes);
-                        _temp1.Insert(4, _tempWildX2Count);
+                        _lineRecord.Insert(1, GetLineCount(_tempLineCount));
+                        _lineRecord.Insert(2, _RoundScore);
+                        _lineRecord.Insert(3, _ScoreTimes);
+                        _lineRecord.Insert(4, _tempWildX2Count);
                         Debug.Log("連線數: "+GetLineCount(_tempLineCount));
                         Debug.Log("分數: "+_RoundScore);
                         Debug.Log("組合數: "+_ScoreTimes);
                         Debug.Log("WILDX2個數: "+_tempWildX2Count);
                         iTotalMoney += _RoundScore;
-                        _LinesData.Add(_temp1);
+                        _LinesData.Add(_lineRecord);
 
-                        for (index_x = 5; index_x < _temp1.Count; index_x ++)
+                        for (index_x = 5; index_x < _lineRecord.Count; index_x ++)
                         {
-                            _LineBoom[_temp1[index_x] / 4][_temp1[index_x] % 4] = 1;
+                            _LineBoom[_lineRecord[index_x] / 4][_lineRecord[index_x] % 4] = 1;
                         }
                     }
                 }else{ //開頭Wild , WILDX2ICON
@@ -733,8 +733,8 @@ namespace Peldetix{
                         for (index_k = 0 ; index_k < AppearICon.Count ; index_k++){
                             _ScoreTimes = 1;
                             _tempLineCount = 0;
-                            List<int> _temp1 = new List<int>();
-                            _temp1.Add(AppearICon[index_k]); //加入連線的ICON
+                            List<int> _lineRecord = new List<int>();
+                            _lineRecord.Add(AppearICon[index_k]); //加入連線的ICON
                             Debug.Log("連線的ICON編號: "+AppearICon[index_k]);
                             _tempWildX2Count = 0;
                             // Columns before i must each hold a wild and add to the way count.
@@ -744,7 +744,7 @@ namespace Peldetix{
                                 _tempScoreTimes = 0;
                                 for (index_x = 0 ; index_x < _NextRoundSlot[index_w].Count ; index_x ++){
                                     if (_NextRoundSlot[index_w][index_x] == 8 || _NextRoundSlot[index_w][index_x] == 9){
-                                        _temp1.Add(index_w * 4 + index_x);
+                                        _lineRecord.Add(index_w * 4 + index_x);
                                         if ((_tempLineCount & 1) == 0){
                                             _tempLineCount ++;                  //先讓1變成0，再 << 1
                                         }
@@ -765,7 +765,7 @@ namespace Peldetix{
                                 for (index_x = 0 ; index_x < _NextRoundSlot[index_w].Count ; index_x ++){
                                     if (index_w == i){
                                         if (_NextRoundSlot[index_w][index_x] == AppearICon[index_k]){
-                                            _temp1.Add(index_w * 4 + index_x);
+                                            _lineRecord.Add(index_w * 4 + index_x);
                                             Debug.Log("第 "+ index_w +" 輪，位置: "+ index_x);
                                             if ((_tempLineCount & 1) == 0){
                                                 _tempLineCount ++;                  //先讓1變成0，再 << 1
@@ -774,7 +774,7 @@ namespace Peldetix{
                                         }
                                     }else{ //就要判斷下幾輪邊是Wild、WildX2
                                         if (_NextRoundSlot[index_w][index_x] == AppearICon[index_k] || _NextRoundSlot[index_w][index_x] == 8 || _NextRoundSlot[index_w][index_x] == 9){
-                                            _temp1.Add(index_w * 4 + index_x);
+                                            _lineRecord.Add(index_w * 4 + index_x);
                                             if ((_tempLineCount & 1) == 0){
                                                 _tempLineCount ++;                  //先讓1變成0，再 << 1
                                             }
@@ -798,19 +798,19 @@ namespace Peldetix{
                                 }else{
                                     _RoundScore = _ScoreTimes * GetLineMoney(AppearICon[index_k], GetLineCount(_tempLineCount));
                                 }
-                                _temp1.Insert(1, GetLineCount(_tempLineCount));
-                                _temp1.Insert(2, _RoundScore);
-                                _temp1.Insert(3, _ScoreTimes);
-                                _temp1.Insert(4, _tempWildX2Count);
+                                _lineRecord.Insert(1, GetLineCount(_tempLineCount));
+                                _lineRecord.Insert(2, _RoundScore);
+                                _lineRecord.Insert(3, _ScoreTimes);
+                                _lineRecord.Insert(4, _tempWildX2Count);
                                 Debug.Log("連線數: "+GetLineCount(_tempLineCount));
                                 Debug.Log("分數: "+_RoundScore);
                                 Debug.Log("組合數: "+_ScoreTimes);
                                 Debug.Log("WILDX2個數: "+_tempWildX2Count);
                                 iTotalMoney += _RoundScore;
-                                _LinesData.Add(_temp1);
-                                for (index_x = 5; index_x < _temp1.Count; ++index_x)
+                                _LinesData.Add(_lineRecord);
+                                for (index_x = 5; index_x < _lineRecord.Count; ++index_x)
                                 {
-                                    _LineBoom[_temp1[index_x] / 4][_temp1[index_x] % 4] = 1;
+                                    _LineBoom[_lineRecord[index_x] / 4][_lineRecord[index_x] % 4] = 1;
                                 }
                             }
                         }
