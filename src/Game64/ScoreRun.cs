@@ -74,17 +74,17 @@ namespace Game64
         // =================
         private void Awake()
         {
-            GameObject tmpObj = null;
+            GameObject digitObject = null;
 
             // Builds the sprite pool once in Awake. Each sprite is drawn one depth above the
             // parent widget so the digits sit in front of it.
             for (i = 0; i < m_sprNum.Length; i++)
             {
-                tmpObj = Instantiate(m_prefabNum) as GameObject;
-                tmpObj.transform.parent = m_transParent;
-                tmpObj.transform.localPosition = new Vector3(0f, 0f, 0f);
-                tmpObj.transform.localScale = new Vector3(1f, 1f, 1f);
-                m_sprNum[i] = tmpObj.GetComponent<UISprite>();
+                digitObject = Instantiate(m_prefabNum) as GameObject;
+                digitObject.transform.parent = m_transParent;
+                digitObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+                digitObject.transform.localScale = new Vector3(1f, 1f, 1f);
+                m_sprNum[i] = digitObject.GetComponent<UISprite>();
                 m_sprNum[i].depth = m_transParent.GetComponent<UIWidget>().depth + 1;
             }
 
