@@ -80,7 +80,7 @@ namespace Game64
             // parent widget so the digits sit in front of it.
             for (i = 0; i < m_sprNum.Length; i++)
             {
-                digitObject = Instantiate(m_prefabNum) as GameObject;
+                digitObject = Instantiate(m_prefabNum);
                 digitObject.transform.parent = m_transParent;
                 digitObject.transform.localPosition = new Vector3(0f, 0f, 0f);
                 digitObject.transform.localScale = new Vector3(1f, 1f, 1f);
