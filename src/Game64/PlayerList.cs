@@ -72,7 +72,7 @@ namespace Game64{
 			GameObject newPlayerUnit = null;			
 			PlayerUnit player = null;
 			
-			newPlayerUnit = GameObject.Instantiate(m_prefabPlayerUnit) as GameObject;
+			newPlayerUnit = GameObject.Instantiate(m_prefabPlayerUnit);
 			
 			player = newPlayerUnit.GetComponent<PlayerUnit>();
 			
