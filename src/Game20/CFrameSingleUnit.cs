@@ -81,7 +81,7 @@ public float m_iHfixHeight = 61.5f;
         m_ItemAni.transform.localPosition = new Vector3(0, 0, 0);
         m_ItemAni.transform.localScale = new Vector3(1, 1, 1);
 
-        m_spriteIcon = m_ItemAni.GetComponent<UISprite>() as UISprite;
+        m_spriteIcon = m_ItemAni.GetComponent<UISprite>();
         // The icon must get a valid sprite before MakePixelPerfect in setCurrentRotationStatus
         // sizes it.
         m_spriteIcon.spriteName = m_spriteIcon.atlas.spriteList[0].name;
@@ -94,7 +94,7 @@ public float m_iHfixHeight = 61.5f;
         m_FrameAni.transform.localPosition = new Vector3(0, 0, 0);
         m_FrameAni.transform.localScale = new Vector3(1, 1, 1);
 
-        m_spriteFrame = m_FrameAni.GetComponent<UISprite>() as UISprite;
+        m_spriteFrame = m_FrameAni.GetComponent<UISprite>();
         m_spriteFrame.depth = 2   ;
 
         //----------Dark 
