@@ -337,15 +337,15 @@ namespace Game39
 		/// </summary>
 		public void GeniusFGPageStart(int[] stopSlotsValue)
 		{
-			List<int> tempList = new List<int>();
+			List<int> stopSlots = new List<int>();
 
 			for(int i = 0; i < stopSlotsValue.Length; i++)
 			{
-				tempList.Add(stopSlotsValue[i]);
+				stopSlots.Add(stopSlotsValue[i]);
 			}
 
 			isWaitGeniusAni = true;
-			spineMgr.GeniusPageStart(tempList);
+			spineMgr.GeniusPageStart(stopSlots);
 		}
 
 		public bool GeniusAniIsWait()
