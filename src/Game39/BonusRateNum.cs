@@ -28,9 +28,9 @@ namespace Game39
             sprite.spriteName = spriteNameValue;
         }
 
-        public void SetName(int num)
+        public void SetName(int index)
         {
-            sprite.name = num.ToString();
+            sprite.name = index.ToString();
         }
 
         public void SetAlpha(float alphaValue)
