@@ -107,11 +107,11 @@ namespace Game39
             string numString = num.ToString();
 
             // Centres the digits around x = 0; two digits with spacing 25 sit at -12.5 and 12.5.
-            float TemporaryPositionX = -(numString.Length - 1f) / 2f * widthSpace;
+            float positionX = -(numString.Length - 1f) / 2f * widthSpace;
             for (int i = 0; i < numString.Length; i++)
             {
-                currentRateNum[i].SetPosX(TemporaryPositionX);
-                TemporaryPositionX += widthSpace;
+                currentRateNum[i].SetPosX(positionX);
+                positionX += widthSpace;
                 currentRateNum[i].SetText(spriteNameFront + numString.Substring(i, 1));
                 currentRateNum[i].RePlay();
             }
