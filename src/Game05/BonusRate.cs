@@ -178,8 +178,7 @@ namespace Game05
 				this.multupleNum.Add(new BonusRateNum(NGUITools.AddChild(base.gameObject, this.NumPrefab), this.NumPrefab));
 			}
 			// Centres the row on x = 0: for "X25", 3 characters give a first x of -88, then 0 and
-			// 88. The integer division drops the half step for even lengths, so "X5" sits at -44
-			// only because (2-1)/2 gives 0, placing it at 0 and 88.
+			// 88; the two characters of "X5" sit at -44 and 44.
 			float x = -(float)(text.Length - 1) / 2 * this.widthSpace;
 			for (int i = 0; i < text.Length; i++)
 			{
