@@ -35,7 +35,7 @@ namespace Activity
                 return;
             }
 
-            GoldPigAdvertisingPage goldPigAdvertisingPage = advertisingPageProvider.OpenAdvertisingPage<GoldPigAdvertisingPage>();
+            advertisingPageProvider.OpenAdvertisingPage<GoldPigAdvertisingPage>();
         }
     }
 }
