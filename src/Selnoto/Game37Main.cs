@@ -460,7 +460,7 @@ namespace Selnoto{
     {
         ByteArray barr = new ByteArray(data);
         barr.position = 1;
-        bool bresult = m_historyInfo.recvHistoricalData(barr);
+        m_historyInfo.recvHistoricalData(barr);
         return true;
     }
 
