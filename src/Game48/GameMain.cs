@@ -617,7 +617,7 @@ namespace Game48
 
         public bool recvHistoricalData(ref byte[] data)
         {
-            bool bRet = m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
+            m_GameControl.m_HistoricalInfo.recvHistoricalData(ref data);
 
             return true;
         }
