@@ -842,7 +842,7 @@ namespace Ralmenia
                 ByteArray packet = new ByteArray();
                 packet.writeByte(0x17);
 
-                bool no_use = GameNetworkMgr.Current.Transmit(packet.ToArray());
+                GameNetworkMgr.Current.Transmit(packet.ToArray());
                 if (MachineSelector.isSilverMode)
                     Lobby.BasicInfo.Silver = m_GameData.GetPlayerSilver_Server();
                 else
