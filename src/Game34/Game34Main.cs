@@ -517,7 +517,7 @@ namespace Game34
                 }
                 // Packet 0x16 tells the server the round is settled. Its reply updates the
                 // no-bonus round counter.
-                bool bTest = GameNetworkMgr.Current.SendPkg(new byte[] { 0x16 });
+                GameNetworkMgr.Current.SendPkg(new byte[] { 0x16 });
             }
 
             #endregion
@@ -594,7 +594,7 @@ namespace Game34
                     break;
                 case 184:
                     {
-                        bool bRes = this.m_GameControl.m_HistoricalInfo.recvHistoricalData(bt1);
+                        this.m_GameControl.m_HistoricalInfo.recvHistoricalData(bt1);
                     }
                     break;
             }
