@@ -182,7 +182,7 @@ namespace Game60
                                     (m_eSlotType == SlotType.Slot3X3 && !m_game60Main.GetIsAddRate()))
 								{
 									SoundManager.GetInstance.SetBackMusicVolume(0.7f);
-									var line = SoundManager.GetInstance.PlayOnce(5);
+									SoundManager.GetInstance.PlayOnce(5);
 								}                                
                             }
 
