@@ -64,15 +64,15 @@ namespace Game60.BonusGame
 			}
 			public void PlayDoorClose ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_DOOR_CLOSE );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_DOOR_CLOSE );
 			}
 			public void PlayCountDown ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_COUNT_DOWN );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_COUNT_DOWN );
 			}
 			public void PlayChoose ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_CHOOSE );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_CHOOSE );
 			}
 			public void PlayStart ()
 			{
@@ -103,7 +103,7 @@ namespace Game60.BonusGame
 			{
 				if ( Time.fixedTime - fLastAppleTime >= Time.fixedDeltaTime )
 				{
-					AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_CHEERING );
+					SoundManager.GetInstance.PlayOnce ( ESound.BB_CHEERING );
 					fLastAppleTime = Time.fixedTime;
 				}
 			}
@@ -114,7 +114,7 @@ namespace Game60.BonusGame
 			{
 				if ( Time.fixedTime - fLastSleepInTime >= Time.fixedDeltaTime )
 				{
-					AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_PETSLEEP1 );
+					SoundManager.GetInstance.PlayOnce ( ESound.BB_PETSLEEP1 );
 					fLastSleepInTime = Time.fixedTime;
 				}
 			}
@@ -141,7 +141,7 @@ namespace Game60.BonusGame
 			{
 				if ( Time.fixedTime - fLastAwakeTime >= Time.fixedDeltaTime )
 				{
-					AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_PETSLEEP3 );
+					SoundManager.GetInstance.PlayOnce ( ESound.BB_PETSLEEP3 );
 					fLastAwakeTime = Time.fixedTime;
 				}
 			}
@@ -155,36 +155,36 @@ namespace Game60.BonusGame
 			{
 				StopAnimalSleeping ();
 
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( _iIndex );
+				SoundManager.GetInstance.PlayOnce ( _iIndex );
 			}
 			private void PlaySoundOnce ( int _iIndex )
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( _iIndex );
+				SoundManager.GetInstance.PlayOnce ( _iIndex );
 			}
 			public void PlayAwardIn ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_AWARD_IN );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_AWARD_IN );
 			}
 			public void PlayAwardBGM ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_AWARD_BGM );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_AWARD_BGM );
 				SoundManager.GetInstance.PlayOnce ( ESound.BB_LINEBUST_AWARD );
 			}
 			public void PlayLuckyWheelIn ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_LUCKYWHEEL_IN );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_LUCKYWHEEL_IN );
 			}
 			public void PlayAnimalBoxIn ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_HAPTICBOX_IN );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_HAPTICBOX_IN );
 			}
 			public void PlayWheelIn ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_IN );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_IN );
 			}
 			public void PlayAnimalBoxMove ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_HAPTICBOX_MOVE );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_HAPTICBOX_MOVE );
 			}
 			public void PlayWheelLight ( float _fDelayTime )
 			{
@@ -194,11 +194,11 @@ namespace Game60.BonusGame
 			}
 			public void PlayWheelStart ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_START );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_START );
 			}
 			public void PlayWheelRotating ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_ROT );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_WHEEL_ROT );
 			}
 			public void PlayWheelWin ()
 			{
@@ -217,11 +217,11 @@ namespace Game60.BonusGame
 			}
 			public void PlayBoxAddCoin ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_COIN_COUNT );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_COIN_COUNT );
 			}
 			public void PlayShowScore ()
 			{
-				AudioSource source = SoundManager.GetInstance.PlayOnce ( ESound.BB_SCORESHOW );
+				SoundManager.GetInstance.PlayOnce ( ESound.BB_SCORESHOW );
 			}
 		}
 
