@@ -476,7 +476,7 @@ namespace Elmetra
                             }
                             else if (m_iTickTime == (m_iScoreFrameWaitTime + 5))
                             {
-                                AudioSource ad = SoundManager.GetInstance.PlayOnce(9);       // 分數框出現音樂
+                                SoundManager.GetInstance.PlayOnce(9);       // 分數框出現音樂
                             }
                             break;
                         }
@@ -515,11 +515,11 @@ namespace Elmetra
                                         // 5 here.
                                         if (m_iTotalScore / m_game79Main.GetCurrentBuyCardCost() < 5)
                                         {
-                                            AudioSource ad = SoundManager.GetInstance.PlayOnce(10);      // 跑分結束樂
+                                            SoundManager.GetInstance.PlayOnce(10);      // 跑分結束樂
                                         }
                                         else
                                         {
-                                            AudioSource ad = SoundManager.GetInstance.PlayOnce(11);      // 獲獎樂
+                                            SoundManager.GetInstance.PlayOnce(11);      // 獲獎樂
                                         }
 
                                         m_bFirstHoopAniFinished = true;
@@ -693,7 +693,7 @@ namespace Elmetra
             {
                 case "btnExchange":
                     {
-                        AudioSource ad = SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
+                        SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
                         Exchange();
                         m_btnExchange.gameObject.SetActive(false);
                         m_btnInfo.gameObject.SetActive(false);
@@ -709,7 +709,7 @@ namespace Elmetra
                     }
                 case "btnAllExchange":
                     {
-                        AudioSource ad = SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
+                        SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
                         Exchange();
                         for (int i = 0; i < m_brushes.Count; i++)
                             m_brushes[i].Exchange();
@@ -724,7 +724,7 @@ namespace Elmetra
                 case "btnInfo":
                     {
                         cardNameText.spriteName = "cardName" + m_game79Main.GetBuyCardTypeNum().ToString();
-                        AudioSource ad = SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
+                        SoundManager.GetInstance.PlayOnce(2);         // 電擊清掃音樂
                         SetScratchTrigger(false);
                         m_infoDataTxt[m_game79Main.GetBuyCardTypeNum()].SetActive(true);
 						m_infoPage.gameObject.SetActive(true);
@@ -1198,7 +1198,7 @@ namespace Elmetra
 
             if (m_iTotalScore==0)
             {
-                AudioSource ad = SoundManager.GetInstance.PlayOnce(10);                 // 跑分結束樂
+                SoundManager.GetInstance.PlayOnce(10);                 // 跑分結束樂
             }
         }
 
