@@ -104,7 +104,7 @@ namespace Game32 {
             isUpdate = true;
             yield return new WaitForSeconds(0.13f);
 
-            var sound = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(15), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound,0f,1);
+            SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(15), false, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound,0f,1);
             yield return new WaitForSeconds(0.1f);
 
             w1.AniPlay();
