@@ -213,7 +213,7 @@ namespace Game32{
 				bReturnGameMain = false;
 				Game32Main.GetInstance.currentWin = WinBet;
 				Game32Root.GetInstance.cGameControlMgr.scoreValue = Game32Main.GetInstance.currentWin;
-				var source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(31),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+				SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(31),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 				Game32Root.ChangePage((int)Game32Root.PageState.PAGE_MAIN ,true,true);
 			}
 		}
@@ -260,7 +260,7 @@ namespace Game32{
 
 			if( MarryTimes > 0 ){
 				bReturnGameMain = false;
-				var source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(28),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+				SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(28),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 				CoroutineMgr.Instangce.StartCoroutine(PlayMarry());
 			}else{
 				// With no rounds the page returns to the main page at once on the next Update.
@@ -381,7 +381,7 @@ namespace Game32{
 				AddAlpha(-1 );
 				slots[nowPos].fAlphaSpeed = 0;
 				slots[nowPos].tUITexture.alpha = 1;
-				var source = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(26),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+				SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(26),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 
 				yield return new WaitForSeconds(1);
 				// A 0 stop pays nothing and uses up a round; any other symbol pays soltScore[0]
@@ -433,7 +433,7 @@ namespace Game32{
 					// When the ring symbol is part of the match, the extra reel on that side is
 					// shown and the line is nudged toward it; the same is undone below.
 					if( marryResult == realResult[2] ){
-						var source1 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(29),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+						SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(29),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 						if(realResult[0] == 1){
 							slotsOG[4].SetSlotActive(true);
 							slotsOG [4].OnMarryResult(marryResult.ToString(), Game32Root.GetInstance.dictName2Atlas ["Game32Ani"]);
@@ -478,7 +478,7 @@ namespace Game32{
 					scoreShow.HidenAll();
 
 					if( marryResult == realResult[2] ){
-						var source1 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(29),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+						SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(29),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 						if(realResult[0] == 1){
 							slotsOG[4].SetSlotActive(false);
 						}else if(realResult[0] == 2){
@@ -504,7 +504,7 @@ namespace Game32{
 				// Between rounds every light flashes twice, then the light stays on the current
 				// stop, and nowPos carries over to the next run.
 				if( MarryTimes > 0 ){
-					var source1 = SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(38),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
+					SoundPlayer.PlaySound(SoundManager.GetInstance.GetSound(38),false,SoundPlayer.FadeType.None,SoundPlayer.SoundType.Sound,0,1,false);
 					for( int i =0 ; i < 2 ; i++ ){
 						for( int j=0 ; j < 26 ; j++ ){
 							slots[j].fAlphaSpeed = 2;
