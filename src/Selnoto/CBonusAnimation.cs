@@ -191,7 +191,7 @@ namespace Selnoto
 
 				// The lightning sound loops until the fade-out branch stops it, so every path out
 				// of the loop must reach stopSound.
-				var sound = SoundManager.playSound (SoundManager.SOUND_TYPE.BONUS_SOUND_LIGHTING, true);
+				SoundManager.playSound (SoundManager.SOUND_TYPE.BONUS_SOUND_LIGHTING, true);
                 // Runs only while m_bGoldRoll stays true; clearing it from outside (reset or the
                 // backgrounds switching back) ends the loop and starts the fade-out.
                 while (m_bGoldRoll == true)
@@ -332,7 +332,7 @@ namespace Selnoto
             // height per frame until clamped at POS_Y.
             gameoverBorad.y = -gameoverBorad.height;
 
-			var sound = SoundManager.playSound (SoundManager.SOUND_TYPE.BONUS_SOUND_BARD_OUT, false);
+			SoundManager.playSound (SoundManager.SOUND_TYPE.BONUS_SOUND_BARD_OUT, false);
             while (gameoverBorad.y < POS_Y)
             {
                 gameoverBorad.y += gameoverBorad.height / 8;
