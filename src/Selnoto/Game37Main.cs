@@ -225,7 +225,7 @@ namespace Selnoto{
         }
         else if (buttonManager.StopBtnEnabled)
         {
-            UnityEngine.AudioSource assast = SoundPlayer.PlaySound(m_gameControlMgr.m_soundStop);
+            SoundPlayer.PlaySound(m_gameControlMgr.m_soundStop);
             buttonManager.StopBtnEnabled = false;
             gameStateControler.stopClick();
         }
@@ -507,7 +507,7 @@ public class CRes : UnityEngine.MonoBehaviour
         if (CGame37Main.m_bTestMod)
             return;
 
-        UnityEngine.AudioSource assast = SoundPlayer.PlaySound(GetSound(index));
+        SoundPlayer.PlaySound(GetSound(index));
     }
 
     public UnityEngine.AudioClip GetSound(int soundType)
