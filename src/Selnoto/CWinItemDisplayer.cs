@@ -237,7 +237,7 @@ namespace Selnoto
 						{
 							if (i == 0)
 							{
-								AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_START_BG, false);
+								SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_START_BG, false);
 							}
 							items[i][lineItemIndex[i][bonusLine]].moveTo(path[i][4], path[i][5]);
 						}
@@ -360,11 +360,11 @@ namespace Selnoto
 				}
 				if (timer == 1)
 				{
-					AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_FILL_UP, false);			 
+					SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_FILL_UP, false);			 
 				}
 				if (timer == 7)
 				{
-					AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_FILL, false);
+					SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_FILL, false);
 				}
 				if (timer == 25)
 					m_game37Game.energyBar.endGrow(3);
@@ -484,7 +484,7 @@ namespace Selnoto
 				}
 			}
 			
-			AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_GEM, false);
+			SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_GEM, false);
 			m_game37Game.energyBar.startGrow(2,9,-1);
 			
 			explodeDone = false;
@@ -500,7 +500,7 @@ namespace Selnoto
 			removeAllItem();
 			winIndex = _index;
 			
-			AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_GEM, false);
+			SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_GEM, false);
 			
 			for (i=0;i<5;i++)
 			{
@@ -547,7 +547,7 @@ namespace Selnoto
 			collectDone = false;
 			bonusLine = _bonusLine;
 			
-			AudioSource _as = SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_BONUS_COLLECT, false);
+			SoundManager.playSound(SoundManager.SOUND_TYPE.SOUND_BONUS_COLLECT, false);
 			
 			// Only the first four rolls carry bonus gems, one for each bonus slot.
 			for (i=0;i<4;i++)
