@@ -304,7 +304,7 @@ namespace Selnoto
                         // i*15.
                         if (timer == (31 + (i * 15) - 1))
                         {
-                            AudioSource ac = SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_STOP, false);
+                            SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_STOP, false);
                         }
 
                         // After about eight ticks of the reel's spin, the items that opening()
@@ -568,7 +568,7 @@ namespace Selnoto
 			// The energy bar grows here. stopRoll() ends the growth.
 			game37Main.energyBar.startGrow(20, 3, 120);
 
-            AudioSource ac = SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_START, false);
+            SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_START, false);
         }
 
         public void stopRoll(bool _quickStop)
@@ -638,7 +638,7 @@ namespace Selnoto
             wheel.startRoll(); 
 			game37Main.energyBar.startGrow(20, 3, 120);
 
-            AudioSource ac = SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_START, false);
+            SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_START, false);
         }
 
         public void setRcvItem(int[][] item)
@@ -946,7 +946,7 @@ namespace Selnoto
 
             StartCoroutine(startMove());	//코루틴을 연결해준다.
 
-            AudioSource ac = SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_ROUND, false);
+            SoundManager.playSound(SoundManager.SOUND_TYPE.BONUS_SOUND_ROUND, false);
         }
 
         public void resetRound()
