@@ -43,10 +43,10 @@ namespace Elmetra
         /// <summary>
         /// 设置名字
         /// </summary>
-        /// <param name="num"></param>
-        public void SetName(int num)
+        /// <param name="index"></param>
+        public void SetName(int index)
         {
-            m_tabSprite.name = "tab" + num.ToString();
+            m_tabSprite.name = "tab" + index.ToString();
         }
 
         /// <summary>
