@@ -191,8 +191,8 @@ namespace Game32 {
             }
             else
             {
-                string[] str = mSprite.spriteName.Split('_');
-                mPrefix = str[0] + "_";
+                string[] parts = mSprite.spriteName.Split('_');
+                mPrefix = parts[0] + "_";
             }
         }
 
