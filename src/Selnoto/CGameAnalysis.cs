@@ -386,7 +386,7 @@ namespace Selnoto {
                         // The pay is scaled by bet / 10 with integer truncation. For example,
                         // symbol 0 five times at bet 10 gives 300 * 10 / 10 = 300, and 3 * 15 / 10
                         // truncates to 4.
-                        tempVaule = score[j][count - 3] * bet / (long)10;
+                        tempVaule = score[j][count - 3] * bet / 10;
                         tempLineWin[i][m] = tempVaule;
                         tempLineWinItem[i][m] = winMark;
                         tempWin += tempVaule;
