@@ -243,9 +243,9 @@ namespace Ralmenia
             m_GameControl.m_HistoricalInfo.setMixGameHistoricalInfo(m_GameControl.machineNo, mixType, packet);
             // The max bet depends on the currency: 50 for silver, 20 for gold.
             if (MachineSelector.isSilverMode)
-                m_GameControl.setMaxBet((int)50);
+                m_GameControl.setMaxBet(50);
             else
-                m_GameControl.setMaxBet((int)20);
+                m_GameControl.setMaxBet(20);
         }
 
 
