@@ -293,7 +293,7 @@ namespace Game60
                 Public.CShowLineBaseMeshEffect oShowLine = GetShowLine(m_listShowLine.Count);
                 oShowLine.setDestination(_v3Destination);
                 // The configured width is halved, so a width of 16 is passed on as 8.
-                oShowLine.setLineWidth(((float)m_iLineWidth) * 0.5f);
+                oShowLine.setLineWidth(m_iLineWidth * 0.5f);
                 oShowLine.setSprite(_LineSprite, VerticalMirroring);
                 oShowLine.setLineEnd(_LineEnd, m_LineRoot);
                 oShowLine.setMoveCount(m_iMoveCount);
