@@ -125,7 +125,7 @@ namespace Game60.BonusGame
 				if ( !bIsSleep )
 				{
 					AudioClip clip = SoundManager.GetInstance.GetSound ( ESound.BB_PETSLEEP2 );
-					SoundManager.GetInstance.PlayLoop ( clip, (int)ESoundLoop.BB_SLEEPING );
+					SoundManager.GetInstance.PlayLoop ( clip, ESoundLoop.BB_SLEEPING );
 					bIsSleep = true;
 				}
 			}
@@ -133,7 +133,7 @@ namespace Game60.BonusGame
 			{
 				if ( bIsSleep )
 				{
-					SoundManager.GetInstance.StopLoop ( (int)ESoundLoop.BB_SLEEPING );
+					SoundManager.GetInstance.StopLoop ( ESoundLoop.BB_SLEEPING );
 					bIsSleep = false;
 				}
 			}
@@ -149,7 +149,7 @@ namespace Game60.BonusGame
 			{
 				// After the delay, the sleeping loop is stopped before the result sound plays, so
 				// the two do not overlap.
-				m_delayArgAction.PlayAction ( _fDelayTime, (int)ESound.BB_RESULT_IN, OnPlayGameOver );
+				m_delayArgAction.PlayAction ( _fDelayTime, ESound.BB_RESULT_IN, OnPlayGameOver );
 			}
 			private void OnPlayGameOver ( int _iIndex )
 			{
@@ -190,7 +190,7 @@ namespace Game60.BonusGame
 			{
 				// The light sound plays after the delay through the shared argument delay. A new
 				// call may replace one still pending.
-				m_delayArgAction.PlayAction ( _fDelayTime, (int)ESound.BB_WHEEL_LIGHT, PlaySoundOnce );
+				m_delayArgAction.PlayAction ( _fDelayTime, ESound.BB_WHEEL_LIGHT, PlaySoundOnce );
 			}
 			public void PlayWheelStart ()
 			{
