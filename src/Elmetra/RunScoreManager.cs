@@ -134,7 +134,7 @@ namespace Elmetra {
                             // The maximum step is Time_Count squared, so the slide speeds up: 25
                             // units on frame 5 and 196 units on frame 14. MoveTowards stops at
                             // EndPoint and never overshoots.
-                            this.Nums.transform.localPosition = Vector3.MoveTowards(this.Nums.transform.localPosition, this.EndPoint.localPosition, (float)(this.Time_Count * this.Time_Count));
+                            this.Nums.transform.localPosition = Vector3.MoveTowards(this.Nums.transform.localPosition, this.EndPoint.localPosition, this.Time_Count * this.Time_Count);
                             this.SetVector.x *= 0.75f;
                             this.SetVector.y *= 0.75f;
                             this.Nums.alpha *= 0.9f;
@@ -263,7 +263,7 @@ namespace Elmetra {
                             // The step is 7% of the remainder times the frame number. For example,
                             // with 500 remaining on frame 1, it adds (int)(500 * 0.07 * 1) = 35,
                             // leaving 465.
-                            this.SaveScore = (int)((float)this.GetScore * 0.07f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.07f * this.Time_Count);
                         }
                         else if (this.GetScore > 10 && this.GetScore <= 100) {
                             this.SaveScore = this.GetScore / 10;
@@ -324,14 +324,14 @@ namespace Elmetra {
                         if (this.GetScore > 1000) {
                             // Above 1000 remaining, the step is 4% of the remainder times the
                             // frame number. For example, 5000 remaining on frame 1 adds 200.
-                            this.SaveScore = (int)((float)this.GetScore * 0.04f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.04f * this.Time_Count);
                         }
                         else if (this.GetScore > 100 && this.GetScore <= 1000) {
                             // Between 101 and 1000, the step is 0.6% times the frame number. On
                             // early frames this can truncate to 0. For example, 150 * 0.006 * 1 =
                             // 0.9 truncates to 0, and the remainder keeps that value until
                             // Time_Count makes the product reach 1.
-                            this.SaveScore = (int)((float)this.GetScore * 0.006f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.006f * this.Time_Count);
                         }
                         else if (this.GetScore > 50 && this.GetScore <= 100) {
                             // Between 51 and 100, half the remainder is added. For example, 80
@@ -400,10 +400,10 @@ namespace Elmetra {
                         if (this.GetScore > 10000) {
                             // The same scheme applies with larger thresholds. Above 10000, the
                             // rate is 4% per frame number, and between 101 and 10000 it is 1%.
-                            this.SaveScore = (int)((float)this.GetScore * 0.04f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.04f * this.Time_Count);
                         }
                         else if (this.GetScore > 100 && this.GetScore <= 10000) {
-                            this.SaveScore = (int)((float)this.GetScore * 0.01f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.01f * this.Time_Count);
                         }
                         else if (this.GetScore > 50 && this.GetScore <= 100) {
                             this.SaveScore = this.GetScore / 2;
@@ -479,10 +479,10 @@ namespace Elmetra {
                         if (this.GetScore > 100000) {
                             // Above 100000, the rate is 6% per frame number. For example, 500000
                             // on frame 1 adds 30000. Between 101 and 100000, the rate is 1.5%.
-                            this.SaveScore = (int)((float)this.GetScore * 0.06f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.06f * this.Time_Count);
                         }
                         else if (this.GetScore > 100 && this.GetScore <= 100000) {
-                            this.SaveScore = (int)((float)this.GetScore * 0.015f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.015f * this.Time_Count);
                         }
                         else if (this.GetScore > 50 && this.GetScore <= 100) {
                             this.SaveScore = this.GetScore / 2;
@@ -566,10 +566,10 @@ namespace Elmetra {
                         if (this.GetScore > 1000000) {
                             // Above 1000000, the rate is 6%; between 101 and 1000000, it is 1.8%.
                             // Both are scaled by the frame number.
-                            this.SaveScore = (int)((float)this.GetScore * 0.06f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.06f * this.Time_Count);
                         }
                         else if (this.GetScore > 100 && this.GetScore <= 1000000) {
-                            this.SaveScore = (int)((float)this.GetScore * 0.018f * this.Time_Count);
+                            this.SaveScore = (int)(this.GetScore * 0.018f * this.Time_Count);
                         }
                         else if (this.GetScore > 50 && this.GetScore <= 100) {
                             this.SaveScore = this.GetScore / 2;
