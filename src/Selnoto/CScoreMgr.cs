@@ -332,7 +332,7 @@ namespace Selnoto
         {
             // Each tick moves the score toward 0 by a growing fraction. From tick 15 on the
             // fraction is 1, so the score ends at exactly 0 and the full win has been handed over.
-            m_iCurrentScore = (long)Mathf.Lerp((float)m_iCurrentScore, 0, m_iTimeCount / m_fJumTotalTick);
+            m_iCurrentScore = (long)Mathf.Lerp(m_iCurrentScore, 0, m_iTimeCount / m_fJumTotalTick);
 
             long dropCount = m_iLastScore - m_iCurrentScore;
 
