@@ -54,7 +54,7 @@ namespace Selnoto
             for (i = 0; i < 5; i++)
             {
                 // All reels share one pivot point at x 636, and their rest rotation is -36.
-                roll[i] = (CSingleRoll)CRes._Res.createDraw<CSingleRoll>("roll_"+i, null, string.Empty, 0, 0, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
+                roll[i] = CRes._Res.createDraw<CSingleRoll>("roll_"+i, null, string.Empty, 0, 0, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
                 roll[i].init(i, this);
 
                 roll[i].x = 636;
@@ -63,14 +63,14 @@ namespace Selnoto
             }
 
             //어두운 배경 10%
-            darkMask = (DrawBase)CRes._Res.createDraw<DrawBase>("darkMask", CRes._Res.Atlas_1, "gamebg3", 162, -476, base.gameObject, depth + 3, UIWidget.Pivot.TopLeft);
+            darkMask = CRes._Res.createDraw<DrawBase>("darkMask", CRes._Res.Atlas_1, "gamebg3", 162, -476, base.gameObject, depth + 3, UIWidget.Pivot.TopLeft);
             darkMask.alpha = 0;
 
             //보너스구간일때 각라인 10%
             darkLineMask = new DrawBase[5];
             for (i = 0; i < 5; i++)
             {
-                darkLineMask[i] = (DrawBase)CRes._Res.createDraw<DrawBase>("darkLineMask_"+i, CRes._Res.Atlas_1, "gamebg4", 0, 0, base.gameObject, depth + 2, UIWidget.Pivot.TopLeft);
+                darkLineMask[i] = CRes._Res.createDraw<DrawBase>("darkLineMask_"+i, CRes._Res.Atlas_1, "gamebg4", 0, 0, base.gameObject, depth + 2, UIWidget.Pivot.TopLeft);
                 darkLineMask[i].setPovit(UIWidget.Pivot.Bottom);
                 darkLineMask[i].alpha = 0;
 
@@ -84,7 +84,7 @@ namespace Selnoto
                 
             }
 
-            wheel = (CWheel)CRes._Res.createDraw<CWheel>("wheel",  null, string.Empty, 636, 607, null, 17, UIWidget.Pivot.TopLeft);
+            wheel = CRes._Res.createDraw<CWheel>("wheel",  null, string.Empty, 636, 607, null, 17, UIWidget.Pivot.TopLeft);
             wheel.pivot = UIWidget.Pivot.Center;
 
             // The wheel is created without a parent, so it is placed here at the same centre as
@@ -685,7 +685,7 @@ namespace Selnoto
             line = new DrawBase[5];
             for (int a = 0; a < 5; a++)
             {
-                line[a] = (DrawBase)CRes._Res.createDraw<DrawBase>("lightLine_" + a, CRes._Res.Atlas_1, "gamebg5", 0, 0, base.gameObject, 1, UIWidget.Pivot.TopLeft);
+                line[a] = CRes._Res.createDraw<DrawBase>("lightLine_" + a, CRes._Res.Atlas_1, "gamebg5", 0, 0, base.gameObject, 1, UIWidget.Pivot.TopLeft);
                 line[a].setPovit(UIWidget.Pivot.Bottom); //set anchor
                 line[a].rotation = (a - 2) * 36;
                 line[a].MakePixelPerfect(); //Recalculates the size of the widget based on the texture's dimensions.
@@ -794,7 +794,7 @@ namespace Selnoto
 
             for(int i = 0; i < iPicNum; i++)
             {
-                m_aryNumber[i] = (DrawBase)CRes._Res.createDraw<DrawBase>("scoreNum_" + i, CRes._Res.Atlas_4 , "num2_0", 0, 0, base.gameObject, iDepth, UIWidget.Pivot.TopLeft);
+                m_aryNumber[i] = CRes._Res.createDraw<DrawBase>("scoreNum_" + i, CRes._Res.Atlas_4 , "num2_0", 0, 0, base.gameObject, iDepth, UIWidget.Pivot.TopLeft);
                 m_aryNumber[i].pivot = UIWidget.Pivot.Center;
             }
             // All digits are assumed to share the width of the "num2_0" sprite.
@@ -873,7 +873,7 @@ namespace Selnoto
             number = new DrawBase[2];
             for (int a = 0; a < 2; a++)
             {
-                number[a] = (DrawBase)CRes._Res.createDraw<DrawBase>("number", CRes._Res.Atlas_4 , "round_0", 330, 170, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
+                number[a] = CRes._Res.createDraw<DrawBase>("number", CRes._Res.Atlas_4 , "round_0", 330, 170, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
                 // Each digit is shifted 4 pixels left of its neighbour's full width, so the two
                 // digits sit tightly together.
                 number[a].x = 330 + (a * (number[a].width - 4));
