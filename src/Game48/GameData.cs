@@ -136,7 +136,7 @@ namespace Game48
             {
                 for (SetIndex_I = Index ; SetIndex_I < _AllData.Length ; SetIndex_I++)
                 {
-                    m_ChillyAward.Add((int)_AllData[SetIndex_I]);
+                    m_ChillyAward.Add(_AllData[SetIndex_I]);
                     Index++;
                 }
             }
