@@ -136,10 +136,10 @@ namespace Selnoto
                 #region simulate
                 if (timer == -1)
                 {
-                    AudioSource ac = SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_TURN, false);
+                    SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_TURN, false);
                     if (isBonus == false)
                     {
-                        ac = SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_BG, false);
+                        SoundManager.playSound(SoundManager.SOUND_TYPE.ROLL_SOUND_BG, false);
                     }
                 }
 
@@ -868,7 +868,7 @@ namespace Selnoto
 
             isShowRound = false;
 
-            DrawBase roundWord = CRes._Res.createDraw<DrawBase>("roundWord", CRes._Res.Atlas_4, "round_10", 30, 170, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
+            CRes._Res.createDraw<DrawBase>("roundWord", CRes._Res.Atlas_4, "round_10", 30, 170, base.gameObject, depth + 1, UIWidget.Pivot.TopLeft);
 
             number = new DrawBase[2];
             for (int a = 0; a < 2; a++)
