@@ -88,8 +88,8 @@ namespace Elmetra
             // Find return null and the constructor throws.
             for (int i = 0; i < listItemMoney.Count; i++)
             {
-                Transform t = this.gameObject.transform.Find("item" + i);
-                m_listGameTypeItem.Add(new GameType3Item(t));
+                Transform item = this.gameObject.transform.Find("item" + i);
+                m_listGameTypeItem.Add(new GameType3Item(item));
             }
             switch (gameType)
             {

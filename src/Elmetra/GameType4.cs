@@ -103,10 +103,10 @@ namespace Elmetra
 
             for (int i = 0; i < listItemMoney.Count; i++)
             {
-                Transform t = this.gameObject.transform.Find("item" + i);
+                Transform item = this.gameObject.transform.Find("item" + i);
                 // Every item gets the prefix from the base class, so it must be set before SetData
                 // runs for the Sign type to find its sprites.
-                m_listGameTypeItem.Add(new GameType4Item(t, m_strSignNameFront));
+                m_listGameTypeItem.Add(new GameType4Item(item, m_strSignNameFront));
             }
             switch (gameType)
             {
