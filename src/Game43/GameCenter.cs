@@ -297,10 +297,10 @@ namespace Game43
 			}
 		}
 
-		public AudioClip getAudioClip(string str)
+		public AudioClip getAudioClip(string soundName)
 		{
 			// Throws if the name is not in Name2Index.
-			return Sounds.AllSounds[Sounds.Name2Index[str]];
+			return Sounds.AllSounds[Sounds.Name2Index[soundName]];
 		}
 
 		void stopAllSound()
