@@ -9,8 +9,8 @@ namespace Game12New {
 
         Transform m_tm;
 
-        public void SetPoint(string str) {
-            m_spPoint.spriteName = str;
+        public void SetPoint(string spriteName) {
+            m_spPoint.spriteName = spriteName;
         }
 
         /// <summary>
