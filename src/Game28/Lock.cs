@@ -48,9 +48,9 @@ namespace Game28
         {
             if (m_bAnimateStart)
             {
-                string str = dCurrentImage.spriteName;
-                char chararter = str[str.Length - 1];
-                m_iIndex = int.Parse(chararter.ToString());
+                string spriteName = dCurrentImage.spriteName;
+                char lastDigit = spriteName[spriteName.Length - 1];
+                m_iIndex = int.Parse(lastDigit.ToString());
                 m_iIndex++;
                 if (m_iIndex > 7)
                 {
