@@ -69,13 +69,13 @@ namespace Game60
             }
 
             // * UI 渲染
-            GameObject obj = new GameObject();
-            obj.layer = gameObject.layer;
-            obj.transform.parent = this.transform;
-            obj.name = "UILineRender";
-            MeshRenderer renderer = obj.AddComponent<MeshRenderer>();
+            GameObject renderObject = new GameObject();
+            renderObject.layer = gameObject.layer;
+            renderObject.transform.parent = this.transform;
+            renderObject.name = "UILineRender";
+            MeshRenderer renderer = renderObject.AddComponent<MeshRenderer>();
             renderer.material = m_LineMat;
-            m_UILineRender = obj.AddComponent<UIUnityRenderer>();
+            m_UILineRender = renderObject.AddComponent<UIUnityRenderer>();
             m_UILineRender.depth = m_iLineDepth;
 
             if (m_LinePosData != null)
@@ -224,13 +224,13 @@ namespace Game60
 
         private Public.CShowLineBaseMeshEffect GetShowLine(int _iNumber)
         {
-            GameObject obj = new GameObject();
-            obj.layer = gameObject.layer;
-            obj.name = "Line" + _iNumber.ToString();
-            obj.transform.parent = m_LineRoot;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            return obj.AddComponent(typeof(Public.CShowLineBaseMeshEffect)) as Public.CShowLineBaseMeshEffect;
+            GameObject lineObject = new GameObject();
+            lineObject.layer = gameObject.layer;
+            lineObject.name = "Line" + _iNumber.ToString();
+            lineObject.transform.parent = m_LineRoot;
+            lineObject.transform.localPosition = Vector3.zero;
+            lineObject.transform.localScale = Vector3.one;
+            return lineObject.AddComponent(typeof(Public.CShowLineBaseMeshEffect)) as Public.CShowLineBaseMeshEffect;
         }
         /// <summary>
         /// Called by every line when it finishes; only the call that finds all lines done and a
@@ -423,9 +423,9 @@ namespace Game60
 
         string[] txt;
         int index;
-        public void LinePointReset(GameObject obj)
+        public void LinePointReset(GameObject linePoint)
         {
-            txt = obj.name.Split('_');
+            txt = linePoint.name.Split('_');
             // Recovers the ball index from its name, so the name must end in _N with N counting
             // from 1; lineBetnum_3 resets entry 2.
             index = int.Parse(txt[1]) - 1;
