@@ -687,9 +687,9 @@ namespace Elmetra
             }
         }
 
-        void OnBtnClick(GameObject obj)
+        void OnBtnClick(GameObject button)
         {
-            switch (obj.name)
+            switch (button.name)
             {
                 case "btnExchange":
                     {
