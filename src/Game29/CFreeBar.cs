@@ -158,27 +158,27 @@ namespace Game29
             // units.
             m_iHeight = m_SlotUnitPrefab.GetComponent<UISprite>().height - 30;
 
-            GameObject obj;
+            GameObject iconObject;
 
-            Vector2 v = Vector2.zero;
+            Vector2 position = Vector2.zero;
 
-            Vector3 s = Vector3.one;
+            Vector3 scale = Vector3.one;
 
             // Two extra icons serve as spares above and below the visible rows; slot 0 sits at y =
             // 2·height, so with spacing 100 slot 2 lands at y = 0.
             for (i = 0; i < m_SlotIconCount + 2; i++)
             {
-                obj = NGUITools.AddChild(gameObject, m_SlotUnitPrefab);
+                iconObject = NGUITools.AddChild(gameObject, m_SlotUnitPrefab);
 
-                obj.transform.parent = transform;
+                iconObject.transform.parent = transform;
 
-                v.y = m_iHeight * 2 - m_iHeight * i;
+                position.y = m_iHeight * 2 - m_iHeight * i;
 
-                obj.transform.localPosition = v;
+                iconObject.transform.localPosition = position;
 
-                obj.transform.localScale = s;
+                iconObject.transform.localScale = scale;
 
-                m_SlotIconList.Add(new SlotIcon(obj));
+                m_SlotIconList.Add(new SlotIcon(iconObject));
             }
 
             // Only the two spares get a random face here; visible slots keep whatever the prefab
