@@ -395,8 +395,8 @@ namespace Game43
 				{
 					// Values are doubles, so /400*400 does not truncate and this just adds 400;
 					// the result is then capped at max[i].
-					var a = loseMoney[i] / 400 * 400 + 400;
-					loseMoney[i] = a > max[i] ? max[i] : a;
+					var raised = loseMoney[i] / 400 * 400 + 400;
+					loseMoney[i] = raised > max[i] ? max[i] : raised;
 				}
 				// Multiplying by 25 undoes the /25 above, so result is stake times multiplier
 				// times 500.
