@@ -66,10 +66,10 @@ namespace Game32 {
             if (mActive && mSprite != null && Application.isPlaying && mFPS > 0f)
             {
                 mDelta += Time.deltaTime;
-                float f = 1f / mFPS;
-                if (f < mDelta)
+                float frameTime = 1f / mFPS;
+                if (frameTime < mDelta)
                 {
-                    mDelta = (f > 0) ? mDelta - f : 0;
+                    mDelta = (frameTime > 0) ? mDelta - frameTime : 0;
                     mIndex = mIndex + 1;
 
                     // Past the last index, the frame wraps to nStartIndex and one play is used up.
