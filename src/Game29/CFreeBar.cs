@@ -199,19 +199,19 @@ namespace Game29
             {
                 // Index 9 is the bonus icon and is redrawn from 0–8 so it never appears on a
                 // spare.
-                int r = Random.Range(0, 15);
-                while (r == 9)
+                int icon = Random.Range(0, 15);
+                while (icon == 9)
                 {
-                    r = Random.Range(0, 9);
+                    icon = Random.Range(0, 9);
                 }
-                m_SlotIconList[0].SetIcon(r);
+                m_SlotIconList[0].SetIcon(icon);
 
-                r = Random.Range(0, 15);
-                while (r == 9)
+                icon = Random.Range(0, 15);
+                while (icon == 9)
                 {
-                    r = Random.Range(0, 9);
+                    icon = Random.Range(0, 9);
                 }
-                m_SlotIconList[m_SlotIconList.Count - 1].SetIcon(r);
+                m_SlotIconList[m_SlotIconList.Count - 1].SetIcon(icon);
             }           
         }
 
