@@ -80,10 +80,10 @@ namespace Activity
 			int count = this.mAdvertisingPages.Count;
 			while (i < count)
 			{
-				T t = this.mAdvertisingPages[i] as T;
-				if (t != null)
+				T page = this.mAdvertisingPages[i] as T;
+				if (page != null)
 				{
-					return t;
+					return page;
 				}
 				i++;
 			}
