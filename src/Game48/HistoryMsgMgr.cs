@@ -73,8 +73,8 @@ namespace Game48
 		/// </summary>
 		public void setNoBonusRounds(ref byte[] data, int iDataLength, int iStartIndex)
 		{
-			byte[] data2 = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
-			ByteArray bt = new ByteArray(data2);
+			byte[] tail = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
+			ByteArray bt = new ByteArray(tail);
 			setNoBonusRounds(ref bt, iDataLength);
 		}
 
@@ -89,8 +89,8 @@ namespace Game48
 
 		public void setHistoricalData(ref byte[] data, int iStartIndex)
 		{
-			byte[] data2 = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
-			ByteArray bt = new ByteArray(data2);
+			byte[] tail = A.NetUtil.Slice(data, iStartIndex, data.Length - iStartIndex);
+			ByteArray bt = new ByteArray(tail);
 			setHistoricalData(bt);
 		}
 
