@@ -273,7 +273,7 @@ namespace Game12
 				this.mother.comOceanMa[this.i].mahjongState.SetName ( strs[2].Substring (this.i*2, 2) ) ;
 			}
 			
-			this.mother.allMaAction.ShowCom ( this.mother.playerListen.isVisible && true ) ;
+			this.mother.allMaAction.ShowCom ( this.mother.playerListen.isVisible ) ;
 			this.mother.allMaAction.ShowMyself () ;
 			this.mother.allMaAction.ShowOceanMa () ;
 			

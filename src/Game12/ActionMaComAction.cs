@@ -64,7 +64,7 @@ namespace Game12
 			
 			this.mother.comMa[13].mahjongState.SetName ( "99" ) ;
 			
-			this.mother.allMaAction.ShowCom ( this.mother.playerListen.isVisible && true ) ;
+			this.mother.allMaAction.ShowCom ( this.mother.playerListen.isVisible ) ;
 			
 			this.mother.okButton.isEnabled = true;
 

@@ -569,7 +569,7 @@ namespace Game12
 			// Everything from offset 2 is the computer's new hand info.
 			this.m_game.playGame.playerOceanMa[this.m_game.playGame.allMaAction.GetPlayerOcean()].mahjongState.SetName("00");
 			this.m_game.playGame.allMaAction.SetComInf(byteArray);
-			this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible && true);
+			this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible);
 			this.m_game.playGame.allMaAction.ShowOceanMa();
 			this.m_game.playGame.actionMaComAction.Play(2);
 			return true;
@@ -587,7 +587,7 @@ namespace Game12
 			}
 			this.m_game.playGame.playerOceanMa[this.m_game.playGame.allMaAction.GetPlayerOcean()].mahjongState.SetName("00");
 			this.m_game.playGame.allMaAction.SetComInf(byteArray);
-			this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible && true);
+			this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible);
 			this.m_game.playGame.allMaAction.ShowOceanMa();
 			this.m_game.playGame.actionMaComAction.Play(4);
 			return true;
@@ -834,7 +834,7 @@ namespace Game12
 					byteArray.writeByte(this.bt[i + 3]);
 				}
 				this.m_game.playGame.allMaAction.SetComInf(byteArray);
-				this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible && true);
+				this.m_game.playGame.allMaAction.ShowCom(this.m_game.playGame.playerListen.isVisible);
 			}
 			this.m_game.playGame.comMa[13].SelectMa(this.m_game.playGame.comMa[13].mahjongState.GetKind(), this.m_game.playGame.comMa[13].mahjongState.GetNum());
 			this.m_game.playGame.actionMaComAction.Play(5);
