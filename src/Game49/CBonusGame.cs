@@ -995,7 +995,7 @@ namespace Game49
 								// fraction before the add.
 								this.m_iTotalScore = ((this.m_PreScoreMgr.value > 0L) ? (this.m_ScoreMgr.value * this.m_PreScoreMgr.value / 100L + this.m_ScoreMgr.value) : this.m_ScoreMgr.value);
 								// The big-win variant is used when the total exceeds 50 bets.
-								this.m_AniMgr.PlayScore(this.m_iTotalScore, this.m_iTotalScore > this.m_iBet * 50L && true);
+								this.m_AniMgr.PlayScore(this.m_iTotalScore, this.m_iTotalScore > this.m_iBet * 50L);
 								this.m_ScoreMgr.value = this.m_iTotalScore;
 								this.showPreScore();
 							}
@@ -1298,14 +1298,14 @@ namespace Game49
 				{
 					this.m_AniMgr.PlayBackGround(1);
 					this.m_Score.SetScore(this.m_iScore, 0);
-					this.m_Score.StartShowBig(this.m_iScore > this.m_iBet * 50L && true);
+					this.m_Score.StartShowBig(this.m_iScore > this.m_iBet * 50L);
 					this.m_ParticleEffect.PlayParticle(this.m_iScore);
 				}
 				else
 				{
 					this.m_AniMgr.PlayBackGround(1);
 					this.m_Score.SetScore(this.m_iTempScore, 0);
-					this.m_Score.StartShowBig(this.m_iTempScore > this.m_iBet * 50L && true);
+					this.m_Score.StartShowBig(this.m_iTempScore > this.m_iBet * 50L);
 				}
 			}
 		}
@@ -1322,7 +1322,7 @@ namespace Game49
 				{
 					this.m_AniMgr.PlayBackGround(2);
 					this.m_Score.SetScore(this.m_iScore - this.m_iTempScore, 0);
-					this.m_Score.StartShowRainBowBig(this.m_iScore - this.m_iTempScore > this.m_iBet * 50L && true);
+					this.m_Score.StartShowRainBowBig(this.m_iScore - this.m_iTempScore > this.m_iBet * 50L);
 					this.m_ParticleEffect.PlayParticle(this.m_iScore);
 				}
 			}
@@ -1366,7 +1366,7 @@ namespace Game49
 		{
 			this.m_AniMgr.PlayBackGround(1);
 			this.m_Score.SetScore(iScore, 0);
-			this.m_Score.StartShow(iScore > this.m_iBet * 50L && true, false);
+			this.m_Score.StartShow(iScore > this.m_iBet * 50L, false);
 			this.m_ParticleEffect.PlayParticle(iScore);
 		}
 		private void showPreScore()
