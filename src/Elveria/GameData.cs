@@ -81,31 +81,31 @@ namespace Elveria
             // set only if the third byte equals 1.
             for (i = 0; i < 2; ++i)
             {
-                tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x01) == 1) && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x01) == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x02) >> 1 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x02) >> 1 == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x04) >> 2) == 1 && true;
+                tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x04) >> 2) == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x08) >> 3 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x08) >> 3 == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x10) >> 4 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x10) >> 4 == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x20) >> 5 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x20) >> 5 == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x40) >> 6 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x40) >> 6 == 1;
                 ++j;
-                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x80) >> 7 == 1 && true;
+                tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x80) >> 7 == 1;
                 ++j;
             }
-            tempIconDatas[j].m_Show20Percent = data[Index + 2] == 1 && true;
+            tempIconDatas[j].m_Show20Percent = data[Index + 2] == 1;
 
             Index += 3;
 
             SlotRoundData tempData = new SlotRoundData(totalBet, tempIconDatas);           
             m_RoundDataList.Add(tempData);
 
-            m_bHasBonus = (data[Index] == 1) && true;
+            m_bHasBonus = data[Index] == 1;
             ++Index;
 
             if (m_bHasBonus)
@@ -129,24 +129,24 @@ namespace Elveria
                     j = 0;
                     for (i = 0; i < 2; ++i)
                     {
-                        tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x01) == 1) && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x01) == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x02) >> 1 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x02) >> 1 == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x04) >> 2) == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = ((data[Index + i] & 0x04) >> 2) == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x08) >> 3 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x08) >> 3 == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x10) >> 4 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x10) >> 4 == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x20) >> 5 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x20) >> 5 == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x40) >> 6 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x40) >> 6 == 1;
                         ++j;
-                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x80) >> 7 == 1 && true;
+                        tempIconDatas[j].m_Show20Percent = (data[Index + i] & 0x80) >> 7 == 1;
                         ++j;
                     }
-                    tempIconDatas[j].m_Show20Percent = data[Index + 2] == 1 && true;
+                    tempIconDatas[j].m_Show20Percent = data[Index + 2] == 1;
                     Index += 3;
 
                     tempData = new SlotRoundData(totalBet , tempIconDatas);
