@@ -96,9 +96,9 @@ namespace Game02
 				if (isAnticlockwise) {					
 					// Anticlockwise lights even-numbered lamps and clockwise lights odd ones, so
 					// blinking seems to run in a direction.
-					lightItem [i].SetActive ((i % 2 == 0) && true);
+					lightItem [i].SetActive (i % 2 == 0);
 				} else {					
-					lightItem [i].SetActive ((i % 2 != 0) || false);
+					lightItem [i].SetActive (i % 2 != 0);
 				}
 			}
 		}

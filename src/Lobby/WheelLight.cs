@@ -163,7 +163,7 @@ namespace Lobby
 
                     // Anticlockwise lights even slots; otherwise odd slots, since 0 == 5 is always
                     // false.
-                    lightItem[j].SetActive(((j % 2 == 0) && true));
+                    lightItem[j].SetActive(j % 2 == 0);
 
 
                 }
