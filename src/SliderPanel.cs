@@ -153,7 +153,7 @@ public class SliderPanel : MonoBehaviour
     void CheckScrollbarEnabled()
     {
         // Scrolling is enabled only when entries exceed one page.
-        bool enabled = (m_ItemPos.Count > m_ItemPerPage) && true;
+        bool enabled = m_ItemPos.Count > m_ItemPerPage;
 
         if (m_SliderBar != null && scrollbarColliders == null)
         {
@@ -245,7 +245,7 @@ public class SliderPanel : MonoBehaviour
         m_Min = m_CurrentPos - m_ItemSize * (m_ItemPerPage + 1);
 
 		int ItemsCount = 0;
-		bool enabled = (m_ItemPos.Count > m_ItemPerPage) && true;
+		bool enabled = m_ItemPos.Count > m_ItemPerPage;
 		Vector3 ItemPosition = Vector3.zero;
         int itemPosCount = m_ItemPos.Count;
 

@@ -1149,7 +1149,7 @@ namespace Dalnetro
             int roundCount = bt.readUnsignedByte();
             bonusGameData.m_iRountTimes = roundCount;
             // m_bIsBonus is later passed into the history record by GameEndFinish.
-            this.m_bIsBonus = roundCount > 0 && true;
+            this.m_bIsBonus = roundCount > 0;
             if (roundCount > 0)
             {
                 gameData.m_bBG = true;

@@ -330,7 +330,7 @@ namespace Galrimex
                 if (m_iTimer == 1)
                 {
                     // Passes true only when the result is a win.
-                    m_LEDmonitor.CountDown( (m_iResult > 0) && true);
+                    m_LEDmonitor.CountDown( m_iResult > 0);
                     
                 }
                 else if (m_iTimer > 1)

@@ -123,7 +123,7 @@ namespace Game11
             {
                 // Multi-line mode is on only for two or more lines; it picks the yellow glow and
                 // turns each line off before the next.
-                m_bLines = (m_listBingoLineInfo.Count > 1) && true;
+                m_bLines = m_listBingoLineInfo.Count > 1;
                 showLineWin(true);
             }
         }
