@@ -694,7 +694,7 @@ namespace Elmetra{
 
                         for (int p = 0; p < paperAmount; p++) {
                             BaseDataType.RecordAllItemMoney dic = new BaseDataType.RecordAllItemMoney();
-                            dic.isWin =  (bt.readUnsignedByte() != 0) ? true : false;
+                            dic.isWin =  bt.readUnsignedByte() != 0;
                             dic.itemMoney = ByteArray.readInt(bt, 4) * GetItemMoneyRate(m_iCurrentBuyCardTypeNum);
                             dic.rate = widgetAmount;
                             dic.firstPrize = GetFirstPrize(m_iCurrentBuyCardTypeNum);
@@ -713,7 +713,7 @@ namespace Elmetra{
                         for (int p = 0; p < paperAmount; p++) {
                             
                             BaseDataType.RecordAllItemMoney dic = new BaseDataType.RecordAllItemMoney();
-                            dic.isWin = (bt.readUnsignedByte() != 0) ? true : false;
+                            dic.isWin = bt.readUnsignedByte() != 0;
                             dic.itemMoney = ByteArray.readInt(bt, 4) * GetItemMoneyRate(m_iCurrentBuyCardTypeNum);
                             dicObj.Add(dic);
                         }
@@ -728,7 +728,7 @@ namespace Elmetra{
                         widgetAmount = 0;
                         
                         // 是否贏錢
-                        isSpecialGameOpen = (bt.readUnsignedByte() != 0) ? true : false;
+                        isSpecialGameOpen = bt.readUnsignedByte() != 0;
 
                         // 贏幾倍
                         rate = ByteArray.readInt(bt, 4) * GetItemMoneyRate(m_iCurrentBuyCardTypeNum);
@@ -743,7 +743,7 @@ namespace Elmetra{
                         rate = ByteArray.readInt(bt, 4) * GetItemMoneyRate(m_iCurrentBuyCardTypeNum);
                         // Type 7 has no win flag on the wire. It counts as a win when the scaled
                         // amount is positive.
-                        isSpecialGameOpen = (rate > 0) ? true : false;
+                        isSpecialGameOpen = rate > 0;
 
                         // 80-008 8個現金數 大於100
                         dicList.Add(SetDataType0(isSpecialGameOpen, rate, widgetActive, widgetAmount));
@@ -863,7 +863,7 @@ namespace Elmetra{
                             getServerData.AddRange(new List<int>{1, 2, 10000, 5, 100});
                             for (int i = 0; (i < 5) ; i++) {
                                 BaseDataType.RecordAllItemMoney dic = new BaseDataType.RecordAllItemMoney();
-                                dic.isWin = (i == 2) ? true : false;
+                                dic.isWin = i == 2;
                                 dic.itemMoney = getServerData[i] * 100;
                                 dicObj.Add(dic);
                             }

@@ -107,7 +107,7 @@ namespace Elmetra
                 posX += m_deltaX;
 
                 // Only the first tab starts highlighted, which matches the index being 0.
-                m_listTabs[index].SetSprite(index == 0 ? true : false);
+                m_listTabs[index].SetSprite(index == 0);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Elmetra
             for(int i = 0; i < m_listTabs.Count; ++i)
             {
                 Tab tab = m_listTabs[i];
-                tab.SetSprite(i == index ? true : false);
+                tab.SetSprite(i == index);
             }
         }
 
