@@ -369,7 +369,7 @@ namespace Game02
 				m_PlayerItem.spriteName = m_TradeCardSpriteName;
 			}
 			m_PlayerItem.transform.Find("AmountBG/Amount").GetComponent<UILabel>().text = m_TradeCardAmount > 0 ? m_TradeCardAmount.ToString() : String.Empty;
-			m_PlayerItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradeCardAmount > 0 ? true : false);
+			m_PlayerItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradeCardAmount > 0);
 
 			m_TradCardCountInput.SetActive(false);
 		}
@@ -435,7 +435,7 @@ namespace Game02
 			int itemindex = ByteHelper.BytesToInt16(new byte[] { Data[6], Data[7] }, 0);
 			Lobby.ItemInfo itemInfo = Lobby.ItemInfo.getItemInfo(itemindex);
 			m_PlayerLockedItem.transform.Find("AmountBG/Amount").GetComponent<UILabel>().text = m_TradeCardAmount > 0 ? m_TradeCardAmount.ToString() : String.Empty;
-			m_PlayerLockedItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradeCardAmount > 0 ? true : false);
+			m_PlayerLockedItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradeCardAmount > 0);
 			// An index of 0 means no card was offered, so the empty card image is shown.
 			if (itemInfo != null && itemindex > 0)
 			{
@@ -469,7 +469,7 @@ namespace Game02
 			int itemindex = ByteHelper.BytesToInt16(new byte[] { Data[6], Data[7] }, 0);
 			Lobby.ItemInfo itemInfo = Lobby.ItemInfo.getItemInfo(itemindex);
 			m_TradePlayerItem.transform.Find("AmountBG/Amount").GetComponent<UILabel>().text = m_TradePlayerCardAmount > 0 ? m_TradePlayerCardAmount.ToString() : String.Empty;
-			m_TradePlayerItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradePlayerCardAmount > 0 ? true : false);
+			m_TradePlayerItem.transform.Find("AmountBG").GetComponent<UISprite>().gameObject.SetActive(m_TradePlayerCardAmount > 0);
 			if (itemInfo != null && itemindex > 0)
 			{
 				m_TradePlayerCardName = itemInfo.itemName;

@@ -251,7 +251,7 @@ namespace Game02
 			
 			// The list background catches drags only once there are 7 or more records, so a short
 			// list does not scroll.
-			transform.Find("TransListBg").GetComponent<BoxCollider>().enabled = (m_TransMgr.m_AllTradeRecordData.Count < 7) ? false : true;
+			transform.Find("TransListBg").GetComponent<BoxCollider>().enabled = m_TransMgr.m_AllTradeRecordData.Count >= 7;
 
 			if(m_TradeRecPage != null)
 			{
@@ -305,7 +305,7 @@ namespace Game02
 					m_ScrollView.verticalScrollBar.value = 0;
 					m_ScrollView.ResetPosition();
 					m_ScrollView.UpdatePosition();
-					transform.Find("TransListBg").GetComponent<BoxCollider>().enabled = (m_TransMgr.m_AllTradeRecordData.Count < 7) ? false : true;
+					transform.Find("TransListBg").GetComponent<BoxCollider>().enabled = m_TransMgr.m_AllTradeRecordData.Count >= 7;
 					//只更新CLIP不夠。再直接把整個SCROLLVIEW關閉再重新打開，變成強制更新整個ScrollView，
 					//因為這個ScrollView BG是用定位點來放置，沒有強制更新，會導致BG不會再跟著ScrollView做變化。
 					
