@@ -189,8 +189,8 @@ namespace Dalnetia
             // picks.
             for (int i = 0; i < 5; ++i)
             {
-                ((CBarUnit)m_barMgrLeft.m_listBarUnit[i]).setNoRing(i % 2 == 0 ? false : true);
-                ((CBarUnit)m_barMgrRight.m_listBarUnit[i]).setNoRing(i % 2 == 0 ? false : true);
+                ((CBarUnit)m_barMgrLeft.m_listBarUnit[i]).setNoRing(i % 2 != 0);
+                ((CBarUnit)m_barMgrRight.m_listBarUnit[i]).setNoRing(i % 2 != 0);
             }
         }
 

@@ -128,11 +128,11 @@ namespace Game01
 			{
 				if(isAnticlockwise == false)
 				{
-					lightItem[i].SetActive(i % 2 == 0 ? false : true);
+					lightItem[i].SetActive(i % 2 != 0);
 				}
 				else
 				{
-					lightItem[i].SetActive(i % 2 == 0 ? true : false);
+					lightItem[i].SetActive(i % 2 == 0);
 				}
 				
 			}
