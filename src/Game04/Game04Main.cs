@@ -203,7 +203,7 @@ namespace Game04
 
                             Lobby.BasicInfo.Money = m_iEndMoney;
                         }
-                        m_GameControler.m_HistoricalInfo.updateHistoricalData(m_eJPKind == enuJPKind.Null ? false : true, m_iBetSum, m_iWinMoney + m_iWinJP);
+                        m_GameControler.m_HistoricalInfo.updateHistoricalData(m_eJPKind != enuJPKind.Null, m_iBetSum, m_iWinMoney + m_iWinJP);
                         for (int i = 0; i < m_aryBtnBet.Length; i++)
                         {
                             m_aryBtnBet[i].m_bReBet = true;
@@ -391,7 +391,7 @@ namespace Game04
         {
             m_GameControler.totalBetValue = iSum;
 
-            m_GameControler.setBtnPlayEnabled(iSum == 0 ? false : true);
+            m_GameControler.setBtnPlayEnabled(iSum != 0);
         }
 
         public override void gameInitialData(byte[] data)

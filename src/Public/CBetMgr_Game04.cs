@@ -19,8 +19,8 @@ namespace Public
             {
                 base.value = value;
 
-                ChangeState(value == 0 ? false : true);
-                m_txtTotalBet.gameObject.SetActive(value == 0 ? false : true);
+                ChangeState(value != 0);
+                m_txtTotalBet.gameObject.SetActive(value != 0);
             }
         }
 
