@@ -78,7 +78,7 @@ namespace Game12New
             SetText();
             SetBtnRatio();
             // Play stays disabled until at least one credit has been bet.
-            m_btnPlay.isEnabled = m_Main.m_iBaseBet == 0 ? false : true;
+            m_btnPlay.isEnabled = m_Main.m_iBaseBet != 0;
             m_bReset = true;
         }
 

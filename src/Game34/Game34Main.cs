@@ -523,7 +523,7 @@ namespace Game34
             #endregion
 
             // If the result holds more than one game, the round is recorded as a bonus round.
-            m_GameControl.m_HistoricalInfo.updateHistoricalData(((m_GameData.m_listGameData.Count == 1) ? false : true), m_GameControl.totalBetValue, m_iServerScore, 1);
+            m_GameControl.m_HistoricalInfo.updateHistoricalData(m_GameData.m_listGameData.Count != 1, m_GameControl.totalBetValue, m_iServerScore, 1);
             SetStep(enuStep.NewGame);
         }
 

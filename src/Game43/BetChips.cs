@@ -161,7 +161,7 @@ namespace Game43
 			if( goLabel != null )
 			{
 				// 記得用開關就好，不要用value去判斷要不要顯示執行
-				goLabel.gameObject.SetActive( ( value == 0 )? false : true );
+				goLabel.gameObject.SetActive( value != 0 );
 			}
 		}
 	}

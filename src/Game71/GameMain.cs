@@ -286,7 +286,7 @@ namespace Game71
 
         void resetAllBtn()
         {
-            GameControl.setBtnPlayEnabled(GameControl.totalBetValue == 0 ? false : true);
+            GameControl.setBtnPlayEnabled(GameControl.totalBetValue != 0);
             GameControl.setBtnExitEnabled(true);
             GameControl.setBtnBetEnabled(true);
         }
