@@ -456,7 +456,7 @@ namespace Game16
 
         public bool GetBetControlActive()
         {
-            return (this.BetControl.alpha == 1) ? true : false;
+            return this.BetControl.alpha == 1;
         }
 
         public void SetBetClearEnabled(bool isEnabled)

@@ -417,7 +417,7 @@ namespace Game32
             // starts one more spin while it drops to 0.
             ChangeAutoBetLabel();
 
-            bool bRoundData = bonusTimes > 0 ? true : false;
+            bool bRoundData = bonusTimes > 0;
             // A round counts as a bonus round when any wild run added bonus times. The history
             // gets the total bet, which is the line bet times 9.
             Game32Root.GetInstance.cGameControlMgr.m_HistoricalInfo.updateHistoricalData(bRoundData, singleLineBet * 9, setHistoricalScore, 1);
@@ -1601,7 +1601,7 @@ namespace Game32
         public void ChangeAutoBetLabel()
         {
             playTimes = autoPlatObj.GetBetValue();
-            isAutoBet = playTimes > 0 ? true : false;
+            isAutoBet = playTimes > 0;
         }
 
         /// <summary>

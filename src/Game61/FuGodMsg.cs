@@ -44,7 +44,7 @@ namespace Game61
             m_Trans.gameObject.SetActive(true);
             // A y rotation of 0 counts as facing left; the bubble goes 120 units to that side and
             // 150 up.
-            m_bLeft = dir == 0 ? true : false;
+            m_bLeft = dir == 0;
             m_vPos = pos;
             m_vPos.y += 150;
             m_vPos.x += m_bLeft ? -120:120;

@@ -184,7 +184,7 @@ namespace Game67
 
             //set the machine for gamble visible.
             m_GameControl.setBtnPlayPic(Public.BtnPlayType.BtnPlayType_Spin);
-            m_WinShow.SetCoinTexture(_bon == 1 ? true : false);
+            m_WinShow.SetCoinTexture(_bon == 1);
             if (MachineSelector.isSilverMode)
                 m_GameControl.setMaxBet(50);
             else
