@@ -259,7 +259,7 @@ namespace Galrimex
                 //状態変更
                 m_iPosStatus = (m_iStep == 1) ? 1 : (m_iStep * 3);
 
-                Play(enuGirlAniType.standby, m_iStep, m_iPosStatus, (m_enuType == enuGirlAniType.kiss) ? false : true);
+                Play(enuGirlAniType.standby, m_iStep, m_iPosStatus, m_enuType != enuGirlAniType.kiss);
             }
             else if (m_enuType == enuGirlAniType.lift)
             {

@@ -131,7 +131,7 @@ public class ManAni2 : MonoBehaviour
 
         m_enuType = type;
 
-        m_bIsLoop = m_enuType == enuType.standby || m_enuType == enuType.manliftstandby ? true : false;
+        m_bIsLoop = m_enuType == enuType.standby || m_enuType == enuType.manliftstandby;
 
         // The table uses the previously stored step unless step 1 is requested, since m_iStep is
         // updated only further below.
