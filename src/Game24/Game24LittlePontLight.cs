@@ -247,7 +247,7 @@ namespace Game24
                 if (startIndex > _spacing - 1)
                 {
                     startIndex = 0;
-                    isToLeft = isToLeft ? false : true;
+                    isToLeft = !isToLeft;
                 }
                 lightIndex = 0;
                 timer = 0;
