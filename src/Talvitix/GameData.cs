@@ -919,7 +919,7 @@ namespace Talvitix
             {
                 IsUnlock = m_SlotWinData[_iRoundIdx][6];
             }
-            return (IsUnlock == 1) ? true : false;
+            return IsUnlock == 1;
         }
         public bool GetHasComboMode()
         {
@@ -932,7 +932,7 @@ namespace Talvitix
             {
                 IsUnlock = m_SlotWinData[0][6];
             }
-            return (IsUnlock == 1) ? true : false;
+            return IsUnlock == 1;
         }
 
         public int GetGoldFrameData(int _iRound, int _iIdx)

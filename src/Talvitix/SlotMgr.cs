@@ -457,7 +457,7 @@ namespace Talvitix
             // colour applies from round 3 on. The second mark exists only after round 2.
             if (!GameMain.GetInstance.m_GameData.GetGoldFrameHasWildLine(_iRound, 0))
             {
-                GameMain.GetInstance.m_EffectMgr.SetGoldFrameMarkColor((_iRound >= 3) ? true : false, 0);
+                GameMain.GetInstance.m_EffectMgr.SetGoldFrameMarkColor(_iRound >= 3, 0);
 			}
             if (_iRound > 2)
             {
