@@ -416,7 +416,7 @@ public class GameFramework : MonoBehaviour
 
     public static bool IsMixGame(int GameID)
     {
-        return FindMixGameServiceID(GameID) != -1 ? true : false;
+        return FindMixGameServiceID(GameID) != -1;
     }
     /// <summary>
     /// Returns the ServiceID of the first group containing GameID, or -1 when the game is not

@@ -362,7 +362,7 @@ public class SliderPanel : MonoBehaviour
 	/// <param name="Sender"></param>
 	public void OnUpDownBtnClick(GameObject Sender)
 	{
-		bool bUp = m_UpBtn != null && Sender.Equals(m_UpBtn.gameObject) ? true : false;
+		bool bUp = m_UpBtn != null && Sender.Equals(m_UpBtn.gameObject);
 		OnMoveUpDownStep(bUp);
 	}
 

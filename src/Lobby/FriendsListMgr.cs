@@ -115,7 +115,7 @@ namespace Lobby
             FriendInfo Info;
             Info.m_Name = PlayerName;
             Info.m_Gender = Gender;
-            Info.m_IsOnline = (Gender.Equals("A")) ? false : true;
+            Info.m_IsOnline = !Gender.Equals("A");
 
 
             m_FriendsListData.Add(Info);
