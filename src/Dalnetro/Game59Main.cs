@@ -1186,7 +1186,7 @@ namespace Dalnetro
                     // strikes (6) and SetBonus gives strikes no score.
                     if (fourCount == 0)
                     {
-                        if ((UnityEngine.Random.Range(0, 100) <= 4 ? 1 : 0) != 0)
+                        if (UnityEngine.Random.Range(0, 100) <= 4)
                         {
                             insertCount = UnityEngine.Random.Range(1, 3);
                             insertAt = UnityEngine.Random.Range(0, modes.Count - 1);
