@@ -53,9 +53,9 @@ namespace Game54
 			// SwitchChar does not reset the event counters; each sequence clears its own counters
 			// when it starts.
 			this.m_CharAnimState = "Idle";
-			if (!(_CharState == "Wizard"))
+			if (_CharState != "Wizard")
 			{
-				if (!(_CharState == "Lion"))
+				if (_CharState != "Lion")
 				{
 					if (_CharState == "Mouse")
 					{
@@ -288,13 +288,13 @@ namespace Game54
 		{
 			if (_Animstate != null)
 			{
-				if (!(_Animstate == "LionShowAttack"))
+				if (_Animstate != "LionShowAttack")
 				{
-					if (!(_Animstate == "onHit"))
+					if (_Animstate != "onHit")
 					{
-						if (!(_Animstate == "Pre_Attack"))
+						if (_Animstate != "Pre_Attack")
 						{
-							if (!(_Animstate == "Attack"))
+							if (_Animstate != "Attack")
 							{
 								// SpecialAttack and LionShowAttack start the same clips and reset
 								// the same counters and differ only in the sound; which callback
@@ -462,13 +462,13 @@ namespace Game54
 		{
 			if (_state != null)
 			{
-				if (!(_state == "onHit_LionMouse"))
+				if (_state != "onHit_LionMouse")
 				{
-					if (!(_state == "onHitEnd"))
+					if (_state != "onHitEnd")
 					{
-						if (!(_state == "AttackEnd"))
+						if (_state != "AttackEnd")
 						{
-							if (!(_state == "StartSpecialAttack"))
+							if (_state != "StartSpecialAttack")
 							{
 								if (_state == "SpecialAttackEnd")
 								{
@@ -563,7 +563,7 @@ namespace Game54
 		{
 			if (_state != null)
 			{
-				if (!(_state == "onHit_LionMouse"))
+				if (_state != "onHit_LionMouse")
 				{
 					if (_state == "onHitEnd")
 					{
