@@ -71,7 +71,7 @@ public class ScrolledPanel : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (!(myScrollBar == null))
+		if (myScrollBar != null)
 		{
 			if (myScrollBar.foregroundWidget != null && myScrollBar.foregroundWidget.gameObject != null)
 			{

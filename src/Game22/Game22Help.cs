@@ -106,7 +106,7 @@ namespace Game22
 					break;
 				}
 				Public.GameHelpItem helpItem = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
-				if (!(helpItem == null))
+				if (helpItem != null)
 				{
 					helpItem.Clear();
 				}
@@ -143,7 +143,7 @@ namespace Game22
 				if (i < this.grid.transform.childCount)
 				{
 					Public.GameHelpItem helpItem = this.grid.transform.GetChild(i).GetComponent<Public.GameHelpItem>();
-					if (!(helpItem == null))
+					if (helpItem != null)
 					{
 						if (i == page)
 						{

@@ -93,16 +93,16 @@ namespace Lobby
 			}
 			nameLabel.text = playerInfo.m_PlayerName;
 			Transform photoNode = row.Find("GenderFB");
-			if (!(photoNode == null))
+			if (photoNode != null)
 			{
 				UITexture photoTexture = photoNode.GetComponent<UITexture>();
-				if (!(photoTexture == null))
+				if (photoTexture != null)
 				{
 					Transform genderNode = row.Find("Gender");
-					if (!(genderNode == null))
+					if (genderNode != null)
 					{
 						UISprite genderSprite = genderNode.GetComponent<UISprite>();
-						if (!(genderSprite == null))
+						if (genderSprite != null)
 						{
 							// The gender sprite is always hidden once the photo texture is found;
 							// the row shows the player's photo instead.
