@@ -243,9 +243,9 @@ namespace Dalnetro
             string name = ((UnityEngine.Object)buttonName).name;
             if (name == null)
                 return;
-            if (!(name == "BtnPlay"))
+            if (name != "BtnPlay")
             {
-                if (!(name == "btnHistoricalClose"))
+                if (name != "btnHistoricalClose")
                     return;
                 SoundManager.GetInstance.CloseInfoSoundPlay();
             }

@@ -137,7 +137,7 @@ namespace Valravik
 			string name = _buttonName.name;
 			if (name != null)
 			{
-				if (!(name == "BtnPlay"))
+				if (name != "BtnPlay")
 				{
 					return;
 				}
