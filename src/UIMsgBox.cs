@@ -215,7 +215,7 @@ public class UIMsgBox
                 Current.m_ShowAgainBtn.spriteName = "btn_unshow";
                 // The show-again toggle is reset to unchecked each time, and it is hidden for
                 // Update.
-                Current.m_ShowAgainBtn.gameObject.SetActive(!(l_type == MsgBoxType.MsgBoxType_Update));
+                Current.m_ShowAgainBtn.gameObject.SetActive(l_type != MsgBoxType.MsgBoxType_Update);
                 Current.m_Message.alignment = MessageInfo.m_TextAlign;
 
                 if (!string.IsNullOrEmpty(MessageInfo.m_Message))

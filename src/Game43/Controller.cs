@@ -64,7 +64,7 @@ namespace Game43 {
 			{
 				this.btnBet.isEnabled = false;
 				// Repeat bet needs a previous round, so it stays off on round 0.
-				this.btnBetAgain.isEnabled = !(GameCenter.instance.gamePanel.earnPanel.round == 0);
+				this.btnBetAgain.isEnabled = GameCenter.instance.gamePanel.earnPanel.round != 0;
 				this.btnBetCancel.isEnabled = false;
 			}
 			else

@@ -154,7 +154,7 @@ public class CBarUnit : MonoBehaviour
 	/// <returns></returns>
 	public bool isRun()
 	{
-		return !(m_eStep == enuStep.Idle);
+		return m_eStep != enuStep.Idle;
 	}
 
 	/// <summary>

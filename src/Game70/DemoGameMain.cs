@@ -214,7 +214,7 @@ namespace Game70
         {
             GameAniFormat aniFormat = new GameAniFormat();
 
-            aniFormat.IsWinning = !(statusNumber == 9);
+            aniFormat.IsWinning = statusNumber != 9;
             aniFormat.WinningStatus = statusNumber;
 
             aniFormat.Bet = format.Bet;

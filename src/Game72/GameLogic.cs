@@ -26,7 +26,7 @@ namespace Game72
 		private GameAniFormat createFormat(float Multiple, int statusNumber, DataMgr.DataFormat format, int Gold7Count)
 		{
 			GameAniFormat tempData = new GameAniFormat ();
-			tempData.IsWinning = !(statusNumber == GameProperty.NO_WIN_STATUS);
+			tempData.IsWinning = statusNumber != GameProperty.NO_WIN_STATUS;
 			tempData.WinningStatus = statusNumber;
 			tempData.Bet = format.Bet;
 			tempData.Multiple = Multiple;
