@@ -91,7 +91,7 @@ public class SliderPanelH : MonoBehaviour {
 		m_Min = m_CurrentPos - m_ItemSize * 2;
 		
 		int k = 0;
-		bool bCanDrag = m_ItemPos.Count > m_ItemPerPage ?  true : false;
+		bool bCanDrag = m_ItemPos.Count > m_ItemPerPage;
 		Vector3 pos = Vector3.zero;
 		for(int i = 0; i < m_ItemPos.Count; i++)
 		{

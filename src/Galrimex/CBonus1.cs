@@ -176,7 +176,7 @@ namespace Galrimex
             {
                 // Round counter 3 at this point means the next Play call will be a food round.
                 // setBrandInfo has already advanced m_iRound for the round being shown.
-                this.m_TrackMgr.PlayBall(this.aryBall[this.m_iBrand], false, (3==this.m_iRound)?true:false);
+                this.m_TrackMgr.PlayBall(this.aryBall[this.m_iBrand], false, 3==this.m_iRound);
             }
         }
 

@@ -851,7 +851,7 @@ namespace Game43
 					GameCenter.instance.gamePanel.controller.btnBetCancel.isEnabled = false;
 					// "Bet again" is only offered after at least one round has been played, since
 					// preBets are empty before that.
-					GameCenter.instance.gamePanel.controller.btnBetAgain.isEnabled = ( GameCenter.instance.gamePanel.earnPanel.round == 0 )? false:true;
+					GameCenter.instance.gamePanel.controller.btnBetAgain.isEnabled = GameCenter.instance.gamePanel.earnPanel.round != 0;
 					
 					GameCenter.instance.playOnceSound( "betBt" );
 				}
@@ -863,7 +863,7 @@ namespace Game43
 			
 				// 生命周期判斷
 				GameCenter.instance.gamePanel.controller.btnBet.isEnabled = false;
-				GameCenter.instance.gamePanel.controller.btnBetAgain.isEnabled = ( GameCenter.instance.gamePanel.earnPanel.round == 0 )? false:true;
+				GameCenter.instance.gamePanel.controller.btnBetAgain.isEnabled = GameCenter.instance.gamePanel.earnPanel.round != 0;
 				GameCenter.instance.gamePanel.controller.btnBetCancel.isEnabled = false;
 				GameCenter.instance.gamePanel.controller.btnBetAuto.isEnabled = false;
 				
