@@ -73,7 +73,7 @@ namespace Game39 {
 		}
 
 		public void MaryIconFrame1IsActive(bool isActive) {
-			if (!(this.maryIconFrame1 != null))
+			if (this.maryIconFrame1 == null)
 				return;
             this.maryIconFrame1.alpha = (isActive ? 1 : 0);
         }
