@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The lobby's item panel, shop and lottery used as a user would.
+/// The lobby's gained item panel used as a user would.
 /// </summary>
 public class LobbyGainedItemTests
 {
