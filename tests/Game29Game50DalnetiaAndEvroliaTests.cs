@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -102,5 +103,68 @@ public class Game29Game50DalnetiaAndEvroliaTests
         Assert.Single(game.m_listFreeIcons);
         Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 3, 3, 3, 3, 3 }, game.m_listFreeIcons[0]);
         Assert.Equal(new[] { 150 }, game.m_listFreeWin);
+    }
+
+    /// <summary>
+    /// Game29's round with one turntable spin whose award is a coin multiplier (slot 3, once the
+    /// bet) on the light side, pressed from Play: the win is scored, and as no award is left the
+    /// bonus ends, the round's end is sent and the server's money stands.
+    /// </summary>
+    [Fact]
+    public void Game29BonusEndsAfterItsLastAwardScores()
+    {
+        var sent = PlayButtonTests.Enter(29, 10000L);
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error)
+                errors.Add(text + stack);
+        };
+        try
+        {
+            var go = new GameObject("Game29");
+            go.SetActive(false);
+            var root = go.AddComponent<Game29.GameRoot>();
+            var control = root.m_GameControlMgr = RoundsTests.ControlPanel(go);
+            control.m_HistoricalInfo = (Public.CHistoricalInfo)Scene.At(control, "History", typeof(Public.CHistoricalInfo));
+            Scene.Fill(control.m_HistoricalInfo);
+            XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
+            Scene.Counts["m_Bars"] = Scene.Counts["m_Bar"] = 5;
+            Scene.Values["m_SlotIconCount"] = 3;
+            Scene.Fill(root);
+            Scene.Counts["m_Sounds"] = 50;
+            Scene.Once(root, typeof(Game29.SoundManager));
+            Scene.Counts.Clear();
+            Scene.Values.Clear();
+            foreach (var score in go.GetComponentsInChildren<Game29.CRunScore>(true))
+            {
+                Scene.At(score, "Nums", typeof(UISprite));
+                for (int i = 1; i <= 7; i++)
+                    Scene.At(score, "Nums/Num" + i, typeof(UISprite));
+            }
+            foreach (var cell in go.GetComponentsInChildren<Game29.CBar>(true).Select(b => b.m_SlotUnitPrefab).Concat(go.GetComponentsInChildren<Game29.CFreeBar>(true).Select(b => b.m_SlotUnitPrefab)))
+            {
+                cell.GetComponent<UISprite>().height = 150;
+                Scene.Child(cell, "Mask").AddComponent<UISprite>();
+                Scene.Child(cell, "word").AddComponent<UISprite>();
+            }
+            go.SetActive(true);
+            EngineHost.RunFrame();
+            Game29.MainGame game = root.m_MainGame;
+            game.m_BetControl.textLabel[0].text = "100";
+            game.m_BetControl.textLabel[1].text = "0";
+
+            Game14AndGame18RoundsTests.Press(control);
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 29, new byte[] { 20, 1, 0 }) }, sent);
+            sent.Clear();
+            byte[] result = { 20, 0, 0, 0x27, 0x74, 0, 0, 0, 100, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 9, 9, 0, 1, 2, 1, 3, 1 };
+            root.NetworkHandle(ref result);
+
+            Assert.True(EngineHost.RunUntil(() => game.m_enuStatus == Game29.MainGame.enuStatus.NO_ACTION, 3000));
+            Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 29, new byte[] { 23 }) }, sent);
+            Assert.Equal(10100, Lobby.BasicInfo.Money);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+        finally { PlayButtonTests.Leave(); }
     }
 }

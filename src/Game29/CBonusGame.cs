@@ -584,8 +584,8 @@ namespace Game29
 		}
 
 		/// <summary>
-		/// Each award is consumed in order. When the list runs out, GameOverFinish(3) is called,
-		/// and case 3 changes no step, so the state stays in SCORE until an outside call moves it.
+		/// Each award is consumed in order. When the list runs out, GameOverFinish(3) ends the round
+		/// through the game-over step.
 		/// </summary>
 		void	reMoveAward() 
 		{
@@ -607,7 +607,8 @@ namespace Game29
 		}
 
 		/// <summary>
-		/// Only index 1 starts the game-over step. Indices 2 and 3 are accepted but do nothing.
+		/// Index 1 (the game-over word has faded in) and 3 (the award list has run out) start the
+		/// game-over step. Index 2 is accepted but does nothing.
 		/// </summary>
 		void 	GameOverFinish(int index)
 		{
@@ -618,6 +619,7 @@ namespace Game29
 			case 2:
 				break;
 			case 3:
+				SetGameStep(enumIBonusStep.GAMEOVER);
 				break;
 			}
 		}
