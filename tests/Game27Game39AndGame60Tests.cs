@@ -145,4 +145,29 @@ public class Game27Game39AndGame60Tests
 		Assert.Equal(0, main.GetMaryGameDataTimes());
 		Assert.Equal(68, main.lines.Length);
 	}
+
+	/// <summary>
+	/// Game39's flying multiplier: a bonus icon's rate is laid out with the bonus prefix X, not
+	/// the spin prefix A of the type the readout had before.
+	/// </summary>
+	[Fact]
+	public void Game39IconRateUsesTheNewIconsPrefix()
+	{
+		EngineHost.Reset();
+		var go = Go();
+		go.SetActive(false);
+		var rate = go.AddComponent<Game39.IconRateAni>();
+		rate.jumpAni = go.AddComponent<Game39.JumpAni>();
+		rate.jumpAni.end = Go();
+		rate.NumPrefab = new GameObject("Num", typeof(UISprite));
+		rate.NumPrefab.transform.parent = go.transform;
+
+		rate.IconRateAniPlay(3, Vector3.zero, Game39.BonusIconAni.ImgType.BONUS, 0);
+
+		var digits = new List<string>();
+		foreach (UISprite sprite in go.GetComponentsInChildren<UISprite>(true))
+			if (sprite.gameObject != rate.NumPrefab)
+				digits.Add(sprite.spriteName);
+		Assert.Equal(new[] { "rate_X", "rate_3" }, digits);
+	}
 }

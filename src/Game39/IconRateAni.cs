@@ -21,11 +21,9 @@ namespace Game39 {
 
 		public void IconRateAniPlay(int rate, Vector3 startPosValue, BonusIconAni.ImgType iconType, int index) {
 			this.isPlayAni = true;
-			// Digits are built with the type set by the previous call, because currentIconType is
-			// only updated after SetNum.
+			this.currentIconType = iconType;
 			this.SetNum(rate);
 			this.jumpAni.Play(startPosValue, index, new JumpAni.onFinished(this.FinishPlay));
-			this.currentIconType = iconType;
 		}
 
 		public void FinishPlay() {
