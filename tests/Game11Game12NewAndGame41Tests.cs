@@ -82,4 +82,21 @@ public class Game11Game12NewAndGame41Tests
         var eat = new Game12New.Judger().GetEat(main.m_DataMgr.m_PlayerData.m_listHand, 13);
         Assert.Equal(new[] { (11, 12), (12, 14), (14, 15) }, eat.Select(e => (e.iEatA, e.iEatB)).OrderBy(e => e));
     }
+
+    [Fact]
+    public void Game12NewSwitchWithoutListenHidesTheComputersTilesButKeepsThePlayersHand()
+    {
+        var p = new List<byte> { 20, 0 };
+        Put(p, 50000, 4);
+        p.AddRange(new byte[] { 11, 12, 14, 15, 21, 21, 21, 25, 26, 27, 30, 30, 40 });
+        p.AddRange(new byte[] { 13, 31, 31, 32, 32, 33, 33, 34, 34, 35, 35, 36, 36 });
+        p.AddRange(new byte[] { 1, 19 });
+        var main = new GameObject().AddComponent<Game12New.Game12Main>();
+        main.Receive(20, new ByteArray(p.ToArray()) { position = 1 });
+
+        main.m_DataMgr.SwitchCard(false);
+
+        Assert.Equal(new[] { 11, 12, 14, 15, 21, 21, 21, 25, 26, 27, 30, 30, 40 }, main.m_DataMgr.m_PlayerData.m_listHand.Select(t => t.編號));
+        Assert.All(main.m_DataMgr.m_ComData.m_listHand, t => Assert.Equal(0, t.編號));
+    }
 }

@@ -48,9 +48,9 @@ namespace Game12New
             // 手牌只有13(CMJData SetHand有裡面初始)
             for (int i = 0; i < 13; i++)
             {
-                // The slots share MGObject instances with the player hand, so setting 編號 to 0 also
-                // changes the player's tiles.
-                m_ComData.m_listHand[i] = m_PlayerData.m_listHand[i];
+                // Each slot gets its own copy of the player's tile, so setting 編號 to 0 leaves the
+                // player's hand as it is.
+                m_ComData.m_listHand[i] = new MGObject { 編號 = m_PlayerData.m_listHand[i].編號, 狀態 = m_PlayerData.m_listHand[i].狀態 };
                 if (!bPlayerListen)
                 {
                     if(m_ComData.m_listHand[i].狀態 == MGObject.MG_STATUS.手牌 || m_ComData.m_listHand[i].狀態 == MGObject.MG_STATUS.我杠)
