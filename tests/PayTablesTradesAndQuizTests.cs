@@ -479,4 +479,50 @@ public class PayTablesTradesAndQuizTests
             Assert.False(UIMsgBox.IsShow());
         });
     }
+
+    /// <summary>
+    /// Game04 after a round (re-bet on, the last round's bet of 1 still shown): a bet-all step of
+    /// 4 on all eight bets costs 320, more than the 250 held, so the step of 3 is taken, from zero.
+    /// </summary>
+    [Fact]
+    public void Game04BetAllTooDearForTheMoneyRetriesTheReBetFromZero()
+    {
+        PlayButtonTests.Enter(4, 250L);
+        try
+        {
+            var info = RoundsTests.InfoBar();
+            info.PlayerLevel = info.gameObject.AddComponent<UILabel>();
+            info.PlayerLevel.text = "30";
+            Lobby.BasicInfo.Money = 250;
+            var go = new GameObject("Game04");
+            go.SetActive(false);
+            var main = go.AddComponent<Game04.Game04Main>();
+            typeof(Game04.Game04Main).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, main);
+            main.m_arySound = new AudioClip[13];
+            main.m_GameControler = go.AddComponent<Public.CGameControlMgr>();
+            var betMgr = go.AddComponent<Public.CBetMgr>();
+            betMgr.m_txtTotalBet = betMgr.m_txtBetNum = go.AddComponent<UILabel>();
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(Public.CGameControlMgr).GetField("m_BetMgr", flags).SetValue(main.m_GameControler, betMgr);
+            typeof(Public.CGameControlMgr).GetField("m_btnPlay", flags).SetValue(main.m_GameControler, go.AddComponent<UIButton>());
+            main.m_aryNumBet = new UILabel[8];
+            main.m_aryBtnBet = new Game04.CBtnBetManage[8];
+            for (int i = 0; i < 8; i++)
+            {
+                main.m_aryNumBet[i] = new GameObject("Num" + i).AddComponent<UILabel>();
+                main.m_aryNumBet[i].text = i == 0 ? "1" : "0";
+                main.m_aryBtnBet[i] = new GameObject("Bet" + i).AddComponent<Game04.CBtnBetManage>();
+                main.m_aryBtnBet[i].m_bReBet = true;
+            }
+            main.m_bReBetAll = true;
+            main.m_BtnBetAll = new Game04.CBtnBetAll(new GameObject("BetAll"));
+
+            main.m_BtnBetAll.addBetNumber(4);
+
+            Assert.All(main.m_aryNumBet, label => Assert.Equal("3", label.text));
+            Assert.Equal(240, main.m_GameControler.totalBetValue);
+            Assert.False(main.m_bReBetAll);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
 }

@@ -66,10 +66,7 @@ namespace Game04
                 }
 
                 iTotalBet += m_aryIBaseBet[i] * 10;
-
-                Game04Main.instance.m_aryBtnBet[i].m_bReBet = false;
             }
-            Game04Main.instance.m_bReBetAll = false;
 
             if (Game04Main.m_bTestMode == false && iTotalBet > Lobby.BasicInfo.Money)
             {
@@ -83,6 +80,7 @@ namespace Game04
                 addBetNumber(iBet - 1);
                 return;
             }
+            Game04Main.instance.m_bReBetAll = false;
 
             if (iMaxCount >= m_aryIBaseBet.Length)
             {
@@ -100,6 +98,7 @@ namespace Game04
             for (int i = 0; i < m_aryIBaseBet.Length; i++)
             {
                 Game04Main.instance.m_aryNumBet[i].text = m_aryIBaseBet[i].ToString();
+                Game04Main.instance.m_aryBtnBet[i].m_bReBet = false;
             }
 
             Game04Main.instance.setTotalBet(iTotalBet);
