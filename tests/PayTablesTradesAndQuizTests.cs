@@ -525,4 +525,45 @@ public class PayTablesTradesAndQuizTests
         }
         finally { PlayButtonTests.Leave(); }
     }
+
+    /// <summary>
+    /// Game02's trade room: safe trade opens its notice, whose confirm hides it; normal trade is
+    /// pressed, then safe trade again, which shows the notice again and is the trade now chosen.
+    /// </summary>
+    [Fact]
+    public void Game02SafeTradeChosenAgainAfterNormalTradeIsTheTradeType()
+    {
+        GoldPigPageTests.LoggedInAtLevel30(lobby =>
+        {
+            var bank = new GameObject("Game02");
+            bank.SetActive(false);                  // the bank's own start is not this job's
+            var go = new GameObject("TransactionRoomPage");
+            go.SetActive(false);
+            var room = go.AddComponent<Game02.TransactionRoomPage>();
+            room.m_Game02 = bank.AddComponent<Game02.Game02>();
+            room.m_TransMgr = bank.AddComponent<Game02.TransactionMgr>();
+            room.m_TradeRecPage = go.AddComponent<Game02.TradeRecPage>();
+            room.m_TradeRecPage.m_AllCaptionLb = new UILabel[0];
+            GameObject normal = PlayButtonTests.Kid(go, "TransactionTypeBG/NormanTransBtn", typeof(UIButton));
+            GameObject safe = PlayButtonTests.Kid(go, "TransactionTypeBG/SafeTransBtn", typeof(UIButton));
+            var notice = new GameObject("SafeTradeNoticePage");
+            notice.AddComponent<Game02.SafeTradeNoticePage>();
+            PlayButtonTests.Kid(notice, "Content", typeof(UILabel));
+            PlayButtonTests.Kid(notice, "TtileBG/Title", typeof(UILabel));
+            PlayButtonTests.Kid(notice, "SureBtn/Caption", typeof(UILabel));
+            room.m_SafeTradeNoticePagePrefab = notice;
+            go.SetActive(true);
+            EngineHost.RunFrames(2);
+
+            UICamera.Notify(safe, "OnClick", null);
+            EngineHost.RunFrames(2);
+            UICamera.Notify(room.m_SafeTradeNoticePage.transform.Find("SureBtn").gameObject, "OnClick", null);
+            UICamera.Notify(normal, "OnClick", null);
+            Assert.Equal(Game02.TransactionMgr.TransactionType.NormalTrade, room.m_TransMgr.m_TransactionType);
+            UICamera.Notify(safe, "OnClick", null);
+
+            Assert.True(room.m_SafeTradeNoticePage.gameObject.activeSelf);
+            Assert.Equal(Game02.TransactionMgr.TransactionType.SafeTrade, room.m_TransMgr.m_TransactionType);
+        });
+    }
 }

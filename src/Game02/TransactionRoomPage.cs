@@ -73,11 +73,9 @@ namespace Game02
 			{
 				m_SafeTradeNoticePage = m_Game02.OpenPage<SafeTradeNoticePage>(m_SafeTradeNoticePagePrefab,transform);
 				m_SafeTradeNoticePage.m_TransRoomPage = this;
-				// Safe trade is chosen only when the notice page is first opened; reopening a
-				// hidden notice page leaves the trade type unchanged.
-				m_TransMgr.m_TransactionType = TransactionMgr.TransactionType.SafeTrade;
 			}else
 				NGUITools.SetActive(m_SafeTradeNoticePage.gameObject,true);
+			m_TransMgr.m_TransactionType = TransactionMgr.TransactionType.SafeTrade;
 		}
 		
 		void OnNormalTransClick(GameObject Sender)
