@@ -385,4 +385,27 @@ public class BoardWinsCardsAndBoxesTests
         Assert.Equal(31, main.cannonResult);
         Assert.True(root.isReceiveResult);
     }
+
+    [Fact]
+    public void Game05PageBannerThatEndsOnItsLastScaleStepShowsAtFullSize()
+    {
+        EngineHost.Reset();
+        var go = new GameObject();
+        go.SetActive(false);
+        go.AddComponent<UIWidget>();
+        var ani = go.AddComponent<Game05.ChangePageAni>();
+        ani.bg = Child(go, "bg").AddComponent<UISprite>();
+        ani.text = Child(go, "text").AddComponent<UISprite>();
+        ani.bg.transform.localScale = new Vector3(0.1f, 0.1f, 1f);   // grows past the fade's 16 frames
+        ani.text.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
+        go.SetActive(true);
+        ani.Init();
+
+        ani.Ani1Play();
+        EngineHost.RunFrames(40);
+
+        Assert.False(ani.isAnimationPlay);
+        Assert.Equal((1f, 1f), (ani.bg.transform.localScale.x, ani.bg.transform.localScale.y));
+        Assert.Equal((1f, 1f), (ani.text.transform.localScale.x, ani.text.transform.localScale.y));
+    }
 }

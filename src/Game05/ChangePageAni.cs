@@ -120,6 +120,7 @@ namespace Game05
 				{
 					this.currentTextSizeY = 1f;
 				}
+				this.fixSize();
 				// The 0.9 threshold ends the state before the fade finishes, so the text alpha can
 				// stay below 1.
 				if (this.currentBgSizeX >= 1f && this.currentBgSizeY >= 1f && this.currentTextSizeX <= 1f && this.currentTextSizeY <= 1f && this.text.alpha > 0.9f)
@@ -127,7 +128,6 @@ namespace Game05
 					this.isUpdate = false;
 					this.Ani1Stop();
 				}
-				this.fixSize();
 				break;
 			}
 		}
