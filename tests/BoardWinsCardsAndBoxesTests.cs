@@ -408,4 +408,20 @@ public class BoardWinsCardsAndBoxesTests
         Assert.Equal((1f, 1f), (ani.bg.transform.localScale.x, ani.bg.transform.localScale.y));
         Assert.Equal((1f, 1f), (ani.text.transform.localScale.x, ani.text.transform.localScale.y));
     }
+
+    [Fact]
+    public void Game05SlotSetInTheUpperPictureStateShowsTheNewIcon()
+    {
+        EngineHost.Reset();
+        var main = new GameObject().AddComponent<Game05.Game05Main>();
+        main.currentSlotState = Game05.Game05Main.SlotState.uppic;
+        var frame = new GameObject("Frame0");
+        foreach (var name in new[] { "uppic", "downpic", "IconAni0", "IconAni1", "IconAni2" })
+            Child(frame, name).AddComponent<UISprite>().spriteName = "icon0";
+        var slot = new Game05.Game05SlotManager(frame, 0);
+
+        slot.SetIconInitSprite("icon7");
+
+        Assert.Equal("icon7", frame.transform.Find("uppic").GetComponent<UISprite>().spriteName);
+    }
 }

@@ -45,10 +45,13 @@ namespace Game05
             uppic = slotObj.transform.Find("uppic").gameObject;
             downpic = slotObj.transform.Find("downpic").gameObject;
 
-            // In the uppic state nothing is changed here.
             if (Game05Main.GetInstance.currentSlotState == Game05Main.SlotState.downpic)
             {
                 downpic.GetComponent<UISprite>().spriteName = initSprite;
+            }
+            else if (Game05Main.GetInstance.currentSlotState == Game05Main.SlotState.uppic)
+            {
+                uppic.GetComponent<UISprite>().spriteName = initSprite;
             }
             else if (Game05Main.GetInstance.currentSlotState == Game05Main.SlotState.both)
             {
