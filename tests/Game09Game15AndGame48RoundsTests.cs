@@ -147,4 +147,60 @@ public class Game09Game15AndGame48RoundsTests
         }
         finally { PlayButtonTests.Leave(); }
     }
+
+    /// <summary>
+    /// Game48: the lucky wheel's 250 brings two free spins, a win and then a big wild. While the
+    /// big wild stands, the brother wilds beside it are put away; they come back once its lines
+    /// are shown.
+    /// </summary>
+    [Fact]
+    public void Game48FreeGameBigWildPutsTheBrotherWildsAway()
+    {
+        Queue<byte[]> sent = PlayButtonTests.Enter(48, 10000L);
+        Game05AndGame09RoundsTests.InfoBar();
+        try
+        {
+            var go = new GameObject("Game48");
+            var control = RoundsTests.ControlPanel(go);
+            go.SetActive(false);
+            var root = go.AddComponent<Game48.Game48Root>();
+            root.m_GameControl = control;
+            root.m_GameControl.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+            root.m_MainGame = Scene.Child(go, "Main").AddComponent<Game48.GameMain>();
+            root.m_MainGame.m_GameControl = root.m_GameControl;
+            foreach (var (field, n) in new[] { ("m_SlotBar", 5), ("IconAnimUnit", 15), ("LineObj", 20), ("m_BroWildAnim", 2), ("Sounds", 40) })
+                Scene.Counts[field] = n;
+            var cell = new GameObject("SlotUnit");
+            cell.SetActive(false);
+            cell.AddComponent<UISprite>().height = 100;
+            var frame = (Game48.IconFrameAnim)Scene.Part(cell.transform, "Frame", typeof(Game48.IconFrameAnim));
+            frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
+            Scene.At(cell.transform, "Bg", typeof(UISprite));
+            Scene.Values["m_SlotUnitPrefab"] = cell;
+            Scene.Values["m_RotSpeed_Ready"] = 1f; Scene.Values["m_RotReady_Angle"] = 20f; Scene.Values["m_RotSpeed_Rotating"] = 10f; Scene.Values["m_RotCount"] = 2;
+            Scene.Fill(root.m_MainGame);
+            Scene.Counts.Clear();
+            Scene.Values.Clear();
+            go.SetActive(true);
+            EngineHost.RunFrame();
+            root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
+            root.m_GameControl.totalBetValue = 100;
+            control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
+            control.transform.Find("Play").SendMessage("OnClick");
+            var p = new List<byte> { 20 };
+            p.AddRange(System.BitConverter.GetBytes(23300)); p.AddRange(System.BitConverter.GetBytes(13400));
+            p.AddRange(System.BitConverter.GetBytes((short)3));
+            // three lucky icons and the wheel's 250; then, reel by reel, 1 2 3 / 9 9 9 / 1 5 6 / 9 9 9 / 7 8 0,
+            // and the same with a wild on top of reel 3
+            p.AddRange(new byte[] { 0x12, 0x3B, 0x45, 0xB6, 0x7B, 0x89, 0x23, 0x40, 250 });
+            p.AddRange(new byte[] { 0x12, 0x39, 0x99, 0x15, 0x69, 0x99, 0x78, 0x00 });
+            p.AddRange(new byte[] { 0x12, 0x39, 0x99, 0x95, 0x69, 0x99, 0x78, 0x00 });
+            byte[] data = p.ToArray();
+            root.NetworkHandle(ref data);
+            var lines = root.m_MainGame.m_LineMgr;
+            Assert.True(EngineHost.RunUntil(() => lines.m_BigWildAnim.m_Sprite.alpha == 1f && lines.m_BroWildAnim[0].m_Sprite.alpha == 0f, 8000));
+            Assert.True(EngineHost.RunUntil(() => lines.m_BigWildAnim.m_Sprite.alpha == 0f && lines.m_BroWildAnim[0].m_Sprite.alpha == 1f, 2000));
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
 }

@@ -173,10 +173,9 @@ namespace Game48
         /// </summary>
         public void SetWinLineAndIcon(bool _Active, bool _isFreeGame = false, List<int> _LineData = null, List<List<int>> _IconData = null,long _LineScoreMoney = 0, int _GameRound = 0)
         {
-            m_isFreeGame = _isFreeGame;
-
             if (_Active)
             {
+                m_isFreeGame = _isFreeGame;
                 m_NowGameRound = _GameRound;
 
                 m_AnimState = "LineShow";
