@@ -130,4 +130,36 @@ public class Game40Game49SelmenexTorvarexAndValravikTests
         Assert.Empty(data.PayLineList());
         Assert.Equal(50000, data.m_iFinalScore);
     }
+
+    /// <summary>
+    /// The Game49Base reels: a manager's spin that names no targets, before any were given, lands
+    /// its reels and reports them stopped.
+    /// </summary>
+    [Fact]
+    public void Game49BaseSpinWithoutTargetsStopsAndReportsTheReels()
+    {
+        var go = new GameObject("Bars");
+        go.SetActive(false);
+        var bars = go.AddComponent<Game49Base.CBarManager>();
+        bars.m_arySName = new[] { "a", "b", "c", "d" };
+        var unit = new GameObject("Unit");
+        unit.AddComponent<UISprite>();
+        unit.AddComponent<Game49Base.CSlotUnit>();
+        for (int b = 0; b < 2; b++)
+        {
+            var bar = new GameObject("Bar" + b).AddComponent<Game49Base.CBarUnit>();
+            bar.transform.parent = go.transform;
+            bar.m_prefabsSlotUnit = unit;
+            bar.m_iUnitConut = 3; bar.m_iWidth = 100; bar.m_iHeight = 100; bar.m_iAutoStopTick = 10;
+            bar.m_fRunSpeed = 30f; bar.m_fSpeedUp = 1.5f; bar.m_fSlowDown = 0.5f; bar.m_fPowerDown = 0.5f;
+            bars.m_listBarUnit.Add(bar);
+        }
+        go.SetActive(true);
+        bool stopped = false;
+        bars.m_funFinish += () => stopped = true;
+        bars.play(1, null);
+        for (int i = 0; i < 300 && !stopped; i++)
+            bars.tick();
+        Assert.True(stopped);
+    }
 }

@@ -300,7 +300,7 @@ public class CBarUnit : MonoBehaviour
 			changeIcon(0, true);	// 指派結果
 
 			// 完成設定的目標後才停止捲動
-			if(m_iEndCount >= m_aryiTarget.Length)
+			if(m_iEndCount >= (m_aryiTarget == null ? m_iUnitConut : m_aryiTarget.Length))
 			{
 				setStep( enuStep.Stop );
 			}
@@ -380,7 +380,7 @@ public class CBarUnit : MonoBehaviour
 		{
 			// Targets are filled from the last one back, because new units come in at the top:
 			// with 3 units the order is 2, 1, then 0.
-			m_listSlotUnit[iUnitIndex].setIcon( m_aryiTarget[ m_iUnitConut-m_iEndCount-1 ] );
+			m_listSlotUnit[iUnitIndex].setIcon( m_aryiTarget == null ? getRandomPic() : m_aryiTarget[ m_iUnitConut-m_iEndCount-1 ] );
 			m_iEndCount++;
 		}
 	}
