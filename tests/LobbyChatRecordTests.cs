@@ -7,8 +7,9 @@ using Xunit;
 
 /// <summary>
 /// The chat window's channel record lists the system lines, and the chat room settings' display
-/// switches hide and show their kind of message: through start/'s host code against the server
-/// stand-in, the room built as LobbyPanelsTests builds its prefab, with its settings panel.
+/// switches hide and show their kind of message, and the sticker panel lays a group's stickers out
+/// at their size: through start/'s host code against the server stand-in, the room built as
+/// LobbyPanelsTests builds its prefab, with its settings panel or its sticker panel.
 /// </summary>
 public class LobbyChatRecordTests
 {
@@ -62,6 +63,58 @@ public class LobbyChatRecordTests
             if (record.FilteredMessages[i] is T)
                 count++;
         return count;
+    }
+
+    /// <summary>
+    /// The chat room with its sticker panel as the prefab holds one, opened in the lobby: the
+    /// sticker tables (a plain sticker in group Animals, an emoji in group Faces, each 60 wide and
+    /// 40 high; both groups 2 rows by 5 columns), the group tabs and the sticker grid in a 400 by
+    /// 400 view. Returns the grid.
+    /// </summary>
+    static UIGrid StickerPanel()
+    {
+        Lobby.Lobby lobby = XMain.instance.lobby;
+        lobby.functionPanel = new GameObject("FunctionPanel");
+        lobby.functionPanel.transform.parent = lobby.transform;
+        GameObject prefab = (GameObject)LobbyPanels("ChatRoomPrefab");
+        StickerInfoProvider provider = LobbyPanelsTests.Child<StickerInfoProvider>(prefab, "Stickers");
+        LobbyPanels("Set", provider, "emojiStickerText", new TextAsset("prefix\tname\tresource\tgroup\thint\twidth\theight\tratio\n27\tsmile\temoji1\tFaces\tSmile\t60\t40\t1"));
+        LobbyPanels("Set", provider, "normalStickerText", new TextAsset("name\tresource\tgroup\twidth\theight\n000007\tsticker7\tAnimals\t60\t40"));
+        LobbyPanels("Set", provider, "customStickerText", new TextAsset("name"));
+        LobbyPanels("Set", provider, "stickerGroupInfoText", new TextAsset("name\thint\tnormal\thover\tpress\trows\tcols\n"
+            + "Animals\tAnimals\tn\th\tp\t2\t5\nFaces\tFaces\tn\th\tp\t2\t5"));
+
+        GameObject panel = LobbyPanelsTests.Child<Transform>(prefab, "StickerPanel").gameObject;
+        StickerGroupListView groups = LobbyPanelsTests.Child<StickerGroupListView>(panel, "Groups");
+        StickerGroupItem tab = LobbyPanelsTests.Child<StickerGroupItem>(null, "GroupTab");
+        tab.gameObject.AddComponent<UIToggle>();
+        UISprite icon = LobbyPanelsTests.Child<UISprite>(tab.gameObject, "icon");
+        icon.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        LobbyPanels("Set", tab, "icon", icon);
+        LobbyPanels("Set", groups, "itemPrefab", tab.gameObject);
+        LobbyPanels("Set", groups, "scrollView", LobbyPanelsTests.Child<UIScrollView>(groups.gameObject));
+        LobbyPanels("Set", groups, "itemGrid", LobbyPanelsTests.Child<UIGrid>(groups.gameObject, "Tabs"));
+        ToggleGroup tabs = LobbyPanelsTests.Child<ToggleGroup>(groups.gameObject);
+        LobbyPanels("Set", tabs, "list", new List<UIToggle>());
+        LobbyPanels("Set", groups, "itemGroup", tabs);
+
+        StickerListView list = LobbyPanelsTests.Child<StickerListView>(panel, "List");
+        Utility.PrefabInstancePool pool = LobbyPanelsTests.Child<Utility.PrefabInstancePool>(list.gameObject, "Pool");
+        pool.prefabs = new[] { Item<NormalStickerItem>("stickerImage"), Item<EmojiStickerItem>("stickerImage") };
+        LobbyPanels("Set", pool.prefabs[0].GetComponent<NormalStickerItem>(), "allStickerImage", new UIAtlas[0]);
+        LobbyPanels("Set", pool.prefabs[1].GetComponent<EmojiStickerItem>(), "allStickerImage", new UIAtlas[0]);
+        LobbyPanels("Set", list, "prefabPool", pool);
+        LobbyPanels("Set", list, "groupView", groups);
+        LobbyPanels("Set", list, "itemGrid", LobbyPanelsTests.Child<UIGrid>(list.gameObject, "Grid"));
+        UIScrollView view = LobbyPanelsTests.Child<UIScrollView>(list.gameObject);
+        view.gameObject.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 400, 400);
+        LobbyPanels("Set", list, "scrollView", view);
+
+        lobby.ChatRoom = NGUITools.AddChild(lobby.functionPanel, prefab).GetComponent<ChatRoom>();
+        lobby.ChatRoom.gameObject.SetActive(true);
+        Program.LobbyLoaded();
+        Assert.True(EngineHost.RunUntil(() => lobby.ChatRoom.GetComponentInChildren<UIChatTopBar>().transform.Find("Title").GetComponent<UILabel>().text == "Channel 1", 300));
+        return lobby.ChatRoom.transform.Find("StickerPanel/List/Grid").GetComponent<UIGrid>();
     }
 
     [Fact]
@@ -127,6 +180,19 @@ public class LobbyChatRecordTests
             // Turned on again, both show.
             LobbyPanels("Click", channelSticker.gameObject);
             Assert.Equal(2, Count<StickerMessage>(room.ChannelRecord));
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
+
+    [Fact]
+    public void ThePlainStickerGroupIsLaidOutAtTheStickersSize()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            // The room opens on the first group, Animals: 80 by 200 cells; the first cell's sticker,
+            // 60 wide and 40 high, is centred in the top-left cell of the view.
+            UIGrid grid = StickerPanel();
+            Assert.Equal(new Vector3(-190, 120, 0), grid.transform.localPosition);
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
     }

@@ -18,11 +18,11 @@ namespace Lobby
 		{
 			if (mInfo == null)
 			{
-				return stickerImage.width;
+				return stickerImage.height;
 			}
 			else
 			{
-				return mInfo.Width;
+				return mInfo.Height;
 			}
 		}
 
@@ -30,11 +30,11 @@ namespace Lobby
 		{
 			if (mInfo == null)
 			{
-				return stickerImage.height;
+				return stickerImage.width;
 			}
 			else
 			{
-				return mInfo.Height;
+				return mInfo.Width;
 			}
 		}
 
