@@ -196,4 +196,20 @@ public class LobbyChatRecordTests
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
     }
+
+    [Fact]
+    public void TheEmojiGroupIsLaidOutAtTheStickersSize()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            // The Faces tab clicked: its emoji, 60 wide and 40 high, is centred in the top-left
+            // 80 by 200 cell of the view.
+            UIGrid grid = StickerPanel();
+            EngineHost.RunFrames(2);
+            UICamera.Notify(grid.transform.parent.parent.Find("Groups/Tabs/item01").gameObject, "OnClick", null);
+            Assert.IsType<EmojiStickerItem>(grid.GetComponentInChildren<StickerItem>());
+            Assert.Equal(new Vector3(-190, 120, 0), grid.transform.localPosition);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
 }

@@ -14,23 +14,22 @@ namespace Lobby
         EmojiStickerInfo mInfo;
 
         /// <summary>
-        /// Height is read from the info's Width and width from its Height. The tile size falls back
-        /// to the sprite when nothing is bound.
+        /// The tile size falls back to the sprite when nothing is bound.
         /// </summary>
         public override float GetHeight()
-        {
-            if (mInfo != null)
-                return mInfo.Width;
-            else
-                return stickerImage.width;
-        }
-
-        public override float GetWidth()
         {
             if (mInfo != null)
                 return mInfo.Height;
             else
                 return stickerImage.height;
+        }
+
+        public override float GetWidth()
+        {
+            if (mInfo != null)
+                return mInfo.Width;
+            else
+                return stickerImage.width;
         }
 
         public override void BindInfo(StickerInfo info)
