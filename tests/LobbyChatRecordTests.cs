@@ -7,9 +7,10 @@ using Xunit;
 
 /// <summary>
 /// The chat window's channel record lists the system lines, and the chat room settings' display
-/// switches hide and show their kind of message, and the sticker panel lays a group's stickers out
-/// at their size: through start/'s host code against the server stand-in, the room built as
-/// LobbyPanelsTests builds its prefab, with its settings panel or its sticker panel.
+/// switches hide and show their kind of message, the sticker panel lays a group's stickers out at
+/// their size, and the old chat panel shows an item line's card: through start/'s host code
+/// against the server stand-in, the room built as LobbyPanelsTests builds its prefab, with its
+/// settings panel or its sticker panel.
 /// </summary>
 public class LobbyChatRecordTests
 {
@@ -209,6 +210,47 @@ public class LobbyChatRecordTests
             UICamera.Notify(grid.transform.parent.parent.Find("Groups/Tabs/item01").gameObject, "OnClick", null);
             Assert.IsType<EmojiStickerItem>(grid.GetComponentInChildren<StickerItem>());
             Assert.Equal(new Vector3(-190, 120, 0), grid.transform.localPosition);
+            Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
+        });
+    }
+
+    [Fact]
+    public void TheOldChatPanelShowsTheCardOfAnItemLine()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            // The old chat panel as its prefab holds one: the controller, the chat label, the text
+            // manager's list with its scroll view and slider; and the ticker with its label.
+            Lobby.Lobby lobby = XMain.instance.lobby;
+            GameObject panel = new GameObject("ChatPanel");
+            panel.SetActive(false);
+            panel.transform.parent = lobby.transform;
+            ChatControler controller = panel.AddComponent<ChatControler>();
+            controller.m_SpecialLb = LobbyPanelsTests.Child<UILabel>(panel, "SpecialLb");
+            controller.m_SpecialLb.width = 600;
+            controller.m_ChatTextMgr = LobbyPanelsTests.Child<ChatTextMgr>(panel, "ChatText");
+            controller.m_ChatTextMgr.gameObject.SetActive(false);
+            SliderPanel list = controller.m_ChatTextMgr.m_List = LobbyPanelsTests.Child<SliderPanel>(controller.m_ChatTextMgr.gameObject, "List");
+            list.m_ScrollView = LobbyPanelsTests.Child<UIScrollView>(list.gameObject);
+            list.m_ScrollView.gameObject.AddComponent<UIPanel>();
+            list.m_SliderBar = LobbyPanelsTests.Child<UISlider>(list.gameObject);
+            list.m_ItemPrefab = new GameObject("ChatLine");
+            JSNewsShowFast news = LobbyPanelsTests.Child<JSNewsShowFast>(null, "NEWS");
+            news.NEWSRoot = new GameObject("Root");
+            news.theLabelObj = LobbyPanelsTests.Child<UILabel>(news.gameObject);
+            news.theLabelObj.width = 600;
+            lobby.m_ChatController = controller;
+            panel.SetActive(true);
+
+            // The server names item 60001 a Rose, then tells that Ann used one: the line shows the
+            // card's name.
+            MainService main = (MainService)LobbyPanels("Main");
+            LobbyJoinedPartsTests.Dispatch(main, A.NetUtil.Concat(new byte[] { 0, 21, 99 }, A.NetUtil.ToShortBytes(60001), A.NetUtil.ToBytes(200000), LobbyJoinedPartsTests.Str("Rose")));
+            LobbyJoinedPartsTests.Dispatch(main, Line(MessageType.UseItem, A.NetUtil.Concat(new byte[] { 1, 255, 255, 255 }, LobbyJoinedPartsTests.Str("Ann")),
+                Words(" used a "), A.NetUtil.Concat(new byte[] { 5, 255, 0, 0 }, A.NetUtil.GetBytes(60001))));
+            var lines = (List<ChatMessage>)typeof(ChatTextMgr).GetField("m_AllChatMsg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller.m_ChatTextMgr);
+            Assert.True(EngineHost.RunUntil(() => lines.Count > 0, 60));
+            Assert.Equal("[FFFFFF]Ann[-][FFFFFF] used a [-][FF0000]Rose[-]", Assert.Single(lines).Message);
             Assert.False(RoundsTests.ServerSaid("GET ErrorReport"));
         });
     }

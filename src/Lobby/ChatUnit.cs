@@ -245,6 +245,7 @@ namespace Lobby
         public ChatUnitCard(byte r, byte g, byte b, int number) : 
             base(r, g, b, ItemInfo.getItemInfo(number).itemName) 
         {
+            contentType = ChatConentType.Card;
             cardNumber = number;
         }
     }
