@@ -1475,7 +1475,7 @@ public partial class XMain : MonoBehaviour
 			}
 			++RentetiaUtility.baseUrlIndex;
 		}
-		if(!downloadSuccess)
+		if(!downloadSuccess || RentetiaUtility.baseUrlIndex >= RentetiaUtility.baseUrl.Length)
 		{
 			doAppQuit(null);
 			yield break;

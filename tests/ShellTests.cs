@@ -164,4 +164,37 @@ public class ShellTests
 
         File.Delete(RentetiaUtility.GetDocFileName(name));
     }
+
+    [Fact]
+    public void AnUpdatePackageWhoseCrcNoMirrorMatchesIsNotOffered()
+    {
+        EngineHost.Reset();
+        new GameObject("DorleNex Online").AddComponent<XMain>().enabled = false;
+        string folder = Path.Combine(Path.GetTempPath(), "ShellTests-" + System.Guid.NewGuid().ToString("N"));
+        string apk = RentetiaUtility.getApkFileName();
+        Directory.CreateDirectory(Path.Combine(folder, "a"));
+        Directory.CreateDirectory(Path.Combine(folder, "b"));
+        File.WriteAllBytes(Path.Combine(folder, "a", apk), new byte[] { 1, 2, 3 });
+        File.WriteAllBytes(Path.Combine(folder, "b", apk), new byte[] { 4, 5, 6 });
+        RentetiaUtility.initSceneVerMaps("Ver,99.0\r\n" + apk + ",CBF43926");
+        PlayerPrefs.SetString(RentetiaUtility.DownloadBaseUrlKey, new System.Uri(Path.Combine(folder, "a")) + "/," + new System.Uri(Path.Combine(folder, "b")) + "/");
+        try
+        {
+            RentetiaUtility.setBaseURL(string.Empty);
+            RentetiaUtility.m_UseStorePoint = true;      // the build that updates itself from the mirrors
+            XMain.instance.StartCoroutine(XMain.instance.checkAppVer());
+            Assert.True(EngineHost.RunUntil(() => EngineHost.quitRequested, 300));
+            Assert.Equal(string.Empty, typeof(XMain).GetField("updateApk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(XMain.instance));
+        }
+        finally
+        {
+            RentetiaUtility.m_UseStorePoint = false;
+            PlayerPrefs.DeleteKey(RentetiaUtility.DownloadBaseUrlKey);
+            RentetiaUtility.setBaseURL(string.Empty);
+            RentetiaUtility.initSceneVerMaps(string.Empty);
+            EngineHost.Reset();
+            XMain.isDestroy = false;     // set by XMain's OnApplicationQuit
+            Directory.Delete(folder, true);
+        }
+    }
 }
