@@ -209,8 +209,8 @@ public class CustomStickerMgr
         byte[] data = System.Text.Encoding.UTF8.GetBytes(str);
         des.Key = key;
         des.IV = iv;
-        MemoryStream ms = new MemoryStream();
-        CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
+        using MemoryStream ms = new MemoryStream();
+        using CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
         cs.Write(data, 0, data.Length);
         cs.FlushFinalBlock();
         return Convert.ToBase64String(ms.ToArray());

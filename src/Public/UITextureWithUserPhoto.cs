@@ -994,8 +994,8 @@ namespace Public
             byte[] textBytes = System.Text.Encoding.UTF8.GetBytes(str);
             cryptoServiceProvider.Key = keyBytes;
             cryptoServiceProvider.IV = ivBytes;
-            MemoryStream memoryStream = new MemoryStream();
-            CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoServiceProvider.CreateEncryptor(), CryptoStreamMode.Write);
+            using MemoryStream memoryStream = new MemoryStream();
+            using CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoServiceProvider.CreateEncryptor(), CryptoStreamMode.Write);
             cryptoStream.Write(textBytes, 0, textBytes.Length);
             cryptoStream.FlushFinalBlock();
             return Convert.ToBase64String(memoryStream.ToArray());
