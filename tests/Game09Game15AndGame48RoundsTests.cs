@@ -36,6 +36,40 @@ public class Game09Game15AndGame48RoundsTests
         finally { PlayButtonTests.Leave(); }
     }
 
+    /// <summary>Game48's scene built as its prefab joins it, and Play pressed with a bet of 100.</summary>
+    static Game48.Game48Root Game48Pressed(out Public.CGameControlMgr control)
+    {
+        var go = new GameObject("Game48");
+        control = RoundsTests.ControlPanel(go);
+        go.SetActive(false);
+        var root = go.AddComponent<Game48.Game48Root>();
+        root.m_GameControl = control;
+        root.m_GameControl.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
+        root.m_MainGame = Scene.Child(go, "Main").AddComponent<Game48.GameMain>();
+        root.m_MainGame.m_GameControl = root.m_GameControl;
+        foreach (var (field, n) in new[] { ("m_SlotBar", 5), ("IconAnimUnit", 15), ("LineObj", 20), ("m_BroWildAnim", 2), ("Sounds", 40) })
+            Scene.Counts[field] = n;
+        // a reel's cell: its symbol, frame and background
+        var cell = new GameObject("SlotUnit");
+        cell.SetActive(false);
+        cell.AddComponent<UISprite>().height = 100;
+        var frame = (Game48.IconFrameAnim)Scene.Part(cell.transform, "Frame", typeof(Game48.IconFrameAnim));
+        frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
+        Scene.At(cell.transform, "Bg", typeof(UISprite));
+        Scene.Values["m_SlotUnitPrefab"] = cell;
+        Scene.Values["m_RotSpeed_Ready"] = 1f; Scene.Values["m_RotReady_Angle"] = 20f; Scene.Values["m_RotSpeed_Rotating"] = 10f; Scene.Values["m_RotCount"] = 2;
+        Scene.Fill(root.m_MainGame);
+        Scene.Counts.Clear();
+        Scene.Values.Clear();
+        go.SetActive(true);
+        EngineHost.RunFrame();
+        root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
+        root.m_GameControl.totalBetValue = 100;
+        control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
+        control.transform.Find("Play").SendMessage("OnClick");
+        return root;
+    }
+
     /// <summary>
     /// Game48: a spin whose three lucky icons (11) land on reels 1 to 3. Once the icons have
     /// shown, the screen changes to the lucky wheel; its prize (5 times the bet) is paid and the
@@ -55,34 +89,7 @@ public class Game09Game15AndGame48RoundsTests
         Application.logMessageReceived += log;
         try
         {
-            var go = new GameObject("Game48");
-            var control = RoundsTests.ControlPanel(go);
-            go.SetActive(false);
-            var root = go.AddComponent<Game48.Game48Root>();
-            root.m_GameControl = control;
-            root.m_GameControl.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
-            root.m_MainGame = Scene.Child(go, "Main").AddComponent<Game48.GameMain>();
-            root.m_MainGame.m_GameControl = root.m_GameControl;
-            foreach (var (field, n) in new[] { ("m_SlotBar", 5), ("IconAnimUnit", 15), ("LineObj", 20), ("m_BroWildAnim", 2), ("Sounds", 40) })
-                Scene.Counts[field] = n;
-            // a reel's cell: its symbol, frame and background
-            var cell = new GameObject("SlotUnit");
-            cell.SetActive(false);
-            cell.AddComponent<UISprite>().height = 100;
-            var frame = (Game48.IconFrameAnim)Scene.Part(cell.transform, "Frame", typeof(Game48.IconFrameAnim));
-            frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
-            Scene.At(cell.transform, "Bg", typeof(UISprite));
-            Scene.Values["m_SlotUnitPrefab"] = cell;
-            Scene.Values["m_RotSpeed_Ready"] = 1f; Scene.Values["m_RotReady_Angle"] = 20f; Scene.Values["m_RotSpeed_Rotating"] = 10f; Scene.Values["m_RotCount"] = 2;
-            Scene.Fill(root.m_MainGame);
-            Scene.Counts.Clear();
-            Scene.Values.Clear();
-            go.SetActive(true);
-            EngineHost.RunFrame();
-            root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
-            root.m_GameControl.totalBetValue = 100;
-            control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
-            control.transform.Find("Play").SendMessage("OnClick");
+            var root = Game48Pressed(out var control);
             Assert.Equal(new[] { A.TcpSocket.Frame(A.Link.MainServiceCode + 48, new byte[] { 20, 1 }) }, sent);
             var p = new List<byte> { 20 };
             p.AddRange(System.BitConverter.GetBytes(10400)); p.AddRange(System.BitConverter.GetBytes(500));
@@ -160,33 +167,7 @@ public class Game09Game15AndGame48RoundsTests
         Game05AndGame09RoundsTests.InfoBar();
         try
         {
-            var go = new GameObject("Game48");
-            var control = RoundsTests.ControlPanel(go);
-            go.SetActive(false);
-            var root = go.AddComponent<Game48.Game48Root>();
-            root.m_GameControl = control;
-            root.m_GameControl.m_HistoricalInfo = Scene.Child(go, "History").AddComponent<Public.CHistoricalInfo>();
-            root.m_MainGame = Scene.Child(go, "Main").AddComponent<Game48.GameMain>();
-            root.m_MainGame.m_GameControl = root.m_GameControl;
-            foreach (var (field, n) in new[] { ("m_SlotBar", 5), ("IconAnimUnit", 15), ("LineObj", 20), ("m_BroWildAnim", 2), ("Sounds", 40) })
-                Scene.Counts[field] = n;
-            var cell = new GameObject("SlotUnit");
-            cell.SetActive(false);
-            cell.AddComponent<UISprite>().height = 100;
-            var frame = (Game48.IconFrameAnim)Scene.Part(cell.transform, "Frame", typeof(Game48.IconFrameAnim));
-            frame.m_Sprite = new[] { (UISprite)Scene.At(frame, "A", typeof(UISprite)), (UISprite)Scene.At(frame, "B", typeof(UISprite)) };
-            Scene.At(cell.transform, "Bg", typeof(UISprite));
-            Scene.Values["m_SlotUnitPrefab"] = cell;
-            Scene.Values["m_RotSpeed_Ready"] = 1f; Scene.Values["m_RotReady_Angle"] = 20f; Scene.Values["m_RotSpeed_Rotating"] = 10f; Scene.Values["m_RotCount"] = 2;
-            Scene.Fill(root.m_MainGame);
-            Scene.Counts.Clear();
-            Scene.Values.Clear();
-            go.SetActive(true);
-            EngineHost.RunFrame();
-            root.m_MainGame.InitMainGame(new ByteArray(new byte[] { 0, 0 }), false);
-            root.m_GameControl.totalBetValue = 100;
-            control.onBtnPlayEvent.Add(new EventDelegate(root.m_MainGame.onClickPlayGame));      // as the scene joins it
-            control.transform.Find("Play").SendMessage("OnClick");
+            var root = Game48Pressed(out var control);
             var p = new List<byte> { 20 };
             p.AddRange(System.BitConverter.GetBytes(23300)); p.AddRange(System.BitConverter.GetBytes(13400));
             p.AddRange(System.BitConverter.GetBytes((short)3));

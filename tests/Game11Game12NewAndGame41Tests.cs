@@ -60,16 +60,22 @@ public class Game11Game12NewAndGame41Tests
         Assert.Equal(new Vector2(10, 20), cm.球[0].Pos);
     }
 
-    [Fact]
-    public void Game12NewDealAndComputerDiscardGiveThePlayerItsChowChoices()
+    /// <summary>Game12New's deal: 50000 in money, the player's 13 tiles, the computer's 13 and one baby tile, 19.</summary>
+    static byte[] Deal()
     {
         var p = new List<byte> { 20, 0 };
         Put(p, 50000, 4);
         p.AddRange(new byte[] { 11, 12, 14, 15, 21, 21, 21, 25, 26, 27, 30, 30, 40 });
         p.AddRange(new byte[] { 13, 31, 31, 32, 32, 33, 33, 34, 34, 35, 35, 36, 36 });
         p.AddRange(new byte[] { 1, 19 });
+        return p.ToArray();
+    }
+
+    [Fact]
+    public void Game12NewDealAndComputerDiscardGiveThePlayerItsChowChoices()
+    {
         var main = new GameObject().AddComponent<Game12New.Game12Main>();
-        var deal = new ByteArray(p.ToArray()) { position = 1 };
+        var deal = new ByteArray(Deal()) { position = 1 };
         var discard = new ByteArray(new byte[] { 33, 13 }) { position = 1 };
 
         Assert.Equal(Game12New.CGamePanel.enuStep.Deal, main.Receive(20, deal));
@@ -86,13 +92,8 @@ public class Game11Game12NewAndGame41Tests
     [Fact]
     public void Game12NewSwitchWithoutListenHidesTheComputersTilesButKeepsThePlayersHand()
     {
-        var p = new List<byte> { 20, 0 };
-        Put(p, 50000, 4);
-        p.AddRange(new byte[] { 11, 12, 14, 15, 21, 21, 21, 25, 26, 27, 30, 30, 40 });
-        p.AddRange(new byte[] { 13, 31, 31, 32, 32, 33, 33, 34, 34, 35, 35, 36, 36 });
-        p.AddRange(new byte[] { 1, 19 });
         var main = new GameObject().AddComponent<Game12New.Game12Main>();
-        main.Receive(20, new ByteArray(p.ToArray()) { position = 1 });
+        main.Receive(20, new ByteArray(Deal()) { position = 1 });
 
         main.m_DataMgr.SwitchCard(false);
 
