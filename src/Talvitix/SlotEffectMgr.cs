@@ -5,8 +5,8 @@ namespace Talvitix
 {
 	/// <summary>
 	/// Drives the win-line effect: one SlotEffectBar per reel, a run-line data list decoded into
-	/// winning positions, and done-counters that each fire once when three bars report the same
-	/// state.
+	/// winning positions, and done-counters that each fire once when every bar has reported the
+	/// same state.
 	/// </summary>
 	public class SlotEffectMgr : MonoBehaviour
 	{
@@ -167,14 +167,14 @@ namespace Talvitix
 		}
 
 		/// <summary>
-		/// Each threshold is 3, not the bar count, so the step fires when the third report arrives.
-		/// Duplicate reports after that pass the equality test and are ignored.
+		/// Each threshold is the bar count, so the step fires when the last bar reports; a bar with
+		/// no winning cell reports every state at once when it starts.
 		/// </summary>
 		void onEffectBarEnd(string _state)
 		{
 			if (_state == "CloseSlotIcon") {
 				m_iDoneCount_Close++;
-				if (m_iDoneCount_Close == 3) {
+				if (m_iDoneCount_Close == m_listEffectBarUnit.Count) {
 					if (m_EffectCloseIcon != null) {
 						m_EffectCloseIcon(m_SlotWinPos);
 					}
@@ -182,13 +182,13 @@ namespace Talvitix
 			} 
 			else if(_state == "UnitEffectRun") {
 				m_iDoneCount_Run++;
-				if (m_iDoneCount_Run == 3) {
+				if (m_iDoneCount_Run == m_listEffectBarUnit.Count) {
 					GameMain.GetInstance.ShowScore ( m_RoundSlotScore);
 				}
 			} 
 			else if (_state == "UnitEffectEnd") {
 				m_iDoneCount_Effect++;
-				if (m_iDoneCount_Effect == 3) {
+				if (m_iDoneCount_Effect == m_listEffectBarUnit.Count) {
 					m_Tick = 0;
 					m_eSlotEffectStep = enuSlotEffectStep.LineEffectEnd;
 				}

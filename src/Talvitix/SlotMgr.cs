@@ -480,8 +480,8 @@ namespace Talvitix
         }
 
         /// <summary>
-        /// Hides each winning cell (bar = pos / 4, row = pos % 4) once three effect bars have
-        /// reported CloseSlotIcon.
+        /// Hides each winning cell (bar = pos / 4, row = pos % 4) once every effect bar has reported
+        /// CloseSlotIcon.
         /// </summary>
         void onEffectCloseIcon(List<int> _BarData)
         {
