@@ -534,9 +534,9 @@ namespace Public
 		{
 			this.m_bLineShowEnd = false;
 			List<CShowLineBaseMeshEffect.CLineData> listLineData = new List<CShowLineBaseMeshEffect.CLineData>();
-			// More than two points are needed; with two or fewer, the mesh is left unchanged and
-			// the end callback still fires.
-			if (this.m_v3Destination != null && this.m_v3Destination.Length > 2)
+			// At least two points are needed; with fewer, the mesh is left unchanged and the end
+			// callback still fires.
+			if (this.m_v3Destination != null && this.m_v3Destination.Length > 1)
 			{
 				// During the delay the line shows no points, since computeLine needs at least two,
 				// and the markers are hidden.
