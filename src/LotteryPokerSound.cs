@@ -32,7 +32,10 @@ public class LotteryPokerSound : MonoBehaviour {
     public void PlayMusic(int Index, int Channel , bool FadeIn = false)
     {
         if (m_Sounds[Index] != null)
+        {
+            StopMusic(Channel);
             m_Music[Channel] = SoundPlayer.PlaySound(m_Sounds[Index], true, FadeIn ? SoundPlayer.FadeType.In : SoundPlayer.FadeType.None);
+        }
     }
 
     public void StopMusic(int Channel)

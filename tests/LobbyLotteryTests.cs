@@ -39,4 +39,23 @@ public class LobbyLotteryTests
             PanelLottery.clear();
         });
     }
+
+    /// <summary>
+    /// The lottery's clock music started twice on its channel (two zero ticks of the clock), then
+    /// stopped: none of it plays on.
+    /// </summary>
+    [Fact]
+    public void TheLotterysClockMusicStartedTwiceStopsWithItsChannel()
+    {
+        RoundsTests.LoggedIn(() =>
+        {
+            var sound = LobbyPanelsTests.Child<LotteryPokerSound>(XMain.instance.lobby.gameObject);
+            sound.m_Sounds = new AudioClip[3];
+            sound.m_Sounds[2] = AudioClip.Create("clock", 44100, 1, 44100, false);
+            sound.PlayMusic(2, 1, false);
+            sound.PlayMusic(2, 1, false);
+            sound.StopMusic(1);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == sound.m_Sounds[2] && a.isPlaying);
+        });
+    }
 }
