@@ -51,8 +51,10 @@ public class LotteryPokerSound : MonoBehaviour {
 
     private void OnDestroy()
     {
-		// Clears the static reference so later calls fail instead of using a destroyed object.
-		m_Instance = null;
+		// Clears the static reference, unless a newer instance holds it, so later calls fail
+		// instead of using a destroyed object.
+		if (m_Instance == this)
+			m_Instance = null;
 		for(int i = 0; i < m_Music.Length; i++)
         {
 			if(m_Music[i] != null)

@@ -58,4 +58,20 @@ public class LobbyLotteryTests
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == sound.m_Sounds[2] && a.isPlaying);
         });
     }
+
+    /// <summary>
+    /// A new lottery sound woken before the old one is gone: destroying the old one keeps the new
+    /// one as the instance its callers use.
+    /// </summary>
+    [Fact]
+    public void TheLotterysOldSoundGoneKeepsTheNewOne()
+    {
+        EngineHost.Reset();
+        var older = LobbyPanelsTests.Child<LotteryPokerSound>(null, "Old");
+        var newer = LobbyPanelsTests.Child<LotteryPokerSound>(null, "New");
+        UnityEngine.Object.Destroy(older.gameObject);
+        EngineHost.RunFrame();
+        Assert.Same(newer, LotteryPokerSound.m_Instance);
+        EngineHost.Reset();
+    }
 }
