@@ -279,6 +279,7 @@ public class SoundPlayer
         public int mFadeCount;
         public FadeType mType;
         public float mOriginalGlobalVolume;
+        public SoundType mSoundType = SoundType.Sound;
         public AudioSourceWrapper mAudio;
 
         public FadeInfo()
@@ -475,11 +476,10 @@ public class SoundPlayer
                 continue;
             }
 
-            // A fade is kept only while the sound-effect volume it captured is unchanged and its
-            // step count stays within m_FadeCount; changing the sound volume mid-fade ends the
-            // fade at once, and a fade-out then stops its source. The same sound volume is
-            // captured for fades of every type.
-            if (mSoundVolume == info.mOriginalGlobalVolume && info.mFadeCount <= m_FadeCount)
+            // A fade is kept only while the volume of its sound type that it captured is unchanged
+            // and its step count stays within m_FadeCount; changing that volume mid-fade ends the
+            // fade at once, and a fade-out then stops its source.
+            if (GetVolume(info.mSoundType) == info.mOriginalGlobalVolume && info.mFadeCount <= m_FadeCount)
             {
                 // While one effect plays alone, the fade still counts steps but leaves the global
                 // volume untouched, so the lone effect keeps the others at zero.
@@ -584,7 +584,8 @@ public class SoundPlayer
                     mFadeInfoList.Add(new FadeInfo()
                     {
                         mFadeCount = 0,
-                        mOriginalGlobalVolume = mSoundVolume,
+                        mOriginalGlobalVolume = GetVolume(type),
+                        mSoundType = type,
                         mType = fadeType,
                         mAudio = audio
                     });
@@ -653,16 +654,16 @@ public class SoundPlayer
 
     public static AudioSource PlaySoundFadeOut(AudioSource Source, float AudioVolume = 1f)
     {
-        // A source already fading is restarted as a fade-out from full sound volume instead of
-        // getting a second entry.
+        // A source already fading is restarted as a fade-out from the full volume of its sound
+        // type instead of getting a second entry.
         FadeInfo findInfo = mFadeInfoList.Find(x => x.mAudio.Source == Source);
         if (findInfo != null)
         {
             findInfo.mFadeCount = 0;
-            findInfo.mOriginalGlobalVolume = mSoundVolume;
+            findInfo.mOriginalGlobalVolume = GetVolume(findInfo.mSoundType);
             findInfo.mType = FadeType.Out;
             if (soundOnlyOne == null)
-                findInfo.mAudio.GlobalVolume = mSoundVolume;
+                findInfo.mAudio.GlobalVolume = GetVolume(findInfo.mSoundType);
             return Source;
         }
 

@@ -373,6 +373,29 @@ public class PlayButtonTests
         finally { Leave(); }
     }
 
+    /// <summary>
+    /// Music started with a fade-in while the options hold the music at half volume and the
+    /// effects at full: once the fade's frames have run, the music plays at half volume.
+    /// </summary>
+    [Fact]
+    public void MusicFadedInEndsAtTheMusicVolume()
+    {
+        Enter(12, 10000);
+        try
+        {
+            XMain.instance.localSetting.musicVolume = 0.5f;
+            SoundPlayer.SetVolume(SoundPlayer.SoundType.Music, 0.5f);
+            XMain.instance.localSetting.soundVolume = 1f;
+            SoundPlayer.SetVolume(SoundPlayer.SoundType.Sound, 1f);
+            new GameObject("Fade").AddComponent<SoundFadeUpdate>();
+            AudioSource music = SoundPlayer.Prepare().SetClip(AudioClip.Create("bgm", 44100, 1, 44100, false))
+                .SetType(SoundPlayer.SoundType.Music).SetFade(SoundPlayer.FadeType.In).SetLoop(true).Play();
+            EngineHost.RunFrames(70);
+            Assert.Equal(0.5f, music.volume);
+        }
+        finally { Leave(); }
+    }
+
     static UIAtlas Atlas(int sprites)
     {
         var atlas = new GameObject("atlas").AddComponent<UIAtlas>();
