@@ -32,10 +32,10 @@ namespace Evrolia
                 {
                     for (i = 0; i < m_Ani.Length; i++)
                     {
-                        // Play is called before SetActive(true), while the object may still be
-                        // inactive.
-                        bool Name = m_Ani[i].Play();
+                        // SetActive(true) comes before Play, which has no effect on an inactive
+                        // object.
                         m_Ani[i].gameObject.SetActive(true);
+                        bool Name = m_Ani[i].Play();
                     }
                 }
                 else if (Timer == 2)
