@@ -116,6 +116,29 @@ public class ResultPacketAndBallTests
     }
 
     [Fact]
+    public void Game35RefusedBetGivesTheBetBack()
+    {
+        PlayButtonTests.Enter(35, 10000L);
+        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
+        try
+        {
+            var go = Inactive();
+            var main = go.AddComponent<Game35.CGame35Main>();
+            main.m_gamecontrolMgr = RoundsTests.ControlPanel(new GameObject("UI"));
+            main.m_historyInfo = go.AddComponent<Public.CHistoricalInfo>();
+            main.m_gamecontrolMgr.totalBetValue = 300;
+            main.actionStart();
+            Assert.Equal(9700, Lobby.BasicInfo.Money);
+
+            byte[] data = { (byte)Game35.NetworkCommand.NWC_BET_FAILED };
+            main.NetworkHandle(ref data);
+
+            Assert.Equal(10000, Lobby.BasicInfo.Money);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
+
+    [Fact]
     public void DalnetroUnpacksLowNibbleFirstAndSwapsBonusAndWildCodes()
     {
         var main = Inactive().AddComponent<Dalnetro.Game59Main>();

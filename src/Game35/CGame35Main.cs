@@ -679,6 +679,8 @@ namespace Game35{
 
         void recvBetFailed(ref byte[] data)
         {
+            // The bet actionStart took from the money is given back.
+            Lobby.BasicInfo.Money += _Bet;
             Lobby.BasicInfo.BackEnabled = true;
         }
 
