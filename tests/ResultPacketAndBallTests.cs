@@ -139,6 +139,65 @@ public class ResultPacketAndBallTests
     }
 
     [Fact]
+    public void Game33RefusedBetGivesTheBetBack()
+    {
+        PlayButtonTests.Enter(33, 10000L);
+        XMain.instance.lobby.basicInfo.btnBack = new GameObject("Back");
+        try
+        {
+            // Game33 as its scene holds it: the icon atlas, the five reels of 3, 4, 5, 4 and 3 icons, the
+            // bubble and bonus parts, the sounds and the no-bonus counters.
+            var atlas = new GameObject("Icons");
+            atlas.SetActive(false);
+            var icons = atlas.AddComponent<Game33.IconSource>();
+            icons.m_atlasIcon = atlas.AddComponent<UIAtlas>();
+            icons.m_arySName = new string[12];
+            for (int i = 0; i < 12; i++)
+                icons.m_atlasIcon.spriteList.Add(new UISpriteData { name = icons.m_arySName[i] = "icon" + i });
+            atlas.SetActive(true);
+            var go = new GameObject("Game33");
+            go.SetActive(false);
+            var main = go.AddComponent<Game33.Game33Main>();
+            main.m_GameControl = RoundsTests.ControlPanel(new GameObject("UI"));
+            main.m_GameControl.m_HistoricalInfo = PlayButtonTests.Kid(go, "History", typeof(Public.CHistoricalInfo)).GetComponent<Public.CHistoricalInfo>();
+            main.m_PoseidonMachine = PlayButtonTests.Kid(go, "Main/PoseidonMachine", typeof(Game33.PoseidonMachine)).GetComponent<Game33.PoseidonMachine>();
+            for (int i = 0; i < 5; i++)
+            {
+                var reel = PlayButtonTests.Kid(main.m_PoseidonMachine.gameObject, "Item" + i + "/ScrollUnit", typeof(Game33.ScrollUnit), typeof(TweenAlpha)).GetComponent<Game33.ScrollUnit>();
+                reel.m_nDisplayAmount = 3 + (i < 3 ? i : 4 - i);
+                reel.m_goOrgainIcon = PlayButtonTests.Kid(reel.gameObject, "Icon", typeof(UISprite));
+            }
+            foreach (string part in new[] { "GamePanel/bonus_bg", "3D/3DGameObject", "DynamicPanel/Bonus/bonus_start", "DynamicPanel/Bonus/bonus_fade",
+                "DynamicPanel/Bonus/Wild_Red", "DynamicPanel/Bonus/Wild_Gold" })
+                PlayButtonTests.Kid(go, "Main/" + part);
+            foreach (string part in new[] { "BonusGame", "GameOver", "Red0", "Red1", "Gold0", "Gold1" })
+                PlayButtonTests.Kid(go, "Main/DynamicPanel/Bonus/" + part, typeof(TweenScale), typeof(TweenPosition));
+            var bubble = PlayButtonTests.Kid(go, "Main/DynamicPanel/Bubbles/Item0", typeof(Game33.BubbleAnimation), typeof(UIWidget), typeof(ParticleSystem), typeof(Animation))
+                .GetComponent<Game33.BubbleAnimation>();
+            bubble.m_widBubbleKeep = bubble.GetComponent<UIWidget>();
+            bubble.m_psBubbleShow = bubble.m_psBubbleHide = bubble.GetComponent<ParticleSystem>();
+            bubble.m_aniBubbleKeep = bubble.GetComponent<Animation>();
+            main.m_ScoreMachine = PlayButtonTests.Kid(go, "Score", typeof(Game33.ScoreMachine)).GetComponent<Game33.ScoreMachine>();
+            main.m_SoundsLoader = PlayButtonTests.Kid(go, "Sounds", typeof(Public.SoundsLoader)).GetComponent<Public.SoundsLoader>();
+            main.m_SoundsLoader.AllSounds = new AudioClip[1];
+            main.m_SoundsLoader.Name2Index["ngBackSound_0430"] = 0;
+            for (int i = 0; i < 7; i++)
+                main.m_txtHistoryBonus[i] = PlayButtonTests.Kid(go, "History" + i, typeof(UILabel)).GetComponent<UILabel>();
+            go.SetActive(true);
+            main.gameInitialData(new byte[40]);
+            main.m_GameControl.totalBetValue = 300;
+            main.onPlayClick();
+            Assert.Equal(9700, Lobby.BasicInfo.Money);
+
+            byte[] data = { 20 };
+            main.NetworkHandle(ref data);
+
+            Assert.Equal(10000, Lobby.BasicInfo.Money);
+        }
+        finally { PlayButtonTests.Leave(); }
+    }
+
+    [Fact]
     public void DalnetroUnpacksLowNibbleFirstAndSwapsBonusAndWildCodes()
     {
         var main = Inactive().AddComponent<Dalnetro.Game59Main>();

@@ -262,6 +262,9 @@ namespace Game33
 
 		public void recvBetLost()
 		{
+			// The bet sendToServerBet took from the money is given back.
+			m_nTotalMoney += m_nTotalBet;
+			Lobby.BasicInfo.Money = m_nTotalMoney;
 			m_GameControl.setBtnPlayEnabled(false);
 			m_GameControl.setBtnBetEnabled(false);
 			Lobby.BasicInfo.BackEnabled = true;
