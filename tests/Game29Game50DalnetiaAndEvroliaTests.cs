@@ -115,11 +115,12 @@ public class Game29Game50DalnetiaAndEvroliaTests
     {
         var sent = PlayButtonTests.Enter(29, 10000L);
         var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) =>
+        Application.LogCallback log = (text, stack, type) =>
         {
             if (type == LogType.Exception || type == LogType.Error)
                 errors.Add(text + stack);
         };
+        Application.logMessageReceived += log;
         try
         {
             var go = new GameObject("Game29");
@@ -165,6 +166,10 @@ public class Game29Game50DalnetiaAndEvroliaTests
             Assert.Equal(10100, Lobby.BasicInfo.Money);
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
-        finally { PlayButtonTests.Leave(); }
+        finally
+        {
+            Application.logMessageReceived -= log;
+            PlayButtonTests.Leave();
+        }
     }
 }
